@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// 基本的なメニュー
+/// </summary>
+public class GridMenuContents : MenuContents
+{
+
+}

@@ -1,0 +1,105 @@
+using Rebirth1.Sys;
+using UnityEngine;
+
+namespace Rebirth1.Chase
+{
+    /// <summary>
+    /// Stationary burst left by a landing bomb; it lives LIFE_SPAN seconds and then removes itself.
+    /// </summary>
+    public class cChaseBullet0052 : cChaseEnemy
+    {
+        private const float LIFE_SPAN = 2.1f;
+
+        private static string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/Boss/Boss003_Type001/";
+
+        public bool m_Wait;
+
+        //	==================
+        //	エフェクトリソース
+        private static GameObject m_Eff_00Org = null;
+        private static bool m_Loaded = false;
+        //	==================
+
+        public cChaseBullet0052(GameObject obj)
+            : base(obj)
+        {
+            preload();
+        }
+        public static new void preload()
+        {
+            if (!m_Loaded)
+            {
+                m_Eff_00Org = (cResources.Load(EFFPATH + "Eff_Boss003_Type001_Explosives_Burst_00.prefab", typeof(GameObject))) as GameObject;
+                m_Loaded = true;
+            }
+        }
+        public static new void unload()
+        {
+            m_Eff_00Org = null;
+            m_Loaded = false;
+        }
+        ~cChaseBullet0052()
+        {
+        }
+        /// <summary>
+        /// Only x and z are kept; the burst sits on the ground whatever height it was spawned at.
+        /// </summary>
+        public GameObject EntryDirect(Transform parent, float x, float y, float z)
+        {
+            m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
+                as GameObject;
+            cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
+            info.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_A;
+            info.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_A);
+				m_Object.transform.parent = parent;
+
+            m_X = x;
+            m_Y = 0.0f;
+            m_Z = z;
+
+            GetObjControl();
+
+            m_State = eAIState.AI_STATE_APPEAR;
+
+            // The hit sound needs a cBoss005Behaviour; the null check skips sound but a boss of
+            // another type throws on the cast.
+            cBoss005Behaviour Beh = (cBoss005Behaviour)m_MakeMap.GetBossBehaviour();
+            if (Beh != null)
+            {
+                Beh.PlayAudio(Beh.SE_MISSILE_HIT, m_Object);
+            }
+
+            return (m_Object);
+        }
+
+        public override void UpdateEnemy(float px, float pz)
+        {
+             float deltaTime = Time.deltaTime;
+
+             switch (m_State)
+             {
+                 // The first frame only arms the timer.
+                 case eAIState.AI_STATE_APPEAR:
+                     m_State = eAIState.AI_STATE_ACCEL1;
+                     avs = LIFE_SPAN;
+                     break;
+                 case eAIState.AI_STATE_ACCEL1:
+                     if (avs > 0.0f)
+                     {
+                         avs -= deltaTime;
+                         // Removal needs the timer to fall below zero, so an exact zero takes one
+                         // more frame.
+                         if (avs < 0.0f)
+                         {
+                             avs = 0.0f;
+                             Destroy(m_Object);
+                             m_Object = null;
+                             m_ObjControl = null;
+                             m_State = eAIState.AI_STATE_NONE;
+                         }
+                     }
+                     break;
+             }
+         }
+     }
+}

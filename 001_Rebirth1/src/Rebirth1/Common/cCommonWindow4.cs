@@ -1,0 +1,40 @@
+using UnityEngine;
+using Rebirth1.Sys;
+
+namespace Rebirth1.Common
+{
+	/// <summary>
+	/// Nine-part frame drawn from the parts "win_con0" to "win_con8".
+	/// </summary>
+	public class cCommonWindow4 : cCommonWindow2Base
+	{
+		public cCommonWindow4() : base("CommonWindow4", "win_con")
+		{
+		}
+
+		private	static	cCommonWindow4	s_inst	= null;
+
+		/// <summary>
+		/// Creates the shared instance once; GenerateObj returns null until then.
+		/// </summary>
+		public static void Setup()
+		{
+			if(s_inst == null){
+				s_inst = new cCommonWindow4();
+			}
+		}
+		
+		public static void	Remove()
+		{
+			s_inst		= null;
+		}
+
+		public static GameObject GenerateObj(int wid, int hei, eOriginIs originIs)
+		{
+			if(s_inst == null){
+				return null;
+			}
+			return s_inst.generateObj(wid, hei, originIs);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+namespace Rebirth1.Duel {
+    /// <summary>
+    /// Values are implicit and follow declaration order, so None is 0 and Max is 39. Add new
+    /// attacks just above Max so existing numbers stay put.
+    /// </summary>
+    public enum eDuelAttack {
+        None,
+        CloudL3,
+        CloudL5,
+        CloudL7,
+        CloudLarge,
+        TifaAssist,
+        AerithAssist,
+        CidAssist,
+        YuffieAssist,
+        BarrettAssist,
+        VincentAssist,
+        CaitSithAssist,
+        Red13Assist,
+        ZackAssist,
+        ShinraSoldier,
+        WutaiSoldier,
+        GeneralTank,
+        Bomb,
+        GuardScorpion,
+        Behemoth,
+        JumboCactuer,
+        Ifrit,
+        Bahamut,
+        Reno,
+        Sephiroth,
+        Griffin,
+        Garuda,
+        DualHorn,
+        BahamutFury,
+        Dyne,
+        LandWorm,
+        Phoenix,
+        Odin,
+        Fenrir,
+        Jormungand,
+        Leviathan,
+        Shiva,
+        ProudClod,
+        GuardSpider,
+        Max,
+    }
+}

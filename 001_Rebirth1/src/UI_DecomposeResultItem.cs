@@ -1,0 +1,26 @@
+using UnityEngine;
+using Rebirth1.Model;
+using GameEnum;
+
+//分解の結果と分解確認画面に表示されるセルの部品を管理するクラス
+public partial class UI_DecomposeResultItem : MyMonoBehaviour {
+
+	[SerializeField] private UISprite iconBg;
+	[SerializeField] private GameObject icon;
+	[SerializeField] private GameObject isNew;
+	[SerializeField] private UISprite rarity;
+	[SerializeField] private UILabel count;
+	[SerializeField] private GameObject countSuccess;
+	[SerializeField] private UILabel name;
+
+	//分解結果のセルを生成するメソッド
+	public static GameObject create(GameObject parent, Item material) {
+		GameObject obj = PrefabFactory.create( "Prefabs/UI/UI_DecomposeResultItem", "UI_DecomposeResultItem", parent );
+		UI_DecomposeResultItem script = obj.GetComponent<UI_DecomposeResultItem>();
+		
+		// The prefab is created first so that setData has its serialized fields available.
+		script.setData( material );
+		
+		return obj;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Rebirth1.Duel;
+using Rebirth1.Sys;
+using Rebirth1.GM; 
+
+/// <summary>
+/// Holds only an availability flag for this test scene.
+/// </summary>
+public class mbDuelTestMain : MonoBehaviour {
+
+	public static bool isAvailable = false;
+}

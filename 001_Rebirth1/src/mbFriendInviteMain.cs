@@ -1,0 +1,45 @@
+using UnityEngine;
+using Rebirth1.Common;
+using Rebirth1.Sys;
+
+
+
+/// <summary>
+/// Friend invite and bonus code screen; back returns to the friend top screen.
+/// </summary>
+public class mbFriendInviteMain : MonoBehaviour
+{
+  //---------------------------------------------------//
+  void Start()
+  {
+    // Set before Open so the common screen opens with this caption.
+    cCommonScreen.caption = eCaption.FRIEND;
+    cCommonScreen.message = "招待・特典コード入力";
+
+    // Activity: 無し
+    var flag = eCommonScreenFlag.NO_CHARA_MODEL | eCommonScreenFlag.NO_COMMON_MENU;
+    cCommonScreen.Open( flag );
+    cCommonBack.Open( "FriendTop", true );
+
+    cScreen.FadeIn();
+
+    setup();
+  }
+  //---------------------------------------------------//
+  void Update()
+  {
+    // Per-frame work waits until the fade ends and the common screen is ready.
+    if (cScreen.IsFade()) return;
+    if ( !cCommonScreen.IsReady() ) return;
+  }
+  //---------------------------------------------------//
+  private void setup()
+  {
+  }
+  //---------------------------------------------------//
+  private void OnGUI()
+  {
+    if (cScreen.IsFade()) return;
+    if ( !cCommonScreen.IsReady() ) return;
+  }
+}

@@ -1,0 +1,7 @@
+namespace ICSharpCode.SharpZipLib.Core
+{
+	/// <summary>
+	/// Directory processor delegate.
+	/// </summary>
+	public delegate void ProcessDirectoryHandler(object sender, DirectoryEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace Rebirth1.Network
+{
+    /// <summary>
+    /// Adds no handling of its own; everything comes from ResponseBase.
+    /// </summary>
+    public class AddRewardResponse : ResponseBase
+    {
+        public AddRewardResponse() : base() { }
+    }
+}

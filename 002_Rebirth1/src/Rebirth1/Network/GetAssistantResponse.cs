@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+namespace Rebirth1.Network
+{
+    public partial class GetAssistantResponse : ResponseBase
+    {
+        public List<Assistant> AssistantList { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            // The assert only documents the expectation; if the key is absent, the indexer below
+            // throws KeyNotFoundException.
+            DebugUtils.Assert(response.ContainsKey("assistant"));
+
+            this.AssistantList = new List<Assistant>();
+            var assistantList = response["assistant"] as List<object>;
+
+            // Each element must be a dictionary, or the foreach cast throws InvalidCastException.
+            foreach (Dictionary<string, object> dic in assistantList)
+            {
+                var assistant = new Assistant(dic);
+                this.AssistantList.Add(assistant);
+            }
+
+            // The callback runs only after the whole list is built, so callers see a complete
+            // AssistantList.
+            complete();
+        }
+
+        public partial class Assistant
+        {
+            public Model.HelperUser helperUser { get; set; }
+            public List<Model.OtherUserMateria> OtherUserMateriaList { get; set; }
+        }
+    }
+}

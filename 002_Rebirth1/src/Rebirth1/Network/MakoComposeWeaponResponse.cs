@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace Rebirth1.Network
+{
+    public class MakoComposeWeaponResponse : ResponseBase
+    {
+        public Model.Weapon Result { get; set; }
+
+        private void createWeaponData(Dictionary<string, object> weaponData)
+        {
+            // The cast throws if createWeapon returns an object that is not a Weapon.
+            this.Result = (Model.Weapon)Model.Weapon.createWeapon(weaponData);
+
+            Logger.info(string.Format("ID : {0} NAME : {1}", this.Result.Id, this.Result.Name)); 
+        }
+
+        private void createFeverInfoData(Dictionary<string, object> feverInfo)
+        {
+	        gv.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
+        }
+    }
+}

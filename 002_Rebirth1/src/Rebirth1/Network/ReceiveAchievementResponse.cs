@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Xml.Schema;
+
+namespace Rebirth1.Network
+{
+	/// <summary>
+	/// Claims one achievement reward and keeps the returned ap.
+	/// </summary>
+	public class ReceiveAchievementResponse : ResponseBase
+	{
+		public ReceiveAchievementResponse()
+		{
+		}
+
+		public long ap { get; set; }
+
+		public override void
+		success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field,
+				Dictionary<string, object> response)
+		{
+			this.ap = (long)response["ap"];
+
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate() {
+				complete();
+			});
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Xml.Schema;
+
+namespace Rebirth1.Network
+{
+	/// <summary>
+	/// Only applies the returned tables.
+	/// </summary>
+	public class RequestCancelFriendResponse : ResponseBase
+	{
+		public RequestCancelFriendResponse()
+		{
+		}
+
+		public override void
+		success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field,
+				Dictionary<string, object> response)
+		{
+			// complete fires after the table update.
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+			{
+				complete();
+			});
+		}
+	}
+}

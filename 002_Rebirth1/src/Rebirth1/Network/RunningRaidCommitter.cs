@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Rebirth1.Model;
+using Rebirth1.Network;
+using GameStruct;
+
+namespace Rebirth1.Network
+{
+    /// <summary>
+    /// Running raid rows are keyed by user_raid_id; the raid open in the game is replaced too.
+    /// </summary>
+    public class RunningRaidCommitter : CommitterBase
+    {
+        public RunningRaidCommitter() { }
+
+        public override List<string> createUpdateSql(Dictionary<string, object> data)
+        {
+            RunningRaid model = new RunningRaid(data);
+
+            // Only the raid already selected is swapped for the new model; with nothing selected,
+            // only the database changes.
+            if (UserDataAdmin.Instance.SelectedRunningRaidData != null
+                && UserDataAdmin.Instance.SelectedRunningRaidData.UserRaidId == model.UserRaidId)
+            {
+                UserDataAdmin.Instance.SelectedRunningRaidData = model;
+            }
+
+            List<string> sql = new List<string>();
+            sql.Add(UnityLibs.SqlBuilder.replace(model.TableName, model.serialize().ToArray()));
+
+            return sql;
+        }
+
+        public override List<string> createDeleteSql(Dictionary<string, object> data)
+        {
+            List<string> sql = new List<string>();
+            // Deletes match user_raid_id; the in-memory selection is left unchanged.
+            sql.Add(
+                UnityLibs.SqlBuilder.delete(new RunningRaid().TableName,
+                                            new UnityLibs.Column("user_raid_id", ((Int64)data["user_raid_id"]).ToString()))
+            );
+
+            return sql;
+        }
+    }
+}

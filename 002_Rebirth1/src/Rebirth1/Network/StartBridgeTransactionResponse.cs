@@ -1,0 +1,14 @@
+namespace Rebirth1.Network
+{
+	public partial class StartBridgeTransactionResponse : ResponseBase
+	{
+		/// <summary>
+		/// Declares no success handler here; the other part of this partial class supplies it.
+		/// </summary>
+		public StartBridgeTransactionResponse()
+		{
+		}
+
+		public string BridgeTransId { get; set; }
+	}
+}

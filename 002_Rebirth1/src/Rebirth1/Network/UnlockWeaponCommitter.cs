@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using Rebirth1.Model;
+
+namespace Rebirth1.Network
+{
+    /// <summary>
+    /// Turns unlocked weapon records into replace statements and deletes unlocked weapon rows by
+    /// id.
+    /// </summary>
+    public class UnlockWeaponCommitter : CommitterBase
+    {
+        public UnlockWeaponCommitter() { }
+
+        public override List<string> createUpdateSql(Dictionary<string, object> data)
+        {
+            UnlockWeapon unlockWeapon = new UnlockWeapon(data);
+
+            List<string> sql = new List<string>();
+            sql.Add(UnityLibs.SqlBuilder.replace(unlockWeapon.TableName, unlockWeapon.serialize().ToArray()));
+
+            return sql;
+        }
+
+        public override List<string> createDeleteSql(Dictionary<string, object> data)
+        {
+            List<string> sql = new List<string>();
+            // The id must arrive boxed as Int64; any other boxed type makes the cast throw, and a
+            // missing key throws as well.
+            sql.Add(
+                UnityLibs.SqlBuilder.delete(new UnlockWeapon().TableName,
+                                            new UnityLibs.Column("id", ((Int64)data["id"]).ToString()))
+            );
+
+            return sql;
+        }
+    }
+}
