@@ -247,10 +247,10 @@ public class CampaignLoginBonus : UniqueComponent<CampaignLoginBonus>
 		this.rarity.spriteName = MenuHelper.getRaritySpriteName(bonusData.Rarity);
 
 		// 通貨はアトラスから直接対応する
-		if (bonusData.ItemType == GameEnum.Item.GIL || bonusData.ItemType == GameEnum.Item.CRYSTAL) {
+		if (bonusData.ItemType == GameEnum.Item.Gil || bonusData.ItemType == GameEnum.Item.Crystal) {
 			UISprite sprite = icon.GetComponent<UISprite>();
 			sprite.atlas = this.iconAtlas;
-			sprite.spriteName = bonusData.ItemType == GameEnum.Item.GIL ? "ic_gil_l" : "ic_jem_l";
+			sprite.spriteName = bonusData.ItemType == GameEnum.Item.Gil ? "ic_gil_l" : "ic_jem_l";
 		}
 		else {
 			AssetBundleHelper.Instance.loadIcon(icon.gameObject, bonusData, null);
@@ -273,12 +273,12 @@ public class CampaignLoginBonus : UniqueComponent<CampaignLoginBonus>
 			bonusLabel = Localization.Get("Label_Menu_CampaignLoginBonus_NextBonusItem");
 		}
 
-		if (bonus.ItemType == GameEnum.Item.GIL) {
+		if (bonus.ItemType == GameEnum.Item.Gil) {
 			bonusLabel += string.Format (Localization.Get ("Label_Menu_LoginBonus_Gil"), bonus.Count);
-		} else if (bonus.ItemType == GameEnum.Item.CRYSTAL) {
+		} else if (bonus.ItemType == GameEnum.Item.Crystal) {
 			bonusLabel += string.Format (Localization.Get ("Label_Menu_LoginBonus_Crystal"), bonus.Count);
 		}
-		else if (bonus.ItemType == GameEnum.Item.ACHIEVEMENT_POINT)
+		else if (bonus.ItemType == GameEnum.Item.AchievementPoint)
 		{
 			bonusLabel += string.Format (Localization.Get ("Label_Menu_LoginBonus_AchievementPoint"), bonus.Count);
 		}

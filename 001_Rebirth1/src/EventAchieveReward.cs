@@ -80,11 +80,11 @@ public class EventAchieveReward : UniqueComponent<EventAchieveReward>
     {
         // Only the first gift drives the large icon; all gifts are listed in the text below.
         Gift gift = gv.Instance.EventMissionRewardGift[0];
-        if(gift.ItemType == GameEnum.Item.GIL || gift.ItemType == GameEnum.Item.CRYSTAL) {
+        if(gift.ItemType == GameEnum.Item.Gil || gift.ItemType == GameEnum.Item.Crystal) {
             UISprite sprite = this.icon.GetComponent<UISprite>();
             sprite.atlas = this.iconAtlas;
-            sprite.spriteName = gift.ItemType == GameEnum.Item.GIL ? ICON_SPRITE_NAME_GIL : ICON_SPRITE_NAME_CRYSTAL;
-        } else if(gift.ItemType == GameEnum.Item.ACHIEVEMENT_POINT) {
+            sprite.spriteName = gift.ItemType == GameEnum.Item.Gil ? ICON_SPRITE_NAME_GIL : ICON_SPRITE_NAME_CRYSTAL;
+        } else if(gift.ItemType == GameEnum.Item.AchievementPoint) {
             UISprite sprite = this.icon.GetComponent<UISprite>();
             sprite.atlas = this.iconAtlas;
             sprite.spriteName = ICON_SPRITE_NAME_ACHIEVEMENT_POINT;
@@ -93,7 +93,7 @@ public class EventAchieveReward : UniqueComponent<EventAchieveReward>
         }
         // The level badge only applies to weapons, bikes and materia; its label text is still set
         // for every gift.
-        this.level.SetActive( gift.ItemType == GameEnum.Item.WEAPON || gift.ItemType == GameEnum.Item.BIKE || gift.ItemType == GameEnum.Item.MATERIA );
+        this.level.SetActive( gift.ItemType == GameEnum.Item.Weapon || gift.ItemType == GameEnum.Item.Bike || gift.ItemType == GameEnum.Item.Materia );
         this.levelLabel.text = "LV" + gift.Level;
         // The over-limit badge appears only for a positive composition count.
         this.overLimit.SetActive( gift.CompositionCount > 0 );
@@ -114,13 +114,13 @@ public class EventAchieveReward : UniqueComponent<EventAchieveReward>
                 this.getItemMessage.text += "\n";
             }
             switch(item.ItemType) {
-                case GameEnum.Item.GIL:
+                case GameEnum.Item.Gil:
                     this.getItemMessage.text += string.Format( Localization.Get( MESSAGE_GET_GIL ), item.Count );
                     break;
-                case GameEnum.Item.CRYSTAL:
+                case GameEnum.Item.Crystal:
                     this.getItemMessage.text += string.Format( Localization.Get( MESSAGE_GET_CRYSTAL ), item.Count );
                     break;
-                case GameEnum.Item.ACHIEVEMENT_POINT:
+                case GameEnum.Item.AchievementPoint:
                     this.getItemMessage.text += string.Format( Localization.Get( MESSAGE_GET_ACHIEVEMENT_POINT ), item.Count );
                     break;
                 default:

@@ -263,11 +263,11 @@ public class IconMessageBox : UniqueComponent<IconMessageBox>
   {
     // Currency items use fixed sprites from the local atlas; every other item loads its icon from
     // an asset bundle.
-    if ( itemType == GameEnum.Item.Gill || itemType == GameEnum.Item.Gem || itemType == GameEnum.Item.Ap )
+    if ( itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal || itemType == GameEnum.Item.Ap )
     {
       UISprite sprite = this.icon.GetComponent< UISprite >();
       sprite.atlas = this.iconAtlas;
-      sprite.spriteName = ( itemType == GameEnum.Item.Gill ? "ic_gil_l" : ( itemType == GameEnum.Item.Gem ? "ic_jem_l" : "ic_ap_l" ) );
+      sprite.spriteName = ( itemType == GameEnum.Item.Gil ? "ic_gil_l" : ( itemType == GameEnum.Item.Crystal ? "ic_jem_l" : "ic_ap_l" ) );
     }
     else
     {

@@ -197,19 +197,19 @@ public class LoginBonus : UniqueComponent<LoginBonus> {
 	{
 		switch (bonus.ItemType)
 		{
-		case GameEnum.Item.GIL:       return string.Format(Localization.Get("Label_Menu_LoginBonus_Gil"), bonus.Count);
-		case GameEnum.Item.CRYSTAL:   return string.Format(Localization.Get("Label_Menu_LoginBonus_Crystal"), bonus.Count);
-		case GameEnum.Item.ACHIEVEMENT_POINT:   return string.Format(Localization.Get("Label_Menu_LoginBonus_AchievementPoint"), bonus.Count);
-		case GameEnum.Item.BIKE:
+		case GameEnum.Item.Gil:       return string.Format(Localization.Get("Label_Menu_LoginBonus_Gil"), bonus.Count);
+		case GameEnum.Item.Crystal:   return string.Format(Localization.Get("Label_Menu_LoginBonus_Crystal"), bonus.Count);
+		case GameEnum.Item.AchievementPoint:   return string.Format(Localization.Get("Label_Menu_LoginBonus_AchievementPoint"), bonus.Count);
+		case GameEnum.Item.Bike:
 		case GameEnum.Item.CURSE_BIKE:
-		case GameEnum.Item.WEAPON:
+		case GameEnum.Item.Weapon:
 			string makoStr = string.Empty;
 			if (bonus.CompositionCount > 0)
 			{
 				makoStr += "[" + string.Format(Localization.Get("Label_Menu_Custom_Weapon_MakoCompose_OverLimit"), bonus.CompositionCount) + "]";
 			}
 			// This check is always true inside this case, so the level is always appended.
-			if (bonus.ItemType == GameEnum.Item.WEAPON || bonus.ItemType == GameEnum.Item.CURSE_BIKE || bonus.ItemType == GameEnum.Item.BIKE)
+			if (bonus.ItemType == GameEnum.Item.Weapon || bonus.ItemType == GameEnum.Item.CURSE_BIKE || bonus.ItemType == GameEnum.Item.Bike)
 			{
 				makoStr += "LV" + bonus.Level;
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rebirth1.UIAnimation;
 
 public class MenuContents : MyMonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Rebirth1.Model;
-using Rebirth1.Constant;
 
 /**
  * <pre>
@@ -717,7 +716,7 @@ public class MenuController : UniqueComponent<MenuController>
 			Logger.info("[MenuController] open Ranking Result !!");
 			RankingResult.Instance.open(this.checkPopupRecursion);
 			
-		} else if (gv.Instance.EventMissionRewardGift != null && gv.Instance.EventMissionRewardGift.Count > 0 && gv.Instance.EventInfoData.EventMenuType == GameEnum.EventMenuType.RankingEvent && this.NextMenuName == Menu_Mission_EventMissionSelect) {
+		} else if (gv.Instance.EventMissionRewardGift != null && gv.Instance.EventMissionRewardGift.Count > 0 && gv.Instance.EventInfoData.EventMenuType == GameEnum.EventMenuType.EventMission_Ranking && this.NextMenuName == Menu_Mission_EventMissionSelect) {
 			
 			Logger.info("[MenuController] check EventAchieveReward !!");
             EventAchieveReward.Instance.open(this.checkPopupRecursion);

@@ -227,7 +227,7 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 
 	// ランキングタイトルの文字列を取得
 	private string getRankingTitleString() {
-		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.COMPLETE) {
+		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.LastResult) {
 			return Localization.Get("Label_UI_RankingResult_Ranking_Final");
 		}
 		return Localization.Get("Label_UI_RankingResult_Ranking_First_Half");
@@ -235,7 +235,7 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 
 	// ランキングポイントタイトルの文字列を取得
 	private string getRankingPointTitleString() {
-		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.COMPLETE) {
+		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.LastResult) {
 			return Localization.Get("Label_UI_RankingResult_Ranking_Point_Final");
 		}
 		return Localization.Get("Label_UI_RankingResult_Ranking_Point_First_Half");
@@ -243,7 +243,7 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 
 	// ランキング確認の文字列を取得
 	private string getRankingCheckString() {
-		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.COMPLETE) {
+		if (gv.Instance.RankingEventData.RankingEventState == GameEnum.RankingEventState.LastResult) {
 			return Localization.Get("Label_UI_RankingResult_Check_Final");
 		}
 		return Localization.Get("Label_UI_RankingResult_Check_First_Half");

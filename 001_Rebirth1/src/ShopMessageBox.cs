@@ -199,13 +199,13 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
     {
         // Supporter recovery sends no request from here. The caller's handler receives Yes and
         // proceeds on its own, and onUseCrystal is never reached for this type.
-        if (ShopType == GameEnum.Shop.SUPPORTER_RECOVERY)
+        if (ShopType == GameEnum.Shop.RecoverSupport)
         {
             close(Selected.Yes);
             return;
         }
 
-        if (ShopType == GameEnum.Shop.RECOVERY)
+        if (ShopType == GameEnum.Shop.RecoverStamina)
         {
             // The gasoline level is captured before the request so the result view can show it as
             // the "before" value next to MaxGasoline.
@@ -276,7 +276,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
 
         switch (ShopType)
         {
-        case GameEnum.Shop.RECOVERY:
+        case GameEnum.Shop.RecoverStamina:
 
             useGemCount = UniqueComponent<gv>.Instance.RecoverGasolineGem;
             UnityLibs.NGUIUtils.setText(yesButtonMessage, Localization.Get("Label_Menu_Shop_Add_Message_Recover"));
@@ -289,7 +289,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(ShortageJem, Localization.Get("Label_Menu_Shop_Jem_Shortage"));
             SpriteBar2.SetActive(false);
             break;
-        case GameEnum.Shop.EXTEND_WEAPON:
+        case GameEnum.Shop.ExtendWeapon:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendWeaponGem;
             UnityLibs.NGUIUtils.setText(addMessageValue, UniqueComponent<gv>.Instance.My.LimitedWeaponCount.ToString());
@@ -300,7 +300,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(message, beforeMessage);
             UnityLibs.NGUIUtils.setText(ShortageJem, Localization.Get("Label_Menu_Shop_Extend_Gem_Shortage"));
             break;
-        case GameEnum.Shop.EXTEND_MATERIA:
+        case GameEnum.Shop.ExtendMateria:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendMateriaGem;
             UnityLibs.NGUIUtils.setText(addMessageValue, UniqueComponent<gv>.Instance.My.LimitedMateriaCount.ToString());
@@ -311,7 +311,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(message, beforeMessage);
             UnityLibs.NGUIUtils.setText(ShortageJem, Localization.Get("Label_Menu_Shop_Extend_Gem_Shortage"));
             break;
-        case GameEnum.Shop.EXTEND_BIKE:
+        case GameEnum.Shop.ExtendBike:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendBikeGem;
             UnityLibs.NGUIUtils.setText(addMessageValue, UniqueComponent<gv>.Instance.My.LimitedBikeCount.ToString());
@@ -322,7 +322,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(message, beforeMessage);
             UnityLibs.NGUIUtils.setText(ShortageJem, Localization.Get("Label_Menu_Shop_Extend_Gem_Shortage"));
             break;
-        case GameEnum.Shop.EXTEND_FRIEND:
+        case GameEnum.Shop.ExtendFriend:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendFriendGem;
             UnityLibs.NGUIUtils.setText(addMessageValue, UniqueComponent<gv>.Instance.My.LimitedFriendCount.ToString());
@@ -334,7 +334,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(ShortageJem, Localization.Get("Label_Menu_Shop_Extend_Gem_Shortage"));
             break;
 
-        case GameEnum.Shop.SUPPORTER_RECOVERY:
+        case GameEnum.Shop.RecoverSupport:
             useGemCount = UniqueComponent<gv>.Instance.RecoverSupporterGem;
             UnityLibs.NGUIUtils.setText(yesButtonMessage, Localization.Get("Menu_Support_Recovery_ConfirmYes"));
             UnityLibs.NGUIUtils.setText(shopMessage, Localization.Get("Label_Menu_Shop_Recovery_Support"));
@@ -381,7 +381,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
 
         switch (ShopType)
         {
-        case GameEnum.Shop.RECOVERY:
+        case GameEnum.Shop.RecoverStamina:
 
             useGemCount = UniqueComponent<gv>.Instance.RecoverGasolineGem;
             UnityLibs.NGUIUtils.setText(addMessage, string.Format(Localization.Get("Label_CommonMenu_Gasoline")));
@@ -393,7 +393,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             // value.
             UnityLibs.NGUIUtils.setText(possessionJemAddValue,UniqueComponent<gv>.Instance.My.Crystal.ToString());
             break;
-        case GameEnum.Shop.EXTEND_WEAPON:
+        case GameEnum.Shop.ExtendWeapon:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendWeaponGem;
             UnityLibs.NGUIUtils.setText(addMessage, string.Format(Localization.Get("Label_Menu_Shop_Add_Capacity"), Localization.Get("Label_Menu_Custom_TopWeapon_WeaponBox")));
@@ -405,7 +405,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(addMessageAddValue, UniqueComponent<gv>.Instance.My.LimitedWeaponCount.ToString());
             UnityLibs.NGUIUtils.setText(possessionJemAddValue,UniqueComponent<gv>.Instance.My.Crystal.ToString());
             break;
-        case GameEnum.Shop.EXTEND_MATERIA:
+        case GameEnum.Shop.ExtendMateria:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendMateriaGem;
             UnityLibs.NGUIUtils.setText(addMessage, string.Format(Localization.Get("Label_Menu_Shop_Add_Capacity"), Localization.Get("Label_Menu_Custom_TopMateria_MateriaBox")));
@@ -414,7 +414,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
             UnityLibs.NGUIUtils.setText(addMessageAddValue, UniqueComponent<gv>.Instance.My.LimitedMateriaCount.ToString());
             UnityLibs.NGUIUtils.setText(possessionJemAddValue,UniqueComponent<gv>.Instance.My.Crystal.ToString());
             break;
-        case GameEnum.Shop.EXTEND_BIKE:
+        case GameEnum.Shop.ExtendBike:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendBikeGem;
             UnityLibs.NGUIUtils.setText(addMessage, string.Format(Localization.Get("Label_Menu_Shop_Add_Capacity"), Localization.Get("Label_Menu_Custom_TopBike_BikeBox")));
@@ -425,7 +425,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
 
             break;
 
-        case GameEnum.Shop.EXTEND_FRIEND:
+        case GameEnum.Shop.ExtendFriend:
             
             useGemCount = UniqueComponent<gv>.Instance.ExtendFriendGem;
             UnityLibs.NGUIUtils.setText(addMessage, string.Format(Localization.Get("Label_Menu_Shop_Add_Capacity"), Localization.Get("Label_Menu_Custom_TopFriend_FriendBox")));

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using UnityEngine;
 using UnityLibs;
 using Rebirth1.Network;
-using Rebirth1.Database;
 using Rebirth1.Model;
 using GameEnum;
 using CommonErrorHelper;

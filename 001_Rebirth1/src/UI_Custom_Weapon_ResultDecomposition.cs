@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Rebirth1.Model;
-using Rebirth1.Database;
 using Rebirth1.Network;
 
 /// <summary>

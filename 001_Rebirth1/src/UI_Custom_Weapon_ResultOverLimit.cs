@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Rebirth1.Database;
 using Rebirth1.Model;
 using Network = Rebirth1.Network;
 using GameEnum;

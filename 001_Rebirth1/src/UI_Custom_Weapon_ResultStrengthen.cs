@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityLibs;
 
 using Rebirth1.Model;
-using Rebirth1.Database;
 using Rebirth1.Network;
 using GameEnum;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityLibs;
 
-using Rebirth1.Database;
 using Rebirth1.Model;
 using Network = Rebirth1.Network;
 using GameEnum;

@@ -240,7 +240,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 			(UniqueComponent<Connection>.Instance.Now.ServerTime >= p.AntiEnemyStartDate) &&
 			(UniqueComponent<Connection>.Instance.Now.ServerTime <= p.AntiEnemyEndDate);
 		cRewardItem item = ToRewardItem(
-			p.ItemId, p.ItemType, GameEnum.ItemUseType.NONE,
+			p.ItemId, p.ItemType, GameEnum.ItemUseType.None,
 			p.Rarity, p.Count, 1, 0,
 			is_anti_enemy, p.IconBackground);
 		return item;
@@ -249,7 +249,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 	static private	cRewardItem	Reward2RewardItem(Rebirth1.Model.Reward p)
 	{
 		cRewardItem item = ToRewardItem(
-			p.ItemId, p.Type, GameEnum.ItemUseType.NONE,
+			p.ItemId, p.Type, GameEnum.ItemUseType.None,
 			p.Rarity, p.Count, 1, 0,
 			false, p.IconBackground);
 		return item;
@@ -263,7 +263,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 		string asset_name, GameEnum.Rarity rarity, long level, long count,
 		GameEnum.IconBackground icon_bg)
 	{
-		GameEnum.Item item_type = GameEnum.Item.NONE;
+		GameEnum.Item item_type = GameEnum.Item.None;
 		eIcon icon_category;
 		int id;
 		if (cIconManager.GetIconId(asset_name, out icon_category, out id))
@@ -271,35 +271,35 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 			switch (icon_category)
 			{
 			case eIcon.WEAPON:
-				item_type = GameEnum.Item.WEAPON;
+				item_type = GameEnum.Item.Weapon;
 				break;
 			case eIcon.INGREDIENT:
-				item_type = GameEnum.Item.INGREDIENT;
+				item_type = GameEnum.Item.Material;
 				break;
 			case eIcon.MATERIA:
-				item_type = GameEnum.Item.MATERIA;
+				item_type = GameEnum.Item.Materia;
 				break;
 			case eIcon.BIKE:
-				item_type = GameEnum.Item.BIKE;
+				item_type = GameEnum.Item.Bike;
 				break;
 			case eIcon.GIL:
-				item_type = GameEnum.Item.GIL;
+				item_type = GameEnum.Item.Gil;
 				break;
 			case eIcon.GEM:
-				item_type = GameEnum.Item.CRYSTAL;
+				item_type = GameEnum.Item.Crystal;
 				break;
 			case eIcon.AP:
 				item_type = GameEnum.Item.AP;
 				break;
 			case eIcon.USERICON:
-				item_type = GameEnum.Item.USER_ICON;
+				item_type = GameEnum.Item.Icon;
 				break;
 			}
 
-			if (item_type != GameEnum.Item.NONE)
+			if (item_type != GameEnum.Item.None)
 			{
 				return ToRewardItem(
-					id, item_type, GameEnum.ItemUseType.NONE,
+					id, item_type, GameEnum.ItemUseType.None,
 					rarity, count, level, 0, false, icon_bg);
 			}
 		}
@@ -328,7 +328,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 		{
 			return null;
 		}
-		if (id == 0 && type != GameEnum.Item.GIL && type != GameEnum.Item.CRYSTAL)
+		if (id == 0 && type != GameEnum.Item.Gil && type != GameEnum.Item.Crystal)
 		{
 			return null;
 		}
@@ -336,21 +336,21 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 		cRewardItem item = new cRewardItem();
 		switch (type)
 		{
-		case GameEnum.Item.MATERIA:
+		case GameEnum.Item.Materia:
 			item.setMateria((eMateria)id);
 			item.ItemRarity = rarity;
 			break;
-		case GameEnum.Item.INGREDIENT:
+		case GameEnum.Item.Material:
 			item.setIngredient((eIngredient)id, 1);
 			item.ItemRarity = rarity;
 			break;
-		case GameEnum.Item.WEAPON:
+		case GameEnum.Item.Weapon:
 			item.setWeapon((eWeapon)id);
 			item.ItemRarity = rarity;
 			break;
-		case GameEnum.Item.GIL:
-		case GameEnum.Item.CRYSTAL:
-		case GameEnum.Item.BIKE:
+		case GameEnum.Item.Gil:
+		case GameEnum.Item.Crystal:
+		case GameEnum.Item.Bike:
 			item.setParam(type, id, rarity, (int)count);
 			break;
 		default:

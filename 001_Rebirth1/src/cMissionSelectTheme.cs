@@ -162,7 +162,7 @@ public class cMissionSelectTheme : MonoBehaviour
 			bool	hit	= false;
 			
 			switch( m_mti[i].m_Theme ) {
-			case	eMissionTheme.LEAD:
+			case	eMissionTheme.MIDGAR:
 				
 				m_MissionThemeObj[mindex] = ms.MakeSprite(
 								ms.m_Tex_msn_bn000,

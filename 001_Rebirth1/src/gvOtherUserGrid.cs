@@ -1,5 +1,5 @@
 using UnityEngine;
-using gv;
+using static gv;
 using GameEnum;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Rebirth1.Race;
-using Rebirth1.Race.Command;
 using Rebirth1.Sys;
 
 public class mbActionGuidePanel : MonoBehaviour {

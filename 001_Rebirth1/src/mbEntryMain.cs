@@ -6,7 +6,6 @@ using Rebirth1.GM;
 using Rebirth1.Sys;
 using Rebirth1_Debug;
 using UnityEngine;
-using GE2.Resources;
 
 /// <summary>
 /// Entry scene: sets the server URL and shows the caution logo before the title, with a debug menu
@@ -363,7 +362,7 @@ public class mbEntryMain : UnityEngine.MonoBehaviour {
             {
                 cMateria materia = weapon.getMateria(pit);
                 if (materia == null) continue;
-                if (materia.getID() == GE2.Resources.cMateriaTable.eID.INVALID) continue;
+                if (materia.getID() == Rebirth1.Duel.eMateria.None) continue;
                 cIconManager.RegistLoad(materia.getID());
             }
         }

@@ -1,15 +1,9 @@
 using UnityEngine;
 using Rebirth1.Sys;
 using Rebirth1.GM;
-using Rebirth1.Duel.Common;
-using Rebirth1.Duel.Player;
 using Rebirth1.Duel;
-using Rebirth1.View;
-using Rebirth1.App;
 using Rebirth1.Network;
 using Rebirth1.Common;
-using Rebirth1.UI;
-using Rebirth1.Item;
 
 /// <summary>
 /// Materia panel that finishes after 1 s or on a tap.

@@ -180,7 +180,7 @@ public class mbTargetMarkPanel : MonoBehaviour
 	{
         if (m_HpGaugeParts != null)
         {
-            m_HpGaugeParts.setGauge(rate);
+            m_HpGaugeParts.setGauge(rate, -1.0f);
         }
 	}
 

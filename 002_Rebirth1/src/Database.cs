@@ -478,7 +478,7 @@ public class Database : MonoBehaviour
         execute(SqlBuilder.update(tableName, data, where));
     }
 
-    public void replace(string tableName, UnityLibs.Column[] data, UnityLibs.Column[] where)
+    public void replace(string tableName, UnityLibs.Column[] data, UnityLibs.Column[] where = null)
     {
         execute(SqlBuilder.replace(tableName, data, where));
     }
@@ -529,11 +529,11 @@ public class Database : MonoBehaviour
             models.Add(new EventMission());
             break;
                 
-        case "friend":
+        case "user_friend":
             models.Add(new Friend());
             break;
                 
-        case "friend_request":
+        case "user_friend_request":
             models.Add(new FriendRequest());
             break;
                 

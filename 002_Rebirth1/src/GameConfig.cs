@@ -61,7 +61,8 @@ public class GameConfig
 	}
 
 	public static void setConnectServerUrl(string url) {
-		Logger.info ("[GameConfig] Not supported SetConnectServerUrl() for product build => " + url);
+		Logger.info ("[GameConfig] SetConnectServerUrl() => " + url);
+		Game_Server_Url = url;
 	}
 
 	// 引継ぎ、データ保存URL取得

@@ -11,6 +11,13 @@ using System;
  */
 public partial class gv : UniqueComponent<gv>
 {
+    // Readers for rows from the server: a key the server leaves out gives the default value.
+    private static object get(Dictionary<string, object> d, string key) { return d != null && d.ContainsKey(key) ? d[key] : null; }
+    private static string text(Dictionary<string, object> d, string key) { return get(d, key) == null ? null : get(d, key).ToString(); }
+    private static long num(Dictionary<string, object> d, string key) { return get(d, key) == null ? 0 : Convert.ToInt64(get(d, key)); }
+    private static bool flag(Dictionary<string, object> d, string key) { return get(d, key) is bool ? (bool)get(d, key) : num(d, key) != 0; }
+    private static List<object> list(Dictionary<string, object> d, string key) { return get(d, key) as List<object> ?? new List<object>(); }
+
 // ■起動時（アプリケーション起動後常に状態が変わらないもの）
 
     /** セッションID */
@@ -64,6 +71,61 @@ public partial class gv : UniqueComponent<gv>
     {
         public User()
         {
+        }
+
+        public User(Dictionary<string, object> param)
+        {
+            Id = text(param, "id");
+            UserId = text(param, "user_id");
+            Name = text(param, "name");
+            Level = (int)num(param, "level");
+            Exp = num(param, "exp");
+            PrevExp = num(param, "prev_exp");
+            NextExp = num(param, "next_exp");
+            MateriaCount = num(param, "materia_count");
+            LimitedMateriaCount = num(param, "limited_materia_count");
+            FriendCount = num(param, "friend_count");
+            LimitedFriendCount = num(param, "limited_friend_count");
+            GiftCount = num(param, "gift_count");
+            LimitedGiftCount = num(param, "limited_gift_count");
+            WeaponCount = num(param, "weapon_count");
+            LimitedWeaponCount = num(param, "limited_weapon_count");
+            BikeCount = num(param, "bike_count");
+            LimitedBikeCount = num(param, "limited_bike_count");
+            Gasoline = num(param, "gasoline");
+            MaxGasoline = num(param, "max_gasoline");
+            Crystal = num(param, "crystal");
+            Gil = num(param, "gil");
+            AP = num(param, "ap");
+            LimitedAP = num(param, "limited_ap");
+            Nationality = text(param, "nationality");
+            RecoveryGasolineTime = text(param, "recovery_gasoline_time") != null ? DateTime.Parse(text(param, "recovery_gasoline_time")) : new DateTime();
+            Introduction = text(param, "introduction");
+            InviteCode = text(param, "invite_code");
+            EquipWeaponId = text(param, "equip_weapon_id");
+            EquipBikeId = text(param, "equip_bike_id");
+            EquipCostumeId = text(param, "equip_costume_id");
+            RaidKillCount = num(param, "raid_kill_count");
+            Uuid = text(param, "uuid");
+            var costume = get(param, "costume") as Dictionary<string, object>;
+            Costume = new CostumeData { Id = text(costume, "id"), Name = text(costume, "name") };
+            UserIcon = new UserIconData(list(param, "icon"));
+            IsAchievementClear = flag(param, "is_achievement_clear");
+            AchievementClearCount = num(param, "achievement_clear_count");
+            PresetList = new List<PresetData>();
+            foreach (Dictionary<string, object> preset in list(param, "preset"))
+            {
+                PresetList.Add(new PresetData(text(preset, "equip_weapon_id"), text(preset, "equip_bike_id")));
+            }
+            SetPresetNum = (int)num(param, "set_preset_num");
+            Tutorial = new TutorialData();
+            var tutorial = get(param, "tutorial") as Dictionary<string, object>;
+            if (tutorial != null)
+            {
+                Tutorial.IsForce = flag(tutorial, "is_force");
+                Tutorial.ForceProgress = (TutorialForceProgress)num(tutorial, "force_progress");
+                Tutorial.EquipMateriaId = text(tutorial, "equip_materia_id");
+            }
         }
         
         public string Id { get; set; }                  // ユーザーid(内部使用)
@@ -172,6 +234,19 @@ public partial class gv : UniqueComponent<gv>
         
         public partial class UserIconData : IAssetBundleIcon
         {
+            public UserIconData()
+            {
+            }
+
+            // The icon comes as a list holding one entry.
+            public UserIconData(List<object> param)
+            {
+                var icon = param != null && param.Count > 0 ? param[0] as Dictionary<string, object> : null;
+                Id = text(icon, "id");
+                Name = text(icon, "name");
+                AssetName = text(icon, "asset_bundle_name");
+            }
+
             public string Id { get; set; }
             public string Name { get; set; }
             public string AssetName { get; set; }
@@ -384,6 +459,20 @@ public partial class gv : UniqueComponent<gv>
         public LoginBonusData()
         {
         }
+
+        public LoginBonusData(Dictionary<string, object> param)
+        {
+            ItemType = (GameEnum.Item)num(param, "item_type");
+            ItemId = text(param, "item_id");
+            Name = text(param, "name");
+            Rarity = (Rarity)num(param, "rarity");
+            IconBackground = (IconBackground)num(param, "icon_background");
+            Count = num(param, "count");
+            Level = num(param, "level");
+            CompositionCount = num(param, "composition_count");
+            AssetName = text(param, "asset_bundle_name");
+            Footer = text(param, "footer");
+        }
         
         public GameEnum.Item ItemType { get; set; }
 
@@ -439,6 +528,13 @@ public partial class gv : UniqueComponent<gv>
     {
         public CampaignLoginBonusData()
         {
+        }
+
+        public CampaignLoginBonusData(Dictionary<string, object> param)
+        {
+            CampaignName = text(param, "campaign_name");
+            TodayBonus = new LoginBonusData(get(param, "today_bonus") as Dictionary<string, object>);
+            NextBonus = new LoginBonusData(get(param, "next_bonus") as Dictionary<string, object>);
         }
         
         public string CampaignName { get; set; }
@@ -500,6 +596,28 @@ public partial class gv : UniqueComponent<gv>
     {
         public InviteInfoData()
         {
+        }
+
+        public InviteInfoData(Dictionary<string, object> param)
+        {
+            InviteCount = num(param, "invite_count");
+            IsInputInviteCode = flag(param, "is_input_invite_code");
+            InputInviteCode = text(param, "input_invite_code");
+            InputInviteCordReward = new List<InputInviteCordRewardData>();
+            foreach (Dictionary<string, object> r in list(param, "input_invite_code_reward"))
+            {
+                InputInviteCordReward.Add(new InputInviteCordRewardData { ItemType = (GameEnum.Item)num(r, "item_type"), Name = num(r, "name"), Rarity = num(r, "rarity"), IconBackground = num(r, "icon_background"), AssetName = text(r, "asset_bundle_name"), Count = num(r, "count") });
+            }
+            InviteReward = new List<InviteRewardData>();
+            foreach (Dictionary<string, object> i in list(param, "invite_reward"))
+            {
+                var reward = new InviteRewardData { InviteCount = num(i, "invite_count"), Rewards = new List<InviteRewardData.RewardData>() };
+                foreach (Dictionary<string, object> r in list(i, "rewards"))
+                {
+                    reward.Rewards.Add(new InviteRewardData.RewardData { ItemType = (GameEnum.Item)num(r, "item_type"), Name = num(r, "name"), Rarity = num(r, "rarity"), IconBackground = num(r, "icon_background"), AssetName = text(r, "asset_bundle_name"), Count = num(r, "count") });
+                }
+                InviteReward.Add(reward);
+            }
         }
         
         public long InviteCount { get; set; }       // 他ユーザーを申請きした数
@@ -998,6 +1116,18 @@ public partial class gv : UniqueComponent<gv>
             DailyRankingStartRank = new List<long>();
             FirstHalfRankingStartRank = new List<long>();
         }
+
+        public RankingEventInfo(Dictionary<string, object> param) : this()
+        {
+            RankingEventState = (RankingEventState)num(param, "ranking_event_state");
+            foreach (object rank in list(param, "total_ranking_start_rank")) TotalRankingStartRank.Add(Convert.ToInt64(rank));
+            foreach (object rank in list(param, "daily_ranking_start_rank")) DailyRankingStartRank.Add(Convert.ToInt64(rank));
+            foreach (object rank in list(param, "first_half_ranking_start_rank")) FirstHalfRankingStartRank.Add(Convert.ToInt64(rank));
+            MyRanking = num(param, "my_ranking");
+            MyPoint = num(param, "my_point");
+            MyGroup = num(param, "my_group");
+            IsResultAnnouncement = flag(param, "is_result_announcement");
+        }
         
         public RankingEventState RankingEventState { get; set; }      // ランキングイベント状態
         
@@ -1058,6 +1188,22 @@ public partial class gv : UniqueComponent<gv>
         {
             public Quota()
             {
+            }
+
+            public Quota(Dictionary<string, object> param)
+            {
+                QuotaId = text(param, "quota_id");
+                QuotaCount = num(param, "quota_count");
+                QuotaCountTo = num(param, "quota_count_to");
+                Items = new List<QuotaItem>();
+                foreach (Dictionary<string, object> i in list(param, "items"))
+                {
+                    Items.Add(new QuotaItem { ItemId = text(i, "item_id"), ItemType = (GameEnum.Item)num(i, "item_type"), ItemName = text(i, "item_name"), ItemAssetBundleName = text(i, "item_asset_bundle_name"), ItemRarity = num(i, "item_rarity"), ItemIconBackground = (IconBackground)num(i, "item_icon_background"), ItemCount = num(i, "item_count") });
+                }
+                IsAchieved = flag(param, "is_achieved");
+                IsTargetAll = flag(param, "is_target_all");
+                TargetAllMessage = num(param, "target_all_message");
+                QuotaType = (QuotaType)num(param, "quota_type");
             }
 
             public string QuotaId { get; set; }
@@ -1251,6 +1397,14 @@ public partial class gv : UniqueComponent<gv>
     {
         public CustomEquipment()
         {
+        }
+
+        public CustomEquipment(Dictionary<string, object> param)
+        {
+            ItemType = (GameEnum.Item)num(param, "item_type");
+            Id = text(param, "id");
+            CustomType = (CustomExecuteType)num(param, "custom_type");
+            GilShortage = flag(param, "gil_shortage");
         }
 
         /** アイテム種別 */

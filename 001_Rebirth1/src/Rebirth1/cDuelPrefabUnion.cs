@@ -123,13 +123,13 @@ namespace Rebirth1
 						/// </summary>
 						public cDuelPrefabUnion(Rebirth1.GM.eCharaId cid, Rebirth1.GM.eBike bike, Rebirth1.GM.eWeapon weapon)
 						{
-								if (cid == Rebirth1.GM.eCharaId.Null) {
+								if (cid == Rebirth1.GM.eCharaId.None) {
 										cid = Rebirth1.GM.eCharaId.p001001;
 								}
-								if (bike == Rebirth1.GM.eBike.Null) {
+								if (bike == Rebirth1.GM.eBike.None) {
 										bike = Rebirth1.GM.eBike.b001001;
 								}
-								if (weapon == Rebirth1.GM.eWeapon.Null) {
+								if (weapon == Rebirth1.GM.eWeapon.None) {
 										weapon = Rebirth1.GM.eWeapon.w001001;
 								}
 								// Relies on enum names shaped as one letter plus two 3-digit

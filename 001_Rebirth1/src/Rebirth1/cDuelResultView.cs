@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Extensions;
 
 using Rebirth1.Common;
 using Rebirth1.Chase;
@@ -394,10 +393,10 @@ namespace Rebirth1
             // 4:Action ss[3]
             setupPanel1_Count2((mbRankBarParts2)(object)script1.m_ss[3], scores[4], scores[5], param.coolActionCount, param.niceActionCount);
 
-            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.TIME);
-            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.DAMAGED);
-            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.KILL);
-            setRankObj_s(script1.m_ss[3], GameEnum.EvaluationType.ACTION);
+            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.ClearTime);
+            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.DamagedRatio);
+            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.KillEnemyCount);
+            setRankObj_s(script1.m_ss[3], GameEnum.EvaluationType.CoolActionCount);
 
             // 5:Total
             setRankObj_gauge(script1.m_ss[5]);
@@ -428,9 +427,9 @@ namespace Rebirth1
             // 3:MaxDamage -
             setupPanel1_Count(script1.m_ss[2], scores[8], scores[9], param.maxDamage.ToString());
 
-            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.TIME);
-            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.DAMAGED);
-            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.DAMAGE_MAX);
+            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.ClearTime);
+            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.DamagedRatio);
+            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.MaxDamageValue);
 
             // 4:Total
             setRankObj_gauge(script1.m_ss[4]);
@@ -460,9 +459,9 @@ namespace Rebirth1
             // 3:Damaged ss[2]
             setupPanel1_Count(script1.m_ss[2], scores[2], scores[3], rate2.ToString());
 
-            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.KILL);
-            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.TARGET_DAMAGED);
-            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.DAMAGED);
+            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.KillEnemyCount);
+            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.EscortTargetDamagedRatio);
+            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.DamagedRatio);
             
             // 4:Total
             setRankObj_gauge(script1.m_ss[4]);
@@ -489,9 +488,9 @@ namespace Rebirth1
             // 3:Action ss[2]
             setupPanel1_Count2((mbRankBarParts2)(object)script1.m_ss[2], scores[4], scores[5], param.coolActionCount, param.niceActionCount);
 
-            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.SURVIVE);
-            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.KILL);
-            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.ACTION);
+            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.SurvivalDistance);
+            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.KillEnemyCount);
+            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.CoolActionCount);
 
             // 4:Total
             setRankObj_gauge(script1.m_ss[4]);
@@ -518,9 +517,9 @@ namespace Rebirth1
             // 3:Action ss[2]
             setupPanel1_Count2((mbRankBarParts2)(object)script1.m_ss[2], scores[4], scores[5], param.coolActionCount, param.niceActionCount);
 
-            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.TIME);
-            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.KILL);
-            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.ACTION);
+            setRankObj_s(script1.m_ss[0], GameEnum.EvaluationType.ClearTime);
+            setRankObj_s(script1.m_ss[1], GameEnum.EvaluationType.KillEnemyCount);
+            setRankObj_s(script1.m_ss[2], GameEnum.EvaluationType.CoolActionCount);
 
             // 4:Total
             setRankObj_gauge(script1.m_ss[4]);
@@ -732,42 +731,42 @@ namespace Rebirth1
             switch (type)
             {
                 // 時間
-                case GameEnum.EvaluationType.TIME:
+                case GameEnum.EvaluationType.ClearTime:
                     title = "Result_ClearTime";
                     break;
 
                 // プレイヤーのダメージ
-                case GameEnum.EvaluationType.DAMAGED:
+                case GameEnum.EvaluationType.DamagedRatio:
                     title = "Result_PlayerDamage";
                     break;
 
                 // Cool数
-                case GameEnum.EvaluationType.ACTION:
+                case GameEnum.EvaluationType.CoolActionCount:
                     title = "Result_CoolNum";
                     break;
 
                 // 倒した機体数
-                case GameEnum.EvaluationType.KILL:
+                case GameEnum.EvaluationType.KillEnemyCount:
                     title = "Result_KillNum";
                     break;
 
                 // 被弾ダメージ（旧）
-                case GameEnum.EvaluationType.DAMAGE:
+                case GameEnum.EvaluationType.ChainCount:
                     title = string.Empty;
                     break;
 
                 // 最大ダメージ量
-                case GameEnum.EvaluationType.DAMAGE_MAX:
+                case GameEnum.EvaluationType.MaxDamageValue:
                     title = "Result_DamageMax";
                     break;
 
                 // 護衛対象の被ダメージ（残量）
-                case GameEnum.EvaluationType.TARGET_DAMAGED:
+                case GameEnum.EvaluationType.EscortTargetDamagedRatio:
                     title = "Result_EscortDamage";
                     break;
 
                 // 生存距離
-                case GameEnum.EvaluationType.SURVIVE:
+                case GameEnum.EvaluationType.SurvivalDistance:
                     title = "Result_Survive";
                     break;
             }
@@ -775,15 +774,15 @@ namespace Rebirth1
             // For DAMAGE the title key is empty, and any type not listed leaves it null; both are
             // passed to Localization.Get as they are.
             script.m_title = changeText(script.m_title, 26, Localization.Get(title), eOriginIs.LEFT_MIDDLE);
-            if (type == GameEnum.EvaluationType.DAMAGED || type == GameEnum.EvaluationType.TARGET_DAMAGED)
+            if (type == GameEnum.EvaluationType.DamagedRatio || type == GameEnum.EvaluationType.EscortTargetDamagedRatio)
             {
                 script.m_sub = changeText(script.m_sub, 22, "[e#333333]%", eOriginIs.LEFT_MIDDLE);
             }
-            else if (type == GameEnum.EvaluationType.SURVIVE)
+            else if (type == GameEnum.EvaluationType.SurvivalDistance)
             {
                 script.m_sub = changeText(script.m_sub, 22, "[e#333333]m", eOriginIs.LEFT_MIDDLE);
             }
-            else if (type == GameEnum.EvaluationType.KILL)
+            else if (type == GameEnum.EvaluationType.KillEnemyCount)
             {
                 script.m_sub = changeText(script.m_sub, 22, "[e#333333]" + Localization.Get("Result_Body"), eOriginIs.LEFT_MIDDLE);
             }
@@ -868,28 +867,28 @@ namespace Rebirth1
             {
                 switch (list[i].Type)
                 {
-                    case GameEnum.EvaluationType.TIME:
+                    case GameEnum.EvaluationType.ClearTime:
                         is_time = true;
                         break;
-                    case GameEnum.EvaluationType.DAMAGED:
+                    case GameEnum.EvaluationType.DamagedRatio:
                         is_area = true;
                         break;
-                    case GameEnum.EvaluationType.ACTION:
+                    case GameEnum.EvaluationType.CoolActionCount:
                         is_action = true;
                         break;
-                    case GameEnum.EvaluationType.KILL:
+                    case GameEnum.EvaluationType.KillEnemyCount:
                         is_kill = true;
                         break;
-                    case GameEnum.EvaluationType.DAMAGE:
+                    case GameEnum.EvaluationType.ChainCount:
                         is_damage = true;
                         break;
-                    case GameEnum.EvaluationType.DAMAGE_MAX:
+                    case GameEnum.EvaluationType.MaxDamageValue:
                         is_bossdamaged = true;
                         break;
-                    case GameEnum.EvaluationType.TARGET_DAMAGED:
+                    case GameEnum.EvaluationType.EscortTargetDamagedRatio:
                         is_targetdamaged = true;
                         break;
-                    case GameEnum.EvaluationType.SURVIVE:
+                    case GameEnum.EvaluationType.SurvivalDistance:
                         is_survive = true;
                         break;
                 }
@@ -1267,7 +1266,7 @@ namespace Rebirth1
 
             bool isFirstClearReward = cMissionData.instance.clearCount <= 0 || (cRouletteRestart.isRestart && cMissionData.instance.clearCount == 1);
             // ITEM_00 means the mission defines no first-clear item, so nothing is shown.
-            bool isFirstClearRewardEquip = firstClearReward.ItemType != GameEnum.Item.ITEM_00;
+            bool isFirstClearRewardEquip = firstClearReward.ItemType != GameEnum.Item.None;
 
             if( !(isFirstClearReward && isFirstClearRewardEquip) )
             {

@@ -38,7 +38,7 @@ namespace Rebirth1
 			
 			private eMissionGoal m_Goal            		= eMissionGoal.ENEMY;
 			private cChaseGoalEnemy []m_TargetList 	  	= null;
-			private eDuelBoss m_BossID           		= eDuelBoss.ALAPIS;
+			private eDuelBoss m_BossID           		= eDuelBoss.None;
 			
 			private cTextObj m_CaptionTextGen    		= null;
 			private cTextObj m_DetailTextGen    		= null;

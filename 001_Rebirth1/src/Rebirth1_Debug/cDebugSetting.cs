@@ -370,7 +370,7 @@ namespace Rebirth1_Debug
 		public static eServerIs apiServerIs {
 			get { return m_apiServerIs; }
 			set {
-				if( (m_apiServerIs != value) && (value != eServerIs.NONE) ) {
+				if( (m_apiServerIs != value) && (value != eServerIs.MAX) ) {
 					m_apiServerIs = value;
 					string url = getApiServerUrl( value );
 					GameConfig.setConnectServerUrl( url );

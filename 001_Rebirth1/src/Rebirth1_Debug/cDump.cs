@@ -3,17 +3,6 @@ using System.Collections.Generic;
 
 namespace Rebirth1_Debug {
 	/// <summary>
-	/// セッティングのダンプインターフェース.
-	/// </summary>
-	public abstract class cDumpSettingsBase {
-		
-		/// <summary>
-		/// ダンプ出力.
-		/// </summary>
-		public abstract void OnGUI();
-	}
-
-	/// <summary>
 	/// アプリケーションセッティングダンプ.
 	/// </summary>
 	public class cDumpApplication : cDumpSettingsBase {

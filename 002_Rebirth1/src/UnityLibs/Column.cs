@@ -1,5 +1,4 @@
 using System.Linq.Expressions;
-using Rebirth1.DbContext;
 using UnityLibs;
 
 namespace UnityLibs

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GE2.Resources;
 using Rebirth1.Sys;
 
 namespace Rebirth1.GM

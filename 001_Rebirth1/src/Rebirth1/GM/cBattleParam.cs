@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Rebirth1;
-using Rebirth1.Model.Equipment;
 using Rebirth1.Network;
 using Rebirth1.Chase;
 using Rebirth1.Sys;
@@ -11,7 +10,7 @@ using Rebirth1_Debug;
 using Rebirth1.Common;
 
 using Rebirth1.Duel;
-using Rebirth1.Model.Mission;
+using static Rebirth1.Model.Mission;
 
 namespace Rebirth1.GM
 {
@@ -665,7 +664,7 @@ namespace Rebirth1.GM
                     for (int i = 0; i < len; i++) {
                         cMateria mat = weapon.getMateria(i);
                         if (mat == null) continue;
-                        if (mat.getID() == eMateria.Non) continue;
+                        if (mat.getID() == eMateria.None) continue;
                         cIconManager.RegistLoad(mat.getID());
                     }
                 }
@@ -677,7 +676,7 @@ namespace Rebirth1.GM
                 // 初回クリア報酬
                 RecommendItem recItem = mData.recommendFromFirstReward;
                 // recommendFromFirstReward is read without a null check, so it must always be set.
-                if (recItem.ItemType != GameEnum.Item.Non) {
+                if (recItem.ItemType != GameEnum.Item.None) {
                     cIconManager.RegistLoad(recItem.AssetName);
                 }
 
@@ -1561,7 +1560,7 @@ namespace Rebirth1.GM
                 TargetDamagedRate = targetDamagedRate,
                 SurvivalDistance = survivalDistance,
                 MaxDamage = maxDamage,
-                BossCauseOfDeath = bossCauseOfDeath,
+                BossCauseOfDeath = (GameEnum.CauseOfDeathType)bossCauseOfDeath,
                 OdoMeter = odoMeter,
                 GimicJumpCount = gimicJumpCount,
                 GimicSlideCount = gimicSlideCount,
@@ -1595,7 +1594,7 @@ namespace Rebirth1.GM
 		{
 			cMissionData mData = cMissionData.instance;
 			eBgmId bgmID = mData.bgmID;
-			if ( bgmID == eBgmId.None )
+			if ( bgmID == eBgmId.NONE )
 			{
 				// An explicit mission BGM wins. Otherwise boss missions use the boss track and the
 				// rest pick by time of day. Night also covers unknown conditions.
@@ -1886,7 +1885,7 @@ namespace Rebirth1.GM
                 if (num > 0) {
                     for (int i = 0; i < num; i++) {
                         cMateria mat = weapon.getMateria(i);
-                        if (mat != null && mat.getID() != eMateria.Non) {
+                        if (mat != null && mat.getID() != eMateria.None) {
 							m_startParams.Materia.Add( new StartParams.MateriaParams( mat ) );
                         }
                     }
@@ -1975,43 +1974,43 @@ namespace Rebirth1.GM
 			{
 				case eMissionGoal.BOSS:
 					{
-						addEvalParam(ret,GameEnum.EvaluationType.Time);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatBoss);
-						addEvalParam(ret,GameEnum.EvaluationType.BossLimitBreak);
+						addEvalParam(ret,GameEnum.EvaluationType.ClearTime);
+						addEvalParam(ret,GameEnum.EvaluationType.DamagedRatio);
+						addEvalParam(ret,GameEnum.EvaluationType.MaxDamageValue);
 					}
 					break;
 					
 				case eMissionGoal.CONVOY:
 					{
-						addEvalParam(ret,GameEnum.EvaluationType.ExplodeBonus);
-						addEvalParam(ret,GameEnum.EvaluationType.EscortDamage);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatBoss);
+						addEvalParam(ret,GameEnum.EvaluationType.ChainCount);
+						addEvalParam(ret,GameEnum.EvaluationType.EscortTargetDamagedRatio);
+						addEvalParam(ret,GameEnum.EvaluationType.DamagedRatio);
 					}
 					break;
 					
 				case eMissionGoal.SURVIVAL:
 					{
-						addEvalParam(ret,GameEnum.EvaluationType.EscortSurvival);
-						addEvalParam(ret,GameEnum.EvaluationType.ExplodeBonus);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatEnemy);
+						addEvalParam(ret,GameEnum.EvaluationType.SurvivalDistance);
+						addEvalParam(ret,GameEnum.EvaluationType.ChainCount);
+						addEvalParam(ret,GameEnum.EvaluationType.KillEnemyCount);
 					}
 					break;
 					
 				case eMissionGoal.COLLECT:
 					{
-						addEvalParam(ret,GameEnum.EvaluationType.Time);
-						addEvalParam(ret,GameEnum.EvaluationType.ExplodeBonus);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatEnemy);
+						addEvalParam(ret,GameEnum.EvaluationType.ClearTime);
+						addEvalParam(ret,GameEnum.EvaluationType.ChainCount);
+						addEvalParam(ret,GameEnum.EvaluationType.KillEnemyCount);
 					}
 					break;
 
 				case eMissionGoal.ENEMY:
 				default:
 					{
-						addEvalParam(ret,GameEnum.EvaluationType.Time);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatBoss);
-						addEvalParam(ret,GameEnum.EvaluationType.ExplodeBonus);
-						addEvalParam(ret,GameEnum.EvaluationType.DefeatEnemy);
+						addEvalParam(ret,GameEnum.EvaluationType.ClearTime);
+						addEvalParam(ret,GameEnum.EvaluationType.DamagedRatio);
+						addEvalParam(ret,GameEnum.EvaluationType.ChainCount);
+						addEvalParam(ret,GameEnum.EvaluationType.KillEnemyCount);
 					}
 					break;
 			}
@@ -2050,7 +2049,7 @@ namespace Rebirth1.GM
 			
 			switch (type)
 			{
-				case GameEnum.EvaluationType.Time:
+				case GameEnum.EvaluationType.ClearTime:
 				{
 					// Max is 180 or 240, because Range(3,5) gives 3 or 4. The score is from max/4
 					// up to max-1.
@@ -2059,14 +2058,14 @@ namespace Rebirth1.GM
 				}
 				break;
 					
-				case GameEnum.EvaluationType.DefeatEnemy:
+				case GameEnum.EvaluationType.KillEnemyCount:
 				{
 					maxScore = UnityEngine.Random.Range(10,20);
 					score = UnityEngine.Random.Range(maxScore/4,maxScore);
 				}
 				break;
 				
-				case GameEnum.EvaluationType.ExplodeBonus:
+				case GameEnum.EvaluationType.ChainCount:
 				{
 					// Max is 10..40 in steps of 10. With max 10 the score is 2..9.
 					maxScore = UnityEngine.Random.Range(1,5)*10;
@@ -2074,22 +2073,22 @@ namespace Rebirth1.GM
 				}
 				break;
 				
-				case GameEnum.EvaluationType.BossDamage:
+				case GameEnum.EvaluationType.CoolActionCount:
 				{
 					maxScore = UnityEngine.Random.Range(5,10)*10;
 					score = UnityEngine.Random.Range(maxScore/4,maxScore);
 				}
 				break;
 
-				case GameEnum.EvaluationType.BossLimitBreak:
+				case GameEnum.EvaluationType.MaxDamageValue:
 				{
 					maxScore = UnityEngine.Random.Range(5,10)*1000;
 					score = UnityEngine.Random.Range(maxScore/4,maxScore);
 				}
 				break;
 				
-				case GameEnum.EvaluationType.DefeatBoss:
-				case GameEnum.EvaluationType.EscortDamage:
+				case GameEnum.EvaluationType.DamagedRatio:
+				case GameEnum.EvaluationType.EscortTargetDamagedRatio:
 				{
 					maxScore = 100;
 					// The score is 0..99, never a full 100.
@@ -2097,7 +2096,7 @@ namespace Rebirth1.GM
 				}
 				break;
 					
-				case GameEnum.EvaluationType.EscortSurvival:
+				case GameEnum.EvaluationType.SurvivalDistance:
 				{
 					maxScore = UnityEngine.Random.Range(10,20)*100;
 					score = UnityEngine.Random.Range(maxScore/4,maxScore);
@@ -2678,9 +2677,9 @@ namespace Rebirth1.GM
 			switch (attr)
 			{
 			case GameEnum.ElementAttribute.Weak: return dmgCoefficientElementWeak;
-			case GameEnum.ElementAttribute.Resist: return dmgCoefficientElementResist;
+			case GameEnum.ElementAttribute.Strong: return dmgCoefficientElementResist;
 			case GameEnum.ElementAttribute.Invalid: return dmgCoefficientElementInvalid;
-			case GameEnum.ElementAttribute.Absorb: return dmgCoefficientElementAbsorb;
+			case GameEnum.ElementAttribute.Absorption: return dmgCoefficientElementAbsorb;
 			default: break;
 			}
 			return dmgCoefficientElementNormal;

@@ -29,10 +29,10 @@ namespace Rebirth1.GM
 		public cIngredientBox()
 		{
 			// チュートリアル終了時点で武器を獲得させるために、初期値を設定しておく.
-			m_Gottens[(int)eIngredient.I0020] = true;
+			m_Gottens[(int)eIngredient.TentacleOfBloodTaste] = true;
 			
 			// W0001 初期武器を作成済みとする.
-			m_WeaponCreateds[(int)eWeaponRecipe.W0001] = true;
+			m_WeaponCreateds[(int)eWeaponRecipe.w001001] = true;
 			
 			// 容量を多めに確保する.
 			m_List.Capacity = 1024;

@@ -109,7 +109,7 @@ namespace Rebirth1.GM
 		
 		public static string getName( eIngredient id )
 		{
-			if( id == eIngredient.NONE ){
+			if( id == eIngredient.None ){
 				return string.Empty;
 			}
 			// Builds the localization key from the id padded to four digits, e.g. id 20 gives

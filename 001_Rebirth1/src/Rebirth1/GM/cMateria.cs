@@ -211,7 +211,7 @@ namespace Rebirth1.GM
 		public Duel.eRarity getRarity()
 		{
 			if( m_materia != null ){
-				return m_materia.Rarity;
+				return (Duel.eRarity)m_materia.Rarity;
 			}
 			return (Duel.eRarity)Duel.cMateriaDB.getRarity( m_ID );
 		}
@@ -515,23 +515,23 @@ namespace Rebirth1.GM
 		public static eMateriaActionKind _getMaterialActionKind( GameEnum.MateriaEffectType effectType )
 		{
 			switch( effectType ){
-			case GameEnum.MateriaEffectType.Physical:
-			case GameEnum.MateriaEffectType.Magical:
-			case GameEnum.MateriaEffectType.Cure:
+			case GameEnum.MateriaEffectType.Damage:
+			case GameEnum.MateriaEffectType.Absorption:
+			case GameEnum.MateriaEffectType.Heal:
 				return eMateriaActionKind.ATTACK_CURE;
 
-			case GameEnum.MateriaEffectType.Protect:
+			case GameEnum.MateriaEffectType.MateriaStrengthen:
 				return eMateriaActionKind.ASSIST;
 			
-			case GameEnum.MateriaEffectType.All:
-			case GameEnum.MateriaEffectType.Single:
+			case GameEnum.MateriaEffectType.JoinOverAll:
+			case GameEnum.MateriaEffectType.JoinRepeat:
 				return eMateriaActionKind.CONNECT;
 
-			case GameEnum.MateriaEffectType.Element:
-			case GameEnum.MateriaEffectType.Slow:
-			case GameEnum.MateriaEffectType.Barrier:
-			case GameEnum.MateriaEffectType.Haste:
-			case GameEnum.MateriaEffectType.MagicBarrier:
+			case GameEnum.MateriaEffectType.DebuffParalysis:
+			case GameEnum.MateriaEffectType.DebuffDark:
+			case GameEnum.MateriaEffectType.DebuffAnger:
+			case GameEnum.MateriaEffectType.DebuffSadness:
+			case GameEnum.MateriaEffectType.DebuffSlience:
 			case GameEnum.MateriaEffectType.None:
 				return eMateriaActionKind.ASSIST;
 			}

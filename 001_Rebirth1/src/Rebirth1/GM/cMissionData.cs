@@ -553,16 +553,16 @@ namespace Rebirth1.GM
                         // duelBoss keeps its earlier value.
                         goal = eMissionGoal.BOSS;
                         return;
-                    case GameEnum.MissionConditionType.Convoy:
+                    case GameEnum.MissionConditionType.Escort:
                         goal = eMissionGoal.CONVOY;
                         return;
-                    case GameEnum.MissionConditionType.TimeLimit:
+                    case GameEnum.MissionConditionType.ClearTime:
                         goal = eMissionGoal.TIMELIMIT;
                         return;
-                    case GameEnum.MissionConditionType.Survival:
+                    case GameEnum.MissionConditionType.Range:
                         goal = eMissionGoal.SURVIVAL;
                         return;
-                    case GameEnum.MissionConditionType.Arrival:
+                    case GameEnum.MissionConditionType.Sweep:
                         goal = eMissionGoal.ARRIVAL2;
                         return;
                 }
@@ -617,7 +617,7 @@ namespace Rebirth1.GM
                 for (int i = 0; i < wp.Length; i++)
                 {
                     var element = getElement(wp[i]);
-                    if (element != GameEnum.Element.NONE)
+                    if (element != GameEnum.Element.None)
                     {
                         if (i < 3)
                         {
@@ -831,7 +831,7 @@ namespace Rebirth1.GM
                 {
                     case eRewardType.Materia: ret.setMateria((eMateria)id); break;
                     case eRewardType.Ingredient: ret.setIngredient((eIngredient)id, num); break;
-                    case eRewardType.Bike: ret.setParam(GameEnum.Item.Bike, id, GameEnum.Rarity.NORMAL, num); break;
+                    case eRewardType.Bike: ret.setParam(GameEnum.Item.Bike, id, GameEnum.Rarity.N, num); break;
                 }
                 return ret;
             }

@@ -1,6 +1,5 @@
 using Rebirth1.Duel;
 using Rebirth1.Sys;
-using MerlinHH;
 using Rebirth1_Debug;
 
 namespace Rebirth1.GM
@@ -77,7 +76,7 @@ namespace Rebirth1.GM
     /// </summary>
     public void setMateria( cMateria materia )
     {
-      ItemType = GameEnum.Item.MATERIA;
+      ItemType = GameEnum.Item.Materia;
       ID = (int)materia.getID();
       Number = 1;
       Materia = materia;
@@ -85,7 +84,7 @@ namespace Rebirth1.GM
 
     public void setIngredient( eIngredient id, int num )
     {
-      ItemType = GameEnum.Item.INGREDIENT;
+      ItemType = GameEnum.Item.Material;
       ID = (int)id;
       Ingredient = new cIngredientDB( id );
       Number = num;
@@ -100,7 +99,7 @@ namespace Rebirth1.GM
 
     public void setWeapon( cWeapon wp )
     {
-      ItemType = GameEnum.Item.WEAPON;
+      ItemType = GameEnum.Item.Weapon;
       ID = (int)wp.getID();
       Number = 1;
       Weapon = wp;
@@ -251,17 +250,16 @@ namespace Rebirth1.GM
     {
       switch ( id )
       {
-        case GameEnum.Item.MATERIA:     return eRewardType.Materia;
-        case GameEnum.Item.INGREDIENT:  return eRewardType.Ingredient;
-        case GameEnum.Item.BIKE:        return eRewardType.Bike;
-        case GameEnum.Item.WEAPON:      return eRewardType.Weapon;
-        case GameEnum.Item.GIL:         return eRewardType.Gil;
-        case GameEnum.Item.GEM:         return eRewardType.Gem;
-        case GameEnum.Item.COSTUME:     return eRewardType.Costume;
-        case GameEnum.Item.ICON:        return eRewardType.Icon;
-        case GameEnum.Item.MATERIAL:    return eRewardType.Material;
-        case GameEnum.Item.SUPPORTER:   return eRewardType.Supporter;
-        case GameEnum.Item.ACHIME_POINT: return eRewardType.AchievementPoint;
+        case GameEnum.Item.Materia:     return eRewardType.Materia;
+        case GameEnum.Item.Bike:        return eRewardType.Bike;
+        case GameEnum.Item.Weapon:      return eRewardType.Weapon;
+        case GameEnum.Item.Gil:         return eRewardType.Gil;
+        case GameEnum.Item.Crystal:         return eRewardType.Gem;
+        case GameEnum.Item.Costume:     return eRewardType.Costume;
+        case GameEnum.Item.Icon:        return eRewardType.Icon;
+        case GameEnum.Item.Material:    return eRewardType.Material;
+        case GameEnum.Item.Supporter:   return eRewardType.Supporter;
+        case GameEnum.Item.AchievementPoint: return eRewardType.AchievementPoint;
         default: break;
       }
       return eRewardType.None;

@@ -1,5 +1,4 @@
 using Rebirth1.Network;
-using MerlinHH;
 
 namespace Rebirth1.GM
 {

@@ -19,7 +19,7 @@ namespace Rebirth1.GM
     public cSupportSkill( SupporterSkill sk )
     {
       m_supporterSkill = sk;
-      id = sk.SkillType;
+      id = (eSupportSkill)sk.SkillType;
       value = sk.EffectValue;
       name = Localization.Get(sk.Name);
       assetName = sk.AssetName;

@@ -341,16 +341,16 @@ namespace Rebirth1.GM
         public static eWeaponSkill getMateriaAttackSkill( Element element )
         {
             switch( element ) {
-            case Element.FIRE:     return eWeaponSkill.FireMateriaAtkUp;
-            case Element.THUNDER:  return eWeaponSkill.ThunderMateriaAtkUp;
-            case Element.FREEZE:   return eWeaponSkill.FreezeMateriaAtkUp;
-            case Element.EARTH:    return eWeaponSkill.EarthMateriaAtkUp;
-            case Element.POISON:   return eWeaponSkill.PoisonMateriaAtkUp;
-            case Element.GRAVITY:  return eWeaponSkill.GravityMateriaAtkUp;
-            case Element.WATER:    return eWeaponSkill.WaterMateriaAtkUp;
-            case Element.AIR:      return eWeaponSkill.AirMateriaAtkUp;
-            case Element.HOLY:     return eWeaponSkill.HolyMateriaAtkUp;
-            case Element.NONE:     return eWeaponSkill.NoneMateriaAtkUp;
+            case Element.Fire:     return eWeaponSkill.FireMateriaAtkUp;
+            case Element.Thunder:  return eWeaponSkill.ThunderMateriaAtkUp;
+            case Element.Freeze:   return eWeaponSkill.FreezeMateriaAtkUp;
+            case Element.Earth:    return eWeaponSkill.EarthMateriaAtkUp;
+            case Element.Poison:   return eWeaponSkill.PoisonMateriaAtkUp;
+            case Element.Gravity:  return eWeaponSkill.GravityMateriaAtkUp;
+            case Element.Water:    return eWeaponSkill.WaterMateriaAtkUp;
+            case Element.Air:      return eWeaponSkill.AirMateriaAtkUp;
+            case Element.Holy:     return eWeaponSkill.HolyMateriaAtkUp;
+            case Element.None:     return eWeaponSkill.NoneMateriaAtkUp;
             }
             return eWeaponSkill.None;
         }

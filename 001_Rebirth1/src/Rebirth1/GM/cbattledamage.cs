@@ -206,7 +206,7 @@ namespace Rebirth1.GM
 			// 吸収属性判定
 			bool nodmg = false;
 			if (el >= 0 && el < ELEMENT_SIZE) {
-				nodmg = (dp.elementAtr[el] == ElementAttribute.ABSORB);
+				nodmg = (dp.elementAtr[el] == ElementAttribute.Absorption);
 			}
 			// 物理
 			float dmgPhysic = ap.physicPow - dp.physicPow;
@@ -235,7 +235,7 @@ namespace Rebirth1.GM
 					dmgElement += dmgEl;
 
 				// 属性チェック
-				if (!nodmg && el < 0 && ap_exPow > 0.0f && elAtr == ElementAttribute.ABSORB)
+				if (!nodmg && el < 0 && ap_exPow > 0.0f && elAtr == ElementAttribute.Absorption)
 					nodmg = true;
 			}
 

@@ -28,53 +28,53 @@ namespace Rebirth1.Map
 			 Name = "なし"
 			 }
 					, new cMapData{
-				Name = "ミッドガル:昼", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.DAY}
+				Name = "ミッドガル:昼", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.Daytime}
 					, new cMapData{
-				Name = "ミッドガル:夕", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.SUNSET}
+				Name = "ミッドガル:夕", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "ミッドガル:夜", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.NIGHT}
+				Name = "ミッドガル:夜", Location = (int)eLocation.URBAN , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "コスモキャニオン:昼", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.DAY}
+				Name = "コスモキャニオン:昼", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "コスモキャニオン:夕", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.SUNSET}
+				Name = "コスモキャニオン:夕", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "コスモキャニオン:夜", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.NIGHT}
+				Name = "コスモキャニオン:夜", Location = (int)eLocation.CAMYON , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "北の大空洞:昼", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.DAY}
+				Name = "北の大空洞:昼", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "北の大空洞:夕", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.SUNSET}
+				Name = "北の大空洞:夕", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "北の大空洞:夜", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.NIGHT}
+				Name = "北の大空洞:夜", Location = (int)eLocation.ICE , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "ウータイ山道:昼", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.DAY}
+				Name = "ウータイ山道:昼", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "ウータイ山道:夕方", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.SUNSET}
+				Name = "ウータイ山道:夕方", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "ウータイ山道:夜", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.NIGHT}
+				Name = "ウータイ山道:夜", Location = (int)eLocation.WUTAI , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "コレル:昼", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.DAY}
+				Name = "コレル:昼", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "コレル:夕", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.SUNSET}
+				Name = "コレル:夕", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "コレル:夜", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.NIGHT}
+				Name = "コレル:夜", Location = (int)eLocation.DESERT , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "アイシクルロッジ:昼", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.DAY}
+				Name = "アイシクルロッジ:昼", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "アイシクルロッジ:夕方", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.SUNSET}
+				Name = "アイシクルロッジ:夕方", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "アイシクルロッジ:夜", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.NIGHT}
+				Name = "アイシクルロッジ:夜", Location = (int)eLocation.SNOW , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "忘れらるる都:昼", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.DAY}
+				Name = "忘れらるる都:昼", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "忘れらるる都:夕方", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.SUNSET}
+				Name = "忘れらるる都:夕方", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "忘れらるる都:夜", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.NIGHT}
+				Name = "忘れらるる都:夜", Location = (int)eLocation.FOREST , Condition = (int)eMapCondition.Night}
 						, new cMapData{
-				Name = "ゴールドソーサー:昼", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.DAY}
+				Name = "ゴールドソーサー:昼", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.Daytime}
 						, new cMapData{
-				Name = "ゴールドソーサー:夕方", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.SUNSET}
+				Name = "ゴールドソーサー:夕方", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.Evening}
 						, new cMapData{
-				Name = "ゴールドソーサー:夜", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.NIGHT}
+				Name = "ゴールドソーサー:夜", Location = (int)eLocation.GOLDSAUCER , Condition = (int)eMapCondition.Night}
 						, new cMapData{
 				Name = "【終端】"}
 		};

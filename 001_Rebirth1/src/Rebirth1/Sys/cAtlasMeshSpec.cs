@@ -42,7 +42,7 @@ public class cAtlasMeshSpec {
 
 	public bool tile {
 		set {
-			type = value ? eMeshType.TILE : eMeshType.NORMAL;
+			type = value ? eMeshType.TILE : eMeshType.RECT;
 		}
 	}
 

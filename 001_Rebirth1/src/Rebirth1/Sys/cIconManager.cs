@@ -689,7 +689,7 @@ namespace Rebirth1.Sys
         /// </summary>
         public static eIcon getIcon(string name)
         {
-            int max = (int)eIcon.NUM;
+            int max = (int)eIcon.MAX;
 
             for(int i=0; i<max; i++)
             {
@@ -783,7 +783,7 @@ namespace Rebirth1.Sys
 		// バンドルからアイコンを取得
 		public static bool GetIconId(string assetName, out eIcon icon, out int id)
 		{
-			uint max = (uint)eIcon.NUM;
+			uint max = (uint)eIcon.MAX;
 			for (int idx = 0; idx < max; idx++) {
 				icon = (eIcon)idx;
 				string prefix = getPrefix (icon);

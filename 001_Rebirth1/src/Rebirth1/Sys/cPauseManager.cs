@@ -7,7 +7,6 @@ using Rebirth1.Model;
 using Rebirth1.GM;
 using Rebirth1.Custom;
 using Rebirth1.Network;
-using Rebirth1.GUI;
 using Rebirth1.Chase;
 
 namespace Rebirth1.Sys {
@@ -143,7 +142,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 		cVoice.PauseAll( false );
 
 		mbPauseMenuPanel menuScript = m_menu.obj.GetComponent<mbPauseMenuPanel>();
-		cSe.PlayOneShot( menuScript.m_Se[(int)mbPauseMenuPanel.eSe.OPEN] );
+		cSe.PlayOneShot( menuScript.m_Se[(int)mbPauseMenuPanel.eSe.Pause] );
 
 		setGUIVisible( false );
 		setIconVisible( false );
@@ -182,7 +181,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 			case ePauseMenu.PLAY:
 				break;
 			case ePauseMenu.RETIRE:
-				cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.CHANGE_PAGE ] );
+				cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.General ] );
 				bool finish = false;
 				bool cancel = false;
 				while( finish == false && cancel == false ){
@@ -210,7 +209,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 	
 					switch( sel2 ){
 					case ePauseRetire.DECIDE:
-						cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.DECIDE ] );
+						cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.Yes ] );
 						// With isCCSMenu false the retire request is skipped and the scene changes
 						// at once. Otherwise the server request runs and the coroutine waits for
 						// its callback.
@@ -237,7 +236,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 						break;
 					case ePauseRetire.CANCEL:
 					default:
-						cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.CANCEL ] );
+						cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.No ] );
 						cancel = true;
 						break;
 					}
@@ -246,7 +245,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 				if( finish == true ) break;
 				continue;
 			case ePauseMenu.CONFIG:// ゲーム環境設定
-				cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.CHANGE_PAGE ] );
+				cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.General ] );
 				m_icon.setBackVisible(false);
 				cButtonReceiver.PushLayer();
 				m_icon.setBackVisible(true);
@@ -264,7 +263,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 						break;
 					}
 					sel_config = m_config.select;
-				}while( sel_config == ePauseConfig.NONE );
+				}while( sel_config == ePauseConfig.None );
 				m_config.end();
 				cButtonReceiver.PopLayer();
 			
@@ -272,7 +271,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 				case ePauseConfig.MissionContinue:
 					break;
 				case ePauseConfig.ReturnPause:
-					cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.RETURN ] );
+					cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.Back ] );
 					continue;
 				default:
 					break;
@@ -288,7 +287,7 @@ public class cPauseManager : RetireMissionListener.IEventListener
 		// the order is kept as written.
 		cSe.PauseAll( true );
 		cVoice.PauseAll( true );
-		cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.CHANGE_PAGE ] );
+		cSe.PlayOneShot( menuScript.m_Se[ (int)mbPauseMenuPanel.eSe.General ] );
 
 		fadeIn();
 		// changeToIcon sets the state back to ICON or DISABLE; update() then restores time once

@@ -38,7 +38,7 @@ namespace Rebirth1.Sys
 		public static void Setup()
 		{
 			s_sysMemory = getSysMemory();
-			isSupportGyro = SystemInfo.supportsGyroscope;
+			isSupportGyro = UnityEngine.SystemInfo.supportsGyroscope;
 			isFastBloom = false;
 			isHalfResolution = false;
 			// マラソン再起動回数のリセットチェック
@@ -48,7 +48,7 @@ namespace Rebirth1.Sys
 		
 		private static eSysMemory getSysMemory()
 		{
-			int sysMem = SystemInfo.systemMemorySize;
+			int sysMem = UnityEngine.SystemInfo.systemMemorySize;
 			if(sysMem <= 512)		{	return eSysMemory._512M;	}
 			else if(sysMem <= 1024)	{	return eSysMemory._1G;		}
 			else					{	return eSysMemory._2G;		}
@@ -69,7 +69,7 @@ namespace Rebirth1.Sys
 				return;
 			}
 			
-			if(checkWhiteList(ta.text, SystemInfo.deviceModel)) {
+			if(checkWhiteList(ta.text, UnityEngine.SystemInfo.deviceModel)) {
 				isFastBloom = true;
 			}
 		}
@@ -84,7 +84,7 @@ namespace Rebirth1.Sys
 				return;
 			}
 			
-			if(checkWhiteList(ta.text, SystemInfo.deviceModel)) {
+			if(checkWhiteList(ta.text, UnityEngine.SystemInfo.deviceModel)) {
 				isHalfResolution = true;
 			}
 		}

@@ -62,6 +62,13 @@ namespace Rebirth1.Model
             set;
         }
 
+        public static Achievement createAchievement(Dictionary<string, object> param)
+        {
+            var achievement = new Achievement();
+            achievement.deserialize(achievement.toRecord(param));
+            return achievement;
+        }
+
         protected override void setSchema(List<UnityLibs.Schema> param)
         {
             var schemas = new List<UnityLibs.Schema>();

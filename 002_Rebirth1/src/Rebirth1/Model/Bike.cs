@@ -352,6 +352,13 @@ namespace Rebirth1.Model
 			return data;
 		}
 
+		public static Bike createBike(Dictionary<string, object> param)
+		{
+			var bike = new Bike();
+			bike.deserialize(bike.toRecord(param));
+			return bike;
+		}
+
 		/// <summary>
 		/// Column names here must match those written by serialize and read by deserialize. The
 		/// numbered columns are appended after the fixed list, counting from 1.

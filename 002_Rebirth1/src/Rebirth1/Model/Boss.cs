@@ -61,6 +61,13 @@ namespace Rebirth1.Model
 			ElementAttribute = new GameEnum.ElementAttribute[ElementCount];
 		}
 
+		public static Boss create(Dictionary<string, object> param)
+		{
+			var boss = new Boss();
+			boss.deserialize(boss.toRecord(param));
+			return boss;
+		}
+
 		protected override void setSchema (List<Schema> param)
 		{
 			List<Schema> list = new List<Schema> {

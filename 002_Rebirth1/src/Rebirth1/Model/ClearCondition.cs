@@ -31,6 +31,13 @@ namespace Rebirth1.Model
 		{
 		}
 
+		public static ClearCondition createClearCondition(Dictionary<string, object> param)
+		{
+			var clearCondition = new ClearCondition();
+			clearCondition.deserialize(clearCondition.toRecord(param));
+			return clearCondition;
+		}
+
 		protected override void setSchema (List<Schema> param)
 		{	
 			List<Schema> list = new List<Schema> {

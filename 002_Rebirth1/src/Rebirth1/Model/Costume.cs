@@ -30,6 +30,13 @@ namespace Rebirth1.Model
 		{
 		}
 
+		public static Costume createCostume(Dictionary<string, object> param)
+		{
+			var costume = new Costume();
+			costume.deserialize(costume.toRecord(param));
+			return costume;
+		}
+
 		protected override void setSchema (List<Schema> param)
 		{	
 			List<Schema> list = new List<Schema> {

@@ -52,6 +52,13 @@ namespace Rebirth1.Model
 			MissionIds = new string[Mission_Count];
 		}
 
+		public static DailyMissionChapter createDailyMissionChapter(Dictionary<string, object> param)
+		{
+			var dailyMissionChapter = new DailyMissionChapter();
+			dailyMissionChapter.deserialize(dailyMissionChapter.toRecord(param));
+			return dailyMissionChapter;
+		}
+
 		protected override void setSchema (List<Schema> param)
 		{	
 			List<Schema> list = new List<Schema>
@@ -141,12 +148,12 @@ namespace Rebirth1.Model
 			// Whole days since StartDate, modulo TotalCycle, give a 0-based day. For example, 10
 			// days in with TotalCycle 7 gives 3. A TotalCycle of 0 yields -1 and avoids division
 			// by zero.
-			long currentCycleIndex = TotalCycle == 0 ? -1 : (long)(R1D.I.Now.DateTimeNow - StartDate).TotalDays % TotalCycle;
-			if (StartDate <= R1D.I.Now.DateTimeNow && R1D.I.Now.DateTimeNow <= EndDate)
+			long currentCycleIndex = TotalCycle == 0 ? -1 : (long)(gv.Instance.Now.DateTimeNow - StartDate).TotalDays % TotalCycle;
+			if (StartDate <= gv.Instance.Now.DateTimeNow && gv.Instance.Now.DateTimeNow <= EndDate)
 			{
 				// The window compares time of day only. If StartTime is later than EndTime, this
 				// never matches.
-				if (StartTime <= R1D.I.Now.DateTimeNow.TimeOfDay && R1D.I.Now.DateTimeNow.TimeOfDay <= EndTime)
+				if (StartTime <= gv.Instance.Now.DateTimeNow.TimeOfDay && gv.Instance.Now.DateTimeNow.TimeOfDay <= EndTime)
 				{
 					// CycleIndex is 1-based, so a stored value of 4 matches day 3 of the cycle.
 					if (CycleIndex - 1 == currentCycleIndex)

@@ -63,6 +63,11 @@ namespace Rebirth1.Model
         /// <value>The kill date time.</value>
         public DateTime KillDateTime { get; set; }
 
+        public EndRaid(Dictionary<string, object> param) : this()
+        {
+            deserialize(toRecord(param));
+        }
+
         /// <summary>
         /// Sets the schema.
         /// </summary>

@@ -137,6 +137,13 @@ namespace Rebirth1.Model
         /// <value>The entry identifier.</value>
         public string EntryId { get; set; }
 
+        public static Enemy createEnemy(Dictionary<string, object> param)
+        {
+            var enemy = new Enemy();
+            enemy.deserialize(enemy.toRecord(param));
+            return enemy;
+        }
+
         /// <summary>
         /// Sets the schema.
         /// </summary>

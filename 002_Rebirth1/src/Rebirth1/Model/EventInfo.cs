@@ -161,6 +161,13 @@ namespace Rebirth1.Model
         /// <value>The name of the ranking result campaign asset.</value>
         public string RankingResultCampaignAssetName { get; set; }
         
+        public static EventInfo createEventInfo(Dictionary<string, object> param)
+        {
+            var eventInfo = new EventInfo();
+            eventInfo.deserialize(eventInfo.toRecord(param));
+            return eventInfo;
+        }
+
         /// <summary>
         /// Sets the schema.
         /// </summary>

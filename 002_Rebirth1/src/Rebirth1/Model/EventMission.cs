@@ -35,6 +35,13 @@ namespace Rebirth1.Model
             }
         }
 
+        public static EventMission createEventMission(Dictionary<string, object> param)
+        {
+            var eventMission = new EventMission();
+            eventMission.deserialize(eventMission.toRecord(param));
+            return eventMission;
+        }
+
         /// <summary>
         /// The incoming list is ignored and a fixed column set is passed to the base instead.
         /// Column names here must match the keys used in serialize and deserialize.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityLibs;
 using MiniJSON;
-using Rebirth1.UIControl;
 
 namespace Rebirth1.Model
 {
@@ -26,6 +25,13 @@ namespace Rebirth1.Model
             get;
             set;
         }
+        public static Friend createFriend(Dictionary<string, object> param)
+        {
+            var friend = new Friend();
+            friend.deserialize(friend.toRecord(param));
+            return friend;
+        }
+
         /// <summary>
         /// This override replaces the base schema with its own columns and passes them on through
         /// base.setSchema.
@@ -103,6 +109,13 @@ namespace Rebirth1.Model
             get;
             set;
         }
+        public static FriendRequest createFriendRequest(Dictionary<string, object> param)
+        {
+            var friendRequest = new FriendRequest();
+            friendRequest.deserialize(friendRequest.toRecord(param));
+            return friendRequest;
+        }
+
         protected override void setSchema(List<Schema> param)
         {
             List<Schema> sc = new List<Schema>();

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityLibs;
 using MiniJSON;
-using Rebirth1.UIControl;
 
 namespace Rebirth1.Model
 {
@@ -63,6 +62,13 @@ namespace Rebirth1.Model
         public GameEnum.Item ItemType { get; set; }
         public string MasterId { get; set; }
         public List<SaleDate> SaleDates { get; set; }
+
+        public static GemExchange create(Dictionary<string, object> param)
+        {
+            var gemExchange = new GemExchange();
+            gemExchange.deserialize(gemExchange.toRecord(param));
+            return gemExchange;
+        }
 
         protected override void setSchema(List<Schema> param)
         {

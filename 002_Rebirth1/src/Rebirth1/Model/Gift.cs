@@ -99,6 +99,13 @@ namespace Rebirth1.Model
 			get;
 		}
 
+		public static Gift createGift(Dictionary<string, object> param)
+		{
+			var gift = new Gift();
+			gift.deserialize(gift.toRecord(param));
+			return gift;
+		}
+
 		/// <summary>
 		/// Numeric fields such as count, level and item_type are stored as TEXT and parsed back
 		/// with long.Parse, so a stored value that is not a whole number throws on load. Only
@@ -157,7 +164,7 @@ namespace Rebirth1.Model
 			Name = (string)param["name"];
 			Rarity = (GameEnum.Rarity)param["rarity"];
 			// Rows with no icon_background value fall back to None rather than failing the cast.
-			IconBackground = param.ContainsKey("icon_background")? (GameEnum.IconBackground)param["icon_background"] : GameEnum.IconBackground.None;
+			IconBackground = param.ContainsKey("icon_background")? (GameEnum.IconBackground)param["icon_background"] : default(GameEnum.IconBackground);
 			Count = long.Parse((string)param["count"]);
 			ItemType = (GameEnum.Item)long.Parse((string)param["item_type"]);
 			// Rows without level load as level 1, and rows without composition_count load as 0.

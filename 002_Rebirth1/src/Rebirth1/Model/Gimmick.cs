@@ -113,6 +113,13 @@ namespace Rebirth1.Model
 		/// </summary>
 		public const int Param_Count = 3;
 
+		public static Gimmick createGimmick(Dictionary<string, object> param)
+		{
+			var gimmick = new Gimmick();
+			gimmick.deserialize(gimmick.toRecord(param));
+			return gimmick;
+		}
+
 		protected override void setSchema(List<Schema> param)
 		{
 			List<Schema> param_schema = new List<Schema>();

@@ -48,6 +48,13 @@ namespace Rebirth1.Model
 			get;
 		}
 		
+		public static Information createInformation(Dictionary<string, object> param)
+		{
+			var information = new Information();
+			information.deserialize(information.toRecord(param));
+			return information;
+		}
+
 		protected override void setSchema(List<Schema> param)
 		{
 			List<Schema> param_schema = new List<Schema>();

@@ -98,6 +98,13 @@ namespace Rebirth1.Model
         /// </summary>
         public long EffectValue { get; set; }
 
+        public static Item createItem(Dictionary<string, object> param)
+        {
+            var item = new Item();
+            item.deserialize(item.toRecord(param));
+            return item;
+        }
+
         /// <summary>
         /// スキーマ設定
         /// </summary>

@@ -123,6 +123,13 @@ namespace Rebirth1.Model{
 			SameKindMateriaIdList = new List<string> ();
 		}
 
+		public static Materia createMateria(Dictionary<string, object> param)
+		{
+			var materia = new Materia();
+			materia.deserialize(materia.toRecord(param));
+			return materia;
+		}
+
 		/// <summary>
 		/// Most numbers are stored as TEXT and read back with long.Parse, while flags are INTEGER
 		/// 0/1. serialize and deserialize must use the same types for each column.

@@ -142,6 +142,11 @@ namespace Rebirth1.Model {
     public List<LotteryReward> LotteryRewards { get; set; }
     public List<string> ClearRewards { get; set; }
 
+    public Mission(Dictionary<string, object> param)
+    {
+      deserialize(toRecord(param));
+    }
+
     /// <summary>
     /// Every column is declared TEXT, including numbers and enums. serialize writes them all as
     /// strings, and deserialize parses them back. Only "id" is the primary key.

@@ -56,6 +56,28 @@ namespace Rebirth1.Model
         
         public abstract List<Column> serialize();
         
+        /// <summary>
+        /// Turns a row from the server into the record the database gives back, so deserialize
+        /// reads both alike: flags as 1/0, INTEGER columns as int, nested data as JSON text and
+        /// everything else as text.
+        /// </summary>
+        protected Hashtable toRecord(Dictionary<string, object> param) {
+            var record = new Hashtable();
+            foreach (var pair in param) {
+                object value = pair.Value is bool ? ((bool)pair.Value ? 1 : 0) : pair.Value;
+                Schema schema = Schemas.Find((x) => x.Name == pair.Key);
+                if (value is IList || value is IDictionary) {
+                    value = Json.Serialize(value);
+                } else if (value != null && schema != null && schema.Type == Schema.Type_Integer) {
+                    value = Convert.ToInt32(value);
+                } else if (value != null) {
+                    value = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                record[pair.Key] = value;
+            }
+            return record;
+        }
+
         protected virtual void setSchema(List<Schema> param) {
             schemas = new List<Schema>();                  
             schemas.Add(new Schema("TEXT", "update_date", new Schema.Attribute[0]));

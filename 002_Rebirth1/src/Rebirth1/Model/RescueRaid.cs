@@ -54,6 +54,11 @@ namespace Rebirth1.Model
          */
         public long Gasoline { get; set; }
 
+        public RescueRaid(Dictionary<string, object> param) : this()
+        {
+            deserialize(toRecord(param));
+        }
+
         protected override void setSchema(List<Schema> param)
         {
             var s = new List<Schema>();

@@ -54,6 +54,13 @@ namespace Rebirth1.Model
             
         }
 
+        public Reward(Dictionary<string, object> param, string missionId)
+        {
+            Hashtable record = toRecord(param);
+            record["mission_id"] = missionId;
+            deserialize(record);
+        }
+
         public override string TableName
         {
             get

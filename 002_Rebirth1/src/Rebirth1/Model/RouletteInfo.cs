@@ -14,7 +14,7 @@ namespace Rebirth1.Model
 
         public string RouletteName { get; set; }
 
-        public Rebirth1.GameEnum.RouletteType Type { get; set; }
+        public GameEnum.RouletteType Type { get; set; }
 
         public long Gem { get; set; }
 
@@ -43,6 +43,13 @@ namespace Rebirth1.Model
             {
                 return "roulette";
             }
+        }
+
+        public static RouletteInfo createRouletteInfo(Dictionary<string, object> param)
+        {
+            var rouletteInfo = new RouletteInfo();
+            rouletteInfo.deserialize(rouletteInfo.toRecord(param));
+            return rouletteInfo;
         }
 
         protected override void setSchema(List<Schema> param)

@@ -53,6 +53,11 @@ namespace Rebirth1.Model
             this.RescueUserRankingList = endRaid.RescueUserRankingList;
         }
 
+        public RunningRaid(Dictionary<string, object> param) : this()
+        {
+            deserialize(toRecord(param));
+        }
+
         protected override void setSchema(List<Schema> param)
         {
             List<Schema> republic;

@@ -51,6 +51,13 @@ namespace Rebirth1.Model
             }
         }
 
+        public static ShopItem createShopItemList(Dictionary<string, object> param)
+        {
+            var shopItem = new ShopItem();
+            shopItem.deserialize(shopItem.toRecord(param));
+            return shopItem;
+        }
+
         protected override void setSchema(List<Schema> param)
         {
             List<global::UnityLibs.Schema> schemas = new List<global::UnityLibs.Schema>();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameMasterData;
 using UnityLibs;
 
 namespace Rebirth1.Model
@@ -42,6 +41,13 @@ namespace Rebirth1.Model
 		public long TalkAP { get; set; }
 		public Int64 TalkCountUntilLevelUp { get; set; }
 		
+		public static Supporter createSupporter(Dictionary<string, object> param)
+		{
+			var supporter = new Supporter();
+			supporter.deserialize(supporter.toRecord(param));
+			return supporter;
+		}
+
 		/// <summary>
 		/// The param argument is ignored; the column list is always built here. Each name must
 		/// match a key written in serialize and read in deserialize, or the round trip loses that

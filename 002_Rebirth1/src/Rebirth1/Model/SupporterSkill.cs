@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameMasterData;
 using UnityLibs;
 
 namespace Rebirth1.Model
@@ -39,6 +38,13 @@ namespace Rebirth1.Model
 		public bool IsLearned { get; set; }		//取得フラグ
 		public bool IsNowUse { get; set; }		//使用中フラグ
 		
+		public static SupporterSkill createSupporterSkill(Dictionary<string, object> param)
+		{
+			var supporterSkill = new SupporterSkill();
+			supporterSkill.deserialize(supporterSkill.toRecord(param));
+			return supporterSkill;
+		}
+
 		protected override void setSchema( List<Schema> param )
 		{
 			List<Schema> mSchemaList = new List<Schema>();

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityLibs;
 using MiniJSON;
-using Bike;
 
 namespace Rebirth1.Model
 {
@@ -29,7 +28,7 @@ namespace Rebirth1.Model
       DefenceElement = new long[Element_Count];
       Materials = new CreateMaterial[Material_Count];
       MakoElementCompatibility = new long[Element_Count];
-      AntiEnemies = new List<AntiEnemy>();
+      AntiEnemies = new List<Bike.AntiEnemy>();
     }
 
     #region properties
@@ -66,7 +65,7 @@ namespace Rebirth1.Model
     public long MakoCompositionLimitCount { get; set; }
     public long MakoCompositionLimitFrameCount { get; set; }
     public long[] MakoElementCompatibility { get; set; }
-    public List<AntiEnemy> AntiEnemies { get; set; }
+    public List<Bike.AntiEnemy> AntiEnemies { get; set; }
     public string AntiEnemyDescription { get; set; }
     public string AntiEnemyTarget { get; set; }
     public DateTime AntiEnemyStartDate { get; set; }
@@ -90,6 +89,11 @@ namespace Rebirth1.Model
       }
 
       return total;
+    }
+
+    public UnlockBike(Dictionary<string, object> param)
+    {
+      deserialize(toRecord(param));
     }
 
     #region override
@@ -235,7 +239,7 @@ namespace Rebirth1.Model
       this.MakoCompositionLimitFrameCount = long.Parse((string)param["mako_composition_limit_frame_count"]);
       // The result of the "as" cast is null whenever Json.Deserialize returns something other than
       // List<AntiEnemy>, which replaces the list built in the constructor.
-      this.AntiEnemies = Json.Deserialize((string)param["anti_enemy_info"]) as List<AntiEnemy>;
+      this.AntiEnemies = Json.Deserialize((string)param["anti_enemy_info"]) as List<Bike.AntiEnemy>;
       this.AntiEnemyDescription = (string)param["anti_enemy_description"];
       this.AntiEnemyTarget = (string)param["anti_enemy_target"];
       this.AntiEnemyStartDate = DateTime.Parse((string)param["anti_enemy_id_start_date"]);
@@ -262,7 +266,7 @@ namespace Rebirth1.Model
           Count = long.Parse((string)param["create_material_count_" + num]),
           AssetName = (string)param["asset_bundle_name_" + num],
           Rarity = (GameEnum.Rarity)long.Parse((string)param["rarity_" + num]),
-          IconBackground = param.ContainsKey("icon_background_" + num) ? (GameEnum.IconBackground)long.Parse((string)param["icon_background_" + num]) : GameEnum.IconBackground.Invalid,
+          IconBackground = param.ContainsKey("icon_background_" + num) ? (GameEnum.IconBackground)long.Parse((string)param["icon_background_" + num]) : default(GameEnum.IconBackground),
         };
       }
     }

@@ -203,6 +203,11 @@ namespace Rebirth1.Model
             return (int)MaxMateriaSlotNum;
         }
 
+        public UnlockWeapon(Dictionary<string, object> param)
+        {
+            deserialize(toRecord(param));
+        }
+
         /// <summary>
         /// Every column is stored as TEXT, and numbers and flags are written as strings by
         /// serialize. The repeated groups use 1-based suffixes, for example attack_element_1 to
@@ -453,7 +458,7 @@ namespace Rebirth1.Model
                     Count = long.Parse((string)param["create_material_count_" + index]),
                     AssetName = (string)param["asset_bundle_name_" + index],
                     Rarity = (GameEnum.Rarity)(int)long.Parse((string)param["rarity_" + index]),
-                    IconBackground = (param.ContainsKey("icon_background_" + index)) ? (GameEnum.IconBackground)(int)long.Parse((string)param["icon_background_" + index]) : GameEnum.IconBackground.None,
+                    IconBackground = (param.ContainsKey("icon_background_" + index)) ? (GameEnum.IconBackground)(int)long.Parse((string)param["icon_background_" + index]) : default(GameEnum.IconBackground),
                 };
             }
             //武器スキル

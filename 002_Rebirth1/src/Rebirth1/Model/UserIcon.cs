@@ -39,6 +39,13 @@ namespace Rebirth1.Model
 
 	// アセット名
 	public string AssetName {get; set;}
+		public static UserIcon createUserIcon(Dictionary<string, object> param)
+		{
+			var userIcon = new UserIcon();
+			userIcon.deserialize(userIcon.toRecord(param));
+			return userIcon;
+		}
+
 		/// <summary>
 		/// スキーマの設定
 		/// </summary>

@@ -70,6 +70,13 @@ namespace Rebirth1.Model
 	// エネミーアセットバンドル名2
 	public string EnemyAssetBundleName2 {get; set;}
  
+		public static WayOfTakeMaterial create(Dictionary<string, object> param)
+		{
+			var wayOfTakeMaterial = new WayOfTakeMaterial();
+			wayOfTakeMaterial.deserialize(wayOfTakeMaterial.toRecord(param));
+			return wayOfTakeMaterial;
+		}
+
 		/// <summary>
 		/// スキーマの設定
 		/// </summary>

@@ -423,6 +423,13 @@ namespace Rebirth1.Model
             return (weapon);
         }
 
+        public static Weapon createWeapon(Dictionary<string, object> param)
+        {
+            var weapon = new Weapon();
+            weapon.deserialize(weapon.toRecord(param));
+            return weapon;
+        }
+
         //======================================================================
         // ModelBase
         //======================================================================

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     /// <summary>
@@ -6,5 +8,13 @@ namespace Rebirth1.Network
     public class AcceptFriendResponse : ResponseBase
     {
         public AcceptFriendResponse() : base() { }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     /// <summary>
@@ -6,5 +8,17 @@ namespace Rebirth1.Network
     public class AddRewardResponse : ResponseBase
     {
         public AddRewardResponse() : base() { }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     public class ChangeProtectedMateriaResponse : ResponseBase
@@ -8,5 +10,13 @@ namespace Rebirth1.Network
         }
 
         public Rebirth1.Model.Materia TargetMateria { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

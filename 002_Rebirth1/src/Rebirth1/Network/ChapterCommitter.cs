@@ -2,7 +2,6 @@ using Rebirth1.Model;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Deploader;
 using UnityLibs;
 
 namespace Rebirth1.Network{

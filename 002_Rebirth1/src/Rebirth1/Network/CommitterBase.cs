@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Deploader;
 
 namespace Rebirth1.Network
 {

@@ -107,6 +107,27 @@ namespace Rebirth1.Network
 				case "end_user_raid":
 					return new EndRaidCommitter();
 
+				case "gimmick":
+					return new GimmickCommitter();
+
+				case "information":
+					return new InformationCommitter();
+
+				case "user_material":
+					return new MaterialCommitter();
+
+				case "reward":
+					return new RewardCommitter();
+
+				case "unlock_bike_material":
+					return new UnlockBikeMaterialCommitter();
+
+				case "unlock_weapon_material":
+					return new UnlockWeaponMaterialCommitter();
+
+				case "user_weapon_materia":
+					return new WeaponMateriaCommitter();
+
 				default:
 					Logger.info("no commit table. name => " + name);
 					break;

@@ -1,7 +1,6 @@
 using Rebirth1.Model;
 using System.Collections.Generic;
 using UnityEngine;
-using Deploader;
 using UnityLibs;
 
 namespace Rebirth1.Network{

@@ -12,5 +12,25 @@ namespace Rebirth1.Network
         }
 
         public long RaidBossNowHp { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("fever_info"))
+            {
+                createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("raid_boss_now_hp"))
+            {
+                RaidBossNowHp = (long)response["raid_boss_now_hp"];
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -47,5 +47,26 @@ namespace Rebirth1.Network
                 this.Items.Add(item);
             }
         }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            // The made bike comes under "create_bike"; its row also comes in the tables.
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("create_bike"))
+            {
+                createBikeData(response["create_bike"] as List<object>);
+            }
+            if (response.ContainsKey("user_item"))
+            {
+                createItemData(response["user_item"] as List<object>);
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -31,7 +31,7 @@ namespace Rebirth1.Network
 
         private void createFeverInfoData(Dictionary<string, object> feverInfo)
         {
-            StaticParameters.Instance.MyFeverInfo = new StaticParameters.FeverTime(feverInfo);
+            gv.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
         }
 
         public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
@@ -40,7 +40,7 @@ namespace Rebirth1.Network
 
             if (response.ContainsKey("user"))
             {
-                StaticParameters.Instance.My = new StaticParameters.User(response["user"] as Dictionary<string, object>);
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
             }
 
             if (response.ContainsKey("fever_info"))
@@ -50,7 +50,7 @@ namespace Rebirth1.Network
 
             if (response.ContainsKey("first_mission_id"))
             {
-                StaticParameters.Instance.FirstMissionId = response["first_mission_id"].ToString();
+                gv.Instance.FirstMissionId = response["first_mission_id"].ToString();
             }
 
             if (response.ContainsKey("login_bonus"))
@@ -58,18 +58,18 @@ namespace Rebirth1.Network
                 var login_bonus = response["login_bonus"] as Dictionary<string, object>;
                 // Numbers arrive boxed as long, so unboxing must go through long before narrowing
                 // to int; casting straight to int would throw.
-                StaticParameters.Instance.LoginBonusDayCount = (int)((long)login_bonus["day_count"]);
-                StaticParameters.Instance.setLoginBonus(login_bonus["bonus_list"] as List<object>);
+                gv.Instance.LoginBonusDayCount = (int)((long)login_bonus["day_count"]);
+                gv.Instance.setLoginBonus(login_bonus["bonus_list"] as List<object>);
             }
 
             if (response.ContainsKey("campaign_login_bonus"))
             {
-                StaticParameters.Instance.CampaignLoginBonus = new StaticParameters.CampaignLoginBonusData(response["campaign_login_bonus"] as Dictionary<string, object>);
+                gv.Instance.CampaignLoginBonus = new gv.CampaignLoginBonusData(response["campaign_login_bonus"] as Dictionary<string, object>);
             }
 
             if (response.ContainsKey("fixed_day_login_bonus"))
             {
-                StaticParameters.Instance.FixedDayLoginBonus = new StaticParameters.CampaignLoginBonusData(response["fixed_day_login_bonus"] as Dictionary<string, object>);
+                gv.Instance.FixedDayLoginBonus = new gv.CampaignLoginBonusData(response["fixed_day_login_bonus"] as Dictionary<string, object>);
             }
 
             // Resets the explanation flags for menu values 0 through 6 inclusive; a new Menu value

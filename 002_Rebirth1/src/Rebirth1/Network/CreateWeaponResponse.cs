@@ -54,5 +54,30 @@ namespace Rebirth1.Network
                 this.Items.Add(item);
             }
         }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            // The made weapon comes under "create_weapon"; its row also comes in the tables.
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("create_weapon"))
+            {
+                createWeaponData(response["create_weapon"] as List<object>);
+            }
+            if (response.ContainsKey("material"))
+            {
+                createMaterialData(response["material"] as List<object>);
+            }
+            if (response.ContainsKey("user_item"))
+            {
+                createItemData(response["user_item"] as List<object>);
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace Rebirth1.Network
         /// </summary>
         private void createFeverInfoData(Dictionary<string, object> feverInfo)
         {
-            StaticParameters.Instance.MyFeverInfo = new StaticParameters.FeverTime(feverInfo);
+            gv.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
         }
 
         /// <summary>
@@ -36,6 +36,27 @@ namespace Rebirth1.Network
                 var item = Item.createItem(temp);
                 this.Items.Add(item);
             }
+        }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            // "user_item" lists what the decomposition gave.
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("fever_info"))
+            {
+                createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("user_item"))
+            {
+                createItemData(response["user_item"] as List<object>);
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
         }
     }
 }

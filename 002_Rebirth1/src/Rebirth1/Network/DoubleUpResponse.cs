@@ -25,7 +25,7 @@ namespace Rebirth1.Network
         {
             if (response.ContainsKey("user"))
             {
-                StaticParameters.Instance.My = new StaticParameters.User(response["user"] as Dictionary<string, object>);
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
             }
 
             // Integers are expected boxed as long and flags as bool, matching how the parser boxes

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Rebirth1.Network
@@ -50,5 +51,25 @@ namespace Rebirth1.Network
 		public bool IsUsed { get; set; }
 
 		#endregion
+
+		public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+		{
+			Count = (long)response["count"];
+			PrductId = (string)response["product_id"];
+			Name = (string)response["name"];
+			Price = (long)response["price"];
+			IsFirstCharge = (bool)response["is_first_charge"];
+			IsCreatedGem = (bool)response["is_created_gem"];
+			IsGem = (bool)response["is_gem"];
+			IsUsed = (bool)response["is_used"];
+			if (response.ContainsKey("user"))
+			{
+				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+			}
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+			{
+				complete();
+			});
+		}
 	}
 }

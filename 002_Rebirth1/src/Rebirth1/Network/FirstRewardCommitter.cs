@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityLibs;
-using Miscellaneous;
 using Rebirth1.Model;
 namespace Rebirth1.Network
 {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     /// <summary>
@@ -7,5 +9,12 @@ namespace Rebirth1.Network
     {
         public string ProductId { get; set; }
         public string DeveloperPayload { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            ProductId = (string)response["product_id"];
+            DeveloperPayload = (string)response["developer_payload"];
+            complete();
+        }
     }
 }

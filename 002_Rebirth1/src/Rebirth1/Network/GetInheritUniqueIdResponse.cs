@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     /// <summary>
@@ -6,5 +8,11 @@ namespace Rebirth1.Network
     public class GetInheritUniqueIdResponse : ResponseBase
     {
         public string newId { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            newId = (string)response["new_id"];
+            complete();
+        }
     }
 }

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 
 using UnityLibs;
 
-using CommitBarrier = Rebirth1.Utility.CommitBarrier;
-using Database = Rebirth1.Database;
+using CommitBarrier = Rebirth1.Network.CommitBarrier;
 
 namespace Rebirth1.Network
 {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
     /// <summary>
@@ -6,5 +8,13 @@ namespace Rebirth1.Network
     public class GetSupportPageUrlResponse : ResponseBase
     {
         public string SupportPageUrl { get; set; }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            SupportPageUrl = (string)response["support_page_url"];
+            // LoginRequest reports the cache as deleted while this key is missing.
+            UnityEngine.PlayerPrefs.SetString("support_url", SupportPageUrl);
+            complete();
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using Model = Rebirth1.Model;
-using CommitBarrier = Rebirth1.Utility.CommitBarrier;
+using CommitBarrier = Rebirth1.Network.CommitBarrier;
 
 namespace Rebirth1.Network
 {

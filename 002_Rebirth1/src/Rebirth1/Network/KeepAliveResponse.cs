@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Database = Rebirth1.Database;
 using Model = Rebirth1.Model;
-using CommitBarrier = Rebirth1.Utility.CommitBarrier;
+using CommitBarrier = Rebirth1.Network.CommitBarrier;
 
 using UnityLibs;
 

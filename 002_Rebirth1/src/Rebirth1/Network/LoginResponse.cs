@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
-using Database = Rebirth1.Database;
-using CommitBarrier = Rebirth1.Utility.CommitBarrier;
+using CommitBarrier = Rebirth1.Network.CommitBarrier;
 
 using UnityLibs;
 
@@ -27,5 +26,55 @@ namespace Rebirth1.Network
         {
 	        gv.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
         }
+
+		public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+		{
+			gv.Instance.SessionId = (string)response["session_id"];
+			State = (UserState)(int)(long)response["user_state"];
+			// The keep-alive interval is set once per login; RegularHttpRequest counts it from here.
+			if (response.ContainsKey("keep_alive_second"))
+			{
+				gv.Instance.KeepAliveSecond = System.Convert.ToSingle(response["keep_alive_second"]);
+				if (null != UniqueComponent<RegularHttpRequest>.Instance)
+				{
+					UniqueComponent<RegularHttpRequest>.Instance.setInterval(gv.Instance.KeepAliveSecond);
+				}
+			}
+			if (response.ContainsKey("user"))
+			{
+				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+			}
+			if (response.ContainsKey("fever_info"))
+			{
+				createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+			}
+			if (response.ContainsKey("login_bonus"))
+			{
+				Dictionary<string, object> loginBonus = response["login_bonus"] as Dictionary<string, object>;
+				gv.Instance.LoginBonusDayCount = (int)(long)loginBonus["day_count"];
+				gv.Instance.setLoginBonus(loginBonus["bonus_list"] as List<object>);
+			}
+			if (response.ContainsKey("campaign_login_bonus"))
+			{
+				gv.Instance.CampaignLoginBonus = new gv.CampaignLoginBonusData(response["campaign_login_bonus"] as Dictionary<string, object>);
+			}
+			if (response.ContainsKey("fixed_day_login_bonus"))
+			{
+				gv.Instance.FixedDayLoginBonus = new gv.CampaignLoginBonusData(response["fixed_day_login_bonus"] as Dictionary<string, object>);
+			}
+			if (response.ContainsKey("invite_info"))
+			{
+				gv.Instance.InviteInfo = new gv.InviteInfoData(response["invite_info"] as Dictionary<string, object>);
+			}
+			if (!response.ContainsKey("tables"))
+			{
+				complete();
+				return;
+			}
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+			{
+				complete();
+			});
+		}
     }
 }

@@ -21,5 +21,22 @@ namespace Rebirth1.Network
         {
 	        gv.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
         }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("fever_info"))
+            {
+                createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+            }
+            createBikeData(response["bike"] as Dictionary<string, object>);
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

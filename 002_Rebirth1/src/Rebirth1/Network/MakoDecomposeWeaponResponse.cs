@@ -24,5 +24,25 @@ namespace Rebirth1.Network
                 this.Items.Add(item);
             }
         }
+
+        public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+        {
+            if (response.ContainsKey("user"))
+            {
+                gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("fever_info"))
+            {
+                createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+            }
+            if (response.ContainsKey("user_item"))
+            {
+                createItemData(response["user_item"] as List<object>);
+            }
+            RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+            {
+                complete();
+            });
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Rebirth1.Utility;
 
 namespace Rebirth1.Network
 {

@@ -51,6 +51,10 @@ namespace Rebirth1.Network {
         #region UniqueComponent
         protected override void initialize() {
             setValidScene();
+            // gv.KeepAliveSecond is the keep-alive interval; the login reply sets it again.
+            if (null != UniqueComponent<gv>.Instance) {
+                setInterval(UniqueComponent<gv>.Instance.KeepAliveSecond);
+            }
         }
         #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using GameStruct;
 
 namespace Rebirth1.Network
 {
@@ -19,10 +18,10 @@ namespace Rebirth1.Network
 
             // Only the raid already selected is swapped for the new model; with nothing selected,
             // only the database changes.
-            if (UserDataAdmin.Instance.SelectedRescueRaidData != null
-                && UserDataAdmin.Instance.SelectedRescueRaidData.UserRaidId == model.UserRaidId)
+            if (gv.Instance.SelectedRescueRaidData != null
+                && gv.Instance.SelectedRescueRaidData.UserRaidId == model.UserRaidId)
             {
-                UserDataAdmin.Instance.SelectedRescueRaidData = model;
+                gv.Instance.SelectedRescueRaidData = model;
             }
 
             List<string> sql = new List<string>();

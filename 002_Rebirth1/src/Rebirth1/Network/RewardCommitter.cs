@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityLibs;
 using Rebirth1.Model;
-using Miscellaneous;
 
 namespace Rebirth1.Network
 {
@@ -71,11 +70,11 @@ namespace Rebirth1.Network
             List<string> list = new List<string>();
             for (int i = 0; i < Data.Count; i++)
             {
-                Dictionary<string, object> rewardItems = Data[i]["reward_items"] as Dictionary<string, object>;
+                Dictionary<string, object> rewardItems = (Data[i] as Dictionary<string, object>)["reward_items"] as Dictionary<string, object>;
 
                 // The long mission id becomes decimal text, and every nested reward committer
                 // receives it.
-                string missionId = ((long)Data[i]["id"]).ToString();
+                string missionId = ((long)(Data[i] as Dictionary<string, object>)["id"]).ToString();
 
 
                 List<object> clear = rewardItems["clear_reward"] as List<object>;
@@ -106,7 +105,7 @@ namespace Rebirth1.Network
 
 
                 ClearConditionCommitter ccm = new ClearConditionCommitter();
-                ccm.stage(Data[i]["clear_condition"] as List<object>);
+                ccm.stage((Data[i] as Dictionary<string, object>)["clear_condition"] as List<object>);
                 list.AddRange(ccm.getSql());
             }
             return list;

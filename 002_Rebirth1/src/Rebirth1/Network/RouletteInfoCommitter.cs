@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameStruct;
 using Rebirth1.Model;
 using UnityEngine;
 
@@ -20,12 +19,12 @@ namespace Rebirth1.Network
             // Every in-memory charge roulette entry with the same id and type is replaced by the
             // new object. The loop does not stop at the first match, so duplicates are all
             // replaced. A null list is skipped.
-            if (UserDataAdmin.Instance.ChargeRouletteInfoList != null) {
-                for(int i = 0; i < UserDataAdmin.Instance.ChargeRouletteInfoList.Count; i++) {
-                    if (UserDataAdmin.Instance.ChargeRouletteInfoList[i].Id == rouletteInfo.Id
-                        && UserDataAdmin.Instance.ChargeRouletteInfoList[i].Type == rouletteInfo.Type)
+            if (gv.Instance.ChargeRouletteInfoList != null) {
+                for(int i = 0; i < gv.Instance.ChargeRouletteInfoList.Count; i++) {
+                    if (gv.Instance.ChargeRouletteInfoList[i].Id == rouletteInfo.Id
+                        && gv.Instance.ChargeRouletteInfoList[i].Type == rouletteInfo.Type)
                     {
-                        UserDataAdmin.Instance.ChargeRouletteInfoList[i] = rouletteInfo;
+                        gv.Instance.ChargeRouletteInfoList[i] = rouletteInfo;
                     }
                 }
             }

@@ -52,5 +52,24 @@ namespace Rebirth1.Network
 			public long Pocket { get; set; }
 		}
 
+		public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+		{
+			RoulettePockets = new List<RoulettePocket>();
+			foreach (Dictionary<string, object> d in response["roulette_pocket"] as List<object>)
+			{
+				RoulettePockets.Add(new RoulettePocket(d));
+			}
+			HitPocket = (long)response["hit_pocket"];
+			IsRare = (long)response["is_rare"];
+			HitRouletteName = (string)response["hit_roulette_name"];
+			if (response.ContainsKey("user"))
+			{
+				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+			}
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+			{
+				complete();
+			});
+		}
 	}
 }

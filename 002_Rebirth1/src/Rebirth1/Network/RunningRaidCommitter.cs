@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using GameStruct;
 
 namespace Rebirth1.Network
 {
@@ -19,10 +18,10 @@ namespace Rebirth1.Network
 
             // Only the raid already selected is swapped for the new model; with nothing selected,
             // only the database changes.
-            if (UserDataAdmin.Instance.SelectedRunningRaidData != null
-                && UserDataAdmin.Instance.SelectedRunningRaidData.UserRaidId == model.UserRaidId)
+            if (gv.Instance.SelectedRunningRaidData != null
+                && gv.Instance.SelectedRunningRaidData.UserRaidId == model.UserRaidId)
             {
-                UserDataAdmin.Instance.SelectedRunningRaidData = model;
+                gv.Instance.SelectedRunningRaidData = model;
             }
 
             List<string> sql = new List<string>();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
 	public partial class SendReceiptResponse : ResponseBase
@@ -9,6 +11,17 @@ namespace Rebirth1.Network
 		public SendReceiptResponse()
 		{
 		}
-		
+
+		public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+		{
+			if (response.ContainsKey("user"))
+			{
+				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+			}
+			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+			{
+				complete();
+			});
+		}
 	}
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Rebirth1.Network
 {
 	public partial class StartBridgeTransactionResponse : ResponseBase
@@ -10,5 +12,11 @@ namespace Rebirth1.Network
 		}
 
 		public string BridgeTransId { get; set; }
+
+		public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+		{
+			BridgeTransId = (string)response["bridge_trans_id"];
+			complete();
+		}
 	}
 }

@@ -2,7 +2,6 @@
   using System.Collections.Generic;
   using System.Linq;
   using UnityEngine;
-  using UnityLegacyPay.Network;
   using Rebirth1.Network;
 
   namespace Rebirth1.Network
@@ -71,7 +70,7 @@
           /// Keys are read directly, so a reply without "clear_condition" throws. Most other
           /// sections are optional and checked with ContainsKey.
           /// </summary>
-          public override void success(HttpRequestCompleteCallback complete, UnityLibs.DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+          public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
           {
               List<object> dic = response["clear_condition"] as List<object>;
               Conditions = new List<StartMissionResponse.Condition>();

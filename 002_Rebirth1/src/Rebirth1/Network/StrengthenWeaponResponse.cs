@@ -1,9 +1,5 @@
-  using Rebirth1.DTO;
   using Rebirth1.Model;
-  using Rebirth1.Util;
   using System.Collections.Generic;
-  using UnityLegacyPay.Network;
-  using UnityLegacyPay.Util;
 
   namespace Rebirth1.Network
   {
@@ -28,6 +24,23 @@
           private void createFeverInfoData(Dictionary<string, object> feverInfo)
           {
               UniqueComponent<gv>.Instance.MyFeverInfo = new gv.FeverTime(feverInfo);
+          }
+
+          public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+          {
+              if (response.ContainsKey("user"))
+              {
+                  gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+              }
+              if (response.ContainsKey("fever_info"))
+              {
+                  createFeverInfoData(response["fever_info"] as Dictionary<string, object>);
+              }
+              createWeaponData(response["weapon"] as Dictionary<string, object>);
+              RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+              {
+                  complete();
+              });
           }
       }
   }

@@ -1,8 +1,5 @@
-  using Rebirth1.DTO;
   using Rebirth1.Model;
-  using Rebirth1.Util;
   using System.Collections.Generic;
-  using UnityLegacyPay.Network;
   using Rebirth1.Network;
   using UnityLibs;
 
@@ -18,7 +15,7 @@
           /// The first sync after start only sets the flag. Later syncs also store the current
           /// server time as a config row.
           /// </summary>
-          public override void success(HttpRequestCompleteCallback complete, UnityLibs.DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+          public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
           {
               List<string> sql = new List<string>();
 

@@ -1,9 +1,5 @@
-  using Rebirth1.DTO;
   using Rebirth1.Model;
-  using Rebirth1.Util;
   using System.Collections.Generic;
-  using UnityLegacyPay.Network;
-  using UnityLegacyPay.Util;
 
   namespace Rebirth1.Network
   {
@@ -17,7 +13,7 @@
           {
           }
 
-          public override void success(HttpRequestCompleteCallback complete, UnityLibs.DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+          public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
           {
               UniqueComponent<gv>.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityLibs;
 using Rebirth1.Model;
-using Miscellaneous;
 namespace Rebirth1.Network
 {
     public class UnlockBikeMaterialCommitter : CommitterBase

@@ -1,8 +1,5 @@
-  using Rebirth1.DTO;
+  using System.Collections.Generic;
   using Rebirth1.Model;
-  using Rebirth1.Util;
-  using UnityLegacyPay.Network;
-  using UnityLegacyPay.Util;
 
   namespace Rebirth1.Network
   {
@@ -13,6 +10,18 @@
       {
           public UpdateTutorialProgressResponse()
           {
+          }
+
+          public override void success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field, Dictionary<string, object> response)
+          {
+              if (response.ContainsKey("user"))
+              {
+                  gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+              }
+              RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
+              {
+                  complete();
+              });
           }
       }
   }

@@ -15,11 +15,10 @@ namespace Rebirth1.Network
         public override List<string> createUpdateSql(Dictionary<string, object> data)
         {
 
-            // The local variable shares its type's name; this line calls the static create method.
-            WayOfTakeMaterial WayOfTakeMaterial = WayOfTakeMaterial.create(data);
+            WayOfTakeMaterial wayOfTakeMaterial = WayOfTakeMaterial.create(data);
 
             List<string> sql = new List<string>();
-            sql.Add(UnityLibs.SqlBuilder.replace(WayOfTakeMaterial.TableName, WayOfTakeMaterial.serialize().ToArray()));
+            sql.Add(UnityLibs.SqlBuilder.replace(wayOfTakeMaterial.TableName, wayOfTakeMaterial.serialize().ToArray()));
 
             return sql;
         }

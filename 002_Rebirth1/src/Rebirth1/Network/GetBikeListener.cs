@@ -1,0 +1,15 @@
+using Rebirth1.Model;
+
+namespace Rebirth1.Network
+{
+	/// <summary>
+	/// Only the callback contract; RequestHelper reads the local data and calls it.
+	/// </summary>
+	public class GetBikeListener
+	{
+		public interface IEventListener{
+			void onGetBike (Bike bike);
+			void onGetBikeFailed ();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Rebirth1.Model;
+
+namespace Rebirth1.Network
+{
+	/// <summary>
+	/// Only the callback contract; RequestHelper reads the local data and calls it.
+	/// </summary>
+	public class GetReceivedGiftListListener
+	{
+		public interface IEventListener{
+			void onGetReceivedGiftList (List<ReceivedGift> list);
+			void onGetReceivedGiftListFailed ();
+		}
+	}
+}

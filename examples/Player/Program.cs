@@ -1,0 +1,104 @@
+// The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
+// Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
+// Standard input, run between frames: send <object> <method> [arg] | dump <object> | wait <frames> | wait scene <name> | quit
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	// scene name -> the classes the host starts in it
+	static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
+		{ "00Entry", new[] { "mbGameManager", "mbEntryMain" } },
+		{ "CCS_Title", new[] { "UI_Title" } },
+		{ "CCS_MainMenu", new[] { "MenuController" } },
+		{ "Chase", new[] { "cMakeMap" } },
+		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode" } },
+		{ "Roulette", new[] { "mbRouletteManager" } },
+		{ "Startup", new[] { "Rebirth1.Startup.mbStartupMain" } },
+		{ "StartupTitle", new[] { "Rebirth1.Startup.mbStartupTitleMain" } },
+		{ "DebugSetting", new[] { "mbDebugSettingMain" } },
+	};
+
+	static int Main(string[] args)
+	{
+		string scene = "00Entry", server = "http://127.0.0.1:18080", data = null;
+		int maxFrames = int.MaxValue;
+		for (int i = 0; i < args.Length; i++) {
+			switch (args[i]) {
+			case "--server": server = args[++i]; break;
+			case "--data": data = args[++i]; break;
+			case "--frames": maxFrames = int.Parse(args[++i]); break;
+			default: scene = args[i]; break;
+			}
+		}
+		if (data != null) EngineHost.DataPath = data;
+		GameConfig.Game_Server_Url = server;
+
+		Assembly game = typeof(GameConfig).Assembly;
+		foreach (var entry in Scenes) {
+			var types = entry.Value.Select(n => game.GetType(n)).Where(t => t != null).ToArray();
+			EngineHost.RegisterScene(entry.Key, types);
+		}
+		EngineHost.SceneChanged = name => Console.WriteLine("[scene] " + name);
+
+		var input = new BlockingCollection<string>();
+		new Thread(() => {
+			string line;
+			while ((line = Console.ReadLine()) != null) input.Add(line);
+			input.CompleteAdding();
+		}) { IsBackground = true }.Start();
+
+		EngineHost.LoadScene(scene);
+		int frame = 0, waitFrames = 0;
+		string waitScene = null, current = scene;
+		EngineHost.SceneChanged += name => current = name;
+		while (frame++ < maxFrames) {
+			EngineHost.Step();
+			Thread.Sleep(1);
+			if (waitScene != null && current != waitScene) continue;
+			waitScene = null;
+			if (waitFrames > 0) { waitFrames--; continue; }
+			if (input.IsCompleted) break;
+			if (!input.TryTake(out string cmd)) continue;
+			string[] w = cmd.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			switch (w[0]) {
+			case "quit": return 0;
+			case "wait":
+				if (w.Length > 2 && w[1] == "scene") waitScene = w[2];
+				else waitFrames = w.Length > 1 ? int.Parse(w[1]) : 1;
+				break;
+			case "send":
+				var target = w.Length > 1 ? GameObject.Find(w[1]) : null;
+				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
+				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
+				break;
+			case "dump":
+				var root = w.Length > 1 ? GameObject.Find(w[1]) : null;
+				if (root == null) Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : ""));
+				else Dump(root.transform, "");
+				break;
+			default: Console.WriteLine("[player] unknown command " + w[0]); break;
+			}
+		}
+		return 0;
+	}
+
+	// The object's tree, with the text its labels show.
+	static void Dump(Transform t, string indent)
+	{
+		var parts = new List<string>();
+		foreach (var c in t.GetComponents<Component>()) {
+			if (c == null || c is Transform) continue;
+			var text = c.GetType().GetProperty("text", typeof(string));
+			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : c.GetType().Name);
+		}
+		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + string.Join(", ", parts));
+		foreach (Transform child in t) Dump(child, indent + "  ");
+	}
+}

@@ -1,0 +1,285 @@
+// Stands in for the game server: an HttpListener on 127.0.0.1 speaking the game's wire format (form field "param" = Cipher-encoded JSON), keeping each user's state, with no game rules.
+// Usage: GameServer [--port N] [--state FILE]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using UnityLibs.Network;
+
+static class Program
+{
+	// Codes of the game's Rebirth1.Network.ErrorCode.
+	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7;
+	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
+
+	class Fail : Exception { public readonly int Code; public Fail(int code) { Code = code; } }
+
+	// One request: its data and body, the caller's record {uuid, user, tables} and the rows it changed.
+	class Req { public JsonObject Data, Body, Rec; public JsonObject Tables = new JsonObject(); }
+
+	// {next_id, asset_bundle_list, support_url, users: {uuid: record}}; sessions live in memory only.
+	static JsonObject state;
+	static string statePath;
+	static readonly Dictionary<string, (string uuid, DateTime seen)> sessions = new Dictionary<string, (string, DateTime)>();
+
+	static readonly string[] NoSession = { "launch", "login", "get_inherit_unique_id", "get_support_page_url", "send_redis" };
+
+	static readonly Dictionary<string, Func<Req, JsonObject>> Handlers = new Dictionary<string, Func<Req, JsonObject>> {
+		{ "launch", r => new JsonObject { ["asset_bundle_list"] = Copy(state["asset_bundle_list"]) ?? new JsonObject(), ["apple_judging"] = false } },
+		{ "login", Login },
+		{ "get_inherit_unique_id", r => new JsonObject { ["unique_id"] = Uuid(r), ["user_id"] = Copy(((JsonObject)Users[Uuid(r)])?["user"]?["user_id"]) } },
+		{ "get_support_page_url", r => new JsonObject { ["support_url"] = Copy(state["support_url"]) ?? "" } },
+		{ "send_redis", r => new JsonObject() },
+		{ "logging", r => new JsonObject() },
+		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Copy(r.Rec["user"]["fever_info"]) ?? new JsonObject() } },
+		{ "sync_user_data", All },
+		{ "get_mission", All },
+		{ "create_character", r => { User(r)["state"] = Bool(r.Data["tutorial_skip"]) ? 4 : 2; return Set(r, "name"); } },
+		{ "update_tutorial_progress", r => { User(r)["state"] = 3; return Set(r, "tutorial_type"); } },
+		{ "change_name", r => Set(r, "name") },
+		{ "change_nationality", r => Set(r, "nationality_id") },
+		{ "change_introduction", r => Set(r, "introduction") },
+		{ "change_equip_preset", r => Set(r, "preset_num") },
+		{ "set_birthday", r => Set(r, "year", "month") },
+		{ "change_user_icon", r => With(Set(r, "user_icon_id"), "user_icon", Listed(r, "user_icon", r.Data["user_icon_id"])) },
+		{ "change_equip_bike", r => With(Set(r, "user_bike_id", "select_preset"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])) },
+		{ "change_equip_weapon", r => With(Set(r, "user_weapon_id", "select_preset"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])) },
+		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
+		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
+		{ "change_favorite_friend", r => Toggle(r, "user_friend", "user_friend_id", "is_favorite") },
+		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id", "is_protected") },
+		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
+		{ "create_bike", r => { Add(r, "user_bike", new JsonObject { ["unlock_bike_id"] = Copy(r.Data["unlock_bike_id"]) }); return Result(r); } },
+		{ "create_weapon", r => { Add(r, "user_weapon", new JsonObject { ["unlock_weapon_id"] = Copy(r.Data["unlock_weapon_id"]) }); return Result(r); } },
+		{ "decompose_bike", r => Delete(r, "user_bike", r.Data["user_bike_id"]) },
+		{ "decompose_weapon", r => Delete(r, "user_weapon", r.Data["user_weapon_id"]) },
+		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
+		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
+		{ "sell_material", SellMaterial },
+		{ "request_friend", r => { Add(r, "user_friend_request", new JsonObject { ["request_user_id"] = Copy(r.Data["request_user_id"]) }); return Result(r); } },
+		{ "accept_friend", AcceptFriend },
+		{ "reject_friend", r => Delete(r, "user_friend", r.Data["friend_id"]) },
+		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
+		{ "request_cancel_friend", r => Delete(r, "user_friend_request", r.Data["cancel_request_id"]) },
+		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(Copy).ToArray()) } },
+		{ "get_ranking", Ranking },
+		{ "get_assistant", r => new JsonObject { ["assistant"] = Copy(Rows(r, "assistant")) } },
+		{ "get_materia_library", r => new JsonObject { ["materia_library"] = Copy(Rows(r, "materia_library")) } },
+		{ "get_weapon_library", r => new JsonObject { ["weapon_libraries"] = Copy(Rows(r, "weapon_libraries")) } },
+		{ "get_developer_payload", r => new JsonObject { ["developer_payload"] = Guid.NewGuid().ToString("N") } },
+	};
+
+	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
+	static readonly string[] Actions = {
+		"strengthen_bike", "strengthen_weapon", "strengthen_materia", "evolve_materia", "over_limit_bike", "over_limit_weapon",
+		"mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon", "pre_composition", "remove_all_equip_materia",
+		"start_mission", "end_mission", "retire_mission", "use_crystal", "add_reward", "add_raid_reward", "add_raid_roulette_reward", "send_rescue",
+		"get_mission_detail", "get_tutorial_materia", "get_library", "get_material_equipment_info", "get_way_of_take_material",
+		"draw_roulette", "double_up", "recovery_life", "recovery_supporter", "talk_supporter", "receive_achievement", "receive_achievement_all",
+		"gem_exchange_item", "input_serial_code", "input_invite_code", "extend_possession", "SendReceipt", "start_bridge_transaction", "finish_bridge_transaction",
+	};
+
+	static int Main(string[] args)
+	{
+		int port = 18080;
+		for (int i = 0; i < args.Length; i++) {
+			if (args[i] == "--port") port = int.Parse(args[++i]);
+			else if (args[i] == "--state") statePath = args[++i];
+		}
+		foreach (string name in Actions) Handlers[name] = Touched;
+		state = statePath != null && File.Exists(statePath) ? (JsonObject)JsonNode.Parse(File.ReadAllText(statePath)) : new JsonObject();
+		if (state["users"] == null) state["users"] = new JsonObject();
+
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		Console.WriteLine("[server] listening on http://127.0.0.1:" + port + "/");
+		while (true) {
+			HttpListenerContext ctx = listener.GetContext();
+			try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[server] " + e.Message); }
+			ctx.Response.Close();
+		}
+	}
+
+	static void Serve(HttpListenerContext ctx)
+	{
+		string path = ctx.Request.Url.AbsolutePath;
+		if (ctx.Request.HttpMethod != "POST") {
+			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting): none are served.
+			ctx.Response.StatusCode = 404;
+			Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> 404");
+			return;
+		}
+		string endpoint = path.Substring(path.LastIndexOf('/') + 1);
+		string form = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+		int code = Error_None;
+		JsonObject result = new JsonObject(), body = null;
+		string session = null;
+		try {
+			string param = form.Split('&').Select(p => p.Split('=', 2)).Where(p => p[0] == "param").Select(p => WebUtility.UrlDecode(p[1]).Replace(' ', '+')).FirstOrDefault();
+			try { body = (JsonObject)JsonNode.Parse(Cipher.Instance.decode(Encoding.ASCII.GetBytes(param))); } catch (Exception) { throw new Fail(Error_Parse); }
+			session = body["session_id"]?.ToString();
+			Func<Req, JsonObject> handler;
+			if (!Handlers.TryGetValue(endpoint, out handler)) throw new Fail(Error_File_Not_Found);
+			var req = new Req { Body = body, Data = body["data"] as JsonObject ?? new JsonObject() };
+			if (!NoSession.Contains(endpoint)) {
+				if (session == null || !sessions.ContainsKey(session) || DateTime.Now - sessions[session].seen > SessionLife) throw new Fail(Error_Session_Time_Out);
+				sessions[session] = (sessions[session].uuid, DateTime.Now);
+				req.Rec = (JsonObject)Users[sessions[session].uuid];
+			}
+			result = handler(req);
+			if (statePath != null) File.WriteAllText(statePath, state.ToJsonString());
+		} catch (Fail f) {
+			code = f.Code;
+		}
+		var reply = new JsonObject { ["result"] = result, ["result_code"] = code, ["app_version"] = GameConfig.getVersionString(), ["server_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+		byte[] bytes = Encoding.ASCII.GetBytes(Cipher.Instance.encode(reply.ToJsonString()));
+		ctx.Response.ContentType = "text/plain";
+		ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		Console.WriteLine("POST " + path + " session=" + (session ?? "-") + " -> " + code);
+	}
+
+	static JsonObject Users { get { return (JsonObject)state["users"]; } }
+
+	static string Uuid(Req r) { return r.Data["system_info"]?["device_unique_identifier"]?.ToString() ?? throw new Fail(Error_Invalid_Params); }
+
+	// A new user is told from a known one by the device identifier it sends.
+	static JsonObject Login(Req r)
+	{
+		string uuid = Uuid(r);
+		bool isNew = Users[uuid] == null;
+		if (isNew) {
+			long id = NextId();
+			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["state"] = 1 }, ["tables"] = new JsonObject() };
+		}
+		string session = Guid.NewGuid().ToString("N");
+		sessions[session] = (uuid, DateTime.Now);
+		r.Rec = (JsonObject)Users[uuid];
+		JsonObject result = All(r);
+		result["session_id"] = session;
+		result["state"] = Copy(User(r)["state"]);
+		result["is_new_user"] = isNew;
+		return result;
+	}
+
+	static JsonObject AcceptFriend(Req r)
+	{
+		JsonObject request = Find(r, "user_friend_request", r.Data["request_id"]);
+		Delete(r, "user_friend_request", r.Data["request_id"]);
+		if (request != null) Add(r, "user_friend", new JsonObject { ["friend_user_id"] = Copy(request["request_user_id"]) });
+		return Result(r);
+	}
+
+	static JsonObject SellMaterial(Req r)
+	{
+		foreach (JsonNode sold in r.Data["sell_materials"] as JsonArray ?? new JsonArray()) {
+			JsonObject row = Find(r, "user_item", sold["id"]);
+			if (row == null) continue;
+			row["count"] = Id(row["count"]) - Id(sold["count"]);
+			if (Id(row["count"]) > 0) Touch(r, "user_item", row); else Delete(r, "user_item", sold["id"]);
+		}
+		return Result(r);
+	}
+
+	static JsonObject Ranking(Req r)
+	{
+		List<JsonObject> users = OtherUsers().ToList();
+		int start = Math.Max(0, (int)Id(r.Data["start_rank"]) - 1);
+		return new JsonObject {
+			["ranking"] = new JsonArray(users.Skip(start).Select((u, i) => { var c = (JsonObject)Copy(u); c["rank"] = start + i + 1; return (JsonNode)c; }).ToArray()),
+			["my_ranking_index"] = users.FindIndex(u => Id(u["id"]) == Id(User(r)["id"])),
+		};
+	}
+
+	static IEnumerable<JsonObject> OtherUsers() { return Users.Select(p => (JsonObject)p.Value["user"]); }
+
+	// user_bike_id -> the user_bike row, user_materia_ids -> user_materia rows, ...
+	static JsonObject Touched(Req r)
+	{
+		foreach (var pair in r.Data) {
+			string key = pair.Key;
+			string table = key.EndsWith("_ids") ? key.Substring(0, key.Length - 4) : key.EndsWith("_id") ? key.Substring(0, key.Length - 3) : null;
+			if (table == null || !(r.Rec["tables"][table] is JsonArray)) continue;
+			foreach (JsonNode id in pair.Value as JsonArray ?? new JsonArray(Copy(pair.Value))) {
+				JsonObject row = Find(r, table, id);
+				if (row != null) Touch(r, table, row);
+			}
+		}
+		return Result(r);
+	}
+
+	static JsonObject All(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) }; }
+
+	static JsonObject Result(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = r.Tables }; }
+
+	static JsonObject With(JsonObject result, string key, JsonNode value) { result[key] = value; return result; }
+
+	static JsonObject User(Req r) { return (JsonObject)r.Rec["user"]; }
+
+	static JsonObject Set(Req r, params string[] keys)
+	{
+		foreach (string key in keys) User(r)[key] = Copy(r.Data[key]);
+		return Result(r);
+	}
+
+	static JsonArray Rows(Req r, string table)
+	{
+		var tables = (JsonObject)r.Rec["tables"];
+		if (!(tables[table] is JsonArray)) tables[table] = new JsonArray();
+		return (JsonArray)tables[table];
+	}
+
+	static JsonObject Find(Req r, string table, JsonNode id) { return Rows(r, table).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(id)); }
+
+	static JsonArray Listed(Req r, string table, JsonNode id) { JsonObject row = Find(r, table, id); return row == null ? new JsonArray() : new JsonArray(Copy(row)); }
+
+	static void Touch(Req r, string table, JsonObject row)
+	{
+		if (!(r.Tables[table] is JsonArray)) r.Tables[table] = new JsonArray();
+		((JsonArray)r.Tables[table]).Add(Copy(row));
+	}
+
+	static JsonObject Add(Req r, string table, JsonObject row)
+	{
+		row["id"] = NextId();
+		Rows(r, table).Add(row);
+		Touch(r, table, row);
+		return row;
+	}
+
+	static JsonObject Update(Req r, string table, JsonNode id, string key)
+	{
+		JsonObject row = Find(r, table, id);
+		if (row != null) { row[key] = Copy(r.Data[key]); Touch(r, table, row); }
+		return Result(r);
+	}
+
+	static JsonObject Toggle(Req r, string table, string idKey, string flag)
+	{
+		JsonObject row = Find(r, table, r.Data[idKey]);
+		if (row != null) { row[flag] = !Bool(row[flag]); Touch(r, table, row); }
+		return Result(r);
+	}
+
+	// Deletes one id or a list of ids; the reply row carries "deleted", as the game's committers read it.
+	static JsonObject Delete(Req r, string table, JsonNode ids)
+	{
+		foreach (JsonNode id in ids as JsonArray ?? new JsonArray(Copy(ids))) {
+			JsonObject row = Find(r, table, id);
+			if (row != null) Rows(r, table).Remove(row);
+			Touch(r, table, new JsonObject { ["id"] = Id(id), ["deleted"] = true });
+		}
+		return Result(r);
+	}
+
+	static long NextId() { long id = Id(state["next_id"]) + 1; state["next_id"] = id; return id; }
+
+	static long Id(JsonNode n) { long v; return n != null && long.TryParse(n.ToString(), out v) ? v : 0; }
+
+	static bool Bool(JsonNode n) { return n != null && (n.ToString() == "true" || n.ToString() == "True" || n.ToString() == "1"); }
+
+	static JsonNode Copy(JsonNode n) { return n?.DeepClone(); }
+}

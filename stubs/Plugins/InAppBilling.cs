@@ -1,0 +1,72 @@
+// Stands in for the in-app billing plug-in: it answers the listener object by message, and says billing is unavailable and nothing is bought unless a test sets the hooks below.
+using UnityEngine;
+
+public static class InAppBilling
+{
+    // Test hooks: billing counts as available only when Supported is set; a purchase succeeds only when TestPurchaseInfo is set.
+    public static bool Supported;
+    public static string TestPurchaseInfo;
+    public static string TestSignature = string.Empty;
+
+    private static string listener;
+    private static string payload = string.Empty;
+    private static bool bought;
+
+    public static void initialize(string objectName)
+    {
+        listener = objectName;
+        if (Supported) send("billingSupported", null);
+        else send("billingNotSupported", "billing is not available");
+    }
+
+    public static void terminate()
+    {
+        listener = null;
+    }
+
+    public static void setDeveloperPayLoad(string developerPayload)
+    {
+        payload = developerPayload ?? string.Empty;
+    }
+
+    public static void queryInventory()
+    {
+        send("queryInventorySucceededNothing", string.Empty);
+    }
+
+    public static void purchaseProduct(string productId)
+    {
+        if (!Supported || TestPurchaseInfo == null)
+        {
+            send("purchaseFailed", "not purchased: " + productId);
+            return;
+        }
+        bought = true;
+        send("purchaseSucceededWithInfo", TestPurchaseInfo);
+        send("purchaseSucceededWithSignature", TestSignature);
+        send("purchaseSucceeded", null);
+    }
+
+    public static void consumeProduct(string productId)
+    {
+        if (bought)
+        {
+            bought = false;
+            var receipt = new System.Collections.Generic.Dictionary<string, object> { { "productId", productId }, { "developerPayload", payload } };
+            send("consumePurchaseSucceeded", MiniJSON.Json.Serialize(receipt));
+        }
+        else send("consumePurchaseFailed", "nothing to consume: " + productId);
+    }
+
+    private static void send(string method, string arg)
+    {
+        GameObject obj = listener == null ? null : GameObject.Find(listener);
+        if (obj == null)
+        {
+            Debug.LogWarning("[InAppBilling] no listener object for " + method);
+            return;
+        }
+        if (arg == null) obj.SendMessage(method);
+        else obj.SendMessage(method, arg);
+    }
+}

@@ -1,0 +1,178 @@
+// Stands in for UnityEngine.Resources, TextAsset and ScriptableObject: loads <ProjectRoot>/Assets/Resources/<path>.<ext>.
+// Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
+//   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
+// (path from the root object; after ':' component class names, resolved by name over all loaded assemblies, and the
+// optional tag=, layer=, inactive; missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
+// Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        internal byte[] m_bytes = new byte[0];
+        public TextAsset() { }
+        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+        public byte[] bytes { get { return m_bytes; } }
+        public string text
+        {
+            get
+            {
+                int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+            }
+        }
+        public override string ToString() { return text; }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(string className) { return CreateInstance(Engine.FindType(className)); }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            if (type == null || type.IsAbstract) return null;
+            ScriptableObject o = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.CallMethod(o, "Awake", null, false);
+            Engine.CallMethod(o, "OnEnable", null, false);
+            return o;
+        }
+    }
+
+    public sealed class ResourceRequest : AsyncOperation
+    {
+        internal Object m_asset;
+        public Object asset { get { return m_asset; } }
+    }
+
+    public sealed class Resources
+    {
+        internal static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+        static readonly string[] TextExt = { ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml" };
+
+        static string Dir { get { return Path.Combine(EngineHost.Root(), "Assets", "Resources"); } }
+
+        static string FindFile(string path, string ext)
+        {
+            string full = Path.Combine(Dir, path.Replace('\\', '/'));
+            string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
+            if (!Directory.Exists(dir)) return null;
+            foreach (string f in Directory.GetFiles(dir))
+            {
+                string e = Path.GetExtension(f).ToLowerInvariant();
+                if (e == ".meta" || !string.Equals(Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase)) continue;
+                if (ext == null ? true : ext == "text" ? Array.IndexOf(TextExt, e) >= 0 : e == ext) return f;
+            }
+            return null;
+        }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type type)
+        {
+            if (path == null) return null;
+            if (type == null) type = typeof(Object);
+            bool go = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            string key = path + "|" + (go ? "GameObject" : type.FullName);
+            if (!s_cache.TryGetValue(key, out Object o) || !o)
+            {
+                string f;
+                if ((type == typeof(Object) || type == typeof(TextAsset)) && (f = FindFile(path, "text")) != null)
+                    o = new TextAsset { m_bytes = File.ReadAllBytes(f), name = Path.GetFileNameWithoutExtension(f) };
+                else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(f) : Engine.CreateAssetObject(Path.GetFileName(path));
+                else o = Blank(type, Path.GetFileName(path));
+                s_cache[key] = o;
+            }
+            if (o is GameObject g && typeof(Component).IsAssignableFrom(type))
+                return g.GetComponent(type) ?? (type.IsAbstract ? null : Engine.AddComponent(g, type, 0));
+            return o;
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_asset = Load(path, type), m_done = true }; }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), x => (T)x); }
+        public static Object[] LoadAll(string path, Type type)
+        {
+            List<Object> r = new List<Object>();
+            string dir = Path.Combine(Dir, path);
+            if (!Directory.Exists(dir)) return r.ToArray();
+            HashSet<string> seen = new HashSet<string>();
+            foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+            {
+                if (f.EndsWith(".meta")) continue;
+                string rel = Path.GetRelativePath(Dir, f).Replace('\\', '/');
+                rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+                if (!seen.Add(rel)) continue;
+                Object o = Load(rel, type);
+                if (o != null && type.IsInstanceOfType(o)) r.Add(o);
+            }
+            return r.ToArray();
+        }
+
+        public static Object LoadAssetAtPath(string assetPath, Type type) { return null; }
+        public static T LoadAssetAtPath<T>(string assetPath) where T : Object { return null; }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_done = true }; }
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (KeyValuePair<string, Object> kv in new List<KeyValuePair<string, Object>>(s_cache))
+                if (ReferenceEquals(kv.Value, assetToUnload)) s_cache.Remove(kv.Key);
+        }
+
+        internal static Object Blank(Type type, string name)
+        {
+            Object o;
+            try { o = (Object)Activator.CreateInstance(type, true); }
+            catch (MissingMethodException)
+            {
+                System.Reflection.ConstructorInfo ci = Array.Find(type.GetConstructors(), k => Array.TrueForAll(k.GetParameters(), p => p.ParameterType == typeof(int)));
+                o = ci != null ? (Object)ci.Invoke(Array.ConvertAll(ci.GetParameters(), p => (object)2)) : (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            }
+            o.name = name;
+            return o;
+        }
+
+        static GameObject LoadPrefab(string file)
+        {
+            GameObject root = null;
+            List<Component> made = new List<Component>();
+            foreach (string raw in File.ReadAllLines(file))
+            {
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                int colon = line.IndexOf(':');
+                string[] path = (colon < 0 ? line : line.Substring(0, colon)).Trim().Split('/');
+                if (root == null) root = Engine.CreateAssetObject(path[0]);
+                Transform t = root.transform;
+                for (int i = 1; i < path.Length; i++)
+                {
+                    Transform c = t.Find(path[i]);
+                    if (c == null) { c = Engine.CreateAssetObject(path[i]).transform; c.AttachRaw(t); }
+                    t = c;
+                }
+                if (colon < 0) continue;
+                foreach (string item in line.Substring(colon + 1).Split(','))
+                {
+                    string s = item.Trim();
+                    if (s.Length == 0) continue;
+                    if (s == "inactive") t.gameObject.m_activeSelf = false;
+                    else if (s.StartsWith("tag=")) t.gameObject.tag = s.Substring(4);
+                    else if (s.StartsWith("layer=")) t.gameObject.layer = int.Parse(s.Substring(6));
+                    else
+                    {
+                        Type ct = Engine.FindType(s);
+                        if (ct == null || !typeof(Component).IsAssignableFrom(ct)) Debug.LogWarning("prefab " + file + ": no component class " + s);
+                        else made.Add(Engine.AddComponent(t.gameObject, ct, -1));
+                    }
+                }
+            }
+            foreach (Component c in made) if (c != null) Serial.Fill(c, 0);
+            return root ?? Engine.CreateAssetObject(Path.GetFileNameWithoutExtension(file));
+        }
+    }
+}
