@@ -129,5 +129,6 @@ public partial class cMissionTable {
 	public static cMissionThemeInformation[] m_RaidTheme = null;
 	public static cMissionThemeInformation[] m_VersusTheme = null;
 	public static cMissionThemeInformation[] m_NormalTheme = null;
+	public static cMissionThemeInformation[] m_ChallengeTheme = null;
 	#endregion
 }

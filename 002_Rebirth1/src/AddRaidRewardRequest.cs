@@ -1,5 +1,4 @@
 using Rebirth1.Network;
-using TreasureBox = Rebirth1.Model.TreasureBox;
 using UnityLibs.Network;
 
 public class AddRaidRewardRequest : ContainerHttpRequest

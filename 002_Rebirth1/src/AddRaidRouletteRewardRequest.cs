@@ -1,6 +1,5 @@
 using Rebirth1.Network;
 using System.Collections;
-using TreasureBox = Rebirth1.Model.TreasureBox;
 using UnityLibs.Network;
 
 public class AddRaidRouletteRewardRequest : ContainerHttpRequest

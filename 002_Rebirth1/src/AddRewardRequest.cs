@@ -1,7 +1,6 @@
 using Rebirth1.Network;
 using System.Collections;
 using System.Collections.Generic;
-using TreasureBox = Rebirth1.Model.TreasureBox;
 using UnityLibs.Network;
 
 public class AddRewardRequest : ContainerHttpRequest

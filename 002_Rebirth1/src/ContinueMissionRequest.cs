@@ -1,7 +1,6 @@
 using System;
 using Rebirth1.Network;
 using UnityLibs.Network;
-using GameEnum = Rebirth1.Model.GameEnum;
 
 public class ContinueMissionRequest : ContainerHttpRequest
 {
@@ -13,7 +12,7 @@ public class ContinueMissionRequest : ContainerHttpRequest
 		base(GameConfig.Game_Server_Url + "/use_crystal")
 	{
 		Body["session_id"] = gv.Instance.SessionId;
-		Data["purpose"] = (int) GameEnum.CrystalPurpose.Continue;
+		Data["purpose"] = (int) GameEnum.Shop.ContinueMission;
 		// The mission id comes from the last started mission, so that value must be current.
 		Data["mission_id"] = gv.Instance.LastStartedMissionId;
 

@@ -61,8 +61,7 @@ public class GameConfig
 	}
 
 	public static void setConnectServerUrl(string url) {
-		Logger.info ("[GameConfig] SetConnectServerUrl() => " + url);
-		Game_Server_Url = url;
+		Logger.info ("[GameConfig] Not supported SetConnectServerUrl() for product build => " + url);
 	}
 
 	// 引継ぎ、データ保存URL取得

@@ -1,6 +1,5 @@
   using UnityEngine;
   using UnityLibs;
-  using UniEchoTap;
   using Rebirth1.Network;
   using Rebirth1.Model;
 

@@ -26,6 +26,9 @@ public partial class gv : UniqueComponent<gv>
     /** http接続中のローディング表示コンポーネント */
     public IViewer HttpRequestLoadingViewer { get; set; }
 
+    /** ラベル色の定義(キー名→色) */
+    public Dictionary<string, Color> DifineColor { get; set; }
+
     /** 暗号化に使用するキー */
     public string SharedKey { get; set; }
 

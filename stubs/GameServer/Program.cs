@@ -20,7 +20,7 @@ static class Program
 	// One request: its data and body, the caller's record {uuid, user, tables} and the rows it changed.
 	class Req { public JsonObject Data, Body, Rec; public JsonObject Tables = new JsonObject(); }
 
-	// {next_id, asset_bundle_list, support_url, users: {uuid: record}}; sessions live in memory only.
+	// {next_id, asset_bundle, support_page_url, users: {uuid: record}}; sessions live in memory only.
 	static JsonObject state;
 	static string statePath;
 	static readonly Dictionary<string, (string uuid, DateTime seen)> sessions = new Dictionary<string, (string, DateTime)>();
@@ -28,25 +28,25 @@ static class Program
 	static readonly string[] NoSession = { "launch", "login", "get_inherit_unique_id", "get_support_page_url", "send_redis" };
 
 	static readonly Dictionary<string, Func<Req, JsonObject>> Handlers = new Dictionary<string, Func<Req, JsonObject>> {
-		{ "launch", r => new JsonObject { ["asset_bundle_list"] = Copy(state["asset_bundle_list"]) ?? new JsonObject(), ["apple_judging"] = false } },
+		{ "launch", r => new JsonObject { ["asset_bundle"] = Copy(state["asset_bundle"]) ?? new JsonObject(), ["apple_judging"] = false } },
 		{ "login", Login },
-		{ "get_inherit_unique_id", r => new JsonObject { ["unique_id"] = Uuid(r), ["user_id"] = Copy(((JsonObject)Users[Uuid(r)])?["user"]?["user_id"]) } },
-		{ "get_support_page_url", r => new JsonObject { ["support_url"] = Copy(state["support_url"]) ?? "" } },
+		{ "get_inherit_unique_id", InheritId },
+		{ "get_support_page_url", r => new JsonObject { ["support_page_url"] = Copy(state["support_page_url"]) ?? "" } },
 		{ "send_redis", r => new JsonObject() },
 		{ "logging", r => new JsonObject() },
-		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Copy(r.Rec["user"]["fever_info"]) ?? new JsonObject() } },
+		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r) } },
 		{ "sync_user_data", All },
 		{ "get_mission", All },
-		{ "create_character", r => { User(r)["state"] = Bool(r.Data["tutorial_skip"]) ? 4 : 2; return Set(r, "name"); } },
-		{ "update_tutorial_progress", r => { User(r)["state"] = 3; return Set(r, "tutorial_type"); } },
+		{ "create_character", r => { User(r)["user_state"] = Bool(r.Data["tutorial_skip"]) ? 4 : 2; return Set(r, "name"); } },
+		{ "update_tutorial_progress", r => { User(r)["user_state"] = 3; return Set(r, "tutorial_type"); } },
 		{ "change_name", r => Set(r, "name") },
-		{ "change_nationality", r => Set(r, "nationality_id") },
+		{ "change_nationality", r => SetAs(r, "nationality", "nationality_id") },
 		{ "change_introduction", r => Set(r, "introduction") },
-		{ "change_equip_preset", r => Set(r, "preset_num") },
+		{ "change_equip_preset", r => SetAs(r, "set_preset_num", "preset_num") },
 		{ "set_birthday", r => Set(r, "year", "month") },
-		{ "change_user_icon", r => With(Set(r, "user_icon_id"), "user_icon", Listed(r, "user_icon", r.Data["user_icon_id"])) },
-		{ "change_equip_bike", r => With(Set(r, "user_bike_id", "select_preset"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])) },
-		{ "change_equip_weapon", r => With(Set(r, "user_weapon_id", "select_preset"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])) },
+		{ "change_user_icon", r => { User(r)["icon"] = Listed(r, "user_icon", r.Data["user_icon_id"]); return With(Result(r), "user_icon", Listed(r, "user_icon", r.Data["user_icon_id"])); } },
+		{ "change_equip_bike", r => With(SetAs(r, "equip_bike_id", "user_bike_id"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])) },
+		{ "change_equip_weapon", r => With(SetAs(r, "equip_weapon_id", "user_weapon_id"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])) },
 		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
 		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
 		{ "change_favorite_friend", r => Toggle(r, "user_friend", "user_friend_id", "is_favorite") },
@@ -69,7 +69,8 @@ static class Program
 		{ "get_assistant", r => new JsonObject { ["assistant"] = Copy(Rows(r, "assistant")) } },
 		{ "get_materia_library", r => new JsonObject { ["materia_library"] = Copy(Rows(r, "materia_library")) } },
 		{ "get_weapon_library", r => new JsonObject { ["weapon_libraries"] = Copy(Rows(r, "weapon_libraries")) } },
-		{ "get_developer_payload", r => new JsonObject { ["developer_payload"] = Guid.NewGuid().ToString("N") } },
+		{ "get_developer_payload", r => new JsonObject { ["product_id"] = Copy(r.Data["product_id"]), ["developer_payload"] = Guid.NewGuid().ToString("N") } },
+		{ "start_bridge_transaction", r => new JsonObject { ["bridge_trans_id"] = Guid.NewGuid().ToString("N") } },
 	};
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
@@ -79,7 +80,7 @@ static class Program
 		"start_mission", "end_mission", "retire_mission", "use_crystal", "add_reward", "add_raid_reward", "add_raid_roulette_reward", "send_rescue",
 		"get_mission_detail", "get_tutorial_materia", "get_library", "get_material_equipment_info", "get_way_of_take_material",
 		"draw_roulette", "double_up", "recovery_life", "recovery_supporter", "talk_supporter", "receive_achievement", "receive_achievement_all",
-		"gem_exchange_item", "input_serial_code", "input_invite_code", "extend_possession", "SendReceipt", "start_bridge_transaction", "finish_bridge_transaction",
+		"gem_exchange_item", "input_serial_code", "input_invite_code", "extend_possession", "SendReceipt", "finish_bridge_transaction",
 	};
 
 	static int Main(string[] args)
@@ -135,7 +136,7 @@ static class Program
 		} catch (Fail f) {
 			code = f.Code;
 		}
-		var reply = new JsonObject { ["result"] = result, ["result_code"] = code, ["app_version"] = GameConfig.getVersionString(), ["server_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+		var reply = new JsonObject { ["result"] = result, ["result_code"] = code, ["app_version"] = GameConfig.getVersionString(), ["server_time"] = Now() };
 		byte[] bytes = Encoding.ASCII.GetBytes(Cipher.Instance.encode(reply.ToJsonString()));
 		ctx.Response.ContentType = "text/plain";
 		ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -153,17 +154,34 @@ static class Program
 		bool isNew = Users[uuid] == null;
 		if (isNew) {
 			long id = NextId();
-			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["state"] = 1 }, ["tables"] = new JsonObject() };
+			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["user_state"] = 1 }, ["tables"] = new JsonObject(), ["created"] = Now() };
 		}
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = (uuid, DateTime.Now);
 		r.Rec = (JsonObject)Users[uuid];
 		JsonObject result = All(r);
 		result["session_id"] = session;
-		result["state"] = Copy(User(r)["state"]);
+		result["user_state"] = Copy(User(r)["user_state"]);
+		result["fever_info"] = Fever(r);
 		result["is_new_user"] = isNew;
 		return result;
 	}
+
+	// A fresh id for handing the account on; the user keeps the last one given.
+	static JsonObject InheritId(Req r)
+	{
+		var rec = (JsonObject)Users[Uuid(r)] ?? throw new Fail(Error_Invalid_Params);
+		rec["inherit_id"] = Guid.NewGuid().ToString("N");
+		return new JsonObject { ["new_id"] = Copy(rec["inherit_id"]) };
+	}
+
+	// gv.FeverTime reads friend_count, point and start_date; the server keeps no points, so it counts from the user's creation.
+	static JsonObject Fever(Req r)
+	{
+		return new JsonObject { ["friend_count"] = Rows(r, "user_friend").Count, ["point"] = 0, ["start_date"] = Copy(r.Rec["created"]) ?? Now() };
+	}
+
+	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	static JsonObject AcceptFriend(Req r)
 	{
@@ -222,6 +240,13 @@ static class Program
 	static JsonObject Set(Req r, params string[] keys)
 	{
 		foreach (string key in keys) User(r)[key] = Copy(r.Data[key]);
+		return Result(r);
+	}
+
+	// The user's field under the name gv.User reads, from the request's field.
+	static JsonObject SetAs(Req r, string userKey, string dataKey)
+	{
+		User(r)[userKey] = Copy(r.Data[dataKey]);
 		return Result(r);
 	}
 

@@ -37,9 +37,6 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { m_go.GetComponentsInChildren(includeInactive, result); }
         public Component GetComponentInParent(Type type) { return m_go.GetComponentInParent(type); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-        public Component[] GetComponentsInParent(Type type) { return m_go.GetComponentsInParent(type); }
-        public T[] GetComponentsInParent<T>() { return m_go.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_go.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }

@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static void Step() { Engine.Frame(); }
 
+        // the scene's root objects, active or not (for the host's object lookups and dumps)
+        public static GameObject[] Roots() { return Array.FindAll(Engine.SceneObjects(), g => g.transform.parent == null); }
+
         public static void Reset()
         {
             WWW.WaitPending();

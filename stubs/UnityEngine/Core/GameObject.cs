@@ -32,7 +32,6 @@ namespace UnityEngine
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
         public bool CompareTag(string tag) { return m_tag == tag; }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -116,21 +115,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponentInParent<T>() { object c = GetComponentInParent(typeof(T)); return c is T ? (T)c : default(T); }
-        public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> r = new List<Component>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (includeInactive || t.m_go.activeInHierarchy) t.m_go.Collect(type, r, false, true);
-            return r.ToArray();
-        }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            foreach (Component c in GetComponentsInParent(typeof(T), includeInactive)) r.Add((T)(object)c);
-            return r.ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }

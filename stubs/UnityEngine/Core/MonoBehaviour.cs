@@ -40,7 +40,6 @@ namespace UnityEngine
             object r = Engine.CallMethod(this, methodName, value, true);
             return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_routine == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.m_method == methodName); }

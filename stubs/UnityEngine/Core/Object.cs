@@ -14,7 +14,6 @@ namespace UnityEngine
         public Object() { m_id = s_nextId++; }
 
         public virtual string name { get { return m_name ?? ""; } set { m_name = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { if (m_id == 0) m_id = s_nextId++; return m_id; }
 
         public override bool Equals(object o) { if (o != null && !(o is Object)) return false; return Compare(this, o as Object); }
@@ -68,9 +67,7 @@ namespace UnityEngine
             }
             return r.ToArray();
         }
-        public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

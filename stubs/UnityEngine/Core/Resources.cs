@@ -43,12 +43,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class ResourceRequest : AsyncOperation
-    {
-        internal Object m_asset;
-        public Object asset { get { return m_asset; } }
-    }
-
     public sealed class Resources
     {
         internal static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -92,28 +86,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_asset = Load(path, type), m_done = true }; }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), x => (T)x); }
-        public static Object[] LoadAll(string path, Type type)
-        {
-            List<Object> r = new List<Object>();
-            string dir = Path.Combine(Dir, path);
-            if (!Directory.Exists(dir)) return r.ToArray();
-            HashSet<string> seen = new HashSet<string>();
-            foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-            {
-                if (f.EndsWith(".meta")) continue;
-                string rel = Path.GetRelativePath(Dir, f).Replace('\\', '/');
-                rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-                if (!seen.Add(rel)) continue;
-                Object o = Load(rel, type);
-                if (o != null && type.IsInstanceOfType(o)) r.Add(o);
-            }
-            return r.ToArray();
-        }
 
         public static Object LoadAssetAtPath(string assetPath, Type type) { return null; }
         public static T LoadAssetAtPath<T>(string assetPath) where T : Object { return null; }

@@ -6,18 +6,14 @@ namespace UnityEngine
         internal const float Step = 1f / 30f;
         internal static float s_fixedTime, s_levelStart;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
+        static float unscaledTime;
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get { return Step * timeScale; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return Step; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return s_fixedTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
         public static float timeSinceLevelLoad { get { return time - s_levelStart; } }
-        public static int captureFramerate { get; set; }
 
         internal static void Advance() { time += deltaTime; unscaledTime += Step; frameCount++; }
         internal static void ResetAll() { time = unscaledTime = s_fixedTime = s_levelStart = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }

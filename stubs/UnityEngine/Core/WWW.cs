@@ -138,14 +138,11 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 
         public string url { get; private set; }
         public bool isDone { get { return m_done; } }
         bool IEngineWait.Done { get { return m_done; } }
         public float progress { get { return m_done ? 1f : 0f; } }
-        public float uploadProgress { get { return m_done ? 1f : 0f; } }
         public string error { get { return m_done ? m_error : null; } }
         public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
         public string text
@@ -160,14 +157,7 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get { return m_headers; } }
         public AssetBundle assetBundle { get { return null; } }
         public Texture2D texture { get { return new Texture2D(2, 2); } }
-        public void LoadImageIntoTexture(Texture2D tex) { }
         public void Dispose() { }
-    }
-
-    public sealed class AssetBundleRequest : AsyncOperation
-    {
-        internal Object m_asset;
-        public Object asset { get { return m_asset; } }
     }
 
     public sealed class AssetBundle : Object
@@ -175,12 +165,7 @@ namespace UnityEngine
         public Object mainAsset { get { return null; } }
         public Object Load(string name) { return null; }
         public Object Load(string name, Type type) { return null; }
-        public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { m_done = true }; }
-        public Object[] LoadAll() { return new Object[0]; }
-        public Object[] LoadAll(Type type) { return new Object[0]; }
-        public bool Contains(string name) { return false; }
         public void Unload(bool unloadAllLoadedObjects) { }
-        public static AssetBundle CreateFromFile(string path) { return null; }
     }
 
     public sealed class Caching

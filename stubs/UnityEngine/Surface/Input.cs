@@ -1,5 +1,4 @@
 // Stands in for the engine's input and device classes: no input arrives, so every query answers its default; the screen is a fixed 1136x640 landscape.
-using System.Collections;
 
 namespace UnityEngine
 {

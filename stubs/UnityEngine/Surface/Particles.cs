@@ -1,8 +1,6 @@
 // Stands in for UnityEngine.ParticleSystem: emission settings and a play state; no particles are simulated.
 namespace UnityEngine
 {
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1 }
-
     public class ParticleSystem : Component
     {
         bool m_playing, m_paused;

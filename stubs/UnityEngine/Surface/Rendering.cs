@@ -42,7 +42,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        static readonly Dictionary<string, int> s_ids = new Dictionary<string, int>();
         public bool isSupported { get { return true; } }
         public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
         public static void WarmupAllShaders() { }
@@ -79,10 +78,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>("#tex" + name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_props["#off" + name] = value; }
         public void SetTextureScale(string name, Vector2 value) { m_props["#scl" + name] = value; }
-        public void SetFloat(int id, float value) { SetFloat("#" + id, value); }
-        public void SetColor(int id, Color value) { SetColor("#" + id, value); }
-        public float GetFloat(int id) { return GetFloat("#" + id); }
-        public Color GetColor(int id) { return GetColor("#" + id); }
         public void EnableKeyword(string k) { }
         public void DisableKeyword(string k) { }
         public void SetPass(int pass) { }
@@ -108,7 +103,6 @@ namespace UnityEngine
             m_pixels = new Color[m_width * m_height];
         }
         public TextureFormat format { get; private set; }
-        static Color[] Fill(int n, Color c) { Color[] a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
 
         public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, m_width - 1); y = Mathf.Clamp(y, 0, m_height - 1); return m_pixels[y * m_width + x]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = c; }

@@ -3144,5 +3144,10 @@ namespace Rebirth1.Chase
         public cDefenceParam m_DefenceParam;
 
         public long LastDamageValue { get; set; }
+
+        public float avs;
+        public long avt;
+        public GameObject avu;
+        public int avv;
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     /// <summary>
     /// 開閉する横帯のエフェクト

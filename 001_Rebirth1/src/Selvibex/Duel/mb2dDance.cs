@@ -1,7 +1,7 @@
 using UnityEngine;
-using Selvibex.Sys;
+using Rebirth1.Sys;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     /// <summary>
     /// ジャンプ（踊り）

@@ -1,10 +1,9 @@
 using UnityEngine;
-using Selvibex.Common;
-using Selvibex.Sys;
-using Selvibex.Audio;
-using Selvibex.GM;
+using Rebirth1.Common;
+using Rebirth1.Sys;
+using Rebirth1.GM;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
 	public class mbAbilityCaption : MonoBehaviour {
 		private float m_Time;

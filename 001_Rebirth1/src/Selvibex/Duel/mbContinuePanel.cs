@@ -1,9 +1,8 @@
 using UnityEngine;
-using Selvibex.Sys;
-using Selvibex.Audio;
-using Selvibex.GM;
+using Rebirth1.Sys;
+using Rebirth1.GM;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     public class mbContinuePanel : MonoBehaviour
     {

@@ -1,8 +1,8 @@
 using UnityEngine;
-using Selvibex.Common;
-using Selvibex.Sys;
+using Rebirth1.Common;
+using Rebirth1.Sys;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     public class mbDuelBackButton : mbDuelButton
     {

@@ -1,9 +1,8 @@
 using UnityEngine;
-using Selvibex.Sys;
-using Selvibex.Audio;
-using Selvibex.Common;
+using Rebirth1.Sys;
+using Rebirth1.Common;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     /// <summary>
     /// Runs in the editor as well, so LateUpdate can change the scale outside play mode.

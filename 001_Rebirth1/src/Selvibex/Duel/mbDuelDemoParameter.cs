@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Selvibex.Duel
+namespace Rebirth1.Duel
 {
     /// <summary>
     /// デモの全パラメーターが格納されているコンポーネント

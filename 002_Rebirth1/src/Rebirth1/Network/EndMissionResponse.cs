@@ -156,6 +156,23 @@ namespace Rebirth1.Network
 			{
 			}
 
+			/// <summary>
+			/// One reward entry of "mission_reward"; numbers may come as text or JSON numbers.
+			/// </summary>
+			public MissionReward(Dictionary<string, object> d)
+			{
+				ItemId = d["item_id"].ToString();
+				Type = (GameEnum.Item)int.Parse(d["item_type"].ToString());
+				Count = long.Parse(d["count"].ToString());
+				Rarity = (GameEnum.Rarity)int.Parse(d["rarity"].ToString());
+				IconBackground = (GameEnum.IconBackground)int.Parse(d["icon_background"].ToString());
+				Name = d["name"].ToString();
+				Level = long.Parse(d["level"].ToString());
+				CompositionCount = long.Parse(d["composition_count"].ToString());
+				ItemUseType = (GameEnum.ItemUseType)int.Parse(d["use_type"].ToString());
+				RewardType = (GameEnum.RewardType)int.Parse(d["reward_type"].ToString());
+			}
+
 			#region プロパティ
 
 			/// <summary>
@@ -501,6 +518,36 @@ namespace Rebirth1.Network
 			/// イベントで獲得できる通常報酬データ
 			/// </summary>
 			public List<EventRewardInformation> EventRewardInformationDataList { get; set; }
+
+			/// <summary>
+			/// A personal reward step: "threshold" and its "reward" items.
+			/// </summary>
+			public static EventReward createEventReward(Dictionary<string, object> d)
+			{
+				EventReward eventReward = new EventReward();
+				eventReward.EventRewardThreshold = long.Parse(d["threshold"].ToString());
+				eventReward.EventRewardInformationDataList = new List<EventRewardInformation>();
+				foreach (Dictionary<string, object> r in d["reward"] as List<object>)
+				{
+					EventRewardInformation info = new EventRewardInformation();
+					info.ItemId = r["item_id"].ToString();
+					info.ItemType = (GameEnum.Item)int.Parse(r["item_type"].ToString());
+					info.Name = r["name"].ToString();
+					info.AssetName = r["asset_bundle_name"].ToString();
+					info.Rarity = (GameEnum.Rarity)int.Parse(r["rarity"].ToString());
+					info.Count = long.Parse(r["count"].ToString());
+					eventReward.EventRewardInformationDataList.Add(info);
+				}
+				return eventReward;
+			}
+
+			/// <summary>
+			/// A common (ranking) reward step; it is sent in the same form as a personal one.
+			/// </summary>
+			public static EventReward createEventCommonReward(Dictionary<string, object> d)
+			{
+				return createEventReward(d);
+			}
 
 			/// <summary>
 			/// イベント情報クラス

@@ -29,6 +29,23 @@ namespace Rebirth1.Network
 
         public partial class Assistant
         {
+            /// <summary>
+            /// The helper's user_id, name and level, and the materia list it lends.
+            /// </summary>
+            public Assistant(Dictionary<string, object> dic)
+            {
+                this.helperUser = new Model.HelperUser();
+                this.helperUser.UserId = dic["user_id"].ToString();
+                this.helperUser.Name = dic["name"].ToString();
+                this.helperUser.Level = long.Parse(dic["level"].ToString());
+
+                this.OtherUserMateriaList = new List<Model.OtherUserMateria>();
+                foreach (Dictionary<string, object> materia in (List<object>)dic["materia"])
+                {
+                    this.OtherUserMateriaList.Add(Model.OtherUserMateria.createOtherUserMateria(materia, this.helperUser.UserId));
+                }
+            }
+
             public Model.HelperUser helperUser { get; set; }
             public List<Model.OtherUserMateria> OtherUserMateriaList { get; set; }
         }

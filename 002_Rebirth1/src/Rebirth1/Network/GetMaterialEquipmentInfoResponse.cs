@@ -75,6 +75,15 @@ namespace Rebirth1.Network
             {
                 this.StrengthenMaterials = new List<CompositionMaterial>();
             }
+
+            /// <summary>
+            /// "weapon" holds the weapon's fields, "strengthen_materials" what strengthening it takes.
+            /// </summary>
+            public WeaponInfo(Dictionary<string, object> param) : this()
+            {
+                this.WeaponData = Rebirth1.Model.Weapon.createWeapon(param["weapon"] as Dictionary<string, object>);
+                this.StrengthenMaterials = CompositionMaterial.createList(param);
+            }
             public Rebirth1.Model.Weapon WeaponData { get; set; }
             public List<CompositionMaterial> StrengthenMaterials { get; set; }
         }
@@ -84,6 +93,12 @@ namespace Rebirth1.Network
             public BikeInfo()
             {
                 this.StrengthenMaterials = new List<CompositionMaterial>();
+            }
+
+            public BikeInfo(Dictionary<string, object> param) : this()
+            {
+                this.BikeData = Rebirth1.Model.Bike.createBike(param["bike"] as Dictionary<string, object>);
+                this.StrengthenMaterials = CompositionMaterial.createList(param);
             }
             public Rebirth1.Model.Bike BikeData { get; set; }
             public List<CompositionMaterial> StrengthenMaterials { get; set; }
@@ -103,6 +118,31 @@ namespace Rebirth1.Network
                 this.Rarity = GameEnum.Rarity.None;
                 this.IconBackground = GameEnum.IconBackground.GilAndGem;
                 this.AssetName = string.Empty;
+            }
+
+            /// <summary>
+            /// Reads the "strengthen_materials" list; an absent key gives an empty list.
+            /// </summary>
+            public static List<CompositionMaterial> createList(Dictionary<string, object> param)
+            {
+                var materials = new List<CompositionMaterial>();
+                if (!param.ContainsKey("strengthen_materials"))
+                {
+                    return materials;
+                }
+
+                foreach (Dictionary<string, object> d in (List<object>)param["strengthen_materials"])
+                {
+                    var material = new CompositionMaterial();
+                    material.ItemId = d["item_id"].ToString();
+                    material.Name = long.Parse(d["name"].ToString());
+                    material.Count = long.Parse(d["count"].ToString());
+                    material.Rarity = (GameEnum.Rarity)int.Parse(d["rarity"].ToString());
+                    material.IconBackground = (GameEnum.IconBackground)int.Parse(d["icon_background"].ToString());
+                    material.AssetName = d["asset_bundle_name"].ToString();
+                    materials.Add(material);
+                }
+                return materials;
             }
 
             public string ItemId { get; set; }

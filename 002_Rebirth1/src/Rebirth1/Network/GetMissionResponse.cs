@@ -31,8 +31,8 @@ namespace Rebirth1.Network
                 RequestHelper.updateTables((Dictionary<string, object>)response["tables"], new CommitBarrier.CompleteCallback(() =>
                 {
                     // The first mission is captured only during a forced tutorial that has not
-                    // passed the Mission step and has a FirstMissionId.
-                    if(gv.Instance.My.Tutorial.IsForce && gv.Instance.My.Tutorial.ForceProgress <= Model.MyTutorial.ForceTutorialProgress.Mission && !string.IsNullOrEmpty(gv.Instance.FirstMissionId))
+                    // passed the prologue mission (PrologueStart) and has a FirstMissionId.
+                    if(gv.Instance.My.Tutorial.IsForce && gv.Instance.My.Tutorial.ForceProgress <= GameEnum.TutorialForceProgress.PrologueStart && !string.IsNullOrEmpty(gv.Instance.FirstMissionId))
                     {
                         var table = (Dictionary<string, object>)response["tables"];
                         

@@ -11,6 +11,27 @@ namespace Rebirth1.Network
 		/// </summary>
 		public static int ElementCount { get { return Enum.GetNames(typeof(GameEnum.Element)).Length; } }
 
+		/// <summary>
+		/// Reads a whole number sent as text or as a JSON number; an absent key reads as 0.
+		/// </summary>
+		private static long toLong(Dictionary<string, object> param, string key)
+		{
+			return param.ContainsKey(key) ? long.Parse(param[key].ToString()) : 0;
+		}
+
+		private static List<CompositionMaterial> toMaterials(Dictionary<string, object> param)
+		{
+			var materials = new List<CompositionMaterial>();
+
+			if (param.ContainsKey("strengthen_materials")) {
+				foreach (Dictionary<string, object> d in (List<object>)param["strengthen_materials"]) {
+					materials.Add(new CompositionMaterial(d));
+				}
+			}
+
+			return materials;
+		}
+
 
 		public partial class PreWeaponValue
 		{
@@ -101,6 +122,54 @@ namespace Rebirth1.Network
 
 				return ret;
 			}
+
+			/// <summary>
+			/// The server's pre-computed values; weapon_skills holds the skills to gain.
+			/// </summary>
+			public static PreWeaponValue create(Dictionary<string, object> param)
+			{
+				PreWeaponValue ret = new PreWeaponValue();
+				ret.Level = toLong(param, "level");
+				ret.LimitLevel = toLong(param, "limit_level");
+				ret.Rarity = toLong(param, "rarity");
+				ret.AttackPower = toLong(param, "attack_power");
+
+				for (int i = 0; i < PreCompositionResponse.ElementCount; i++) {
+					ret.AttackElement[i] = toLong(param, "attack_element_" + (i + 1));
+				}
+
+				ret.AttackingSpeed = toLong(param, "attacking_speed");
+				ret.AttackingCount = toLong(param, "attacking_count");
+				ret.WeaponSkillValue1 = toLong(param, "weapon_skill_value_1");
+				ret.WeaponSkillValue2 = toLong(param, "weapon_skill_value_2");
+				ret.WeaponSkillValue3 = toLong(param, "weapon_skill_value_3");
+				ret.MateriaPerformance1 = toLong(param, "materia_performance_1");
+				ret.MateriaPerformance2 = toLong(param, "materia_performance_2");
+				ret.MateriaPerformance3 = toLong(param, "materia_performance_3");
+				ret.MateriaPerformance4 = toLong(param, "materia_performance_4");
+				ret.IsMateriaRelease1 = toLong(param, "materia_release_1") == 1;
+				ret.IsMateriaRelease2 = toLong(param, "materia_release_2") == 1;
+				ret.IsMateriaRelease3 = toLong(param, "materia_release_3") == 1;
+				ret.IsMateriaRelease4 = toLong(param, "materia_release_4") == 1;
+
+				if (param.ContainsKey("weapon_skills")) {
+					foreach (Dictionary<string, object> d in (List<object>)param["weapon_skills"]) {
+						Model.Weapon.WeaponSkill skill = new Model.Weapon.WeaponSkill();
+						skill.Id = d["id"].ToString();
+						skill.Description = toLong(d, "description");
+						skill.Type = toLong(d, "type");
+						skill.BaseSkillValue = toLong(d, "base_skill_value");
+						skill.AddSkillValue = toLong(d, "add_skill_value");
+						skill.SkillValue = toLong(d, "skill_value");
+						skill.ReleaseSkillLevel = toLong(d, "release_level");
+						ret.WeaponSkills.Add(skill);
+					}
+				}
+
+				ret.StrengthenMaterials = toMaterials(param);
+				ret.StrengthenCost = toLong(param, "strengthen_cost");
+				return ret;
+			}
 		}
 
 		public partial class PreMateriaValue : Model.IMateriaSkill
@@ -168,6 +237,49 @@ namespace Rebirth1.Network
 			}
 
 			public string EvolveAssetBundleName { get; set; }
+
+			/// <summary>
+			/// The evolve_ keys are sent only for an evolution; for a strengthen they stay 0 and
+			/// null.
+			/// </summary>
+			public static PreMateriaValue create(Dictionary<string, object> param)
+			{
+				PreMateriaValue ret = new PreMateriaValue();
+				ret.Name = toLong(param, "name");
+				ret.Level = toLong(param, "level");
+				ret.LimitLevel = toLong(param, "limit_level");
+				ret.Experience = toLong(param, "experience");
+				ret.NextExperience = toLong(param, "next_experience");
+				ret.MateriaType = (GameEnum.MateriaType)toLong(param, "materia_type");
+				ret.EffectType = (GameEnum.MateriaEffectType)toLong(param, "effect_type");
+				ret.EffectDescription = toLong(param, "effect_description");
+				ret.AttackPower = toLong(param, "attack_power");
+				ret.RecoveryTime = toLong(param, "recovery_time");
+				ret.EvolveName = toLong(param, "evolve_name");
+				ret.EvolveLevel = toLong(param, "evolve_level");
+				ret.EvolveLimitLevel = toLong(param, "evolve_limit_level");
+				ret.EvolveExperience = toLong(param, "evolve_experience");
+				ret.EvolveNextExperience = toLong(param, "evolve_next_experience");
+				ret.EvolveRarity = toLong(param, "evolve_rarity");
+				ret.EvolveEffectType = (GameEnum.MateriaEffectType)toLong(param, "evolve_effect_type");
+				ret.EvolveAttackPower = toLong(param, "evolve_attack_power");
+				ret.EvolveRecoveryTime = toLong(param, "evolve_recovery_time");
+
+				for (int i = 0; i < ElementCount; i++) {
+					ret.AttackElement[i] = toLong(param, "attack_element_" + (i + 1));
+					ret.EvolveAttackElement[i] = toLong(param, "evolve_attack_element_" + (i + 1));
+				}
+
+				if (param.ContainsKey("evolve_effect_description")) {
+					ret.EvolveEffectDescription = param["evolve_effect_description"].ToString();
+				}
+
+				if (param.ContainsKey("evolve_asset_bundle_name")) {
+					ret.EvolveAssetBundleName = param["evolve_asset_bundle_name"].ToString();
+				}
+
+				return ret;
+			}
 		}
 
 		public partial class PreBikeValue : Model.IBikeSkill
@@ -222,6 +334,35 @@ namespace Rebirth1.Network
 
 				return ret;
 			}
+
+			/// <summary>
+			/// The server's pre-computed values; the skill keys are sent only for a new skill.
+			/// </summary>
+			public static PreBikeValue create(Dictionary<string, object> param)
+			{
+				PreBikeValue ret = new PreBikeValue();
+				ret.Level = toLong(param, "level");
+				ret.LimitLevel = toLong(param, "limit_level");
+				ret.Rarity = toLong(param, "rarity");
+				ret.HitPoint = toLong(param, "hit_point");
+				ret.Handling = toLong(param, "handling");
+				ret.Acceleration = toLong(param, "acceleration");
+				ret.Defence = toLong(param, "defence");
+
+				for (int i = 0; i < PreCompositionResponse.ElementCount; i++) {
+					ret.DefenceElement[i] = toLong(param, "defence_element_" + (i + 1));
+				}
+
+				if (param.ContainsKey("skill_name")) {
+					ret.SkillName = param["skill_name"].ToString();
+					ret.SkillDescription = param["skill_description"].ToString();
+					ret.SkillType = param["skill_type"].ToString();
+				}
+
+				ret.StrengthenMaterials = toMaterials(param);
+				ret.StrengthenCost = toLong(param, "strengthen_cost");
+				return ret;
+			}
 		}
 
 		public partial class MakoCompositionValue
@@ -233,6 +374,33 @@ namespace Rebirth1.Network
 
 			public GameEnum.Element Element { get; set; }
 			public List<MakoCompositionParam> Params { get; set; }
+
+			/// <summary>
+			/// params lists one entry per support item, each with its effects by rank.
+			/// </summary>
+			public static MakoCompositionValue create(Dictionary<string, object> param)
+			{
+				MakoCompositionValue ret = new MakoCompositionValue();
+				ret.Element = (GameEnum.Element)toLong(param, "element");
+
+				foreach (Dictionary<string, object> p in (List<object>)param["params"]) {
+					MakoCompositionParam compositionParam = new MakoCompositionParam();
+					compositionParam.SupportItemId = p["support_item_id"].ToString();
+					compositionParam.Cost = toLong(p, "cost");
+
+					foreach (Dictionary<string, object> e in (List<object>)p["effects"]) {
+						MakoCompositionEffect effect = new MakoCompositionEffect();
+						effect.Rank = (GameEnum.MakoCompositionRank)toLong(e, "rank");
+						effect.Rate = toLong(e, "rate");
+						effect.AddValue = toLong(e, "add_value");
+						compositionParam.Effects.Add(effect);
+					}
+
+					ret.Params.Add(compositionParam);
+				}
+
+				return ret;
+			}
 		}
 
 		public class MakoCompositionParam
@@ -271,6 +439,16 @@ namespace Rebirth1.Network
 				this.Rarity = GameEnum.Rarity.None;
 				this.IconBackground = GameEnum.IconBackground.GilAndGem;
 				this.AssetName = string.Empty;
+			}
+
+			public CompositionMaterial(Dictionary<string, object> param)
+			{
+				this.ItemId = param["item_id"].ToString();
+				this.Name = toLong(param, "name");
+				this.Count = toLong(param, "count");
+				this.Rarity = (GameEnum.Rarity)toLong(param, "rarity");
+				this.IconBackground = (GameEnum.IconBackground)toLong(param, "icon_background");
+				this.AssetName = param["asset_bundle_name"].ToString();
 			}
 
 			public string ItemId { get; set; }
