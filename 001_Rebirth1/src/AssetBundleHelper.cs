@@ -54,7 +54,7 @@ public class AssetBundleHelper
 		load(target, assetName, onLoad, onFailed);
 	}
 
-	public void loadTexture(Material material, string assetName)
+	public void loadTexture(UnityEngine.Material material, string assetName)
 	{
 		loadAtlas(assetName, (UIAtlas atlas) => { material.mainTexture = atlas.texture; }, null);
 	}

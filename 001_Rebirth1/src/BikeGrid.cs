@@ -70,19 +70,19 @@ public class BikeGrid : GridBase
 	{
 		switch (type) {
 		case SortType.Sort:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return string.Compare(l.Sort, r.Sort);
 			} else {
 				return string.Compare(r.Sort, l.Sort);
 			}
 		case SortType.Rarity:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return l.Rarity - r.Rarity;
 			} else {
 				return r.Rarity - l.Rarity;
 			}
 		case SortType.Level:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				// Numeric keys are compared by subtraction cast to int, so the sign is correct
 				// only while the difference fits in an int.
 				return (int)(l.Level - r.Level);
@@ -90,44 +90,44 @@ public class BikeGrid : GridBase
 				return (int)(r.Level - l.Level);
 			}
 		case SortType.MaxLevel:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.CurrentLimitLevel - r.CurrentLimitLevel);
 			} else {
 				return (int)(r.CurrentLimitLevel - l.CurrentLimitLevel);
 			}
 		case SortType.Name:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return string.Compare(l.Name, r.Name);
 			} else {
 				return string.Compare(r.Name, l.Name);
 			}
 		case SortType.HitPoint:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.HitPoint - r.HitPoint);
 			} else {
 				return (int)(r.HitPoint - l.HitPoint);
 			}
 		case SortType.Handling:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.Handling - r.Handling);
 			} else {
 				return (int)(r.Handling - l.Handling);
 			}
 		case SortType.Acceleration:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.Acceleration - r.Acceleration);
 			} else {
 				return (int)(r.Acceleration - l.Acceleration);
 			}
 		case SortType.DefenceElementPhysical:
         case SortType.Defence:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.Defence - r.Defence);
 			} else {
 				return (int)(r.Defence - l.Defence);
 			}
 		case SortType.DefenceElementFire:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				// Elements are read by fixed index: 0 None, 1 Fire, 2 Thunder, 3 Freeze, 4 Water,
 				// 5 Air, 6 Earth, 7 Gravity, 8 Poison, 9 Holy.
 				return (int)(l.DefenceElement[1] - r.DefenceElement[1]);
@@ -135,63 +135,63 @@ public class BikeGrid : GridBase
 				return (int)(r.DefenceElement[1] - l.DefenceElement[1]);
 			}
 		case SortType.DefenceElementThunder:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[2] - r.DefenceElement[2]);
 			} else {
 				return (int)(r.DefenceElement[2] - l.DefenceElement[2]);
 			}
 		case SortType.DefenceElementFreeze:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[3] - r.DefenceElement[3]);
 			} else {
 				return (int)(r.DefenceElement[3] - l.DefenceElement[3]);
 			}
 		case SortType.DefenceElementWater:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[4] - r.DefenceElement[4]);
 			} else {
 				return (int)(r.DefenceElement[4] - l.DefenceElement[4]);
 			}
 		case SortType.DefenceElementAir:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[5] - r.DefenceElement[5]);
 			} else {
 				return (int)(r.DefenceElement[5] - l.DefenceElement[5]);
 			}
 		case SortType.DefenceElementEarth:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[6] - r.DefenceElement[6]);
 			} else {
 				return (int)(r.DefenceElement[6] - l.DefenceElement[6]);
 			}
 
 		case SortType.DefenceElementGravity:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[7] - r.DefenceElement[7]);
 			} else {
 				return (int)(r.DefenceElement[7] - l.DefenceElement[7]);
 			}
 		case SortType.DefenceElementPoison:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[8] - r.DefenceElement[8]);
 			} else {
 				return (int)(r.DefenceElement[8] - l.DefenceElement[8]);
 			}
 		case SortType.DefenceElementHoly:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[9] - r.DefenceElement[9]);
 			} else {
 				return (int)(r.DefenceElement[9] - l.DefenceElement[9]);
 			}
 		case SortType.DefenceElementNone:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				return (int)(l.DefenceElement[0] - r.DefenceElement[0]);
 			} else {
 				return (int)(r.DefenceElement[0] - l.DefenceElement[0]);
 			}
 		case SortType.GetTiming:
 		default:
-			if (order == OrderType.ASC) {
+			if (order == OrderType.Ascending) {
 				// Acquisition order comes from the numeric Id, so each Id must parse as a long, or
 				// long.Parse throws.
 				return (int)(long.Parse(l.Id) - long.Parse(r.Id));

@@ -130,7 +130,7 @@ public partial class DirectionEvolutionWeapon : MonoBehaviour {
         AssetBundleHelper.Instance.loadTexture(icon.material, item.AssetName);
 
         Texture texture = this.bgAtlas.texture;
-        var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.ITEM, item.Rarity, item.IconBackground ) );
+        var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.Consume, item.Rarity, item.IconBackground ) );
         float x = (float)sprite.x / (float)texture.width;
         // NGUI sprite y runs from the top while UV v runs from the bottom, so v is flipped.
         // Example: sprite y 0, height 128 in a 1024 texture gives v = 1 - 128/1024 = 0.875.

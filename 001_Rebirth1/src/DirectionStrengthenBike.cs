@@ -73,7 +73,7 @@ public partial class DirectionStrengthenBike : MonoBehaviour {
     private void setData( StrengthenWeaponResponse response ) {
         // All three response types share one display path and differ only in item kind, asset name
         // and rarity.
-        setData( GameEnum.Item.WEAPON, response.Result.AssetName, response.Result.Rarity );
+        setData( GameEnum.Item.Weapon, response.Result.AssetName, response.Result.Rarity );
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public partial class DirectionStrengthenBike : MonoBehaviour {
     /// </summary>
     /// <param name="response"></param>
     private void setData( StrengthenBikeResponse response ) {
-        setData( GameEnum.Item.BIKE, response.StrengthenedBike.AssetName, response.StrengthenedBike.Rarity );
+        setData( GameEnum.Item.Bike, response.StrengthenedBike.AssetName, response.StrengthenedBike.Rarity );
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public partial class DirectionStrengthenBike : MonoBehaviour {
     /// </summary>
     /// <param name="response"></param>
     private void setData( StrengthenMateriaResponse response ) {
-        setData( GameEnum.Item.MATERIA, response.StrengthenedMateria.AssetName, response.StrengthenedMateria.Rarity );
+        setData( GameEnum.Item.Materia, response.StrengthenedMateria.AssetName, response.StrengthenedMateria.Rarity );
     }
 
     /// <summary>

@@ -70,7 +70,7 @@ public partial class DirectionStrengthenWeapon : MonoBehaviour {
         if( index < this.materialIconBgRenderers.Length ) {
             var atlas = this.bgAtlas;
             Texture texture = atlas.texture;
-            var sprite = atlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.ITEM, item.Rarity, item.IconBackground ) );
+            var sprite = atlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.Consume, item.Rarity, item.IconBackground ) );
             float x = (float)sprite.x / (float)texture.width;
             // Flips the sprite's top-origin y into bottom-origin UV: y 256, height 128, texture
             // 1024 gives 1 - 384/1024 = 0.625.

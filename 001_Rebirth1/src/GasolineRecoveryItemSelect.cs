@@ -96,7 +96,7 @@ public class GasolineRecoveryItemSelect : UniqueComponent<GasolineRecoveryItemSe
       if (i < GasolineRecoveryItemList.Count) {
         tickets[i].SetActive(true);
         AssetBundleHelper.Instance.loadIcon(ticketIcons[i].gameObject, GasolineRecoveryItemList[i].AssetName);
-        ticketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.GasolineRecoveryItem, GasolineRecoveryItemList[i].Rarity, GasolineRecoveryItemList[i].IconBackground);
+        ticketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, GasolineRecoveryItemList[i].Rarity, GasolineRecoveryItemList[i].IconBackground);
         ticketRarities[i].spriteName = MenuHelper.getRaritySpriteName(GasolineRecoveryItemList[i].Rarity);
         ticketCountValues[i].text = string.Format(Localization.Get("Label_Menu_Mission_SupportSelect_SelectItemCount_Value"), GasolineRecoveryItemList[i].Count);
         ticketEffectValues[i].text = string.Format(Localization.Get("Label_GasolineRecoveryItemSelect_EffectValue"), MenuHelper.getGasolineRecoveryItemEffectValue(GasolineRecoveryItemList[i]));
@@ -151,7 +151,7 @@ public class GasolineRecoveryItemSelect : UniqueComponent<GasolineRecoveryItemSe
     SelectedItemData = recoveryItem;
     if (null == recoveryItem) {
       //ショップへボタン
-      UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.Crystal, (selected) => {
+      UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.RecoverStamina, (selected) => {
         if (selected != ShopMessageBox.Selected.No) {
           close();
         }
@@ -166,7 +166,7 @@ public class GasolineRecoveryItemSelect : UniqueComponent<GasolineRecoveryItemSe
           }
         }, IconMessageBox.Selected.No,
       "Label_MessageBox_Ok", "Label_GasolineRecoveryItemSelect_ItemUseConfirmation_Decision", "Label_Menu_Cancel");
-      UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.GasolineRecoveryItem,
+      UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Material,
           recoveryItem, recoveryItem.Rarity, recoveryItem.IconBackground);
       UniqueComponent<IconMessageBox>.Instance.setIconInfo(false, false, false, false);
       UniqueComponent<IconMessageBox>.Instance.setTopMessage(Localization.Get("Message_GasolineRecoveryItemSelect_ItemUseConfirmation"));
@@ -187,7 +187,7 @@ public class GasolineRecoveryItemSelect : UniqueComponent<GasolineRecoveryItemSe
     } else {
       BeforeGasoline = gv.Instance.My.Gasoline;
     }
-    RequestHelper.useCrystal(this, GameEnum.Shop.Crystal, SelectedItemData);
+    RequestHelper.useCrystal(this, GameEnum.Shop.RecoverStamina, SelectedItemData);
   }
 
   #region IEventListener
@@ -212,7 +212,7 @@ public class GasolineRecoveryItemSelect : UniqueComponent<GasolineRecoveryItemSe
         }
       }, IconMessageBox.Selected.Ok,
       "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No");
-    UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.GasolineRecoveryItem,
+    UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Material,
         SelectedItemData, SelectedItemData.Rarity, SelectedItemData.IconBackground);
     UniqueComponent<IconMessageBox>.Instance.setIconInfo(false, false, false, false);
     UniqueComponent<IconMessageBox>.Instance.setTopMessage(string.Format(

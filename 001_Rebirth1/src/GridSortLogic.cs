@@ -106,7 +106,7 @@ public class MateriaGrid : GridBase
 		// Any key without a case below falls through to Id order, and so does each attack-element
 		// key with no case of its own.
 		default:
-		case SortType.Id:
+		case SortType.GetTiming:
 			// デフォルト 直近に生成した装備ID順
 			if (order == OrderType.Ascending)
 			{
@@ -399,7 +399,7 @@ public class MaterialGrid : GridBase
 		switch (type)
 		{
 		default:
-		case SortType.Id:
+		case SortType.GetTiming:
 			// デフォルト 直近に生成した装備ID順
 			if (order == OrderType.Ascending)
 			{
@@ -564,7 +564,7 @@ public class StrengthenWeaponGrid : GridBase
 			}
 		}
 		// フィルターが強化可能のみの場合は、強化可能なものが上に来る様に並び替え
-		if (WeaponFilter == WeaponFilterType.CanStrengthen)
+		if (WeaponFilter == WeaponFilterType.EnableStrengthen)
 		{
 			if (lhs.EnableStrengthen != rhs.EnableStrengthen)
 			{
@@ -593,7 +593,7 @@ public class StrengthenWeaponGrid : GridBase
 		switch (type)
 		{
 		default:
-		case SortType.Id:
+		case SortType.GetTiming:
 			// デフォルト 直近に生成した装備ID順
 			if (order == OrderType.Ascending)
 			{
@@ -817,7 +817,7 @@ public class StrengthenWeaponGrid : GridBase
 		{
 			enableFilter = true;
 		}
-		if (WeaponFilter == WeaponFilterType.CanStrengthen)
+		if (WeaponFilter == WeaponFilterType.EnableStrengthen)
 		{
 			if (data.EnableStrengthen != true)
 			{

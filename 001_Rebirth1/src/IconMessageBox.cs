@@ -259,11 +259,11 @@ public class IconMessageBox : UniqueComponent<IconMessageBox>
     }
   }
 
-  public void setIcon( GameEnum.Item itemType, Rebirth1.Model.IAssetBundleIcon iconData, GameEnum.Rarity rarity, [Optional, DefaultParameterValue( GameEnum.IconBackground.Normal )] GameEnum.IconBackground iconBackground )
+  public void setIcon( GameEnum.Item itemType, Rebirth1.Model.IAssetBundleIcon iconData, GameEnum.Rarity rarity, [Optional, DefaultParameterValue( GameEnum.IconBackground.GilAndGem )] GameEnum.IconBackground iconBackground )
   {
     // Currency items use fixed sprites from the local atlas; every other item loads its icon from
     // an asset bundle.
-    if ( itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal || itemType == GameEnum.Item.Ap )
+    if ( itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal || itemType == GameEnum.Item.AchievementPoint )
     {
       UISprite sprite = this.icon.GetComponent< UISprite >();
       sprite.atlas = this.iconAtlas;

@@ -201,7 +201,6 @@ public class LoginBonus : UniqueComponent<LoginBonus> {
 		case GameEnum.Item.Crystal:   return string.Format(Localization.Get("Label_Menu_LoginBonus_Crystal"), bonus.Count);
 		case GameEnum.Item.AchievementPoint:   return string.Format(Localization.Get("Label_Menu_LoginBonus_AchievementPoint"), bonus.Count);
 		case GameEnum.Item.Bike:
-		case GameEnum.Item.CURSE_BIKE:
 		case GameEnum.Item.Weapon:
 			string makoStr = string.Empty;
 			if (bonus.CompositionCount > 0)
@@ -209,7 +208,7 @@ public class LoginBonus : UniqueComponent<LoginBonus> {
 				makoStr += "[" + string.Format(Localization.Get("Label_Menu_Custom_Weapon_MakoCompose_OverLimit"), bonus.CompositionCount) + "]";
 			}
 			// This check is always true inside this case, so the level is always appended.
-			if (bonus.ItemType == GameEnum.Item.Weapon || bonus.ItemType == GameEnum.Item.CURSE_BIKE || bonus.ItemType == GameEnum.Item.Bike)
+			if (bonus.ItemType == GameEnum.Item.Weapon || bonus.ItemType == GameEnum.Item.Bike)
 			{
 				makoStr += "LV" + bonus.Level;
 			}

@@ -16,7 +16,7 @@ public class mbStartupMain : MonoBehaviour,LoginListener.IEventListener,CreateCh
         CREATE_CHARA_FAIL,
     }
     private eStat m_stat    = eStat.NONE;
-    private LoginResponse.UserState m_isNewUser = LoginResponse.UserState.E_LOGIN;
+    private LoginResponse.UserState m_isNewUser = LoginResponse.UserState.Created;
 
     void Start () {
 		Rebirth1.Common.cTouchEffect.Start();
@@ -36,7 +36,7 @@ public class mbStartupMain : MonoBehaviour,LoginListener.IEventListener,CreateCh
            yield return 0;
         }
 
-        m_isNewUser         = LoginResponse.UserState.E_LOGIN;
+        m_isNewUser         = LoginResponse.UserState.Created;
         m_stat              = eStat.LOGIN;
         putText( "Login....." );
         RequestHelper.login( this,false );
@@ -57,7 +57,7 @@ public class mbStartupMain : MonoBehaviour,LoginListener.IEventListener,CreateCh
                 break;
         }
 
-        if( m_isNewUser == LoginResponse.UserState.E_FIRST_ACCESS ){
+        if( m_isNewUser == LoginResponse.UserState.Newer ){
             //キャラを作る
             m_stat	        = eStat.CREATE_CHARA;
             putText( "Create Character..." );

@@ -220,7 +220,7 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 				UniqueComponent<MessageBox>.Instance.open("Error", Localization.Localize("Message_CanNotAccept_OtherUserFriendListFull"), MessageBox.Kind.Ok, null);
 				break;
 			//承認・拒否リクエストは削除されているため処理できません   Error 14
-			case ErrorCode.ErrorCode_14:
+			case ErrorCode.Error_Friend_Request_Already_Canceled:
 				UniqueComponent<MessageBox>.Instance.open("Error", Localization.Localize("Error_Friend_Request_Already_Canceled"), MessageBox.Kind.Ok, null);
 				break;
 			//すでにリクエストは登録されています  Error 15
@@ -283,7 +283,7 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 				UniqueComponent<MessageBox>.Instance.open( "Failed", Localization.Localize("Error_Friend_Request_Not_Exist"), MessageBox.Kind.Ok,null );
 				break;
 			
-			case ErrorCode.ErrorCode_14:
+			case ErrorCode.Error_Friend_Request_Already_Canceled:
 				UniqueComponent<MessageBox>.Instance.open( "Error", Localization.Localize("Error_Friend_Request_Not_Exist"), MessageBox.Kind.Ok,null );
 				break;
 

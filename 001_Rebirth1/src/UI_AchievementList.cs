@@ -206,7 +206,7 @@ public class UI_AchievementList : MenuContents, ReceiveAchievementListener.IEven
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Achievement_Arleady_Receipt"), MessageBox.Kind.Ok, null);
 			break;
 			//ミッションポイントが上限値を超えている
-		case ErrorCode.ErrorCode_266:
+		case ErrorCode.Error_Over_Achievement_Point_Count:
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Over_Achievement_Point_Count"), MessageBox.Kind.Ok, null);
 			break;
 			//石が上限Error(gem = Crystal)
@@ -290,7 +290,7 @@ public class UI_AchievementList : MenuContents, ReceiveAchievementListener.IEven
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Achievement_Not_Exist"), MessageBox.Kind.Ok, null);
 			break;
 
-		case ErrorCode.ErrorCode_266:
+		case ErrorCode.Error_Over_Achievement_Point_Count:
 			//ミッションポイントが上限値を超えている
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Over_Achievement_Point_Count"), MessageBox.Kind.Ok, null);
 			break;

@@ -340,7 +340,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     // The panel is re-enabled first, because setPresetData disabled it before the data was loaded.
     this.initWeaponData(true);
     AssetBundleHelper.Instance.loadIcon(this.weaponIcon, (IAssetBundleIcon) this.myWeapon, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
-    NGUIUtils.setSprite(this.weaponIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, this.myWeapon.Rarity, GameEnum.IconBackground.Normal));
+    NGUIUtils.setSprite(this.weaponIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, this.myWeapon.Rarity));
     this.weaponIconAntiEnemy.SetActive(this.myWeapon.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime));
     this.weaponRarity.spriteName = MenuHelper.getRaritySpriteName(this.myWeapon.Rarity);
     this.weaponName.GetComponent<UILabel>().text = Localization.Get(this.myWeapon.Name);
@@ -423,7 +423,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     Logger.info(this.myBike.Id);
     this.initBikeData(true);
     AssetBundleHelper.Instance.loadIcon(this.bikeIcon, (IAssetBundleIcon) this.myBike, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
-    NGUIUtils.setSprite(this.bikeIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, this.myBike.Rarity, GameEnum.IconBackground.Normal));
+    NGUIUtils.setSprite(this.bikeIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, this.myBike.Rarity));
     this.bikeIconAntiEnemy.SetActive(this.myBike.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime));
     this.bikeRarity.spriteName = MenuHelper.getRaritySpriteName(this.myBike.Rarity);
     this.bikeName.GetComponent<UILabel>().text = Localization.Get(this.myBike.Name);

@@ -86,7 +86,7 @@ public partial class UI_CharacterInfo : MenuContents,
 
 		// IsCanTalk is only read here and is never assigned in this class, so it keeps its default
 		// unless set elsewhere.
-		GameEnum.SupporterTalkState state = IsCanTalk ? GameEnum.SupporterTalkState.CanTalk : GameEnum.SupporterTalkState.CannotTalk;
+		GameEnum.SupporterTalkState state = IsCanTalk ? GameEnum.SupporterTalkState.TalkCan : GameEnum.SupporterTalkState.TalkCannot;
 		
 		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, state);
     }
@@ -325,7 +325,7 @@ public partial class UI_CharacterInfo : MenuContents,
 		// From here on the refreshed supporter is the current one, so later requests use the new
 		// level.
 		SupporterData = supporter;
-		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, GameEnum.SupporterTalkState.Result);
+		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, GameEnum.SupporterTalkState.TalkResult);
     }
 
 
@@ -367,6 +367,6 @@ public partial class UI_CharacterInfo : MenuContents,
 
 		// Rebuilds the main panels from the refreshed supporter before returning to the talk view.
 		setData(SupporterData);
-		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, GameEnum.SupporterTalkState.Confirm);
+		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, GameEnum.SupporterTalkState.TalkCan);
 	}
 }

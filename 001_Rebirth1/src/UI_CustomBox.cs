@@ -131,15 +131,15 @@ public class UI_CustomBox : MyMonoBehaviour
 				// ボタンを押した際のメッセージボックス
 				switch (SelectedCustomType) {
 				case CustomType.Weapon:
-						openShopMessageBox (GameEnum.Shop.ExtendWeaponBox);
+						openShopMessageBox (GameEnum.Shop.ExtendWeapon);
 						break;
 						
 				case CustomType.Materia:
-						openShopMessageBox (GameEnum.Shop.ExtendMateriaBox);
+						openShopMessageBox (GameEnum.Shop.ExtendMateria);
 						break;
 						
 				case CustomType.Bike:
-						openShopMessageBox (GameEnum.Shop.ExtendBikeBox);
+						openShopMessageBox (GameEnum.Shop.ExtendBike);
 						break;
 						
 				case CustomType.Material:

@@ -311,7 +311,7 @@ public class UI_CustomEquipmentItem : ListItemBase, GetWeaponListener.IEventList
         AssetBundleHelper.Instance.loadIcon(icon, WeaponData);
 				
 				// アイコンの背景指定
-				iconBg.spriteName = MenuHelper.getIconBgSpriteName (GameEnum.Item.Weapon, WeaponData.Rarity, GameEnum.IconBackground.None);
+				iconBg.spriteName = MenuHelper.getIconBgSpriteName (GameEnum.Item.Weapon, WeaponData.Rarity);
 				
 				// 名前の反映
 				name.text = Localization.Get (weapon.Name);
@@ -375,7 +375,7 @@ public class UI_CustomEquipmentItem : ListItemBase, GetWeaponListener.IEventList
         AssetBundleHelper.Instance.loadIcon(icon, BikeData);
 				
 				// アイコンの背景指定
-				iconBg.spriteName = MenuHelper.getIconBgSpriteName (GameEnum.Item.Bike, BikeData.Rarity, GameEnum.IconBackground.None);
+				iconBg.spriteName = MenuHelper.getIconBgSpriteName (GameEnum.Item.Bike, BikeData.Rarity);
 				
 				// 名前の反映
 				name.text = Localization.Get (bike.Name);

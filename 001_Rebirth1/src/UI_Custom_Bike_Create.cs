@@ -360,10 +360,9 @@ public class UI_Custom_Bike_Create : MenuContents, GetItemListener.IEventListene
 			"Label_Menu_Custom_Bike_BikeCreate_Check_Yes",
 			"Label_Menu_Cancel");
 		UniqueComponent<IconMessageBox>.Instance.setIcon(
-			GameEnum.Item.BIKE,
+			GameEnum.Item.Bike,
 			SelectedBikeData,
-			SelectedBikeData.Rarity,
-			GameEnum.IconBackground.DEFAULT);
+			SelectedBikeData.Rarity);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(false, false, false, false);
 	}
 	

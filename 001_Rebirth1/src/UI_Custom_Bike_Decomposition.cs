@@ -311,10 +311,9 @@ public class UI_Custom_Bike_Decomposition : MenuContents, GetItemListener.IEvent
 			"Caption_Menu_Custom_Bike_Decomposition_Check_Yes",
 			"Label_Menu_Cancel");
 		UniqueComponent<IconMessageBox>.Instance.setIcon(
-			GameEnum.Item.BIKE,
+			GameEnum.Item.Bike,
 			SelectedBikeData,
-			SelectedBikeData.Rarity,
-			GameEnum.IconBackground.DEFAULT);
+			SelectedBikeData.Rarity);
 		// The icon shows equipped, protected, new and preset marks for the bike.
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(
 			SelectedBikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId,

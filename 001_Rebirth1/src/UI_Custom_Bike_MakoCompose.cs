@@ -181,7 +181,7 @@ public class UI_Custom_Bike_MakoCompose :
         this.name.text = Localization.Get(this.BikeData.Name);
 
         AssetBundleHelper.Instance.loadIcon(this.icon, this.BikeData);
-        NGUIUtils.setSprite(this.iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.BIKE, this.BikeData.Rarity, GameEnum.IconBackground.NORMAL));
+        NGUIUtils.setSprite(this.iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, this.BikeData.Rarity));
         this.rarity.spriteName = MenuHelper.getRaritySpriteName(this.BikeData.Rarity);
 
         // The equip marker is shown for the equipped bike or a preset bike. The next line switches

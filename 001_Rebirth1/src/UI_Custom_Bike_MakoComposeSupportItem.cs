@@ -334,7 +334,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 			this.materialTitle.text = Localization.Get(isMakoStoneCrumb ? "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_MakoStoneCrumb"
 			                                           : "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_Materia_MakoStone");
 			AssetBundleHelper.Instance.loadIcon(this.materialIcon, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone);
-			NGUIUtils.setSprite(this.materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.MakoStone, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.IconBackground));
+			NGUIUtils.setSprite(this.materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.IconBackground));
 			this.materialRarity.spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity);
 			this.materialName.text = Localization.Get(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Name);
 			this.materialEffect.text = Localization.Get(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoComposeEffect);
@@ -444,7 +444,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 				          this.makoCompose();
 			          }
 		          }, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Menu_Custom_Weapon_MakoComposeSupportItem_Compose", "Label_Menu_Cancel");
-		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Bike, this.BikeData, this.BikeData.Rarity, GameEnum.IconBackground.Disable);
+		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Bike, this.BikeData, this.BikeData.Rarity);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(this.BikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId,
 		                                                     this.BikeData.Protected,
 		                                                     this.BikeData.IsNew,
@@ -483,7 +483,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 	private void startDirection(Rebirth1.Network.MakoComposeBikeResponse response)
 	{
 		// 魔晄合成のランクを決める。
-		var rank = GameEnum.MakoCompositionRank.Normal;
+		var rank = GameEnum.MakoCompositionRank.None;
 		// The rank shown in the animation comes from the first result param with a positive Id
 		// that the bike did not already carry before fusion, that is, a newly gained slot. If none
 		// is new the rank stays Normal.

@@ -393,7 +393,7 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
         }
 
         // バックグラウンドアイコンバイクオーバーリミットチケット.
-        NGUIUtils.setSprite(this.initialWindowTicketIconBackgrounds[0], MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.BikeOverLimitTicketRarity, UniqueComponent<gv>.Instance.BikeOverLimitTicketIconBackground));
+        NGUIUtils.setSprite(this.initialWindowTicketIconBackgrounds[0], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.BikeOverLimitTicketRarity, UniqueComponent<gv>.Instance.BikeOverLimitTicketIconBackground));
 
         // レアリティバイクオーバーリミットチケット.
         this.initialWindowTicketRarities[0].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.BikeOverLimitTicketRarity);
@@ -405,7 +405,7 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
         }
 
         // アイコンバックグラウンドオーバーリミットチケット.
-        NGUIUtils.setSprite(this.initialWindowTicketIconBackgrounds[1], MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.OverLimitTicketRarity, UniqueComponent<gv>.Instance.OverLimitTicketIconBackground));
+        NGUIUtils.setSprite(this.initialWindowTicketIconBackgrounds[1], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.OverLimitTicketRarity, UniqueComponent<gv>.Instance.OverLimitTicketIconBackground));
 
         // レアリティオーバーリミットチケット.
         this.initialWindowTicketRarities[1].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.OverLimitTicketRarity);

@@ -165,7 +165,7 @@ public class UI_Custom_Bike_OverLimitBikeMaterial : MenuContents, GetBikeListLis
 				overLimitBike();
 			}
 		}, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Confirm_Menu_Custom_Bike_OverLimitBikeMaterial_Check_Yes", "Label_Menu_Cancel");
-		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Bike, SelectedBikeData, SelectedBikeData.Rarity, GameEnum.IconBackground.Normal);
+		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Bike, SelectedBikeData, SelectedBikeData.Rarity);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(SelectedBikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId, SelectedBikeData.Protected, SelectedBikeData.IsNew, UniqueComponent<gv>.Instance.My.isPresetBike(SelectedBikeData.Id));
 	}
 

@@ -197,21 +197,21 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		{
 			AssetBundleHelper.Instance.loadIcon( this.initialWindowTicketIcons[0].gameObject, UniqueComponent<gv>.Instance.StrengthenMaterialTicketAssetName,null, null);
 		}
-		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[0], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity, UniqueComponent<gv>.Instance.StrengthenMaterialTicketIconBackground ) );
+		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[0], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity, UniqueComponent<gv>.Instance.StrengthenMaterialTicketIconBackground ) );
 		this.initialWindowTicketRarities[0].spriteName = global::MenuHelper.getRaritySpriteName( UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity );
 
 		if (!string.IsNullOrEmpty( UniqueComponent<gv>.Instance.BikeStrengthenTicketAssetName ) )
 		{
 			AssetBundleHelper.Instance.loadIcon( this.initialWindowTicketIcons[1].gameObject, UniqueComponent<gv>.Instance.BikeStrengthenTicketAssetName,null, null);
 		}
-		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[1], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.BikeStrengthenTicketRarity, UniqueComponent<gv>.Instance.BikeStrengthenTicketIconBackground ) );
+		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[1], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.BikeStrengthenTicketRarity, UniqueComponent<gv>.Instance.BikeStrengthenTicketIconBackground ) );
 		this.initialWindowTicketRarities[1].spriteName = global::MenuHelper.getRaritySpriteName( UniqueComponent<gv>.Instance.BikeStrengthenTicketRarity );
 
 		if (!string.IsNullOrEmpty( UniqueComponent<gv>.Instance.StrengthenTicketAssetName ) )
 		{
 			AssetBundleHelper.Instance.loadIcon( this.initialWindowTicketIcons[2].gameObject, UniqueComponent<gv>.Instance.StrengthenTicketAssetName,null, null);
 		}
-		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[2], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.StrengthenTicketRarity, UniqueComponent<gv>.Instance.StrengthenTicketIconBackground ) );
+		UnityLibs.NGUIUtils.setSprite( this.initialWindowTicketIconBackgrounds[2], global::MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.StrengthenTicketRarity, UniqueComponent<gv>.Instance.StrengthenTicketIconBackground ) );
 		this.initialWindowTicketRarities[2].spriteName = global::MenuHelper.getRaritySpriteName( UniqueComponent<gv>.Instance.StrengthenTicketRarity );
 	}
 
@@ -470,15 +470,15 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		// 素材情報取得
 		foreach( var singleResult in result )
 		{
-			if( singleResult.TicketType == GameEnum.MaterialType.BIKE_STRENGTHEN_TICKET )
+			if( singleResult.TicketType == GameEnum.MaterialType.BikeStrengthenTicket )
 			{
 				this.BikeStrengthenTicket = singleResult.Count;
 			}
-			else if( singleResult.TicketType == GameEnum.MaterialType.STRENGTHEN_TICKET )
+			else if( singleResult.TicketType == GameEnum.MaterialType.StrengthenTicket )
 			{
 				this.StrengthenTicket = singleResult.Count;
 			}
-			else if( singleResult.TicketType == GameEnum.MaterialType.STRENGTHEN_MATERIAL_TICKET )
+			else if( singleResult.TicketType == GameEnum.MaterialType.StrengthenMaterialTicket )
 			{
 				this.StrengthenMaterialTicket = singleResult.Count;
 			}
@@ -725,7 +725,6 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		UniqueComponent<IconMessageBox>.Instance.setIcon( GameEnum.Item.Bike
 			, this.BikeData
 			, this.BikeData.Rarity
-			, GameEnum.IconBackground.None
 		);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo( this.BikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId
 			, this.BikeData.Protected
@@ -752,13 +751,13 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 
 				if( this.BikeStrengthenTicket > 0 )
 				{
-					this.Ticket.TicketType = GameEnum.MaterialType.BIKE_STRENGTHEN_TICKET;
+					this.Ticket.TicketType = GameEnum.MaterialType.BikeStrengthenTicket;
 					this.Ticket.AssetName = UniqueComponent<gv>.Instance.BikeStrengthenTicketAssetName;
 					this.Ticket.Rarity = UniqueComponent<gv>.Instance.BikeStrengthenTicketRarity;
 				}
 				else
 				{
-					this.Ticket.TicketType = GameEnum.MaterialType.STRENGTHEN_TICKET;
+					this.Ticket.TicketType = GameEnum.MaterialType.StrengthenTicket;
 					this.Ticket.AssetName = UniqueComponent<gv>.Instance.StrengthenTicketAssetName;
 					this.Ticket.Rarity = UniqueComponent<gv>.Instance.StrengthenTicketRarity;
 				}
@@ -769,7 +768,7 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 			case ProcessSelectType.StrengthenMaterialTicket:
 			{
 				this.Ticket = new Item();
-				this.Ticket.TicketType = GameEnum.MaterialType.STRENGTHEN_MATERIAL_TICKET;
+				this.Ticket.TicketType = GameEnum.MaterialType.StrengthenMaterialTicket;
 				this.Ticket.AssetName = UniqueComponent<gv>.Instance.StrengthenMaterialTicketAssetName;
 				this.Ticket.Rarity = UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity;
 

@@ -168,13 +168,13 @@ public class UI_Custom_MakoDecompose : MenuContents, GetWeaponListener.IEventLis
 		
 		if(WeaponData != null)
 		{
-			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.KIND_WEAPON, WeaponData, WeaponData.Rarity, GameEnum.IconBackground.NORMAL);
+			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, WeaponData, WeaponData.Rarity);
 			UniqueComponent<IconMessageBox>.Instance.setIconInfo(WeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId, WeaponData.Protected, WeaponData.IsNew, UniqueComponent<gv>.Instance.My.isPresetWeapon(WeaponData.Id));
 		}
 		
 		else
 		{
-			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.KIND_BIKE, BikeData, BikeData.Rarity, GameEnum.IconBackground.NORMAL);
+			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Bike, BikeData, BikeData.Rarity);
 			UniqueComponent<IconMessageBox>.Instance.setIconInfo(BikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId, BikeData.Protected, BikeData.IsNew, UniqueComponent<gv>.Instance.My.isPresetBike(BikeData.Id));
 		}
 	}

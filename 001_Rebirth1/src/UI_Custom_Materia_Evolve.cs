@@ -210,7 +210,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
 
         //仮データ取得
         RequestHelper.preComposition(this, SelectedMateriaData.Id,
-            GameEnum.CustomCategory.Evolve, GameEnum.CustomExecuteType.USE_MATERIA);
+            GameEnum.CustomCategory.Materia, GameEnum.CustomExecuteType.Evolve);
         // Two requests now run in parallel: the pre-composition preview and the ticket and
         // material check. Each one ends in startFadeInCustom.
         setInitialWindow();
@@ -259,7 +259,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
     private void setData(Materia materia)
     {
         beforeIconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia,
-            materia.Rarity, GameEnum.IconBackground.NoMark);
+            materia.Rarity);
         AssetBundleHelper.Instance.loadIcon(beforeIcon, materia);
         beforeRarity.spriteName = MenuHelper.getRaritySpriteName(materia.Rarity);
         beforeName.text = Localization.Get(materia.Name);
@@ -268,7 +268,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
         beforeChargeTime.text = string.Format(Localization.Get("Label_Menu_Coustom_Materia_Selected_CoolTime"), MenuHelper.getRecoveryTime(materia.RecoveryTime));
         AssetBundleHelper.Instance.loadIcon(materialIcon, materia);
         NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia,
-            materia.Rarity, GameEnum.IconBackground.NoMark));
+            materia.Rarity));
         materialRarity.spriteName = MenuHelper.getRaritySpriteName(materia.Rarity);
         materialName.text = Localization.Get(materia.Name);
         materialLevel.text = string.Format(Localization.Get("Label_Menu_Custom_Materia_OverLimit_MateriaMaterialLevel"), materia.Level);
@@ -323,7 +323,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
             AfterMateriaData.AttackElement[(int)SelectedMateriaData.Element] = preValue.PreMateriaResult.EvolveEffectValue;
         }
         afterIconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia,
-            AfterMateriaData.Rarity, GameEnum.IconBackground.NoMark);
+            AfterMateriaData.Rarity);
         AssetBundleHelper.Instance.loadIcon(afterIcon, AfterMateriaData);
         afterRarity.spriteName = MenuHelper.getRaritySpriteName(AfterMateriaData.Rarity);
         afterName.text = Localization.Get(preValue.PreMateriaResult.EvolveName.ToString());
@@ -413,7 +413,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
                     {
                         // A retry repeats the same preview request with the same materia.
                         RequestHelper.preComposition(this, SelectedMateriaData.Id,
-                            GameEnum.CustomCategory.Evolve, GameEnum.CustomExecuteType.USE_MATERIA);
+                            GameEnum.CustomCategory.Materia, GameEnum.CustomExecuteType.Evolve);
                     }
                 });
                 break;
@@ -457,7 +457,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
         // kept.
         foreach (var ticket in result)
         {
-            if (ticket.TicketType == GameEnum.MaterialType.MATERIA_EVOLUTION_TICKET)
+            if (ticket.TicketType == GameEnum.MaterialType.MateriaEvoutionTicket)
             {
                 MateriaEvoutionTicket = ticket.Count;
             }
@@ -683,7 +683,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
                 break;
             case ProcessSelectType.MateriaEvoutionTicket:
                 Ticket = new Item();
-                Ticket.TicketType = GameEnum.MaterialType.MATERIA_EVOLUTION_TICKET;
+                Ticket.TicketType = GameEnum.MaterialType.MateriaEvoutionTicket;
                 Ticket.AssetName = gv.Instance.MateriaEvolveTicketAssetName;
                 Ticket.Rarity = gv.Instance.MateriaEvolveTicketRarity;
                 break;

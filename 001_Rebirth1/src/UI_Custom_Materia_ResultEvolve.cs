@@ -127,8 +127,7 @@ public class UI_Custom_Materia_ResultEvolve : MenuContents, GetWeaponListener.IE
 	private void setData(Materia materia)
 	{
 		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia,
-			materia.Rarity,
-			GameEnum.IconBackground.Common);
+			materia.Rarity);
 		AssetBundleHelper.Instance.loadIcon(icon, materia);
 		isEquip.SetActive(materia.IsEquipped);
 		

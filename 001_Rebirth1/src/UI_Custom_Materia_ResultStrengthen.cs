@@ -88,8 +88,7 @@ public class UI_Custom_Materia_ResultStrengthen : MenuContents
 		UniqueComponent<CommonInformation>.Instance.setClickBackHandler(this.onClick_Confirm);
 		
 		// view data
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, ResultMateriaData.Rarity,
-			GameEnum.IconBackground.Common);
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, ResultMateriaData.Rarity);
 		AssetBundleHelper.Instance.loadIcon(icon, ResultMateriaData);
 		isEquip.SetActive(ResultMateriaData.IsEquipped);
 		

@@ -159,7 +159,7 @@ public class UI_Custom_Materia_Selected : MenuContents, IGetMateriaListener, Cha
 	/// <param name="materia">Materia object used as basis</param>
 	private void setData(Materia materia)
 	{
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, materia.Rarity, GameEnum.IconBackground.Common);
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, materia.Rarity);
 		AssetBundleHelper.Instance.loadIcon(icon, materia);
 		isEquip.SetActive(materia.IsEquipped);
 		if (UniqueComponent<gv>.Instance.CurrentEquipWeapon != null)

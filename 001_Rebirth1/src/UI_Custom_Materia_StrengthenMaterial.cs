@@ -172,7 +172,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         NGUIUtils.resetScroll(materialParent, materialParent);
 
         Materia data = UniqueComponent<GM_Global>.Instance.CustomSelectedMateria;
-        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIA, data.Rarity);
+        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, data.Rarity);
         AssetBundleHelper.Instance.loadIcon(icon, data);
         isEquip.SetActive(data.IsEquipped);
         // CurrentEquipWeapon can be null when no weapon was set; the preset-equip mark is then

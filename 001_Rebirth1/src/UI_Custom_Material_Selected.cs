@@ -81,7 +81,7 @@ public class UI_Custom_Material_Selected : MenuContents,
         Logger.info("@@@Material@@@ Id=" + material.Id + ", ItemId=" + material.ItemId);
         SelectedMaterialData = material;
 
-        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, material.Rarity, material.IconBackground);
+        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, material.Rarity, material.IconBackground);
         AssetBundleHelper.Instance.loadIcon(icon, material);
         isNew.SetActive(material.IsNew);
         rarity.spriteName = MenuHelper.getRaritySpriteName(material.Rarity);
@@ -116,7 +116,7 @@ public class UI_Custom_Material_Selected : MenuContents,
             );
             NGUIUtils.setSprite(
                 creatableEquipementIconBackground,
-                MenuHelper.getIconBgSpriteName(GameEnum.Item.WEAPON, creatable.Rarity)
+                MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, creatable.Rarity)
                 );
             creatableEquipmentRarity.spriteName = MenuHelper.getRaritySpriteName(creatable.Rarity);
             NGUIUtils.setText(creatableEquipmentCount, creatable.PossessionCount.ToString());
@@ -152,7 +152,7 @@ public class UI_Custom_Material_Selected : MenuContents,
         Logger.info("Click => Custom_Material_Create");
         UniqueComponent<NowLoading>.Instance.show();
         // Any item type other than WEAPON is treated as a bike.
-        if (SelectedMaterialData.CreatableEquipment.ItemType == GameEnum.Item.WEAPON)
+        if (SelectedMaterialData.CreatableEquipment.ItemType == GameEnum.Item.Weapon)
         {
             RequestHelper.getUnlockWeaponList(this);
         }

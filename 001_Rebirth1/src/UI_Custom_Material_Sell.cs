@@ -43,7 +43,7 @@ public class UI_Custom_Material_Sell : MenuContents,
     void setData(Item item)
     {
         SelectedItemData = item;
-        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, item.Rarity, item.IconBackground);
+        iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, item.Rarity, item.IconBackground);
         AssetBundleHelper.Instance.loadIcon(icon, item);
         isNew.SetActive(item.IsNew);
         rarity.spriteName = MenuHelper.getRaritySpriteName(item.Rarity);

@@ -317,7 +317,7 @@ public class UI_Custom_Weapon_ChangeMateria : MenuContents , GetWeaponListener.I
 	private void setWeaponStatus()
 	{
 		AssetBundleHelper.Instance.loadIcon(weaponIcon, SelectedWeapon, null, null);
-		NGUIUtils.setSprite(iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, UniqueComponent<gv>.Instance.CustomSelectedWeapon.Rarity, GameEnum.IconBackground.Normal));
+		NGUIUtils.setSprite(iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, UniqueComponent<gv>.Instance.CustomSelectedWeapon.Rarity));
 		isEquip.SetActive(SelectedWeapon.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId || UniqueComponent<gv>.Instance.My.isPresetWeapon(SelectedWeapon.Id));
 		MenuHelper.setPresetEquip(isEquip, SelectedWeapon.Id != UniqueComponent<gv>.Instance.My.EquipWeaponId && UniqueComponent<gv>.Instance.My.isPresetWeapon(SelectedWeapon.Id));
 		isProtect.SetActive(SelectedWeapon.Protected);

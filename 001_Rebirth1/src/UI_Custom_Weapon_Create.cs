@@ -322,7 +322,7 @@ public class UI_Custom_Weapon_Create : MenuContents, GetItemListener.IEventListe
                 this.createWeapoon();
             }
         }, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Confirm_Menu_Custom_Weapon_WeaponCreate_Yes", "Label_Menu_Cancel");
-        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, this.SelectedWeaponData, this.SelectedWeaponData.Rarity, GameEnum.IconBackground.Disable);
+        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, this.SelectedWeaponData, this.SelectedWeaponData.Rarity);
         UniqueComponent<IconMessageBox>.Instance.setIconInfo(false, false, false, false);
     }
 

@@ -281,7 +281,7 @@ public class UI_Custom_Weapon_Decomposition : MenuContents, GetItemListener.IEve
                                                              this.decomposeWeapon();
                                                          }
                                                      }, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Menu_Custom_Weapon_Decomposition_Yes", "Label_Menu_Cancel");
-        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, this.DecomposeWeapon, this.DecomposeWeapon.Rarity, GameEnum.IconBackground.Disable);
+        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, this.DecomposeWeapon, this.DecomposeWeapon.Rarity);
         // 装備中武器だった場合、装備中フラグをTrue　それ以外はFalse
         UniqueComponent<IconMessageBox>.Instance.setIconInfo(this.DecomposeWeapon.Id == gv.Instance.My.EquipWeaponId, this.DecomposeWeapon.Protected, this.DecomposeWeapon.IsNew, gv.Instance.My.isPresetWeapon(this.DecomposeWeapon.Id));
     }

@@ -166,7 +166,7 @@ public class UI_Custom_Weapon_MakoCompose : MenuContents,
 
 		AssetBundleHelper.Instance.loadIcon(this.icon, this.WeaponData);
 		NGUIUtils.setSprite(this.iconBackground,
-		                    MenuHelper.getIconBgSpriteName(GameEnum.Item.WEAPON, this.WeaponData.Rarity, GameEnum.IconBackground.Normal));
+		                    MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, this.WeaponData.Rarity));
 		this.rarity.spriteName = MenuHelper.getRaritySpriteName (this.WeaponData.Rarity);
 		// The equip mark shows for the equipped weapon or any preset weapon; the next line styles
 		// it as a preset mark only when the weapon is a preset but not the one equipped.

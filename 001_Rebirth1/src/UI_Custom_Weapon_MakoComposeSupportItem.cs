@@ -368,7 +368,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
             bool isCrumb = UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.Crumb;
 			materialTitle.text = Localization.Get(isCrumb ? "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_MakoStoneCrumb" : "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_Materia_MakoStone");
 			AssetBundleHelper.Instance.loadIcon(materialIcon, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone);
-			NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.MakoStone, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.IconBackground));
+			NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.IconBackground));
 			materialRarity.spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity);
 			materialName.text = Localization.Get(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Name);
             materialEffect.text = Localization.Get(UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoComposeEffect);
@@ -543,7 +543,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
     private void startDirection(MakoComposeWeaponResponse response)
     {
         // 精錬ランク設定
-        GameEnum.MakoCompositionRank rank = GameEnum.MakoCompositionRank.Normal;
+        GameEnum.MakoCompositionRank rank = GameEnum.MakoCompositionRank.None;
         foreach (var param in UniqueComponent<gv>.Instance.MakoComposeWeaponResult.MakoCompositionParams)
         {
             if (param.Id > 0 && WeaponData.MakoCompositionParams.Find(x => x.Id == param.Id) == null)

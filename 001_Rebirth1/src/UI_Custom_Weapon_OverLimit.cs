@@ -260,7 +260,7 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 			weaponStatus = gameObject.GetComponent<UI_WeaponStatus>();
 			gameObject.transform.localPosition = Vector3.zero;
 			AssetBundleHelper.Instance.loadIcon(materialIcon, SelectedWeaponData);
-			NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, SelectedWeaponData.Rarity, GameEnum.IconBackground.Normal));
+			NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, SelectedWeaponData.Rarity));
 			materialRarity.spriteName = MenuHelper.getRaritySpriteName(SelectedWeaponData.Rarity);
 			materialName.text = Localization.Get(SelectedWeaponData.Name);
 			materialLevel.text = string.Format(Localization.Get("Label_Menu_Custom_Weapon_OverLimit_WeaponMaterialLevel"), SelectedWeaponData.CurrentLimitLevel);
@@ -278,13 +278,13 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 		{
 			AssetBundleHelper.Instance.loadIcon(initialWindowTicketIcons[0].gameObject, UniqueComponent<gv>.Instance.WeaponOverLimitTicketAssetName);
 		}
-		NGUIUtils.setSprite(initialWindowTicketIconBackgrounds[0], MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.WeaponOverLimitTicketRarity, UniqueComponent<gv>.Instance.WeaponOverLimitTicketIconBackground));
+		NGUIUtils.setSprite(initialWindowTicketIconBackgrounds[0], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.WeaponOverLimitTicketRarity, UniqueComponent<gv>.Instance.WeaponOverLimitTicketIconBackground));
 		initialWindowTicketRarities[0].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.WeaponOverLimitTicketRarity);
 		if (!string.IsNullOrEmpty(UniqueComponent<gv>.Instance.OverLimitTicketAssetName))
 		{
 			AssetBundleHelper.Instance.loadIcon(initialWindowTicketIcons[1].gameObject, UniqueComponent<gv>.Instance.OverLimitTicketAssetName);
 		}
-		NGUIUtils.setSprite(initialWindowTicketIconBackgrounds[1], MenuHelper.getIconBgSpriteName(GameEnum.Item.Ticket, UniqueComponent<gv>.Instance.OverLimitTicketRarity, UniqueComponent<gv>.Instance.OverLimitTicketIconBackground));
+		NGUIUtils.setSprite(initialWindowTicketIconBackgrounds[1], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.OverLimitTicketRarity, UniqueComponent<gv>.Instance.OverLimitTicketIconBackground));
 		initialWindowTicketRarities[1].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.OverLimitTicketRarity);
 		UniqueComponent<NowLoading>.Instance.show();
 		RequestHelper.getConsumptionItemList(this);
@@ -511,7 +511,7 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 				overLimitWeapon(type);
 			}
 		}, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Confirm_Menu_Custom_Weapon_OverLimitWeaponMaterial_Yes", "Label_Menu_Cancel");
-		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, SelectedWeaponData, SelectedWeaponData.Rarity, GameEnum.IconBackground.Normal);
+		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, SelectedWeaponData, SelectedWeaponData.Rarity);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(SelectedWeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId, SelectedWeaponData.Protected, SelectedWeaponData.IsNew, UniqueComponent<gv>.Instance.My.isPresetWeapon(SelectedWeaponData.Id));
 	}
 

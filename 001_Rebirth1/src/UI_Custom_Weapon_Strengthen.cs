@@ -447,7 +447,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         // loaded.
         UnityLibs.NGUIUtils.setSprite(this.
             initialWindowTicketIconBackgrounds[(int)TicketKind.StrengthenMaterialTicket], 
-            MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity, UniqueComponent<gv>.Instance.StrengthenMaterialTicketIconBackground));
+            MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity, UniqueComponent<gv>.Instance.StrengthenMaterialTicketIconBackground));
         this.initialWindowTicketRarities[(int)TicketKind.StrengthenMaterialTicket].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.StrengthenMaterialTicketRarity);
 
         // 武器強化チケット
@@ -457,7 +457,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         }
         UnityLibs.NGUIUtils.setSprite(this.
             initialWindowTicketIconBackgrounds[(int)TicketKind.WeaponStrengthenTicket],
-            MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, UniqueComponent<gv>.Instance.WeaponStrengthenTicketRarity, UniqueComponent<gv>.Instance.WeaponStrengthenTicketIconBackground));
+            MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.WeaponStrengthenTicketRarity, UniqueComponent<gv>.Instance.WeaponStrengthenTicketIconBackground));
         this.initialWindowTicketRarities[(int)TicketKind.WeaponStrengthenTicket].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.WeaponStrengthenTicketRarity);
 
         // 強化チケット
@@ -467,7 +467,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         }
         UnityLibs.NGUIUtils.setSprite(this.
             initialWindowTicketIconBackgrounds[(int)TicketKind.StrengthenTicket],
-            MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, UniqueComponent<gv>.Instance.StrengthenTicketRarity, UniqueComponent<gv>.Instance.StrengthenTicketIconBackground));
+            MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.StrengthenTicketRarity, UniqueComponent<gv>.Instance.StrengthenTicketIconBackground));
         this.initialWindowTicketRarities[(int)TicketKind.StrengthenTicket].spriteName = MenuHelper.getRaritySpriteName(UniqueComponent<gv>.Instance.StrengthenTicketRarity);
     }
 
@@ -723,17 +723,17 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         foreach(Item item in result)
         {
             Logger.info("@@@Material@@@ TicketType=" + item.TicketType);
-            if (item.TicketType == GameEnum.MaterialType.WEAPON_STRENGTHEN_TICKET)
+            if (item.TicketType == GameEnum.MaterialType.WeaponStrengthenTicket)
             {
                 this.WeaponStrengthenTicket = item;
                 this.WeaponStrengthenTicketCount = item.Count;
             }
-            else if (item.TicketType == GameEnum.MaterialType.STRENGTHEN_TICKET)
+            else if (item.TicketType == GameEnum.MaterialType.StrengthenTicket)
             {
                 this.StrengthenTicket = item;
                 this.StrengthenTicketCount = item.Count;
             }
-            else if (item.TicketType == GameEnum.MaterialType.STRENGTHEN_MATERIAL_TICKET)
+            else if (item.TicketType == GameEnum.MaterialType.StrengthenMaterialTicket)
             {
                 this.StrengthenMaterialTicket = item;
                 this.StrengthenMaterialTicketCount = item.Count;
@@ -964,7 +964,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
             },
             IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Caption_Menu_Custom_Weapon_StrengthenWeapon_Confirm_Yes", "Label_Menu_Cancel");
         
-        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.WEAPON, this.StrengthenWeaponData, this.StrengthenWeaponData.Rarity, GameEnum.IconBackground.NORMAL);
+        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, this.StrengthenWeaponData, this.StrengthenWeaponData.Rarity);
         UniqueComponent<IconMessageBox>.Instance.setIconInfo(this.StrengthenWeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId, StrengthenWeaponData.Protected, StrengthenWeaponData.IsNew, UniqueComponent<gv>.Instance.My.isPresetWeapon(this.StrengthenWeaponData.Id));
     }
 

@@ -29,7 +29,7 @@ public class UI_EventBannerItem : MyMonoBehaviour {
 	
 	public void setData( EventInfo eventInfo ) {
 		//ランキングの場合、バナー画像が違うので切り替え
-		if ( eventInfo.EventMenuType == GameEnum.EventMenuType.PvpSold && eventInfo.RankingResultAssetName != null ) {
+		if ( eventInfo.EventMenuType == GameEnum.EventMenuType.EventMission_RankingResult && eventInfo.RankingResultAssetName != null ) {
 			AssetBundleHelper.Instance.loadSprite( sprite.gameObject, eventInfo.RankingResultAssetName ,(GameObject obj) => {
 					// After loading, the parent button's normal sprite is copied from the loaded
 					// sprite so it is not reset on press.

@@ -28,7 +28,7 @@ public class UI_EventItem : MyMonoBehaviour {
 		EventInfoData = eventInfo;
 		
 		//ランキングの場合、バナー画像が違うので切り替え
-		if ( EventInfoData.EventMenuType == EventMenuType.PvpSold ) {
+		if ( EventInfoData.EventMenuType == EventMenuType.EventMission_RankingResult ) {
 			AssetBundleHelper.Instance.loadIconS( eventMissionSprite, eventInfo.RankingResultAssetName );
 		} 
 		//通常

@@ -193,11 +193,11 @@ public class UI_GiftBox : MenuContents
 				return true;
 			break;
 		case GridBase.ItemFilterType.Consume:
-			if(itemType == GameEnum.Item.Consumable)
+			if(itemType == GameEnum.Item.Consume)
 				return true;
 			break;
 		case GridBase.ItemFilterType.Crystal:
-			if(itemType == GameEnum.Item.Gem)
+			if(itemType == GameEnum.Item.Crystal)
 				return true;
 			break;
 		case GridBase.ItemFilterType.Gil:
@@ -213,7 +213,7 @@ public class UI_GiftBox : MenuContents
 				return true;
 			break;
 		case GridBase.ItemFilterType.Material:
-			if(itemType == GameEnum.Item.SynthesisItem || itemType == GameEnum.Item.Consumable)
+			if(itemType == GameEnum.Item.SynthesisItem || itemType == GameEnum.Item.Consume)
 				return true;
 			break;
 		case GridBase.ItemFilterType.Supporter:
@@ -320,13 +320,13 @@ public class UI_GiftBox : MenuContents
 						Localization.Get("Message_Menu_Gift_Received_Gil"),
 						this.SelectedGift.Count);
 					break;
-				case GameEnum.Item.Gem:
+				case GameEnum.Item.Crystal:
 					massage = string.Format(
 						Localization.Get("Message_Menu_Gift_Received"),
 						Localization.Get("Label_Menu_Gift_Jem"),
 						this.SelectedGift.Count);
 					break;
-				case GameEnum.Item.AP:
+				case GameEnum.Item.AchievementPoint:
 					massage = string.Format(
 						Localization.Get("Message_Menu_Gift_Received_AP"),
 						this.SelectedGift.Count);
@@ -411,7 +411,7 @@ public class UI_GiftBox : MenuContents
 			// prompt offers expansion. At the maximum there is only a plain message.
 			case 212:
 				if(UniqueComponent<gv>.Instance.My.LimitedWeaponCount < UniqueComponent<gv>.Instance.ExtendWeaponLimit)
-					this.openShopMessageBox(GameEnum.Shop.Weapon, "Error_Over_Weapon_Count");
+					this.openShopMessageBox(GameEnum.Shop.ExtendWeapon, "Error_Over_Weapon_Count");
 				else
 					UniqueComponent<MessageBox>.Instance.open(
 						"Error_Message",

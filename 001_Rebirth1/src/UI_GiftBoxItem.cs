@@ -160,7 +160,7 @@ public class UI_GiftBoxItem : MyMonoBehaviour, GiftGrid.IGift {
 
 		// Gil and Gem use fixed atlas icons and put the amount in the name, so the separate count
 		// is hidden.
-		if(itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Gem) {
+		if(itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal) {
 			var iconSprite = this.icon.GetComponent<UISprite>();
 			iconSprite.atlas = this.iconAtlas;
 			iconSprite.spriteName = itemType == GameEnum.Item.Gil ? "ic_gil_l" : "ic_jem_l";
@@ -169,7 +169,7 @@ public class UI_GiftBoxItem : MyMonoBehaviour, GiftGrid.IGift {
 				, giftCount);
 			this.countObject.SetActive(false);
 		}
-		else if(itemType == GameEnum.Item.AP) {
+		else if(itemType == GameEnum.Item.AchievementPoint) {
 			var iconSprite = this.icon.GetComponent<UISprite>();
 			iconSprite.atlas = this.iconAtlas;
 			iconSprite.spriteName = "ic_ap_l";

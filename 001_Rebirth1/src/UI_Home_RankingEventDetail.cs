@@ -114,7 +114,7 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
         var name = string.Empty;
         long count = quotaItem.ItemCount;
 
-        if (quotaItem.ItemType == GameEnum.Item.Jem)
+        if (quotaItem.ItemType == GameEnum.Item.Crystal)
         {
             name = string.Format(Localization.Get("Label_Menu_Reward_Info"), Localization.Get("Label_Menu_Gift_Jem"), count);
             // Jem sets only the background here and never sets an icon sprite, so the icon keeps

@@ -53,7 +53,7 @@ public class UI_InviteRewardItem : MyMonoBehaviour {
         status.SetActive(inviteQuota <= UniqueComponent<gv>.Instance.InviteInfo.InviteCount);
         
         //アイコンと名前
-        if (rewardData.ItemType == GameEnum.Item.Gil || rewardData.ItemType == GameEnum.Item.Jem)
+        if (rewardData.ItemType == GameEnum.Item.Gil || rewardData.ItemType == GameEnum.Item.Crystal)
         { 
             UISprite sprite = icon.GetComponent<UISprite>();
             sprite.atlas = iconAtlas;

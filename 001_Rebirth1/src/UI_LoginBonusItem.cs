@@ -45,7 +45,7 @@ public class UI_LoginBonusItem : MyMonoBehaviour
     private void setData(gv.LoginBonusData gift, int dayCount, int todayCount)
 	{
         // アイコン
-        if (gift.ItemType == GameEnum.Item.Gil || gift.ItemType == GameEnum.Item.Jem)
+        if (gift.ItemType == GameEnum.Item.Gil || gift.ItemType == GameEnum.Item.Crystal)
 		{
 			UISprite sprite = icon.GetComponent<UISprite>();
 			sprite.atlas = iconAtlas;

@@ -65,7 +65,7 @@ public class UI_MakoComposeMateriaItem : ListItemBase, MateriaGrid.IMateria {
 		IsSelect = (!materia.Protected && materia.MakoCatalystType == MakoCatalystType.Material);
 		button.enabled = IsSelect;
 
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.MATERIA, materia.Rarity );
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.Materia, materia.Rarity );
 		
 		AssetBundleHelper.Instance.loadIcon( icon, materia );
 

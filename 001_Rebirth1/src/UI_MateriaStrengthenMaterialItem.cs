@@ -34,7 +34,7 @@ public class UI_MateriaStrengthenMaterialItem : MyMonoBehaviour {
 	{
 		MateriaData = materia;
 		
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.MATERIA, materia.Rarity );
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.Materia, materia.Rarity );
 		
 		AssetBundleHelper.Instance.loadIcon( icon, materia );
 		

@@ -57,7 +57,7 @@ public class UI_MaterialWayOfTakenItem : MyMonoBehaviour, IGetDailyMissionChapte
 				// button is enabled only if the event's date window contains now.
 				RequestHelper.getMission(this, data.MissionId);
 				break;
-			case GameEnum.MissionCategory.TimeLimit:
+			case GameEnum.MissionCategory.Dayly:
 				toMissionButton.isEnabled = false; // サブミッションが開催中イベントのデイリーか確認する
 
 				// The daily chapter is checked first; if it is out of session, the chapter list is
@@ -156,7 +156,7 @@ public class UI_MaterialWayOfTakenItem : MyMonoBehaviour, IGetDailyMissionChapte
 				break;
 			case GameEnum.MissionCategory.Event:
 				break;
-			case GameEnum.MissionCategory.TimeLimit:
+			case GameEnum.MissionCategory.Dayly:
 				// Only time-limited missions need the chapter handed over, so UI_Mission can
 				// reopen that daily chapter on entry.
 				UniqueComponent<gv>.Instance.SelectDailyMissionChapterData = DailyMissionCphapterData;

@@ -166,7 +166,7 @@ public class UI_Mission : MenuContents,
 			case GameEnum.MissionCategory.Normal: // 通常ミッションタブ押下
 				changeButtonColor((int)Tabs.Center);
 				break;
-			case GameEnum.MissionCategory.TimeLimit: // デイリーミッションタブ押下
+			case GameEnum.MissionCategory.Dayly: // デイリーミッションタブ押下
 				changeButtonColor((int)Tabs.Right);
 				break;
 			case GameEnum.MissionCategory.Event: // イベントタブ押下
@@ -219,7 +219,7 @@ public class UI_Mission : MenuContents,
 	//=========================================================================
 	public void onClick_TabsDailyItem()
 	{
-		selectMissionCategory = GameEnum.MissionCategory.TimeLimit;
+		selectMissionCategory = GameEnum.MissionCategory.Dayly;
 		changeTabs();
 	}
 
@@ -241,8 +241,8 @@ public class UI_Mission : MenuContents,
 				// next unclear chapter.
 				RequestHelper.getChapterList(this, ((int)GameEnum.MissionCategory.Normal).ToString());
 				break;
-			case GameEnum.MissionCategory.TimeLimit: // デイリーミッションタブ
-				Logger.info("GetMission => Category " + GameEnum.MissionCategory.TimeLimit);
+			case GameEnum.MissionCategory.Dayly: // デイリーミッションタブ
+				Logger.info("GetMission => Category " + GameEnum.MissionCategory.Dayly);
 				RequestHelper.getDailyMissionChapterList(this);
 				break;
 			case GameEnum.MissionCategory.Event: // イベントタブ

@@ -196,11 +196,11 @@ public class UI_MissionClearRewardItem : MyMonoBehaviour
             case eRewardType.Ingredient:
                 switch (useType)
                 {
-                    case ItemUseType.MATERIAL_GENERAL:
+                    case ItemUseType.MaterialGeneral:
                         return Localization.Get("Label_Enum_ItemUseType_MaterialGeneral");
-                    case ItemUseType.MATERIAL_WEAPONS:
+                    case ItemUseType.MaterialWeapon:
                         return Localization.Get("Label_Enum_ItemUseType_MaterialWeapon");
-                    case ItemUseType.MATERIAL_BIKE:
+                    case ItemUseType.MaterialBike:
                         return Localization.Get("Label_Enum_ItemUseType_MaterialBike");
                     case ItemUseType.MATERIA_MATERIAL:
                         return Localization.Get("Label_Enum_ItemUseType_MateriaMaterial");
@@ -284,7 +284,7 @@ public class UI_MissionClearRewardItem : MyMonoBehaviour
         if (m_item.Type == eRewardType.Gil ||
             m_item.Type == eRewardType.Gem)
         {
-            m_iconBg.spriteName = MenuHelper.getIconBgSpriteName(IconBackground.NORMAL);
+            m_iconBg.spriteName = MenuHelper.getIconBgSpriteName(IconBackground.NormalRarity1);
             Destroy(m_rarity);
             m_rarity = null;
         }
@@ -403,9 +403,9 @@ public class UI_MissionClearRewardItem : MyMonoBehaviour
         // The detail button stays visible only for general, weapon and bike materials.
         switch (useType)
         {
-            case ItemUseType.MATERIAL_GENERAL:
-            case ItemUseType.MATERIAL_WEAPONS:
-            case ItemUseType.MATERIAL_BIKE:
+            case ItemUseType.MaterialGeneral:
+            case ItemUseType.MaterialWeapon:
+            case ItemUseType.MaterialBike:
                 return;
             default:
                 m_buttonObject.SetActive(false);
@@ -424,7 +424,7 @@ public class UI_MissionClearRewardItem : MyMonoBehaviour
                 return MenuHelper.getIconBgSpriteName(m_item.IconBackground);
             case eRewardType.Gil:
             case eRewardType.Gem:
-                return MenuHelper.getIconBgSpriteName(IconBackground.NORMAL);
+                return MenuHelper.getIconBgSpriteName(IconBackground.NormalRarity1);
             case eRewardType.Materia:
                 return MenuHelper.getIconBgSpriteName(m_item.ItemRarity);
             case eRewardType.Bike:

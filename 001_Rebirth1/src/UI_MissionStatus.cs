@@ -404,7 +404,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 		// Only the first-rank text includes the count. The clear reward shows just the name.
 		if(isFirst == true)
 		{
-			if(recommendReward.ItemType == Item.Jem)
+			if(recommendReward.ItemType == Item.Crystal)
 			{
 				str = string.Format(Localization.Get("Label_Menu_Reward_Info"), Localization.Get("Label_Menu_Gift_Jem"), recommendReward.Count);
 			}
@@ -419,7 +419,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 		}
 		else
 		{
-			if(recommendReward.ItemType == Item.Jem)
+			if(recommendReward.ItemType == Item.Crystal)
 			{
 				str = Localization.Get("Label_Menu_Gift_Jem");
 			}
@@ -433,7 +433,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 			}
 		}
 
-		if(recommendReward.ItemType == Item.Jem)
+		if(recommendReward.ItemType == Item.Crystal)
 		{
 			NGUIUtils.setText(clearItemName, str);
 			NGUIUtils.setSprite(clearItemSprite.GetComponent<UISprite>(), menuAtlas, "ic_jem_l");

@@ -256,7 +256,7 @@ public class UI_Mission_RaidHistory : MenuContents, AddRaidRewardListener.IEvent
 			UI_RaidHistoryItem.create(gameObject, parent, list[i], true);
 
 			// 報酬受け取り前のものをカウント
-			if(list[i].RaidBossRewardState == GameEnum.RaidBossRewardState.NOT_GOT_REWARD)
+			if(list[i].RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
 			{
 				UniqueComponent<gv>.Instance.NotRecieveRaidRewardCount += 1;
 			}
@@ -274,11 +274,11 @@ public class UI_Mission_RaidHistory : MenuContents, AddRaidRewardListener.IEvent
 		// Within a state, raids are ordered by ascending numeric id.
 		if(lhs.RaidBossRewardState != rhs.RaidBossRewardState)
 		{
-			if(lhs.RaidBossRewardState == GameEnum.RaidBossRewardState.NOT_GOT_REWARD)
+			if(lhs.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
 			{
 				return -1;
 			}
-			else if(rhs.RaidBossRewardState == GameEnum.RaidBossRewardState.NOT_GOT_REWARD)
+			else if(rhs.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
 			{
 				return 1;
 			}

@@ -498,7 +498,7 @@ public class UI_Mission_RankingEventRankingList : MenuContents, GetRankingListen
 			RankingType = GameEnum.RankingType.Total;
 			break;
 		case GameEnum.RankingType.FirstHalf:
-		case GameEnum.RankingType.Season:
+		case GameEnum.RankingType.SecondHalf:
 			if(UniqueComponent<gv>.Instance.RankingEventData.DailyRankingStartRank != null) {
 				RankingType = GameEnum.RankingType.Daily;
 				// Entering the daily view always resets the date to today.
@@ -533,7 +533,7 @@ public class UI_Mission_RankingEventRankingList : MenuContents, GetRankingListen
 			RankingType = GameEnum.RankingType.FirstHalf;
 			break;
 		case GameEnum.RankingType.FirstHalf:
-		case GameEnum.RankingType.Season:
+		case GameEnum.RankingType.SecondHalf:
 			RankingType = GameEnum.RankingType.Total;
 			break;
 		}

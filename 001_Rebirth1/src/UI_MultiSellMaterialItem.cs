@@ -134,7 +134,7 @@ public class UI_MultiSellMaterialItem : ListItemBase, MaterialGrid.IMaterial {
 
 	private void setData(Item item) {
 		
-		this.iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.MATERIAL, item.Rarity, item.IconBackground);
+		this.iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, item.Rarity, item.IconBackground);
 		AssetBundleHelper.Instance.loadIcon (this.icon, item);
 		this.isNew.SetActive (item.IsNew);
 		this.rarity.spriteName = MenuHelper.getRaritySpriteName (item.Rarity);

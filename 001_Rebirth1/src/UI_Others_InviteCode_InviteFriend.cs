@@ -67,12 +67,12 @@ public class UI_Others_InviteCode_InviteFriend : MenuContents
                         this.icon.spriteName = "ic_gil_l";
                         this.nextRewardName.text = string.Format(Localization.Get("Label_Menu_Others_InviteCode_InviteFriend_NextRewardName"), Localization.Get("Label_Menu_Gift_Gil"), reward.Count);
                         break;
-                    case GameEnum.Item.Jem:
+                    case GameEnum.Item.Crystal:
                         this.icon.atlas = this.iconAtlas;
                         this.icon.spriteName = "ic_jem_l";
                         this.nextRewardName.text = string.Format(Localization.Get("Label_Menu_Others_InviteCode_InviteFriend_NextRewardName"), Localization.Get("Label_Menu_Gift_Jem"), reward.Count);
                         break;
-                    case GameEnum.Item.Ap:
+                    case GameEnum.Item.AchievementPoint:
                         this.icon.atlas = this.iconAtlas;
                         this.icon.spriteName = "ic_ap_l";
                         this.nextRewardName.text = string.Format(Localization.Get("Label_Menu_Others_InviteCode_InviteFriend_NextRewardName"), Localization.Get("Label_Menu_Gift_AP"), reward.Count);

@@ -103,12 +103,12 @@ public class UI_Others_InviteCode_RegisterCode : MenuContents, InputInviteCodeLi
                         this.icon.spriteName = "ic_gil_l";
                         this.InviteRewardName = Localization.Get("Label_Menu_Gift_Gil");
                         break;
-                    case GameEnum.Item.Jem:
+                    case GameEnum.Item.Crystal:
                         this.icon.atlas = this.iconAtlas;
                         this.icon.spriteName = "ic_jem_l";
                         this.InviteRewardName = Localization.Get("Label_Menu_Gift_Jem");
                         break;
-                    case GameEnum.Item.Ap:
+                    case GameEnum.Item.AchievementPoint:
                         this.icon.atlas = this.iconAtlas;
                         this.icon.spriteName = "ic_ap_l";
                         this.InviteRewardName = Localization.Get("Label_Menu_Gift_AP");

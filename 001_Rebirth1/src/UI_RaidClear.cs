@@ -108,11 +108,11 @@ public class UI_RaidClear : UniqueComponent<UI_RaidClear>
             // Bossキル状態
             if (IsOverKill == false)
             {
-                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Enable)
+                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
                 {
                     msgCode = "Message_Raid_GetReward_Encounter";
                 }
-                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Disable)
+                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
                 {
                     msgCode = "Message_Raid_NotGetReward_Encounter";
                 }
@@ -120,22 +120,22 @@ public class UI_RaidClear : UniqueComponent<UI_RaidClear>
             // OverKillキル状態
             else if (IsKill == false)
             {
-                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Enable)
+                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
                 {
                     msgCode = "Message_Raid_GetReward_EncounterOverKillOnly";
                 }
-                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Disable)
+                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
                 {
                     msgCode = "Message_Raid_NotGetReward_EncounterOverKillOnly";
                 }
             }
             else
             {
-                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Enable)
+                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
                 {
                     msgCode = "Message_Raid_GetReward_EncounterOverKill";
                 }
-                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Disable)
+                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
                 {
                     msgCode = "Message_Raid_NotGetReward_EncounterOverKill";
                 }
@@ -146,11 +146,11 @@ public class UI_RaidClear : UniqueComponent<UI_RaidClear>
             // Bossキル状態
             if (IsOverKill == false)
             {
-                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Enable)
+                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
                 {
                     msgCode = "Message_Raid_GetReward_Helper";
                 }
-                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Disable)
+                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
                 {
                     msgCode = "Message_Raid_NotGetReward_Helper";
                 }
@@ -158,7 +158,7 @@ public class UI_RaidClear : UniqueComponent<UI_RaidClear>
             // OverKillキル状態
             else
             {
-                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Enable)
+                if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
                 {
                     // For a helper over-kill, the combined text needs both a kill and a positive
                     // raid point total; otherwise the over-kill-only text is shown.
@@ -172,7 +172,7 @@ public class UI_RaidClear : UniqueComponent<UI_RaidClear>
                     }
 
                 }
-                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.Disable)
+                else if (UniqueComponent<gv>.Instance.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive)
                 {
                     if (UniqueComponent<gv>.Instance.RaidBossPoint > 0 && IsKill == true)
                     {

@@ -337,7 +337,7 @@ public class UI_RaidHistoryItem : MyMonoBehaviour
 				this.rewardNoneMessage.SetActive(false);
 				break;
 			
-			case GameEnum.RaidBossRewardState.RECEIVED	: 
+			case GameEnum.RaidBossRewardState.Received	: 
 				this.buttonLabel.text = Localization.Get("Label_RaidHistory_EndGotRewardButton");
 				MenuHelper.setEnableCanPressButton(this.button , false);
 				this.rewardNoneMessage.SetActive(false);
@@ -475,7 +475,7 @@ public class UI_RaidHistoryItem : MyMonoBehaviour
 			{
 				// A reward that was already received only shows a notice and never sends a second
 				// claim.
-				if (this.EndRaidData.RaidBossRewardState == GameEnum.RaidBossRewardState.RECEIVED )
+				if (this.EndRaidData.RaidBossRewardState == GameEnum.RaidBossRewardState.Received )
 				{
 					UniqueComponent<MessageBox>.Instance.open
 						(string.Empty,
@@ -515,7 +515,7 @@ public class UI_RaidHistoryItem : MyMonoBehaviour
 		MenuHelper.setEnableCanPressButton(this.button , false);
 		this.rewardNoneMessage.SetActive(false);
 		
-		this.EndRaidData.RaidBossRewardState = GameEnum.RaidBossRewardState.RECEIVED;
+		this.EndRaidData.RaidBossRewardState = GameEnum.RaidBossRewardState.Received;
 	}
 	
 }

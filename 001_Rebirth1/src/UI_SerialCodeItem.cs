@@ -38,7 +38,7 @@ public class UI_SerialCodeItem : MyMonoBehaviour
 
         // Gil and gems use a fixed sprite from the local atlas and put the amount in the name, so
         // the separate count label is hidden.
-        if (GiftData.ItemType == GameEnum.Item.Gil || GiftData.ItemType == GameEnum.Item.Jem)
+        if (GiftData.ItemType == GameEnum.Item.Gil || GiftData.ItemType == GameEnum.Item.Crystal)
         {
             icon.atlas = iconAtlas;
             icon.spriteName = GiftData.ItemType == GameEnum.Item.Gil ? "ic_gil_l" : "ic_jem_l";

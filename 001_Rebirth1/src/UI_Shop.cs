@@ -126,7 +126,7 @@ public class UI_Shop : MenuContents
     {
         Logger.info("Click => Extend_Weapon");
 
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendWeaponBox, (selected) =>
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendWeapon, (selected) =>
         {
             if (selected == ShopMessageBox.Selected.Ok)
             {
@@ -139,7 +139,7 @@ public class UI_Shop : MenuContents
     {
         Logger.info("Click => Extend_Materia");
 
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendMateriaBox, (selected) =>
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendMateria, (selected) =>
         {
             if (selected == ShopMessageBox.Selected.Ok)
             {
@@ -152,7 +152,7 @@ public class UI_Shop : MenuContents
     {
         Logger.info("Click => Extend_Bike");
 
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendBikeBox, (selected) =>
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendBike, (selected) =>
         {
             if (selected == ShopMessageBox.Selected.Ok)
             {

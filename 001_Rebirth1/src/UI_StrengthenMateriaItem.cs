@@ -137,7 +137,7 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
     this.IsBase = UniqueComponent<gv>.Instance.CustomSelectedMateria.Id == materia.Id;
     this.IsProtect = materia.Protected;
     Logger.info("Material Asset: " + materia.AssetBundleName);
-    this.iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, materia.Rarity, GameEnum.IconBackground.Normal);
+    this.iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, materia.Rarity);
     AssetBundleHelper.Instance.loadIcon(this.icon, (IAssetBundleIcon) materia, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
     this.isEquip.SetActive(materia.IsEquipped);
     // When a weapon is equipped, the equip badge follows whether that weapon holds this material,

@@ -42,7 +42,7 @@ public class UI_StrengthenMaterialItem : MyMonoBehaviour, GetItemListener.IEvent
     component.MaterialId = material.ItemId;
     component.NeedCount = material.Count;
     AssetBundleHelper.Instance.loadIcon(((Component) component.icon).gameObject, (IAssetBundleIcon) material, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
-    UnityLibs.NGUIUtils.setSprite(((Component) component.iconBackground).gameObject, MenuHelper.getIconBgSpriteName(GameEnum.Item.Etc, material.Rarity, material.IconBackground));
+    UnityLibs.NGUIUtils.setSprite(((Component) component.iconBackground).gameObject, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, material.Rarity, material.IconBackground));
     component.rarity.spriteName = MenuHelper.getRaritySpriteName(material.Rarity);
     return gameObject;
   }

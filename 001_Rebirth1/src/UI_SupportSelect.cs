@@ -560,7 +560,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 				initialWindowTickets[i].SetActive(true);
 
 				AssetBundleHelper.Instance.loadIcon(initialWindowTicketIcons[i].gameObject, SupporterRecoveryItemList[i].AssetName);
-				initialWindowTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.SupporterRecoveryItem,
+				initialWindowTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material,
 				                                                                                  SupporterRecoveryItemList[i].Rarity,
 				                                                                                  SupporterRecoveryItemList[i].IconBackground);
 				initialWindowTicketRarities[i].spriteName = MenuHelper.getRaritySpriteName(SupporterRecoveryItemList[i].Rarity);
@@ -583,7 +583,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 				selectWindowTickets[i].SetActive(true);
 				
 				AssetBundleHelper.Instance.loadIcon(selectWindowTicketIcons[i].gameObject, SupporterRecoveryItemList[i].AssetName);
-				selectWindowTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.SupporterRecoveryItem,
+				selectWindowTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material,
 				                                                                                 SupporterRecoveryItemList[i].Rarity,
 				                                                                                 SupporterRecoveryItemList[i].IconBackground);
 				selectWindowTicketRarities[i].spriteName = MenuHelper.getRaritySpriteName(SupporterRecoveryItemList[i].Rarity);
@@ -638,7 +638,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 				gasolineTickets[i].SetActive(true);
 				
 				AssetBundleHelper.Instance.loadIcon(gasolineTicketIcons[i].gameObject, GasolineRecoveryItemList[i].AssetName);
-				gasolineTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.SupporterRecoveryItem,
+				gasolineTicketIconBackgrounds[i].spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material,
 				                                                                                  GasolineRecoveryItemList[i].Rarity,
 				                                                                                  GasolineRecoveryItemList[i].IconBackground);
 				gasolineTicketRarities[i].spriteName = MenuHelper.getRaritySpriteName(GasolineRecoveryItemList[i].Rarity);
@@ -899,7 +899,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 
 					// Icon and top message are set after open, so they fill the box that is
 					// already shown.
-					UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.SupporterRecoveryItem, supporterRecoveryItem, supporterRecoveryItem.Rarity, supporterRecoveryItem.IconBackground);
+					UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Material, supporterRecoveryItem, supporterRecoveryItem.Rarity, supporterRecoveryItem.IconBackground);
 					UniqueComponent<IconMessageBox>.Instance.setIconInfo(false, false, false, false);
 					
 					TimeSpan diffSpan = SelectedSupporter.SupporterData.SortieTime - UniqueComponent<gv>.Instance.Now.DateTimeNow;
@@ -1073,7 +1073,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 			}
 			else
 			{
-				UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.Scrap);
+				UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.RecoverStamina);
 			}
             break;
         case 226:

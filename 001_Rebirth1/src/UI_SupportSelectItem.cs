@@ -256,7 +256,7 @@ public class UI_SupportSelectItem : MonoBehaviour, GetSupporterSkillListListener
 	public void showShopMessageBox()
 	{
 		
-		UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.Recovery_Supporter, new ShopMessageBox.ClickEventHandler(delegate(ShopMessageBox.Selected selected)
+		UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.RecoverSupport, new ShopMessageBox.ClickEventHandler(delegate(ShopMessageBox.Selected selected)
 		{
 			if (selected == ShopMessageBox.Selected.Yes)
 			{

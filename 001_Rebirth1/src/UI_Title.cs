@@ -204,7 +204,7 @@ GetInheritUniqueIdListener.IEventListener
 		LoginState = response.State;
 
 		//新規ユーザーならtouchScreenをオフにする
-		if(LoginState == LoginResponse.UserState.CHARACTER_UNCREATE)
+		if(LoginState == LoginResponse.UserState.Newer)
 		{
 			//タイトル画面表示を外す
 			touchScreen.SetActive(false);
@@ -365,7 +365,7 @@ GetInheritUniqueIdListener.IEventListener
 		
 		// A new character that did not skip the tutorial goes straight into the prologue mission.
 		// Every other case goes through the login-state routing in checkLoginSeq.
-		if(LoginState == LoginResponse.UserState.CHARACTER_UNCREATE && !IsTutorialSkip)
+		if(LoginState == LoginResponse.UserState.Newer && !IsTutorialSkip)
 		{
 			executePrologueMission();
 		}
@@ -399,7 +399,7 @@ GetInheritUniqueIdListener.IEventListener
 			Logger.warning("LoginState=" + LoginState);
 
 			//チュートリアル終了
-			if(LoginState == LoginResponse.UserState.CHARACTER_UNCREATE && IsTutorialSkip)
+			if(LoginState == LoginResponse.UserState.Newer && IsTutorialSkip)
 			{
 				changeMainMenu();
 			}

@@ -25,7 +25,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 		public bool IsMissionSelect{ get; set; }
 	}
 	public class TutorialStepData {
-		public TutorialStepData(TutorialType type, string guide, string message, int enableCommonButtonIndex, List<int> enableButtonIndexList, bool isNextPage, TutorialMessageBox.TutorialMessageBoxPosition messagePosition = TutorialMessageBox.TutorialMessageBoxPosition.Bottom, int enableUICommonButtonIndex = -1, TutorialMessageBox.TutorialMessageBoxCallback messageBoxCallback = null, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.NON, eSendLogType sendLogType = eSendLogType.Show) {
+		public TutorialStepData(TutorialType type, string guide, string message, int enableCommonButtonIndex, List<int> enableButtonIndexList, bool isNextPage, TutorialMessageBox.TutorialMessageBoxPosition messagePosition = TutorialMessageBox.TutorialMessageBoxPosition.Bottom, int enableUICommonButtonIndex = -1, TutorialMessageBox.TutorialMessageBoxCallback messageBoxCallback = null, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.None, eSendLogType sendLogType = eSendLogType.Show) {
 			Type = type;
 			Guide = guide;
 			Message = message;
@@ -40,7 +40,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			SendLogType = sendLogType;
 		}
 
-		public TutorialStepData(TutorialType type, string guide, string message, bool isNextPage, TutorialMessageBox.TutorialMessageBoxPosition messagePosition = TutorialMessageBox.TutorialMessageBoxPosition.Bottom, TutorialMessageBox.TutorialMessageBoxCallback messageBoxCallback = null, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.NON, eSendLogType sendLogType = eSendLogType.Show) {
+		public TutorialStepData(TutorialType type, string guide, string message, bool isNextPage, TutorialMessageBox.TutorialMessageBoxPosition messagePosition = TutorialMessageBox.TutorialMessageBoxPosition.Bottom, TutorialMessageBox.TutorialMessageBoxCallback messageBoxCallback = null, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.None, eSendLogType sendLogType = eSendLogType.Show) {
 			Type = type;
 			Guide = guide;
 			Message = message;
@@ -54,7 +54,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			SendLogType = sendLogType;
 		}
 		
-		public TutorialStepData(TutorialType type, int enableCommonButtonIndex, List<int> enableButtonIndexList, int enableUICommonButtonIndex = -1, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.NON, eSendLogType sendLogType = eSendLogType.Show) {
+		public TutorialStepData(TutorialType type, int enableCommonButtonIndex, List<int> enableButtonIndexList, int enableUICommonButtonIndex = -1, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.None, eSendLogType sendLogType = eSendLogType.Show) {
 			Type = type;
 			Guide = null;
 			Message = null;
@@ -66,7 +66,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			SendLogType = sendLogType;
 		}
 
-		public TutorialStepData(TutorialType type, int enableCommonButtonIndex, int enableButtonIndex, int enableUICommonButtonIndex = -1, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.NON, eSendLogType sendLogType = eSendLogType.Show) {
+		public TutorialStepData(TutorialType type, int enableCommonButtonIndex, int enableButtonIndex, int enableUICommonButtonIndex = -1, UI_TutorialIconFingerItem.Direction iconFingerDirection = UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue logValue = GameEnum.TutorialLogValue.None, eSendLogType sendLogType = eSendLogType.Show) {
 			Type = type;
 			Guide = null;
 			Message = null;
@@ -88,7 +88,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			EnableButtonIndexList = null;
 			IsNextPage = false;
 			MessageBoxCallback = null;
-			LogValue = GameEnum.TutorialLogValue.NON;
+			LogValue = GameEnum.TutorialLogValue.None;
 			SendLogType = eSendLogType.Show;
 		}
 
@@ -151,7 +151,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 		case GameEnum.TutorialForceProgress.MISSION_SUCCESS_GET_REWARD:
 			return "Menu_Mission";
 		case GameEnum.TutorialForceProgress.BIKE_END:
-		case GameEnum.TutorialForceProgress.NONE:
+		case GameEnum.TutorialForceProgress.Start:
 			if(!gv.Instance.My.Tutorial.IsShowCustomWeaponStrengthen && gv.Instance.My.Tutorial.IsShowCustomEquipMateria) {
 				IsRestartEquipMateria = true;
 				return "Menu_Custom_ChangeEquip";
@@ -204,39 +204,39 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MateriaOverLimit_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, () => {
 				gv.Instance.IsShowedMateriaOverLimit = true;
 			}));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(gv.Instance.My.Tutorial.IsShowMissionFailedAdvice) {
 			Step = 0;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MissionFailedAdvice_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, () => {
 				gv.Instance.IsShowedMissionFailedAdvice = true;
 			}));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(gv.Instance.My.Tutorial.IsShowWeaponCreate && menuName == "Menu_Custom_Weapon_CreateList") {
 			Step = 0;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_WeaponCreate_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, () => {
 				gv.Instance.IsShowedWeaponCreate = true;
 			}));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
-		} else if(menuName == "Menu_Roulette" && !GameSetting.ExplanationMenu[GameSetting.Menu.GACHA]) {
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
+		} else if(menuName == "Menu_Roulette" && !GameSetting.ExplanationMenu[GameSetting.Menu.Roulette]) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
 			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.GACYA_INFO_EXPLANATION);
 			step.MessageBoxCallback = () => {
-				GameSetting.ExplanationMenu[GameSetting.Menu.GACHA] = true;
+				GameSetting.ExplanationMenu[GameSetting.Menu.Roulette] = true;
 			};
 			stepList.Add(step);
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
-		} else if(menuName == "Menu_Custom_ChangeEquip" && !IsRestartEquipMateria && (!GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP] || gv.Instance.My.Tutorial.IsShowCustomTutorial)) {
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
+		} else if(menuName == "Menu_Custom_ChangeEquip" && !IsRestartEquipMateria && (!GameSetting.ExplanationMenu[GameSetting.Menu.Custom] || gv.Instance.My.Tutorial.IsShowCustomTutorial)) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
-			if(!GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP]) {
+			if(!GameSetting.ExplanationMenu[GameSetting.Menu.Custom]) {
 				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MAINBODY_INFO_EXPLANATION);
 				step.MessageBoxCallback = () => {
-					GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP] = true;
+					GameSetting.ExplanationMenu[GameSetting.Menu.Custom] = true;
 				};
 				stepList.Add(step);
 			}
@@ -259,45 +259,45 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				}
 				stepList.Add(new TutorialStepData(TutorialType.ForceButton, -1, buttonIndexList));
 			}
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
-		} else if(menuName == "Menu_Shop" && !GameSetting.ExplanationMenu[GameSetting.Menu.SHOP]) {
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
+		} else if(menuName == "Menu_Shop" && !GameSetting.ExplanationMenu[GameSetting.Menu.Shop]) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
 			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SHOP_INFO_EXPLANATION);
 			step.MessageBoxCallback = () => {
-				GameSetting.ExplanationMenu[GameSetting.Menu.SHOP] = true;
+				GameSetting.ExplanationMenu[GameSetting.Menu.Shop] = true;
 			};
 			stepList.Add(step);
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
-		} else if(menuName == "Menu_Others" && Rebirth1_Debug.cDebugSetting.serverIs != Rebirth1_Debug.eServerIs.EXAMIN && !GameSetting.ExplanationMenu[GameSetting.Menu.OTHERS]) {
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
+		} else if(menuName == "Menu_Others" && Rebirth1_Debug.cDebugSetting.serverIs != Rebirth1_Debug.eServerIs.EXAMIN && !GameSetting.ExplanationMenu[GameSetting.Menu.Others]) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
 			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.OPTION_INFO_EXPLANATION);
 			step.MessageBoxCallback = () => {
-				GameSetting.ExplanationMenu[GameSetting.Menu.OTHERS] = true;
+				GameSetting.ExplanationMenu[GameSetting.Menu.Others] = true;
 			};
 			stepList.Add(step);
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Home" && gv.Instance.My.Tutorial.IsShowMissionSelect) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
 			stepList.Add(new TutorialStepData(TutorialType.FreeIconFinger, 5, -1));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList, true);
-		} else if(menuName == "Menu_Mission" && (gv.Instance.My.Tutorial.IsShowMissionSelect || !GameSetting.ExplanationMenu[GameSetting.Menu.STAGE])) {
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList, true);
+		} else if(menuName == "Menu_Mission" && (gv.Instance.My.Tutorial.IsShowMissionSelect || !GameSetting.ExplanationMenu[GameSetting.Menu.Mission])) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
-			if(!GameSetting.ExplanationMenu[GameSetting.Menu.STAGE]) {
+			if(!GameSetting.ExplanationMenu[GameSetting.Menu.Mission]) {
 				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.STAGE_INFO_EXPLANATION);
 				step.MessageBoxCallback = () => {
-					GameSetting.ExplanationMenu[GameSetting.Menu.STAGE] = true;
+					GameSetting.ExplanationMenu[GameSetting.Menu.Mission] = true;
 				};
 				stepList.Add(step);
 			}
@@ -319,12 +319,12 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_1", false));
 				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_2", false));
 
-				stepList.Add(new TutorialStepData(TutorialType.ForceButton, -1, new List<int>{ 4, 0 }, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.NON, eSendLogType.Show)
+				stepList.Add(new TutorialStepData(TutorialType.ForceButton, -1, new List<int>{ 4, 0 }, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.None, eSendLogType.Show)
 							 { MessageBoxCallback = () => {
 					requestMissionSelect();
 				} });
 			}
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_TopWeapon" && gv.Instance.My.Tutorial.IsShowCustomWeaponStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
@@ -336,7 +336,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, -1, 1) { MessageBoxCallback = () => {
 					gv.Instance.IsShowedCustomWeaponStrengthen = true;
 			} });
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if((menuName == "Menu_Custom_Weapon_ResultStrengthen" || menuName == "Menu_Custom_ChangeEquip") && gv.Instance.My.Tutorial.IsShowCustomEquipMateria) {
 			if(CurrentProgressData != null) {
 				return;
@@ -346,10 +346,10 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter11GetReward_Custom_Weapon_ResultStrengthen_0", false));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 0, -1, -1, UI_TutorialIconFingerItem.Direction.Lower));
 			} else {
-				if(!GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP]) {
+				if(!GameSetting.ExplanationMenu[GameSetting.Menu.Custom]) {
 					TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MAINBODY_INFO_EXPLANATION);
 					step.MessageBoxCallback = () => {
-						GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP] = true;
+						GameSetting.ExplanationMenu[GameSetting.Menu.Custom] = true;
 					};
 					stepList.Add(step);
 				}
@@ -368,7 +368,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter12GetReward_Weapon_ChangeMateria_4", false));
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter12GetReward_Weapon_ChangeMateria_5", false));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_TopBike" && gv.Instance.My.Tutorial.IsShowCustomBikeStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
@@ -380,7 +380,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, -1, 1) { MessageBoxCallback = () => {
 					gv.Instance.IsShowedCustomBikeStrengthen = true;
 			} });
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_Bike_ResultStrengthen" && !gv.Instance.My.Tutorial.IsShowCustomBikeStrengthen && gv.Instance.IsShowedCustomBikeStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
@@ -389,7 +389,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			gv.Instance.IsShowedCustomBikeStrengthen = false;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuBikeStrengthenLevel2End_Custom_Bike_ResultStrengthen_0", false));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.BIKE_EXPLANATION_LOG, eSendLogType.Selected));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_TopMateria" && gv.Instance.My.Tutorial.IsShowCustomMateriaStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
@@ -404,7 +404,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, -1, 1) { MessageBoxCallback = () => {
 					gv.Instance.IsShowedCustomMateriaStrengthen = true;
 			} });
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_Materia_ResultStrengthen" && !gv.Instance.My.Tutorial.IsShowCustomMateriaStrengthen && gv.Instance.IsShowedCustomMateriaStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
@@ -413,7 +413,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			gv.Instance.IsShowedCustomMateriaStrengthen = false;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_End_Custom_Materia_ResultStrengthen_0", false));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.MATERIA_RECIPE_EXPLANATION, eSendLogType.Selected));
-			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.NONE, stepList);
+			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		}
 	}
 	
@@ -458,19 +458,19 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return true;
 			}
 		}
-		if(menuName == "Menu_Roulette" && !GameSetting.ExplanationMenu[GameSetting.Menu.GACHA]) {
+		if(menuName == "Menu_Roulette" && !GameSetting.ExplanationMenu[GameSetting.Menu.Roulette]) {
 			return true;
 		}
-		if(menuName == "Menu_Custom_ChangeEquip" && !GameSetting.ExplanationMenu[GameSetting.Menu.EQUIP]) {
+		if(menuName == "Menu_Custom_ChangeEquip" && !GameSetting.ExplanationMenu[GameSetting.Menu.Custom]) {
 			return true;
 		}
-		if(menuName == "Menu_Mission" && !GameSetting.ExplanationMenu[GameSetting.Menu.STAGE]) {
+		if(menuName == "Menu_Mission" && !GameSetting.ExplanationMenu[GameSetting.Menu.Mission]) {
 			return true;
 		}
-		if(menuName == "Menu_Shop" && !GameSetting.ExplanationMenu[GameSetting.Menu.SHOP]) {
+		if(menuName == "Menu_Shop" && !GameSetting.ExplanationMenu[GameSetting.Menu.Shop]) {
 			return true;
 		}
-		if(Rebirth1_Debug.cDebugSetting.serverIs != Rebirth1_Debug.eServerIs.EXAMIN && menuName == "Menu_Others" && !GameSetting.ExplanationMenu[GameSetting.Menu.OTHERS]) {
+		if(Rebirth1_Debug.cDebugSetting.serverIs != Rebirth1_Debug.eServerIs.EXAMIN && menuName == "Menu_Others" && !GameSetting.ExplanationMenu[GameSetting.Menu.Others]) {
 			return true;
 		}
 		if(gv.Instance.My.Tutorial.IsShowCustomTutorial && !IsRestartEquipMateria && menuName == "Menu_Custom_ChangeEquip") {
@@ -608,10 +608,10 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			UniqueComponent<TutorialMenuController>.Instance.getUICommon().Enable = false;
 			break;
 		}
-		if(stepData.LogValue != GameEnum.TutorialLogValue.NON  && stepData.SendLogType==eSendLogType.Show)
+		if(stepData.LogValue != GameEnum.TutorialLogValue.None  && stepData.SendLogType==eSendLogType.Show)
 		{
 			RequestHelper.logging(stepData.LogValue);
-			stepData.LogValue=GameEnum.TutorialLogValue.NON;
+			stepData.LogValue=GameEnum.TutorialLogValue.None;
 		}
 	}
 
@@ -671,10 +671,10 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			return;
 		}
 		TutorialStepData stepData = CurrentProgressData.StepList[Step];
-		if(stepData.LogValue != GameEnum.TutorialLogValue.NON && stepData.SendLogType == eSendLogType.Selected)
+		if(stepData.LogValue != GameEnum.TutorialLogValue.None && stepData.SendLogType == eSendLogType.Selected)
 		{
 			RequestHelper.logging(stepData.LogValue);
-			stepData.LogValue=GameEnum.TutorialLogValue.NON;
+			stepData.LogValue=GameEnum.TutorialLogValue.None;
 		}
 
 		hideIconFinger();

@@ -144,9 +144,9 @@ public class UI_WeaponStatus : MyMonoBehaviour, ChangeFavoriteWeaponListener.IEv
         GameEnum.Rarity rarityAdd = IsComposition ? rarity : (GameEnum.Rarity)((int)(WeaponData.Rarity) + (AddValue != null ? AddValue.Rarity : 0));
         //アイコン
         AssetBundleHelper.Instance.loadIcon(icon, WeaponData, null, null);
-        UnityLibs.NGUIUtils.setSprite(iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, rarity, GameEnum.IconBackground.Normal));
+        UnityLibs.NGUIUtils.setSprite(iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, rarity));
         iconBackgroundAdd.SetActive(!IsComposition && AddValue != null && AddValue.Rarity != 0);
-        UnityLibs.NGUIUtils.setSprite(iconBackgroundAdd, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, rarityAdd, GameEnum.IconBackground.Normal));
+        UnityLibs.NGUIUtils.setSprite(iconBackgroundAdd, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, rarityAdd));
         //装備中表示
         isEquip.SetActive(WeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId || UniqueComponent<gv>.Instance.My.isPresetWeapon(WeaponData.Id) );
         //プリセット用セットアップ

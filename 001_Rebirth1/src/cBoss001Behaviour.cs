@@ -1,6 +1,5 @@
 using System.Collections;
 using Rebirth1.Chase;
-using ChaseEnemy;
 using Interpolate = cChaseInterpolate;
 
 public class cBoss001Behaviour : cBossBehaviour

@@ -85,8 +85,8 @@ public class cBoss006Behaviour : cBossBehaviour
 	public override void ExecDamage(long damageValue,int flag)
 	{
 		// ダメージ計算
-		long overkillValue;
-		long result = ExecDamage1st(damageValue,out overkillValue);
+		long overkillValue = 0;
+		long result = ExecDamage1st(damageValue,ref overkillValue);
 		
 		m_MakeMap.raceView.SetEnemyHp(cBattleParam.instance.enemy.hp,cBattleParam.instance.enemy.hpMax);
 

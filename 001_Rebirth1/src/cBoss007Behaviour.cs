@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Rebirth1.Chase;
 using Rebirth1.GM;
-using ChaseEnemy;
 
 using Rebirth1.Sys;
 
@@ -113,10 +112,10 @@ public class cBoss007Behaviour : cBossBehaviour
 	#region Damage
 	public override void ExecDamage(long damageValue, int flag)
 	{
-		long	oldHp;
-		long remain = ExecDamage1st(damageValue, out oldHp);
+		long	oldHp = 0;
+		long remain = ExecDamage1st(damageValue, ref oldHp);
 
-		m_MakeMap.raceView.SetEnemyHp(GM.cBattleParam.instance.enemy.hp, GM.cBattleParam.instance.enemy.hpMax);
+		m_MakeMap.raceView.SetEnemyHp(Rebirth1.GM.cBattleParam.instance.enemy.hp, Rebirth1.GM.cBattleParam.instance.enemy.hpMax);
 
 		if (damageValue <= 0)
 		{
@@ -176,19 +175,19 @@ public class cBoss007Behaviour : cBossBehaviour
 		if (m_MakeMap == null)
 			return;
 
-		m_SeObjOrg   = Sys.cResources.Load("Assets/ABResources/Chase/Boss/SE/bo_004001.prefab", typeof(GameObject)) as GameObject;
+		m_SeObjOrg   = Rebirth1.Sys.cResources.Load("Assets/ABResources/Chase/Boss/SE/bo_004001.prefab", typeof(GameObject)) as GameObject;
 
 		// The effect prefabs are static and shared by every instance, so they load only once until
 		// unload() clears the flag. The SE prefab is loaded again on each call.
 		if (!m_Loaded)
 		{
-			m_GrandFire_Loop_00Org	= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_GrandFire_Loop_00.prefab", typeof(GameObject)) as GameObject;
-			m_FireLaser_00Org		= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_00.prefab", typeof(GameObject)) as GameObject;
-			m_FireLaser_01LOrg		= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_01_L.prefab", typeof(GameObject)) as GameObject;
-			m_FireLaser_01ROrg		= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_01_R.prefab", typeof(GameObject)) as GameObject;
-			m_NearEnemyBall_00Org	= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_NearEnemyBall_00.prefab", typeof(GameObject)) as GameObject;
-			m_FireWall_01Org		= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireWall_01.prefab", typeof(GameObject)) as GameObject;
-			m_WarmingUp_00Org		= Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_WarmingUp_00.prefab", typeof(GameObject)) as GameObject;
+			m_GrandFire_Loop_00Org	= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_GrandFire_Loop_00.prefab", typeof(GameObject)) as GameObject;
+			m_FireLaser_00Org		= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_00.prefab", typeof(GameObject)) as GameObject;
+			m_FireLaser_01LOrg		= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_01_L.prefab", typeof(GameObject)) as GameObject;
+			m_FireLaser_01ROrg		= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireLaser_01_R.prefab", typeof(GameObject)) as GameObject;
+			m_NearEnemyBall_00Org	= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_NearEnemyBall_00.prefab", typeof(GameObject)) as GameObject;
+			m_FireWall_01Org		= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_FireWall_01.prefab", typeof(GameObject)) as GameObject;
+			m_WarmingUp_00Org		= Rebirth1.Sys.cResources.Load(EFFPATH + "Eff_Boss004_Type001_WarmingUp_00.prefab", typeof(GameObject)) as GameObject;
 
 			cChaseBullet0071.preload();
 			cChaseBullet0072.preload();
@@ -996,7 +995,7 @@ public class cBoss007Behaviour : cBossBehaviour
         float	aimSpeed = 15;
 		// With no aim base rate or a dead enemy, snap to face straight ahead and reset the tracked
 		// angle to 0.
-		if (m_AimBaseRate==0 || GM.cBattleParam.instance.enemy.hp == 0)
+		if (m_AimBaseRate==0 || Rebirth1.GM.cBattleParam.instance.enemy.hp == 0)
 		{
 			m_LastYDeg = 0;
 			m_ControlObject.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -5,9 +5,7 @@ using UnityEngine;
 using Rebirth1.Sys;
 using Rebirth1.Chase;
 using Rebirth1.GM;
-using Rebirth1.Constant;
 using Rebirth1.Model;
-using Rebirth1.Util;
 
 
 /// <summary>

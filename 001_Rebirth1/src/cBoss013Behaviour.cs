@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Rebirth1.Battle;
 using Rebirth1.Chase;
 using Rebirth1.GM;
-using Rebirth1.RaceMap;
 using Rebirth1.Sys;
 
 public class cBoss013Behaviour : cBossBehaviour

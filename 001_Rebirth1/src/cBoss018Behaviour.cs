@@ -214,7 +214,7 @@ public class cBoss018Behaviour : cBossBehaviour
 	public override void ExecDamage( long damageValue, int flag )
 	{
 		long af_dv = 0;
-		long rd = ExecDamage1st(damageValue, out af_dv);
+		long rd = ExecDamage1st(damageValue, ref af_dv);
 		m_MakeMap.raceView.SetEnemyHp( Rebirth1.GM.cBattleParam.instance.enemy.hp, Rebirth1.GM.cBattleParam.instance.enemy.hpMax);
 
 		if (damageValue <= 0)

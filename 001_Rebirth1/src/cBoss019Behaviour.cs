@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Rebirth1.Sys;
-using Rebirth1.Sys.Audio;
 using Rebirth1.GM;
 using Rebirth1.Chase;
 

@@ -1,14 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using Rebirth1.Audio;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.Net;
 using Rebirth1.Chase;
-using Rebirth1.Title;
-using Rebirth1.Home;
-using Rebirth1.Sys.Net;
-using Rebirth1.Sys.Physical;
 
 public class cBoss020Behaviour : cBossBehaviour
 {

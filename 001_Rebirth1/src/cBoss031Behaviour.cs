@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Rebirth1.Race;
 using Rebirth1.GM;
 using Rebirth1.Sys;
 using Rebirth1.Chase;

@@ -1,4 +1,3 @@
-using calvonia;
 using Rebirth1;
 using Rebirth1.Chase;
 using Rebirth1.Common;

@@ -3,8 +3,6 @@ using System.Security.Cryptography;
 using Rebirth1;
 using Rebirth1.Chase;
 using Rebirth1.GM;
-using Rebirth1.Util;
-using Rebirth1.Param;
 
 /// <summary>
 /// One planned enemy spawn: its kind, lane, delay, targets, index, group and pop count. It can also

@@ -3,10 +3,7 @@ using System;
 using Rebirth1;
 using Rebirth1.Chase;
 using Rebirth1.Sys;
-using Rebirth1.View;
 using Rebirth1.Map;
-using Rebirth1.XLSX;
-using Rebirth1.Chase.Map;
 using Rebirth1.GM;
 using Rebirth1_Debug;
 

@@ -7,8 +7,6 @@ using Rebirth1.Duel;
 using Rebirth1.Chase;
 using Rebirth1.Sys;
 using Rebirth1.GM;
-using Rebirth1.Etoile;
-using Rebirth1.Utility;
 using Rebirth1_Debug;
 using UnityEngine;
 

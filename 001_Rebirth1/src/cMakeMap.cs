@@ -265,7 +265,7 @@ public partial class cMakeMap : MonoBehaviour
 	public const string m_DefaultStageParam = "StageParam0001";
 
 	public static string m_NextMission = string.Empty;
-	public static  Map.eMap m_MapID = Map.eMap.m001003;
+	public static  Rebirth1.Map.eMap m_MapID = Rebirth1.Map.eMap.m001003;
 	public static int m_LastDuel = 0;
 
 	public static eMissionGoal m_MissionGoal = eMissionGoal.BOSS;

@@ -1,7 +1,6 @@
 using Rebirth1.Chase;
 using UnityEngine;
 using Network = Rebirth1.Network;
-using GameEnum = Rebirth1.Network.GameEnum;
 
 /// <summary>
 /// Single instance that shows the server's raid announcements one at a time. Each announcement

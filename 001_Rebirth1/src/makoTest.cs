@@ -1,4 +1,3 @@
-using Rebirth1.CharacterAbility;
 using Rebirth1.GM;
 using UnityEngine;
 using System.Collections;

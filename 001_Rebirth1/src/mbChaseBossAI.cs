@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Rebirth1.GM;
-using Rebirth1.Scene;
 
 //
 // Chase用のボスの思考を司る

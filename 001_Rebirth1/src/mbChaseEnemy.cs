@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Rebirth1.Utility;
-using Rebirth1.Singleton;
 using Rebirth1.Chase;
 
 public class mbChaseEnemy : MonoBehaviour

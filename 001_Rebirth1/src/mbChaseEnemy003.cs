@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Rebirth1.Chase;
-using Rebirth1.Utility;
 using Rebirth1.Sys;
-using Rebirth1.System;
 
 public class mbChaseEnemy003 : MonoBehaviour
 {

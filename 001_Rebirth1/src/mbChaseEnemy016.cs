@@ -1,8 +1,6 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.UI;
 using Rebirth1.Chase;
-using com.nobnak.Gist;
 
 /// <summary>
 /// Holds tunable values only; Start and Update are empty, and the defaults match those of

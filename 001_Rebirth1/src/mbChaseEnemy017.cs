@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Rebirth1.Sys;
-using Rebirth1.UI;
 using Rebirth1.Chase;
-using com.nobnak.Gist;
 
 /// <summary>
 /// Drives enemy 017: it advances, sweeps sideways between the lane edges, spins with a damaging

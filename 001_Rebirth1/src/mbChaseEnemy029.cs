@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Rebirth1.Sys;
 using Rebirth1.Chase;
-using Rebirth1.System;
 using Rebirth1.Common;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FILE_PATH;
 
 /// <summary>
 /// Drives one boss through a single attack: appear, chase and turn toward the player for

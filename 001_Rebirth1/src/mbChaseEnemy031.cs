@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FILE_PATH;
 
 /// <summary>
 /// Same flow as mbChaseEnemy030, but the explosion also spawns an ice pillar, and the flying sound

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Rebirth1.Chase;
 using Rebirth1.Sys;
-using Rebirth1.Net;
-using Rebirth1.LowMachine;
 
 public class mbChaseEnemy057 : MonoBehaviour
 {

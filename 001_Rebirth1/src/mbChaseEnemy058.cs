@@ -5,9 +5,6 @@ using UnityEngine;
 using Rebirth1;
 using Rebirth1.Sys;
 using Rebirth1.Chase;
-using Rebirth1.Market;
-using Rebirth1.Lookup;
-using Rebirth1.DB;
 
 public class mbChaseEnemy058 : mbChaseEnemy
 {

@@ -2,9 +2,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Rebirth.Chase;
-using Sys = Rebirth.Sys;
-using GM = Rebirth.GM;
+using Rebirth1.Chase;
+using Sys = Rebirth1.Sys;
+using GM = Rebirth1.GM;
 
 //--------------------------------------------------------------
 // 状態異常
@@ -58,7 +58,7 @@ public class mbChaseIll : MonoBehaviour
     //--------------------------------------------------------------
     public cMakeMap			m_MakeMap;
     public cChasePlayer		m_Player;					// プレイヤーオブジェクトの参照先
-    public Rebirth.Chase.cChaseEnemy	m_Enemy;		// エネミー(敵キャラ)オブジェクトの参照先
+    public Rebirth1.Chase.cChaseEnemy	m_Enemy;		// エネミー(敵キャラ)オブジェクトの参照先
     public bool				m_IsBoss;					// ボスフラグ
 
     //--------------------------------------------------------------
@@ -109,7 +109,7 @@ public class mbChaseIll : MonoBehaviour
 
 	// Debuff icon
 	private GameObject[]		m_AilmentsObj = null;				// 状態異常エフェクトの実体
-	private Rebirth.Chase.cDebuffIconPanel[]
+	private Rebirth1.Chase.cDebuffIconPanel[]
 								m_DebuffIcon = null;				// デバフアイコンオブジェクトへの参照
 	private List<int>			m_IllSlot;							// 表示中のデバフアイコンの並び
 	private bool				m_DebuffDirty = false;
@@ -427,7 +427,7 @@ public class mbChaseIll : MonoBehaviour
 					m_AilmentsObj[ i ].transform.localScale    = Vector3.one;
 
 					// エフェクトに影
-					mbChaseShadow	shadow = m_AilmentsObj[ i ].AddComponent<mbChaseShadow>();
+					cChaseShadow	shadow = m_AilmentsObj[ i ].AddComponent<cChaseShadow>();
 					shadow.m_ReferBase  = control;
 					shadow.m_ReferObject= hips;
 					shadow.m_PosReferObject = hips;
@@ -593,7 +593,7 @@ public class mbChaseIll : MonoBehaviour
 
 		m_Loaded = false;
 	}
-	public static mbChaseIll AddIll( Rebirth.Chase.cChaseEnemy enemy )
+	public static mbChaseIll AddIll( Rebirth1.Chase.cChaseEnemy enemy )
 	{
 		GameObject		obj = enemy.GetObject();
 		if( obj == null ) return null;

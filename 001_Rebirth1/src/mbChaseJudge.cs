@@ -1,6 +1,6 @@
 using UnityEngine;
-using Rebirth.Chase;
-using GM = Rebirth.GM;
+using Rebirth1.Chase;
+using GM = Rebirth1.GM;
 
 //--------------------------------
 // ギミック回避スクリプト

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Duel;
-using Rebirth1.Friends;
 using Rebirth1.GM;
 
 public class mbDuelDebugAwake : MonoBehaviour

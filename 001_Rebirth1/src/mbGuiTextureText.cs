@@ -4,7 +4,6 @@ using Rebirth1.Sys;
 using Rebirth1.GM;
 
 using Rebirth1.Map;
-using Rebirth1.Host;
 
 using Rebirth1.Duel;
 

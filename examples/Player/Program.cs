@@ -9,11 +9,11 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-	// scene name -> the classes the host starts in it
-	static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
-		{ "00Entry", new[] { "mbGameManager", "mbEntryMain" } },
+	// scene name -> the classes the host starts in it (00Entry also holds the resident objects the game's singletons live on)
+	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
+		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest", "mbGameManager", "mbEntryMain" } },
 		{ "CCS_Title", new[] { "UI_Title" } },
 		{ "CCS_MainMenu", new[] { "MenuController" } },
 		{ "Chase", new[] { "cMakeMap" } },
@@ -38,12 +38,7 @@ static class Program
 		}
 		if (data != null) EngineHost.DataPath = data;
 		GameConfig.Game_Server_Url = server;
-
-		Assembly game = typeof(GameConfig).Assembly;
-		foreach (var entry in Scenes) {
-			var types = entry.Value.Select(n => game.GetType(n)).Where(t => t != null).ToArray();
-			EngineHost.RegisterScene(entry.Key, types);
-		}
+		RegisterScenes();
 		EngineHost.SceneChanged = name => Console.WriteLine("[scene] " + name);
 
 		var input = new BlockingCollection<string>();
@@ -57,7 +52,7 @@ static class Program
 		int frame = 0, waitFrames = 0;
 		string waitScene = null, current = scene;
 		EngineHost.SceneChanged += name => current = name;
-		while (frame++ < maxFrames) {
+		while (frame++ < maxFrames && !EngineHost.QuitRequested) {
 			EngineHost.Step();
 			Thread.Sleep(1);
 			if (waitScene != null && current != waitScene) continue;
@@ -79,7 +74,7 @@ static class Program
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
 			case "dump":
-				var root = w.Length > 1 ? GameObject.Find(w[1]) : null;
+				var root = w.Length > 1 ? EngineHost.Roots().FirstOrDefault(r => r.name == w[1]) ?? GameObject.Find(w[1]) : null;
 				if (root == null) Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : ""));
 				else Dump(root.transform, "");
 				break;
@@ -87,6 +82,15 @@ static class Program
 			}
 		}
 		return 0;
+	}
+
+	public static void RegisterScenes()
+	{
+		Assembly game = typeof(GameConfig).Assembly;
+		foreach (var entry in Scenes) {
+			var types = entry.Value.Select(n => game.GetType(n)).Where(t => t != null).ToArray();
+			EngineHost.RegisterScene(entry.Key, types);
+		}
 	}
 
 	// The object's tree, with the text its labels show.

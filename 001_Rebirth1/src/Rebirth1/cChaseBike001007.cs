@@ -1,7 +1,6 @@
 using UnityEngine;
 using Rebirth1.Map;
 using Rebirth1.Sys;
-using Rebirth1.Action;
 
 namespace Rebirth1 {
 	namespace Chase {

@@ -5,7 +5,6 @@ using Rebirth1.Sys;
 using Rebirth1.Map;
 using Rebirth1.GM;
 using Rebirth1.Duel;
-using Rebirth1.Host;
 
 namespace Rebirth1_Debug
 {

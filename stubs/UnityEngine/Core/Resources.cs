@@ -1,8 +1,9 @@
 // Stands in for UnityEngine.Resources, TextAsset and ScriptableObject: loads <ProjectRoot>/Assets/Resources/<path>.<ext>.
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
+//   Root/Query: DatabaseSelectQuery, asyncSpeed=100
 // (path from the root object; after ':' component class names, resolved by name over all loaded assemblies, and the
-// optional tag=, layer=, inactive; missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// optional tag=, layer=, inactive, and field=value for the component named before it; missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped).
 using System;
@@ -135,6 +136,13 @@ namespace UnityEngine
                     if (s == "inactive") t.gameObject.m_activeSelf = false;
                     else if (s.StartsWith("tag=")) t.gameObject.tag = s.Substring(4);
                     else if (s.StartsWith("layer=")) t.gameObject.layer = int.Parse(s.Substring(6));
+                    else if (s.Contains("=") && made.Count > 0)
+                    {
+                        Component last = made[made.Count - 1];
+                        var f = last.GetType().GetField(s.Substring(0, s.IndexOf('=')), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                        if (f == null) Debug.LogWarning("prefab " + file + ": no field " + s);
+                        else f.SetValue(last, Convert.ChangeType(s.Substring(s.IndexOf('=') + 1), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    }
                     else
                     {
                         Type ct = Engine.FindType(s);

@@ -1121,9 +1121,9 @@ namespace Rebirth1.Chase
 			{
 				if (t.name == "ThunderControl")
 				{
-					// Each "ThunderControl" child must carry mbChaseResize, or this throws. child
+					// Each "ThunderControl" child must carry mbChaseColliderResize, or this throws. child
 					// is the object the line is resized toward.
-					t.gameObject.GetComponent<mbChaseResize>().m_Target = child;
+					t.gameObject.GetComponent<mbChaseColliderResize>().m_Target = child;
 				}
 			}
 

@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Rebirth1.Sys;
-using Rebirth1.Graph;
-using Rebirth1.Snd;
-using Rebirth1.AssetBundle;
 
 using UnityEngine;
 
@@ -64,7 +61,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 			m_Object.transform.parent = parent;
 			m_X = x;
 			// The effect is raised 0.50 above the given height.
@@ -113,7 +110,7 @@ namespace Rebirth1.Chase
 					if( avs < 0.0f || m_Z < LIMIT_Z)
 					{
 						avs = 0.0f;
-						Destroy( m_Object );
+						UnityEngine.Object.Destroy( m_Object );
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;
@@ -166,7 +163,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 			cChaseAttackInfo ai = m_Object.AddComponent<cChaseAttackInfo>();
 			ai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_B;
 			// Speed loss on hit comes from the stage parameter table and is stored as an integer.
@@ -202,7 +199,7 @@ namespace Rebirth1.Chase
 					if( avs < 0.0f )
 					{
 						avs = 0.0f;
-						Destroy( m_Object );
+						UnityEngine.Object.Destroy( m_Object );
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;
@@ -274,7 +271,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z, float angle, float speedX, float speedY )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 			cChaseAttackInfo ai = m_Object.AddComponent<cChaseAttackInfo>();
 			ai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_E;
 			ai.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_E);
@@ -377,7 +374,7 @@ namespace Rebirth1.Chase
 				{
 					if( m_Object != null )
 					{
-						Destroy( m_Object );
+						UnityEngine.Object.Destroy( m_Object );
 						m_Object = null;
 					}
 					m_State = eAIState.AI_STATE_NONE;
@@ -430,7 +427,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z, cBoss017Behaviour beh )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 
 			cChaseAttackInfo ai = m_Object.AddComponent<cChaseAttackInfo>();
 			ai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_A;
@@ -465,7 +462,7 @@ namespace Rebirth1.Chase
 					if( avs < 0.0f )
 					{
 						avs = 0.0f;
-						Destroy( m_Object );
+						UnityEngine.Object.Destroy( m_Object );
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;
@@ -533,7 +530,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, Vector3 v1, Vector3 v2, Vector3 v3 )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 
 			// 冬眠状態にする
 
@@ -653,7 +650,7 @@ namespace Rebirth1.Chase
 				// the last stretch.
 				if( m_time1 >= LIFE_LIMIT1B )
 				{
-					Destroy( m_Object );
+					UnityEngine.Object.Destroy( m_Object );
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = eAIState.AI_STATE_NONE;
@@ -714,7 +711,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 
 			// 冬眠状態にする
 			m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
@@ -807,7 +804,7 @@ namespace Rebirth1.Chase
 						
 						m_Beh.m_BulletNum--;
 						avs = 0.0f;
-						Destroy( m_Object );
+						UnityEngine.Object.Destroy( m_Object );
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;
@@ -866,7 +863,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, Vector3 v1, float waitTime )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 
 			m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
 			cChaseAttackInfo ai = m_Object.AddComponent<cChaseAttackInfo>();
@@ -917,7 +914,7 @@ namespace Rebirth1.Chase
 				// and the flight itself is shorter.
 				if( m_time1 >= LIFE_LIMIT1 )
 				{
-					Destroy( m_Object );
+					UnityEngine.Object.Destroy( m_Object );
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = eAIState.AI_STATE_NONE;
@@ -975,7 +972,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, Vector3 v1 )
 		{
 			// モデルセット.
-			m_Object = (GameObject)Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
 
 			m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
 			cChaseAttackInfo ai = m_Object.AddComponent<cChaseAttackInfo>();
@@ -1014,7 +1011,7 @@ namespace Rebirth1.Chase
 				m_Z += m_AddZ*deltaTime;
 				if( m_time1 >= LIFE_LIMIT1 )
 				{
-					Destroy( m_Object );
+					UnityEngine.Object.Destroy( m_Object );
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = eAIState.AI_STATE_NONE;

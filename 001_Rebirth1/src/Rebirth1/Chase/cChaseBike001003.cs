@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Linq;
-using Rebirth1.Data;
-using Rebirth1.Main;
 using Rebirth1.Chase;
 using Rebirth1.Sys;
-using Rebirth1.Audio;
 using Rebirth1.Map;
 
 namespace Rebirth1.Chase

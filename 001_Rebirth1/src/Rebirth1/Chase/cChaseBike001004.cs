@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Linq;
-using Rebirth1.Data;
 using Rebirth1.Sys;
-using Rebirth1.Main;
-using Rebirth1.Audio;
 using Rebirth1.Map;
 
 namespace Rebirth1.Chase

@@ -5,7 +5,6 @@ namespace Rebirth1.Chase {
 	using System.Xml.XPath;
 	using Sys;
 	using Map;
-	using Sound;
 	using UnityEngine;
 	
 	/// <summary>

@@ -4,8 +4,6 @@ namespace Rebirth1.Chase
 	using System.Diagnostics;
 	using UnityEngine;
 	using Rebirth1.Sys;
-	using Rebirth1.Sys.App;
-	using Rebirth1.FSM;
 	using Debug = UnityEngine.Debug;
 	using Random = UnityEngine.Random;
 

@@ -53,7 +53,7 @@ namespace Rebirth1.Chase
         /// </summary>
         public GameObject EntryDirect(Transform parent, float x, float y, float z)
         {
-            m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
+            m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
                 as GameObject;
             cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
             info.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
@@ -98,7 +98,7 @@ namespace Rebirth1.Chase
                          if (avs < 0.0f)
                          {
                              avs = 0.0f;
-                             Destroy(m_Object);
+                             UnityEngine.Object.Destroy(m_Object);
                              m_Object = null;
                              m_ObjControl = null;
                              m_State = eAIState.AI_STATE_NONE;

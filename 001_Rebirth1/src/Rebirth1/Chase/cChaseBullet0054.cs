@@ -54,7 +54,7 @@ namespace Rebirth1.Chase
         }
         public GameObject EntryDirect(Transform parent, float x, float y, float z)
         {
-            m_Object = Instantiate(m_EffectOrg, m_EffectOrg.transform.position, m_EffectOrg.transform.rotation)
+            m_Object = UnityEngine.Object.Instantiate(m_EffectOrg, m_EffectOrg.transform.position, m_EffectOrg.transform.rotation)
                 as GameObject;
             cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
             info.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NB;
@@ -122,7 +122,7 @@ namespace Rebirth1.Chase
                         avs -= deltaTime;
                         if (avs <= 0.0f)
                         {
-                            Destroy(m_Object);
+                            UnityEngine.Object.Destroy(m_Object);
                             m_Object = null;
                             m_ObjControl = null;
                             m_State = eAIState.AI_STATE_NONE;

@@ -58,7 +58,7 @@ namespace Rebirth1.Chase
         /// </summary>
         public GameObject EntryDirect(Transform parent, float x, float y, float z, float tx, float tz)
         {
-            m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
+            m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
                 as GameObject;
             cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
             info.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
@@ -149,7 +149,7 @@ namespace Rebirth1.Chase
                     // The bomb object lingers until LIFE_SPAN2 after the fire is spawned.
                     if(m_time1 >= LIFE_SPAN2)
                     {
-                            Destroy(m_Object);
+                            UnityEngine.Object.Destroy(m_Object);
                             m_Object = null;
                             m_ObjControl = null;
                             m_State = eAIState.AI_STATE_NONE;

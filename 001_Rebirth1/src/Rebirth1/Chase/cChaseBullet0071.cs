@@ -58,7 +58,7 @@ namespace Rebirth1.Chase
         /// </summary>
         public override GameObject EntryDirect(Transform parent, float x, float y, float z)
 		{
-            m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
+            m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation)
 							as GameObject;
 				m_Object.transform.parent = parent;
 
@@ -101,7 +101,7 @@ namespace Rebirth1.Chase
                     // leaves after about 1 second of movement.
                     if (m_Z < WALL_LIMIT_Z)
                     {
-                        Destroy(m_Object);
+                        UnityEngine.Object.Destroy(m_Object);
                         m_Object = null;
                         m_ObjControl = null;
                         m_State = eAIState.AI_STATE_NONE;

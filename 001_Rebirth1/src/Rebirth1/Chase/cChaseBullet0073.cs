@@ -64,7 +64,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z, float angle = 0 )
 		{
 			// ゲームオブジェクト生成
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
 
 			cChaseAttackInfo attackinfo = m_Object.AddComponent<cChaseAttackInfo> ();
 			attackinfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;

@@ -71,7 +71,7 @@ namespace Rebirth1.Chase
 				return null;
 			}
 			// ゲームオブジェクト生成
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
 
 			cChaseAttackInfo attackinfo = m_Object.AddComponent<cChaseAttackInfo> ();
 			attackinfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_B;
@@ -212,7 +212,7 @@ namespace Rebirth1.Chase
 				m_Object = null;
 				avt = 0;
 				// Replaces the pillar with the crash effect. Position continues from m_X/m_Y/m_Z.
-				m_Object = Instantiate( m_Eff_01Org, m_Eff_01Org.transform.position, m_Eff_01Org.transform.rotation ) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate( m_Eff_01Org, m_Eff_01Org.transform.position, m_Eff_01Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = myTrans;
 				GetObjControl();
 

@@ -60,7 +60,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z )
 		{
 			// ゲームオブジェクト生成
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
 			m_Object.transform.parent = parent;
 			m_X = x;
 			m_Y = y;

@@ -73,7 +73,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z )
 		{
 			// ゲームオブジェクト生成
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
 			m_Object.transform.parent = parent;
 
 			cChaseAttackInfo attackinfo = m_Object.AddComponent<cChaseAttackInfo> ();
@@ -107,17 +107,17 @@ namespace Rebirth1.Chase
 			switch( m_State ) {
 				case eAIState.AI_STATE_APPEAR:			// 配置
 					m_State = eAIState.AI_STATE_ACCEL1;
-					// The wait before the ice falls. Eff_IceFall effects start only after this.
+					// The wait before the ice falls. Eff_Boss022_Type001_IceFall effects start only after this.
 					avs = FALL_TIME;
 					break;
 				case eAIState.AI_STATE_ACCEL1:			// 進行
 					if( avs > 0 ) {
 						avs -= dt;
 						if( avs < 0 ) {
-							// Every Eff_IceFall under the object is triggered together when the
+							// Every Eff_Boss022_Type001_IceFall under the object is triggered together when the
 							// wait ends.
-							Eff_IceFall[] elist = m_Object.GetComponentsInChildren<Eff_IceFall>();
-							foreach( Eff_IceFall em in elist ) {
+							Eff_Boss022_Type001_IceFall[] elist = m_Object.GetComponentsInChildren<Eff_Boss022_Type001_IceFall>();
+							foreach( Eff_Boss022_Type001_IceFall em in elist ) {
 								em.m_EffStart = true;
 							}
 							// Resets the timer so CRASH_TIME and JUDGE_TIME count from the start

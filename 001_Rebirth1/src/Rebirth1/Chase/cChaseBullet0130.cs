@@ -90,7 +90,7 @@ namespace Rebirth1.Chase
         // Startから呼ばれる弾始動のルーチン
 	    public GameObject EntryDirect(Transform parent, float x, float y, float z, float angle = 0.0f)
 	    {
-	        m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+	        m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 	        //汎用パラメータ
 			var attack = m_Object.AddComponent<cChaseAttackInfo>();
@@ -215,7 +215,7 @@ namespace Rebirth1.Chase
                             avs = 0;
                             // The object is destroyed and the references cleared together; m_State
                             // NONE stops any further updates touching them.
-                            Destroy(m_Object);
+                            UnityEngine.Object.Destroy(m_Object);
                             m_Object = null;
                             m_ObjControl = null;
                             m_State = eAIState.AI_STATE_NONE;

@@ -73,7 +73,7 @@ namespace Rebirth1.Chase
 	    public GameObject EntryDirect(Transform parent, float x, float y, float z
             , float angle, cBoss015Behaviour beh)
 	    {
-	        m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+	        m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 	        //汎用パラメータ
 			var attack = m_Object.AddComponent<cChaseAttackInfo>();
@@ -165,7 +165,7 @@ namespace Rebirth1.Chase
                         if (avs < 0)
                         {
                             avs = 0;
-                            Destroy(m_Object);
+                            UnityEngine.Object.Destroy(m_Object);
                             m_Object = null;
 							m_ObjControl = null;
                             m_State = eAIState.AI_STATE_NONE;

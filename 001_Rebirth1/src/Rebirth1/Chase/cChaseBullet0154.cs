@@ -71,7 +71,7 @@ namespace Rebirth1.Chase
 	    public GameObject EntryDirect(Transform parent, float x, float y, float z)
 	    {
 	        // No attack info is added, so this falling shot does not deal damage itself.
-	        m_Object = Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+	        m_Object = UnityEngine.Object.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 	        m_Object.transform.parent = parent;
 
@@ -148,7 +148,7 @@ namespace Rebirth1.Chase
                     if (m_Y < LIMIT_Y)
                     {
                         //消滅
-                        Destroy(m_Object);
+                        UnityEngine.Object.Destroy(m_Object);
                         m_Object = null;
 						m_ObjControl = null;
                         m_State = eAIState.AI_STATE_NONE;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Data;
 
 // ---------------------------------------------------------------
 // ボス

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Data;
 
 // ---------------------------------------------------------------
 // ボス

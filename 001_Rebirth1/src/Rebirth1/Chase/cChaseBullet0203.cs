@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -51,7 +50,7 @@ namespace Rebirth1.Chase {
 
 		public GameObject EntryDirect( Transform parent , float x , float y , float z ,float angle , float lap)
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			cChaseAttackInfo CAI = m_Object.AddComponent<cChaseAttackInfo>();
 			CAI.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_B;
 			CAI.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_B);
@@ -159,7 +158,7 @@ namespace Rebirth1.Chase {
 				}
 
 				if ( m_time1 >= LIFE_SPAN2){
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = AI_STATE_NONE;

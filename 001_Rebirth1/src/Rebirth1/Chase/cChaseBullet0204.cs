@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -43,7 +42,7 @@ namespace Rebirth1.Chase {
 
 		public GameObject EntryDirect( Transform parent , float x , float y , float z ,float angle= 0 )
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			cChaseAttackInfo CAI = m_Object.AddComponent<cChaseAttackInfo>();
 			CAI.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NB;
 			// This uses the NB attack kind and deceleration, unlike the B kind used by the falling
@@ -88,7 +87,7 @@ namespace Rebirth1.Chase {
 				// At -90 units/s the fire travels across the whole area in a fraction of a second.
 				m_Z += m_AddZ*dt;
 				if ( m_Z < WALL_LIMIT_Z ){
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = AI_STATE_NONE;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -50,7 +49,7 @@ namespace Rebirth1.Chase {
 
 		public GameObject EntryDirect( Transform parent , float x , float y , float z )
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			m_MakeMap.SetCollisionLayer( m_Object , -1 , RigidbodyInterpolation.Interpolate , CollisionDetectionMode.ContinuousDynamic );
 			m_Object.transform.parent = parent;
 			m_X = x;
@@ -119,7 +118,7 @@ namespace Rebirth1.Chase {
 									// Materia use is locked for as long as the pyramid wait lasts.
 									m_MakeMap.raceView.MateriaDisableCount = m_Beh.ATK_B_PYRAMID_WAIT;
 									Transform pTr = m_MakeMap.GetPlayer().transform;
-									GameObject bomb = (GameObject)Instantiate( m_Bomb_Org ,
+									GameObject bomb = (GameObject)UnityEngine.Object.Instantiate( m_Bomb_Org ,
 									                                          pTr.position , pTr.rotation ) as GameObject;
 									bomb.transform.parent = pTr;
 								} else {
@@ -173,13 +172,13 @@ namespace Rebirth1.Chase {
 						}
 					}
 					avs = 0;
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = AI_STATE_NONE;
 				}
 				if ( m_time1 >= LIFE_LIMIT ){
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = AI_STATE_NONE;

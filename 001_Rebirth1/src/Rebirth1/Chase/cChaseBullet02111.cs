@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -31,7 +30,7 @@ namespace Rebirth1.Chase {
 		}
 		public GameObject EntryDirect( Transform parent , float x , float y , float z )
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			m_Object.transform.parent = parent;
 
 			m_X = x;
@@ -61,7 +60,7 @@ namespace Rebirth1.Chase {
 					avs -= dt;
 					if ( avs < 0 ){
 						avs = 0;
-						Destroy(m_Object);
+						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = AI_STATE_NONE;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -36,7 +35,7 @@ namespace Rebirth1.Chase {
 		GameObject[] m_Pyramid = new GameObject[3];
 		public GameObject EntryDirect( Transform parent , float x , float y , float z )
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			m_Object.transform.parent = parent;
 			avs = START_TIME;
 			m_X = x;
@@ -104,7 +103,7 @@ namespace Rebirth1.Chase {
 					avs -= dt;
 					if ( avs < 0 ){
 						avs = 0;
-						Destroy(m_Object);
+						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = AI_STATE_NONE;

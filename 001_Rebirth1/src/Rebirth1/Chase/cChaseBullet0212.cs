@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Btl;
 
 namespace Rebirth1.Chase {
 	/// <summary>
@@ -48,7 +47,7 @@ namespace Rebirth1.Chase {
 
 		public GameObject EntryDirect( Transform parent , float x , float y , float z , float tx , float tz )
 		{
-			m_Object = (GameObject)Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
+			m_Object = (GameObject)UnityEngine.Object.Instantiate( m_Eff_00Org , m_Eff_00Org.transform.position , m_Eff_00Org.transform.rotation ) as GameObject;
 			cChaseAttackInfo CAI = m_Object.AddComponent<cChaseAttackInfo>();
 			CAI.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
 			CAI.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NA);
@@ -119,7 +118,7 @@ namespace Rebirth1.Chase {
 				// Between LIFE_SPAN1 and LIFE_SPAN2 the mine keeps drifting and its Y keeps
 				// following the parabola past the landing point.
 				if ( m_time1 >= LIFE_SPAN2){
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
 					m_State = AI_STATE_NONE;

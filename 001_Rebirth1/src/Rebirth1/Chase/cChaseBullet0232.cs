@@ -31,7 +31,7 @@ namespace Rebirth1.Chase
 
         public float BULLET_SPEED = 1.0f;
 
-        private mbChaseResize m_ChaseResize;
+        private mbChaseColliderResize m_ChaseResize;
 
         public cChaseBullet0232 m_Target;
 
@@ -96,7 +96,7 @@ namespace Rebirth1.Chase
                 }
             }
 
-            m_ChaseResize = m_Object.GetComponentInChildren<mbChaseResize>();
+            m_ChaseResize = m_Object.GetComponentInChildren<mbChaseColliderResize>();
 
             m_State = eAIState.AI_STATE_APPEAR;
 

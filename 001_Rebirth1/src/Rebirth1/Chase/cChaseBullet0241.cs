@@ -75,7 +75,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z)
 		{
 			// ゲームオブジェクト初期化
-			m_Object = Instantiate( m_Eff_Org, m_Eff_Org.transform.position, m_Eff_Org.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_Org, m_Eff_Org.transform.position, m_Eff_Org.transform.rotation) as GameObject;
 
 			m_Object.transform.parent = parent;
 
@@ -125,7 +125,7 @@ namespace Rebirth1.Chase
 					avs -= dtt;
 				}
 				if ( avs <= 0) {
-					Destroy( m_Object);
+					UnityEngine.Object.Destroy( m_Object);
 
 					m_Object = null;
 					m_ObjControl = null;

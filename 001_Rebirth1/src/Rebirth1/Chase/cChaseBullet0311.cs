@@ -69,7 +69,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z)
 		{
 			// ゲームオブジェクト初期化
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 			// 攻撃情報追加
 			cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
@@ -156,7 +156,7 @@ namespace Rebirth1.Chase
 					if ( avs < 0) {
 						m_Beh.StopAudio( m_Beh.SE_TORNADE_LOOP);
 						avs = 0;
-						Destroy( m_Object);
+						UnityEngine.Object.Destroy( m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;

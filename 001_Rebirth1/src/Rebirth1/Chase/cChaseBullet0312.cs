@@ -87,7 +87,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z, float speed)
 		{
 			// ゲームオブジェクト初期化
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 			m_Object.transform.parent = parent;
 			m_X = x;
@@ -189,7 +189,7 @@ namespace Rebirth1.Chase
 								Transform t = m_MakeMap.GetPlayer().transform;
 								// The hit marker is parented to the player, so it follows the
 								// player instead of the whirlwind.
-								GameObject go = Instantiate( m_Bomb_Org, t.position, t.rotation) as GameObject;
+								GameObject go = UnityEngine.Object.Instantiate( m_Bomb_Org, t.position, t.rotation) as GameObject;
 								go.transform.parent = t;
 								cChaseAttackInfo info = go.AddComponent<cChaseAttackInfo>();
 								info.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NB;
@@ -206,7 +206,7 @@ namespace Rebirth1.Chase
 					}
 					if ( avs < 0) {
 						avs = 0;
-						Destroy( m_Object);
+						UnityEngine.Object.Destroy( m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;

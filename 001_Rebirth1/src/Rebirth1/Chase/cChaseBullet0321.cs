@@ -72,7 +72,7 @@ namespace Rebirth1.Chase
 		public GameObject EntryDirect( Transform parent, float x, float y, float z,float angle=0)
 		{
 			// ゲームオブジェクト初期化
-			m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 
 			// 攻撃情報追加
 			cChaseAttackInfo info = m_Object.AddComponent<cChaseAttackInfo>();
@@ -118,7 +118,7 @@ namespace Rebirth1.Chase
 					avs -= dtt;
 					if ( avs < 0) {
 						avs = 0;
-						Destroy( m_Object);
+						UnityEngine.Object.Destroy( m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						m_State = eAIState.AI_STATE_NONE;

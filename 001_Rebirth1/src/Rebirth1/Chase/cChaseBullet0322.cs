@@ -3,7 +3,6 @@ using System;
 
 using Rebirth1.Sys;
 using Rebirth1.GM;
-using Rebirth1.UI.SceneChase;
 
 
 namespace Rebirth1.Chase {

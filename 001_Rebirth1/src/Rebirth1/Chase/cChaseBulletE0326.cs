@@ -87,7 +87,7 @@ namespace Rebirth1.Chase
 			foreach( Transform n in childrens ){
 				if( n.name == "ThunderControl" ){
 					// The resize component stretches the line toward the object passed in.
-					n.gameObject.GetComponent<mbChaseResize>().m_Target = child;
+					n.gameObject.GetComponent<mbChaseColliderResize>().m_Target = child;
 				}
 				if( n.name == "control" ){
 					n.localScale = Vector3.one;

@@ -84,13 +84,13 @@ namespace Rebirth1.Chase
             }
             // The tornado prefab is the root object; the destruct effect below is parented to it
             // so both are destroyed together.
-            m_Object = Instantiate( s_Eff_01Org, s_Eff_01Org.transform.position, s_Eff_01Org.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( s_Eff_01Org, s_Eff_01Org.transform.position, s_Eff_01Org.transform.rotation ) as GameObject;
 
             cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
             attackInfo.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_080_ATTACK2;
             attackInfo.m_SpeedDeceleration = SPEED_DECELERATION;
 
-            GameObject simpleEffect = Instantiate( s_Eff_00Org, s_Eff_00Org.transform.position, s_Eff_00Org.transform.rotation ) as GameObject;
+            GameObject simpleEffect = UnityEngine.Object.Instantiate( s_Eff_00Org, s_Eff_00Org.transform.position, s_Eff_00Org.transform.rotation ) as GameObject;
             simpleEffect.transform.parent = m_Object.transform;
 
             m_Object.transform.parent = parent;
@@ -135,7 +135,7 @@ namespace Rebirth1.Chase
             {
                 if ( t2.name == "bomb" )
                 {
-                    Destroy( t2.gameObject );
+                    UnityEngine.Object.Destroy( t2.gameObject );
                 }
             }
 
@@ -159,7 +159,7 @@ namespace Rebirth1.Chase
             if ( m_Object == null) return;
 
             // 親オブジェクトを消す
-            Destroy( m_Object );
+            UnityEngine.Object.Destroy( m_Object );
             m_Object = null;
         }
         #endregion

@@ -71,7 +71,7 @@ namespace Rebirth1.Chase
             {
                 return null;
             }
-            m_Object = Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation ) as GameObject;
             m_Object.transform.parent = parent;
 
             cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
@@ -94,7 +94,7 @@ namespace Rebirth1.Chase
             // null is returned so the caller registers nothing.
             if ( !createShadowEffect() )
             {
-                Destroy( m_Object );
+                UnityEngine.Object.Destroy( m_Object );
                 m_Object = null;
                 return null;
             }
@@ -193,7 +193,7 @@ namespace Rebirth1.Chase
                 avs -= dt;
                 if ( avs < 0 )
                 {
-                    Destroy( m_Object );
+                    UnityEngine.Object.Destroy( m_Object );
                     m_Object = null;
                     m_State = eAIState.AI_STATE_NONE;
                 }
@@ -300,7 +300,7 @@ namespace Rebirth1.Chase
             {
                 if ( t2.name == "bomb" )
                 {
-                    Destroy( t2.gameObject );
+                    UnityEngine.Object.Destroy( t2.gameObject );
                     break;
                 }
             }
@@ -387,7 +387,7 @@ namespace Rebirth1.Chase
             {
                 return null;
             }
-            m_Object = Instantiate( m_Eff_01Org, m_Eff_01Org.transform.position, m_Eff_01Org.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( m_Eff_01Org, m_Eff_01Org.transform.position, m_Eff_01Org.transform.rotation ) as GameObject;
             m_Object.transform.parent = parent;
 
             cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
@@ -419,7 +419,7 @@ namespace Rebirth1.Chase
             m_timer -= Time.deltaTime;
             if ( m_timer < 0 )
             {
-                Destroy( m_Object );
+                UnityEngine.Object.Destroy( m_Object );
                 m_Object = null;
             }
         }
@@ -493,7 +493,7 @@ namespace Rebirth1.Chase
             {
                 return null;
             }
-            m_Object = Instantiate( m_Eff_02Org, m_Eff_02Org.transform.position, m_Eff_02Org.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( m_Eff_02Org, m_Eff_02Org.transform.position, m_Eff_02Org.transform.rotation ) as GameObject;
             m_Object.transform.parent = parent;
 
             cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
@@ -538,7 +538,7 @@ namespace Rebirth1.Chase
             m_timer -= Time.deltaTime;
             if ( m_timer < 0 )
             {
-                Destroy( m_Object );
+                UnityEngine.Object.Destroy( m_Object );
             }
         }
 

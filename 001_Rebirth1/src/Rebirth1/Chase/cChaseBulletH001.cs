@@ -54,7 +54,7 @@ namespace Rebirth1.Chase
         public override GameObject EntryDirect( Transform parent, float x, float y, float z )
         {
             // There is no null check; preload must have loaded the prefab before this is called.
-            m_Object = Instantiate( m_HitOrg, m_HitOrg.transform.position, m_HitOrg.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( m_HitOrg, m_HitOrg.transform.position, m_HitOrg.transform.rotation ) as GameObject;
             m_Object.transform.parent = parent;
 
             m_X = x;
@@ -93,7 +93,7 @@ namespace Rebirth1.Chase
                     if ( avs < 0.0f )
                     {
                         avs = 0.0f;
-                        Destroy( m_Object );
+                        UnityEngine.Object.Destroy( m_Object );
                         m_Object    = null;
                         m_ObjControl= null;
                         m_State     = eAIState.AI_STATE_NONE;

@@ -82,7 +82,7 @@ namespace Rebirth1.Chase
         public GameObject EntryDirect( Transform parent, float x, float y, float z )
         {
             m_Boss   = m_MakeMap.GetBoss();
-            m_Object = Instantiate( m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation ) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate( m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation ) as GameObject;
             m_Object.transform.parent = parent;
 
             m_X0 = x;
@@ -182,7 +182,7 @@ namespace Rebirth1.Chase
                         // shield on and gives no energy.
                         m_MakeMap.BossShield = true;
                     }
-                    Destroy( m_Object );
+                    UnityEngine.Object.Destroy( m_Object );
                     m_Object = null;
                     m_ObjControl = null;
                     m_State = eAIState.AI_STATE_NONE;

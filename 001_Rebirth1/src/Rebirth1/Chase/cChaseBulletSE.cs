@@ -79,7 +79,7 @@ namespace Rebirth1.Chase
                 if ( isLoop == false )
                 {
                     avs = 0;
-                    Destroy( m_Object );
+                    UnityEngine.Object.Destroy( m_Object );
                     m_Object     = null;
                     m_ObjControl = null;
                     m_State      = eAIState.AI_STATE_NONE;

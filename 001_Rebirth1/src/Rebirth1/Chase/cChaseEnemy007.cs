@@ -3,9 +3,6 @@ using System.Collections;
 
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.DB;
-using Rebirth1.GUI;
-using Rebirth1.Local;
 
 namespace Rebirth1.Chase
 {

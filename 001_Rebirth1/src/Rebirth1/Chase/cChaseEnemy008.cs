@@ -153,7 +153,7 @@ namespace Rebirth1.Chase
 			
 			avv = target[ 0 ];// アニメーション種類
 			
-			m_Object = Instantiate( m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate( m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
 			
 			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy008>();
 			m_Beh.m_Enemy = this;
@@ -372,12 +372,12 @@ namespace Rebirth1.Chase
 			// Weapon deaths skip the knock-hit effect here, while every other cause gets it.
 			if( deadType != eCauseOfDeath.HIT_TO_WEAPON )
 			{
-				eff = Instantiate( m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+				eff = UnityEngine.Object.Instantiate( m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 				eff.transform.parent = m_Object.transform;
 			}
 			
 			// 透過
-			eff = Instantiate( m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+			eff = UnityEngine.Object.Instantiate( m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 			eff.transform.parent = m_Object.transform;
 			
 			
@@ -622,7 +622,7 @@ namespace Rebirth1.Chase
 				m_State = eAIState.AI01_STATE_ACCEL1;
 
 				{
-					GameObject eff = Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+					GameObject eff = UnityEngine.Object.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 					eff.transform.parent = m_Object.transform;
 				}
 				
@@ -675,7 +675,7 @@ namespace Rebirth1.Chase
 						
 						SetAttackInfo( false, m_Z, m_BeforeAttackTime, eAIState.AI01_STATE_ACCEL3 );
 						
-						m_Eff_Attack = Instantiate(m_Eff_Attack_00Org, this.m_Object.transform.position, this.m_Object.transform.rotation) as GameObject;
+						m_Eff_Attack = UnityEngine.Object.Instantiate(m_Eff_Attack_00Org, this.m_Object.transform.position, this.m_Object.transform.rotation) as GameObject;
 						m_Eff_Attack.transform.parent = m_Object.transform;
 
 					}
@@ -877,7 +877,7 @@ namespace Rebirth1.Chase
 				m_State = eAIState.AI02_STATE_RUN;
 				
 				{
-					GameObject eff = Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+					GameObject eff = UnityEngine.Object.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 					eff.transform.parent = m_Object.transform;
 				}
 				
@@ -928,7 +928,7 @@ namespace Rebirth1.Chase
 				avs			= ATTACK_D_APPEAR_WAIT;
 				m_Move2D.SetDirection( 0, 0 );
 				{
-					GameObject eff = Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+					GameObject eff = UnityEngine.Object.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 					eff.transform.parent = m_Object.transform;
 				}
 				
@@ -1003,7 +1003,7 @@ namespace Rebirth1.Chase
 						FreezeCancel	= true;	// 勇者熱風レイドの無効化
 						SuctionCancel	= true;	// 勇者熱風レイドの無効化
 						
-						GameObject eff = Instantiate(m_Eff_Attack_00Org, this.m_Object.transform.position, this.m_Object.transform.rotation) as GameObject;
+						GameObject eff = UnityEngine.Object.Instantiate(m_Eff_Attack_00Org, this.m_Object.transform.position, this.m_Object.transform.rotation) as GameObject;
 						eff.transform.parent = m_Object.transform;
 					}
 				}

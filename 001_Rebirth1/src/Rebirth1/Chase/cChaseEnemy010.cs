@@ -1,20 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-using gu3.Device;
 using Rebirth1.GM;
-using Rebirth1.Data;
 using Rebirth1.Sys;
-using Rebirth1.UI;
-using Rebirth1.UI.Handler;
-using Rebirth1.Battle;
 using Rebirth1.Chase;
-using Rebirth1.Btl.Obj.Unit;
-using Rebirth1.Btl.Obj.Unit.Ctrl;
-using Rebirth1.Btl.Graphics.Eff;
-using Rebirth1.Btl.Graphics.Eff.Obj;
-using Rebirth1.UI.List;
-using Rebirth1.Rsrc.Loader;
 
 namespace Rebirth1.Chase
 {

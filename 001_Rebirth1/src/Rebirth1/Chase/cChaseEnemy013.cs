@@ -106,7 +106,7 @@ namespace Rebirth1.Chase
 					return null;
 				}
 				m_Type = cChaseEnemy.eAIType.AI_PATTERN1;
-				m_Object = Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer(m_Object);
@@ -122,7 +122,7 @@ namespace Rebirth1.Chase
 					return null;
 				}
 				m_Type = cChaseEnemy.eAIType.AI_PATTERN2;
-				m_Object = Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer(m_Object);
@@ -138,7 +138,7 @@ namespace Rebirth1.Chase
 					return null;
 				}
 				m_Type = cChaseEnemy.eAIType.AI_PATTERN3;
-				m_Object = Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer(m_Object);
@@ -154,7 +154,7 @@ namespace Rebirth1.Chase
 					return null;
 				}
 				m_Type = cChaseEnemy.eAIType.AI_PATTERN4;
-				m_Object = Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI02_STATE_APPEAR;
 				m_Z = ATTACK_D_APPEAR_POS;
@@ -219,10 +219,10 @@ namespace Rebirth1.Chase
 			// A weapon kill skips the hit effect. Only non-fence kills emit life particles.
 			if ( deadType != eCauseOfDeath.HIT_TO_WEAPON )	/* 武器と当たった時はクリーチャの死亡モーションエフェクトが代わりに追加されるため不要.	*/
 			{
-				cpy = Instantiate( m_HitEffect02Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
+				cpy = UnityEngine.Object.Instantiate( m_HitEffect02Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
 				cpy.transform.parent = m_Object.transform;
 			}
-			cpy = Instantiate( m_OutEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
+			cpy = UnityEngine.Object.Instantiate( m_OutEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
 			cpy.transform.parent = m_Object.transform;
 			if ( deadType != eCauseOfDeath.HIT_TO_FENCE )
 			{
@@ -448,7 +448,7 @@ namespace Rebirth1.Chase
 				break;
 
 			case eAIState.AI_STATE_KILL		:	/* カラになる.	*/
-				Destroy( m_Object );
+				UnityEngine.Object.Destroy( m_Object );
 				// The references are cleared so later frames do not touch the destroyed instance.
 				m_Object		= null;	/* 消した実体をクリアする.	*/
 				m_ObjControl	= null;
@@ -473,7 +473,7 @@ namespace Rebirth1.Chase
 				m_State				= eAIState.AI02_STATE_RUN;
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav" , false );
 
-				GameObject cpy02 = Instantiate( m_InEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;	/* 出現エフェクト.	*/
+				GameObject cpy02 = UnityEngine.Object.Instantiate( m_InEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;	/* 出現エフェクト.	*/
 				cpy02.transform.parent = m_Object.transform;
 
 				break;
@@ -526,7 +526,7 @@ namespace Rebirth1.Chase
 
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav" , false );
 
-				GameObject cpy03 = Instantiate( m_InEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;	/* 出現エフェクト.	*/
+				GameObject cpy03 = UnityEngine.Object.Instantiate( m_InEffect00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;	/* 出現エフェクト.	*/
 				cpy03.transform.parent = m_Object.transform;
 
 				m_State	= eAIState.AI02D_STATE_ACCEL1;
@@ -634,7 +634,7 @@ namespace Rebirth1.Chase
 						cChaseSe.PlayAtObj( m_ObjControl, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_hound_spin_attack_loop.wav" , true );
 
 						/* 回転攻撃エフェクトを出現.	*/
-						GameObject cpy02_00 = Instantiate( m_Eff_Attack_00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
+						GameObject cpy02_00 = UnityEngine.Object.Instantiate( m_Eff_Attack_00Org , m_Object.transform.position , m_Object.transform.rotation ) as GameObject;
 						cpy02_00.transform.parent = m_Object.transform;
 
 					}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.Nt;
 
 /*==================================================================================================*/
 

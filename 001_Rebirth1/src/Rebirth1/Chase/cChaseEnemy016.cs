@@ -302,7 +302,7 @@ namespace Rebirth1.Chase
                     // least one element.
                     SetParam1(target[0]);
                     m_Type = eAIType.AI_PATTERN1;
-                    m_Object = Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
+                    m_Object = UnityEngine.Object.Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
                     m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy016>();
                     m_Object.transform.parent = parent;
                     m_Object.name = "enemy016_01";
@@ -321,7 +321,7 @@ namespace Rebirth1.Chase
                     }
                     SetParam1(target[0]);
                     m_Type = eAIType.AI_PATTERN2;
-                    m_Object = Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
+                    m_Object = UnityEngine.Object.Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
                     m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy016>();
                     m_Object.transform.parent = parent;
                     m_Object.name = "enemy016_02";
@@ -342,7 +342,7 @@ namespace Rebirth1.Chase
                     // Pattern 03 uses the AI_PATTERN1 type, the same as pattern 01. Only m_Eai
                     // separates the two behaviours.
                     m_Type = eAIType.AI_PATTERN1;
-                    m_Object = Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
+                    m_Object = UnityEngine.Object.Instantiate(m_Enemy16Org, m_Enemy16Org.transform.position, m_Enemy16Org.transform.rotation) as GameObject;
                     m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy016>();
                     m_Object.transform.parent = parent;
                     m_Object.name = "enemy016_03";
@@ -480,10 +480,10 @@ namespace Rebirth1.Chase
             // knock-hit effect.
             if (deadType != cChaseEnemy.eCauseOfDeath.HIT_TO_WEAPON)
             {
-                Effect = Instantiate(m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                Effect = UnityEngine.Object.Instantiate(m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                 Effect.transform.parent = m_Object.transform;
             }
-            Effect = Instantiate(m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+            Effect = UnityEngine.Object.Instantiate(m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
             Effect.transform.parent = m_Object.transform;
 
             // A fence kill gives no life-stream particles. Every other cause emits the stage's
@@ -684,7 +684,7 @@ namespace Rebirth1.Chase
                     m_Eai = cChaseEnemy016.eEAI.EAI_01_RUN;
                     SetFadeIn(true);
                     m_Move2D.SetDirection(fix, ATK01_MOVE_SPD1Y);
-                    GameObject Effect = Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                    GameObject Effect = UnityEngine.Object.Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                     Effect.transform.parent = m_Object.transform;
                     break;
                 case cChaseEnemy016.eEAI.EAI_01_RUN:
@@ -808,7 +808,7 @@ namespace Rebirth1.Chase
                     SetFadeIn(true);
                     m_Eai = cChaseEnemy016.eEAI.EAI_02_RUN;
                     m_Move2D.SetDirection(fix, ATK02_MOVE_SPD1Y);
-                    GameObject ne005_001_InEffect00Org = Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                    GameObject ne005_001_InEffect00Org = UnityEngine.Object.Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                     ne005_001_InEffect00Org.transform.parent = m_Object.transform;
                     break;
                 case cChaseEnemy016.eEAI.EAI_02_RUN:
@@ -837,7 +837,7 @@ namespace Rebirth1.Chase
                     {
                         m_Anim.SetBool(STATE_ATTACK002, true);
                         m_Eai = cChaseEnemy016.eEAI.EAI_02_DECELE2;
-                        m_AriaObj = Instantiate(m_Aria_00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                        m_AriaObj = UnityEngine.Object.Instantiate(m_Aria_00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                         m_AriaObj.transform.parent = m_Object.transform;
                         avs = ATK02_FIRE_TIME;
                     }
@@ -911,7 +911,7 @@ namespace Rebirth1.Chase
                     // Pattern 03 waits one second, still and without collision, before it starts
                     // to chase.
                     SetCollision2D(false);
-                    GameObject InEffect00Org = Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                    GameObject InEffect00Org = UnityEngine.Object.Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                     InEffect00Org.transform.parent = m_Object.transform;
                     break;
                 case cChaseEnemy016.eEAI.EAI_03_RUN1:
@@ -948,7 +948,7 @@ namespace Rebirth1.Chase
                             // ATK03_YOKOKU_TIME. It warns the player before the shot.
                             if (befAvs > ATK03_YOKOKU_TIME && avs < ATK03_YOKOKU_TIME)
                             {
-                                GameObject Effect01 = Instantiate(m_BigBurst_01Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                                GameObject Effect01 = UnityEngine.Object.Instantiate(m_BigBurst_01Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                                 Effect01.transform.parent = m_ObjControl.transform;
                             }
                             // Growth runs from 0 to 1 over m_MoveTime. For example, with
@@ -1010,7 +1010,7 @@ namespace Rebirth1.Chase
                                 m_Anim.SetBool(STATE_ATTACK004, true);
                                 m_IsNear = true;
                                 avs = m_MoveTime;
-                                m_InforLoopObj = Instantiate(m_InforLoopOrg, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                                m_InforLoopObj = UnityEngine.Object.Instantiate(m_InforLoopOrg, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                                 m_InforLoopObj.transform.parent = m_ObjControl.transform;
                             }
                             // The enemy moves back forward when it drifts more than the room value
@@ -1080,7 +1080,7 @@ namespace Rebirth1.Chase
                     m_Eai = cChaseEnemy016.eEAI.EAI_05_RUN1;
                     m_Move2D.SetDirection(0.0f, 0.0f);
                     SetCollision2D(false);
-                    GameObject InEffect00OrgB = Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                    GameObject InEffect00OrgB = UnityEngine.Object.Instantiate(m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                     InEffect00OrgB.transform.parent = m_Object.transform;
                     break;
                 case cChaseEnemy016.eEAI.EAI_05_RUN1:
@@ -1136,7 +1136,7 @@ namespace Rebirth1.Chase
                         // give 1. Each one fires on the frame it is crossed.
                         if (befAvs > ATK05_EF_TIME && avs < ATK05_EF_TIME)
                         {
-                            GameObject Effect01 = Instantiate(m_BigBurst_01Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+                            GameObject Effect01 = UnityEngine.Object.Instantiate(m_BigBurst_01Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
                             Effect01.transform.parent = m_ObjControl.transform;
                         }
                         if (befAvs > ATK05_SE_TIME && avs < ATK05_SE_TIME)
@@ -1183,7 +1183,7 @@ namespace Rebirth1.Chase
                     // so only EAI_NONE handles later frames.
                     SeSuccession();
                     DestroyLockOn();
-                    Destroy(m_Object);
+                    UnityEngine.Object.Destroy(m_Object);
                     m_Object = null;
                     m_ObjControl = null;
                     DestroyCollision();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Rebirth1.GM;
-using Rebirth1.Sound;
 using Rebirth1.Map;
 using Rebirth1.Sys;
 

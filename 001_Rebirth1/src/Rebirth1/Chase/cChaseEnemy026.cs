@@ -92,7 +92,7 @@ namespace Rebirth1.Chase
 			m_Object = null;
 			m_Kind = kind;
 			// create object
-			m_Object = Instantiate(m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
 			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy026>();
 			m_Beh.m_Enemy = this;
 			m_Beh.m_MakeMap = m_MakeMap;
@@ -235,11 +235,11 @@ namespace Rebirth1.Chase
 			// knock-hit and the fade-out effect.
 			if (deadType != eCauseOfDeath.HIT_TO_WEAPON)
 			{
-				go = Instantiate(m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+				go = UnityEngine.Object.Instantiate(m_HitEffect02Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 				go.transform.parent = m_Object.transform;
 			}
 
-			go = Instantiate(m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
+			go = UnityEngine.Object.Instantiate(m_OutEffect00Org, m_Object.transform.position, m_Object.transform.rotation) as GameObject;
 			go.transform.parent = m_Object.transform;
 
 			// Fence and gimmick deaths give no life-stream particles, so only weapon kills emit
@@ -414,7 +414,7 @@ namespace Rebirth1.Chase
 
 				DestroyLockOn();
 
-				Destroy(m_Object);
+				UnityEngine.Object.Destroy(m_Object);
 				m_Object = null;
 				m_ObjControl = null;
 				DestroyCollision();

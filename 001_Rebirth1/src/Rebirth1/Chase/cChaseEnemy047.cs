@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MakeMap;
 using Rebirth1.GM;
 using Rebirth1.Sys;
 

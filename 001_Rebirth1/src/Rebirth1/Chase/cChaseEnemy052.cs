@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MakeMap;
 using Rebirth1.GM;
 using Rebirth1.Sys;
 

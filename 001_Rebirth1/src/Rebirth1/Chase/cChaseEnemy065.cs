@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Obj;
 using Rebirth1.GM;
 
 namespace Rebirth1.Chase

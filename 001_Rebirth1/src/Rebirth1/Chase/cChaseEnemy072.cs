@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Rebirth1.GM;
-using Rebirth1.Obj;
 using Rebirth1.Sys;
-using Rebirth1.RU;
 
 namespace Rebirth1.Chase
 {

@@ -4,7 +4,6 @@ using System.Timers;
 using UnityEngine;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.Sound;
 
 namespace Rebirth1.Chase
 {

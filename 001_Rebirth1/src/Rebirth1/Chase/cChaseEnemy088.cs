@@ -4,11 +4,6 @@ using System.Timers;
 using UnityEngine;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.AM;
-using Rebirth1.Actuator;
-using Rebirth1.Task;
-using Rebirth1.Sound;
-using Rebirth1.PadInput;
 
 namespace Rebirth1.Chase
 {

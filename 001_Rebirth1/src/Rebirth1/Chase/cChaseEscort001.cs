@@ -99,7 +99,7 @@ namespace Rebirth1.Chase
             m_Object = null;
             m_Kind = kind;
             m_Type = eAIType.AI_NONE;
-            m_Object = Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
+            m_Object = UnityEngine.Object.Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
             Rebirth1.Map.cMap.SetReflection(m_Object);
             m_Beh = m_Object.GetComponentInChildren<mbChaseEscort001>();
             m_LockOnObj = m_MakeMap.raceView.CreateEscortGauge(m_Object.transform, new Vector3(0, 1, 0));
@@ -178,7 +178,7 @@ namespace Rebirth1.Chase
                 if (0 < smoke)
                 {
                     // Level n uses m_CrashOrg[n-1], which is why level 0 and -1 make nothing.
-                    m_SmokeObj = Instantiate(m_CrashOrg[smoke - 1], Vector3.zero, Quaternion.identity) as GameObject;
+                    m_SmokeObj = UnityEngine.Object.Instantiate(m_CrashOrg[smoke - 1], Vector3.zero, Quaternion.identity) as GameObject;
                     m_SmokeObj.transform.parent = m_Object.transform;
                     m_SmokeObj.transform.localPosition = Vector3.zero;
                     m_SmokeObj.transform.localRotation = Quaternion.identity;

@@ -80,7 +80,7 @@ namespace Rebirth1.Chase
                 case cChaseItem.eItemKind.ESCORT002:
                     m_Kind = kind;
                     m_Type = eAIType.AI_NONE;
-                    m_Object = Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
+                    m_Object = UnityEngine.Object.Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
                     Rebirth1.Map.cMap.SetReflection(m_Object);
                     m_Beh = m_Object.GetComponentInChildren<mbChaseEscort002>();
                     BossDistanceOffset = m_Beh.DISTANCE_OFFSET;
@@ -99,7 +99,7 @@ namespace Rebirth1.Chase
                         } else if (t.name == m_Beh.BIKE_BODY_NAME) {
                             m_body = t.gameObject;
                         } else if (t.name == "body_core") {
-                            GameObject tailLamp = Instantiate(m_Eff_Enemy_TailLamp_00Org, t.position, t.rotation) as GameObject;
+                            GameObject tailLamp = UnityEngine.Object.Instantiate(m_Eff_Enemy_TailLamp_00Org, t.position, t.rotation) as GameObject;
                             tailLamp.transform.parent = t.gameObject.transform;
                             // The lamp is parented under body_core and shrunk to one eighth of its
                             // size.

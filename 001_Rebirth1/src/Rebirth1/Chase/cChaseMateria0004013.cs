@@ -83,7 +83,7 @@ namespace Rebirth1.Chase
 			m_Y = pos.y;
 			m_Z = pos.z;
 
-			m_Object = Instantiate (m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate (m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 			m_Object.transform.position = pos;
 			GetObjControl ();

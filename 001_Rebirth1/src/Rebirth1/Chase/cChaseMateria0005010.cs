@@ -177,7 +177,7 @@ namespace Rebirth1.Chase
 			
 			GameObject g = s_BulletOrgs[(int)m_MateriaBranch];
 			
-			m_Object = Instantiate(g, g.transform.position, g.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(g, g.transform.position, g.transform.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 			// Single-hit collision, so one bolt damages at most one collider.
 			SetCollisionSingleHit (true);

@@ -55,9 +55,9 @@ namespace Rebirth1.Chase
 
 			// Level 1 or lower uses the first prefab; any higher level uses the second.
 			if (level <= 1) {
-				m_Object = Instantiate (m_Bullet01Org, parent.position, parent.rotation) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate (m_Bullet01Org, parent.position, parent.rotation) as GameObject;
 			} else {
-				m_Object = Instantiate (m_Bullet02Org, parent.position, parent.rotation) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate (m_Bullet02Org, parent.position, parent.rotation) as GameObject;
 			}
 			// Being parented, the effect follows the launcher. The m_X/Y/Z values are stored but
 			// not applied to the object here.

@@ -72,9 +72,9 @@ namespace Rebirth1.Chase
 			// Same level rule as the launch effect: level 1 or lower uses the first prefab, any
 			// higher level the second.
 			if (level <= 1) {
-				m_Object = Instantiate (m_Bullet01Org, parent.position, parent.rotation) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate (m_Bullet01Org, parent.position, parent.rotation) as GameObject;
 			} else {
-				m_Object = Instantiate (m_Bullet02Org, parent.position, parent.rotation) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate (m_Bullet02Org, parent.position, parent.rotation) as GameObject;
 			}
 			m_Object.transform.parent = parent;
 			

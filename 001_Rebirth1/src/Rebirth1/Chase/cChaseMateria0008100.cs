@@ -2,8 +2,6 @@ using UnityEngine;
 using Rebirth1.Sys;
 using Rebirth1.GM;
 using Rebirth1.Duel;
-using Rebirth1.Battle;
-using Rebirth1.App;
 using Rebirth1.Map;
 
 namespace Rebirth1.Chase
@@ -121,7 +119,7 @@ namespace Rebirth1.Chase
 						// end.
 						avs = 0.0f;
 						
-						Destroy(m_Object);
+						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
 						

@@ -77,7 +77,7 @@ namespace Rebirth1.Chase
 			m_Y = y;
 			m_Z = z;
 
-			m_Object = Instantiate(m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_BulletOrg, m_BulletOrg.transform.position, m_BulletOrg.transform.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			GetObjControl();

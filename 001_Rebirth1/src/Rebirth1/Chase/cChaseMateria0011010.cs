@@ -98,7 +98,7 @@ namespace Rebirth1.Chase
 			m_Z = z;
 
 			GameObject org = m_Bullet01Org;
-			m_Object = Instantiate(org, org.transform.position, org.transform.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(org, org.transform.position, org.transform.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			// Single-hit collision is set before GetObjControl, so the shot resolves one hit and
@@ -201,7 +201,7 @@ namespace Rebirth1.Chase
 
 			// Spawned at the parent's transform instead of the prefab's own, unlike the bullet
 			// class.
-			m_Object = Instantiate(m_Bullet01Org, parent.position, parent.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_Bullet01Org, parent.position, parent.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			GetObjControl();
@@ -343,7 +343,7 @@ namespace Rebirth1.Chase
 			m_Y = y;
 			m_Z = z;
 
-			m_Object = Instantiate(m_Bullet01Org, parent.position, parent.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_Bullet01Org, parent.position, parent.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			GetObjControl();
@@ -387,7 +387,7 @@ namespace Rebirth1.Chase
 							if (ccol != null) {
 								// The capsule is removed from every cloud, so only the first cloud
 								// collides, through one box widened to cover them all.
-								Destroy(ccol);
+								UnityEngine.Object.Destroy(ccol);
 							}
 							if (i == 0) {
 								m_BoxCol = col.gameObject.AddComponent<BoxCollider>();

@@ -85,7 +85,7 @@ namespace Rebirth1.Chase
 			// spread stack at the wall.
 			m_TX = Mathf.Clamp(tx, -WALL_LIMIT, WALL_LIMIT);
 
-			m_Object = Instantiate(m_BulletOrgs[level], parent.position, parent.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_BulletOrgs[level], parent.position, parent.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			GetObjControl();

@@ -91,7 +91,7 @@ namespace Rebirth1.Chase
 			Transform tra = m_MakeMap.GetPlayer().transform;
 			// Spawned at the player's position; m_PrefabIndex stays -1 for an unlisted id and this
 			// index throws.
-			m_Object = Instantiate(m_BulletOrgs[m_PrefabIndex], tra.position, tra.rotation) as GameObject;
+			m_Object = UnityEngine.Object.Instantiate(m_BulletOrgs[m_PrefabIndex], tra.position, tra.rotation) as GameObject;
 			m_Object.transform.parent = parent;
 
 			mbChaseInstanceID	mii = m_Object.AddComponent<mbChaseInstanceID>();
@@ -169,7 +169,7 @@ namespace Rebirth1.Chase
 				}
 				if (avs <= 0) {
 					avs = 0;
-					Destroy(m_Object);
+					UnityEngine.Object.Destroy(m_Object);
 					m_Object	= null;
 					m_ObjControl = null;
 					m_State		= eAIState.AI_STATE_NONE;

@@ -225,7 +225,7 @@ namespace Rebirth1.Chase
 				if (avs <= 0f)
 				{
 					avs=0;
-					Destroy(this.m_Object);
+					UnityEngine.Object.Destroy(this.m_Object);
 					m_Object=null;
 					m_ObjControl=null;
 					m_State=cChaseEnemy.eAIState.AI_STATE_NONE;

@@ -233,7 +233,7 @@ namespace Rebirth1.Chase
 					if (avs <= 0f || m_X > WALL_LIMIT || m_X < -WALL_LIMIT || isHit)
 					{
 						avs=0;
-						Destroy (m_Object);
+						UnityEngine.Object.Destroy (m_Object);
 						m_Object=null;
 						m_ObjControl=null;
 						m_State=cChaseEnemy.eAIState.AI_STATE_NONE;

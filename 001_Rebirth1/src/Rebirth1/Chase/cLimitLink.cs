@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Sys;
-using Rebirth1.Ctrl;
 using Rebirth1.GM;
 
 namespace Rebirth1.Chase {

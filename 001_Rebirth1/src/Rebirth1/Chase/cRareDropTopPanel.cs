@@ -3,7 +3,6 @@ using UnityEngine;
 using Rebirth1;
 using Rebirth1.Common;
 using Rebirth1.Sys;
-using Rebirth1.Race;
 using Rebirth1_Debug;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rebirth1.Race;
 using Rebirth1.Sys;
 using Rebirth1_Debug;
 

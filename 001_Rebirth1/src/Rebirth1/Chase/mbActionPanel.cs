@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Rebirth1.Common;
 using Rebirth1.Duel;
-using Rebirth1.Race;
 using Rebirth1.Sys;
 using Rebirth1_Debug;
 

@@ -4,7 +4,6 @@ using Rebirth1.GM;
 using Rebirth1.Duel;
 using Rebirth1.Sys;
 using Rebirth1.Common;
-using Rebirth1.EFFECT;
 
 namespace Rebirth1.Custom
 {

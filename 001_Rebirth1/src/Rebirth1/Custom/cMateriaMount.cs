@@ -2,7 +2,7 @@ using UnityEngine;
 using Rebirth1.Sys;
 using Rebirth1.GM;
 using Rebirth1.Common;
-using Utility = Rebirth1.Sys.Utility;
+using Utility = Rebirth1.Custom.Utility;
 
 namespace Rebirth1.Custom
 {

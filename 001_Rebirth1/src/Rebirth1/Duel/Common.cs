@@ -3,7 +3,6 @@ using Rebirth1.Sys;
 using Rebirth1.Chase;
 using Rebirth1.Map;
 using Rebirth1.GM;
-using Rebirth1.App;
 using Rebirth1.Network;
 using Rebirth1.Common;
 

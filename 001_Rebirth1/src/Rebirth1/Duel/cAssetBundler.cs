@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.App;
 
 namespace Rebirth1.Duel
 {

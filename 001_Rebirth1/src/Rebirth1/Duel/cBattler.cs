@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.App;
 
 namespace Rebirth1.Duel
 {

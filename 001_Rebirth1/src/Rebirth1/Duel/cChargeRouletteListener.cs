@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Rebirth1.Network;
-using Rebirth1.Network.RouletteListener;
+using static Rebirth1.Network.RouletteListener;
 using Rebirth1.Model;
 using Rebirth1.GM;
-using Rebirth1.Util;
-using Logger = Rebirth1.Util.Logger;
 using Rebirth1.Sys;
-using Rebirth1.UI;
 
 namespace Rebirth1.Duel
 {

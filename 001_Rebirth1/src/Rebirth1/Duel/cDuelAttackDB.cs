@@ -1,5 +1,4 @@
 using Rebirth1.Sys;
-using Rebirth1.Debug;
 
 namespace Rebirth1.Duel
 {

@@ -3,7 +3,6 @@ using System;
 using Rebirth1.Network;
 using Rebirth1.GM;
 using Rebirth1.Sys;
-using Rebirth1.UI;
 
 namespace Rebirth1.Duel
 {

@@ -3,13 +3,9 @@ using System.Collections;
 using Rebirth1.GM;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using Rebirth1.Scripts.ReinforcementItemEquip;
 using Rebirth1.Sys;
-using Rebirth1.UI;
-using Rebirth1.Util;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using Logger = Rebirth1.Util.Logger;
 using Random = System.Random;
 
 namespace Rebirth1.Duel

@@ -1040,20 +1040,20 @@ namespace Rebirth1.Duel
 			int ans = 0;
 
 			// AssetBundleからロードした値を反映
-			if (UniqueComponent<GV>.Instance != null)
+			if (UniqueComponent<gv>.Instance != null)
 			{
 				switch (saucer_num)
 				{
-				case 1:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem1;	break;
-				case 2:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem2;	break;
-				case 3:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem3;	break;
-				case 4:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem4;	break;
-				case 5:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem5;	break;
-				case 6:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem6;	break;
-				case 7:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem7;	break;
-				case 8:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem8;	break;
-				case 9:	ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem9;	break;
-				default:ans = (int)UniqueComponent<GV>.Instance.RouletteUseGem9;	break;
+				case 1:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem1;	break;
+				case 2:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem2;	break;
+				case 3:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem3;	break;
+				case 4:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem4;	break;
+				case 5:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem5;	break;
+				case 6:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem6;	break;
+				case 7:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem7;	break;
+				case 8:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem8;	break;
+				case 9:	ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem9;	break;
+				default:ans = (int)UniqueComponent<gv>.Instance.RouletteUseGem9;	break;
 				}
 			}
 
@@ -1312,7 +1312,7 @@ namespace Rebirth1.Duel
 				{
 					// Outside the debug-menu build the price is always 100. Inside it, the price
 					// is taken from the currently selected header entry.
-					return (int)UniqueComponent<GV>.Instance.ChargeRouletteInfoList[m_ChargeRouletteHeader.SelectIndex].Gem;		// 0=Standard,1=Sweet
+					return (int)UniqueComponent<gv>.Instance.ChargeRouletteInfoList[m_ChargeRouletteHeader.SelectIndex].Gem;		// 0=Standard,1=Sweet
 				}
 				return 100;
 			}
@@ -1347,7 +1347,7 @@ namespace Rebirth1.Duel
 			int StartIndex = 0;
 			if (Rebirth1_Debug.cDebugSetting.isCCSMenu)
 			{
-				StartIndex = UniqueComponent<GV>.Instance.SelectedChargeRouletteIndex;
+				StartIndex = UniqueComponent<gv>.Instance.SelectedChargeRouletteIndex;
 			}
 			m_ChargeRouletteHeader = mbChargeRouletteHeader.createObject(m_Parent, StartIndex);
 		}
@@ -1434,7 +1434,7 @@ namespace Rebirth1.Duel
 			m_CostMode = eCostMode.Normal;
 			if ( Rebirth1_Debug.cDebugSetting.isCCSMenu)
 			{
-				RouletteInfo info = UniqueComponent<GV>.Instance.ChargeRouletteInfoList[UniqueComponent<GV>.Instance.SelectedChargeRouletteIndex];
+				RouletteInfo info = UniqueComponent<gv>.Instance.ChargeRouletteInfoList[UniqueComponent<gv>.Instance.SelectedChargeRouletteIndex];
 				if (info.IsCampaign) m_CostMode = eCostMode.Campaign;
 				if (m_TicketItem != null) m_CostMode = eCostMode.Ticket;
 			}
@@ -1495,7 +1495,7 @@ namespace Rebirth1.Duel
 					button_name = "ChargeRouletteRight";
 					if (Rebirth1_Debug.cDebugSetting.isCCSMenu)
 					{
-						button_text = string.Format(Localization.Get(UniqueComponent<GV>.Instance.ChargeRouletteInfoList[UniqueComponent<GV>.Instance.SelectedChargeRouletteIndex].ExecuteMessage), ChargePrice);
+						button_text = string.Format(Localization.Get(UniqueComponent<gv>.Instance.ChargeRouletteInfoList[UniqueComponent<gv>.Instance.SelectedChargeRouletteIndex].ExecuteMessage), ChargePrice);
 					}
 				}
 
@@ -1531,7 +1531,7 @@ namespace Rebirth1.Duel
 			{
 				m_ChargePhase = eChargePhase.GemShop;
 			}
-			else if (Rebirth1_Debug.cDebugSetting.isCCSMenu && UniqueComponent<GV>.Instance.My.GiftCount >= (UniqueComponent<GV>.Instance.My.LimitedGiftCount-5))
+			else if (Rebirth1_Debug.cDebugSetting.isCCSMenu && UniqueComponent<gv>.Instance.My.GiftCount >= (UniqueComponent<gv>.Instance.My.LimitedGiftCount-5))
 			{
 				m_ChargePhase = eChargePhase.CautionGiftBox;
 			}
@@ -2408,7 +2408,7 @@ namespace Rebirth1.Duel
 			get_item_object.SetActive(false);
 
 			// 完了
-			if (Rebirth1_Debug.cDebugSetting.isCCSMenu && UniqueComponent<GV>.Instance.My.GiftCount >= UniqueComponent<GV>.Instance.My.LimitedGiftCount)
+			if (Rebirth1_Debug.cDebugSetting.isCCSMenu && UniqueComponent<gv>.Instance.My.GiftCount >= UniqueComponent<gv>.Instance.My.LimitedGiftCount)
 			{
 				m_ChargePhase = eChargePhase.GiftBoxFull;
 			}
@@ -2471,7 +2471,7 @@ namespace Rebirth1.Duel
 
 			mbRouletteManager.playSe("se_ui_select_yes");
 			m_ChargePhase = eChargePhase.End;
-			UniqueComponent<GV>.Instance.ReturnMenu = "Menu_Home_GiftBox";
+			UniqueComponent<gv>.Instance.ReturnMenu = "Menu_Home_GiftBox";
 			yield break;
 		}
 
@@ -2541,7 +2541,7 @@ namespace Rebirth1.Duel
 		// チャージロレット通信
 		public IEnumerator coroutineNetworkAccess()
 		{
-			List<RouletteInfo> roulette_list = UniqueComponent<GV>.Instance.ChargeRouletteInfoList;
+			List<RouletteInfo> roulette_list = UniqueComponent<gv>.Instance.ChargeRouletteInfoList;
 			RouletteInfo roulette_info = roulette_list[m_ChargeRouletteHeader.SelectIndex];
 
 			while (true)
@@ -2599,8 +2599,8 @@ namespace Rebirth1.Duel
 			long max_gift = 50;
 			if(Rebirth1_Debug.cDebugSetting.isCCSMenu)
 			{
-				current_gift = UniqueComponent<GV>.Instance.My.GiftCount;
-				max_gift = UniqueComponent<GV>.Instance.My.LimitedGiftCount;
+				current_gift = UniqueComponent<gv>.Instance.My.GiftCount;
+				max_gift = UniqueComponent<gv>.Instance.My.LimitedGiftCount;
 			}
 
 			string main_string = string.Format(Localization.Get("Label_ChargeRoulette_CautionGiftBoxMessage"), current_gift, max_gift);
@@ -2701,7 +2701,7 @@ namespace Rebirth1.Duel
 			{
 				// 贈り物ボタンなら終わり
 				m_ChargePhase = eChargePhase.End;
-				UniqueComponent<GV>.Instance.ReturnMenu = "Menu_Home_GiftBox";
+				UniqueComponent<gv>.Instance.ReturnMenu = "Menu_Home_GiftBox";
 			}
 
 			yield break;
@@ -2713,7 +2713,7 @@ namespace Rebirth1.Duel
 			// 本番用チェック
 			if (Rebirth1_Debug.cDebugSetting.isCCSMenu)
 			{
-				string ticket_id = UniqueComponent<GV>.Instance.ChargeRouletteInfoList[UniqueComponent<GV>.Instance.SelectedChargeRouletteIndex].TicketId;
+				string ticket_id = UniqueComponent<gv>.Instance.ChargeRouletteInfoList[UniqueComponent<gv>.Instance.SelectedChargeRouletteIndex].TicketId;
 				// A ticket id that does not parse to a positive number means this roulette has no
 				// ticket.
 				if (Rebirth1.Sys.cMisc.intParse(ticket_id, -1) > 0)
@@ -4345,7 +4345,7 @@ namespace Rebirth1.Duel
 						Rebirth1.Network.RequestHelper.addRaidRouletteReward
 						(
 							listenerRaid,
-							((Rebirth1.Model.RaidBase)UniqueComponent<GV>.Instance.SelectedRunningRaidData).UserRaidId,
+							((Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRunningRaidData).UserRaidId,
 							rewardListWithNum,
 							rewardListWithItem,
 							rewardListWithMat,
@@ -5063,7 +5063,7 @@ namespace Rebirth1.Duel
 				}
 			}
 		}
-		private string RaidStopIndexKey { get { return "RRI" + (((Rebirth1.Model.RaidBase)UniqueComponent<GV>.Instance.SelectedRunningRaidData).UserRaidId); } }
+		private string RaidStopIndexKey { get { return "RRI" + (((Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRunningRaidData).UserRaidId); } }
 		////////////////////////////////
 		// member variable
 		////////////////////////////////

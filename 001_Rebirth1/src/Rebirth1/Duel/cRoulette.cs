@@ -3,7 +3,7 @@ namespace Rebirth1.Duel
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using Common;
+	using Rebirth1.Common;
 	using Sys;
 	using Custom;
 

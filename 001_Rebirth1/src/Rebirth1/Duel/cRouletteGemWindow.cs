@@ -3,7 +3,6 @@ using System.Collections;
 using Rebirth1.Sys;
 using Rebirth1.GM;
 using Rebirth1.Custom;
-using Rebirth1.GM.Action;
 
 namespace Rebirth1.Duel
 {

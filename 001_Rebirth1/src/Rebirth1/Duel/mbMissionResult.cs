@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Rebirth1.GM;
-using Common;
-using GameEnum = Common.GameEnum;
 using Rebirth1.Network;
 
 namespace Rebirth1.Duel

@@ -1,9 +1,7 @@
 using UnityEngine;
-using GameEnum = Common.GameEnum;
 using Rebirth1.GM;
 using Rebirth1.Sys;
 using Rebirth1.Model;
-using Common;
 
 namespace Rebirth1.Duel
 {
@@ -90,45 +88,45 @@ namespace Rebirth1.Duel
     /// </summary>
     /// <param name="itemCategory">アイテム種側</param>
     /// <returns>アイコン種別</returns>
-    public static eIcon Item2eIcon(Common.GameEnum.Item itemCategory)
+    public static eIcon Item2eIcon(GameEnum.Item itemCategory)
     {
       eIcon icon = eIcon.NONE;
       switch (itemCategory)
       {
-        case Common.GameEnum.Item.Bike:
+        case GameEnum.Item.Bike:
           icon = eIcon.BIKE;
           break;
 
-        case Common.GameEnum.Item.Recipe:
-        case Common.GameEnum.Item.ChocoboMaterial:
+        case GameEnum.Item.Recipe:
+        case GameEnum.Item.ChocoboMaterial:
           icon = eIcon.INGREDIENT;
           break;
 
-        case Common.GameEnum.Item.Materia:
+        case GameEnum.Item.Materia:
           icon = eIcon.MATERIA;
           break;
 
-        case Common.GameEnum.Item.Weapon:
+        case GameEnum.Item.Weapon:
           icon = eIcon.WEAPON;
           break;
 
-        case Common.GameEnum.Item.Gil:
+        case GameEnum.Item.Gil:
           icon = eIcon.GIL;
           break;
 
-        case Common.GameEnum.Item.RebirthPoint:
+        case GameEnum.Item.RebirthPoint:
           icon = eIcon.GEM;
           break;
 
-        case Common.GameEnum.Item.Costume:
+        case GameEnum.Item.Costume:
           icon = eIcon.COSTUME;
           break;
 
-        case Common.GameEnum.Item.Supporter:
+        case GameEnum.Item.Supporter:
           icon = eIcon.SUPPORTERa;
           break;
 
-        case Common.GameEnum.Item.UserIcon:
+        case GameEnum.Item.UserIcon:
           icon = eIcon.USERICON;
           break;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Rebirth1.Sys;
-using GameEnum = Common.GameEnum;
 
 namespace Rebirth1.Duel
 {

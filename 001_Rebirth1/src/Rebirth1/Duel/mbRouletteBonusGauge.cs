@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Rebirth1.Model.Mission;
+using static Rebirth1.Model.Mission;
 using Rebirth1.Sys;
 using Rebirth1.Common;
 using Rebirth1.Custom;

@@ -2,7 +2,7 @@ using UnityEngine;
 using Rebirth1.Custom;
 using Rebirth1.Sys;
 using Rebirth1.GM;
-using Rebirth1.Model.Mission;
+using static Rebirth1.Model.Mission;
 using Rebirth1.Common;
 using Rebirth1_Debug;
 

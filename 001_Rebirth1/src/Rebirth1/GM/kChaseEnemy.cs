@@ -1,7 +1,4 @@
-using Rebirth1.Net;
 using System.Runtime.CompilerServices;
-using Rebirth1.Scene;
-using Rebirth1.Scene.Al2o5.Game;
 using GameEnum;
 
 namespace Rebirth1.GM

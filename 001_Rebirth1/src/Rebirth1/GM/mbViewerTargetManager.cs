@@ -2,8 +2,6 @@ using Rebirth1.GM;
 using Rebirth1.Model;
 using Rebirth1.Sys;
 using UnityEngine;
-using Rebirth1.Resource;
-using Rebirth1.UI;
 using Rebirth1;
 using Rebirth1.Duel;
 

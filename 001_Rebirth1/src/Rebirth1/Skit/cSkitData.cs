@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Rebirth1.FSys;
 using Rebirth1.GM;
 using Rebirth1.Map;
-using Rebirth1.Particle;
 using Rebirth1.Sys;
 using UnityEngine;
 

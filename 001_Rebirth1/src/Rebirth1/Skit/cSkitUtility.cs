@@ -1,6 +1,4 @@
-using Rebirth1.FSys;
 using Rebirth1.GM;
-using Rebirth1.Packet.FtoS;
 using Rebirth1.Sys;
 using UnityEngine;
 

@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using Selvibex.Sys;
-using Selvibex.App;
-using Selvibex.Map;
-using Selvibex.Stage;
 
 /// <summary>
 /// 追いかけOBJメイン処理クラス
 ///
 /// </summary>
-namespace Selvibex.Chase
+namespace Rebirth1.Chase
 {
 	public class cChaseBoss004 : cChaseEnemy 
 	{
@@ -122,9 +118,9 @@ namespace Selvibex.Chase
 					m_Type = eAIType.AI_NONE;
 					if (slot == 0)
 					{
-						m_Object = Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
+						m_Object = UnityEngine.Object.Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
 					} else {
-						m_Object = Instantiate (m_Enemy02Org, m_Enemy02Org.transform.position, m_Enemy02Org.transform.rotation) as GameObject;
+						m_Object = UnityEngine.Object.Instantiate (m_Enemy02Org, m_Enemy02Org.transform.position, m_Enemy02Org.transform.rotation) as GameObject;
 						// Only follower slots are renamed with their slot number. The main boss
 						// keeps the instantiated name.
 						m_Object.name = "boss004_" + slot.ToString ();
@@ -306,7 +302,7 @@ namespace Selvibex.Chase
 							
 								// スライドエフェクト挿入
 								GameObject suki = m_MakeMap.GetChasePlayer().GetEff_Slide_00();
-								GameObject hideEffect = Instantiate( suki, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
+								GameObject hideEffect = UnityEngine.Object.Instantiate( suki, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
 								hideEffect.transform.parent = m_Object.transform;
 							
 								// ジャンプ中ならエンドになるまでキャンセル
@@ -350,7 +346,7 @@ namespace Selvibex.Chase
 								GameObject jump = m_MakeMap.GetChasePlayer().GetEff_AfterFire_Jump_Demo();
 								if(jump != null)
 								{
-									GameObject flame = Instantiate( jump, m_body.transform.position, m_body.transform.rotation ) as GameObject;
+									GameObject flame = UnityEngine.Object.Instantiate( jump, m_body.transform.position, m_body.transform.rotation ) as GameObject;
 									flame.transform.parent  = m_body.transform;
 									flame.transform.localPosition = new Vector3(0, 0, 0);
 									flame.transform.localRotation = Quaternion.Euler(0, 270, 0);

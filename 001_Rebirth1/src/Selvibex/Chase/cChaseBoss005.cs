@@ -1,13 +1,10 @@
 using UnityEngine;
-using Selvibex.Sys;
-using Selvibex.App;
-using Selvibex.Map;
 
 /// <summary>
 /// 追いかけOBJメイン処理クラス
 ///
 /// </summary>
-namespace Selvibex.Chase
+namespace Rebirth1.Chase
 {
 	public class cChaseBoss005 : cChaseEnemy 
 	{
@@ -91,7 +88,7 @@ namespace Selvibex.Chase
 			case cChaseItem.eItemKind.BOSS005:
 				m_Kind = kind;
 				m_Type = eAIType.AI_NONE;
-				m_Object = Instantiate (m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
+				m_Object = UnityEngine.Object.Instantiate (m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
 				m_Beh = m_Object.GetComponentInChildren<cBoss005Behaviour>();
 				// The distance offset comes from the behaviour on the prefab, not from a constant,
 				// so it is only set once an object exists.

@@ -1,0 +1,69 @@
+// Runs the game on the engine stand-in against the server stand-in, started as its own process on a free port.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameServer : IDisposable
+{
+	public readonly string Url;
+	readonly Process process;
+
+	public GameServer()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		process = Process.Start(new ProcessStartInfo("dotnet", "GameServer.dll --port " + port) {
+			WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, UseShellExecute = false });
+		process.OutputDataReceived += (s, e) => { };
+		process.BeginOutputReadLine();
+		Url = "http://127.0.0.1:" + port;
+		for (int i = 0; i < 200; i++) {
+			try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { System.Threading.Thread.Sleep(50); }
+		}
+		throw new Exception("server stand-in did not start");
+	}
+
+	public void Dispose()
+	{
+		if (!process.HasExited) process.Kill();
+		process.Dispose();
+	}
+}
+
+static class Game
+{
+	// A fresh engine, data folder and server setting; the scene table is the player's.
+	public static void Reset(string serverUrl)
+	{
+		EngineHost.Reset();
+		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineHost.DataPath);
+		GameConfig.Game_Server_Url = serverUrl;
+		Program.RegisterScenes();
+	}
+
+	// Creates the given classes as the host creates a scene's start classes.
+	public static void Scene(params Type[] startClasses)
+	{
+		EngineHost.RegisterScene("Test", startClasses);
+		EngineHost.LoadScene("Test");
+		EngineHost.Step();
+	}
+
+	public static bool StepUntil(Func<bool> done, int frames = 3000)
+	{
+		for (int i = 0; i < frames; i++) {
+			if (done()) return true;
+			EngineHost.Step();
+		}
+		return done();
+	}
+}

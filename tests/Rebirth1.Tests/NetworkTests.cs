@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Rebirth1.Network;
+using UnityEngine;
+using Xunit;
+
+// The client's requests over the wire (Cipher, HttpClient, DefaultHttpRequest, responses, gv) against the server stand-in.
+public class NetworkTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public NetworkTests(GameServer server) { this.server = server; }
+
+	class Login : LoginListener.IEventListener
+	{
+		public LoginResponse Response;
+		public int Failed = -1;
+		public void onLogin(LoginResponse response) { Response = response; }
+		public void onLoginFailed(int errorCode) { Failed = errorCode; }
+		public void onLoginProgress(float progress) { }
+	}
+
+	void Resident()
+	{
+		Game.Reset(server.Url);
+		Game.Scene(typeof(gv), typeof(DatabaseConnection), typeof(Database), typeof(UnityLibs.QueryStack), typeof(PushNotification));
+	}
+
+	[Fact]
+	public void LoginGivesANewUserASession()
+	{
+		Resident();
+		var login = new Login();
+		RequestHelper.login(login, false);
+		Assert.True(Game.StepUntil(() => login.Response != null || login.Failed >= 0));
+		Assert.Equal(-1, login.Failed);
+		Assert.Equal(LoginResponse.UserState.Newer, login.Response.State);
+		Assert.False(string.IsNullOrEmpty(gv.Instance.SessionId));
+	}
+
+	[Fact]
+	public void UnreachableServerGivesTheNetworkError()
+	{
+		Game.Reset("http://127.0.0.1:1");
+		Game.Scene(typeof(gv), typeof(DatabaseConnection), typeof(Database), typeof(UnityLibs.QueryStack), typeof(PushNotification));
+		var login = new Login();
+		RequestHelper.login(login, false);
+		Assert.True(Game.StepUntil(() => login.Response != null || login.Failed >= 0));
+		Assert.Equal((int)ErrorCode.Error_Network_Connection_Failed, login.Failed);
+	}
+}
