@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Rebirth1.ItemInfo;
 using Rebirth1.Model;
 
 /// <summary>

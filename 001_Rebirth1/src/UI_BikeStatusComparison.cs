@@ -4,9 +4,6 @@ using Rebirth1;
 using Rebirth1.Model;
 using GameEnum;
 using NGUIUtils = UnityLibs.NGUIUtils;
-using VectorUtils = UnityLibs.VectorUtils;
-using SpriteUtils = UnityLibs.SpriteUtils;
-using LabelUtils = UnityLibs.LabelUtils;
 
 /// <summary>
 /// 装備決定時オートバトルステータス比較画面
@@ -144,7 +141,7 @@ public class UI_BikeStatusComparison : MyMonoBehaviour
 		//筐体基本情報
 		name.text = Localization.Get( AfterBikeData.Name );
 		AssetBundleHelper.Instance.loadIcon( icon, AfterBikeData );
-		NGUIUtils.setSprite( iconBackground, MenuHelper.getIconBgSpriteName( Item.BIKE, AfterBikeData.Rarity, 0 ) );
+		NGUIUtils.setSprite( iconBackground, MenuHelper.getIconBgSpriteName( GameEnum.Item.Bike, AfterBikeData.Rarity, 0 ) );
 		// The equip mark shows for the currently equipped bike and for any preset bike.
 		isEquip.SetActive( AfterBikeData.Id == UniqueComponent<gv>.Instance.My.EquipBikeId || UniqueComponent<gv>.Instance.My.isPresetBike( AfterBikeData.Id ) );
 		// The preset variant of the mark applies only when the bike is a preset bike but not the

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEnum;
-using Rebirth1.Menu;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using Rebirth1.Util;
 using UnityEngine;
 using UnityLibs;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using UI;
-using UnityDI;
 using UnityLibs;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using UI;
-using UnityDI;
 using UnityLibs;
 using UnityEngine;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using UI;
-using UnityDI;
 using UnityLibs;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityLibs;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using GDataDefine;
 
 /// <summary>
 /// Holds only serialized references to the weapon name, description, new mark and icon objects.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityLibs;
 using Rebirth1.Network;
-using GDataDefine;
 using Rebirth1.Model;
 using System.Collections.Generic;
 

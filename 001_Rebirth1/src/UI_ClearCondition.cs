@@ -2,7 +2,6 @@ using UnityEngine;
 using Rebirth1.Model;
 using UnityLibs;
 using Rebirth1.Network;
-using GDataDefine;
 
 public class UI_ClearCondition : MyMonoBehaviour
 {

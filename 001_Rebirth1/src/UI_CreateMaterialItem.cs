@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityLibs;
-using GDataDefine;
 using Rebirth1.Network;
 using Rebirth1.Model;
 

@@ -225,7 +225,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 		{
 			materialJson =  new Dictionary<string, object>()
 			{
-				{ "item_type", (long)GameEnum.GachaBuyItem.ItemId.Materia },
+				{ "item_type", (long)GameEnum.Item.Materia },
 				{ "user_item_id", UniqueComponent<gv>.Instance.MakoComposeSelectedMateria.Id },
 			};
 		}
@@ -233,7 +233,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 		{
 			materialJson =  new Dictionary<string, object>()
 			{
-				{ "item_type", (long)GameEnum.GachaBuyItem.ItemId.MakoStone },
+				{ "item_type", (long)GameEnum.Item.Material },
 				{ "user_item_id", UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Id },
 			};
 		}

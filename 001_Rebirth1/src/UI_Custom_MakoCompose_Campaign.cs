@@ -82,7 +82,7 @@ public class UI_Custom_MakoCompose_Campaign : MenuContents, GetWeaponListener.IE
 			}
 			return;
 		};
-		MenuHelper.processCommonError(GameEnum.ApiResultCode.NetworkError, onComplete);
+		MenuHelper.processCommonError(ErrorCode.Error_Network_Connection_Failed, onComplete);
 	}
 	
 	//Bike
@@ -99,6 +99,6 @@ public class UI_Custom_MakoCompose_Campaign : MenuContents, GetWeaponListener.IE
 			}
 			return;
 		};
-		MenuHelper.processCommonError(GameEnum.ApiResultCode.NetworkError, onComplete);
+		MenuHelper.processCommonError(ErrorCode.Error_Network_Connection_Failed, onComplete);
 	}
 }

@@ -103,7 +103,7 @@ public class UI_Custom_MakoCompose_SelectMakoStone : MenuContents, GetMakoStoneL
 				MenuHelper.changeSceneTitle();
 			}
 		};
-		MenuHelper.processCommonError(GameEnum.ApiResultCode.NetworkError, onComplete);
+		MenuHelper.processCommonError(ErrorCode.Error_Network_Connection_Failed, onComplete);
 	}
 	
 	public void onGetMakoStoneCrumbList(List<Item> list)
@@ -121,7 +121,7 @@ public class UI_Custom_MakoCompose_SelectMakoStone : MenuContents, GetMakoStoneL
 			}
 			return;
 		};
-		MenuHelper.processCommonError(GameEnum.ApiResultCode.NetworkError, onComplete);
+		MenuHelper.processCommonError(ErrorCode.Error_Network_Connection_Failed, onComplete);
 	}
 	
     private void createMaterialList(List<Item> list)

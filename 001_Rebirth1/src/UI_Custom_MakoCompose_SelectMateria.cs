@@ -135,7 +135,7 @@ public class UI_Custom_MakoCompose_SelectMateria : MenuContents, GetWeaponListen
 				MenuHelper.changeSceneTitle();
 			}
 		};
-		MenuHelper.processCommonError(GameEnum.ApiResultCode.NetworkError, onComplete);
+		MenuHelper.processCommonError(ErrorCode.Error_Network_Connection_Failed, onComplete);
 	}
 
     //ここでマテリアのリストを獲得し、表示する

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using UnityEngine;
 using UnityLibs;
 
-using Rebirth1.Define;
 using Rebirth1.Model;
 using Rebirth1.Network;
 

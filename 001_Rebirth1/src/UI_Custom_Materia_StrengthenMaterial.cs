@@ -79,7 +79,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
 
         // Ids are parsed with long.Parse, so a materia whose Id is not numeric throws here, before
         // any request is sent.
-        foreach (Materia materia in UniqueComponent<GM_Global>.Instance.SelectMateriaList)
+        foreach (Materia materia in UniqueComponent<gv>.Instance.SelectMateriaList)
         {
             Logger.info("Strengthen Material Materia => " + materia.Id);
             id.Add(long.Parse(materia.Id));
@@ -88,13 +88,13 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         Addition.Add("materia_id_list", id);
         // The weapon is fetched first so that onPreComposition can read CurrentEquipWeapon when it
         // marks the preset-equip badge; preComposition is only started from onGetWeapon.
-        RequestHelper.getWeapon(this, UniqueComponent<GM_Global>.Instance.My.EquipWeaponId);
+        RequestHelper.getWeapon(this, UniqueComponent<gv>.Instance.My.EquipWeaponId);
     }
 
     public void onGetWeapon(Weapon weapon)
     {
         Logger.info("===call onGetWeapon===");
-        UniqueComponent<GM_Global>.Instance.CurrentEquipWeapon = weapon;
+        UniqueComponent<gv>.Instance.CurrentEquipWeapon = weapon;
         preComposition();
     }
 
@@ -114,7 +114,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
 
     void preComposition()
     {
-        RequestHelper.preComposition(this, UniqueComponent<GM_Global>.Instance.CustomSelectedMateria.Id,
+        RequestHelper.preComposition(this, UniqueComponent<gv>.Instance.CustomSelectedMateria.Id,
                 GameEnum.CustomCategory.STRENGTHEN,
                 GameEnum.CustomExecuteType.CHANGE,
                 Addition);
@@ -154,31 +154,31 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
 
         // Cost is linear in the number of consumed materia, e.g. StrengthenCost 300 with 4
         // selected gives 1200.
-        long cost = UniqueComponent<GM_Global>.Instance.CustomSelectedMateria.StrengthenCost
-                * UniqueComponent<GM_Global>.Instance.SelectMateriaList.Count;
+        long cost = UniqueComponent<gv>.Instance.CustomSelectedMateria.StrengthenCost
+                * UniqueComponent<gv>.Instance.SelectMateriaList.Count;
         long getExp = 0L;
 
         // Old items are destroyed before re-creating, so a Retry that calls this again does not
         // duplicate the list.
         destroyAllChilds(materialParent);
-        foreach (Materia materia in UniqueComponent<GM_Global>.Instance.SelectMateriaList)
+        foreach (Materia materia in UniqueComponent<gv>.Instance.SelectMateriaList)
         {
             // Each consumed materia adds its same-element bonus only when its Element equals the
             // base materia's Element; otherwise it adds its plain StrengthenAddExp.
-            getExp += materia.Element == UniqueComponent<GM_Global>.Instance.CustomSelectedMateria.Element
+            getExp += materia.Element == UniqueComponent<gv>.Instance.CustomSelectedMateria.Element
                     ? materia.StrengthenAddExpSameElement : materia.StrengthenAddExp;
             UI_MateriaStrengthenMaterialItem.create(materialParent, gameObject, materia);
         }
         NGUIUtils.resetScroll(materialParent, materialParent);
 
-        Materia data = UniqueComponent<GM_Global>.Instance.CustomSelectedMateria;
+        Materia data = UniqueComponent<gv>.Instance.CustomSelectedMateria;
         iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, data.Rarity);
         AssetBundleHelper.Instance.loadIcon(icon, data);
         isEquip.SetActive(data.IsEquipped);
         // CurrentEquipWeapon can be null when no weapon was set; the preset-equip mark is then
         // left as isEquip was set above.
-        if (UniqueComponent<GM_Global>.Instance.CurrentEquipWeapon != null) {
-            MenuHelper.setPresetEquip(isEquip, !UniqueComponent<GM_Global>.Instance.CurrentEquipWeapon.isEquipMateria(data.Id));
+        if (UniqueComponent<gv>.Instance.CurrentEquipWeapon != null) {
+            MenuHelper.setPresetEquip(isEquip, !UniqueComponent<gv>.Instance.CurrentEquipWeapon.isEquipMateria(data.Id));
         }
         isProtect.SetActive(data.Protected);
         isNew.SetActive(data.IsNew);
@@ -196,8 +196,8 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         successValue.text = string.Format("{0}%", response.GreatSuccessProb);
         costValue.text = MenuHelper.getGilString(cost);
         getExperience.text = getExp.ToString();
-        elementIcon.spriteName = MenuHelper.getElementTypeSpriteName(UniqueComponent<GM_Global>.Instance.CustomSelectedMateria.Element);
-        elementTextIcon.spriteName = MenuHelper.getElementTypeTextSpriteName(UniqueComponent<GM_Global>.Instance.CustomSelectedMateria.Element);
+        elementIcon.spriteName = MenuHelper.getElementTypeSpriteName(UniqueComponent<gv>.Instance.CustomSelectedMateria.Element);
+        elementTextIcon.spriteName = MenuHelper.getElementTypeTextSpriteName(UniqueComponent<gv>.Instance.CustomSelectedMateria.Element);
         // The cost label's colour depends on cost, presumably whether the player can pay it.
         costValue.color = MenuHelper.getNecessaryCostTextColor(cost);
         startFadeIn();
@@ -229,9 +229,9 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     { // 強化実行時に保持しているべきデータを保持後、強化実行を要求する
         // BaseMateria is captured before the request so it stays fixed even if
         // CustomSelectedMateria changes while the request is in flight.
-        BaseMateria = UniqueComponent<GM_Global>.Instance.CustomSelectedMateria;
-        RequestHelper.strengthenMateria(this, UniqueComponent<GM_Global>.Instance.CustomSelectedMateria,
-                UniqueComponent<GM_Global>.Instance.SelectMateriaList);
+        BaseMateria = UniqueComponent<gv>.Instance.CustomSelectedMateria;
+        RequestHelper.strengthenMateria(this, UniqueComponent<gv>.Instance.CustomSelectedMateria,
+                UniqueComponent<gv>.Instance.SelectMateriaList);
     }
 
     public void onStrengthenMateria(StrengthenMateriaResponse response)
@@ -239,8 +239,8 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         Logger.info("===call onStrengthenMateria===");
         // Advances the tutorial by one step on every successful strengthen.
         UniqueComponent<UI_Tutorial>.Instance.nextStepCount(1);
-        UniqueComponent<GM_Global>.Instance.ComposedMateriaResult = response.StrengthenedMateria;
-        Logger.info("========onStrengthenMateria => gv.Instance.ComposedMateriaResult ==========" + UniqueComponent<GM_Global>.Instance.ComposedMateriaResult.RecoveryTime);
+        UniqueComponent<gv>.Instance.ComposedMateriaResult = response.StrengthenedMateria;
+        Logger.info("========onStrengthenMateria => gv.Instance.ComposedMateriaResult ==========" + UniqueComponent<gv>.Instance.ComposedMateriaResult.RecoveryTime);
         Logger.info("========onStrengthenMateria => ResultMateriaData.RecoveryTime ==========" + (response.StrengthenedMateria.RecoveryTime / 1000.0f));
 
         startDirection(response);
@@ -249,7 +249,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     void startDirection(StrengthenMateriaResponse response)
     {
         // Logging only happens when IsShowedCustomMateriaStrengthen is set.
-        if (UniqueComponent<GM_Global>.Instance.IsShowedCustomMateriaStrengthen)
+        if (UniqueComponent<gv>.Instance.IsShowedCustomMateriaStrengthen)
         {
             RequestHelper.logging(GameEnum.TutorialLogValue.DIRECTION_33);
         }
@@ -363,7 +363,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     public void onSelectMateria(Materia materia)
     {
         Logger.info("===call onSelectMateria===");
-        UniqueComponent<GM_Global>.Instance.MateriaDetailData = materia;
+        UniqueComponent<gv>.Instance.MateriaDetailData = materia;
         UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_Selected", push: true);
     }
 
@@ -380,8 +380,8 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     {
         if (selected == IconMessageBox.Selected.Ok)
         {
-            RequestHelper.strengthenMateria(this, UniqueComponent<GM_Global>.Instance.CustomSelectedMateria,
-                    UniqueComponent<GM_Global>.Instance.SelectMateriaList);
+            RequestHelper.strengthenMateria(this, UniqueComponent<gv>.Instance.CustomSelectedMateria,
+                    UniqueComponent<gv>.Instance.SelectMateriaList);
         }
     }
 }

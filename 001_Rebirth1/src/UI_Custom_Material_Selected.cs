@@ -57,22 +57,22 @@ public class UI_Custom_Material_Selected : MenuContents,
 
         // Clearing IsNew is saved locally before the screen is drawn, so the badge below is
         // already hidden on this first view.
-        if (UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial.IsNew)
+        if (UniqueComponent<gv>.Instance.CustomSelectedMaterial.IsNew)
         {
             updateItem();
         }
 
-        setMaterialData(UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial);
+        setMaterialData(UniqueComponent<gv>.Instance.CustomSelectedMaterial);
         startFadeIn();
     }
 
     private void updateItem()
     {
-        UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial.IsNew = false;
+        UniqueComponent<gv>.Instance.CustomSelectedMaterial.IsNew = false;
         // Writes the whole serialized item back to its own table, replacing the stored row.
         Database.Instance.replace(
-          UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial.TableName,
-          UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial.serialize().ToArray()
+          UniqueComponent<gv>.Instance.CustomSelectedMaterial.TableName,
+          UniqueComponent<gv>.Instance.CustomSelectedMaterial.serialize().ToArray()
           , null);
     }
 
@@ -171,7 +171,7 @@ public class UI_Custom_Material_Selected : MenuContents,
         {
             if (unlockWeapon.WeaponId == SelectedMaterialData.CreatableEquipment.UnlockId)
             {
-                UniqueComponent<GM_Global>.Instance.UnlockSelectWeapon = unlockWeapon;
+                UniqueComponent<gv>.Instance.UnlockSelectWeapon = unlockWeapon;
                 UniqueComponent<MenuController>.Instance.select("Menu_Custom_Weapon_Create", push: true);
             }
         }
@@ -199,7 +199,7 @@ public class UI_Custom_Material_Selected : MenuContents,
         {
             if (b.BikeId == SelectedMaterialData.CreatableEquipment.UnlockId)
             {
-                UniqueComponent<GM_Global>.Instance.UnlockSelectBike = b;
+                UniqueComponent<gv>.Instance.UnlockSelectBike = b;
                 UniqueComponent<MenuController>.Instance.select("Menu_Custom_Bike_Create", push: true);
             }
         }

@@ -36,7 +36,7 @@ public class UI_Custom_Material_Sell : MenuContents,
         base.onEnter(handler);
         UniqueComponent<CommonInformation>.Instance.setClickBackHandler(onClick_Back);
 
-        setData(UniqueComponent<GM_Global>.Instance.CustomSelectedMaterial);
+        setData(UniqueComponent<gv>.Instance.CustomSelectedMaterial);
         startFadeIn();
     }
 
@@ -138,9 +138,9 @@ public class UI_Custom_Material_Sell : MenuContents,
     {
         Logger.info("===call onSellMaterial===");
         // アチーブメントクリア
-        if (UniqueComponent<GM_Global>.Instance.My.IsAchievementClear)
+        if (UniqueComponent<gv>.Instance.My.IsAchievementClear)
         {
-            UniqueComponent<AchievementBar>.Instance.open(UniqueComponent<GM_Global>.Instance.My.AchievementClearCount);
+            UniqueComponent<AchievementBar>.Instance.open(UniqueComponent<gv>.Instance.My.AchievementClearCount);
         }
 
         // 戻る

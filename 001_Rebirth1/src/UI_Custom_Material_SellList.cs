@@ -3,9 +3,7 @@ using System;
 using System.Collections.Generic;
 using Rebirth1.Network;
 using Rebirth1.Model;
-using DG.Tweening;
 using UnityLibs;
-using Com.Exceed.Savanna.Data;
 
 /// <summary>
 /// カスタマイズ素材売却画面

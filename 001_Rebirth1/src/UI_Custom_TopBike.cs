@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Rebirth1.Network;
 using Rebirth1.Model;
 using UnityLibs;
-using UnityLibs.Easing;
-using Com.Exceed.Savanna.Data;
 
 /// <summary>
 /// バイクカスタマイズ画面

@@ -1,6 +1,3 @@
-using CommonCalculator;
-using MasterData;
-using Rebirth1.Master.Common;
 using Rebirth1.Model;
 using Rebirth1.Network;
 using System;

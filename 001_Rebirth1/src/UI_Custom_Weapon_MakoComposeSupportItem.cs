@@ -248,7 +248,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
         {
             material["material"] = new Dictionary<string, object>()
             {
-                { "item_type", (long)GameEnum.ItemType.Materia },
+                { "item_type", (long)GameEnum.Item.Materia },
                 { "user_item_id", UniqueComponent<gv>.Instance.MakoComposeSelectedMateria.Id }
             };
         }
@@ -257,7 +257,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
         {
             material["material"] = new Dictionary<string, object>()
             {
-                { "item_type", (long)GameEnum.ItemType.MakoStone },
+                { "item_type", (long)GameEnum.Item.Material },
                 { "user_item_id", UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Id }
             };
         }

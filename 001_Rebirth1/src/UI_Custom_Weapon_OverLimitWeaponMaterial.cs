@@ -5,7 +5,7 @@ using UnityLibs;
 using Rebirth1.Network;
 using Rebirth1.Model;
 using GameEnum;
-using CommonErrorHelper;
+using static CommonErrorHelper;
 
 /// <summary>
 /// Menu screen that lists the user's other weapons as material for raising the selected weapon's

@@ -5,7 +5,7 @@ using UnityLibs;
 using Rebirth1.Model;
 using Network = Rebirth1.Network;
 using GameEnum;
-using CommonErrorHelper;
+using static CommonErrorHelper;
 
 public partial class UI_Custom_Weapon_Selected : MenuContents, Network.ChangeEquipWeaponListener.IEventListener
 {

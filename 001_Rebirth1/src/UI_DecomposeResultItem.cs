@@ -14,7 +14,7 @@ public partial class UI_DecomposeResultItem : MyMonoBehaviour {
 	[SerializeField] private UILabel name;
 
 	//分解結果のセルを生成するメソッド
-	public static GameObject create(GameObject parent, Item material) {
+	public static GameObject create(GameObject parent, Rebirth1.Model.Item material) {
 		GameObject obj = PrefabFactory.create( "Prefabs/UI/UI_DecomposeResultItem", "UI_DecomposeResultItem", parent );
 		UI_DecomposeResultItem script = obj.GetComponent<UI_DecomposeResultItem>();
 		

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Rebirth1_Menu;
 
 using UnityLibs;
 

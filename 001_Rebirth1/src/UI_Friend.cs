@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Rebirth1_Menu;
 using Rebirth1.Model;
 using Rebirth1.Network;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rebirth1.Model;
-using TableRoadMap;
 
 //! UI_Icon
 public partial class UI_Icon : MonoBehaviour {

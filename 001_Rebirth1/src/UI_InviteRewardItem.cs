@@ -1,5 +1,4 @@
 using UnityEngine;
-using TableRoadMap;
 using Rebirth1.Model;
 
 //! Menu_InviteCode

@@ -1,16 +1,10 @@
 using GameEnum;
 using Rebirth1;
-using Rebirth1.Battle;
-using Rebirth1.GUI;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using Rebirth1.Util;
 using System.Collections.Generic;
-using UI_Noctis.Util;
-using UI_Noctis.Util.UI;
 using UnityEngine;
 using UnityLibs;
-using DG.Tweening;
 
 
 /// <summary>

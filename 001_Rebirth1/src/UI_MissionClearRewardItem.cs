@@ -1,10 +1,8 @@
-using DG.Tweening;
 using GameEnum;
 using Rebirth1;
 using Rebirth1.GM;
 using Rebirth1.Model;
 using Rebirth1.Sys;
-using UI_Noctis.Util.UI;
 using UnityEngine;
 using UnityLibs;
 

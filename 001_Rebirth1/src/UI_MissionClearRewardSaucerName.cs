@@ -1,7 +1,6 @@
 using GameEnum;
 using Rebirth1.Network;
 using Rebirth1.Sys;
-using UI_Noctis.Util.UI;
 using UnityEngine;
 using UnityLibs;
 

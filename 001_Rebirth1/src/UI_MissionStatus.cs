@@ -6,7 +6,6 @@ using Rebirth1.Model;
 using MiniJSON;
 using GameEnum;
 using UnityLibs;
-using CommonLogic;
 using Item = GameEnum.Item;
 
 /// <summary>

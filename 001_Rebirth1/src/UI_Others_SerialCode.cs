@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityLibs;
 
-using Rebirth1.Converter;
 using Rebirth1.Model;
 using Rebirth1.Network;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rebirth1.Converter;
 using Rebirth1.Model;
 
 public class UI_OverLimitMaterialItem : MyMonoBehaviour

@@ -793,7 +793,7 @@ public class UI_RewardMaterialDetailInfomation : MonoBehaviour
 	/// <summary>
 	/// アイテム所持数を取得した時
 	/// </summary>
-	public void onGetItem (Item item)
+	public void onGetItem (Rebirth1.Model.Item item)
 	{
 		Logger.info ("===onGetItemSucceed===");
 

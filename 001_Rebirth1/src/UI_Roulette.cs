@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using Rebirth1.Model;
 using Rebirth1.Network;
 using Rebirth1.Sys;
-using Rebirth1.Data;
-using Rebirth1.Menu;
 using UnityLibs;
 
 /// <summary>
@@ -132,7 +130,7 @@ public class UI_Roulette : MenuContents, RouletteListener.IEventListener, GetIte
 		UniqueComponent<gv>.Instance.SelectedChargeRouletteIndex = this.scrollBanner.PageNow;
 		UniqueComponent<NowLoading>.Instance.show();
 		UniqueComponent<gv>.Instance.ReturnMenu = "Menu_Roulette";
-		cSceneManager.ChangeScene("ChargeRoulette");
+		cSceneManager.ChangeScene("ChargeRoulette", false);
 	}
 
 	public void onRoulette (RouletteResponse response)
@@ -184,6 +182,14 @@ public class UI_Roulette : MenuContents, RouletteListener.IEventListener, GetIte
 			// TicketData を取得
 			RequestHelper.getItem(this, rouletteInfo.TicketId);
 		}
+	}
+
+	public void onGetItem (Item item)
+	{
+		Logger.info ( "===onGetItem===" );
+		// The ticket button shows how many tickets of the banner in view are held.
+		this.ticketButtonLabel.text = item.Count.ToString();
+		this.ticketButton.isEnabled = item.Count > 0;
 	}
 
 	public void onGetItemFailed()

@@ -1,5 +1,4 @@
 using System;
-using NGUIFilter;
 using Rebirth1.Model;
 using UnityEngine;
 using System.Linq;

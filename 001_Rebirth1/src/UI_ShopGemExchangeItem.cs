@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NGUIFilter;
 using Rebirth1.Model;
 using UnityEngine;
 using System.Linq;

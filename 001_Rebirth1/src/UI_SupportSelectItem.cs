@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Rebirth1.Model;
 using Rebirth1.Network;
-using SupporterGrid;
+using static SupporterGrid;
 using UnityEngine;
 using UnityLibs;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GridBase;
+using static GridBase;
 using UnityEngine;
 
 public class UI_SupporterSortWindow : MyMonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Rebirth1.Tools;
 using Rebirth1.Network;
 using Rebirth1.Sys;
 using Rebirth1.Model;
@@ -114,7 +113,7 @@ GetInheritUniqueIdListener.IEventListener
 	//=============================================
 	void Start () {
 
-		UniqueComponent<KeyValue>.Instance.HttpRequestLoadingViewer = (IViewer)UniqueComponent<NowLoading>.Instance;
+		UniqueComponent<gv>.Instance.HttpRequestLoadingViewer = (IViewer)UniqueComponent<NowLoading>.Instance;
 
 		nameValue.value = "クラウド";
 
@@ -183,7 +182,7 @@ GetInheritUniqueIdListener.IEventListener
 	//=============================================
 	private void login()
 	{
-		UniqueComponent<KeyValue>.Instance.NowloadingProgressDivide = 0f;
+		UniqueComponent<gv>.Instance.NowloadingProgressDivide = 0f;
 		RequestHelper.login(this, MenuHelper.IsShowedLoginBonus());
 		UniqueComponent<PushNotification>.Instance.setConfig(GameSetting.PushNotification,GameSetting.PushRescue);
 	}
@@ -227,12 +226,12 @@ GetInheritUniqueIdListener.IEventListener
 	{
 		// Sets the loading bar to its first step. With NowloadingProgressDivideNum = 3 (set in
 		// createCharacterRequest), this is 1/3, and checkSyncFinish moves it to 2/3.
-		UniqueComponent<KeyValue>.Instance.NowloadingProgressDivide = 1f / UniqueComponent<KeyValue>.Instance.NowloadingProgressDivideNum;
+		UniqueComponent<gv>.Instance.NowloadingProgressDivide = 1f / UniqueComponent<gv>.Instance.NowloadingProgressDivideNum;
 		IsFinishSyncUserData = false;
 		IsFinishSyncMission = false;
 		syncErrorCode = 0;
-		UniqueComponent<KeyValue>.Instance.IsLastLoginSync = false;
-		UniqueComponent<KeyValue>.Instance.IsParallelSync = true;
+		UniqueComponent<gv>.Instance.IsLastLoginSync = false;
+		UniqueComponent<gv>.Instance.IsParallelSync = true;
 		UniqueComponent<NowLoading>.Instance.showWithProgress();
 	}
 	
@@ -352,7 +351,7 @@ GetInheritUniqueIdListener.IEventListener
 		// step and, if the other request already failed, raises that stored error now.
 		if(!IsFinishSyncUserData || !IsFinishSyncMission)
 		{
-			UniqueComponent<KeyValue>.Instance.NowloadingProgressDivide = 2f / UniqueComponent<KeyValue>.Instance.NowloadingProgressDivideNum;
+			UniqueComponent<gv>.Instance.NowloadingProgressDivide = 2f / UniqueComponent<gv>.Instance.NowloadingProgressDivideNum;
 			if (syncErrorCode != 0)
 			{
 				syncFailed(syncErrorCode);
@@ -360,7 +359,7 @@ GetInheritUniqueIdListener.IEventListener
 			return;
 		}
 
-		UniqueComponent<KeyValue>.Instance.IsParallelSync = false;
+		UniqueComponent<gv>.Instance.IsParallelSync = false;
 		UniqueComponent<NowLoading>.Instance.hide();
 		
 		// A new character that did not skip the tutorial goes straight into the prologue mission.
@@ -390,7 +389,7 @@ GetInheritUniqueIdListener.IEventListener
 		yield return null;
 
 		//ルーレットからの再起動
-		if(UniqueComponent<KeyValue>.Instance.IsRouletteInterrupt)
+		if(UniqueComponent<gv>.Instance.IsRouletteInterrupt)
 		{
 			interruptRoulette();
 		}
@@ -443,16 +442,16 @@ GetInheritUniqueIdListener.IEventListener
 	//ルーレットからミッションスタートした時のリスタート
 	public void interruptRoulette()
 	{
-		RequestHelper.getMission(this, UniqueComponent<KeyValue>.Instance.InterruptMissionId);
+		RequestHelper.getMission(this, UniqueComponent<gv>.Instance.InterruptMissionId);
 	}
 	
 	//ルーレットからミッションスタートした時のミッションデータ取得
 	public void onGetMission(Rebirth1.Model.Mission mission)	//GetMissionListener
 	{
-		UniqueComponent<KeyValue>.Instance.MissionData = mission;
+		UniqueComponent<gv>.Instance.MissionData = mission;
 
 		//ルーレットからスタートした時に、イベントミッションデータもあった場合
-		if((UniqueComponent<KeyValue>.Instance.IsInterruptEventMission
+		if((UniqueComponent<gv>.Instance.IsInterruptEventMission
 		    && mission != null))
 		{
 			RequestHelper.getEventMission(this, mission.EventMissionId);
@@ -466,7 +465,7 @@ GetInheritUniqueIdListener.IEventListener
 	//ルーレットからミッションスタートした時のイベントミッションデータ取得
 	public void onGetEventMission(EventMission eventMission)	//GetEventMissionListener
 	{
-		UniqueComponent<KeyValue>.Instance.SelectedEventMissionData = eventMission;
+		UniqueComponent<gv>.Instance.SelectedEventMissionData = eventMission;
 
 		if(eventMission != null)
 		{
@@ -481,13 +480,13 @@ GetInheritUniqueIdListener.IEventListener
 	//ルーレットからミッションスタートした時のイベント情報データ取得
 	public void onGetEventInfo(Rebirth1.Model.EventInfo eventInfo)	//GetEventInfoListener
 	{
-		UniqueComponent<KeyValue>.Instance.EventInfoData = eventInfo;
+		UniqueComponent<gv>.Instance.EventInfoData = eventInfo;
 		
 		// Without event info the selected event mission is cleared too, so the roulette never
 		// starts with only half of the event data.
 		if(eventInfo == null)
 		{
-			UniqueComponent<KeyValue>.Instance.SelectedEventMissionData = null;
+			UniqueComponent<gv>.Instance.SelectedEventMissionData = null;
 		}
 
 		startRoulette();
@@ -501,7 +500,7 @@ GetInheritUniqueIdListener.IEventListener
 		
 		// The title's loading viewer is detached before control moves to the roulette and prologue
 		// sequences, which run on mbGameManager rather than this object.
-		UniqueComponent<KeyValue>.Instance.HttpRequestLoadingViewer = null;
+		UniqueComponent<gv>.Instance.HttpRequestLoadingViewer = null;
 		mbGameManager.instance.StartCoroutine(cRouletteRestart.Sequence());
 	}
 
@@ -544,15 +543,15 @@ GetInheritUniqueIdListener.IEventListener
 		// is empty. If nothing matches, MissionData keeps its previous value.
 		foreach(Mission mission in list)
 		{
-			if(!string.IsNullOrEmpty(UniqueComponent<KeyValue>.Instance.FirstMissionId))
+			if(!string.IsNullOrEmpty(UniqueComponent<gv>.Instance.FirstMissionId))
 			{
-				if(mission.Id == UniqueComponent<KeyValue>.Instance.FirstMissionId)
+				if(mission.Id == UniqueComponent<gv>.Instance.FirstMissionId)
 				{
-					UniqueComponent<KeyValue>.Instance.MissionData = mission;
+					UniqueComponent<gv>.Instance.MissionData = mission;
 					break;
 				}
 			}else{
-				UniqueComponent<KeyValue>.Instance.MissionData = mission;
+				UniqueComponent<gv>.Instance.MissionData = mission;
 				break;
 			}
 		}
@@ -583,7 +582,7 @@ GetInheritUniqueIdListener.IEventListener
 			case 123:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Message_Menu_Title_Account_Locked"), MessageBox.Kind.Ok,
 				                                          delegate(MessageBox.Selected select) {
-					Application.OpenURL(UniqueComponent<KeyValue>.Instance.SupportUrl);
+					Application.OpenURL(UniqueComponent<gv>.Instance.SupportUrl);
 					login();
 				}, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No");
 				break;
@@ -652,7 +651,7 @@ GetInheritUniqueIdListener.IEventListener
 	
 		UniqueComponent<NowLoading>.Instance.hide();
 	
-		UniqueComponent<KeyValue>.Instance.HttpRequestLoadingViewer = null;
+		UniqueComponent<gv>.Instance.HttpRequestLoadingViewer = null;
 		mbGameManager.instance.StartCoroutine(cMissionStartBridge.Sequence(null));
 	}
 	
@@ -851,7 +850,7 @@ GetInheritUniqueIdListener.IEventListener
 	//=============================================
 	public void onClick_InheritHelp()
 	{
-		Application.OpenURL(UniqueComponent<KeyValue>.Instance.DataBuckupHelpUrl);
+		Application.OpenURL(UniqueComponent<gv>.Instance.DataBuckupHelpUrl);
 	}
 	//=============================================
 	// バックアップが完了したか？
@@ -973,8 +972,8 @@ GetInheritUniqueIdListener.IEventListener
 		filter.SetActive(false);
 		
 		//サービス終了画面制御
-		touchFilter.isEnabled = !UniqueComponent<KeyValue>.Instance.IsServiceEnd;
-		touchScreen.SetActive(!UniqueComponent<KeyValue>.Instance.IsServiceEnd);
+		touchFilter.isEnabled = !UniqueComponent<gv>.Instance.IsServiceEnd;
+		touchScreen.SetActive(!UniqueComponent<gv>.Instance.IsServiceEnd);
 	}
 	
 	//=============================================
@@ -1038,7 +1037,7 @@ GetInheritUniqueIdListener.IEventListener
 	{
 		Logger.info("Click => Support");
 		
-		Application.OpenURL(UniqueComponent<KeyValue>.Instance.SupportUrl);
+		Application.OpenURL(UniqueComponent<gv>.Instance.SupportUrl);
 	}
 
 	//=============================================
@@ -1140,8 +1139,8 @@ GetInheritUniqueIdListener.IEventListener
 	private void createCharacterRequest()
 	{
 		// The loading bar gets three steps: character creation, and then the two sync steps.
-		UniqueComponent<KeyValue>.Instance.NowloadingProgressDivideNum = 3;
-		UniqueComponent<KeyValue>.Instance.NowloadingProgressDivide = 0;
+		UniqueComponent<gv>.Instance.NowloadingProgressDivideNum = 3;
+		UniqueComponent<gv>.Instance.NowloadingProgressDivide = 0;
 		RequestHelper.createCharacter(this, nameValue.value, IsTutorialSkip);
 	}
 
@@ -1175,7 +1174,7 @@ GetInheritUniqueIdListener.IEventListener
 		MenuHelper.IsAPAllReceipt = isAllReceipt;
 		
 		//ルーレットからの再起動
-		if(UniqueComponent<KeyValue>.Instance.IsRouletteInterrupt)
+		if(UniqueComponent<gv>.Instance.IsRouletteInterrupt)
 		{
 			interruptRoulette();
 		}

@@ -39,7 +39,7 @@ public class UnlockWeaponGrid : GridBase
   {
     // Under the CanStrengthen filter, entries with IsCreate set always come first, ahead of the
     // chosen sort keys and regardless of their order setting.
-    if ( (GameEnum.FilterType)WeaponFilter == GameEnum.FilterType.CanStrengthen)
+    if ( WeaponFilter == WeaponFilterType.EnableStrengthen)
     {
       if (lhs.IsCreate != rhs.IsCreate)
       {
@@ -233,7 +233,7 @@ public class UnlockWeaponGrid : GridBase
 
     // Only the CanStrengthen filter dims anything: entries without IsCreate are dimmed, and under
     // any other filter every entry is shown normally.
-    if ( (GameEnum.FilterType)WeaponFilter == GameEnum.FilterType.CanStrengthen )
+    if ( WeaponFilter == WeaponFilterType.EnableStrengthen )
     {
       
       if (!data.IsCreate)

@@ -56,7 +56,7 @@ public class WeaponGrid : GridBase
       }
     }
     // EnableStrengthen only breaks ties once the Protected check has matched or is turned off.
-    if ( (GameEnum.FilterType)WeaponFilter == GameEnum.FilterType.CanStrengthen )
+    if ( WeaponFilter == WeaponFilterType.EnableStrengthen )
     {
       if (lhs.EnableStrengthen != rhs.EnableStrengthen)
       {
@@ -251,7 +251,7 @@ public class WeaponGrid : GridBase
         enable = true;
       }
     }
-    if ( (GameEnum.FilterType)WeaponFilter == GameEnum.FilterType.CanStrengthen )
+    if ( WeaponFilter == WeaponFilterType.EnableStrengthen )
     {
       
       if (!data.EnableStrengthen)

@@ -127,7 +127,7 @@ public class UI_Shop_GemExchange : MenuContents, GetGemExchangeListListener.IEve
         this.destroyAllChilds(this.listParent);
         // The entry time is fixed here and reused for sale checks, row creation and the exchange
         // request, so price and request agree even if a sale ends meanwhile.
-        ShopEntryTime = Environment.Instance.Now.DateTimeNow;
+        ShopEntryTime = gv.Instance.Now.DateTimeNow;
         RequestHelper.getGemExchangeList(this);
     }
 
@@ -176,7 +176,7 @@ public class UI_Shop_GemExchange : MenuContents, GetGemExchangeListListener.IEve
         this.setData(this.SelectedGemExchange);
         // Gems are recorded before the request so the result window can show the before and after
         // amounts.
-        this.BeforeGem = Environment.Instance.My.Crystal;
+        this.BeforeGem = gv.Instance.My.Crystal;
     }
 
     public void setData(GemExchange gemExchange)
@@ -186,7 +186,7 @@ public class UI_Shop_GemExchange : MenuContents, GetGemExchangeListListener.IEve
         this.rarity.spriteName = MenuHelper.getRaritySpriteName(gemExchange.Rarity);
         AssetBundleHelper.Instance.loadIcon(this.icon.gameObject, gemExchange);
         this.count.text = gemExchange.Count.ToString();
-        this.possessionGem.text = string.Format("{0:#,0}", Environment.Instance.My.Crystal);
+        this.possessionGem.text = string.Format("{0:#,0}", gv.Instance.My.Crystal);
         // The sale price is only used while the item is on sale at ShopEntryTime; yellow text
         // marks the sale price.
         if (!gemExchange.isSale(ShopEntryTime))
@@ -259,7 +259,7 @@ public class UI_Shop_GemExchange : MenuContents, GetGemExchangeListListener.IEve
     {
         this.resultMessage.text = string.Format(Localization.Get("Label_Menu_Shop_GemExxchange_Result"), this.SelectedPrice, Localization.Get(this.SelectedGemExchange.ItemName));
         this.resultPossessionGemValue.text = string.Format("{0:#,0}", this.BeforeGem);
-        this.resultPossessionGemResultValue.text = string.Format("{0:#,0}", Environment.Instance.My.Crystal);
+        this.resultPossessionGemResultValue.text = string.Format("{0:#,0}", gv.Instance.My.Crystal);
         // Index 0 is the single-item icon slot and index 1 the pack slot; both are hidden first so
         // only one stays visible.
         int num = (!this.SelectedGemExchange.IsPack) ? 0 : 1;

@@ -4,7 +4,7 @@ using Rebirth1.Network;
 using UnityEngine;
 
 /// <summary>
-/// Lists the skills of the supporter stored in Environment.Instance.CheckSupporterData, which must
+/// Lists the skills of the supporter stored in gv.Instance.CheckSupporterData, which must
 /// be set before this screen is entered.
 /// </summary>
 public class UI_SkillList : MenuContents, GetSupporterSkillListListener.IEventListener
@@ -27,7 +27,7 @@ public class UI_SkillList : MenuContents, GetSupporterSkillListListener.IEventLi
     {
         base.onEnter(handler);
         CommonInformation.Instance.setClickBackHandler(new CommonInformation.ClickBackHandler(this.onClick_Back));
-        this.SelectedSupporter = Environment.Instance.CheckSupporterData;
+        this.SelectedSupporter = gv.Instance.CheckSupporterData;
         AssetBundleHelper.Instance.loadIcon(this.supportIcon, this.SelectedSupporter);
         this.supportName.GetComponent<UILabel>().text = Localization.Get(this.SelectedSupporter.Name);
         this.supportLevel.GetComponent<UILabel>().text = string.Format(Localization.Get("Label_Menu_Address_SkillList_Level"), this.SelectedSupporter.Level);

@@ -558,8 +558,8 @@ public class cBoss001Behaviour : cBossBehaviour
 
 		// プレイヤー側は操作不能に
 		cPlayerBehaviour[] behs = gameObject.GetComponentsInChildren<cPlayerBehaviour>();
-		foreach(cPlayerBehaviour beh in behs){
-			beh.enabled = false;
+		foreach(cPlayerBehaviour beh1 in behs){
+			beh1.enabled = false;
 		}
 
 		// 攻撃位置に移動

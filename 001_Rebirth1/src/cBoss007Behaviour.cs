@@ -255,7 +255,7 @@ public class cBoss007Behaviour : cBossBehaviour
 		m_AimRate = 1;
 		m_AimWait = AIM_WAIT;
 
-		IllSize = eTypeSize.SIZE_3L;
+		IllSize = 2;
 	}
 
 	#region CheckAtkA

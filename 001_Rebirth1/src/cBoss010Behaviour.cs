@@ -132,7 +132,7 @@ public class cBoss010Behaviour : cBossBehaviour
             // flag 0 plays the hit sound. Any other flag hits silently.
             if (flag == 0)
             {
-                cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT]);
+                cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT], false);
             }
             // この攻撃でやられた
             m_Anim.SetBool(STATE_DEATH, true);
@@ -161,7 +161,7 @@ public class cBoss010Behaviour : cBossBehaviour
         {
             if (flag == 0)
             {
-                cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT]);
+                cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT], false);
             }
             // The damage reaction only plays during movement actions. It is chosen from which side
             // the player is on.
@@ -861,7 +861,7 @@ public class cBoss010Behaviour : cBossBehaviour
         // laser prefab.
         bool sideR = targetX > 0;
         m_Anim.SetBool(sideR ? STATE_ATTACK005R : STATE_ATTACK005L, true);
-        cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT]);
+        cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT], false);
 
         float curTime = 0;
         time1 = ATK_NA_WAIT2;
@@ -970,7 +970,7 @@ public class cBoss010Behaviour : cBossBehaviour
         }
 
         m_Anim.SetBool(STATE_ATTACK006, true);
-        cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT]);
+        cChaseSe.PlayAtObj(m_ControlObject, m_AudioClip[(int)eACID.SWORD_HIT], false);
 
         float curTime = 0;
         time1 = ATK_NB_WAIT2;

@@ -230,7 +230,7 @@ public class cBoss013Behaviour : cBossBehaviour
                     // is 1, and at 0 it is back to 0. The rim therefore rises to full red and
                     // falls back before the next pass.
                     float r0 = Mathf.Clamp01((0.5f - Mathf.Abs(0.5f - time)) * 2f);
-                    float rate = ease(0f, 1f, r0);
+                    float rate = ease(0f, 1f, r0, 1f);
                     // Renderers are fetched again every frame. The index i must still match
                     // m_RimCol, so this only holds while the set of rim materials under the
                     // control object stays the same.
@@ -633,7 +633,7 @@ public class cBoss013Behaviour : cBossBehaviour
             targetZ = m_MakeMap.GetPlayerOffset() + ATK_NA_POS_Z1  - m_MakeMap.GetBossZ();
             // ease takes a start, a change and a rate. The boss eases from its old Z to 60 ahead
             // of the player over WAIT1.
-            m_Z = ease(oldZ, targetZ - oldZ, rate);
+            m_Z = ease(oldZ, targetZ - oldZ, rate, 1f);
             ResetCollision2D();
             yield return 0;
         }
@@ -651,7 +651,7 @@ public class cBoss013Behaviour : cBossBehaviour
             float rate = Mathf.Clamp01((ATK_NA_WAIT2 - time) / ATK_NA_WAIT2);
             // With ATK_NA_MOVE_XRATE = 2, the X approach finishes in the first half of WAIT2 while
             // Z keeps sweeping. Z goes from +60 to −20, passing the player.
-            m_X = ease(oldX, m_MakeMap.GetPlayerX() + offsetX - oldX, Mathf.Clamp01(rate * ATK_NA_MOVE_XRATE));
+            m_X = ease(oldX, m_MakeMap.GetPlayerX() + offsetX - oldX, Mathf.Clamp01(rate * ATK_NA_MOVE_XRATE), 1f);
             targetZ = m_MakeMap.GetPlayerOffset() + ATK_NA_POS_Z2  - m_MakeMap.GetBossZ();
             m_Z =  Mathf.Lerp( oldZ, targetZ, rate);
             ResetCollision2D();
@@ -865,7 +865,7 @@ public class cBoss013Behaviour : cBossBehaviour
             float rate = Mathf.Clamp01((ATK_B_WAIT1 - time) / ATK_B_WAIT1);
             m_X = ox;
             oz2 = m_MakeMap.GetPlayerOffset() + ATK_B_POS_Z1 - m_MakeMap.GetBossZ();
-            m_Z = ease(oz1, oz2 - oz1, rate);
+            m_Z = ease(oz1, oz2 - oz1, rate, 1f);
             ResetCollision2D();
             yield return 0;
         }
@@ -951,7 +951,7 @@ public class cBoss013Behaviour : cBossBehaviour
             float rate = Mathf.Clamp01((ATK_B_WAIT3 - time) / ATK_B_WAIT3);
             m_X = ox;
             oz2 = m_MakeMap.GetPlayerOffset() + ATK_B_POS_Z0 - m_MakeMap.GetBossZ();
-            m_Z = ease(oz1, oz2 - oz1, rate);
+            m_Z = ease(oz1, oz2 - oz1, rate, 1f);
             ResetCollision2D();
             yield return 0;
         }
@@ -1061,7 +1061,7 @@ public class cBoss013Behaviour : cBossBehaviour
             m_X = ox;
             float rate = Mathf.Clamp01((ATK_NC_WAIT1 - time) / ATK_NC_WAIT1);
             oz2 = m_MakeMap.GetPlayerOffset() + zOld - m_MakeMap.GetBossZ();
-            m_Z = ease(oz, oz2 - oz, rate);
+            m_Z = ease(oz, oz2 - oz, rate, 1f);
             ResetCollision2D();
             yield return 0;
         }

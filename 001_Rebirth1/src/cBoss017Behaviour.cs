@@ -529,7 +529,7 @@ public class cBoss017Behaviour : cBossBehaviour
 	private void CameraFuncC()
 	{
 		cChaseCamera cc = m_MakeMap.ChaseCamera;
-		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera );
+		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera, 1.0f );
 		
 		Vector3	angle = new Vector3( -25f * m_MakeMap.ChasePlayer.SteerInputOld, -90f, cc.CameraPitchOld);
 		Vector3 posBase = cc.m_CameraBasePos;
@@ -1014,7 +1014,7 @@ public class cBoss017Behaviour : cBossBehaviour
 	private void CameraFuncE()
 	{
 		cChaseCamera cc = m_MakeMap.ChaseCamera;
-		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera );
+		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera, 1.0f );
 		
 		Vector3	angle = new Vector3( -25f * m_MakeMap.ChasePlayer.SteerInputOld, -90f, cc.CameraPitchOld);
 		Vector3 posBase = cc.m_CameraBasePos;

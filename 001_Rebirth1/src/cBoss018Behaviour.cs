@@ -983,11 +983,11 @@ public class cBoss018Behaviour : cBossBehaviour
 		{
 			// When both damage shake and quake are active, the quake values overwrite the damage
 			// values.
-			thisCamera.GetDamageCameraParam(out q, out shakeY);
+			thisCamera.GetDamageCameraParam(ref q, ref shakeY);
 		}
 		if (m_MakeMap.QuakeCamera > 0f)
 		{
-			thisCamera.UpdateQuakeCamera(out q, out shakeY);
+			thisCamera.UpdateQuakeCamera(ref q, ref shakeY);
 		}
 		if (m_MakeMap.BossCamera <= 0f)
 		{

@@ -614,11 +614,11 @@ public class cBoss023Behaviour : cBossBehaviour
 		// This uses the same dodge scoring rule as the spark ring, with the pillar cool distance.
 		if (m_DistanceMin > ATK_B_COOL)
 		{
-			m_MakeMap.incNiceDodgeCount(isNice: false, isBonus: false);
+			m_MakeMap.incNiceDodgeCount(isCool: false, isGimmick: false);
 		}
 		else if (m_DistanceMin > 0f)
 		{
-			m_MakeMap.incNiceDodgeCount(isNice: true, isBonus: false);
+			m_MakeMap.incNiceDodgeCount(isCool: true, isGimmick: false);
 		}
 	}
 
@@ -716,7 +716,7 @@ public class cBoss023Behaviour : cBossBehaviour
 				tbl[4] = (int)(ATK_NA_SERVANT_DISCHARGE_SCALE * 10f);
 				tbl[5] = (int)(ATK_NA_SERVANT_DISCHARGE_TIME * 100f);
 				// Lane X is shifted by 2 and scaled by 10, so m_X 0 is passed as 20.
-				GameObject gameObject = cChaseEnemy.EntryEnemy(m_MakeMap.transform, ATK_NA_SERVANT_KIND, (int)((m_X + 2f) * 10f), inFlag: false, 0, tbl);
+				GameObject gameObject = cChaseEnemy.EntryEnemy(m_MakeMap.transform, ATK_NA_SERVANT_KIND, (int)((m_X + 2f) * 10f), group: false, 0, tbl);
 				if (gameObject == null)
 				{
 					cChaseEnemy = null;
@@ -919,11 +919,11 @@ public class cBoss023Behaviour : cBossBehaviour
 		// nothing is counted.
 		if (m_DistanceMin > ATK_NB_COOL)
 		{
-			m_MakeMap.incNiceDodgeCount(isNice: false, isBonus: false);
+			m_MakeMap.incNiceDodgeCount(isCool: false, isGimmick: false);
 		}
 		else if (m_DistanceMin > 0f)
 		{
-			m_MakeMap.incNiceDodgeCount(isNice: true, isBonus: false);
+			m_MakeMap.incNiceDodgeCount(isCool: true, isGimmick: false);
 		}
 	}
 

@@ -124,7 +124,7 @@ public class cBoss031Behaviour : cBossBehaviour {
 	{
 		long now_value = 0;
 		// ExecDamage1st reports the hp left; zero means this hit kills the boss.
-		long rtn = ExecDamage1st(damageValue,out now_value);
+		long rtn = ExecDamage1st(damageValue,ref now_value);
 		m_MakeMap.raceView.SetEnemyHp
 				(cBattleParam.instance.enemy.hp,cBattleParam.instance.enemy.hpMax);
 		if( damageValue > 0 )

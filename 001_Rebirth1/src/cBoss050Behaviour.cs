@@ -155,7 +155,7 @@ public class cBoss050Behaviour : cBossBehaviour
 	{
 		long damage = 0;
 		// Refreshes the HP bar before branching so death and heal both show the new value.
-		long nHitPoint = ExecDamage1st(damageValue, out damage);
+		long nHitPoint = ExecDamage1st(damageValue, ref damage);
 		m_MakeMap.raceView.SetEnemyHp(cBattleParam.instance.enemy.hp, cBattleParam.instance.enemy.hpMax);
 		if (damageValue <= 0)
 		{	// ダメージ無し

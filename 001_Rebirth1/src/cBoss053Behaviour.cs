@@ -698,8 +698,8 @@ public class cBoss053Behaviour : cBossBehaviour {
 
 		// Both camera timers count down here. When BossCamera runs out, the normal stand camera is
 		// restored and this callback removes itself.
-		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera );
-		m_MakeMap.QuakeCamera = m_MakeMap.DecreaseTime( m_MakeMap.QuakeCamera );
+		m_MakeMap.BossCamera = m_MakeMap.DecreaseTime( m_MakeMap.BossCamera, 1.0f );
+		m_MakeMap.QuakeCamera = m_MakeMap.DecreaseTime( m_MakeMap.QuakeCamera, 1.0f );
 
 		Vector3 preRotate = new Vector3(-25.0f*m_MakeMap.ChasePlayer.SteerInputOld, -90.0f, cha.CameraPitchOld );
 		Vector3 pos = cha.m_CameraBasePos;

@@ -742,7 +742,7 @@ public class cBoss065Behaviour : cBossBehaviour
 			// プレイヤー状態異常付与
 			if (m_MakeMap.DamageCameraCount > 0.0f)
 			{
-				float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_A_SLIP_RATE, (GameEnum.Element.ELEMENT_FIRE));
+				float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_A_SLIP_RATE, (GameEnum.Element.Fire));
 				// The roll uses 0..100, so a rate of 100 or more always applies the burn.
 				float rndRate = UnityEngine.Random.Range(0.0f, 100.0f);
 				if (rndRate < hitRate)
@@ -755,7 +755,7 @@ public class cBoss065Behaviour : cBossBehaviour
 					cChasePlayer.SetIllInterval(1, ATK_A_SLIP_INTERVAL);
 
 					//状態異常ダメージ
-					float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_A_SLIP_DAMAGE, GameEnum.Element.ELEMENT_FIRE);
+					float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_A_SLIP_DAMAGE, GameEnum.Element.Fire);
 					cChasePlayer.SetIllDamage(1, damage);
 				}
 			}
@@ -1162,7 +1162,7 @@ public class cBoss065Behaviour : cBossBehaviour
 				// プレイヤー状態異常付与
 				if (m_MakeMap.DamageCameraCount > 0.0f)
 				{
-					float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_C_SLIP_RATE, (GameEnum.Element.ELEMENT_FIRE));
+					float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_C_SLIP_RATE, (GameEnum.Element.Fire));
 					float rndRate = UnityEngine.Random.Range(0.0f, 100.0f);
 					if (rndRate < hitRate)
 					{
@@ -1174,7 +1174,7 @@ public class cBoss065Behaviour : cBossBehaviour
 						cChasePlayer.SetIllInterval(1, ATK_C_SLIP_INTERVAL);
 
 						//状態異常ダメージ
-						float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_C_SLIP_DAMAGE, GameEnum.Element.ELEMENT_FIRE);
+						float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_C_SLIP_DAMAGE, GameEnum.Element.Fire);
 						cChasePlayer.SetIllDamage(1, damage);
 					}
 				}
@@ -1771,7 +1771,7 @@ public class cBoss065Behaviour : cBossBehaviour
 					// プレイヤー状態異常付与
 					if (m_MakeMap.DamageCameraCount > 0.0f)
 					{
-						float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_D_SLIP_RATE, (GameEnum.Element.ELEMENT_FIRE));
+						float hitRate = cChaseAttackInfo.GetPlayerIllRate(ATK_D_SLIP_RATE, (GameEnum.Element.Fire));
 						float rndRate = UnityEngine.Random.Range(0.0f, 100.0f);
 						if (rndRate < hitRate)
 						{
@@ -1783,7 +1783,7 @@ public class cBoss065Behaviour : cBossBehaviour
 							cChasePlayer.SetIllInterval(1, ATK_D_SLIP_INTERVAL);
 
 							//状態異常ダメージ
-							float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_D_SLIP_DAMAGE, GameEnum.Element.ELEMENT_FIRE);
+							float	damage	= cChaseAttackInfo.GetPlayerIllDamage((long)ATK_D_SLIP_DAMAGE, GameEnum.Element.Fire);
 							cChasePlayer.SetIllDamage(1, damage);
 						}
 					}

@@ -541,7 +541,7 @@ public class cBossBehaviour : MonoBehaviour
 		}
 	}
 
-	protected IEnumerator ActionMoveZ(float z, float time)
+	protected IEnumerator ActionMoveZ(float z, float time = 1.0f)
 	{
 		yield return StartCoroutine(ActionMove(false, 0, z, time, true));
 	}

@@ -1855,7 +1855,7 @@ public class cChasePlayer : MonoBehaviour {
 	{
 		cPlayer01Behaviour behaviour = GetPlayerBehavior();
 		// A different collision layer is used during jump start.
-		m_PlayerCollision2D.layer = behaviour.IsJumpStart() ? (int)eCollisionLayer.PlayerT : (int)eCollisionLayer.Player;
+		m_PlayerCollision2D.layer = behaviour.IsJumpStart() ? cMakeMap.LAYER_HIT2D_1 : cMakeMap.LAYER_HIT2D_0;
 		
 		m_MakeMap.ReduceTime(ref m_AfterJumpCount, 1.0f);
 		
@@ -2379,7 +2379,7 @@ public class cChasePlayer : MonoBehaviour {
 						cChaseCollision[] claArr = obj.GetComponentsInChildren<cChaseCollision>();
 						bool pHit = false;
 						foreach (cChaseCollision cla in claArr) {
-							if (cla.gameObject.layer != (int)eCollisionLayer.Attack) {
+							if (cla.gameObject.layer != cMakeMap.LAYER_HIT_FENCE) {
 								continue;
 							}
 							

@@ -18,6 +18,23 @@ public class NetworkTests : IClassFixture<GameServer>
 		public void onLoginProgress(float progress) { }
 	}
 
+	class Create : CreateCharacterListener.IEventListener
+	{
+		public bool Done;
+		public int Failed = -1;
+		public void onCreateCharacter(CreateCharacterResponse response) { Done = true; }
+		public void onCreateCharacterFailed(int errorCode) { Failed = errorCode; }
+		public void onCreateCharacterProgress(float progress) { }
+	}
+
+	class Rename : ChangeNameListener.IEventListener
+	{
+		public bool Done;
+		public int Failed = -1;
+		public void onChangeName(ChangeNameResponse response) { Done = true; }
+		public void onChangeNameFailed(int errorCode) { Failed = errorCode; }
+	}
+
 	void Resident()
 	{
 		Game.Reset(server.Url);
@@ -45,5 +62,35 @@ public class NetworkTests : IClassFixture<GameServer>
 		RequestHelper.login(login, false);
 		Assert.True(Game.StepUntil(() => login.Response != null || login.Failed >= 0));
 		Assert.Equal((int)ErrorCode.Error_Network_Connection_Failed, login.Failed);
+	}
+
+	[Fact]
+	public void ACreatedCharacterLogsInWithItsName()
+	{
+		Resident();
+		var login = new Login();
+		RequestHelper.login(login, false);
+		Assert.True(Game.StepUntil(() => login.Response != null));
+		var create = new Create();
+		RequestHelper.createCharacter(create, "Rider");
+		Assert.True(Game.StepUntil(() => create.Done || create.Failed >= 0));
+		Assert.Equal(-1, create.Failed);
+
+		var again = new Login();
+		RequestHelper.login(again, false);
+		Assert.True(Game.StepUntil(() => again.Response != null));
+		Assert.Equal(LoginResponse.UserState.Unstarted_Tutorial, again.Response.State);
+		Assert.Equal("Rider", gv.Instance.My.Name);
+	}
+
+	[Fact]
+	public void AStaleSessionIsRefused()
+	{
+		Resident();
+		gv.Instance.SessionId = "stale";
+		var rename = new Rename();
+		RequestHelper.changeName(rename, "Other");
+		Assert.True(Game.StepUntil(() => rename.Done || rename.Failed >= 0));
+		Assert.Equal(ErrorCode.Error_Session_Time_Out, rename.Failed);
 	}
 }

@@ -108,7 +108,8 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return "PC"; } }
         public static string deviceName { get { return System.Environment.MachineName; } }
-        public static string deviceUniqueIdentifier { get { return "0000000000000000"; } }
+        // one device per data folder
+        public static string deviceUniqueIdentifier { get { return System.Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(System.IO.Path.GetFullPath(EngineHost.Data())))).Substring(0, 16); } }
         public static DeviceType deviceType { get { return DeviceType.Desktop; } }
         public static string operatingSystem { get { return System.Environment.OSVersion.ToString(); } }
         public static string processorType { get { return "x86_64"; } }

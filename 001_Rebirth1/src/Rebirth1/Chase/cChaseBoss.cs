@@ -115,7 +115,7 @@ public class cChaseBoss : cChaseEnemy
 			m_MakeMap.SetCollisionLayer(m_Object, ~0, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
 
 			// エネミー専用コリジョンレイヤー
-			m_MakeMap.SetModelLayer(m_Object, cChaseCollider.eMask.ENEMY );
+			m_MakeMap.SetModelLayer(m_Object, cMakeMap.LAYER_MDL_ENEMY );
 
 			
 			m_ObjControl = null;

@@ -83,7 +83,7 @@ namespace Rebirth1.Chase
 												) as GameObject;
 			// Starts on the effect layer so it cannot hit the player while rising; it moves to the
 			// enemy layer at LIFE_LIMIT1A.
-			m_MakeMap.SetCollisionLayer( m_Object, cChaseCollision.eLayer.GAME_ENEMY_EFECT, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
+			m_MakeMap.SetCollisionLayer( m_Object, 0, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
 			m_Object.transform.parent	= parent;
 
 			m_X					= v1.x;
@@ -173,7 +173,7 @@ namespace Rebirth1.Chase
 					}
 					// Comparing the old and new times makes the shock spawn on exactly one frame.
 					if( bb < LIFE_LIMIT1A && m_time1 >= LIFE_LIMIT1A ){
-						m_MakeMap.SetCollisionLayer( m_Object, cChaseCollision.eLayer.GAME_ENEMY, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
+						m_MakeMap.SetCollisionLayer( m_Object, cMakeMap.LAYER_HIT_FENCE, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
 						cChaseBullet0613	ccbb	= new cChaseBullet0613( m_MakeMap.gameObject );
 						if( ccbb != null ){
 							GameObject	cc	= ccbb.EntryDirect( m_MakeMap.gameObject.transform, m_X, m_Y, m_Z );

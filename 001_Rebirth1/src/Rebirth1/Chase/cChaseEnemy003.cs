@@ -8,10 +8,11 @@ namespace Rebirth1.Chase
         private enum eEAI { EAI_NONE, EAI_FALL, EAI_DEAD, EAI_KILL, EAI_01_APPEAR, EAI_01_RUN, EAI_01_DECELE1, EAI_01_DECELE2, EAI_01_DECELE3, EAI_02_APPEAR, EAI_02_RUN, EAI_02_DECELE1, EAI_02_PAUSE1, EAI_02_DECELE3 };
         private enum eACID { SE_STANDBY, SE_RUN_LOOP, SE_SWORD_HIT }
 
-        public const string EFFPATH = cChaseMain.CHASE_AB_RESOURCES_ROOT + "Effect/Enemy/NormalEnemy/ne001_001/";
+        public const string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/NormalEnemy/ne001_001/";
 
         private const float LOCKON_POS_Z = 15.0f;
         private const float POS_Z_LIMIT = -10.0f;
+        private float m_Se1Wait;
 
         string BODY_ROOT = "en_001_003_body";
 
@@ -240,9 +241,9 @@ namespace Rebirth1.Chase
             // Damage is ignored once dead, so a second hit cannot repeat the death sequence.
             if (m_State == cChaseEnemy.eAIState.AI_STATE_DEAD) { return; }
             if (damageValue <= 0) { }
-            else if (m_Hp <= 0)
+            else if (m_CurrentHP <= 0)
             {
-                m_Hp = 0;
+                m_CurrentHP = 0;
                 if (flag == 0) { cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT], false); }
                 m_State = cChaseEnemy.eAIState.AI_STATE_DEAD;
                 m_Eai = cChaseEnemy003.eEAI.EAI_DEAD;
@@ -295,7 +296,7 @@ namespace Rebirth1.Chase
             SetDead(cChaseEnemy.eCauseOfDeath.HIT_TO_FENCE);
             DestroyLockOn();
             // HP is cleared after SetDead, so anything SetDead triggers still sees the old value.
-            m_Hp = 0;
+            m_CurrentHP = 0;
         }
         /// <summary>
         /// Ｙ方向の速度を valY まで徐々に下げる
@@ -414,7 +415,7 @@ namespace Rebirth1.Chase
                                 m_RunSePlayer = cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_RUN_LOOP], true);
                             }
                             m_Running = true;
-                            if (m_LockOn != null) { SetVisibleLockOn(true); }
+                            if (m_LockOnObj != null) { SetVisibleLockOn(true); }
                         }
                     }
                     CheckDead();
@@ -493,7 +494,7 @@ namespace Rebirth1.Chase
                                 m_RunSePlayer = cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_RUN_LOOP], true);
                             }
                             m_Running = true;
-                            if (m_LockOn != null) { m_LockOn.SendMessage("SetVisible", true); }
+                            if (m_LockOnObj != null) { m_LockOnObj.SendMessage("SetVisible", true); }
                         }
                     }
                     CheckDead();

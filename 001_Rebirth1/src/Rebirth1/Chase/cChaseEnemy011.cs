@@ -12,7 +12,7 @@ namespace Rebirth1.Chase
 			/// Folder that holds this enemy's effects. The prefabs loaded in preload use their own
 			/// full paths instead.
 			/// </summary>
-			public const string EFFPATH = cResDefine.PATH_ASSETBUNDLE + cResDefine.PATH_CHASE + cResDefine.PATH_EFFECT + "Enemy/NormalEnemy/" + "ne004_001/";
+			public const string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/NormalEnemy/" + "ne004_001/";
 
 			public enum eEAI
 			{
@@ -80,10 +80,10 @@ namespace Rebirth1.Chase
 				// The bullet and behaviour classes load together with this class so that unload
 				// can release all three as one set.
 				if (!m_Loaded) {
-					string path = cResDefine.PATH_ASSETBUNDLE + cResDefine.PATH_CHASE;
-					m_Enemy11Org = cResources.Load(path + cResDefine.PATH_ENEMY + "enemy011.prefab") as GameObject;
-					m_HitEffect02Org = cResources.Load(path + cResDefine.PATH_EFFECT + "Enemy/Boss/Common000/Hit/Eff_KnockHit_Demo_00.prefab") as GameObject;
-					m_OutEffect00Org = cResources.Load(path + cResDefine.PATH_EFFECT + "Enemy/Boss/Common000/Eff_Fade_00/Eff_AnimalEnemyFadeOut_M_00.prefab") as GameObject;
+					string path = "Assets/ABResources/Chase/";
+					m_Enemy11Org = cResources.Load(path + "Enemy/enemy011.prefab") as GameObject;
+					m_HitEffect02Org = cResources.Load(path + "Effect/Enemy/Boss/Common000/Hit/Eff_KnockHit_Demo_00.prefab") as GameObject;
+					m_OutEffect00Org = cResources.Load(path + "Effect/Enemy/Boss/Common000/Eff_Fade_00/Eff_AnimalEnemyFadeOut_M_00.prefab") as GameObject;
 					
 					cChaseBulletE0111.preload();
 					mbChaseEnemy011.preload();

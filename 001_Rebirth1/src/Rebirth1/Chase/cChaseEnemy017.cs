@@ -25,6 +25,7 @@ namespace Rebirth1.Chase
         private const int TURN_MASK = 100;
 
         public eEAI m_Eai;
+        private float m_DeadWaitLimit;
 
         #region AttackEffect
 

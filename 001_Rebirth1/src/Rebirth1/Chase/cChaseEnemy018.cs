@@ -62,6 +62,8 @@ namespace Rebirth1.Chase
         // private
         //
         private eEAI m_Eai;
+        private float m_TargetX;
+        private float m_SeDelay;
         private string ATK_TURN_END;
         private string BODY_ROOT = "mdl_all";
 
@@ -387,9 +389,9 @@ namespace Rebirth1.Chase
             if (damageValue <= 0)
             {
             }
-            else if (m_Hp <= 0)
+            else if (m_CurrentHP <= 0)
             {
-                m_Hp = 0;
+                m_CurrentHP = 0;
                 if (flag == 0)
                 {
                     cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT]);
@@ -453,7 +455,7 @@ namespace Rebirth1.Chase
             m_Eai = eEAI.EAI_DEAD;
             SetDead(eCauseOfDeath.HIT_TO_FENCE);
             DestroyLockOn();
-            m_Hp = 0;
+            m_CurrentHP = 0;
 
         }
 
@@ -556,7 +558,7 @@ namespace Rebirth1.Chase
                 CheckSe1(delta, (int)eACID.SE_DRILL_LOOP);
                 if (m_Z >= ATK01_POS_ZA)
                 {
-                    if (m_TargetPos != null && !m_LockOnVis)
+                    if (m_LockOnObj != null && !m_LockOnVis)
                     {
                         m_LockOnVis = true;
                         SetVisibleLockOn(m_LockOnVis);
@@ -627,7 +629,7 @@ namespace Rebirth1.Chase
                 CheckSe1(delta, (int)eACID.SE_TYPHOON_LOOP);
                 if (m_Z >= ATK02_POS_ZA)
                 {
-                    if (m_TargetPos != null && !m_LockOnVis)
+                    if (m_LockOnObj != null && !m_LockOnVis)
                     {
                         m_LockOnVis = true;
                         SetVisibleLockOn(m_LockOnVis);
@@ -688,7 +690,7 @@ namespace Rebirth1.Chase
                 m_Move2D.SetDirectionY(ATK03_MOVE_SPD1);
                 if (m_Z >= ATK03_POS_ZA)
                 {
-                    if (m_TargetPos != null && !m_LockOnVis)
+                    if (m_LockOnObj != null && !m_LockOnVis)
                     {
                         m_LockOnVis = true;
                         SetVisibleLockOn(m_LockOnVis);

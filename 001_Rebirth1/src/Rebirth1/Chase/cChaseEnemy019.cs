@@ -25,6 +25,8 @@ public class cChaseEnemy019 : cChaseEnemy
 	};
 	
 	private eEAI		m_Eai;
+	private float		ATX;
+	private float		ATSE;
 	
 	private string		BODY_ROOT = "mdl_all";
 	public const string	EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/NormalEnemy/ne006_001/";
@@ -271,11 +273,11 @@ public class cChaseEnemy019 : cChaseEnemy
 		}
 		if(damageValue > 0)
 		{
-			// m_HitPoint is checked before base.ExecDamage runs, so the death test sees the value
+			// m_CurrentHP is checked before base.ExecDamage runs, so the death test sees the value
 			// left by earlier damage. A flag of 0 means the hit sound is played here.
-			if(m_HitPoint <= 0)
+			if(m_CurrentHP <= 0)
 			{
-				m_HitPoint = 0;
+				m_CurrentHP = 0;
 				if(flag == 0) {
 					cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT],false,false);// 020507-02
 				}
@@ -337,7 +339,7 @@ public class cChaseEnemy019 : cChaseEnemy
 		DestroyLockOn();	// 020506-01
 		// The hit points are zeroed after SetDead so later damage goes straight to the dead state
 		// path.
-		m_HitPoint			= 0;			// 020506-01
+		m_CurrentHP			= 0;			// 020506-01
 	}
 	// SE_1再生チェック
 	private void	CheckSe1(float deltaTime,int id)
@@ -435,7 +437,7 @@ public class cChaseEnemy019 : cChaseEnemy
 		case eEAI.EAI_01_ACCEL1:
 			CheckSe1(deltaTime,(int)eACID.SE_DRILL_LOOP);
 			if(m_Z >= ATK01_POS_ZA
-			&& m_LockOn
+			&& m_LockOnObj
 			&&!m_LockOnVis) {
 				m_LockOnVis		= true;
 				SetVisibleLockOn(m_LockOnVis);
@@ -496,7 +498,7 @@ public class cChaseEnemy019 : cChaseEnemy
 		case eEAI.EAI_02_ACCEL1:
 			CheckSe1(deltaTime,(int)eACID.SE_TYPHOON_LOOP);
 			if(m_Z >= ATK02_POS_ZA
-			&& m_LockOn
+			&& m_LockOnObj
 			&&!m_LockOnVis) {
 				m_LockOnVis		= true;
 				SetVisibleLockOn(m_LockOnVis);
@@ -555,7 +557,7 @@ public class cChaseEnemy019 : cChaseEnemy
 		case eEAI.EAI_03_ACCEL1:
 			m_Move2D.SetDirectionY(ATK03_MOVE_SPD1);
 			if(m_Z >= ATK03_POS_ZA
-			&& m_LockOn
+			&& m_LockOnObj
 			&&!m_LockOnVis) {
 				m_LockOnVis		= true;
 				SetVisibleLockOn(m_LockOnVis);

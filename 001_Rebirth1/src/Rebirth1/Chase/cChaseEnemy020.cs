@@ -172,13 +172,13 @@ namespace Rebirth1.Chase
 				// The collider works in 2D map units: lane index times lane size on x, depth times
 				// the Y scale on y.
 				m_Collision2D.transform.position = new Vector3(m_X * m_MakeMap.GetLaneSize(), m_Z * m_MakeMap.GetCollision2DScaleY(), 0.0f);	
-				m_Collision2D.layer = (int) eChaseTagLayer.LAYER_ENEMY;
+				m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 
 				SetupAlphaShader("dummy", BODY_ROOT);
 
 				m_MakeMap.SetCollisionLayer(m_Object, -1,
 					RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
-				m_MakeMap.SetModelLayer(m_Object, (int)eChaseTagLayer.LAYER_ENEMY_BODY);
+				m_MakeMap.SetModelLayer(m_Object, cMakeMap.LAYER_MDL_ENEMY);
 
 				GetObjControl();
 

@@ -110,7 +110,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 				m_Object.transform.parent = parent;
 				m_State			= eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
-				m_MakeMap.SetModelLayer( m_Object, (int)cChaseDef.eGameLayer.BATTLE_EX );
+				m_MakeMap.SetModelLayer( m_Object, cMakeMap.LAYER_MDL_ENEMY );
 				GetObjControl();
 				m_Z = POS_Z_LIMIT;
 			break;
@@ -123,7 +123,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 				m_Object.transform.parent = parent;
 				m_State			= eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
-				m_MakeMap.SetModelLayer( m_Object, (int)cChaseDef.eGameLayer.BATTLE_EX );
+				m_MakeMap.SetModelLayer( m_Object, cMakeMap.LAYER_MDL_ENEMY );
 				GetObjControl();
 				m_Z = POS_Z_LIMIT;
 			break;
@@ -136,7 +136,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 				m_Object.transform.parent = parent;
 				m_State			= eAIState.AI_STATE_APPEAR;
 				m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
-				m_MakeMap.SetModelLayer( m_Object, (int)cChaseDef.eGameLayer.BATTLE_EX );
+				m_MakeMap.SetModelLayer( m_Object, cMakeMap.LAYER_MDL_ENEMY );
 				GetObjControl();
 				m_Z = POS_Z_LIMIT;
 			break;
@@ -152,7 +152,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 				m_Z 			= ATTACK_D_APPEAR_POS;
 				m_side			= m_X;
 				m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
-				m_MakeMap.SetModelLayer( m_Object, (int)cChaseDef.eGameLayer.BATTLE_EX );
+				m_MakeMap.SetModelLayer( m_Object, cMakeMap.LAYER_MDL_ENEMY );
 				GetObjControl();
 			break;
 		}
@@ -174,7 +174,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 			m_Xadd = m_X>0f?-0.5f:0.5f;
 
 			m_Collision2D.transform.position	= new Vector3( m_X*m_MakeMap.GetLaneSize(), m_Z*m_MakeMap.GetCollision2DScaleY(), 0f );
-			m_Collision2D.layer = (int)cChaseDef.eGameLayer.TARGET_EX;
+			m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 
 			SetupAlphaShader( "dummy", BODY_ROOT );
 
@@ -511,7 +511,7 @@ public class cChaseEnemy021 : cChaseEnemy {
 								col2.enabled = true;
 							}
 							cc.gameObject.name = "bomb";
-							cc.gameObject.layer = (int)cChaseDef.eGameLayer.ENEMY_ATTACK;
+							cc.gameObject.layer = cMakeMap.LAYER_HIT_FENCE;
 						}
 						SetCollision2D( false );
 						m_State		= eAIState.AI02D_STATE_ATTACK1;

@@ -354,13 +354,13 @@ namespace Rebirth1.Chase
 			// Collider and layer
 			m_Collision2D.transform.position = new Vector3( this.m_X * m_MakeMap.GetLaneSize(), this.m_Z * m_MakeMap.GetCollision2DScaleY(), 0f );
 			// The 2D collider is placed at the lane position scaled into collision space.
-			m_Collision2D.layer = (int)cMap.eLayerIndex.COLLISION_2D_ALLY7;
+			m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 
 			// Do alpha shader
 			SetupAlphaShader("dummy", BODY_ROOT);
 
 			m_MakeMap.SetCollisionLayer( m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous );
-			m_MakeMap.SetModelLayer( m_Object, (int)cMap.eLayerIndex.BG_OBJECT_AND_MODEL );
+			m_MakeMap.SetModelLayer( m_Object, cMakeMap.LAYER_MDL_ENEMY );
 
 			// Get object control
 			m_ObjControl = null;
@@ -485,7 +485,7 @@ namespace Rebirth1.Chase
 				foreach (cChaseCollision collision in chaseCollisions) {
 
 					// Only for attack vertexes
-					if (collision.gameObject.layer == (int)cMap.eLayerIndex.COLLISION_3D_ATTACK) {
+					if (collision.gameObject.layer == cMakeMap.LAYER_HIT_FENCE) {
 						BoxCollider col = collision.gameObject.GetComponent<BoxCollider>();
 
 						if ((bool)col) {

@@ -313,7 +313,7 @@ namespace Rebirth1.Chase
 			// The 2D collision position is the model position scaled by lane size and by the
 			// collision Y scale, and it must be set before the layer and shaders are set up.
 			m_Collision2D.transform.position = new Vector3( m_X*m_MakeMap.GetLaneSize(), m_Z*m_MakeMap.GetCollision2DScaleY(), 0.0f );
-			m_Collision2D.layer = (int)cChaseDefine.eLayer.PVE;
+			m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 
 			// フェード用シェーダーを生成
 			SetupAlphaShader("dummy", BODY_ROOT );
@@ -422,7 +422,7 @@ namespace Rebirth1.Chase
 				var components = m_Object.GetComponentsInChildren<cChaseCollision>();
 				foreach(var component in components)
 				{
-					if ( component.gameObject.layer == (int)cChaseDefine.eLayer.FRIEND ) {
+					if ( component.gameObject.layer == cMakeMap.LAYER_HIT_FENCE ) {
 						BoxCollider cmpBXC = component.gameObject.GetComponent<BoxCollider>();
 						if (cmpBXC) { cmpBXC.enabled = false; }
 					}

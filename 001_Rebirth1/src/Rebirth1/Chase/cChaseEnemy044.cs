@@ -11,9 +11,9 @@ namespace Rebirth1.Chase {
 	/// </summary>
 	public class cChaseEnemy044 : cChaseEnemy {
 
-		public const string EFFPATH = cChaseEffect.ASSETS_PATH + "Enemy/NormalEnemy/ne010_001/";
+		public const string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/NormalEnemy/ne010_001/";
 		//共通FX
-		public const string COMPATH = cChaseEffect.ASSETS_PATH + "Enemy/Boss/Common000/";
+		public const string COMPATH = "Assets/ABResources/Chase/Effect/Enemy/Boss/Common000/";
 
 		private mbChaseEnemy044 m_Beh;
 		// static.
@@ -47,7 +47,7 @@ namespace Rebirth1.Chase {
 		public static void preload(){
 			if(!m_Loaded){
 				//モデルロード&システムにアタッチ
-				string path = cChaseManager.ASSETS_PATH;
+				string path = "Assets/ABResources/Chase/";
 				
 				m_EnemyOrg = cResources.Load(path + "Enemy/enemy044.prefab") as GameObject;
 				m_HitEffect02Org = cResources.Load(COMPATH + "Hit/Eff_KnockHit_Demo_00.prefab") as GameObject;

@@ -11,7 +11,7 @@ namespace Rebirth1.Chase {
 	/// </summary>
 	public class cChaseEnemy046 : cChaseEnemy {
 
-		public const string EFFPATH = cChaseEffect.ASSETS_PATH + "Enemy/NormalEnemy/ne011_002/";
+		public const string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/NormalEnemy/ne011_002/";
 		
 		private mbChaseEnemy046 m_Beh;
 		// static.
@@ -40,7 +40,7 @@ namespace Rebirth1.Chase {
 		public static void preload(){
 			if(!m_Loaded){
 				//モデルロード&システムにアタッチ
-				string path = cChaseManager.ASSETS_PATH;
+				string path = "Assets/ABResources/Chase/";
 				
 				m_EnemyOrg = cResources.Load(path + "Enemy/enemy046.prefab") as GameObject;
 				m_HitEffect02Org = cResources.Load(path + "Effect/Enemy/Boss/Common000/Hit/Eff_KnockHit_Demo_00.prefab") as GameObject;

@@ -237,11 +237,11 @@ namespace Rebirth1.Chase
 				// Map coordinates are scaled into 2D collision space; UpdateA divides by the same
 				// factors to read them back.
 				m_Collision2D.transform.position = new UnityEngine.Vector3( m_X * m_MakeMap.GetLaneSize(), m_Z * m_MakeMap.GetCollision2DScaleY(), 0 );
-				m_Collision2D.layer = (int)cLayer.LAYER.D2RUN_MODEL;
+				m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 				SetupAlphaShader( "dummy", m_Beh.BODY_ROOT );	// ルート名をずらして表示しない
 
 				m_MakeMap.SetCollisionLayer( m_Object, -1, UnityEngine.RigidbodyInterpolation.Interpolate, UnityEngine.CollisionDetectionMode.Continuous );
-				m_MakeMap.SetModelLayer( m_Object,  (int)cLayer.LAYER.D3RUN_MODEL );
+				m_MakeMap.SetModelLayer( m_Object,  cMakeMap.LAYER_MDL_ENEMY );
 
 				GetObjControl();     // スクリプト参照
 

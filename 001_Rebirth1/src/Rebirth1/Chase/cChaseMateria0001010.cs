@@ -273,7 +273,7 @@ public class cChaseMateria0001010 : cChaseEnemy {
 				{
 					// The bomb is placed on the first child on the ENEMY layer; with none, nothing
 					// is attached.
-					if( tf.gameObject.layer == (int)cCharacter.eLayer.ENEMY )
+					if( tf.gameObject.layer == cMakeMap.LAYER_HIT_ENEMY )
 					{
 						me = tf;
 						break;

@@ -35,7 +35,7 @@ namespace Rebirth1.Sys
 		/// <summary>
 		/// 文字列からテキストオブジェクトを生成する
 		/// </summary>
-		public GameObject GenerateObj(string text, eOriginIs originIs)
+		public GameObject GenerateObj(string text, eOriginIs originIs = eOriginIs.CENTER)
 		{
 			if(text == null)	{	return null;	}
 			if(m_ren == null)	{	return null;	}
@@ -132,7 +132,7 @@ namespace Rebirth1.Sys
 		public static void Remove() {
 			s_default = null;
 		}
-		public static GameObject Generate(string text, eOriginIs originIs)	{
+		public static GameObject Generate(string text, eOriginIs originIs = eOriginIs.CENTER)	{
 			if(s_default != null) {
 				return s_default.GenerateObj(text, originIs);
 			}

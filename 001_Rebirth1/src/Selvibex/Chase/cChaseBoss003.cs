@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Rebirth1.Sys;
 
 /// <summary>
 /// 追いかけOBJメイン処理クラス
