@@ -90,7 +90,7 @@ public static class MenuHelper
 		return getIconBgSpriteName(itemType, rarity, rarityToBackground(rarity));
 	}
 
-	/// <summary>Gil and gems use their own background; everything else the one the server gave.</summary>
+	/// <summary>Gil and gems use their own background; another item the one given, or its rarity's normal one when given zero.</summary>
 	public static string getIconBgSpriteName(GameEnum.Item itemType, GameEnum.Rarity rarity, GameEnum.IconBackground background)
 	{
 		if (itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal) {

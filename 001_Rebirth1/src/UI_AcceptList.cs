@@ -210,13 +210,13 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 	{
 		switch (errorCode) {
 			//自分側がフレンド上限
-			case ErrorCode.ErrorCode_189:
+			case ErrorCode.Error_Friend_Count_Limit:
 				// When this player's own friend list is full, the shop dialog opens instead of an
 				// error so the limit can be raised.
 				extendFriend();
 				break;
 			//相手側がフレンド上限
-			case ErrorCode.ErrorCode_190:
+			case ErrorCode.Error_Receiver_Friend_Count_Limit:
 				UniqueComponent<MessageBox>.Instance.open("Error", Localization.Localize("Message_CanNotAccept_OtherUserFriendListFull"), MessageBox.Kind.Ok, null);
 				break;
 			//承認・拒否リクエストは削除されているため処理できません   Error 14
@@ -224,27 +224,27 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 				UniqueComponent<MessageBox>.Instance.open("Error", Localization.Localize("Error_Friend_Request_Already_Canceled"), MessageBox.Kind.Ok, null);
 				break;
 			//すでにリクエストは登録されています  Error 15
-			case ErrorCode.ErrorCode_15:
+			case ErrorCode.Error_Friend_Request_Already_Registed:
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Localize("Error_Friend_Request_Already_Registed"), MessageBox.Kind.Ok, null);
 				break;
 			//フレンドリクエストの登録に失敗しました   Error 16
-			case ErrorCode.ErrorCode_16:
+			case ErrorCode.Error_Friend_Request_Regist_Failed:
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Localize("Error_Friend_Request_Regist_Failed"), MessageBox.Kind.Ok, null);
 				break;
 			//フレンドリクエストのステータス変更に失敗しました   Error 17
-			case ErrorCode.ErrorCode_17:
+			case ErrorCode.Error_Friend_Request_Status_Change_Failed:
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Localize("Error_Friend_Request_Status_Change_Failed"), MessageBox.Kind.Ok, null);
 				break;
 			//すでにリクエストを受け取っています  Error 18 
-			case ErrorCode.ErrorCode_18:
+			case ErrorCode.Error_Friend_Request_Already_Received:
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Localize("Error_Friend_Request_Already_Received"), MessageBox.Kind.Ok, null);
 				break;
 			//すでにリクエストを送信しています  Error 19
-			case ErrorCode.ErrorCode_19:
+			case ErrorCode.Error_Friend_Request_Already_Send:
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Localize("Error_Friend_Request_Already_Send"), MessageBox.Kind.Ok, null);
 				break;
 			//フレンドリクエストが存在しない   Error 20
-			case ErrorCode.ErrorCode_20:
+			case ErrorCode.Error_Friend_Request_Failed:
 				UniqueComponent<MessageBox>.Instance.open("Error", Localization.Localize("Error_Friend_Request_Not_Exist"), MessageBox.Kind.Ok, null);
 				break;
 			default:
@@ -279,7 +279,7 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 	{
 		switch(errorCode){
 			//Error code 13	フレンドリクエストが存在しない
-			case ErrorCode.ErrorCode_13:
+			case ErrorCode.Error_Friend_Request_Not_Exist:
 				UniqueComponent<MessageBox>.Instance.open( "Failed", Localization.Localize("Error_Friend_Request_Not_Exist"), MessageBox.Kind.Ok,null );
 				break;
 			

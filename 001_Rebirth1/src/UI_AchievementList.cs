@@ -198,11 +198,11 @@ public class UI_AchievementList : MenuContents, ReceiveAchievementListener.IEven
 		
 		switch (errorCode) {
 		//未達成ミッション Error 216
-		case ErrorCode.ErrorCode_216:
+		case ErrorCode.Error_Achievement_Not_Yet_Achieved:
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Achievement_Not_Yet_Achieved"), MessageBox.Kind.Ok, null);
 			break;
 			//受け取り済 Error 217
-		case ErrorCode.ErrorCode_217:
+		case ErrorCode.Error_Achievement_Arleady_Receipt:
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Achievement_Arleady_Receipt"), MessageBox.Kind.Ok, null);
 			break;
 			//ミッションポイントが上限値を超えている
@@ -285,7 +285,7 @@ public class UI_AchievementList : MenuContents, ReceiveAchievementListener.IEven
 		Logger.error ("===call onReceiveAchievementAllFailed===");
 		
 		switch (errorCode) {
-		case ErrorCode.ErrorCode_241:
+		case ErrorCode.Error_Achievement_Not_Exist:
 			//未達成対象が存在しない Error 241
 			UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Achievement_Not_Exist"), MessageBox.Kind.Ok, null);
 			break;
@@ -296,7 +296,7 @@ public class UI_AchievementList : MenuContents, ReceiveAchievementListener.IEven
 			break;
 
 		//石が上限Error(gem = Crystal)
-		case ErrorCode.ErrorCode_237:
+		case ErrorCode.Error_Over_Gem_Limit:
 			UniqueComponent<MessageBox>.Instance.open("Error_Message", Localization.Localize("Error_Over_Gem_Limit"), MessageBox.Kind.Ok, null);
 			break;
 		default:

@@ -1860,15 +1860,15 @@ public class cBoss061Behaviour : cBossBehaviour
 		foreach (var cr1 in crs) {
 			cr1.m_xEnabled = b1;
 		}
-		// The move loop sound runs while the signal is hidden and stops when it shows. It only
+		// The move loop sound runs while the body is underground and stops when it is up. It only
 		// toggles on a change, so the sound is not restarted every frame.
-		if (m_LastIsUp != m_isSignalVisible) {
-			if (m_isSignalVisible) {
+		if (m_LastIsUp != b1) {
+			if (b1) {
 				StopAudio(SE_MOVE_LOOP);
 			} else {
 				PlayAudio(SE_MOVE_LOOP, null);
 			}
-			m_LastIsUp = m_isSignalVisible;
+			m_LastIsUp = b1;
 		}
 
 		bool cond = false;

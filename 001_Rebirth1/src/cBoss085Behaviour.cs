@@ -1324,10 +1324,10 @@ public class cBoss085Behaviour : cBossBehaviour
                 float rndRate = Random.Range(0f, 100f);
                 if (rndRate < hitRate) 
                 {
-                    cChasePlayer.SetIllTime(cChasePlayer.eIll.WATER , ATK_D_SLIP_TIME); 
-                    cChasePlayer.SetIllInterval(cChasePlayer.eIll.WATER , ATK_D_SLIP_INTERVAL); 
+                    cChasePlayer.SetIllTime(mbChaseIll.SD_WATER , ATK_D_SLIP_TIME); 
+                    cChasePlayer.SetIllInterval(mbChaseIll.SD_WATER , ATK_D_SLIP_INTERVAL); 
                     float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK_D_SLIP_DAMAGE, GameEnum.Element.Water); 
-                    cChasePlayer.SetIllDamage(cChasePlayer.eIll.WATER, damage); 
+                    cChasePlayer.SetIllDamage(mbChaseIll.SD_WATER, damage); 
                 }
             }
             
@@ -1799,10 +1799,10 @@ public class cBoss085Behaviour : cBossBehaviour
 					float rndRate = Random.Range(0f, 100f);
 					if (rndRate < hitRate) 
 					{
-						cChasePlayer.SetIllTime(cChasePlayer.eIll.WATER , ATK_F_SLIP_TIME); 
-						cChasePlayer.SetIllInterval(cChasePlayer.eIll.WATER , ATK_F_SLIP_INTERVAL); 
+						cChasePlayer.SetIllTime(mbChaseIll.SD_WATER , ATK_F_SLIP_TIME); 
+						cChasePlayer.SetIllInterval(mbChaseIll.SD_WATER , ATK_F_SLIP_INTERVAL); 
 						float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK_F_SLIP_DAMAGE, GameEnum.Element.Water); 
-						cChasePlayer.SetIllDamage(cChasePlayer.eIll.WATER, damage); 
+						cChasePlayer.SetIllDamage(mbChaseIll.SD_WATER, damage); 
 					}
 				}
 				if ( m_MakeMap.DamageCameraCount > 0 || m_MakeMap.BarrierWaitCount > 0 )

@@ -182,8 +182,6 @@ public class cBossBehaviour : MonoBehaviour
 		// ステージパラメータ
 		float border = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_BORDER_LINE);
 		if (border > 0) BOSS_BORDER_LINE = border;
-		float maxDistance = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_MAX_DISTANCE);
-		if (maxDistance > 0) m_VisibilityOutRange = maxDistance;
 		if (m_MakeMap.ChasePlayer != null) {
 			DefaultSpeed = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_SPEED) * 0.01f * m_MakeMap.ChasePlayer.Camera2DispSpeed;
 		}

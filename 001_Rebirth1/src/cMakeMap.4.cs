@@ -6,14 +6,6 @@ using Rebirth1.Duel;
 using Rebirth1.Chase;
 
 public partial class cMakeMap : MonoBehaviour {
-	float m_MinSpeed = 0;
-	float m_MaxSpeed = 0;
-	float m_RateSpeed = 0;
-	
-	public static cFloorInfo[][][] m_FloorInfo = null;
-	float m_DuelBossDistanceStep;
-	public static bool m_EnemyGoal;
-	static GameObject m_RootCamera;
 
 	static void FloorSetup(bool[] useTable) {
 		Logger.info("========== FloorSetup A " + m_MapPath);

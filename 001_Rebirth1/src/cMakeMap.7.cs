@@ -142,7 +142,6 @@ public partial class cMakeMap  // static
 	/// <summary>
 	/// Static, so the entry reservation outlives this object and reaches the next chase scene.
 	/// </summary>
-	static eChaseEntry s_EntryReservation;
 	static public eChaseEntry EntryReservation {
         get { return s_EntryReservation; }
         set {
@@ -274,7 +273,6 @@ public partial class cMakeMap
 		PlayActionGuideActionIEbusy = false;
 
     }
-    private bool PlayActionGuideActionIEbusy = false;
     public void PlayActionGuideAction()
     {
         if (PlayActionGuideActionIEbusy == false)

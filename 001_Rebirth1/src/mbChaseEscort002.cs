@@ -29,6 +29,10 @@ public class mbChaseEscort002 : cBossBehaviour
     public float ATK_A_POS_Z = 55f;
     public float ATK_B_POS_Z = 55f;
 
+    //エネルギー
+    public int ENERGY_PARTICLE = 4;
+    public float ENERGY_NUM = 4f;
+
     private static bool m_Loaded = false;
 
     private Vector3[] bulletPos = new Vector3[]

@@ -136,11 +136,11 @@ namespace Rebirth1.Chase
                         Rigidbody[] bodys = m_Object.GetComponentsInChildren<Rigidbody>();
 						foreach (Rigidbody body in bodys)
 						{
-							body.interpolation = (RigidbodyInterpolation)INTERPOLATE;
-							body.collisionDetectionMode = (CollisionDetectionMode)COLLISION;
+							body.interpolation = RigidbodyInterpolation.Interpolate;
+							body.collisionDetectionMode = CollisionDetectionMode.Continuous;
 						}
 
-						m_MakeMap.SetCollisionLayer(m_Object, -1, (RigidbodyInterpolation)INTERPOLATE, (CollisionDetectionMode)COLLISION);
+						m_MakeMap.SetCollisionLayer(m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
 						m_MakeMap.SetModelLayer(m_Object, 16);	// エフェクトレイヤー
 
 						// Reset so that GetObjControl looks up this instance's control; it is

@@ -53,7 +53,7 @@ namespace Rebirth1.Chase {
 
 			GetObjControl();
 
-			m_State = AI_STATE_APPEAR;
+			m_State = eAIState.AI_STATE_APPEAR;
 
 			return m_Object;
 		}
@@ -66,8 +66,8 @@ namespace Rebirth1.Chase {
 			float dt = Time.deltaTime;
 			
 			switch ( m_State ){
-			case AI_STATE_APPEAR:
-				m_State = AI_STATE_ACCEL1;
+			case eAIState.AI_STATE_APPEAR:
+				m_State = eAIState.AI_STATE_ACCEL1;
 				m_AddX = 0;
 				m_AddZ = -1;
 				// The names are swapped on purpose: "sin" holds cos(angle) and "cos" holds
@@ -83,7 +83,7 @@ namespace Rebirth1.Chase {
 
 				break;
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				m_X += m_AddX*BULLET_SCALE_X*dt;
 				// Y falls at BULLET_SCALE_X units per second; at 5 units/s a ring starting at
 				// y=5.8 reaches LAND_Y after 1 second and then stays there.
@@ -100,7 +100,7 @@ namespace Rebirth1.Chase {
 						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
-						m_State = AI_STATE_NONE;
+						m_State = eAIState.AI_STATE_NONE;
 					} else if ( m_X < -3 || m_X > 3 ){
 						m_Object.SetActive(false);
 					}

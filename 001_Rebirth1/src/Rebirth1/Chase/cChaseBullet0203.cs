@@ -77,7 +77,7 @@ namespace Rebirth1.Chase {
 					m_StandObj = child.gameObject;
 				}
 			}
-			m_State = AI_STATE_APPEAR;
+			m_State = eAIState.AI_STATE_APPEAR;
 
 			// Solves for k so that Y(r)=a(r+k)^2+TOP_Y equals y at r=0 and 0 at r=1. The root in
 			// [-1,0] puts the apex inside the flight. This needs y>0, because quadA is a divisor.
@@ -108,8 +108,8 @@ namespace Rebirth1.Chase {
 			float dt = Time.deltaTime;
 
 			switch ( m_State ){
-			case AI_STATE_APPEAR:
-				m_State = AI_STATE_ACCEL1;
+			case eAIState.AI_STATE_APPEAR:
+				m_State = eAIState.AI_STATE_ACCEL1;
 				m_AddX = 0;
 				m_AddZ = -m_BulletScale;
 				if ( m_StandObj != null ){
@@ -137,7 +137,7 @@ namespace Rebirth1.Chase {
 				m_Z += m_AddZ*dt;
 				break;
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				float curTime = m_time1;
 				m_time1 += dt;
 				Vector3 p2 = GetPos(m_time1/m_LifeSpan);
@@ -161,10 +161,10 @@ namespace Rebirth1.Chase {
 					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
-					m_State = AI_STATE_NONE;
+					m_State = eAIState.AI_STATE_NONE;
 				}
 				break;
-			case AI_STATE_ACCEL2:
+			case eAIState.AI_STATE_ACCEL2:
 				break;
 			}
 		}

@@ -67,7 +67,7 @@ namespace Rebirth1.Chase {
 
 			GetObjControl();
 
-			m_State = AI_STATE_APPEAR;
+			m_State = eAIState.AI_STATE_APPEAR;
 
 			return m_Object;
 		}
@@ -77,20 +77,20 @@ namespace Rebirth1.Chase {
 			float dt = Time.deltaTime;
 
 			switch ( m_State ){
-			case AI_STATE_APPEAR:
-				m_State = AI_STATE_ACCEL1;
+			case eAIState.AI_STATE_APPEAR:
+				m_State = eAIState.AI_STATE_ACCEL1;
 				m_AddX = 0;
 				m_AddZ = BULLET_SPEED;
 				break;
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				// At -90 units/s the fire travels across the whole area in a fraction of a second.
 				m_Z += m_AddZ*dt;
 				if ( m_Z < WALL_LIMIT_Z ){
 					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
-					m_State = AI_STATE_NONE;
+					m_State = eAIState.AI_STATE_NONE;
 				}
 				break;
 			}

@@ -79,7 +79,7 @@ namespace Rebirth1.Chase {
 
 			GetObjControl();
 			avs = LIFE_LIMIT;
-			m_State = AI_STATE_ACCEL1;
+			m_State = eAIState.AI_STATE_ACCEL1;
 			m_Beh = (cBoss021Behaviour)m_MakeMap.GetBossBehaviour();
 			return m_Object;
 		}
@@ -90,7 +90,7 @@ namespace Rebirth1.Chase {
 			bool match = false;
 			switch ( m_State ){
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				float LaneSize = m_MakeMap.GetLaneSize();
 				float PointSize = 0.3f;
 				float nx = m_X*LaneSize;
@@ -175,13 +175,13 @@ namespace Rebirth1.Chase {
 					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
-					m_State = AI_STATE_NONE;
+					m_State = eAIState.AI_STATE_NONE;
 				}
 				if ( m_time1 >= LIFE_LIMIT ){
 					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
-					m_State = AI_STATE_NONE;
+					m_State = eAIState.AI_STATE_NONE;
 					DestroyLockOn();
 				}
 				break;

@@ -39,7 +39,7 @@ namespace Rebirth1.Chase {
 
 			GetObjControl();
 
-			m_State = AI_STATE_APPEAR;
+			m_State = eAIState.AI_STATE_APPEAR;
 
 			return m_Object;
 		}
@@ -50,12 +50,12 @@ namespace Rebirth1.Chase {
 
 			switch ( m_State ){
 			// The timer starts on the first update rather than at spawn.
-			case AI_STATE_APPEAR:
-				m_State = AI_STATE_ACCEL1;
+			case eAIState.AI_STATE_APPEAR:
+				m_State = eAIState.AI_STATE_ACCEL1;
 				avs = LIFE_SPAN;
 				break;
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				if ( avs > 0 ){
 					avs -= dt;
 					if ( avs < 0 ){
@@ -63,7 +63,7 @@ namespace Rebirth1.Chase {
 						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
-						m_State = AI_STATE_NONE;
+						m_State = eAIState.AI_STATE_NONE;
 					}
 				}
 				break;

@@ -62,7 +62,7 @@ namespace Rebirth1.Chase {
 			m_Pyramid[1].SetActive(false);
 			m_Pyramid[2].SetActive(false);
 
-			m_State = AI_STATE_APPEAR;
+			m_State = eAIState.AI_STATE_APPEAR;
 			return m_Object;
 		}
 
@@ -75,11 +75,11 @@ namespace Rebirth1.Chase {
 			m_Y = m_MakeMap.GetPlayerY()-0.8f;
 			m_Z = m_MakeMap.GetPlayerZ();
 			switch ( m_State ){
-			case AI_STATE_APPEAR:
+			case eAIState.AI_STATE_APPEAR:
 				if ( avs > 0 ){
 					avs -= dt;
 					if ( avs < 0 ){
-						m_State = AI_STATE_ACCEL1;
+						m_State = eAIState.AI_STATE_ACCEL1;
 						avs = LOOP_TIME;
 						m_Pyramid[0].SetActive(false);
 						m_Pyramid[1].SetActive(true);
@@ -87,18 +87,18 @@ namespace Rebirth1.Chase {
 				}
 				break;
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				if ( avs > 0 ){
 					avs -= dt;
 					if ( avs < 0 ){
-						m_State = AI_STATE_ACCEL2;
+						m_State = eAIState.AI_STATE_ACCEL2;
 						avs = END_TIME;
 						m_Pyramid[1].SetActive(false);
 						m_Pyramid[2].SetActive(true);
 					}
 				}
 				break;
-			case AI_STATE_ACCEL2:
+			case eAIState.AI_STATE_ACCEL2:
 				if ( avs > 0 ){
 					avs -= dt;
 					if ( avs < 0 ){
@@ -106,7 +106,7 @@ namespace Rebirth1.Chase {
 						UnityEngine.Object.Destroy(m_Object);
 						m_Object = null;
 						m_ObjControl = null;
-						m_State = AI_STATE_NONE;
+						m_State = eAIState.AI_STATE_NONE;
 					}
 				}
 				break;

@@ -76,7 +76,7 @@ namespace Rebirth1.Chase {
 			m_AddX = (tx-m_X)/avs;
 			m_AddZ = (tz-m_Z)/avs;
 
-			m_State = AI_STATE_ACCEL1;
+			m_State = eAIState.AI_STATE_ACCEL1;
 
 			m_time1 = 0;
 			return m_Object;
@@ -92,7 +92,7 @@ namespace Rebirth1.Chase {
 
 			switch ( m_State ){
 
-			case AI_STATE_ACCEL1:
+			case eAIState.AI_STATE_ACCEL1:
 				float curTime = m_time1;
 				m_time1 += dt;
 
@@ -121,7 +121,7 @@ namespace Rebirth1.Chase {
 					UnityEngine.Object.Destroy(m_Object);
 					m_Object = null;
 					m_ObjControl = null;
-					m_State = AI_STATE_NONE;
+					m_State = eAIState.AI_STATE_NONE;
 				}
 
 				break;

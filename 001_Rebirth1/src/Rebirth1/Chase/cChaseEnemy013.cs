@@ -31,6 +31,7 @@ namespace Rebirth1.Chase
 		private		Quaternion		m_Quat2					= default(Quaternion);
 		private		float			m_interTimeMax			= 0.0f;
 		private		float			m_interTime				= 0.0f;
+		private		float			m_wait_time				= 0.0f;
 		private		float			m_Drop					= 0.0f;
 
 		// モデルのボーン名.

@@ -208,10 +208,15 @@ namespace Rebirth1.GM
 			return Duel.cMateriaDB.getName( m_ID );
 		}
 		
+		// GameEnum.Rarity (None, N, Np, R, Rp, ...) mapped by meaning onto Duel.eRarity.
+		private static readonly Duel.eRarity[] s_rarity = {
+			Duel.eRarity.Normal, Duel.eRarity.Normal, Duel.eRarity.NormalPlus, Duel.eRarity.Rare, Duel.eRarity.RarePlus,
+			Duel.eRarity.SRare, Duel.eRarity.SRarePlus, Duel.eRarity.SSRare, Duel.eRarity.SSRarePlus };
+
 		public Duel.eRarity getRarity()
 		{
 			if( m_materia != null ){
-				return (Duel.eRarity)m_materia.Rarity;
+				return s_rarity[(int)m_materia.Rarity];
 			}
 			return (Duel.eRarity)Duel.cMateriaDB.getRarity( m_ID );
 		}

@@ -18,6 +18,19 @@ namespace Rebirth1.Map
 		Max
 	}
 
+	public enum eLocation
+	{
+		None = 0,
+		URBAN,
+		CAMYON,
+		ICE,
+		WUTAI,
+		DESERT,
+		SNOW,
+		FOREST,
+		GOLDSAUCER,
+	}
+
 	public enum eMapCondition
 	{
 		None = 0,

@@ -1,0 +1,44 @@
+using UnityEngine;
+using Rebirth1.Sys;
+using Rebirth1.Common;
+
+namespace Rebirth1.Duel
+{
+    /// <summary>
+    /// A bar of three atlas sprites: left and right caps at their own width, the centre filling
+    /// the rest. A height of 0 keeps the sprites' own height; a non-zero flag tiles the centre
+    /// instead of stretching it. The eHorizontalBar forms use the chase duel atlas sprites named
+    /// after the type with 1, 2, 3 for left, centre and right.
+    /// </summary>
+    public class cHorizontalBar
+    {
+        public static GameObject createHorizontalBar(eHorizontalBar type, float width, float height, eOriginIs originIs, int flag = 0)
+        {
+            string name = type.ToString();
+            return createHorizontalBar(cChaseDuelAtlas.instance, name + "1", name + "2", name + "3", width, height, originIs, flag);
+        }
+
+        public static GameObject createHorizontalBar(cAtlasManager atlas, string left, string center, string right, float width, float height, eOriginIs originIs, int flag)
+        {
+            if (height == 0)
+            {
+                height = atlas.GetTexHei(center);
+            }
+            float left_w = atlas.GetTexWid(left);
+            float right_w = atlas.GetTexWid(right);
+            float center_w = Mathf.Max(0, width - left_w - right_w);
+            // Every part is laid out from the bar's own left-top, then shifted to the requested origin.
+            float x = cMisc.GetLeft(width, originIs);
+            float y = cMisc.GetTop(height, originIs);
+
+            GameObject root = new GameObject("HorizontalBar");
+            GameObject l = atlas.GenerateObj(left, new Vector3(x, y, 0), eOriginIs.LEFT_TOP, left_w, height);
+            GameObject c = atlas.GenerateObj(center, new Vector3(x + left_w, y, 0), eOriginIs.LEFT_TOP, center_w, height, flag != 0);
+            GameObject r = atlas.GenerateObj(right, new Vector3(x + left_w + center_w, y, 0), eOriginIs.LEFT_TOP, right_w, height);
+            l.transform.parent = root.transform;
+            c.transform.parent = root.transform;
+            r.transform.parent = root.transform;
+            return root;
+        }
+    }
+}
