@@ -132,7 +132,7 @@ public partial class DirectionCreateBike : MonoBehaviour {
 	 */
 	private void setData( CreateWeaponResponse response ) {
 		// Both overloads pass an item kind, asset name and rarity into the three-argument setData.
-		this.setData( GameEnum.Item.W, response.DecomposeWeaopn.AssetName, response.DecomposeWeaopn.Rarity );
+		this.setData( GameEnum.Item.Weapon, response.DecomposeWeaopn.AssetName, response.DecomposeWeaopn.Rarity );
 	}
 
 	/**
@@ -142,7 +142,7 @@ public partial class DirectionCreateBike : MonoBehaviour {
 	 */
 	private void setData( CreateBikeResponse response ) {
 		// The asset name and rarity come from newBike in the response.
-		this.setData( GameEnum.Item.B, response.newBike.AssetName, response.newBike.Rarity );
+		this.setData( GameEnum.Item.Bike, response.newBike.AssetName, response.newBike.Rarity );
 	}
 	
 	/**

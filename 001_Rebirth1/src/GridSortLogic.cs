@@ -477,19 +477,19 @@ public class MaterialGrid : GridBase
 		// Each category keeps only its matching UseType. Any other MaterialFilter value hides
 		// nothing.
 		case MaterialFilterType.General:
-			if (lhw.MaterialData.UseType != ItemUseType.iutGeneral)
+			if (lhw.MaterialData.UseType != ItemUseType.MaterialGeneral)
 			{
 				result = true;
 			}
 			break;
 		case MaterialFilterType.Weapon:
-			if (lhw.MaterialData.UseType != ItemUseType.iutWeapon)
+			if (lhw.MaterialData.UseType != ItemUseType.MaterialWeapon)
 			{
 				result = true;
 			}
 			break;
 		case MaterialFilterType.Bike:
-			if (lhw.MaterialData.UseType != ItemUseType.iutEngine)
+			if (lhw.MaterialData.UseType != ItemUseType.MaterialBike)
 			{
 				result = true;
 			}

@@ -278,6 +278,16 @@ public class IconMessageBox : UniqueComponent<IconMessageBox>
     this.rarity.spriteName = MenuHelper.getRaritySpriteName( rarity );
   }
 
+  public void setIconInfo( bool isEnableEquip, bool isEnableProtect, bool isEnableNew, bool isEnablePreset )
+  {
+    // The equip mark shows for the equipped item or a preset; the preset look applies only when
+    // it is a preset but not the equipped one.
+    this.isEquip.SetActive( isEnableEquip || isEnablePreset );
+    MenuHelper.setPresetEquip( this.isEquip, !isEnableEquip && isEnablePreset );
+    this.isProtect.SetActive( isEnableProtect );
+    this.isNew.SetActive( isEnableNew );
+  }
+
   public void setTopMessage( string message )
   {
     if( this.topMessage != null )

@@ -70,16 +70,16 @@ public class LoginBonus : UniqueComponent<LoginBonus> {
 	
 	private void playTitleSe()
 	{
-		Sys.cSe.PlayOneShot(this.seClipStartDirection);
+		Rebirth1.Sys.cSe.PlayOneShot(this.seClipStartDirection);
 		// Voice index 0 plays only when IntervalDays is 7 or more. Otherwise a clip is picked from
 		// index 1 up, so voiceClips needs at least two entries.
 		int index = gv.Instance.MyLoginInterval.IntervalDays >= 7 ? 0 : NGUITools.RandomRange(1, this.voiceClips.Length - 1);
-		Sys.cVoice.Play(this.voiceClips[index]);
+		Rebirth1.Sys.cVoice.Play(this.voiceClips[index]);
 	}
 	
 	private void playListSe()
 	{
-		Sys.cSe.PlayOneShot(this.seClipStartBonusList);
+		Rebirth1.Sys.cSe.PlayOneShot(this.seClipStartBonusList);
 	}
 	
 	public void open(CompleteCallback callback = null)

@@ -31,7 +31,7 @@ public class RaidEventMessageBox : UniqueComponent<RaidEventMessageBox>, GetEven
 	public void open(CompleteCallback callback = null) {
 		this.Callback = callback;
 		//EXPレイドタイプの処理実行
-		RequestHelper.getEventInfoListByMissionCategory(this, GameEnum.MissionCategory.LIMITATION);
+		RequestHelper.getEventInfoListByMissionCategory(this, GameEnum.MissionCategory.Raid);
 	}
 
 	//レイドEXPタイプ開催時の処理を行う

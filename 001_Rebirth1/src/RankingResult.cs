@@ -88,7 +88,7 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 		if (gv.Instance.RankingEventData.MyRanking != 0) {
             this.activate();
 			this.fadeSprite.SetActive(true);
-			RequestHelper.getEventInfoListByMissionCategory(this, GameEnum.MissionCategory.RANKING);
+			RequestHelper.getEventInfoListByMissionCategory(this, GameEnum.MissionCategory.Event);
 		} else {
 			gv.Instance.IsResultAnnouncement = false;
 			if (this.Callback != null) {

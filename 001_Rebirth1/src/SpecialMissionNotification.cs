@@ -328,7 +328,7 @@ public class SpecialMissionNotification : UniqueComponent<SpecialMissionNotifica
         // メニューの初期化
         UniqueComponent<GlobalMenuController>.Instance.resetStatus();
         // ゲリラ選択データ
-        UniqueComponent<gv>.Instance.SelectMissionCategory = GameEnum.MissionCategory.SPECIAL_MISSION;
+        UniqueComponent<gv>.Instance.SelectMissionCategory = GameEnum.MissionCategory.Event;
         // Set before the menu switch, because both branches read this selection.
         UniqueComponent<gv>.Instance.SelectDailyMissionChapterData = SelectChapter;
 

@@ -305,7 +305,7 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 
 	private void extendFriend()
 	{
-		UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.Gasoline, delegate(ShopMessageBox.Selected selected) {
+		UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendFriend, delegate(ShopMessageBox.Selected selected) {
 			if (selected == ShopMessageBox.Selected.Ok) {
 				// After a purchase the custom box is refreshed so it shows the new data.
 				customBoxParent.GetComponent<UI_CustomBox>().setCustomData();

@@ -170,7 +170,7 @@ public class UI_BikeItem : ListItemBase, BikeGrid.IBike, UnlockBikeGrid.IUnlockB
 			Logger.info ("Bike Asset: " + bike.AssetName);
 			BikeData = bike;
 			AssetBundleHelper.Instance.loadIcon (icon, BikeData);
-			iconBg.spriteName = MenuHelper.getIconBgSpriteName (Consts.Item.TYPE_BIKE, BikeData.Rarity);
+			iconBg.spriteName = MenuHelper.getIconBgSpriteName (GameEnum.Item.Bike, BikeData.Rarity);
 			name.text = Localization.Get (BikeData.Name);
 			newObject.gameObject.SetActive (BikeData.IsNew);
 			equipObject.gameObject.SetActive (BikeData.Id == gv.Instance.My.EquipBikeId||gv.Instance.My.isPresetBike(BikeData.Id));

@@ -33,7 +33,7 @@ public class UI_BikeOverLimitMaterialItem : MyMonoBehaviour
 
 	private void setData(Bike baseBike)
 	{
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName(Consts.Item.TYPE_BIKE, baseBike.Rarity);
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, baseBike.Rarity);
 		AssetBundleHelper.Instance.loadIcon(icon, baseBike);
 		// Equip, protect and new badges are always hidden on a material icon, whatever the bike's
 		// own state.

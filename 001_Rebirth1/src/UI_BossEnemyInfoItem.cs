@@ -108,10 +108,10 @@ public class UI_BossEnemyInfoItem : MonoBehaviour {
 			string attributeName = string.Empty;
 			// Any attribute value not listed here leaves the name empty, so its slot stays dimmed.
 			switch( boss.ElementAttribute[ i ] ) {
-				case ElementAttribute.WEAK:			attributeName = Localization.Get( "UI_EnemyInfoItem_WeakAttribute" );			break;
-				case ElementAttribute.STRONG:		attributeName = Localization.Get( "UI_EnemyInfoItem_StringAttribute" );			break;
-				case ElementAttribute.INVALID:		attributeName = Localization.Get( "UI_EnemyInfoItem_InvalidAttribute" );		break;
-				case ElementAttribute.ABSORPTION:	attributeName = Localization.Get( "UI_EnemyInfoItem_AbsorptionAttribute" );	break;
+				case ElementAttribute.Weak:			attributeName = Localization.Get( "UI_EnemyInfoItem_WeakAttribute" );			break;
+				case ElementAttribute.Strong:		attributeName = Localization.Get( "UI_EnemyInfoItem_StringAttribute" );			break;
+				case ElementAttribute.Invalid:		attributeName = Localization.Get( "UI_EnemyInfoItem_InvalidAttribute" );		break;
+				case ElementAttribute.Absorption:	attributeName = Localization.Get( "UI_EnemyInfoItem_AbsorptionAttribute" );	break;
 			}
 
 			if( !string.IsNullOrEmpty( attributeName ) ) {

@@ -260,7 +260,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
 
   private void tutorialRequest()
   {
-    RequestHelper.updateTutorialProgressRequest(this, GameEnum.TutorialType.new_tutorial);
+    RequestHelper.updateTutorialProgressRequest(this, GameEnum.TutorialType.Custom);
   }
 
   /// <summary>

@@ -31,7 +31,7 @@ public class UI_ClearCondition : MyMonoBehaviour
 		    case GameEnum.MissionConditionType.Enemy:		        
 		        NGUIUtils.setText(script.ClearCondition, string.Format(Localization.Localize("Message_ClearConditionType_Enemy"), Localization.Get(condition.TargetName), condition.NeedValue));
 		        // Enemy and Boss conditions load their icon from the condition's assets, while
-		        // Escort and Distance use fixed atlas sprites.
+		        // Escort and ClearTime use fixed atlas sprites.
 		        AssetBundleHelper.Instance.loadIcon(script.Icon, condition);
 		        break;
 		    case GameEnum.MissionConditionType.Boss:		        
@@ -42,7 +42,7 @@ public class UI_ClearCondition : MyMonoBehaviour
 		        NGUIUtils.setText(script.ClearCondition, string.Format(Localization.Localize("Message_ClearConditionType_Escort"), Localization.Get(condition.TargetName)));
 		        script.Icon.GetComponent<UISprite>().spriteName = "icon_EscortMission";
 		        break;
-		    case GameEnum.MissionConditionType.Distance:		        
+		    case GameEnum.MissionConditionType.ClearTime:		        
 		        NGUIUtils.setText(script.ClearCondition, string.Format(Localization.Localize("Message_ClearConditionType_ClearTime"), condition.NeedValue));
 		        script.Icon.GetComponent<UISprite>().spriteName = "icon_DeliveryMission";
 		        break;

@@ -1,6 +1,7 @@
 using Rebirth1.Model;
 using UnityEngine;
 using System.Collections.Generic;
+using UnityLibs;
 
 public class UI_CreateBikeSortWindow : MyMonoBehaviour
 {

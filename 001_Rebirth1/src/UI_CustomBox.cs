@@ -143,11 +143,11 @@ public class UI_CustomBox : MyMonoBehaviour
 						break;
 						
 				case CustomType.Material:
-						openShopMessageBox (GameEnum.Shop.ExtendMaterialBox);
+						openShopMessageBox (GameEnum.Shop.ExtendMaterial);
 						break;
 						
 				case CustomType.Friend:
-						openShopMessageBox (GameEnum.Shop.Friendship);
+						openShopMessageBox (GameEnum.Shop.ExtendFriend);
 						break;
 						
 				default:

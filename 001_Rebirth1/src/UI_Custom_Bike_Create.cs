@@ -149,7 +149,7 @@ public class UI_Custom_Bike_Create : MenuContents, GetItemListener.IEventListene
 	{
 		// Asks the server for the success chance of this design; onPreComposition then fills in
 		// the percentage and starts the fade-in.
-		RequestHelper.preComposition(this, SelectedBikeData.Id, GameEnum.CustomCategory.UNLOCK_BIKE, GameEnum.CustomExecuteType.CREATE_BIKE);
+		RequestHelper.preComposition(this, SelectedBikeData.Id, GameEnum.CustomCategory.Bike, GameEnum.CustomExecuteType.Create);
 	}
 
 	/// <summary>

@@ -136,7 +136,7 @@ public class UI_Custom_Bike_Decomposition : MenuContents, GetItemListener.IEvent
 	private void preComposition()
 	{
 		// Same request as on the build screen, but for an owned bike being decomposed.
-		RequestHelper.preComposition(this, SelectedBikeData.Id, GameEnum.CustomCategory.ALREADY_BIKE, GameEnum.CustomExecuteType.BIKE_DECOMPOSITION);
+		RequestHelper.preComposition(this, SelectedBikeData.Id, GameEnum.CustomCategory.Bike, GameEnum.CustomExecuteType.Decomposition);
 	}
 
 	/// <summary>

@@ -241,7 +241,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 		RequestHelper.preComposition((Rebirth1.Network.PreCompositionListener.IEventListener)this,
 		                             this.BikeData.Id,
 		                             GameEnum.CustomCategory.Weapon,
-		                             GameEnum.CustomExecuteType.MakoCompose,
+		                             GameEnum.CustomExecuteType.MakoComposition,
 		                             paramJson);
 	}
 
@@ -330,7 +330,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 		}
 		else
 		{
-			var isMakoStoneCrumb = (GameEnum.MakoCatalystType)UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.MakostoneCrumb;
+			var isMakoStoneCrumb = (GameEnum.MakoCatalystType)UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.MakoStoneCrumb;
 			this.materialTitle.text = Localization.Get(isMakoStoneCrumb ? "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_MakoStoneCrumb"
 			                                           : "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_Materia_MakoStone");
 			AssetBundleHelper.Instance.loadIcon(this.materialIcon, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone);

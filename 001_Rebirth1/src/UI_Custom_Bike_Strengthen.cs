@@ -165,7 +165,7 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 			// request is made.
 			this.IsDispNowLoading = true;
 
-			RequestHelper.preComposition(this, this.BikeData.Id, GameEnum.CustomCategory.Bike, GameEnum.CustomExecuteType.STRENGTHEN, option);
+			RequestHelper.preComposition(this, this.BikeData.Id, GameEnum.CustomCategory.Bike, GameEnum.CustomExecuteType.Strengthen, option);
 		}
 		else
 		{

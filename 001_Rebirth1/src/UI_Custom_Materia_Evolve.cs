@@ -436,7 +436,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
         }
         // レア度から背景画像を取得
         NGUIUtils.setSprite(initialWindowTicketIconBackgrounds[(int)TicketKind.MateriaEvoutionTicket],
-            MenuHelper.getIconBgSpriteName(GameEnum.Item.MaterialItem,
+            MenuHelper.getIconBgSpriteName(GameEnum.Item.Material,
             gv.Instance.MateriaEvolveTicketRarity, gv.Instance.MateriaEvolveTicketIconBackground));
 
         initialWindowTicketRarities[(int)TicketKind.MateriaEvoutionTicket].spriteName =

@@ -115,8 +115,8 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     void preComposition()
     {
         RequestHelper.preComposition(this, UniqueComponent<gv>.Instance.CustomSelectedMateria.Id,
-                GameEnum.CustomCategory.STRENGTHEN,
-                GameEnum.CustomExecuteType.CHANGE,
+                GameEnum.CustomCategory.Materia,
+                GameEnum.CustomExecuteType.Strengthen,
                 Addition);
     }
 

@@ -78,7 +78,7 @@ public class UI_Custom_Material_WayOfTaken : MenuContents,
 	private void setMaterialStatus ()
 	{
 		AssetBundleHelper.Instance.loadIcon (icon, SelectedMaterial);
-		NGUIUtils.setSprite (iconBackground, MenuHelper.getIconBgSpriteName (GameEnum.Item.WeaponMaterial, SelectedMaterial.Rarity, SelectedMaterial.IconBackground));
+		NGUIUtils.setSprite (iconBackground, MenuHelper.getIconBgSpriteName (GameEnum.Item.Material, SelectedMaterial.Rarity, SelectedMaterial.IconBackground));
 		rarity.spriteName = MenuHelper.getRaritySpriteName (SelectedMaterial.Rarity);
 		name.text = Localization.Get (SelectedMaterial.Name.ToString ());
 		type.text = MenuHelper.getEnumString (SelectedMaterial.UseType);

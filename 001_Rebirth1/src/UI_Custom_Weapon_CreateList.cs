@@ -153,7 +153,7 @@ public class UI_Custom_Weapon_CreateList : MenuContents, GetUnlockWeaponListList
         // アイテム生成
         foreach (var weapon in list)
         {
-            var item = UI_WeaponItem.create(this.parent, this.gameObject, weapon, "onCreate_Item", "onClick_SelectUnlockWeapon", UI_WeaponItem.DispType.AttackPower, true);
+            var item = UI_WeaponItem.create(this.parent, this.gameObject, weapon, "onCreate_Item", "onClick_SelectUnlockWeapon", UI_WeaponItem.DispType.TotalAttackPower, true);
             // Each row shows the value of the current sort key.
             item.setDispType(this.Grid.SortInfoData.Type1);
         }

@@ -163,7 +163,7 @@ public class UI_Custom_Weapon_Decomposition : MenuContents, GetItemListener.IEve
     /// </summary>
     private void preComposition()
     {
-        RequestHelper.preComposition(this, this.DecomposeWeapon.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.Decompose);
+        RequestHelper.preComposition(this, this.DecomposeWeapon.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.Decomposition);
     }
 
     void Update()

@@ -265,7 +265,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
         // The answer comes back in onPreComposition or onPreCompositionFailed. The screen fades in
         // only after success, so nothing is shown before the server has sent the element and
         // parameters.
-        RequestHelper.preComposition(this, WeaponData.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.Mako, material);
+        RequestHelper.preComposition(this, WeaponData.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.MakoComposition, material);
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
         // 魔晄石
         else
 		{
-            bool isCrumb = UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.Crumb;
+            bool isCrumb = UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.MakoStoneCrumb;
 			materialTitle.text = Localization.Get(isCrumb ? "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_MakoStoneCrumb" : "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_Materia_MakoStone");
 			AssetBundleHelper.Instance.loadIcon(materialIcon, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone);
 			NGUIUtils.setSprite(materialIconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.Rarity, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.IconBackground));

@@ -179,7 +179,7 @@ public class UI_Custom_Weapon_OverLimitWeaponMaterial : MenuContents,
             //過剰限界突破+マコ精錬使用
             makoMessageBox.open(Localization.Get("Message_UI_OverLimitWeaponMaterialItem_MoreOverLimit_MakoComposition"), (UI_WeaponMakoMessageBox.Selected selected) =>
             {
-                if (selected == UI_WeaponMakoMessageBox.Selected.Composition)
+                if (selected == UI_WeaponMakoMessageBox.Selected.Yes)
                 {
                     finalConfirm(weapon);
                 }
@@ -190,7 +190,7 @@ public class UI_Custom_Weapon_OverLimitWeaponMaterial : MenuContents,
             //マコ精錬使用
             makoMessageBox.open(Localization.Get("Message_UI_OverLimitWeaponMaterialItem_MakoComposition"), (UI_WeaponMakoMessageBox.Selected selected) =>
             {
-                if (selected == UI_WeaponMakoMessageBox.Selected.Composition)
+                if (selected == UI_WeaponMakoMessageBox.Selected.Yes)
                 {
                     finalConfirm(weapon);
                 }

@@ -3,6 +3,7 @@ using UnityEngine;
 
 using Rebirth1.Model;
 using Rebirth1.Network;
+using UnityLibs;
 
 /// <summary>
 /// Result screen shown after a weapon is broken down; it lists the materials that were received.

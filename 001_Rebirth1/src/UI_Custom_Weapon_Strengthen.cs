@@ -427,7 +427,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
             // lighter GlobalFilter (a cached result). The show in coroutineGetConsumptionItemList
             // and the hide in onGetConsumptionItemList must use the same choice.
             this.IsDispNowLoading = true;
-            RequestHelper.preComposition(this, this.StrengthenWeaponData.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.WeaponStrengthen, values);
+            RequestHelper.preComposition(this, this.StrengthenWeaponData.Id, GameEnum.CustomCategory.Weapon, GameEnum.CustomExecuteType.Strengthen, values);
         }
         else
         {

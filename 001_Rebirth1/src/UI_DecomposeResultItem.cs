@@ -23,4 +23,14 @@ public partial class UI_DecomposeResultItem : MyMonoBehaviour {
 		
 		return obj;
 	}
+
+	//分解で得た素材の内容をセルに表示するメソッド
+	public void setData(Rebirth1.Model.Item material) {
+		AssetBundleHelper.Instance.loadIcon(icon, material);
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, material.Rarity, material.IconBackground);
+		rarity.spriteName = MenuHelper.getRaritySpriteName(material.Rarity);
+		isNew.SetActive(material.IsNew);
+		count.text = string.Format(Localization.Get("Message_Menu_Custom_Weapon_DecompositionWeapon_ItemCount"), material.Count);
+		name.text = Localization.Get(material.Name);
+	}
 }

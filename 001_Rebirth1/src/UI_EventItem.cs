@@ -17,10 +17,34 @@ public class UI_EventItem : MyMonoBehaviour {
 	private GameObject Target { get; set; }
 
 	/// <summary>
-	/// Nothing shown assigns bonusTimeTarget in this class, so setEventInfoData depends on it being
-	/// set elsewhere.
+	/// Set by create to the item's bonus time object; setEventInfoData depends on it.
 	/// </summary>
 	private GameObject bonusTimeTarget { get; set; }
+
+	/// <summary>
+	/// Instantiates the event banner under parent; clicks are forwarded to target unless
+	/// isDisableClick covers the banner with the filter.
+	/// </summary>
+	public static UI_EventItem create(GameObject target, GameObject parent, EventInfo eventInfo, bool isDisableClick = false) {
+		UI_EventItem item = instantiate(target, parent, isDisableClick);
+		item.setEventInfoData(eventInfo);
+		return item;
+	}
+
+	public static UI_EventItem create(GameObject target, GameObject parent, DailyMissionChapter chapter, bool isDisableClick = false) {
+		UI_EventItem item = instantiate(target, parent, isDisableClick);
+		item.setChapterData(chapter);
+		return item;
+	}
+
+	private static UI_EventItem instantiate(GameObject target, GameObject parent, bool isDisableClick) {
+		GameObject obj = PrefabFactory.create("Prefabs/UI/UI_EventItem", "UI_EventItem", parent);
+		UI_EventItem item = obj.GetComponent<UI_EventItem>();
+		item.Target = target;
+		item.bonusTimeTarget = item.bonusTime;
+		item.filter.SetActive(isDisableClick);
+		return item;
+	}
 
 	
 	//渡されたイベントデータを元にセルの表示を更新するメソッド
@@ -62,7 +86,7 @@ public class UI_EventItem : MyMonoBehaviour {
 		
 		System.DateTime endDate;
 		
-		if (chapter.MissionCategory == MissionCategory.DailyMission) {
+		if (chapter.MissionCategory == MissionCategory.Dayly) {
 			// Daily missions end today at EndTime, so a time already past gives an expired
 			// countdown instead of moving on to tomorrow.
 			endDate = new System.DateTime( UniqueComponent<gv>.Instance.Now.DateTimeNow.Year, UniqueComponent<gv>.Instance.Now.DateTimeNow.Month, UniqueComponent<gv>.Instance.Now.DateTimeNow.Day,

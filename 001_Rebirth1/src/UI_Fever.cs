@@ -78,7 +78,7 @@ public class UI_Fever : MyMonoBehaviour, UseCrystalListener.IEventListener {
 	}
 	
 	private void useCrystall() {
-		RequestHelper.useCrystal (this, Shop.Fever, null);
+		RequestHelper.useCrystal (this, Shop.ChargeFeverGauge, null);
 	}
 	
 	public void onUseCrystal(UseCrystalResponse response) {
@@ -101,13 +101,13 @@ public class UI_Fever : MyMonoBehaviour, UseCrystalListener.IEventListener {
 		Logger.error("===call onExtendFriendFailed===");
 		
 		switch (errorCode) {
-		case (int)ErrorCode.NOT_ENOUGH_CRYSTAL:
+		case (int)ErrorCode.Error_Crystal_Not_Enough:
 			UniqueComponent<MessageBox>.Instance.open(
 				Localization.Get("Error_Message"),
 				Localization.Get("Error_Crystal_Not_Enough"),
 				MessageBox.Kind.Ok);
 			break;
-		case (int)ErrorCode.NO_SUCH_SHOP:
+		case (int)ErrorCode.Error_Shop_Not_Exist:
 			UniqueComponent<MessageBox>.Instance.open(
 				Localization.Get("Error_Message"),
 				Localization.Get("Error_Shop_Not_Exist"),

@@ -59,7 +59,7 @@ public class UI_FriendSearch : MenuContents,
     {
         // An ID search with an empty string requests the default set of suggested users rather
         // than one specific ID.
-        RequestHelper.searchUser(this, GameEnum.SearchUserType.ID, string.Empty);
+        RequestHelper.searchUser(this, GameEnum.SearchUserType.Id, string.Empty);
     }
 
     public void onClick_FriendSearch()
@@ -258,7 +258,7 @@ public class UI_FriendSearch : MenuContents,
     }
 
     private void extendFriend(){
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.FriendExtend, delegate(ShopMessageBox.Selected selected)
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendFriend, delegate(ShopMessageBox.Selected selected)
                 {
                     if (selected == ShopMessageBox.Selected.Ok) {
                         // After a successful purchase the custom box is refreshed so the new

@@ -205,7 +205,7 @@ public class UI_GiftBox : MenuContents
 				return true;
 			break;
 		case GridBase.ItemFilterType.Icon:
-			if(itemType == GameEnum.Item.AccessoryItem)
+			if(itemType == GameEnum.Item.Icon)
 				return true;
 			break;
 		case GridBase.ItemFilterType.Materia:
@@ -213,7 +213,7 @@ public class UI_GiftBox : MenuContents
 				return true;
 			break;
 		case GridBase.ItemFilterType.Material:
-			if(itemType == GameEnum.Item.SynthesisItem || itemType == GameEnum.Item.Consume)
+			if(itemType == GameEnum.Item.Material || itemType == GameEnum.Item.Consume)
 				return true;
 			break;
 		case GridBase.ItemFilterType.Supporter:
@@ -427,7 +427,7 @@ public class UI_GiftBox : MenuContents
 			// Same rule as weapons, for bike storage.
 			case 213:
 				if(UniqueComponent<gv>.Instance.My.LimitedBikeCount < UniqueComponent<gv>.Instance.ExtendBikeLimit)
-					this.openShopMessageBox(GameEnum.Shop.Bike, "Error_Over_Bike_Count");
+					this.openShopMessageBox(GameEnum.Shop.ExtendBike, "Error_Over_Bike_Count");
 				else{
 					UniqueComponent<MessageBox>.Instance.open(
 						"Error_Message",
@@ -444,7 +444,7 @@ public class UI_GiftBox : MenuContents
 			// Same rule for materia storage, sent to the equipment shop.
 			case 210:
 				if(UniqueComponent<gv>.Instance.My.LimitedMateriaCount < UniqueComponent<gv>.Instance.ExtendMateriaLimit)
-					this.openShopMessageBox(GameEnum.Shop.Equipment, "Error_Over_Materia_Count");
+					this.openShopMessageBox(GameEnum.Shop.ExtendMateria, "Error_Over_Materia_Count");
 				else {
 					UniqueComponent<MessageBox>.Instance.open(
 						"Error_Message",

@@ -334,7 +334,7 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 		gv.Instance.NotRecieveRaidRewardCount = 0;
 		foreach (EndRaid raid in list) {
 			// Only rewards in the RECIEVABLE state are counted.
-			if (raid.RaidBossRewardState == GameEnum.RaidBossRewardState.RECIEVABLE) {
+			if (raid.RaidBossRewardState == GameEnum.RaidBossRewardState.NotReceive) {
 				gv.Instance.NotRecieveRaidRewardCount++;
 			}
 		}

@@ -119,7 +119,7 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
             name = string.Format(Localization.Get("Label_Menu_Reward_Info"), Localization.Get("Label_Menu_Gift_Jem"), count);
             // Jem sets only the background here and never sets an icon sprite, so the icon keeps
             // whatever it had before.
-            NGUIUtils.setSprite(iconBg, MenuHelper.getIconBgSpriteName(quotaItem.ItemType, GameEnum.Rarity.Normal));
+            NGUIUtils.setSprite(iconBg, MenuHelper.getIconBgSpriteName(quotaItem.ItemType, GameEnum.Rarity.N));
         }
         else if (quotaItem.ItemType == GameEnum.Item.Gil)
         {

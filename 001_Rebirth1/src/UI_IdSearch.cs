@@ -34,7 +34,7 @@ public class UI_IdSearch : MenuContents, SearchUserListener.IEventListener
 	{
 		// Sends the label text exactly as entered; the server rejects bad IDs through the error
 		// codes below.
-		RequestHelper.searchUser (this, GameEnum.SearchUserType.UserId, userId.text);
+		RequestHelper.searchUser (this, GameEnum.SearchUserType.Id, userId.text);
 	}
 	
 	//***********************************************************

@@ -64,7 +64,7 @@ public class UI_MakoComposeMakoStoneItem : ListItemBase, MaterialGrid.IMaterial 
 		Logger.info( "Material Asset: " + material.AssetName );
 		
 		if( material.MakoCatalystType == MakoCatalystType.MakoStone ||
-			material.MakoCatalystType == MakoCatalystType.MaterialMakoStone ){
+			material.MakoCatalystType == MakoCatalystType.MakoStoneCrumb ){
 
 			// Only stone types can be picked; when the gv flag is off, the held count must reach
 			// the need count, e.g. 2 held against 3 needed is not selectable.
@@ -78,7 +78,7 @@ public class UI_MakoComposeMakoStoneItem : ListItemBase, MaterialGrid.IMaterial 
 		// A disabled button and the shown protect filter both follow IsSelect.
 		button.enabled = IsSelect;
 		protectFilter.SetActive( !IsSelect );
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.MAKO_STONE, material.Rarity, material.IconBackground );
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.Material, material.Rarity, material.IconBackground );
 		rarity.spriteName = MenuHelper.getRaritySpriteName( material.Rarity );
 
 		AssetBundleHelper.Instance.loadIcon( icon.gameObject, material );

@@ -62,7 +62,7 @@ public class UI_MakoComposeMateriaItem : ListItemBase, MateriaGrid.IMateria {
 	void SetMateriaData( Materia materia )
 	{
 		// Only unprotected materia of the Material catalyst type can be selected.
-		IsSelect = (!materia.Protected && materia.MakoCatalystType == MakoCatalystType.Material);
+		IsSelect = (!materia.Protected && materia.MakoCatalystType == MakoCatalystType.Materia);
 		button.enabled = IsSelect;
 
 		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.Materia, materia.Rarity );

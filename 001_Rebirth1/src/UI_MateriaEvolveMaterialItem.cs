@@ -45,6 +45,26 @@ public partial class UI_MateriaEvolveMaterialItem : MyMonoBehaviour, MateriaGrid
 		return obj;
 	}
 
+	void setData( Materia materia )
+	{
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName( GameEnum.Item.Materia, materia.Rarity );
+		AssetBundleHelper.Instance.loadIcon( icon, materia );
+
+		isEquip.SetActive( materia.IsEquipped );
+		isProtect.SetActive( materia.Protected );
+		isNew.SetActive( materia.IsNew );
+
+		rarity.spriteName = MenuHelper.getRaritySpriteName( materia.Rarity );
+		name.text = Localization.Get( materia.Name );
+		level.text = materia.Level.ToString();
+		effectType.text = MenuHelper.getEnumString( materia.EffectType );
+		effectValue.text = materia.EffectValue.ToString();
+
+		// A protected gem cannot be used up as evolve material.
+		IsFilter = materia.Protected;
+		filter.SetActive( IsFilter );
+	}
+
 	public void onClick_MateriaEvolveMaterialItem()
 	{
 		Logger.info("Click => Custom_MateriaEvolveMaterial_ItemClick");

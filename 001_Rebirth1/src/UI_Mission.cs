@@ -249,7 +249,7 @@ public class UI_Mission : MenuContents,
 				Logger.info("GetChapter => Category " + GameEnum.MissionCategory.Event);
 				// The event tab lists both Event and Raid categories.
 				RequestHelper.getEventInfoListByMissionCategory(this,
-					GameEnum.MissionCategory.Event, GameEnum.MissionCategory.Raid);
+					new GameEnum.MissionCategory[] { GameEnum.MissionCategory.Event, GameEnum.MissionCategory.Raid });
 				break;
 			default:
 				break;

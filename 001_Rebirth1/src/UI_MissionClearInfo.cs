@@ -69,8 +69,8 @@ public class UI_MissionClearInfo : MenuContents, GetItemListener.IEventListener,
                         RequestHelper.getWeaponList(this, item.RewardData.ItemId);
                     }
                     break;
-                case GameEnum.Item.StoryItem:
-                case GameEnum.Item.Ingredients:
+                case GameEnum.Item.Material:
+                case GameEnum.Item.Consume:
                     {
                         RequestHelper.getItem(this, item.RewardData.ItemId);
                     }

@@ -200,11 +200,11 @@ public class UI_MissionClearRewardItem : MyMonoBehaviour
                         return Localization.Get("Label_Enum_ItemUseType_MaterialWeapon");
                     case ItemUseType.MaterialBike:
                         return Localization.Get("Label_Enum_ItemUseType_MaterialBike");
-                    case ItemUseType.MATERIA_MATERIAL:
+                    case ItemUseType.MateriaMaterial:
                         return Localization.Get("Label_Enum_ItemUseType_MateriaMaterial");
-					case ItemUseType.MAKOSTONE:
+					case ItemUseType.MakoStone:
                         return Localization.Get("Label_Enum_ItemUseType_MakoStone");
-                    case ItemUseType.MAKOSTONECRUMB:
+                    case ItemUseType.MakoStoneCrumb:
                         return Localization.Get("Label_Enum_ItemUseType_MakoStoneCrumb");
                     default:
                         Logger.info("ItemUseType is None.");

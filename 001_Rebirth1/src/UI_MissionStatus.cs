@@ -112,22 +112,22 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 			CompositionCount = dic.ContainsKey("composition_count") ? (long)dic["composition_count"] : 0;
 			ItemUseType = dic.ContainsKey("item_use_type") ? (ItemUseType)(int)(long)dic["item_use_type"] : 0;
 			// The flags are checked in a fixed order, so an entry marked both first and bonus
-			// counts as FIRST. An entry with no flag set becomes CLEAR.
+			// counts as FirstClear. An entry with no flag set becomes Normal.
 			if (dic.ContainsKey("is_first") && (bool)dic["is_first"] == true)
 			{
-				RewardType = RewardType.FIRST;
+				RewardType = RewardType.FirstClear;
 			}
 			else if (dic.ContainsKey("is_bonus") && (bool)dic["is_bonus"] == true)
 			{
-				RewardType = RewardType.BONUS;
+				RewardType = RewardType.Bonus;
 			}
 			else if (dic.ContainsKey("is_rare_drop") && (bool)dic["is_rare_drop"] == true)
 			{
-				RewardType = RewardType.RARE;
+				RewardType = RewardType.RareDropTreasure;
 			}
 			else
 			{
-				RewardType = RewardType.CLEAR;
+				RewardType = RewardType.Normal;
 			}
 
 			IsAchieved = (bool)dic["is_achieved"];
@@ -191,7 +191,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 				RequestHelper.getMateriaList(this, script.RewardData.ItemId);
 				break;
 			case Item.Material:
-			case Item.Pick:
+			case Item.Consume:
 				RequestHelper.getItem(this, script.RewardData.ItemId);
 				break;
 			default:
@@ -500,7 +500,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 			// Rare and CP rewards are left out of this list. Each remaining reward gets one row
 			// per pocket, so a PocketCount of 3 adds three rows, and each row later gets its own
 			// owned-count request.
-			if(reward.RewardType != RewardType.RARE && reward.RewardType != RewardType.CP)
+			if(reward.RewardType != RewardType.RareDropTreasure && reward.RewardType != RewardType.Contribution)
 			{
 				for(int i = 0; i < reward.PocketCount; i++)
 				{

@@ -39,9 +39,9 @@ public class UI_Mission_EventMissionSelect : MenuContents, IGetMissionListListen
 		SelectedEventInfo = UniqueComponent<gv> .Instance.EventInfoData;
 		UI_EventItem.create(gameObject, eventParent, SelectedEventInfo, true);
 
-		// The progress counts are shown only for the ACHIEVE_QUOTA menu type. All other types hide
+		// The progress counts are shown only for the boss-defeat event menu type. All other types hide
 		// the panel.
-		if(SelectedEventInfo.EventMenuType == GameEnum.EventMenuType.ACHIEVE_QUOTA)
+		if(SelectedEventInfo.EventMenuType == GameEnum.EventMenuType.EventMission_BossDefeat)
 		{
 			achievementPanel.SetActive(true);
 			this.nowCountLabel.text = MenuHelper.getLabelEventMissionPurpose(SelectedEventInfo.EventMenuType);

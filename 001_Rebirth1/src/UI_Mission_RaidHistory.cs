@@ -282,7 +282,7 @@ public class UI_Mission_RaidHistory : MenuContents, AddRaidRewardListener.IEvent
 			{
 				return 1;
 			}
-			else if(lhs.RaidBossRewardState == GameEnum.RaidBossRewardState.KILLED)
+			else if(lhs.RaidBossRewardState == GameEnum.RaidBossRewardState.Received)
 			{
 				return -1;
 			}

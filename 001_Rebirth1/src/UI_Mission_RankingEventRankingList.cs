@@ -439,7 +439,7 @@ public class UI_Mission_RankingEventRankingList : MenuContents, GetRankingListen
 
 		// A start rank of 1 asks for the top ranks; any other value asks for the border line
 		// around that rank.
-		this.RankingRangeType = startRank == 1 ? GameEnum.RankingRangeType.StartRank : GameEnum.RankingRangeType.BorderLine;
+		this.RankingRangeType = startRank == 1 ? GameEnum.RankingRangeType.Top : GameEnum.RankingRangeType.Reward;
 		this.StartRank = startRank;
 		this.popupWindows [0].SetActive (false);
 		this.pullDownLabels [0].text = string.Format (Localization.Get ("Label_Menu_RankingEventRankingList_PullDown_Ranking"), startRank);

@@ -74,6 +74,23 @@ public partial class UI_Others : MenuContents
     }
     #endregion
 
+    /// <summary>
+    /// Starts the sign-in checker read by onClick_loginGpgs, hides the invite button where invites
+    /// are off, and fades the screen in.
+    /// </summary>
+    private void initialize()
+    {
+        if (this.gpgsChecker == null)
+        {
+            this.gpgsChecker = this.gameObject.AddComponent<GpgsChecker>();
+        }
+        if (gv.Instance.UsableInvite == false)
+        {
+            this.inheritButton.SetActive(false);
+        }
+        this.startFadeIn();
+    }
+
     void Update()
     {
         //未ログイン→ログインへの文言変更

@@ -77,7 +77,6 @@ public class UI_Others_InviteCode : MenuContents
                 Logger.error(string.Format("CallFromJS{0}", msg));
             });
 
-            this.webView.Init();
             // Scales the margins to the real screen. For example, a 1136 screen with manualHeight
             // 1136 and topMargin 100 gives 100. On a 2272 screen it gives 200. Integer
             // multiplication comes before division to keep precision.

@@ -100,7 +100,7 @@ public class UI_Others_SelectUserIcon : MenuContents, GetUserIconListListener.IE
     {
         Logger.error("===onGetUserIconListFailed===");
 
-        MenuHelper.processCommonError((int)ERROR_CODE.CurrentException_ERROR,
+        MenuHelper.processCommonError(ErrorCode.Error_Unknown,
             delegate(CommonErrorHelper.Type type)
             {
                 if (type == CommonErrorHelper.Type.Title)
@@ -209,12 +209,12 @@ public class UI_Others_SelectUserIcon : MenuContents, GetUserIconListListener.IE
 
         switch (errorCode)
         {
-            case (int)ERROR_CODE.NotUserIcon:
+            case ErrorCode.Error_User_Icon_Not_Exist:
 
                 UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_User_Icon_Not_Exist"), MessageBox.Kind.Ok, null, MessageBox.Selected.No);
                 break;
 
-            case (int)ERROR_CODE.Stamina_Empty:
+            case ErrorCode.Error_Stamina_Not_Enough:
 
                 UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Stamina_Update_Failed"), MessageBox.Kind.Ok, null, MessageBox.Selected.No);
                 break;

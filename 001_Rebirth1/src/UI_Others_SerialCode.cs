@@ -118,21 +118,21 @@ public class UI_Others_SerialCode : MenuContents, InputSerialCodeListener.IEvent
 
         switch (errorCode)
         {
-            case (int)ERROR_CODE.SerialCodeExpiration:
+            case ErrorCode.Error_Serial_Code_Not_Available:
 
                 UniqueComponent<MessageBox>.Instance.open(
                     Localization.Get("Error_Message"),
                     Localization.Get("Message_Menu_Others_SerialCode_SerialCodeNotAvailable"),
                     MessageBox.Kind.Ok, null, MessageBox.Selected.No);
                 break;
-            case (int)ERROR_CODE.SerialCodeAlreadySet:
+            case ErrorCode.Error_Already_Input_Serial_Code:
 
                 UniqueComponent<MessageBox>.Instance.open(
                     Localization.Get("Error_Message"),
                     Localization.Get("Message_Menu_Others_SerialCode_AlreadyInputSerialCode"),
                     MessageBox.Kind.Ok, null, MessageBox.Selected.No);
                 break;
-            case (int)ERROR_CODE.IllegalCharacter:
+            case ErrorCode.Error_Invalid_Word:
 
                 UniqueComponent<MessageBox>.Instance.open(
                     Localization.Get("Error_Message"),
@@ -146,7 +146,7 @@ public class UI_Others_SerialCode : MenuContents, InputSerialCodeListener.IEvent
                     delegate (CommonErrorHelper.Type type) {
                         // A connection failure is only logged here; no retry or title change
                         // follows for it.
-                        if (errorCode == (int)ERROR_CODE.CONNECTION_FAILED)
+                        if (errorCode == ErrorCode.Error_Network_Connection_Failed)
                         {
                             Logger.error("ブリッジとの接続に失敗しました");
                         }

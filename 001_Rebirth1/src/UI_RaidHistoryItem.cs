@@ -327,12 +327,12 @@ public class UI_RaidHistoryItem : MyMonoBehaviour
 		// A reward state outside these three cases leaves the button label as the prefab default.
 		switch (raidData.RaidBossRewardState)
 		{
-			case GameEnum.RaidBossRewardState.UNEARNED	: 
+			case GameEnum.RaidBossRewardState.None	: 
 				this.button.gameObject.SetActive(false);
 				this.rewardNoneMessage.SetActive(true);
 				break;
 			
-			case GameEnum.RaidBossRewardState.EARNED	: 
+			case GameEnum.RaidBossRewardState.NotReceive	: 
 				this.buttonLabel.text = Localization.Get("Label_RaidHistory_EndGetRewardButton");
 				this.rewardNoneMessage.SetActive(false);
 				break;

@@ -29,4 +29,17 @@ public partial class UI_RaidHistoryRankingItem : MyMonoBehaviour
 		
 		return item;
 	}
+
+	/// <summary>
+	/// A ranking of zero or below means unranked and shows as "---". The own row comes from the
+	/// same data, so isMyUser needs nothing extra here.
+	/// </summary>
+	private void setData(RaidBase.RescueUser userData, bool isMyUser)
+	{
+		this.ranking.text = userData.PointRanking > 0 ? userData.PointRanking.ToString() : "---";
+		this.helpPoint.text = userData.Point.ToString();
+		this.userLevel.text = userData.Level.ToString();
+		this.userName.text = userData.Name;
+		AssetBundleHelper.Instance.loadIcon(this.userIcon, userData);
+	}
 }

@@ -292,9 +292,9 @@ public class UI_RewardMaterialDetailInfomation : MonoBehaviour
 	/// <returns></returns>
 	private IconBackground getEquipmentIconBackGround(Rarity rarity)
 	{
-		// Rarities at SS or above share one background. Lower rarities map directly by enum value,
-		// so the two enums must keep the same order below SS.
-		return (int)rarity >= (int)Rarity.SS ? IconBackground.BK_SS : (IconBackground)rarity;
+		// Rarities at Sr or above share one background. Lower rarities map directly by enum value,
+		// so the two enums must keep the same order below Sr.
+		return (int)rarity >= (int)Rarity.Sr ? IconBackground.NormalRarity5 : (IconBackground)rarity;
 	}
 	
 	/// <summary>

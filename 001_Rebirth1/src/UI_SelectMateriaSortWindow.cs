@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityLibs;
 using System.Collections.Generic;
 
 /// <summary>

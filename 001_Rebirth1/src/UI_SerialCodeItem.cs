@@ -47,7 +47,7 @@ public class UI_SerialCodeItem : MyMonoBehaviour
             countObject.SetActive(false);
 
         }
-        else if (GiftData.ItemType == GameEnum.Item.ActionPoint)
+        else if (GiftData.ItemType == GameEnum.Item.AchievementPoint)
         {
             icon.atlas = iconAtlas;
             icon.spriteName = "ic_ap_l";

@@ -105,7 +105,7 @@ public class UI_Shop : MenuContents
 
         // Box counts are refreshed only when the purchase is confirmed with Ok; a cancel leaves
         // the labels unchanged.
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.RecoveryGasoline, (selected) =>
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.RecoverStamina, (selected) =>
         {
             if (selected == ShopMessageBox.Selected.Ok)
             {
@@ -165,7 +165,7 @@ public class UI_Shop : MenuContents
     {
         Logger.info("Click => Extend_Friend");
 
-        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendFriendBox, (selected) =>
+        UniqueComponent<ShopMessageBox>.Instance.open(GameEnum.Shop.ExtendFriend, (selected) =>
         {
             if (selected == ShopMessageBox.Selected.Ok)
             {

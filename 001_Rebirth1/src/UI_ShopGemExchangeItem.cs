@@ -41,6 +41,48 @@ public partial class UI_ShopGemExchangeItem : MyMonoBehaviour
 
     #endregion
 
+    /// <summary>
+    /// The sale price is shown only while the item is on sale at shopEntryTime. The owned count
+    /// is asked for by item type; types with no lookup hide it and are fixed at once.
+    /// </summary>
+    private void setData(GemExchange gemExchange, DateTime shopEntryTime)
+    {
+        GemExchangeData = gemExchange;
+
+        iconBg.spriteName = MenuHelper.getIconBgSpriteName(gemExchange.ItemType, gemExchange.Rarity, gemExchange.IconBackground);
+        rarity.spriteName = MenuHelper.getRaritySpriteName(gemExchange.Rarity);
+        AssetBundleHelper.Instance.loadIcon(icon.gameObject, gemExchange);
+        name.text = Localization.Get(gemExchange.ItemName);
+        count.text = gemExchange.Count.ToString();
+
+        bool isSale = gemExchange.isSale(shopEntryTime);
+        saleIcon.SetActive(isSale);
+        priceGem.text = string.Format("{0:#,0}", isSale ? gemExchange.SalePrice : gemExchange.Price);
+
+        IsFixedPossessionCount = false;
+        objectPossessionCount.SetActive(true);
+        switch (gemExchange.ItemType)
+        {
+            case GameEnum.Item.Material:
+            case GameEnum.Item.Consume:
+                RequestHelper.getItem(this, gemExchange.MasterId);
+                break;
+            case GameEnum.Item.Weapon:
+                RequestHelper.getWeaponList(this, gemExchange.MasterId);
+                break;
+            case GameEnum.Item.Bike:
+                RequestHelper.getBikeList(this, gemExchange.MasterId);
+                break;
+            case GameEnum.Item.Materia:
+                RequestHelper.getMateriaList(this, gemExchange.MasterId);
+                break;
+            default:
+                objectPossessionCount.SetActive(false);
+                IsFixedPossessionCount = true;
+                break;
+        }
+    }
+
     #region Implementation Method
 
 

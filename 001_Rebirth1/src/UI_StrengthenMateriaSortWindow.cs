@@ -39,7 +39,7 @@ public class UI_StrengthenMateriaSortWindow : MyMonoBehaviour
       while (enumerator.MoveNext())
       {
         GridBase.SortType current = enumerator.Current;
-        UI_FilterItem.createItem(this.gameObject, this.sortParent, "Prefabs/UI/UI_WeaponFilterItem", "onClick_MateriaSort", (object) current);
+        UI_FilterItem.createItem(this.gameObject, this.sortParent, "Prefabs/UI/UI_WeaponFilterItem", "onClick_MateriaSort", current);
       }
     }
     NGUIUtils.reposition(this.sortParent);

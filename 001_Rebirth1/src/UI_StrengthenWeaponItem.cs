@@ -132,10 +132,10 @@ public class UI_StrengthenWeaponItem: ListItemBase, StrengthenWeaponGrid.IWeapon
 		name.text = Localization.Get(weapon.Name);
 
         // 制限効果
-        limitedEffect.text = weapon.AntiEnemyId;
+        limitedEffect.text = weapon.AntiEnemyDescription;
 
         // 制限効果期限
-        limitedEffectTime.text = MenuHelper.getTimeLimitString(weapon.AntiEnemyIdEndDate, System.DateTime.Now);
+        limitedEffectTime.text = MenuHelper.getTimeLimitString(weapon.AntiEnemyEndDate, System.DateTime.Now);
 
         // Marks are only ever switched on here, never off.
         if (weapon.Id == gv.Instance.My.EquipWeaponId)

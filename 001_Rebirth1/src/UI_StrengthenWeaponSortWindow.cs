@@ -41,7 +41,7 @@ public class UI_StrengthenWeaponSortWindow : MyMonoBehaviour
       while (enumerator.MoveNext())
       {
         GridBase.SortType current = enumerator.Current;
-        UI_FilterItem.createItem(this.gameObject, this.sortParent, "Prefabs/UI/UI_WeaponFilterItem", "onClick_WeaponSort", (object) current);
+        UI_FilterItem.createItem(this.gameObject, this.sortParent, "Prefabs/UI/UI_WeaponFilterItem", "onClick_WeaponSort", current);
       }
     }
     NGUIUtils.reposition(this.sortParent);

@@ -290,7 +290,7 @@ public class UI_SupportSelectItem : MonoBehaviour, GetSupporterSkillListListener
 				string.Format(Localization.Get("Menu_Supportn_Recovery_Supporter_NoSortieItemCount")
 					, RecoveryItem.Count
 					, RecoveryItem.Count - 1),  IconMessageBox.Kind.Ok);
-			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Supporter_Revitalize,RecoveryItem,RecoveryItem.Rarity,RecoveryItem.IconBackground);
+			UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Material,RecoveryItem,RecoveryItem.Rarity,RecoveryItem.IconBackground);
 			UniqueComponent<IconMessageBox>.Instance.setIconInfo (false, false, false, false);
 			UniqueComponent<IconMessageBox>.Instance.setTopMessage (string.Format (Localization.Get ("Menu_Supportn_Recovery_Supporter_NoSortieMessage")
 				, Localization.Get (response.Result.Name)

@@ -393,7 +393,7 @@ GetInheritUniqueIdListener.IEventListener
 		{
 			interruptRoulette();
 		}
-		else if(LoginState < LoginResponse.UserState.MTLIST_UNCREATE)
+		else if(LoginState < LoginResponse.UserState.Created)
 		{
 			Logger.warning("LoginState=" + LoginState);
 

@@ -154,12 +154,12 @@ public class UI_TopPlayerStatus : UniqueComponent<UI_TopPlayerStatus>, Rebirth1.
 		this.IsGasolineButtonClickOnce = false;
 
 		List<Rebirth1.Model.Item> gasolineRecoveryItemList = MenuHelper.getGasolineRecoveryItemList(result);
-		// A null or empty recovery list opens the shop's no-item notice in place of the picker.
+		// A null or empty recovery list opens the shop's gem recovery in place of the picker.
 		if( (gasolineRecoveryItemList != null) && (gasolineRecoveryItemList.Count > 0) ) {
 			GasolineRecoveryItemSelect.Instance.open(gasolineRecoveryItemList);
 		}
 		else {
-			ShopMessageBox.Instance.open(GameEnum.Shop.Messagebox_OpenNoItem, (selected) => {}, null);
+			ShopMessageBox.Instance.open(GameEnum.Shop.RecoverStamina, (selected) => {}, null);
 		}
 	}
 

@@ -146,11 +146,11 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 	public string getStartMenu() {
 		Logger.warning("getStartMenu() gv.Instance.My.Tutorial.ForceProgress=" + gv.Instance.My.Tutorial.ForceProgress);
 		switch(gv.Instance.My.Tutorial.ForceProgress) {
-		case GameEnum.TutorialForceProgress.MISSION_1:
-		case GameEnum.TutorialForceProgress.MISSION_SUCCESS:
-		case GameEnum.TutorialForceProgress.MISSION_SUCCESS_GET_REWARD:
+		case GameEnum.TutorialForceProgress.MenuMissionChapter11Start:
+		case GameEnum.TutorialForceProgress.MenuMissionChapter11Result:
+		case GameEnum.TutorialForceProgress.MenuMissionChapter11GetReward:
 			return "Menu_Mission";
-		case GameEnum.TutorialForceProgress.BIKE_END:
+		case GameEnum.TutorialForceProgress.MenuBikeStrengthenLevel2End:
 		case GameEnum.TutorialForceProgress.Start:
 			if(!gv.Instance.My.Tutorial.IsShowCustomWeaponStrengthen && gv.Instance.My.Tutorial.IsShowCustomEquipMateria) {
 				IsRestartEquipMateria = true;
@@ -176,9 +176,9 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			
 			Step = 0;
 			switch(gv.Instance.My.Tutorial.ForceProgress) {
-			case GameEnum.TutorialForceProgress.MISSION_1:
-			case GameEnum.TutorialForceProgress.MISSION_SUCCESS:
-			case GameEnum.TutorialForceProgress.MISSION_SUCCESS_GET_REWARD:
+			case GameEnum.TutorialForceProgress.MenuMissionChapter11Start:
+			case GameEnum.TutorialForceProgress.MenuMissionChapter11Result:
+			case GameEnum.TutorialForceProgress.MenuMissionChapter11GetReward:
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 3));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 3));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 0));
@@ -193,7 +193,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			Step = 0;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_End_Home_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, () => {
 				UniqueComponent<MenuController>.Instance.execTutorialEnd();
-			}, GameEnum.TutorialLogValue.TUTORIAL_END_LOG));
+			}, GameEnum.TutorialLogValue.FinishMissionTutorial));
 			stepList.Add(new TutorialStepData(TutorialType.FreeIconFinger, 5, -1));
 			CurrentProgressData = new TutorialProgressData(gv.Instance.My.Tutorial.ForceProgress, stepList);
 
@@ -222,7 +222,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return;
 			}
 			Step = 0;
-			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.GACYA_INFO_EXPLANATION);
+			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectRoulette);
 			step.MessageBoxCallback = () => {
 				GameSetting.ExplanationMenu[GameSetting.Menu.Roulette] = true;
 			};
@@ -234,7 +234,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			}
 			Step = 0;
 			if(!GameSetting.ExplanationMenu[GameSetting.Menu.Custom]) {
-				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MAINBODY_INFO_EXPLANATION);
+				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectCustomTutorial);
 				step.MessageBoxCallback = () => {
 					GameSetting.ExplanationMenu[GameSetting.Menu.Custom] = true;
 				};
@@ -265,7 +265,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return;
 			}
 			Step = 0;
-			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SHOP_INFO_EXPLANATION);
+			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectShop);
 			step.MessageBoxCallback = () => {
 				GameSetting.ExplanationMenu[GameSetting.Menu.Shop] = true;
 			};
@@ -276,7 +276,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return;
 			}
 			Step = 0;
-			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.OPTION_INFO_EXPLANATION);
+			TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectOther);
 			step.MessageBoxCallback = () => {
 				GameSetting.ExplanationMenu[GameSetting.Menu.Others] = true;
 			};
@@ -295,27 +295,27 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			}
 			Step = 0;
 			if(!GameSetting.ExplanationMenu[GameSetting.Menu.Mission]) {
-				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.STAGE_INFO_EXPLANATION);
+				TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectMission);
 				step.MessageBoxCallback = () => {
 					GameSetting.ExplanationMenu[GameSetting.Menu.Mission] = true;
 				};
 				stepList.Add(step);
 			}
 			if(gv.Instance.My.Tutorial.IsShowMissionSelect) {
-				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MissionSelect_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, null, GameEnum.TutorialLogValue.MISSION_SELECT_INFO_LOG));
+				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MissionSelect_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, null, GameEnum.TutorialLogValue.MissionSelect));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 3));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 3));
 				// 新たにストリームごとに救助を受け取る処理への表示
 				stepList.Add( new TutorialStepData( TutorialType.MessageIconFinger, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_MissionSelect_0", -1,
 													new List<int>{ 4, 5 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null,
 													UI_TutorialIconFingerItem.Direction.Right,
-													GameEnum.TutorialLogValue.MISSION_SELECT_INFO_STREAM_LOG ) );
+													GameEnum.TutorialLogValue.MissionPrepare ) );
 
 				stepList.Add( new TutorialStepData( TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_MissionSelect_1", -1,
 													new List<int>{ 0 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Top ) );
 
 				// 救助のやり方
-				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, null, GameEnum.TutorialLogValue.MISSION_SELECT_INFO_SUPPORT_LOG));
+				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, null, GameEnum.TutorialLogValue.SelectSupportCharacter));
 				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_1", false));
 				stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_PrologueGetReward_Mission_SupportSelect_2", false));
 
@@ -330,8 +330,8 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return;
 			}
 			Step = 0;
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_WeaponStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.WEAPON_INFO_EXPLANATION));
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_WeaponStrengthen_1", -1, new List<int>{ 1 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.WEAPON_SELECT_INFO_LOG, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_WeaponStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectWeapon));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_WeaponStrengthen_1", -1, new List<int>{ 1 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectStrengthenWeapon, eSendLogType.Selected));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 0));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, -1, 1) { MessageBoxCallback = () => {
 					gv.Instance.IsShowedCustomWeaponStrengthen = true;
@@ -347,7 +347,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 0, -1, -1, UI_TutorialIconFingerItem.Direction.Lower));
 			} else {
 				if(!GameSetting.ExplanationMenu[GameSetting.Menu.Custom]) {
-					TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MAINBODY_INFO_EXPLANATION);
+					TutorialStepData step = new TutorialStepData(TutorialType.Explanation, -1, -1, -1, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectCustomTutorial);
 					step.MessageBoxCallback = () => {
 						GameSetting.ExplanationMenu[GameSetting.Menu.Custom] = true;
 					};
@@ -359,7 +359,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 0));
 				stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 4));
 			}
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_EquipMateria_0", -1, new List<int>{ 2 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.WEAPON_FUSION_INFO_EXPLANATION, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_EquipMateria_0", -1, new List<int>{ 2 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectEquipMateria, eSendLogType.Selected));
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter12GetReward_Weapon_ChangeMateria_0", false));
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter12GetReward_Weapon_ChangeMateria_1", false));
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuMissionChapter12GetReward_Weapon_ChangeMateria_2", false));
@@ -374,8 +374,8 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				return;
 			}
 			Step = 0;
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_BikeStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.BIKE_INFO_EXPLANATION));
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_BikeStrengthen_1", -1, new List<int>{ 1 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.BIKE_SELECT_INFO_LOG, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_BikeStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectBike));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_BikeStrengthen_1", -1, new List<int>{ 1 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectStrengthenBike, eSendLogType.Selected));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 0));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, -1, 1) { MessageBoxCallback = () => {
 					gv.Instance.IsShowedCustomBikeStrengthen = true;
@@ -388,15 +388,15 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			Step = 0;
 			gv.Instance.IsShowedCustomBikeStrengthen = false;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MenuBikeStrengthenLevel2End_Custom_Bike_ResultStrengthen_0", false));
-			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.BIKE_EXPLANATION_LOG, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.ConfirmStrengthenBike, eSendLogType.Selected));
 			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		} else if(menuName == "Menu_Custom_TopMateria" && gv.Instance.My.Tutorial.IsShowCustomMateriaStrengthen) {
 			if(CurrentProgressData != null) {
 				return;
 			}
 			Step = 0;
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MATERIA_INFO_EXPLANATION));
-			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_1", -1, new List<int>{ 0 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.MATERIA_SELECT_INFO_LOG, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_0", -1, new List<int>{ 4 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectMateria));
+			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_1", -1, new List<int>{ 0 }, false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, -1, null, UI_TutorialIconFingerItem.Direction.Right, GameEnum.TutorialLogValue.SelectStrengthenMateria, eSendLogType.Selected));
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_2", false));
 			stepList.Add(new TutorialStepData(TutorialType.MessageForceIconFinger, "Tutorial_Guide_00", "TutorialMessage_MateriaStrengthen_3", -1, new List<int>{ 5 }, false));
 			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, -1, 0));
@@ -412,7 +412,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			Step = 0;
 			gv.Instance.IsShowedCustomMateriaStrengthen = false;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_End_Custom_Materia_ResultStrengthen_0", false));
-			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.MATERIA_RECIPE_EXPLANATION, eSendLogType.Selected));
+			stepList.Add(new TutorialStepData(TutorialType.ForceIconFinger, 2, -1, -1, UI_TutorialIconFingerItem.Direction.Upper, GameEnum.TutorialLogValue.ConfirmStrengthenMateria, eSendLogType.Selected));
 			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
 		}
 	}
@@ -768,7 +768,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 	private void requestMissionSelect()
 	{
 		Logger.info("===updateTutorialProgressRequestMissionSelect===");
-		RequestHelper.updateTutorialProgressRequest( this, GameEnum.TutorialType.MISSION_SELECT);
+		RequestHelper.updateTutorialProgressRequest( this, GameEnum.TutorialType.MissionSelect);
 	}
 
 	// 救助選択(onUpdateTutorialProgress)

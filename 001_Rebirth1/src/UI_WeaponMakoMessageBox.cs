@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityLibs;
 using Rebirth1.Model;
 using System.Collections.Generic;
 //================================================================

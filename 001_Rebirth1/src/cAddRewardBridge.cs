@@ -54,7 +54,7 @@ public class cAddRewardBridge : Rebirth1.Network.AddRewardListener.IEventListene
 		if (mission == null)
 		{
 			mission = new Rebirth1.Model.Mission();
-			mission.Id = UniqueComponent<Connection>.Instance.InterruptMissionId;
+			mission.Id = UniqueComponent<gv>.Instance.InterruptMissionId;
 		}
 		Rebirth1.Network.RequestHelper.addReward(
 			instance,

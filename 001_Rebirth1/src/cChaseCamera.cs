@@ -486,7 +486,7 @@ public class cChaseCamera : MonoBehaviour
 		float maxVal = -1.0f;
 		int	  idx2 = -1;
 		int index = -1;
-		if (cMakeMap.m_MissionGoal == GM.eMissionGoal.BOSS) {
+		if (cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.BOSS) {
 			for(int i = 0; i < mm.ChaseBosses.Length; i ++) {
 				var ch = mm.ChaseBosses[i];
 				if (ch == null) continue;
@@ -805,7 +805,7 @@ public class cChaseCamera : MonoBehaviour
 		m_CameraPos = Vector3.Lerp(m_CamPos1[0], m_CamPos1[1], m_CameraDistanceOld * 0.5f) + Vector3.up * m_CameraYOld;
 		var x = 0.0f;
 		var z = -mm.ChasePlayer.PlayerOffsetZ * 0.3f;
-		if(cMakeMap.m_MissionGoal == GM.eMissionGoal.CONVOY) {
+		if(cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.CONVOY) {
 			var obj = mm.GetPlayerControl();
 			var px = mm.GetPlayerX();
 			// Yaw swings from +25 degrees at player X -2 to -25 degrees at X +2. Lerp clamps, so
@@ -814,7 +814,7 @@ public class cChaseCamera : MonoBehaviour
 			m_StandCameraParentRotY = ry;
 			m_StandCamera.transform.parent.localRotation = Quaternion.Euler(0, ry, 0);
 
-		} else if(cMakeMap.m_MissionGoal == GM.eMissionGoal.BOSS) {
+		} else if(cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.BOSS) {
 			var obj = mm.GetBossObj();
 			
 			// Boss aim is scaled by m_AddXRate as well, so it fades in with the lateral follow

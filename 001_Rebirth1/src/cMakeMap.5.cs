@@ -174,7 +174,7 @@ public partial class cMakeMap : MonoBehaviour
 				// tunnel backdrop is used, pobgOn skips the backdrop on the following part.
 				if(partsIdx==0){
 					if(m_CourseBinary!=null){
-						if(i<m_MapPartsNum-1 && (int)m_CourseBinary.m_PartsIdx[i+1]==(int)cChaseMapPartsID.eMAPID.F_T_tunnel){
+						if(i<m_MapPartsNum-1 && (int)m_CourseBinary.m_PartsIdx[i+1]==(int)cChaseMapPartsID.eMAPID.TUNNEL_START00){
 							pobgOn = 1;
 							bgi = imax-1;
 						}else{
@@ -569,19 +569,19 @@ public partial class cMakeMap : MonoBehaviour
 			}
 		}
 		{
-			// An empty entry name uses the built-in normal lineup, with its entry 1 as the boss
+			// An empty entry name uses the built-in normal lineup, with the first item of lineup 1 as the boss
 			// kind.
 			if(enename == string.Empty){
-				cChaseItem wk = cChaseItem.GetData(cChaseItem.eEntryKind.NORMAL,1);
+				cChaseItem wk = cChaseItem.GetData(cChaseItem.eEntryKind.NORMAL,1,0);
 				m_BossKind = wk.m_ItemKind;
-				cChaseItem.VersionUp(ref cChaseItem._data[(int)cChaseItem.eItemGroup.NORMAL]);
+				cChaseItem.VersionUp(ref cChaseItem._data[1]);
 			}else{
 				TextAsset txt = (TextAsset)cResources.Load("Assets/ABResources/Chase/MapParts/Road/Entry/"+enename+".bytes");
 				if(txt==null){
 					Logger.info("========= entry null ========");
 				}else{
 					entry = cSerializeUtil.Load(txt.bytes,false) as cChaseMapEntryBinary;
-					cChaseItem._data[(int)cChaseItem.eItemGroup.NORMAL] = new cChaseItem[entry.m_Data.Length];
+					cChaseItem._data[1] = new cChaseItem[entry.m_Data.Length];
 					for(int i=0;i<entry.m_Data.Length;i++){
 						cChaseItem.eItemKind t = (cChaseItem.eItemKind)Enum.Parse(typeof(cChaseItem.eItemKind),entry.m_Data[i].m_ItemKind);
 						t = cChaseItem.GetItemKind(t);
@@ -589,10 +589,10 @@ public partial class cMakeMap : MonoBehaviour
 						// Boss and escort appear entries become empty placeholders in the lineup.
 						// They only set m_BossKind, so when there are several the last one wins.
 						if(group==cChaseItem.eItemGroup.BOSS_APPEAR || group==cChaseItem.eItemGroup.ESCORT_APPEAR){
-							cChaseItem._data[(int)cChaseItem.eItemGroup.NORMAL][i] = new cChaseItem(cChaseItem.eItemKind.NONE,eObjectType.BOSS,0,0,0);
+							cChaseItem._data[1][i] = new cChaseItem(cChaseItem.eItemKind.NONE,eObjectType.BOSS,0,0,0);
 							m_BossKind = t;
 						}else{
-							cChaseItem._data[(int)cChaseItem.eItemGroup.NORMAL][i] = new cChaseItem(t,entry.m_Data[i].m_X,entry.m_Data[i].m_Z,entry.m_Data[i].m_Delay,entry.m_Data[i].m_Target);
+							cChaseItem._data[1][i] = new cChaseItem(t,entry.m_Data[i].m_X,entry.m_Data[i].m_Z,entry.m_Data[i].m_Delay,entry.m_Data[i].m_Target);
 						}
 					}
 				}

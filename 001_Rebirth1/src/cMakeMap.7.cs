@@ -243,8 +243,8 @@ public partial class cMakeMap
         m_raceView.setChainNum(num);
         eChainKill kind = cBattlePlayerParam.getChainKill(num);
         // The chain number is always shown, but the chain-kill effect only fires when the count
-        // maps to a kind other than OFF.
-        if(kind != eChainKill.OFF) {
+        // maps to a kind other than NONE.
+        if(kind != eChainKill.NONE) {
             m_raceView.launchChainKill(kind, GetPlayer());
         }
         return kind;
@@ -285,7 +285,7 @@ public partial class cMakeMap
     public bool PlayerOperationOk() {
         // Input is accepted only with no special camera action running, or during the enemy
         // restart camera, and never once the race is closing.
-        bool ok = (m_ChaseCamera.SpecialCameraAction == cChaseCamera.eSpecialCameraAction.NONE
+        bool ok = (m_ChaseCamera.SpecialCameraAction == cChaseCamera.eSpecialCameraAction.NORMAL
                 || m_ChaseCamera.SpecialCameraAction == cChaseCamera.eSpecialCameraAction.RESTART_ENEMY);
         return ok && (m_raceStat != eRaceStat.CLOSING);
     }

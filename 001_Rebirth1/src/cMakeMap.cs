@@ -571,7 +571,7 @@ public partial class cMakeMap : MonoBehaviour
 	private const float Camera2BikeLen =6f;
 
 	private const float ITEMBOX_ICON_ANGX = -15f;
-	private const Rebirth1.Sys.eLayout ITEMBOX_LAYOUT = Rebirth1.Sys.eLayout.B;
+	private const Rebirth1.Sys.eLayout ITEMBOX_LAYOUT = Rebirth1.Sys.eLayout.LEFT;
 	private const float ITEMBOX_ICON_X = 30f;
 	private const float ITEMBOX_ICON_Y = 625f;
 	private const float ITEMBOX_ICON_Z = -100f;

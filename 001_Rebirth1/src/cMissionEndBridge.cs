@@ -64,7 +64,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 			long[] endless_selected_reward_ids = null;
 			EndMissionRequest.MissionResultBase result = cBattleParam.instance.getResult();
 			Rebirth1.Model.Mission mission = cMissionStartBridge.mission;
-			if (UniqueComponent<Connection>.Instance.SelectedEventMissionData == null)
+			if (UniqueComponent<gv>.Instance.SelectedEventMissionData == null)
 			{
 				if (cMissionStartBridge.isRaid)
 				{
@@ -79,7 +79,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 			}
 			else
 			{
-				Rebirth1.Network.RequestHelper.endMission(instance, mission, UniqueComponent<Connection>.Instance.SelectedEventMissionData, endless_selected_reward_ids, result);
+				Rebirth1.Network.RequestHelper.endMission(instance, mission, UniqueComponent<gv>.Instance.SelectedEventMissionData, endless_selected_reward_ids, result);
 			}
 
 			// The HTTP client object is kept across scene loads so the reply still arrives after a
@@ -237,8 +237,8 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 		// Counts as anti-enemy only while server time is within the start and end dates, both
 		// included.
 		bool is_anti_enemy =
-			(UniqueComponent<Connection>.Instance.Now.ServerTime >= p.AntiEnemyStartDate) &&
-			(UniqueComponent<Connection>.Instance.Now.ServerTime <= p.AntiEnemyEndDate);
+			(UniqueComponent<gv>.Instance.Now.ServerTime >= p.AntiEnemyStartDate) &&
+			(UniqueComponent<gv>.Instance.Now.ServerTime <= p.AntiEnemyEndDate);
 		cRewardItem item = ToRewardItem(
 			p.ItemId, p.ItemType, GameEnum.ItemUseType.None,
 			p.Rarity, p.Count, 1, 0,
@@ -289,7 +289,7 @@ public class cMissionEndBridge : EndMissionListener.IEventListener
 				item_type = GameEnum.Item.Crystal;
 				break;
 			case eIcon.AP:
-				item_type = GameEnum.Item.AP;
+				item_type = GameEnum.Item.AchievementPoint;
 				break;
 			case eIcon.USERICON:
 				item_type = GameEnum.Item.Icon;

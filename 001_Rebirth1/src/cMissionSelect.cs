@@ -365,7 +365,16 @@ public class cMissionSelect : MonoBehaviour
 		return r2;
 	}
 	//---
-	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, Vector2[] s, eOriginIs[] origin, Vector3 pos, eLayout layout, Color col, bool doScale, bool addComponent )
+	// Left out, the sprite is white, unscaled and without the cMissionPlane component.
+	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, Vector2[] s, eOriginIs[] origin, Vector3 pos, eLayout layout )
+	{
+		return MakeSprite( tex, r, idx, ofs, s, origin, pos, layout, Color.white, false, false );
+	}
+	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, eOriginIs[] origin, Vector3 pos, eLayout layout )
+	{
+		return MakeSprite( tex, r, idx, ofs, origin, pos, layout, Color.white, false, false );
+	}
+	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, Vector2[] s, eOriginIs[] origin, Vector3 pos, eLayout layout, Color col, bool doScale = false, bool addComponent = false )
 	{
 		// The second overload differs only in taking quad sizes explicitly rather than taking them
 		// from the source rects.
@@ -390,7 +399,7 @@ public class cMissionSelect : MonoBehaviour
 		return go;
 	}
 	//---
-	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, eOriginIs[] origin, Vector3 pos, eLayout layout, Color col, bool doScale, bool addComponent )
+	public GameObject MakeSprite(Texture tex,Rect[] r, int[] idx, Vector3[] ofs, eOriginIs[] origin, Vector3 pos, eLayout layout, Color col, bool doScale = false, bool addComponent = false )
 	{
 		cMissionPlaneObj obj = new cMissionPlaneObj( tex, r );
 		obj.SetupUv( idx );
@@ -776,7 +785,7 @@ public class cMissionSelect : MonoBehaviour
 		}
 	}
 	//---
-	public GameObject	AddText( GameObject obj, string message, Vector3 pos, eLayout layout, eOriginIs origin, float fontSize, bool doScale )
+	public GameObject	AddText( GameObject obj, string message, Vector3 pos, eLayout layout, eOriginIs origin, float fontSize, bool doScale = false )
 	{
 		cTextObjParam param = new cTextObjParam();
 		param.wid = 600;

@@ -57,7 +57,7 @@ public class cMissionSelectCategory : MonoBehaviour {
 			m_ScrollBar.transform.parent = m_EndObj.transform;
 		}
 
-		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT );
+		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT, 0.0f );
 	}
 
 	private void DestroyPanel()
@@ -278,7 +278,7 @@ public class cMissionSelectCategory : MonoBehaviour {
 		}
 
 		m_XOfs = ms.PANEL_IN_POSX;
-		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT );
+		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT, 0.0f );
 
 		ms.m_Select = eMissionSelectMode.SELECT_MISSION_CATEGORY;
 	}
@@ -310,13 +310,13 @@ public class cMissionSelectCategory : MonoBehaviour {
 
 		m_SelectedMissionCategory = -1;
 
-		cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT );
+		cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT, 0.0f );
 
 		// Slide-in: m_XOfs starts at PANEL_IN_POSX, set in SetupMissionCategory, and counts down
 		// to zero. It is clamped to exactly 0 afterward, because the last step usually overshoots
 		// below zero.
 		while ( m_XOfs > 0 ) {
-			cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT );
+			cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT, 0.0f );
 			m_XOfs = m_XOfs - Time.deltaTime * ms.PANEL_IN_SPEED;
 			yield return 0;
 		}
@@ -327,7 +327,7 @@ public class cMissionSelectCategory : MonoBehaviour {
 		}
 
 		m_XOfs = 0;
-		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT );
+		cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH + m_XOfs, ms.HALF_VS_HEIGHT, 0.0f );
 
 		yield return 0;
 
@@ -382,11 +382,11 @@ public class cMissionSelectCategory : MonoBehaviour {
 				// During a drag the mouse marker is parked off screen at SCREEN_BIG_NUM, so no
 				// panel sees it enter.
 				if ( m_ScrollBarSwiped == true ) {
-					cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT );
+					cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT, 0.0f );
 				} else {
-					cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, mp.x, mp.y );
+					cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, mp.x, mp.y, 0.0f );
 				}
-				cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - newScroll );
+				cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - newScroll, 0.0f );
 
 				// 30fps
 				float timer = 1 / 30f;
@@ -396,7 +396,7 @@ public class cMissionSelectCategory : MonoBehaviour {
 				}
 			}
 			if ( m_LastDown == true ) {
-				cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT );
+				cLayout.SetPosition( ms.m_MouseObj.transform, eLayout.CENTER, ms.SCREEN_BIG_NUM, ms.HALF_VS_HEIGHT, 0.0f );
 				m_ScrollBarSwiped = false;
 				m_LastDown = false;
 			}
@@ -421,11 +421,11 @@ public class cMissionSelectCategory : MonoBehaviour {
 					float newScrollPos = scrollPos * 0.9f + fixScrollPos * 0.1f;
 					if ( Mathf.Abs( newScrollPos - scrollPos ) < 0.1f ) {
 						m_ScrollBar.ScrollPoint = fixScrollPos;
-						cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - m_ScrollBar.ScrollPoint );
+						cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - m_ScrollBar.ScrollPoint, 0.0f );
 						break;
 					}
 					m_ScrollBar.ScrollPoint = scrollPos * 0.5f + fixScrollPos * 0.5f;
-					cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - m_ScrollBar.ScrollPoint );
+					cLayout.SetPosition( ms.m_PanelRoot.transform, eLayout.CENTER, ms.HALF_VS_WIDTH, ms.HALF_VS_HEIGHT - m_ScrollBar.ScrollPoint, 0.0f );
 					// 30fps
 					float timer = 1 / 30f;
 					while ( timer > 0 ) {

@@ -307,7 +307,7 @@ public class cMissionSelectTheme : MonoBehaviour
 		if(m_ScrollBar != null) {
 			// On CAMERA1 the divide camera clips the panels to the touch area, so every renderer
 			// can now be turned on.
-			ms.ChangeLayer(m_MissionThemeObj, eLayerId.CAMERA1);
+			ms.ChangeLayer(m_MissionThemeObj, 1);
 			// The bar is lifted to its grandparent so it does not move when the panel root shifts
 			// by the scroll amount.
 			m_ScrollBar.gameObject.transform.parent = m_ScrollBar.gameObject.transform.parent.parent;

@@ -608,7 +608,7 @@ public class cMissionStartBridge :
 			List<Texture> texs = new List<Texture>();
 			UISprite[] comps = go.GetComponentsInChildren<UISprite>(true);
 			foreach( UISprite comp in comps ){
-				Material	m			=	comp.material;
+				UnityEngine.Material	m			=	comp.material;
 				if( m != null ){
 					switch( m.name ){
 					case "menu_atlas_home":

@@ -130,5 +130,6 @@ public partial class cMissionTable {
 	public static cMissionThemeInformation[] m_VersusTheme = null;
 	public static cMissionThemeInformation[] m_NormalTheme = null;
 	public static cMissionThemeInformation[] m_ChallengeTheme = null;
+	public static cMissionCategoryInformation[] m_MissionCategory = null;
 	#endregion
 }

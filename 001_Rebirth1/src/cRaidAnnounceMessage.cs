@@ -49,7 +49,7 @@ internal class cRaidAnnounceMessage : cPostFinishedAnnounceReciever
 	{
 		switch( announceType )
 		{
-		case GameEnum.RaidAnnounceType.ENCOUNT: return eChaseAnnounceMessageType.RAID_ENCOUNT;
+		case GameEnum.RaidAnnounceType.StartRaid: return eChaseAnnounceMessageType.RAID_ENCOUNT;
 		default: return eChaseAnnounceMessageType.RAID_REPORT;
 		}
 	}

@@ -322,7 +322,7 @@ internal class makoTest : MonoBehaviour
             dummyIng = new Item(){
                 ItemId = "",
                 AssetName = "iIngredient012" + support.ToString(),
-                Rarity = GameEnum.Rarity.RARITY_05,
+                Rarity = GameEnum.Rarity.Sr,
             };
         }
 

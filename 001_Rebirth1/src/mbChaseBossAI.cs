@@ -412,7 +412,7 @@ public class mbChaseBossAI : MonoBehaviour
 		//
 		// ボスの思考
 		//
-		if ( m_MakeMap.ChaseCamera.SpecialCameraAction != mbChaseCameraController.eCameraAction.NONE
+		if ( m_MakeMap.ChaseCamera.SpecialCameraAction != cChaseCamera.eSpecialCameraAction.NORMAL
 				|| m_MakeMap.Pause
 				|| cChaseCamera.TrueCamera.camera.enabled == false
 				|| m_MakeMap.updateCount <= 3

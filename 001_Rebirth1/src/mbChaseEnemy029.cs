@@ -409,7 +409,7 @@ public class mbChaseEnemy029 : MonoBehaviour
 			cai.m_Kind = cChaseStageParam.eStageParamKind.ABSORPTION;
 			cai.m_LastDamage = m_AbsorpVal;
 			m_Enemy.DamageType = cChaseAttackInfo.eEffectType.ABSORB;
-			m_Enemy.ExecuteDamage(cai);
+			m_Enemy.ExecuteDamage(cai, true, false);
 			
 			{
 				Transform tf = m_Enemy.GetEmitter().transform;

@@ -551,19 +551,19 @@ public class mbChaseEnemy080 : mbChaseEnemy
 		}
 		//毒の計算
         
-		float rate = cChaseAttackInfo.GetPlayerIllRate( ATK01_POISON_RATE, GameEnum.Element.POISON );
+		float rate = cChaseAttackInfo.GetPlayerIllRate( ATK01_POISON_RATE, GameEnum.Element.Poison );
 		// Percent roll. A rate of 30 poisons on rolls below 30, about 30% of the time. A rate of 0
 		// never poisons.
 		float rnd = UnityEngine.Random.Range( 0.0f, 100.0f );
 		if( rnd >= rate ) {
 			return;
 		}
-		int num = (int)GameEnum.Element.POISON;
+		int num = (int)GameEnum.Element.Poison;
 		cChasePlayer.SetIllTime( num, ATK01_POISON_TIME );
 		cChasePlayer.SetIllInterval( num, ATK01_POISON_INTERVAL );
 		// Damage is truncated to a whole number before the element adjustment, so 12.9 is passed
 		// as 12.
-		float damage = cChaseAttackInfo.GetPlayerIllDamage( (long)ATK01_POISON_DAMAGE, GameEnum.Element.POISON );
+		float damage = cChaseAttackInfo.GetPlayerIllDamage( (long)ATK01_POISON_DAMAGE, GameEnum.Element.Poison );
         cChasePlayer.SetIllDamage(num, damage);
 
 	}

@@ -356,7 +356,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
                     var data = m_RareDrop[i];
                     if ((data.EntryIndex == eo.index) && (data.LapCount == eo.dropLap))
                     {
-                        if ((data.DropType == GameEnum.DropType.ONE) || (data.DropType == GameEnum.DropType.EVERY))
+                        if ((data.DropType == GameEnum.DropType.Definite) || (data.DropType == GameEnum.DropType.Roulette))
                         {
                             Rebirth1.Chase.cRareDropParam rareDrop = ce.m_RareDropParam;
                             rareDrop.m_RareDrop[setIdx] = data.IsDrop;

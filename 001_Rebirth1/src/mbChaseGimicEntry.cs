@@ -212,7 +212,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     SetAttackInfo(ene, cChaseStageParam.eStageParamKind.FENCE_HIT, 150);
                     m_doRotation = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Slide;
+                    m_ActionIdx = (int)eActionGuide.SLIDE;
 
                     if (m_MakeMap != null)
                     {
@@ -232,7 +232,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     m_doRotation = true;
                     m_doPitch = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
                 }
                 break;
             case cChaseItem.eItemKind.FENCE03:
@@ -243,7 +243,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     m_doRotation = true;
                     m_doPitch = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
                 }
                 break;
             case cChaseItem.eItemKind.FENCE04:
@@ -253,7 +253,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     SetAttackInfo(ene, cChaseStageParam.eStageParamKind.FENCE_HIT, 50);
                     m_doRotation = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
                 }
                 break;
             case cChaseItem.eItemKind.FENCE05:
@@ -264,7 +264,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     m_doRotation = true;
                     m_doPitch = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
                 }
                 break;
             case cChaseItem.eItemKind.FENCE06:
@@ -275,7 +275,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     m_doRotation = true;
                     m_doPitch = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
                 }
                 break;
             case cChaseItem.eItemKind.FENCE07:
@@ -285,7 +285,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     SetAttackInfo(ene, cChaseStageParam.eStageParamKind.FENCE_HIT, 50);
                     m_doRotation = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
 
                     if(m_MakeMap != null)
                     {
@@ -304,7 +304,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                     SetAttackInfo(ene, cChaseStageParam.eStageParamKind.FENCE_HIT, 50);
                     m_doRotation = true;
                     m_itemOk = true;
-                    m_ActionIdx = (int)eActionGuide.Jump;
+                    m_ActionIdx = (int)eActionGuide.JUMP;
 
                     if (m_MakeMap != null)
                     {

@@ -57,7 +57,7 @@ public class mbRareDropPanel : MonoBehaviour
 		if( map )
 		{
 			cMakeMap	cs = map.GetComponent< cMakeMap >();
-			cSe.PlaySlot(cs.GetAC(cMakeMap.eACID.SE_SYS_RARE_DROP));
+			cSe.PlaySlot(cs.GetAC(cMakeMap.eACID.SE_SYS_RARE_DROP), false);
 		}
 	}
 	// Use this for initialization

@@ -112,7 +112,7 @@ public class mbResultPanel4 : MonoBehaviour
 			m_ShowAhead = true;
 		}
 		if( cInput.GetTouchUp() ) {
-			AudioStore.playOneShot("se_ui_tap_general");
+			Common.AudioStore.playOneShot("se_ui_tap_general");
 			// Pages run 1..m_RewardCount for rewards; the tap after the last one ends the screen.
 			++m_Pages;
 			if (m_Pages > m_RewardCount) {

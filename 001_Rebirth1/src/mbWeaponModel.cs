@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Rebirth1.Sys;
 using Rebirth1.GM;
+using Rebirth1.Common;
 
 
 
@@ -74,7 +75,7 @@ public class mbWeaponModel : MonoBehaviour
 
     m_backup = new Dictionary<eWeapon,GameObject>();
 
-    m_id = m_now = eWeapon.NONE;
+    m_id = m_now = eWeapon.None;
     m_obj = null;
     m_stat = eStat.NONE;
     m_www = null;

@@ -53,13 +53,13 @@ namespace Rebirth1_Debug {
 			float buttonsize = 36;
 
 			m_EnemySelect = PlayerPrefs.GetInt("DuelEnemyUnion", 0);
-			if(m_EnemySelect >= (int)eDuelEnemyUnion.MAX) {
+			if(m_EnemySelect >= (int)eDuelEnemyUnion.Max) {
 				m_EnemySelect = 0;
 			}
 			// Writes the clamped boss index back at once, so a stale out-of-range value does not
 			// survive even if the page is left some other way.
 			PlayerPrefs.SetInt("DuelEnemyUnion", m_EnemySelect);
-			m_EnemyUnions = new string[(int)eDuelEnemyUnion.MAX];
+			m_EnemyUnions = new string[(int)eDuelEnemyUnion.Max];
 			for( int i = 0; i < m_EnemyUnions.Length; i++ ) {
 				eDuelEnemyUnion eunion = (eDuelEnemyUnion)i;
 				m_EnemyUnions[i] = eunion.ToString() + ":" + cDuelEnemyUnionDB.getName(eunion);
@@ -70,10 +70,10 @@ namespace Rebirth1_Debug {
 			// Player selections default to 1 when no value has been saved yet, while the boss
 			// defaults to 0.
 			m_PlayerCharacterSelect = PlayerPrefs.GetInt("DuelPlayerCharacter", 1);
-			if(m_PlayerCharacterSelect >= (int)eDuelPlayer.MAX) {
+			if(m_PlayerCharacterSelect >= (int)eDuelPlayer.Max) {
 				m_PlayerCharacterSelect = 0;
 			}
-			m_PlayerCharacters = new string[(int)eDuelPlayer.MAX];
+			m_PlayerCharacters = new string[(int)eDuelPlayer.Max];
 			for(int i = 0; i < m_PlayerCharacters.Length; i++ ) {
 				eDuelPlayer eplayer = (eDuelPlayer)i;
 				m_PlayerCharacters[i] = eplayer.ToString() + ":" + cDuelPlayerDB.getName(eplayer);

@@ -82,7 +82,7 @@ namespace Rebirth1_Debug
 								);
 							// A blank player selection falls back to a fixed default union, so the
 							// duel always has a player.
-							if(p.PlayerUnion.getPlayerUnion() == eDuelPlayerUnion.BLANK_AREA)
+							if(p.PlayerUnion.getPlayerUnion() == eDuelPlayerUnion.None)
 							{
 								p.PlayerUnion = new cDuelPrefabUnion(eDuelPlayerUnion.up001001001001001001);
 							}
@@ -139,7 +139,7 @@ namespace Rebirth1_Debug
             cDuelPrefabUnion support = m_SubSetting.getSupportUnion();
             string title = sel.ToString()+"("+cMapDB.getName(sel)+")";
             // A null or blank support union is shown as having no support.
-            if(support == null || support.getPlayerUnion() == eDuelPlayerUnion.BLANK_AREA)
+            if(support == null || support.getPlayerUnion() == eDuelPlayerUnion.None)
             {
                 title += "[サポートなし]";
             }

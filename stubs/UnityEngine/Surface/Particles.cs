@@ -14,6 +14,7 @@ namespace UnityEngine
             public float startLifetime { get; set; }
             public float size { get; set; }
             public float rotation { get; set; }
+            public Vector3 axisOfRotation { get; set; }
             public Color32 color { get; set; }
         }
 

@@ -184,10 +184,10 @@ namespace Rebirth1.Chase
 				// ダメージ
 				if(m_MakeMap.DamageCameraCount > 0.0f && m_Beh.m_DistanceMin > 0.0f)
 				{
-					float rate = cChaseAttackInfo.GetPlayerIllRate(m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.BORN);	// 割合計算
+					float rate = cChaseAttackInfo.GetPlayerIllRate(m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.None);	// 割合計算
 					if(UnityEngine.Random.Range(0.0f, 100.0f) < rate)	// ランダム
 					{
-						Chase.cChasePlayer.SetIllTime((int)GameEnum.IllEffect.Slip, m_Beh.ATK_B_SLIP_TIME);	// 体調不良設定
+						cChasePlayer.SetIllTime((int)GameEnum.Element.None, m_Beh.ATK_B_SLIP_TIME);	// 体調不良設定
 					}
 				}
 				

@@ -124,7 +124,7 @@ namespace Rebirth1.Chase {
 						// While the damage camera runs and a near miss is still recorded, a slip
 						// ailment is rolled every frame at slipRate percent.
 						if( m_MakeMap.DamageCameraCount>0 && m_Beh.DistanceMin>0 ){
-							float slipRate = cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.thunder );
+							float slipRate = cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.Thunder );
 							if( UnityEngine.Random.Range(0f,100f) < slipRate ) {
 								cChasePlayer.SetIllTime(10,m_Beh.ATK_B_SLIP_TIME);
 							}

@@ -177,15 +177,15 @@ namespace Rebirth1.Chase {
 					// While the damage camera is running and the distance is not yet pinned, rolls
 					// for the slip ailment.
 					if( m_MakeMap.DamageCameraCount > 0.0f && m_Beh.DistanceMin > 0.0f ) {
-						float percent = cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_NB_SLIP_RATE, GameEnum.Element.NULL );
+						float percent = cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_NB_SLIP_RATE, GameEnum.Element.None );
 
 						// Ailment applies when the 0–100 roll is below the rate percent.
 						float result = UnityEngine.Random.Range( 0.0f, 100.0f );
 						if( result < percent ) {
-							cChasePlayer.SetIllTime( (int)GameEnum.Element.NULL, m_Beh.ATK_NB_SLIP_TIME );
-							cChasePlayer.SetIllInterval( (int)GameEnum.Element.NULL, m_Beh.ATK_NB_SLIP_INTERVAL );
-							float v = cChaseAttackInfo.GetPlayerIllDamage( m_Beh.ATK_NB_SLIP_DAMAGE, GameEnum.Element.NULL );
-							cChasePlayer.SetIllDamage( (int)GameEnum.Element.NULL, v );
+							cChasePlayer.SetIllTime( (int)GameEnum.Element.None, m_Beh.ATK_NB_SLIP_TIME );
+							cChasePlayer.SetIllInterval( (int)GameEnum.Element.None, m_Beh.ATK_NB_SLIP_INTERVAL );
+							float v = cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_NB_SLIP_DAMAGE, GameEnum.Element.None );
+							cChasePlayer.SetIllDamage( (int)GameEnum.Element.None, v );
 						}
 					}
 

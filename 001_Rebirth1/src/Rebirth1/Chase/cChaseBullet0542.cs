@@ -160,7 +160,7 @@ namespace Rebirth1.Chase
 					}
 					// 状態異常
 					if (m_MakeMap.DamageCameraCount > 0f && m_Beh.DistanceMin > 0f) {
-						float illRate = cChaseAttackInfo.GetPlayerIllRate(m_Beh.ATK_NC_ILL_RATE, GameEnum.Element.NONE);
+						float illRate = cChaseAttackInfo.GetPlayerIllRate(m_Beh.ATK_NC_ILL_RATE, GameEnum.Element.None);
 						float rand = Random.Range(0f, 100f);
 						if (rand < illRate) {
 							cChasePlayer.SetIllTime(14, m_Beh.ATK_NC_ILL_TIME);

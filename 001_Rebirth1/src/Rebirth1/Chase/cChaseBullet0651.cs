@@ -173,13 +173,13 @@ namespace Rebirth1.Chase
 						// A hit this frame may, by random roll, give a lingering ailment; qq is a
 						// percent chance, e.g. 30 gives a 30 in 100 chance.
 						if( m_MakeMap.DamageCameraCount > 0.0f && m_Beh.DistanceMin > 0.0f ){
-							float					qq		= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_B_SLIP_RATE, (GameEnum.Element) cChaseCalc.DeckPassiveState.Colorless );
+							float					qq		= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.None );
 							float					qr		= Random.Range( 0.0f, 100.0f );
 							if( qr < qq ){
-								cChasePlayer.SetIllTime(		(int) GameEnum.Element.Colorless, m_Beh.ATK_B_SLIP_TIME );
-								cChasePlayer.SetIllInterval(	(int) GameEnum.Element.Colorless, m_Beh.ATK_B_SLIP_INTERVAL );
-								float	dam	= cChaseAttackInfo.GetPlayerIllDamage( m_Beh.ATK_B_SLIP_DAMAGE, (GameEnum.Element) cChaseCalc.DeckPassiveState.Colorless );
-								cChasePlayer.SetIllDamage(		(int) GameEnum.Element.Colorless, dam );
+								cChasePlayer.SetIllTime(		(int) GameEnum.Element.None, m_Beh.ATK_B_SLIP_TIME );
+								cChasePlayer.SetIllInterval(	(int) GameEnum.Element.None, m_Beh.ATK_B_SLIP_INTERVAL );
+								float	dam	= cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_B_SLIP_DAMAGE, GameEnum.Element.None );
+								cChasePlayer.SetIllDamage(		(int) GameEnum.Element.None, dam );
 							}
 						}
 						// Zeroing DistanceMin after the roll keeps other pillars from rolling for

@@ -124,13 +124,13 @@ namespace Rebirth1.Chase
 						// boss's E attack time, interval and flame damage.
 						if (this.m_MakeMap.DamageCameraCount > 0f && this.m_Beh.DistanceMin > 0f)
 						{
-							float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_E_SLIP_RATE, GameEnum.Element.FLAME);
+							float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_E_SLIP_RATE, GameEnum.Element.Fire);
 							float num6 = UnityEngine.Random.Range(0f, 100f);
 							if (num6 < playerIllRate)
 							{
 								cChasePlayer.SetIllTime(1, this.m_Beh.ATK_E_SLIP_TIME);
 								cChasePlayer.SetIllInterval(1, this.m_Beh.ATK_E_SLIP_INTERVAL);
-								float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_E_SLIP_DAMAGE, GameEnum.Element.FLAME);
+								float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_E_SLIP_DAMAGE, GameEnum.Element.Fire);
 								cChasePlayer.SetIllDamage(1, playerIllDamage);
 							}
 						}

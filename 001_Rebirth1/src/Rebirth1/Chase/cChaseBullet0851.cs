@@ -99,13 +99,13 @@ namespace Rebirth1.Chase
 					{
 						// Slip status index 3 is shared with the ice spear, so a later roll
 						// overwrites the earlier time, interval and damage.
-						float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_A_SLIP_RATE, GameEnum.Element.WATER);
+						float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_A_SLIP_RATE, GameEnum.Element.Water);
 						float num5 = UnityEngine.Random.Range(0f, 100f);
 						if (num5 < playerIllRate)
 						{
 							cChasePlayer.SetIllTime(3, this.m_Beh.ATK_A_SLIP_TIME);
 							cChasePlayer.SetIllInterval(3, this.m_Beh.ATK_A_SLIP_INTERVAL);
-							float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_A_SLIP_DAMAGE, GameEnum.Element.WATER);
+							float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_A_SLIP_DAMAGE, GameEnum.Element.Water);
 							cChasePlayer.SetIllDamage(3, playerIllDamage);
 						}
 					}

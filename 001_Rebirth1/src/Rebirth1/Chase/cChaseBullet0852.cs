@@ -118,13 +118,13 @@ namespace Rebirth1.Chase
 			}
 			if (this.m_MakeMap.DamageCameraCount > 0f && this.m_Beh.DistanceMin > 0f)
 			{
-				float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.WATER);
+				float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.Water);
 				float num3 = UnityEngine.Random.Range(0f, 100f);
 				if (num3 < playerIllRate)
 				{
 					cChasePlayer.SetIllTime(3, this.m_Beh.ATK_B_SLIP_TIME);
 					cChasePlayer.SetIllInterval(3, this.m_Beh.ATK_B_SLIP_INTERVAL);
-					float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_B_SLIP_DAMAGE, GameEnum.Element.WATER);
+					float playerIllDamage = cChaseAttackInfo.GetPlayerIllDamage((long)this.m_Beh.ATK_B_SLIP_DAMAGE, GameEnum.Element.Water);
 					cChasePlayer.SetIllDamage(3, playerIllDamage);
 				}
 			}

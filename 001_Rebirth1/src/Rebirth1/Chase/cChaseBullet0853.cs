@@ -8,7 +8,7 @@ namespace Rebirth1.Chase
 {
 	/// <summary>
 	/// Falling hazard: waits out a start delay, then falls; while falling it records the player's
-	/// nearest distance to its hit area and may apply a timed EFR ailment.
+	/// nearest distance to its hit area and may apply a timed Freeze ailment.
 	/// </summary>
 	public class cChaseBullet0853 : cChaseEnemy 
 	{
@@ -267,20 +267,20 @@ namespace Rebirth1.Chase
 							//------------------------------------------------------
 							if(m_MakeMap.DamageCameraCount > 0 && m_Beh.DistanceMin > 0) {
 								// Rate and damage are read from the ATK_C ailment values and
-								// always use the EFR element; the roll is a percentage from 0 to
+								// always use the Freeze element; the roll is a percentage from 0 to
 								// 100.
-								float		illMark	= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_C_SLIP_RATE,GameEnum.Element.EFR );
+								float		illMark	= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_C_SLIP_RATE,GameEnum.Element.Freeze );
 								float		val	= Random.Range(0f,100f);
 								
 								if(val < illMark) {
-									cChasePlayer.SetIllTime(	(int)GameEnum.Element.EFR 
+									cChasePlayer.SetIllTime(	(int)GameEnum.Element.Freeze 
 														  ,		m_Beh.ATK_C_SLIP_TIME				);
 
-									cChasePlayer.SetIllInterval((int)GameEnum.Element.EFR 
+									cChasePlayer.SetIllInterval((int)GameEnum.Element.Freeze 
 														  ,		m_Beh.ATK_C_SLIP_INTERVAL			);
 
-									float	damage		= cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_C_SLIP_DAMAGE,GameEnum.Element.EFR );
-									cChasePlayer.SetIllDamage(	(int)GameEnum.Element.EFR 
+									float	damage		= cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_C_SLIP_DAMAGE,GameEnum.Element.Freeze );
+									cChasePlayer.SetIllDamage(	(int)GameEnum.Element.Freeze 
 														,	damage												);
 								}
 							}

@@ -193,18 +193,18 @@ namespace Rebirth1.Chase
 						//------------------------------------------------------
 						if(m_MakeMap.DamageCameraCount > 0 && m_Beh.DistanceMin > 0) {
 							// Same ailment flow as 0853, but it reads the ATK_E values.
-							float		illMark	= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_E_SLIP_RATE,GameEnum.Element.EFR );
+							float		illMark	= cChaseAttackInfo.GetPlayerIllRate( m_Beh.ATK_E_SLIP_RATE,GameEnum.Element.Freeze );
 							float		val	= Random.Range(0f,100f);
 							
 							if(val < illMark) {
-								cChasePlayer.SetIllTime(	(int)GameEnum.Element.EFR 
+								cChasePlayer.SetIllTime(	(int)GameEnum.Element.Freeze 
 													  ,		m_Beh.ATK_E_SLIP_TIME				);
 
-								cChasePlayer.SetIllInterval((int)GameEnum.Element.EFR 
+								cChasePlayer.SetIllInterval((int)GameEnum.Element.Freeze 
 													  ,		m_Beh.ATK_E_SLIP_INTERVAL			);
 
-								float	damage		= cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_E_SLIP_DAMAGE,GameEnum.Element.EFR );
-								cChasePlayer.SetIllDamage(	(int)GameEnum.Element.EFR 
+								float	damage		= cChaseAttackInfo.GetPlayerIllDamage( (long)m_Beh.ATK_E_SLIP_DAMAGE,GameEnum.Element.Freeze );
+								cChasePlayer.SetIllDamage(	(int)GameEnum.Element.Freeze 
 													,	damage												);
 							}
 						}

@@ -237,12 +237,12 @@ namespace Rebirth1.Chase
 				return;
 			}
 			
-			cChasePlayer.SetIllTime((int)GameEnum.Element.ACID, ATK02_POISON_SLIP_TIME);
-			cChasePlayer.SetIllInterval((int)GameEnum.Element.ACID, ATK02_POISON_SLIP_INTERVAL);
+			cChasePlayer.SetIllTime((int)GameEnum.Element.Poison, ATK02_POISON_SLIP_TIME);
+			cChasePlayer.SetIllInterval((int)GameEnum.Element.Poison, ATK02_POISON_SLIP_INTERVAL);
 			// The damage passes through the acid modifier before it is stored; the float is cast
 			// to long, which drops any fraction.
-			float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK02_POISON_SLIP_DAMAGE, GameEnum.Element.ACID);
-			cChasePlayer.SetIllDamage((int)GameEnum.Element.ACID, damage);
+			float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK02_POISON_SLIP_DAMAGE, GameEnum.Element.Poison);
+			cChasePlayer.SetIllDamage((int)GameEnum.Element.Poison, damage);
 		}
 		
 		//------------------------------------------------------------
@@ -527,15 +527,15 @@ namespace Rebirth1.Chase
 
 			float prob = UnityEngine.Random.Range(0f, 100f);
 			// Here the poison rate passes through the acid modifier, which E0601 does not do.
-			float totalProb = cChaseAttackInfo.GetPlayerIllRate(ATK_POISON_RATE, GameEnum.Element.ACID);
+			float totalProb = cChaseAttackInfo.GetPlayerIllRate(ATK_POISON_RATE, GameEnum.Element.Poison);
 			if (prob >= totalProb) {
 				return;
 			}
 			
-			cChasePlayer.SetIllTime((int)GameEnum.Element.ACID, ATK_POISON_SLIP_TIME);
-			cChasePlayer.SetIllInterval((int)GameEnum.Element.ACID, ATK_POISON_SLIP_INTERVAL);
-			float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK_POISON_SLIP_DAMAGE, GameEnum.Element.ACID);
-			cChasePlayer.SetIllDamage((int)GameEnum.Element.ACID, damage);
+			cChasePlayer.SetIllTime((int)GameEnum.Element.Poison, ATK_POISON_SLIP_TIME);
+			cChasePlayer.SetIllInterval((int)GameEnum.Element.Poison, ATK_POISON_SLIP_INTERVAL);
+			float damage = cChaseAttackInfo.GetPlayerIllDamage((long)ATK_POISON_SLIP_DAMAGE, GameEnum.Element.Poison);
+			cChasePlayer.SetIllDamage((int)GameEnum.Element.Poison, damage);
 		}
 		
 		//------------------------------------------------------------

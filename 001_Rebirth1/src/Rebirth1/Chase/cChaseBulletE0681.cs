@@ -72,7 +72,7 @@ namespace Rebirth1.Chase
             LIFE_LIMIT1 = time1;
             LIFE_LIMIT2 = time2;
             m_Object = GameObject.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
-            m_MakeMap.SetCollisionLayer(m_Object);
+            m_MakeMap.SetCollisionLayer(m_Object, -1);
             m_Object.transform.parent = parent;
 
             m_X = v1.x;

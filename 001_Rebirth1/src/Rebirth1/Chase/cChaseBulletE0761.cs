@@ -265,15 +265,15 @@ namespace Rebirth1.Chase
 			// The roll is 0..100 against the adjusted rate, so the rate acts as a percentage.
 			float	trandum	=	UnityEngine.Random.Range( 0f, 100f );
 
-			float	illRate	=	cChaseAttackInfo.GetPlayerIllRate( ILL_DARKNESS_RATE, GameEnum.Element.NONE );
+			float	illRate	=	cChaseAttackInfo.GetPlayerIllRate( ILL_DARKNESS_RATE, GameEnum.Element.None );
 			
 			if( trandum >= illRate )
 			{
 				return;
 			}
 			
-			cChasePlayer.SetIllTime(        ( int )GameEnum.eDamageKind.DAMAGE_ENEMY, ILL_DARKNESS_TIME );
-			cChasePlayer.SetIllInterval(    ( int )GameEnum.eDamageKind.DAMAGE_ENEMY, ILL_DARKNESS_MISS_RATE );
+			cChasePlayer.SetIllTime(        mbChaseIll.SD_DARKNESS, ILL_DARKNESS_TIME );
+			cChasePlayer.SetIllInterval(    mbChaseIll.SD_DARKNESS, ILL_DARKNESS_MISS_RATE );
 		}
 
 

@@ -65,7 +65,7 @@ namespace Rebirth1.Chase
 					boss_rdp.m_RareDrop[i] = false;
 					boss_rdp.m_RareDropLap[i] = -1;
 					boss_rdp.m_RareDropIndex[i] = -1;
-					boss_rdp.m_RareDropType[i] = GameEnum.DropType.DROPTYPE_RARE1;
+					boss_rdp.m_RareDropType[i] = GameEnum.DropType.Definite;
 				}
 
 				int drop_count = 0;
@@ -75,12 +75,12 @@ namespace Rebirth1.Chase
 					// lap and index -1.
 					if (i >= RareDropList.Count)	break;
 					Rebirth1.Network.StartMissionResponse.RareDrop rd = RareDropList[i];
-					// DROPTYPE_RARE1 entries are skipped, and only the listed types are packed
+					// Definite entries are skipped, and only the listed types are packed
 					// from slot 0, so slot numbers need not match list positions.
-					if (rd.DropType == GameEnum.DropType.DROPTYPE_RARE2
-						|| rd.DropType == GameEnum.DropType.DROPTYPE_RAID_RARE1
-						|| rd.DropType == GameEnum.DropType.DROPTYPE_RAID_RARE2
-						|| rd.DropType == GameEnum.DropType.DROPTYPE_BOSS_RARE1
+					if (rd.DropType == GameEnum.DropType.Roulette
+						|| rd.DropType == GameEnum.DropType.DefiniteRaidBoss
+						|| rd.DropType == GameEnum.DropType.RouletteRaidBoss
+						|| rd.DropType == GameEnum.DropType.DefiniteBoss
 					) {
 						boss_rdp.m_RareDrop[drop_count] =  rd.IsDrop;
 						boss_rdp.m_RareDropType[drop_count] = rd.DropType;
@@ -154,9 +154,9 @@ namespace Rebirth1.Chase
 				if (buf_point < 0)	continue;
 				// Rare1-class types go to d1 and all others to d0; each keeps the first candidate
 				// found.
-				if (rdp.m_RareDropType[buf_point] == GameEnum.DropType.DROPTYPE_RARE1
-				 	|| rdp.m_RareDropType[buf_point] == GameEnum.DropType.DROPTYPE_RAID_RARE1
-				 	|| rdp.m_RareDropType[buf_point] == GameEnum.DropType.DROPTYPE_BOSS_RARE1
+				if (rdp.m_RareDropType[buf_point] == GameEnum.DropType.Definite
+				 	|| rdp.m_RareDropType[buf_point] == GameEnum.DropType.DefiniteRaidBoss
+				 	|| rdp.m_RareDropType[buf_point] == GameEnum.DropType.DefiniteBoss
 				) {
 				 	if(d1 < 0) {
 				 		d1 = ii;
@@ -243,7 +243,7 @@ namespace Rebirth1.Chase
 	public class cRareDropParam
 	{
 		public	bool[]	m_RareDrop = new bool[2];		// レアドロップ有無
-		public	GameEnum.DropType[]	m_RareDropType = new GameEnum.DropType[2]{ GameEnum.DropType.DROPTYPE_RARE1, GameEnum.DropType.DROPTYPE_RARE1 };	// レアドロップの種類
+		public	GameEnum.DropType[]	m_RareDropType = new GameEnum.DropType[2]{ GameEnum.DropType.Definite, GameEnum.DropType.Definite };	// レアドロップの種類
 		public	int[]	m_RareDropLap = new int[2]{ -1, -1 };			// レアドロップの0n時ローカル
 		public	int[]	m_RareDropIndex = new int[2]{ -1, -1 };		// レアドロップの配置場所
 

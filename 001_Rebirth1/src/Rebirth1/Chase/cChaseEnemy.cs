@@ -283,7 +283,7 @@ namespace Rebirth1.Chase
 						this.m_WallAttackTime -= Time.deltaTime;
 						if (this.m_WallAttackTime < 0f)
 						{
-							this.AddWallAttackEffect(this.m_BodyHit_Org, true, true);
+							this.AddWallAttackEffect(cChaseEnemy.m_BodyHit_Org, true, true);
 							this.m_WallAttackInterval = 0.001f;
 							this.m_WallAttackTime = 0f;
 						}
@@ -303,13 +303,13 @@ namespace Rebirth1.Chase
 							if (this.m_WallAttackInterval < 0f)
 							{
 								this.m_MakeMap.SettingAC.PlayAudio(this.m_MakeMap.SE_MAP_WALL_ATK_LOOP);
-								this.AddWallAttackEffect(this.m_SoftBodyHit_Org, true, false);
+								this.AddWallAttackEffect(cChaseEnemy.m_SoftBodyHit_Org, true, false);
 								this.m_WallAttackInterval = this.WALL_ATTACK_INTERVAL;
 							}
 							cPlayer01Behaviour playerBehavior = this.m_MakeMap.GetPlayerBehavior();
 							if (playerBehavior.m_WallHit)
 							{
-								this.AddWallAttackEffect(this.m_WallHit_Org, false, false);
+								this.AddWallAttackEffect(cChaseEnemy.m_WallHit_Org, false, false);
 								playerBehavior.m_WallHit = false;
 							}
 						}
@@ -1958,7 +1958,7 @@ namespace Rebirth1.Chase
 						GameEnum.ElementAttribute elementAttribute = this.m_DefenceParam.elementAtr[8];
 						// Resist or void attributes, a failed roll, or a duration under 0.05 s all
 						// give 1: no status, and the hit effect is also skipped by the caller.
-						if (elementAttribute == GameEnum.ElementAttribute.LESISTANCE || elementAttribute == GameEnum.ElementAttribute.VOID_IT || num2 < num3 || (float)cai.materiaAct.Duration < 0.05f)
+						if (elementAttribute == GameEnum.ElementAttribute.Strong || elementAttribute == GameEnum.ElementAttribute.Invalid || num2 < num3 || (float)cai.materiaAct.Duration < 0.05f)
 						{
 							result = 1;
 						}
@@ -2544,8 +2544,8 @@ namespace Rebirth1.Chase
 			{
 				return;
 			}
-			// BS1 and AS1 drops use the second stream prefab and fly to the first top panel.
-			bool flag = this.m_RareDropParam.m_RareDropType[index] == GameEnum.DropType.BS1 || this.m_RareDropParam.m_RareDropType[index] == GameEnum.DropType.AS1;
+			// DefiniteBoss and DefiniteRaidBoss drops use the second stream prefab and fly to the first top panel.
+			bool flag = this.m_RareDropParam.m_RareDropType[index] == GameEnum.DropType.DefiniteBoss || this.m_RareDropParam.m_RareDropType[index] == GameEnum.DropType.DefiniteRaidBoss;
 			GameObject gameObject = Object.Instantiate((!flag) ? cChaseEnemy.m_RareDrop2D_00Org : cChaseEnemy.m_RareDrop2D_01Org, component.m_ItemObj.transform.position, component.m_ItemObj.transform.rotation) as GameObject;
 			if (gameObject == null)
 			{

@@ -147,7 +147,7 @@ namespace Rebirth1.Chase
                     m_State = eAIState.AI_STATE_RUN;
                     m_Eai = eEAI.EAI_01_APPEAR;
 
-                    m_MakeMap.SetCollisionLayer(m_Object);
+                    m_MakeMap.SetCollisionLayer(m_Object, -1);
                     m_MakeMap.SetModelLayer(m_Object, 16);
                     GetObjControl();
                     m_Z = ATK01_POS_Z0;
@@ -163,7 +163,7 @@ namespace Rebirth1.Chase
                     m_State = eAIState.AI_STATE_RUN;
                     m_Eai = eEAI.EAI_02_APPEAR;
 
-                    m_MakeMap.SetCollisionLayer(m_Object);
+                    m_MakeMap.SetCollisionLayer(m_Object, -1);
                     m_MakeMap.SetModelLayer(m_Object, 16);
                     GetObjControl();
                     m_Z = ATK02_POS_Z0;

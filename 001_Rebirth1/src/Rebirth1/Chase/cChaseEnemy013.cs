@@ -110,7 +110,7 @@ namespace Rebirth1.Chase
 				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
-				m_MakeMap.SetCollisionLayer(m_Object);
+				m_MakeMap.SetCollisionLayer(m_Object, -1);
 				m_MakeMap.SetModelLayer( m_Object , 16 );
 
 				GetObjControl();
@@ -126,7 +126,7 @@ namespace Rebirth1.Chase
 				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
-				m_MakeMap.SetCollisionLayer(m_Object);
+				m_MakeMap.SetCollisionLayer(m_Object, -1);
 				m_MakeMap.SetModelLayer( m_Object , 16 );
 
 				GetObjControl();
@@ -142,7 +142,7 @@ namespace Rebirth1.Chase
 				m_Object = UnityEngine.Object.Instantiate( m_Enemy02Org , m_Enemy02Org.transform.position , m_Enemy02Org.transform.rotation ) as GameObject;
 				m_Object.transform.parent = parent;
 				m_State = eAIState.AI_STATE_APPEAR;
-				m_MakeMap.SetCollisionLayer(m_Object);
+				m_MakeMap.SetCollisionLayer(m_Object, -1);
 				m_MakeMap.SetModelLayer( m_Object , 16 );
 
 				GetObjControl();
@@ -160,7 +160,7 @@ namespace Rebirth1.Chase
 				m_State = eAIState.AI02_STATE_APPEAR;
 				m_Z = ATTACK_D_APPEAR_POS;
 				m_side = m_X;
-				m_MakeMap.SetCollisionLayer(m_Object);
+				m_MakeMap.SetCollisionLayer(m_Object, -1);
 				m_MakeMap.SetModelLayer( m_Object , 16 );
 				GetObjControl();
 

@@ -308,7 +308,7 @@ namespace Rebirth1.Chase
                     m_Object.name = "enemy016_01";
                     m_State = eAIState.AI_STATE_RUN;
                     m_Eai = cChaseEnemy016.eEAI.EAI_01_APPEAR;
-                    m_MakeMap.SetCollisionLayer(m_Object);
+                    m_MakeMap.SetCollisionLayer(m_Object, -1);
                     m_MakeMap.SetModelLayer(m_Object, 16);
                     GetObjControl();
                     m_Z = ATK01_POS_Z0;
@@ -327,7 +327,7 @@ namespace Rebirth1.Chase
                     m_Object.name = "enemy016_02";
                     m_State = eAIState.AI_STATE_RUN;
                     m_Eai = cChaseEnemy016.eEAI.EAI_02_APPEAR;
-                    m_MakeMap.SetCollisionLayer(m_Object);
+                    m_MakeMap.SetCollisionLayer(m_Object, -1);
                     m_MakeMap.SetModelLayer(m_Object, 16);
                     GetObjControl();
                     m_Z = ATK02_POS_Z0;
@@ -348,7 +348,7 @@ namespace Rebirth1.Chase
                     m_Object.name = "enemy016_03";
                     m_State = eAIState.AI_STATE_RUN;
                     m_Eai = cChaseEnemy016.eEAI.EAI_03_APPEAR;
-                    m_MakeMap.SetCollisionLayer(m_Object);
+                    m_MakeMap.SetCollisionLayer(m_Object, -1);
                     m_MakeMap.SetModelLayer(m_Object, 16);
                     GetObjControl();
                     m_Z = ATK03_POS_Z0;

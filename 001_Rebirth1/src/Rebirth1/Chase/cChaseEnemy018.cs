@@ -214,7 +214,7 @@ namespace Rebirth1.Chase
                 m_State = eAIState.AI_STATE_RUN;
                 m_Eai = cChaseEnemy018.eEAI.EAI_01_APPEAR;
                 m_MakeMap.SetCollisionLayer(m_Object, -1);
-                m_MakeMap.SetModelLayer(m_Object);
+                m_MakeMap.SetModelLayer(m_Object, 16);
                 GetObjControl();
                 m_Z = ATK01_POS_Z0;
                 if (m_TurnRight)
@@ -241,7 +241,7 @@ namespace Rebirth1.Chase
                 m_State = eAIState.AI_STATE_RUN;
                 m_Eai = cChaseEnemy018.eEAI.EAI_02_APPEAR;
                 m_MakeMap.SetCollisionLayer(m_Object, -1);
-                m_MakeMap.SetModelLayer(m_Object);
+                m_MakeMap.SetModelLayer(m_Object, 16);
                 GetObjControl();
                 m_Z = ATK02_POS_Z0;
                 if (m_TurnRight)
@@ -281,7 +281,7 @@ namespace Rebirth1.Chase
                 m_State = eAIState.AI_STATE_RUN;
                 m_Eai = cChaseEnemy018.eEAI.EAI_03_APPEAR;
                 m_MakeMap.SetCollisionLayer(m_Object, -1);
-                m_MakeMap.SetModelLayer(m_Object);
+                m_MakeMap.SetModelLayer(m_Object, 16);
                 GetObjControl();
                 m_Z = ATK03_POS_Z0;
                 break;

@@ -459,7 +459,7 @@ namespace Rebirth1.Chase
 				return;
 			}
 			
-			if (m_DefenceParam.elementAtr[(int)atkWork.m_Element] == GameEnum.ElementAttribute.ELMTATR_FIRE) {
+			if (atkWork.m_Element == GameEnum.Element.Fire) {
 				m_Beh.m_HitFire = true;
 			}
 			

@@ -155,7 +155,7 @@ public class cChaseEnemy072 : cChaseEnemy
 			m_Z * m_MakeMap.GetCollision2DScaleY(), 0.0f);
 		m_Collision2D.layer = cMakeMap.LAYER_HIT2D_0;
 		SetupAlphaShader("dummy",BODY_ROOT);
-		m_MakeMap.SetCollisionLayer(m_Object);
+		m_MakeMap.SetCollisionLayer(m_Object, -1);
 		m_MakeMap.SetModelLayer(m_Object, cMakeMap.LAYER_MDL_ENEMY);
 		GetObjControl();
 		for (int i = 0; i < m_Object.transform.childCount; i++)

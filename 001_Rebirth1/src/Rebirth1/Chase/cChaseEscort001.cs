@@ -129,8 +129,8 @@ namespace Rebirth1.Chase
                 r.interpolation = RigidbodyInterpolation.Interpolate;
                 r.collisionDetectionMode = CollisionDetectionMode.Continuous;
             }
-            m_MakeMap.SetCollisionLayer(m_Object);
-            m_MakeMap.SetModelLayer(m_Object);
+            m_MakeMap.SetCollisionLayer(m_Object, -1);
+            m_MakeMap.SetModelLayer(m_Object, 16);
             m_ObjControl = null;
             GetObjControl();
             m_Behaviour = m_Object.GetComponentInChildren<cBossBehaviour>();

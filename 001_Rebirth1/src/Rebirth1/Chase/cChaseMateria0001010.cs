@@ -307,11 +307,11 @@ public class cChaseMateria0001010 : cChaseEnemy {
 		}
 		if( enemy.m_DefenceParam != null )
 		{
-			// Enemies that absorb or counter the NONE element are never pulled, though they can
+			// Enemies that absorb the None element are never pulled, though they can
 			// still receive a bomb.
-			GameEnum.ElementAttribute element = enemy.m_DefenceParam.elementAtr[(int)GameEnum.ElementKind.NONE];
+			GameEnum.ElementAttribute element = enemy.m_DefenceParam.elementAtr[(int)GameEnum.Element.None];
 
-			if( element==GameEnum.ElementAttribute.ABSORB || element==GameEnum.ElementAttribute.COUNTER )
+			if( element==GameEnum.ElementAttribute.Absorption )
 			{
 				// 吸い込み無効
 				return;

@@ -895,7 +895,7 @@ namespace Rebirth1.Chase
 		public GameEnum.Element	materiaElement
 		{
 			get {
-				return GameEnum.Element.EVA_M;
+				return GameEnum.Element.None;
 			}
 		}
 

@@ -308,6 +308,15 @@ namespace Rebirth1.Common
 			cCommonBack.s_inst.fade = fade;
 		}
 
+		/// <summary>
+		/// Reopens the button keeping the scene name and fade it was last opened with.
+		/// </summary>
+		public static void Open()
+		{
+			cCommonBack.Setup();
+			cCommonBack.Open(cCommonBack.s_inst.sceneName, cCommonBack.s_inst.fade);
+		}
+
 		public static void Close()
 		{
 			cCommonBack.Setup();

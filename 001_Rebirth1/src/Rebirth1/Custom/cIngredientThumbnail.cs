@@ -107,9 +107,9 @@ namespace Rebirth1.Custom
                 return;
             }
 
-            // Marker texture is picked by offset from ScrapMix_Icon_Index1, so number 1 maps to
+            // Marker texture is picked by offset from CustomDetail_SelectNumber1, so number 1 maps to
             // that first entry.
-            m_Selected = Duel.c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.ScrapMix_Icon_Index1+number-1) );
+            m_Selected = Duel.c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.CustomDetail_SelectNumber1+number-1) );
             cLayout.SetPosition( m_Selected.transform, m_Layout, m_Position.x+44, m_Position.y+44, m_Position.z-1f );
 
             m_Selected.transform.parent = m_Parent.transform;

@@ -340,21 +340,21 @@ namespace Rebirth1.Custom
         
         private bool tapViewRarity( cButtonInfo info ) 
         {
-            cSe.PlaySlot( eSeId.DECIDE );
+            cSe.PlaySlot( eSeId.DECIDE, false );
             changeViewParam( eMateriaParam.Rarity );
             return false;
         }
         
         private bool tapViewLevel( cButtonInfo info ) 
         {
-            cSe.PlaySlot( eSeId.DECIDE );
+            cSe.PlaySlot( eSeId.DECIDE, false );
             changeViewParam( eMateriaParam.Level );
             return false;
         }
         
         private bool tapViewCost( cButtonInfo info ) 
         {
-            cSe.PlaySlot( eSeId.DECIDE );
+            cSe.PlaySlot( eSeId.DECIDE, false );
             changeViewParam( eMateriaParam.Cost );
             return false;
         }

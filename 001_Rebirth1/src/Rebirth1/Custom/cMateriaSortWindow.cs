@@ -115,19 +115,19 @@ namespace Rebirth1.Custom {
             m_CancelButtonTouch.setCallBack( new dButtonReceiverCB(tapCancel) );
             
             for ( int i = 0; i < (int)eFilterElement.Max; ++i) {
-                // Textures are found by offset from FireOn/FireOff, so the eTexScrap entries must
+                // Textures are found by offset from ElementIcon_Fire_Selected/ElementIcon_Fire, so the eTexScrap entries must
                 // run in eFilterElement order.
-                m_ElementOnButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_FireOn + i) );
-                m_ElementOffButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_FireOff + i) );
+                m_ElementOnButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.ElementIcon_Fire_Selected + i) );
+                m_ElementOffButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.ElementIcon_Fire + i) );
                 m_ElementDummyButtons[i] = new GameObject( ((eFilterElement)i).ToString() );
                 m_ElementOnButtons[i].transform.parent = m_ElementDummyButtons[i].transform;
                 m_ElementOffButtons[i].transform.parent = m_ElementDummyButtons[i].transform;
             }
              for ( int i = 0; i < (int)eSortType.Max; ++i) {
-                // Sort textures are likewise found by offset from ElementOn/ElementOff, in
+                // Sort textures are likewise found by offset from MateriaFilter_Element_Selected/MateriaFilter_Element, in
                 // eSortType order.
-                m_SortOnButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_ElementOn + i) );
-                m_SortOffButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_ElementOff + i) );
+                m_SortOnButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_Element_Selected + i) );
+                m_SortOffButtons[i] = c2dResourceManager.createTexObj( (eTexScrap)((int)eTexScrap.MateriaFilter_Element + i) );
                 m_SortDummyButtons[i] = new GameObject( ((eSortType)i).ToString() );
                 m_SortOnButtons[i].transform.parent = m_SortDummyButtons[i].transform;
                 m_SortOffButtons[i].transform.parent = m_SortDummyButtons[i].transform;

@@ -102,9 +102,9 @@ namespace Rebirth1.Custom
             if (number <= 0 || number > 5)
                 return;
 
-            // Relies on the five select-frame textures following Number1 in order within
+            // Relies on the select-number textures following SelectNumber1 in order within
             // eTexScrap.
-            m_Selected = c2dResourceManager.createTexObj((eTexScrap)((int)eTexScrap.CustomDetail_SelectFrame_Number1 + (number - 1)));
+            m_Selected = c2dResourceManager.createTexObj((eTexScrap)((int)eTexScrap.CustomDetail_SelectNumber1 + (number - 1)));
             cLayout.SetPosition(m_Selected.transform, m_Layout, m_Position.x + THUMBNAIL_WIDTH / 2 - 6, m_Position.y + THUMBNAIL_HEIGHT / 2 - 6, m_Position.z - 1.0f);
             m_Selected.transform.parent = m_Parent.transform;
         }

@@ -154,9 +154,9 @@ namespace Rebirth1.Custom
 
 				case eMateriaParam.Rarity:
 
-					// Star textures are taken as consecutive enum values. Rarity 1 maps to
-					// c_1_star, and rarity 3 maps to c_1_star + 2.
-					m_ParamNumber = c2dResourceManager.createTexObj( eTexScrap.c_1_star - 1 + (int)m_Data.getRarity() );
+					// Rank textures are taken as consecutive enum values. Rarity 1 maps to
+					// MateriaRank_N, and rarity 3 maps to MateriaRank_N + 2.
+					m_ParamNumber = c2dResourceManager.createTexObj( eTexScrap.MateriaRank_N - 1 + (int)m_Data.getRarity() );
 					m_ParamNumberOffset = new Vector2( 8, 84 );
 
 				break;
@@ -202,8 +202,8 @@ namespace Rebirth1.Custom
 			// before Selected_00.
 			if( 0 > number || number > 5 ) return;
 
-			// Selected_00 から並んだ画像。
-			m_Selected = c2dResourceManager.createTexObj( eTexScrap.Selected_00 + number - 1 );
+			// CustomDetail_SelectNumber1 から並んだ画像。
+			m_Selected = c2dResourceManager.createTexObj( eTexScrap.CustomDetail_SelectNumber1 + number - 1 );
 			cLayout.SetPosition( m_Selected.transform, m_Layout, m_Position.x + 44, m_Position.y + 44, m_Position.z - 1 );
 
 			//-----

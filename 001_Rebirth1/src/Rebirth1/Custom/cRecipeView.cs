@@ -74,8 +74,8 @@ namespace Rebirth1.Custom
         {
             // データが不正なら戻る
             destroyView();
-            // UNKNOWN leaves the view empty after the old objects are destroyed.
-            if ( m_ID == eWeaponRecipe.UNKNOWN )
+            // None leaves the view empty after the old objects are destroyed.
+            if ( m_ID == eWeaponRecipe.None )
             {
                 return;
             }

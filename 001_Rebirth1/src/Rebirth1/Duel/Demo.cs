@@ -229,13 +229,13 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 		// The shop is given this back button, which starts hidden and is shown only in GEM_SHOP.
 		m_GemShop.setDuelBackButton( m_DuelBackButton );
 		
-		Custom.Utility.set2D( m_DuelBackButton.gameObject, Sys.eLayout.RIGHT, new Vector3( 773, 592, Z ), Vector3.one );
+		Custom.Utility.set2D( m_DuelBackButton.gameObject, Sys.eLayout.RIGHT, new Vector3( 773, 592, Z ), Vector3.one, null );
 		Sys.cLayout.SetScale( m_DuelBackButton.transform );
 		m_DuelBackButton.gameObject.SetActive( false );
 
 		//--- [タップして次へ] テキスト
 		cCommonWindow3	tapFrame= new cCommonWindow3();
-		m_TapText				= tapFrame.generateObj( 282.0f, 41.0f );
+		m_TapText				= tapFrame.generateObj( 282.0f, 41.0f, Sys.eOriginIs.CENTER );
 
 		Sys.cTextObjParam	param		= new Sys.cTextObjParam();
 			param.fontSize	 			= 18;
@@ -244,7 +244,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 
 		Sys.cMisc.SetChild( tapObj, 0, 0, -1, m_TapText );
 		// Placed at z -950, well in front of the panels at -50 and the title at -200.
-		Custom.Utility.set2D( m_TapText, Sys.eLayout.CENTER, new Vector3( CX, 598.0f, -950.0f ), Vector3.one );
+		Custom.Utility.set2D( m_TapText, Sys.eLayout.CENTER, new Vector3( CX, 598.0f, -950.0f ), Vector3.one, null );
 		Sys.cLayout.SetScale( m_TapText.transform );
 		
 		//--- レイド救援リクエストフロー
@@ -256,8 +256,8 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 		this.m_RescueRequestPanel = requestRescuePanel.GetComponent<mbRequestRescuePanel>();
 		mbDuelButton mbRequestRescue = this.m_RescueRequestPanel.m_RequestRescueButton.AddComponent<mbDuelButton>();
 		mbDuelButton mbCancelRescue = this.m_RescueRequestPanel.m_CancelRescueButton.AddComponent<mbDuelButton>();
-		mbRequestRescue.setTapCB(new Common.cCommonButtonBase.dTapCB(tapRequestRescue));
-		mbCancelRescue.setTapCB(new Common.cCommonButtonBase.dTapCB(tapCancelRescue));
+		mbRequestRescue.setTapCB(new Rebirth1.Common.cCommonButtonBase.dTapCB(tapRequestRescue));
+		mbCancelRescue.setTapCB(new Rebirth1.Common.cCommonButtonBase.dTapCB(tapCancelRescue));
 		requestRescuePanel.transform.localScale = Vector3.one;
 		Sys.cLayout.SetScale(requestRescuePanel.transform);
 		requestRescuePanel.SetActive(false);
@@ -269,7 +269,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 
 		this.m_SucceedRequestRescuePanel = succeedRequestRescuePanel.GetComponent<mbSucceedRequestRescuePanel>();
 		mbDuelButton succeedRequestRescue = this.m_SucceedRequestRescuePanel.m_SucceedConfirmButton.AddComponent<mbDuelButton>();
-		succeedRequestRescue.setTapCB(new Common.cCommonButtonBase.dTapCB(tapSucceedRescueConfirm));
+		succeedRequestRescue.setTapCB(new Rebirth1.Common.cCommonButtonBase.dTapCB(tapSucceedRescueConfirm));
 		succeedRequestRescuePanel.transform.localScale = Vector3.one;
 		Sys.cLayout.SetScale(succeedRequestRescuePanel.transform);
 		succeedRequestRescuePanel.SetActive(false);

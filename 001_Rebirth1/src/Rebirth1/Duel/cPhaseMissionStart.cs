@@ -31,7 +31,7 @@ namespace Rebirth1.Duel
 			m_Player2D = null;
 			m_Enemy2D= null;
 
-			cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.MISSION_START);
+			cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.PrologueMissionFirstPlay);
 		}
 
 		public override void update()

@@ -163,7 +163,7 @@ public class cQuickTimeActionTap : cQuickTimeAction {
 		cLayout.SetScale(m_ActiveCircle.transform);
 			// Before a tap this previews the grade the current moment would get, so the ring
 			// changes colour inside the Perfect window.
-			switch ( m_Result != AR.Non ? m_Result : calcResult() ) {
+			switch ( m_Result != AR.None ? m_Result : calcResult() ) {
 				case AR.Miss:
 					cAssist.changeColorByMaterial(m_ActiveCircle, new Color(1f, 1f, 1f, 1f));
 					break;

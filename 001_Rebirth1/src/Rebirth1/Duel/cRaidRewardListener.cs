@@ -49,7 +49,7 @@ namespace Rebirth1.Duel
             if (errorCode == 257)
             {
                 MessageBox _message_box = UniqueComponent<MessageBox>.Instance;
-                MessageBox.ButtonInfo.FinishHandler _finish_handler = null;
+                MessageBox.ClickEventHandler _finish_handler = null;
                 _message_box.open(Localization.Get("Error_Message"), Localization.Get("Error_Gift_Box_Already_Full"), MessageBox.Kind.Ok , _finish_handler, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
                 IsCancel = true;
                 return ;

@@ -87,7 +87,7 @@ namespace Rebirth1.Duel
             cScreen.FadeSet(1.0f);
             // After the wheel, the menu reopens on the raid history page.
             UniqueComponent<gv>.Instance.ReturnMenu = "Menu_Mission_RaidHistory";
-            cSceneManager.ChangeScene("Roulette");
+            cSceneManager.ChangeScene("Roulette", false, false);
         }
     }
 }

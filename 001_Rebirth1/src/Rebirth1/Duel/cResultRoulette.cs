@@ -1144,11 +1144,11 @@ namespace Rebirth1.Duel
 			const float scale = 0.3f;
 
 			float sprite_width = cAssist.getTextLength(num.ToString())+128+32;
-			GameObject marker = cHorizontalBar.createHorizontalBar(Common.cChaseDuelAtlas.instance, "roulette_price_left", "roulette_price_center", "roulette_price_right", sprite_width, 80.0f, eOriginIs.LEFT_MIDDLE, 1);
+			GameObject marker = cHorizontalBar.createHorizontalBar(Rebirth1.Common.cChaseDuelAtlas.instance, "roulette_price_left", "roulette_price_center", "roulette_price_right", sprite_width, 80.0f, eOriginIs.LEFT_MIDDLE, 1);
 			marker.transform.parent = m_Parent.transform;
 			marker.transform.localScale = Vector3.one;
 
-			GameObject jem = Common.cChaseDuelAtlas.instance.GenerateObj("roulette_jem", eOriginIs.LEFT_MIDDLE, 0.0f, 0.0f, false);
+			GameObject jem = Rebirth1.Common.cChaseDuelAtlas.instance.GenerateObj("roulette_jem", eOriginIs.LEFT_MIDDLE, 0.0f, 0.0f, false);
 			jem.transform.parent = marker.transform;
 			jem.transform.localScale = new Vector3(0.5f, 0.5f, 1.0f);
 			jem.transform.localPosition = new Vector3(28.0f, 0.0f, -2.0f);
@@ -2046,7 +2046,7 @@ namespace Rebirth1.Duel
 			m_Stage.m_BG_Color.m_color = new Color(0.35f, 0.35f, 0.35f, 1.0f);
 			m_Stage.switchNeon(false);
 			m_Stage.m_DirectionalLight.SetActive(false);
-			m_Stage.switchSpotLight(eSpotLightStatus.On);
+			m_Stage.switchSpotLight(1);
 			mbRouletteManager.playSe("se_sys_roulette_remove_mask");
 
 			// タップって書いてあるスプライト生成
@@ -2075,7 +2075,7 @@ namespace Rebirth1.Duel
 			yield return null;
 
 			// 回転開始
-			m_Stage.switchSpotLight(eSpotLightStatus.Radar);
+			m_Stage.switchSpotLight(2);
 
 			float ItemTheta = 36.0f;
 			float MaxSpeed = 540.0f;
@@ -2351,7 +2351,7 @@ namespace Rebirth1.Duel
 			// 暗転させる(背景、メインスポットライト白のみ、GUIかける)
 			mbRouletteManager.Fade.obj.layer = eLayer.mdl_enemy;
 			mbRouletteManager.Fade.obj.SetActive(true);
-			m_Stage.switchSpotLight(eSpotLightStatus.Main);
+			m_Stage.switchSpotLight(2);
 
 			// 獲得アイテムが目立つエフェクト
 			int rarity = 0;
@@ -4466,7 +4466,7 @@ namespace Rebirth1.Duel
 			}
 
 			// チュートリアルログ
-			Rebirth1.GM.cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.SUCCESS_GETITEM);
+			Rebirth1.GM.cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.PrologueMissionGetReward);
 
 			GameObject tap_announce = createTapAnnounce();
 
@@ -4630,7 +4630,7 @@ namespace Rebirth1.Duel
 		{
 			GameObject result_board = new GameObject("ResultBoard");
 
-			Common.cChaseDuelAtlas a = Common.cChaseDuelAtlas.instance;
+			Rebirth1.Common.cChaseDuelAtlas a = Rebirth1.Common.cChaseDuelAtlas.instance;
 
 			float line_overwrap = -30.0f;
 

@@ -191,7 +191,7 @@ namespace Rebirth1.Duel
 				return;
 			}
 
-			eTexScrap cell = (eTexScrap)((int)eTexScrap.ARROW_RED_BLUE_ICON + number - 1);
+			eTexScrap cell = (eTexScrap)((int)eTexScrap.CustomDetail_SelectNumber1 + number - 1);
 			m_Selected = c2dResourceManager.createTexObj(cell);
 			cLayout.SetPosition(m_Selected.transform, m_Layout, m_Position.x + 44f, m_Position.y + 44f, m_Position.z-1.0f);
 			m_Selected.transform.parent = m_Parent.transform;

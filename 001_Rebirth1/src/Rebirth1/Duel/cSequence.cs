@@ -320,7 +320,7 @@ namespace Rebirth1.Duel {
                 calcData.Damage = (int)cBattleDamage.calcDamage_BossLimitBreak(out effectType);
                 calcData.EffectType = effectType;
             }
-            calcData.Element = GameEnum.Element.NONE;
+            calcData.Element = GameEnum.Element.None;
             Common.CalcData = calcData;
         }
         //--------------------------------------------------------------------------

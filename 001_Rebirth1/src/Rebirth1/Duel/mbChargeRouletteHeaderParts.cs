@@ -3,6 +3,7 @@ using UnityEngine;
 using Rebirth1.Sys;
 using Rebirth1.Common;
 using Rebirth1.GM;
+using Rebirth1.Custom;
 
 namespace Rebirth1.Duel {
 	public class mbChargeRouletteHeaderParts : MonoBehaviour {

@@ -22,6 +22,10 @@ namespace Rebirth1.Duel {
 
 		static mbLimitBreakCaption s_caption = null;
 
+		public static bool isCaptionExist() {
+			return s_caption != null;
+		}
+
 		private cDuelDemoView m_demoView;
 		private cDuelWinView m_winView;
 		private cDuelLoseView m_loseView;
@@ -429,8 +433,8 @@ namespace Rebirth1.Duel {
 				return;
 			}
 			
-			// Free leaves the current EntryReservation unchanged.
-			if (ent != Rebirth1.Chase.eChaseEntry.Free) {
+			// None leaves the current EntryReservation unchanged.
+			if (ent != Rebirth1.Chase.eChaseEntry.None) {
 				cMakeMap.EntryReservation = ent;
 			}
 

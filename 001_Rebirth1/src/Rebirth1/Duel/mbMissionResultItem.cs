@@ -71,10 +71,10 @@ namespace Rebirth1.Duel
 
       string name;
       switch (reward.Type) {
-      case Common.GameEnum.Item.RebirthPoint:
+      case GameEnum.Item.RebirthPoint:
          name = Localization.Get ("Label_Filter_Item_Gem");
          break;
-      case Common.GameEnum.Item.Gil:
+      case GameEnum.Item.Gil:
          name = Localization.Get ("Label_Filter_Item_Gil");
          break;
       default:
@@ -96,7 +96,7 @@ namespace Rebirth1.Duel
 
       if( m_Bonus )
       {
-        if (reward.RewardType == Common.GameEnum.RewardType.Bonus)
+        if (reward.RewardType == GameEnum.RewardType.Bonus)
         {
           m_Bonus.spriteName = "ic_spmark";
         }

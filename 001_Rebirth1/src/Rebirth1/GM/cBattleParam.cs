@@ -182,7 +182,7 @@ namespace Rebirth1.GM
             
             // The rare-drop list is recreated only at a real mission start. On other entries the
             // static list from before carries over, so duplicates are still filtered against it.
-            if( Rebirth1.Chase.cMakeMap.EntryReservation == eChaseEntry.MissionStart ) {
+            if( cMakeMap.EntryReservation == eChaseEntry.MissionStart ) {
                 m_TakeRare = new List<EndMissionRequest.MissionResultBase.TakeRare>();
             }
 

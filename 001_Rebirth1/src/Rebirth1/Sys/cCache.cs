@@ -62,9 +62,9 @@ public class cCache {
 		
 		yield return mb.StartCoroutine( loadVersion() );
 		
-		// Pre-downloads only when bundles or scenes are set to come from the Local debug source.
-		if ( cDebugSetting.assetBundleFrom == cDebugSetting.eFrom.Local
-		||   cDebugSetting.sceneFrom       == cDebugSetting.eFrom.Local ) {
+		// Pre-downloads only when bundles or scenes are set to come from the download source.
+		if ( cDebugSetting.assetBundleFrom == eAssetBundleFrom.DOWNLOAD
+		||   cDebugSetting.sceneFrom       == eAssetBundleFrom.DOWNLOAD ) {
 			yield return mb.StartCoroutine( caching() );
 		}
 		

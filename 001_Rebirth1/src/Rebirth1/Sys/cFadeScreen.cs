@@ -14,7 +14,7 @@ public class cFadeScreen : cFadeBase {
 
     public void Update() {
         // While idle the base class is not ticked and the plane is left as it was last set.
-        if( m_stat != eStats.NONE ) {
+        if( m_stat != eStat.NONE ) {
             base.Update();
             updateObj();
         }
@@ -27,7 +27,7 @@ public class cFadeScreen : cFadeBase {
             makeObj();
         }
 
-        if( m_stat != eStats.NONE ) {
+        if( m_stat != eStat.NONE ) {
             m_obj.renderer.enabled = true;
             m_obj.renderer.material.color = m_color;
         } else {
