@@ -243,9 +243,9 @@ public class UI_SortFilterWindow : UniqueComponent<UI_SortFilterWindow>
         }
         foreach (GridBase.SortType current in this.SortList)
         {
-            // Types from HaveSR to SuperAffinity go to the element grid; this depends on the enum
+            // Types from ElementStart to ElementEnd go to the element grid; this depends on the enum
             // order.
-            if (current >= GridBase.SortType.HaveSR && current <= GridBase.SortType.SuperAffinity)
+            if (current >= GridBase.SortType.ElementStart && current <= GridBase.SortType.ElementEnd)
             {
                 UI_FilterItem.createElementItem(base.gameObject, this.sortElementParent, "Prefabs/UI/UI_SortElementItem", "onClick_SortType", current);
             }

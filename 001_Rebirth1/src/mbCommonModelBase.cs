@@ -89,6 +89,16 @@ public abstract class mbCommonModelBase : MonoBehaviour
 		}
 	}
 
+	public GameObject getObj()
+	{
+		return m_obj;
+	}
+
+	public void setVisible(bool f)
+	{
+		_setVisible(f);
+	}
+
 	protected void _setVisible(bool f)
 	{
 		m_visible = f;
