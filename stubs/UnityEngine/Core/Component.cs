@@ -14,6 +14,7 @@ namespace UnityEngine
         public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
         public bool CompareTag(string tag) { return m_go.CompareTag(tag); }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
