@@ -146,6 +146,29 @@ public partial class DirectionCreateBike : MonoBehaviour {
 	}
 	
 	/**
+	 *	データ設定
+	 *	@params : [ GameEnum.Item item : アイテム種別
+					string assetName : アセット名
+					GameEnum.Rarity rarity : レアリティ ]
+	 *	@return : [ void : なし ]
+	 */
+	private void setData( GameEnum.Item item, string assetName, GameEnum.Rarity rarity ) {
+		AssetBundleHelper.Instance.loadTexture( this.bikeIconRenderer.material, assetName );
+		Texture texture = this.bgAtlas.texture;
+		var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( item, rarity ) );
+		this.bgOffset = new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height );
+		this.bgScale  = new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height );
+		this.bikeIconBgRenderer.material.mainTexture = texture;
+		this.bikeIconBgRenderer.enabled = false;
+		sprite = this.bgAtlas.GetSprite( MenuHelper.getRaritySpriteName( rarity ) );
+		this.rarityOffset = new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height );
+		this.rarityScale  = new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height );
+		this.bikeRarityRenderer.material.mainTexture = texture;
+		this.bikeRarityRenderer.enabled = false;
+		this.isSetBgTextureSize = false;
+	}
+	
+	/**
 	 *	Update is called once per frame
 	 */
 	private void Update() {

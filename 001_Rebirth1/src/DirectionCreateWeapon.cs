@@ -132,6 +132,41 @@ public partial class DirectionCreateWeapon : MyMonoBehaviour {
 	}
 
 	/**
+	 *	データ設定
+	 *	@params : [ UnlockWeapon unlockWeapon     : アンロック武器
+					CreateWeaponResponse response : 武器生成APIのレスポンス ]
+	 *	@return : [ void : なし ]
+	 */
+	private void SetData( UnlockWeapon unlockWeapon, CreateWeaponResponse response ) {
+		this.bgOffsetList     = new List<Vector2>();
+		this.bgScaleList      = new List<Vector2>();
+		this.rarityOffsetList = new List<Vector2>();
+		this.rarityScaleList  = new List<Vector2>();
+		Texture texture = this.bgAtlas.texture;
+		for ( int i = 0; i < this.materialIcons.Length; i++ ) {
+			bool isShow = i < unlockWeapon.Materials.Length;
+			this.materialIcons[ i ].SetActive( isShow );
+			if ( !isShow ) {
+				continue;
+			}
+			var material = unlockWeapon.Materials[ i ];
+			AssetBundleHelper.Instance.loadTexture( this.materialIconRenderers[ i ].material, material.AssetName );
+			var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.Material, material.Rarity, material.IconBackground ) );
+			this.bgOffsetList.Add( new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height ) );
+			this.bgScaleList.Add( new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height ) );
+			this.materialIconBgRenderers[ i ].material.mainTexture = texture;
+			this.materialIconBgRenderers[ i ].enabled = false;
+			sprite = this.bgAtlas.GetSprite( MenuHelper.getRaritySpriteName( material.Rarity ) );
+			this.rarityOffsetList.Add( new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height ) );
+			this.rarityScaleList.Add( new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height ) );
+			this.materialRarityRenderers[ i ].material.mainTexture = texture;
+			this.materialRarityRenderers[ i ].enabled = false;
+		}
+		this.isSetBgTextureSize = false;
+		StartCoroutine( this.loadModel( this.createWeaponParent, response.DecomposeWeaopn.WeaponId ) );
+	}
+
+	/**
 	 *	モデルのロードコルーチン
 	 *	@params : [ GameObject target : 配置するターゲットのオブジェクト
 					string id     : 武器id ]

@@ -45,8 +45,7 @@ public partial class DirectionEvolutionBike : MonoBehaviour {
 	/// <param name="response">レスポンス情報</param>
 	/// <param name="ticket">限界突破チケット</param>
 	public static GameObject create(GameObject direction, Bike baseBike, Bike materialBike, OverLimitBikeResponse response, Item ticket) {
-		// setData is in another part of this partial class; the component must be on the prefab
-		// root or comp is null and setData throws.
+		// The component must be on the prefab root or comp is null and setData throws.
 		GameObject prefab = PrefabFactory.create(direction, null, null, true);
 		DirectionEvolutionBike comp = prefab.GetComponent<DirectionEvolutionBike> ();
 		List<Bike> bikes = new List<Bike> ();
@@ -130,6 +129,50 @@ public partial class DirectionEvolutionBike : MonoBehaviour {
 		comp.setData (null, null, materias);
 
 		return prefab;
+	}
+
+	/// <summary>
+	/// 表示データを設定する（バイク・武器・マテリアのどれか一つのリストを使う）
+	/// </summary>
+	private void setData(List<Bike> bikes, List<Weapon> weapons, List<Materia> materias) {
+		bgOffsetList = new List<Vector2> ();
+		bgScaleList = new List<Vector2> ();
+		rarityOffsetList = new List<Vector2> ();
+		rarityScaleList = new List<Vector2> ();
+		if (bikes != null) {
+			for (int i=0; i<bikes.Count; i++) {
+				setIconData (i, GameEnum.Item.Bike, bikes[i].AssetName, bikes[i].Rarity);
+			}
+		}
+		if (weapons != null) {
+			for (int i=0; i<weapons.Count; i++) {
+				setIconData (i, GameEnum.Item.Weapon, weapons[i].AssetName, weapons[i].Rarity);
+			}
+		}
+		if (materias != null) {
+			for (int i=0; i<materias.Count; i++) {
+				setIconData (i, GameEnum.Item.Materia, materias[i].AssetName, materias[i].Rarity);
+			}
+		}
+		isSetBgTextureSize = false;
+	}
+
+	/// <summary>
+	/// アイコン一つ分のテクスチャと背景・レアリティ枠のUVを設定する
+	/// </summary>
+	private void setIconData(int index, GameEnum.Item item, string assetName, GameEnum.Rarity rarity) {
+		AssetBundleHelper.Instance.loadTexture (bikeIconRenderers[index].material, assetName);
+		Texture texture = bgAtlas.texture;
+		var sprite = bgAtlas.GetSprite (MenuHelper.getIconBgSpriteName (item, rarity));
+		bgOffsetList.Add (new Vector2 ((float)sprite.x / texture.width, 1.0f - (float)(sprite.y + sprite.height) / texture.height));
+		bgScaleList.Add (new Vector2 ((float)sprite.width / texture.width, (float)sprite.height / texture.height));
+		bikeBgIconRenderers[index].material.mainTexture = texture;
+		bikeBgIconRenderers[index].enabled = false;
+		sprite = bgAtlas.GetSprite (MenuHelper.getRaritySpriteName (rarity));
+		rarityOffsetList.Add (new Vector2 ((float)sprite.x / texture.width, 1.0f - (float)(sprite.y + sprite.height) / texture.height));
+		rarityScaleList.Add (new Vector2 ((float)sprite.width / texture.width, (float)sprite.height / texture.height));
+		bikeRarityRenderers[index].material.mainTexture = texture;
+		bikeRarityRenderers[index].enabled = false;
 	}
 
 	/// <summary>

@@ -48,10 +48,45 @@ public partial class DirectionEvolutionMateria : MonoBehaviour {
 		GameObject prefab = PrefabFactory.create(direction, null, null, true);
 		DirectionEvolutionMateria comp = prefab.GetComponent<DirectionEvolutionMateria> ();
 
-        // This setData also takes the response and ticket, so the slot layout is built in the
-        // other part of this class.
+        // This setData also takes the response and ticket, so it builds the slot layout itself.
         comp.setData(baseMateria, addMateria, response, ticket);
 		return prefab;
+	}
+
+	/// <summary>
+	/// 表示データを設定する（0:強化対象 1:素材かチケット 2:限界突破後）
+	/// </summary>
+	private void setData(Materia baseMateria, Materia addMateria, EvolveMateriaResponse response, Item ticket) {
+		bgOffsetList = new List<Vector2> ();
+		bgScaleList = new List<Vector2> ();
+		rarityOffsetList = new List<Vector2> ();
+		rarityScaleList = new List<Vector2> ();
+		setIconData (0, GameEnum.Item.Materia, baseMateria.AssetName, baseMateria.Rarity);
+		if (ticket != null) {
+			setIconData (1, GameEnum.Item.Consume, ticket.AssetName, ticket.Rarity);
+		} else {
+			setIconData (1, GameEnum.Item.Materia, addMateria.AssetName, addMateria.Rarity);
+		}
+		setIconData (2, GameEnum.Item.Materia, response.EvolveMateria.AssetName, response.EvolveMateria.Rarity);
+		isSetBgTextureSize = false;
+	}
+
+	/// <summary>
+	/// アイコン一つ分のテクスチャと背景・レアリティ枠のUVを設定する
+	/// </summary>
+	private void setIconData(int index, GameEnum.Item item, string assetName, GameEnum.Rarity rarity) {
+		AssetBundleHelper.Instance.loadTexture (materiaIconRenderers[index].material, assetName);
+		Texture texture = bgAtlas.texture;
+		var sprite = bgAtlas.GetSprite (MenuHelper.getIconBgSpriteName (item, rarity));
+		bgOffsetList.Add (new Vector2 ((float)sprite.x / texture.width, 1.0f - (float)(sprite.y + sprite.height) / texture.height));
+		bgScaleList.Add (new Vector2 ((float)sprite.width / texture.width, (float)sprite.height / texture.height));
+		materiaIconBgRenderers[index].material.mainTexture = texture;
+		materiaIconBgRenderers[index].enabled = false;
+		sprite = bgAtlas.GetSprite (MenuHelper.getRaritySpriteName (rarity));
+		rarityOffsetList.Add (new Vector2 ((float)sprite.x / texture.width, 1.0f - (float)(sprite.y + sprite.height) / texture.height));
+		rarityScaleList.Add (new Vector2 ((float)sprite.width / texture.width, (float)sprite.height / texture.height));
+		materiaRarityRenderers[index].material.mainTexture = texture;
+		materiaRarityRenderers[index].enabled = false;
 	}
 
 	/// <summary>

@@ -57,6 +57,13 @@ public partial class DirectionEvolutionWeapon : MonoBehaviour {
     }
 
     /// <summary>
+    /// 表示データを設定し、モデルのロードを始める
+    /// </summary>
+    private void setData( Rebirth1.Model.Weapon baseWeapon, Rebirth1.Model.Weapon addWeapon, Item addTicket, OverLimitWeaponResponse response ) {
+        StartCoroutine( loadModel( baseWeapon, addWeapon, addTicket, response ) );
+    }
+
+    /// <summary>
     /// 武器のロードを行う. 
     /// </summary>
     private IEnumerator loadModel( Rebirth1.Model.Weapon baseWeapon,

@@ -93,6 +93,25 @@ public partial class DirectionStrengthenBike : MonoBehaviour {
     }
 
     /// <summary>
+    /// アイコン・背景・レアリティ枠を設定する
+    /// </summary>
+    private void setData( GameEnum.Item item, string assetName, GameEnum.Rarity rarity ) {
+        AssetBundleHelper.Instance.loadTexture( this.iconRenderer.material, assetName );
+        Texture texture = this.bgAtlas.texture;
+        var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( item, rarity ) );
+        this.bgOffset = new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height );
+        this.bgScale = new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height );
+        this.iconBgRenderer.material.mainTexture = texture;
+        this.iconBgRenderer.enabled = false;
+        sprite = this.bgAtlas.GetSprite( MenuHelper.getRaritySpriteName( rarity ) );
+        this.rarityOffset = new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height );
+        this.rarityScale = new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height );
+        this.rarityRenderer.material.mainTexture = texture;
+        this.rarityRenderer.enabled = false;
+        this.isSetBgTextureSize = false;
+    }
+
+    /// <summary>
     /// Applies the sprite UV rects stored by setData one frame later, then enables the renderers
     /// that setData hid so the untrimmed atlas is never drawn.
     /// </summary>

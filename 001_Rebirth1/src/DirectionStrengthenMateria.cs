@@ -43,6 +43,35 @@ public partial class DirectionStrengthenMateria : MonoBehaviour {
         return obj;
     }
     /// <summary>
+    /// 素材マテリアのアイコンを設定する
+    /// </summary>
+    private void setData( Materia baseMateria, List<Materia> addMateriaList, StrengthenMateriaResponse response ) {
+        this.bgOffsetList = new List<Vector2>();
+        this.bgScaleList = new List<Vector2>();
+        this.rarityOffsetList = new List<Vector2>();
+        this.rarityScaleList = new List<Vector2>();
+        for( int i = 0; i < this.addMateriaIcons.Length; ++i ) {
+            this.addMateriaIcons[i].SetActive( i < addMateriaList.Count );
+        }
+        Texture texture = this.bgAtlas.texture;
+        for( int i = 0; i < addMateriaList.Count && i < this.iconRenderers.Length; ++i ) {
+            Materia materia = addMateriaList[i];
+            AssetBundleHelper.Instance.loadTexture( this.iconRenderers[i].material, materia.AssetName );
+            var sprite = this.bgAtlas.GetSprite( MenuHelper.getIconBgSpriteName( GameEnum.Item.Materia, materia.Rarity ) );
+            this.bgOffsetList.Add( new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height ) );
+            this.bgScaleList.Add( new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height ) );
+            this.iconBgRenderers[i].material.mainTexture = texture;
+            this.iconBgRenderers[i].enabled = false;
+            sprite = this.bgAtlas.GetSprite( MenuHelper.getRaritySpriteName( materia.Rarity ) );
+            this.rarityOffsetList.Add( new Vector2( (float)sprite.x / texture.width, 1.0f - (float)( sprite.y + sprite.height ) / texture.height ) );
+            this.rarityScaleList.Add( new Vector2( (float)sprite.width / texture.width, (float)sprite.height / texture.height ) );
+            this.rarityRenderers[i].material.mainTexture = texture;
+            this.rarityRenderers[i].enabled = false;
+        }
+        this.isSetBgTextureSize = false;
+    }
+
+    /// <summary>
     /// The lists must be created before the first Update, and each index must be valid in both
     /// renderer arrays; the loop runs for as many entries as bgOffsetList holds.
     /// </summary>

@@ -51,6 +51,28 @@ public partial class DirectionStrengthenWeapon : MonoBehaviour {
     }
 
     /// <summary>
+    /// 素材アイコンを設定し、強化対象の武器モデルをロードする
+    /// </summary>
+    private void setData( Weapon baseWeapon, List<Item> addMaterialList, StrengthenWeaponResponse response, Item ticket ) {
+        this.bgOffsetList = new List<Vector2>();
+        this.bgScaleList = new List<Vector2>();
+        this.rarityOffsetList = new List<Vector2>();
+        this.rarityScaleList = new List<Vector2>();
+        List<Item> items = new List<Item>( addMaterialList );
+        if( ticket != null ) {
+            items.Add( ticket );
+        }
+        for( int i = 0; i < this.materialIcons.Length; ++i ) {
+            this.materialIcons[i].SetActive( false );
+        }
+        for( int i = 0; i < items.Count && i < this.materialIcons.Length; ++i ) {
+            setIconData( i, items[i] );
+        }
+        this.isSetBgTextureSize = false;
+        StartCoroutine( loadModel( this.createWeaponParent, response.Result.WeaponId ) );
+    }
+
+    /// <summary>
     /// アイコン一つ分のデータを設定する
     /// </summary>
     /// <param name="index"></param>

@@ -34,7 +34,7 @@ public class Eff_Boss022_Type001_IceFall : MonoBehaviour
 		// Before the fall the animator runs so that one clip length spans the wait; e.g. a 2 s
 		// wait gives speed 0.5. The clamp keeps the divisor off zero.
 		this.anim.speed = 1f / Mathf.Clamp(this.m_EffAutoStartTime, 0.01f, 600f);
-		this.m_shadObj = base.transform.FindDeep("shadow_00", false);
+		this.m_shadObj = base.transform.FindDeep("shadow_00", false).gameObject;
 		this.m_shadSSize = this.m_shadObj.transform.localScale;
 	}
 	private void Update()

@@ -186,7 +186,7 @@ public class GlobalMenuController : UniqueComponent<GlobalMenuController>
 		// Sends the tutorial log only on the first Address click; setting the flag stops it being
 		// sent again.
 		if (GameSetting.ExplanationMenu[GameSetting.Menu.Address] == false) {
-			Rebirth1.Network.RequestHelper.logging(GameEnum.TutorialLogValue.Address);
+			Rebirth1.Network.RequestHelper.logging(GameEnum.TutorialLogValue.SelectTalk);
 			GameSetting.ExplanationMenu[GameSetting.Menu.Address] = true;
 		}
         resetStatus();

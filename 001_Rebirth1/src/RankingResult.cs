@@ -133,6 +133,45 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 		this.setData();
 	}
 
+	// 表示内容を設定して演出開始
+	private void setData() {
+		gv.RankingEventInfo ranking = gv.Instance.RankingEventData;
+		this.isEventLastResult = ranking.RankingEventState == GameEnum.RankingEventState.LastResult;
+
+		this.titleFirstHalf.SetActive(! this.isEventLastResult);
+		this.titleFinal.SetActive(this.isEventLastResult);
+		this.labelRankTitle.text = this.getRankingTitleString();
+		this.labelRank.text = ranking.MyRanking.ToString();
+		this.labelRankingPointTitle.text = this.getRankingPointTitleString();
+		this.labelRankingPoint.text = ranking.MyPoint.ToString();
+		this.labelCheckRanking.text = this.getRankingCheckString();
+
+		// Rewards of the rank tier that holds my ranking (final or first-half tiers), one item a label.
+		List<gv.EventQuotaData.QuotaItem> items = new List<gv.EventQuotaData.QuotaItem>();
+		if (gv.Instance.EventQuota != null) {
+			GameEnum.QuotaType type = this.isEventLastResult ? GameEnum.QuotaType.RankingEvent : GameEnum.QuotaType.RankingEventFirstHalf;
+			foreach (gv.EventQuotaData.Quota quota in gv.Instance.EventQuota.QuotaData[(int)type]) {
+				if (quota.QuotaCount <= ranking.MyRanking && ranking.MyRanking <= quota.QuotaCountTo) {
+					items.AddRange(quota.Items);
+				}
+			}
+		}
+		for (int i = 0; i < this.resultRewards.Length; i++) {
+			this.resultRewards[i].gameObject.SetActive(i < items.Count);
+			if (i < items.Count) {
+				this.resultRewards[i].text = string.Format(Localization.Get("Label_Menu_Reward_Info"), Localization.Get(items[i].ItemName), items[i].ItemCount);
+			}
+		}
+
+		this.direction.SetActive(true);
+		this.result.SetActive(true);
+		this.panel.SetActive(false);
+		this.resetResultTweeners();
+
+		this.stopwatch = new Stopwatch();
+		this.stopwatch.Start();
+	}
+
 	// タイトルタップして演出終了
 	public void onCLick_Title()	{
 		// Restarting the stopwatch keeps Update from calling this again right away while the intro

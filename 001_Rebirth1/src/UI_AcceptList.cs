@@ -321,7 +321,7 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 	public void onClick_Sort()
 	{
 		Logger.info ("Click => Friend_FriendAccept_Sort");	
-		UniqueComponent<UI_SortFilterWindow>.Instance.open(this.gameObject, Localization.Localize("Label_SortFilterWindow_Title_FriendAccept"), SortList);	
+		UniqueComponent<UI_SortFilterWindow>.Instance.open(this.gameObject, Localization.Localize("Label_SortFilterWindow_Title_FriendAccept"), SortList, null);	
 		// The sort window is registered as the active window once it opens.
 		UniqueComponent<MenuController>.Instance.SetActiveWindow (UniqueComponent<UI_SortFilterWindow>.Instance.gameObject);
 	}

@@ -129,6 +129,29 @@ public partial class UI_AchievementItem : MyMonoBehaviour{
 		}
 	}
 
+	/// <summary>
+	/// Fills the row: condition, points, gem reward, progress, clear mark and the receive button.
+	/// </summary>
+	private void setData(Achievement achievement) {
+		condition.text = string.Format(MenuHelper.getEnumString(achievement.Type), achievement.ConditionCount);
+		point.text = achievement.Point.ToString();
+		rewardGem.text = achievement.Gem.ToString();
+		currentCountSlider.value = achievement.ConditionCount > 0 ? Mathf.Clamp01((float)achievement.CurrentCount / achievement.ConditionCount) : 1f;
+		currentCount.text = string.Format("{0}/{1}", System.Math.Min(achievement.CurrentCount, achievement.ConditionCount), achievement.ConditionCount);
+		clearObj.SetActive(achievement.IsClear);
+		AchievementData = achievement;
+		if (achievement.IsReceipt) {
+			setReceipted();
+		} else {
+			receiveButtonObj.SetActive(achievement.IsClear);
+			receiveButton.isEnabled = achievement.IsClear;
+			IsEnableReceiveButton = achievement.IsClear;
+			foreach (GameObject filterObject in filterObjects) {
+				filterObject.SetActive(false);
+			}
+		}
+	}
+
 	public void setReceipted() {
 		receiveButtonLabel.text = Localization.Get ("Label_Menu_Others_AchievementList_Received");
 		receiveButton.isEnabled = false;

@@ -265,8 +265,8 @@ public class UI_ChangeEquipWeaponItem : ListItemBase, ChangeEquipWeaponGrid.IWea
 
         name.text = Localization.Get(weapon.Name);
 
-        limitedEffect.text = weapon.AntiEnemyId.ToString();
-        limitedEffectTime.text = MenuHelper.getTimeLimitString(weapon.AntiEnemyIdEndDate, DateTime.Now);
+        limitedEffect.text = MenuHelper.getAntiEnemyDescription(weapon.AntiEnemyDescription);
+        limitedEffectTime.text = MenuHelper.getTimeLimitString(weapon.AntiEnemyEndDate, DateTime.Now);
 
         // Cap shown is the base limit plus overlimit levels, e.g. level 30 with limit 40 and
         // overlimit 5 shows "30/45".

@@ -217,7 +217,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
       {
         this.setDisplay();
         UniqueComponent<UI_Tutorial>.Instance.nextStepCount(1);
-        RequestHelper.logging(GameEnum.TutorialLogValue.TutorialSkipConfirmConfirmYes);
+        RequestHelper.logging(GameEnum.TutorialLogValue.NotSkipCustomTutorial);
       }
       else
         this.reconfirmTutorialSkip();

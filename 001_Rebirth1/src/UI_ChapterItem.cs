@@ -35,4 +35,15 @@ public partial class UI_ChapterItem : ListItemBase
         // item.
         Target.SendMessage("onClick_ChapterItem", ChapterData);
     }
+
+    /// <summary>
+    /// Shows the chapter name, its time left and the clear mark.
+    /// </summary>
+    public void setChapterData(Chapter chapter)
+    {
+        ChapterData = chapter;
+        name.text = Localization.Get(chapter.Name);
+        limitDate.text = MenuHelper.getTimeLimitString(chapter.LimitTime, UniqueComponent<gv>.Instance.Now.DateTimeNow, string.Empty);
+        status.SetActive(chapter.IsClear);
+    }
 }

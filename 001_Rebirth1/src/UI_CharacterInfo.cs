@@ -83,8 +83,7 @@ public partial class UI_CharacterInfo : MenuContents,
 		
 		setData(SupporterData);
 
-		// IsCanTalk is only read here and is never assigned in this class, so it keeps its default
-		// unless set elsewhere.
+		// IsCanTalk was set by updateTimeValue in setData above.
 		GameEnum.SupporterTalkState state = IsCanTalk ? GameEnum.SupporterTalkState.TalkCan : GameEnum.SupporterTalkState.TalkCannot;
 		
 		RequestHelper.getSupporterTalkList(this, SupporterData.SupporterId, SupporterData.Level, state);
@@ -195,6 +194,24 @@ public partial class UI_CharacterInfo : MenuContents,
 		                              );
     }
 
+	/// <summary>
+	/// Shows the time left until the next sortie and the next talk (h:mm:ss, zero once passed),
+	/// works out whether a talk is possible, and keeps counting while either time is still ahead.
+	/// </summary>
+	private void updateTimeValue()
+	{
+		System.TimeSpan sortieSpan = SupporterData.SortieTime - gv.Instance.Now.DateTimeNow;
+		System.TimeSpan talkSpan = SupporterData.TalkTime - gv.Instance.Now.DateTimeNow;
+		if (sortieSpan.Ticks < 0) sortieSpan = System.TimeSpan.Zero;
+		if (talkSpan.Ticks < 0) talkSpan = System.TimeSpan.Zero;
+		NGUIUtils.setText(nextSortieTime, string.Format("{0}:{1:00}:{2:00}", (int)sortieSpan.TotalHours, sortieSpan.Minutes, sortieSpan.Seconds));
+		NGUIUtils.setText(nextTalkTime, string.Format("{0}:{1:00}:{2:00}", (int)talkSpan.TotalHours, talkSpan.Minutes, talkSpan.Seconds));
+
+		IsCanTalk = talkSpan.Ticks == 0;
+		setEnableButton(talkButton, IsCanTalk && gv.Instance.My.AP >= SupporterData.TalkAP);
+		IsUpdateTimeValue = sortieSpan.Ticks > 0 || talkSpan.Ticks > 0;
+	}
+
 	private void setEnableButton(UIButton button, bool enable)
 	{
 		button.isEnabled = enable;
@@ -240,10 +257,10 @@ public partial class UI_CharacterInfo : MenuContents,
 					talkSupporter();
 				}
 			},
-			defaultValue: MessageBox.Selected.No,
-			okButtonLabel: "Label_MessageBox_Ok",
-			yesButtonLabel: "Label_Address_UseApPoint_Confirm_Yes",
-			noButtonLabel: "Label_Menu_Cancel"
+			defaultSelect: MessageBox.Selected.No,
+			okText: "Label_MessageBox_Ok",
+			yesText: "Label_Address_UseApPoint_Confirm_Yes",
+			noText: "Label_Menu_Cancel"
 			);
 	}
 

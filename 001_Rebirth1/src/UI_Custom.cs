@@ -84,7 +84,7 @@ public partial class UI_Custom : MenuContents, UpdateTutorialProgressListener.IE
 								UniqueComponent<UI_Tutorial>.Instance.nextStepCount (1);
 
 								// チュートリアルUI用のログをサーバーに吐き出す。
-								RequestHelper.logging (GameEnum.TutorialLogValue.Skipconfirm_Muat_Yes);
+								RequestHelper.logging (GameEnum.TutorialLogValue.NotSkipCustomTutorial);
 						} else {
 								// 再確認を行う。
 								reconfirmTutorialSkip ();
@@ -176,6 +176,29 @@ public partial class UI_Custom : MenuContents, UpdateTutorialProgressListener.IE
 								break;
 						}
 				});
+		}
+
+		/// <summary>
+		/// 情報の切り分け: during the tutorial only the button of the next pending tutorial
+		/// (weapon, then bike, then materia) is enabled and highlighted.
+		/// </summary>
+		private void setDisplay ()
+		{
+				createCommonObject ();
+				var tutorial = UniqueComponent<gv>.Instance.My.Tutorial;
+				bool isTutorial = UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial ();
+				bool weapon = isTutorial && (tutorial.IsShowCustomWeaponStrengthen || tutorial.IsShowCustomEquipMateria);
+				bool bike = isTutorial && !weapon && tutorial.IsShowCustomBikeStrengthen;
+				bool materia = isTutorial && !weapon && !bike && tutorial.IsShowCustomMateriaStrengthen;
+				weaponButton.isEnabled = !isTutorial || weapon;
+				bikeButton.isEnabled = !isTutorial || bike;
+				materiaButton.isEnabled = !isTutorial || materia;
+				equipChangeButton.isEnabled = !isTutorial;
+				costumeButton.isEnabled = !isTutorial;
+				materialButton.isEnabled = !isTutorial;
+				weaponButtonEffect.SetActive (weapon);
+				bikeButtonEffect.SetActive (bike);
+				materiaButtonEffect.SetActive (materia);
 		}
 
 		/// <summary>

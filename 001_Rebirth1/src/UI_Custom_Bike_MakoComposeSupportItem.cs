@@ -547,59 +547,59 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 	{
 		Logger.error("===call onMakoComposeBikeFailed===");
 		
-		switch ((Constants.API.Status)errorCode)
+		switch (errorCode)
 		{
-			case Constants.API.Status.NotEnoughGil:
+			case ErrorCode.Error_Gil_Not_Enough:
 				// Each known server status gets its own message with no retry; the player stays on
 				// this screen to change the selection.
 				UniqueComponent<MessageBox>.Instance.open("Failed", Localization.Get("Error_Gil_Not_Enough"), MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NoSaleBike:
+			case ErrorCode.Error_Bike_Not_Exist:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Bike_Not_Exist"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NoSaleMateria:
+			case ErrorCode.Error_Materia_Not_Exist:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Materia_Not_Exist"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.CantSaleProtectedItem:
+			case ErrorCode.Error_Protected_Item:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Protected_Item"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NotEnoughItemQuantity:
+			case ErrorCode.Error_Material_Not_Enough:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Material_Not_Enough"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NoExistsMakoMaterial:
+			case ErrorCode.Error_Mako_Material_Not_Exists:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Mako_Material_Not_Exists"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NoSelectedMakoMaterial:
+			case ErrorCode.Error_Mako_Compose_Not_Selected_Material:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Mako_Compose_Not_Selected_Material"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NoUsableMakoComposition:
+			case ErrorCode.Error_Mako_Composie_Count_Limited:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Mako_Composie_Count_Limited"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.MakoCompositionFrameUpperLimit:
+			case ErrorCode.Error_Mako_Composie_Frame_Count_Limited:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Mako_Composie_Frame_Count_Limited"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NotEnableMakoMaterialForTarget:
+			case ErrorCode.Error_Not_Target_Mako_Material:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Not_Target_Mako_Material"),
 				                                          MessageBox.Kind.Ok, null);
 				break;
-			case Constants.API.Status.NotEnableMakoMateriaForTarget:
+			case ErrorCode.Error_Not_Target_Mako_Materia:
 				UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"),
 				                                          Localization.Get("Error_Not_Target_Mako_Materia"),
 				                                          MessageBox.Kind.Ok, null);

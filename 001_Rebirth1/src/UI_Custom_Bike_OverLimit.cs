@@ -171,6 +171,20 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
         ProcessSelect
     }
 
+    /// <summary>
+    /// Shows only the window of the given kind; windowList is indexed by WindowKind.
+    /// </summary>
+    private void changeWindow(WindowKind kind)
+    {
+        for (int i = 0; i < windowList.Length; i++)
+        {
+            if (windowList[i] != null)
+            {
+                windowList[i].SetActive(i == (int)kind);
+            }
+        }
+    }
+
     /// <summary> 選択されたバイクデータプロパティ. </summary>
     private Bike SelectedBikeData { get; set; }
 
@@ -289,7 +303,8 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
             this.gameObject,
             this.bikeStatusParent,
             this.SelectedBikeData,
-            response.PreBikeResult);
+            response.PreBikeResult,
+            false);
 
         // Kept so that other methods can reach the created board.
         this.bikeStatus = obj.GetComponent<UI_BikeStatus>();

@@ -25,6 +25,20 @@ public partial class UI_Custom_Bike_ResultCreate : MenuContents
 		base.onLeave(handler);
 	}
 
+	private void setData(Rebirth1.Model.Bike bike)
+	{
+		destroyAllChilds(bikeStatusParent);
+		GameObject o = UI_BikeStatus.create(gameObject, bikeStatusParent, bike, null, false);
+		bikeStatus = o.GetComponent<UI_BikeStatus>();
+		o.transform.localPosition = Vector3.zero;
+
+		success.SetActive(UniqueComponent<gv>.Instance.IsGreatSuccess);
+		CommonModel = MenuHelper.getCommonModel2();
+		CommonModel.setMode(eCommonModel2.BIKE);
+		CommonModel.setBike(bike.BikeId, true);
+		StartCoroutine(UI_Custom_Bike_ResultStrengthen.setModel(CommonModel));
+	}
+
 	public void onClick_Confirm()
 	{
 		Logger.info("Click => Custom_Bike_ResultCreate");

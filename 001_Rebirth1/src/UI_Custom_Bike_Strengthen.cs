@@ -18,6 +18,20 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		ProcessSelect
 	};
 
+	/// <summary>
+	/// Shows only the window of the given kind; windowList is indexed by WindowKind.
+	/// </summary>
+	private void changeWindow(WindowKind kind)
+	{
+		for (int i = 0; i < windowList.Length; i++)
+		{
+			if (windowList[i] != null)
+			{
+				windowList[i].SetActive(i == (int)kind);
+			}
+		}
+	}
+
 	private enum ProcessSelectType{
 		NeedMaterial,
 		StrengthenTicket,
@@ -238,7 +252,7 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		if(UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial())
 		{
 			// 【チュートリアルログ】カスタマイズ錬成画面に遷移
-			RequestHelper.logging(GameEnum.TutorialLogValue.InCustomStrenghen);
+			RequestHelper.logging(GameEnum.TutorialLogValue.SelectStrengthenBike);
 		}
 
 		UniqueComponent<gv>.Instance.PreCompositionResult[ UniqueComponent<gv>.Instance.IsBulkStrengthen ? 1 : 0 ] = response;
@@ -807,7 +821,7 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		if(UniqueComponent<gv>.Instance.IsShowedCustomBikeStrengthen == true)
 		{
 			// 【チュートリアルログ】カスタマイズ錬成(バイク)演出画面に遷移
-			Rebirth1.Network.RequestHelper.logging(GameEnum.TutorialLogValue.InCustomBikeStrenghenDirection);
+			Rebirth1.Network.RequestHelper.logging(GameEnum.TutorialLogValue.StartStrengthenBikeMovie);
 		}
 
 		this.IsRunDirection = true;

@@ -125,7 +125,7 @@ public class UI_Custom_Bike_View : MenuContents
 	private void setData(Rebirth1.Model.Bike bike)
 	{
 		SelectedBikeData = bike;
-		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, bike.Rarity, GameEnum.IconBackground.ICON);
+		iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, bike.Rarity);
 		AssetBundleHelper.Instance.loadIcon(icon, bike);
 		isEquip.SetActive(bike.Id == UniqueComponent<gv>.Instance.My.EquipBikeId || UniqueComponent<gv>.Instance.My.isPresetBike(bike.Id));
 		// The preset marker applies only when the bike is a preset but not the directly equipped

@@ -48,7 +48,7 @@ public class UI_Custom_MakoDecompose : MenuContents, GetWeaponListener.IEventLis
 		
 		// Requests the release tool count. The reply arrives in onGetConsumptionItem, which fills
 		// MakoReleaseTool before any decompose can be confirmed.
-		RequestHelper.getConsumptionItem(this, GameEnum.MaterialType.MAKO);
+		RequestHelper.getConsumptionItem(this, GameEnum.MaterialType.MakoReleaseTool);
 		
 		startFadeIn();
 	}

@@ -45,6 +45,20 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
         ProcessSelect,
     }
 
+    /// <summary>
+    /// Shows only the window of the given kind; windowList is indexed by WindowKind.
+    /// </summary>
+    private void changeWindow(WindowKind kind)
+    {
+        for (int i = 0; i < windowList.Length; i++)
+        {
+            if (windowList[i] != null)
+            {
+                windowList[i].SetActive(i == (int)kind);
+            }
+        }
+    }
+
     #endregion
     
     #region property
@@ -666,6 +680,25 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
             // ウェポンを選択して進化
             UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_EvolveMaterial", true);
         }
+    }
+
+    /// <summary>
+    /// Asks before evolving by the chosen method; Yes sends the request.
+    /// </summary>
+    private void overLimitMateriaConfirm(ProcessSelectType type)
+    {
+        string message = (type == ProcessSelectType.MateriaEvoutionTicket)
+            ? "Message_Menu_Custom_Materia_Evolve_Check_MateriaEvoutionTicket"
+            : "Message_Menu_Custom_Materia_Evolve_Check";
+        UniqueComponent<IconMessageBox>.Instance.open(string.Empty, string.Format(Localization.Get(message), Localization.Get(SelectedMateriaData.Name), SelectedMateriaData.Level), IconMessageBox.Kind.YesNo, (selected) =>
+        {
+            if (selected == IconMessageBox.Selected.Yes)
+            {
+                evolveMateria(type);
+            }
+        }, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_Menu_Cancel");
+        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Materia, SelectedMateriaData, SelectedMateriaData.Rarity);
+        UniqueComponent<IconMessageBox>.Instance.setIconInfo(SelectedMateriaData.IsEquipped, SelectedMateriaData.Protected, SelectedMateriaData.IsNew, false);
     }
 
     /// <summary>

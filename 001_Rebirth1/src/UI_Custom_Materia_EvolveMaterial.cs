@@ -199,6 +199,19 @@ public partial class UI_Custom_Materia_EvolveMaterial : MenuContents, IGetMateri
 	}
 	
 	/// <summary>
+	/// Confirms the evolve with the chosen material; Ok sends it through onSelectedEvolveConfirm.
+	/// </summary>
+	private void evolveMateriaConfirm()
+	{
+		Materia baseMateria = UniqueComponent<gv>.Instance.CustomSelectedMateria;
+		UniqueComponent<IconMessageBox>.Instance.open(string.Empty,
+			string.Format(Localization.Get("Message_Menu_Custom_Materia_EvolveMaterial_Check"), Localization.Get(baseMateria.Name), baseMateria.Level),
+			IconMessageBox.Kind.Ok, onSelectedEvolveConfirm);
+		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Materia, baseMateria, baseMateria.Rarity);
+		UniqueComponent<IconMessageBox>.Instance.setIconInfo(baseMateria.IsEquipped, baseMateria.Protected, baseMateria.IsNew, false);
+	}
+	
+	/// <summary>
 	/// servler request MateriaEvolve.
 	/// </summary>
 	private void evolveMateria()

@@ -134,6 +134,20 @@ public partial class UI_Custom_Materia_SellList : MenuContents, IGetMateriaListL
 		setSelectInfo ();
 	}
 
+	/// <summary>
+	/// Shows the pick count and the total sell price; both buttons need at least one pick.
+	/// </summary>
+	private void setSelectInfo(){
+		long money = 0;
+		foreach (UI_SellMateriaItem materia in selectMateriaList) {
+			money += materia.MateriaData.SellPrice;
+		}
+		sellCount.text = string.Format("{0}/{1}", selectMateriaList.Count, MaxSelectNumber);
+		sellMoney.text = MenuHelper.getGilString(money);
+		executeButton.isEnabled = selectMateriaList.Count > 0;
+		unselectButton.isEnabled = selectMateriaList.Count > 0;
+	}
+
 	public void onClick_Execute(){
 		Logger.info("Click => Custom_Materia_Execute");
 		// A fresh list is built for gv each time; the check screen then reads and holds on to it.

@@ -68,7 +68,7 @@ public partial class UI_Custom_Materia_Strengthen : MenuContents, IGetMateriaLis
 		startFadeIn ();
 		// A log entry is sent only while the tutorial is running.
 		if (UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial()) {
-			RequestHelper.logging(GameEnum.TutorialLogValue.CUSTOM_MATERIA_STRENGTHEN_SCENE);
+			RequestHelper.logging(GameEnum.TutorialLogValue.SelectStrengthenMateria);
 		}
 	}
 
@@ -92,6 +92,24 @@ public partial class UI_Custom_Materia_Strengthen : MenuContents, IGetMateriaLis
 			selectMateriaList.RemoveAt(i);
 		}
 		setSelectInfo();
+	}
+
+	/// <summary>
+	/// Shows the pick count and the experience and cost the picked materials add up to; both
+	/// buttons need at least one pick.
+	/// </summary>
+	private void setSelectInfo(){
+		long exp = 0;
+		long gil = 0;
+		foreach (UI_StrengthenMateriaItem materiaItem in selectMateriaList) {
+			exp += materiaItem.MateriaData.StrengthenAddExp;
+			gil += materiaItem.MateriaData.StrengthenCost;
+		}
+		materialCount.text = string.Format("{0}/{1}", selectMateriaList.Count, MaxSelectCount);
+		getExperience.text = exp.ToString();
+		cost.text = MenuHelper.getGilString(gil);
+		executeButton.isEnabled = selectMateriaList.Count > 0;
+		unselectButton.isEnabled = selectMateriaList.Count > 0;
 	}
 
 	public void onClick_Sort(){

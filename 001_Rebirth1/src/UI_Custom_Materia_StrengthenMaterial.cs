@@ -251,7 +251,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         // Logging only happens when IsShowedCustomMateriaStrengthen is set.
         if (UniqueComponent<gv>.Instance.IsShowedCustomMateriaStrengthen)
         {
-            RequestHelper.logging(GameEnum.TutorialLogValue.DIRECTION_33);
+            RequestHelper.logging(GameEnum.TutorialLogValue.StartStrengthenMateriaMovie);
         }
 
         // The flag is set before the effect exists so that Update and onClick_Back route to
@@ -281,7 +281,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
 
         // The result screen is pushed only after the effect has been torn down, whether by
         // timeout, touch or Back.
-        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_ResultStrengthen", push: true);
+        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_ResultStrengthen", isStack: true);
     }
 
     public void onStrengthenMateriaFailed(int errorCode)
@@ -364,7 +364,7 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
     {
         Logger.info("===call onSelectMateria===");
         UniqueComponent<gv>.Instance.MateriaDetailData = materia;
-        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_Selected", push: true);
+        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Materia_Selected", isStack: true);
     }
 
     /// <summary>

@@ -138,13 +138,13 @@ public class UI_Custom_Material_Selected : MenuContents,
     public void onClick_WayOfTaken()
     {
         Logger.info("Click => Custom_Material_WayOfTaken");
-        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Material_WayOfTaken", push: true);
+        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Material_WayOfTaken", isStack: true);
     }
 
     public void onClick_Sell()
     {
         Logger.info("Click => Custom_Material_Sell");
-        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Material_Sell", push: true);
+        UniqueComponent<MenuController>.Instance.select("Menu_Custom_Material_Sell", isStack: true);
     }
 
     public void onClick_Create()
@@ -172,7 +172,7 @@ public class UI_Custom_Material_Selected : MenuContents,
             if (unlockWeapon.WeaponId == SelectedMaterialData.CreatableEquipment.UnlockId)
             {
                 UniqueComponent<gv>.Instance.UnlockSelectWeapon = unlockWeapon;
-                UniqueComponent<MenuController>.Instance.select("Menu_Custom_Weapon_Create", push: true);
+                UniqueComponent<MenuController>.Instance.select("Menu_Custom_Weapon_Create", isStack: true);
             }
         }
     }
@@ -200,7 +200,7 @@ public class UI_Custom_Material_Selected : MenuContents,
             if (b.BikeId == SelectedMaterialData.CreatableEquipment.UnlockId)
             {
                 UniqueComponent<gv>.Instance.UnlockSelectBike = b;
-                UniqueComponent<MenuController>.Instance.select("Menu_Custom_Bike_Create", push: true);
+                UniqueComponent<MenuController>.Instance.select("Menu_Custom_Bike_Create", isStack: true);
             }
         }
     }

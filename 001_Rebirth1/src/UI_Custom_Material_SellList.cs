@@ -161,6 +161,16 @@ public partial class UI_Custom_Material_SellList : MenuContents,
 		grid.Reposition ();
 	}
 
+	/// <summary>
+	/// Adds the change to the running total and shows it; selling needs a total above zero.
+	/// </summary>
+	private void updateDisplay (long addValue)
+	{
+		TotalSellPrice += addValue;
+		totalSellPrice.text = MenuHelper.getGilString (TotalSellPrice);
+		executeButton.isEnabled = TotalSellPrice > 0;
+	}
+
 	public void onClick_ItemPlusMinus (long addValue)
 	{
 		// addValue is the signed change to the running total from one plus or minus press.

@@ -498,10 +498,10 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
 					makoCompose();
 				}
 			},
-			initialSelectedButton: IconMessageBox.Selected.No,
-			okLabel: "Label_MessageBox_Ok",
-			yesLabel: "Label_Menu_Custom_Weapon_MakoComposeSupportItem_Compose",
-			noLabel: "Label_Menu_Cancel"
+			IconMessageBox.Selected.No,
+			"Label_MessageBox_Ok",
+			"Label_Menu_Custom_Weapon_MakoComposeSupportItem_Compose",
+			"Label_Menu_Cancel"
 		);
 		UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, WeaponData, WeaponData.Rarity);
 		UniqueComponent<IconMessageBox>.Instance.setIconInfo(

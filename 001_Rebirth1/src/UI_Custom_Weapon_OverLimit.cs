@@ -20,6 +20,20 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 		ProcessSelect
 	}
 
+	/// <summary>
+	/// Shows only the window of the given kind; windowList is indexed by WindowKind.
+	/// </summary>
+	private void changeWindow(WindowKind kind)
+	{
+		for (int i = 0; i < windowList.Length; i++)
+		{
+			if (windowList[i] != null)
+			{
+				windowList[i].SetActive(i == (int)kind);
+			}
+		}
+	}
+
 	private enum ProcessSelectType
 	{
 		NeedMaterial,
@@ -256,7 +270,7 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 			// Any earlier status view is removed first, so a retried pre-composition does not
 			// stack a second one.
 			destroyAllChilds(weaponStatusParent);
-			GameObject gameObject = UI_WeaponStatus.create(base.gameObject, weaponStatusParent, SelectedWeaponData, response.PreWeaponResult, isDisplayUnlimitedModeStatus: false, isDiffValue: false, isWithSPD: true, UI_WeaponStatus.DefaultTab.BaseStatus, 0L, 0);
+			GameObject gameObject = UI_WeaponStatus.create(base.gameObject, weaponStatusParent, SelectedWeaponData, response.PreWeaponResult, false, false, true, UI_WeaponStatus.DefaultTab.BaseStatus, 0L, 0);
 			weaponStatus = gameObject.GetComponent<UI_WeaponStatus>();
 			gameObject.transform.localPosition = Vector3.zero;
 			AssetBundleHelper.Instance.loadIcon(materialIcon, SelectedWeaponData);
@@ -555,7 +569,7 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 		// The menu camera is turned off and the filter shown while the animation plays.
 		// endDirection turns both back and must run to restore them.
 		MenuHelper.setCameraEnable(isEnable: false);
-		UniqueComponent<GlobalFilter>.Instance.show(forEvent: true);
+		UniqueComponent<GlobalFilter>.Instance.show(true);
 		// Ticket must still hold the value set by overLimitWeapon, because the animation receives
 		// it along with the response.
 		DirectionObject = DirectionEvolutionBike.create(direction, SelectedWeaponData, null, response, Ticket);

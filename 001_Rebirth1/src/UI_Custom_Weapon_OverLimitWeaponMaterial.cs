@@ -228,7 +228,7 @@ public class UI_Custom_Weapon_OverLimitWeaponMaterial : MenuContents,
             }
         }, IconMessageBox.Selected.No, "Label_MessageBox_Ok", "Confirm_Menu_Custom_Weapon_OverLimitWeaponMaterial_Yes", "Label_Menu_Cancel");
         // The icon shows the target weapon, not the material.
-        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, SelectedWeaponData, SelectedWeaponData.Rarity, IconBackground.BLACK);
+        UniqueComponent<IconMessageBox>.Instance.setIcon(GameEnum.Item.Weapon, SelectedWeaponData, SelectedWeaponData.Rarity);
         UniqueComponent<IconMessageBox>.Instance.setIconInfo((SelectedWeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId), SelectedWeaponData.Protected, SelectedWeaponData.IsNew, UniqueComponent<gv>.Instance.My.isPresetWeapon(SelectedWeaponData.Id));
     }
 

@@ -87,6 +87,34 @@ public partial class UI_Custom_Weapon_Selected : MenuContents, Network.ChangeEqu
         startFadeIn();
     }
 
+    private void setButton()
+    {
+        // The hard maximum is checked before the current cap, as on the bike screen.
+        if (SelectedWeaponData.Level == SelectedWeaponData.StrengthenLimit)
+        {
+            status = WeaponStatus.StrengthenLimit;
+            buttonStrengthenLabel.text = Localization.Get("Label_Menu_Custom_Weapon_Selected_ButtonStrengthenLimit");
+            buttonStrengthen.isEnabled = false;
+        }
+        else if (SelectedWeaponData.Level == SelectedWeaponData.CurrentLimitLevel)
+        {
+            status = WeaponStatus.OverLimit;
+            buttonStrengthenLabel.text = Localization.Get("Label_Menu_Custom_Weapon_Selected_ButtonOverLimit");
+            buttonStrengthen.isEnabled = true;
+        }
+        else
+        {
+            status = WeaponStatus.Strengthen;
+            buttonStrengthenLabel.text = Localization.Get("Label_Menu_Custom_Weapon_Selected_ButtonStrengthen");
+            buttonStrengthen.isEnabled = true;
+        }
+        bool isEquipped = SelectedWeaponData.Id == UniqueComponent<gv>.Instance.My.EquipWeaponId;
+        buttonEquip.isEnabled = !isEquipped;
+        buttonEquipLabel.text = Localization.Get(isEquipped ? "Label_Menu_Custom_Weapon_Selected_ButtonEquipment" : "Label_Menu_Custom_Weapon_Selected_ButtonEquip");
+        buttonDecomposition.isEnabled = !UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial();
+        buttonMakoCompose.isEnabled = !UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial();
+    }
+
     private void updateItem()
     {
         UniqueComponent<gv>.Instance.CustomSelectedWeapon.IsNew = false;

@@ -372,6 +372,20 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         ProcessSelect
     }
 
+    /// <summary>
+    /// Shows only the window of the given kind; windowList is indexed by WindowKind.
+    /// </summary>
+    private void changeWindow(WindowKind kind)
+    {
+        for (int i = 0; i < windowList.Length; i++)
+        {
+            if (windowList[i] != null)
+            {
+                windowList[i].SetActive(i == (int)kind);
+            }
+        }
+    }
+
     private void Awake()
     {
         // 実行ボタンの文字色を変える
@@ -1034,7 +1048,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         // チュートリアル「武器強化実行」
         if (UniqueComponent<gv>.Instance.IsShowedCustomWeaponStrengthen)
         {
-            RequestHelper.logging(GameEnum.TutorialLogValue.WEAPON_STRENGTHEN_EXECUTE);
+            RequestHelper.logging(GameEnum.TutorialLogValue.StartStrengthenWeaponMovie);
         }
 
         this.IsRunDirection = true;
@@ -1149,7 +1163,7 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         // チュートリアル「武器強化事前加工」
         if (UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial())
         {
-            RequestHelper.logging(GameEnum.TutorialLogValue.WEAPON_STRENGTHEN_PRE_COMPOSITION);
+            RequestHelper.logging(GameEnum.TutorialLogValue.SelectStrengthenWeapon);
         }
 
         UniqueComponent<gv>.Instance.PreCompositionResult[UniqueComponent<gv>.Instance.IsBulkStrengthen ? 1 : 0] = response;

@@ -61,7 +61,7 @@ public class UI_EventItem : MyMonoBehaviour {
 		}
 		
 		//フェスタボーナス => secondHalfEndDateを使う
-		if(EventInfoData.EventMenuType == EventMenuType.Item) {
+		if(EventInfoData.EventMenuType == EventMenuType.EventMission_Ranking) {
 			// The day and weekday text follow the current culture.
 			limitDate1.text = eventInfo.SecondHalfEndDate.ToString("MM月dd日(dddd) HH:mm");
 			// The countdown is hidden when the date is default(DateTime), that is, not set.

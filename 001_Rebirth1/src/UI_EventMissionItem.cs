@@ -33,4 +33,24 @@ public partial class UI_EventMissionItem : MyMonoBehaviour {
 		// default requires a receiver.
 		Target.SendMessage("onClick_EventMissionItem", EventMissionData);
 	}
+
+	/// <summary>
+	/// Shows the mission name, the event's time left, the clear mark and, for boss-defeat events, the
+	/// current and next reward counts.
+	/// </summary>
+	private void setEventMissionData( EventMission eventMission, EventInfo eventInfo ) {
+		EventMissionData = eventMission;
+		name.text = Localization.Get( eventMission.EventMissionName.ToString() );
+		limitDate.text = MenuHelper.getTimeLimitString( eventInfo.EndDate, UniqueComponent<gv>.Instance.Now.DateTimeNow, string.Empty );
+		status.SetActive( eventMission.IsClear );
+		if ( eventInfo.EventMenuType == EventMenuType.EventMission_BossDefeat ) {
+			achievementPanel.SetActive( true );
+			nowCountLabel.text = MenuHelper.getLabelEventMissionPurpose( eventInfo.EventMenuType );
+			nowCount.text = eventMission.Count.ToString();
+			nextCountLabel.text = Localization.Get( "Label_EventMission_NextCount" );
+			nextCount.text = eventMission.NextRewardCount.ToString();
+		} else {
+			achievementPanel.SetActive( false );
+		}
+	}
 }

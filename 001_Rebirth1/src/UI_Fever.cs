@@ -72,9 +72,9 @@ public class UI_Fever : MyMonoBehaviour, UseCrystalListener.IEventListener {
 					useCrystall();
 				}
 			},
-			eventLabel1: "Label_MessageBox_Ok",
-			eventLabel2: "Confirm_UI_Fever_Check_Yes",
-			eventLabel3: "Label_Menu_Cancel");
+			okText: "Label_MessageBox_Ok",
+			yesText: "Confirm_UI_Fever_Check_Yes",
+			noText: "Label_Menu_Cancel");
 	}
 	
 	private void useCrystall() {

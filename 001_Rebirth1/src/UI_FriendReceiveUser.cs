@@ -87,6 +87,19 @@ public partial class UI_FriendReceiveUser : MonoBehaviour, FriendRequestGrid.IFr
 		get;private set;
 	}
 	
+	/// <summary>
+	/// 申請ユーザー情報の反映.
+	/// </summary>
+	private void SetData( FriendRequest friendRequestUser )
+	{
+		FriendRequestData = friendRequestUser;
+		NGUIUtils.setText(name, friendRequestUser.Name);
+		NGUIUtils.setText(description, friendRequestUser.Introduction);
+		NGUIUtils.setText(level, string.Format(Localization.Localize("Label_Menu_Friend_Level"), friendRequestUser.Level.ToString()));
+		NGUIUtils.setText(lastLogin, MenuHelper.getAgoText(friendRequestUser.LoginDate));
+		AssetBundleHelper.Instance.loadIcon(userIcon, friendRequestUser.UserIcon);
+	}
+
 	private void Awake()
 	{
 		// ボタン

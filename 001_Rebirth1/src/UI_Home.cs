@@ -214,6 +214,25 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 		setGuerrillaShortcut (list);
 	}
 
+	// 開催中のゲリラがあればショートカット表示
+	private void setGuerrillaShortcut(List<DailyMissionChapter> list)
+	{
+		if (this.gameObject.activeSelf == false || list == null) {
+			return;
+		}
+
+		foreach (DailyMissionChapter chapter in list) {
+			if (chapter.IsGuerrilla && chapter.isInSession ()) {
+				GuerrillaChapter = chapter;
+				// The window is a daily time of day, so it ends today at EndTime.
+				GuerrillaEndTime = gv.Instance.Now.DateTimeNow.Date + chapter.EndTime;
+				guerrillaObj.SetActive (true);
+				StartCoroutine (updateGuerrillaInfo ());
+				return;
+			}
+		}
+	}
+
 	public IEnumerator updateGuerrillaInfo()
 	{
 		// Runs once per frame while the shortcut is visible. Hiding the shortcut at expiry also
@@ -340,6 +359,59 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 		}
 
 		setRaidButton ();
+	}
+
+	// レイドボタン表示
+	private void setRaidButton()
+	{
+		bool running = isRunningRaid ();
+		bool rescue = isRescueRaid ();
+		bool encounter = isEncounterRateUp ();
+		bool end = EndRaidList != null && EndRaidList.Any (raid => raid.RaidBossRewardState == GameEnum.RaidBossRewardState.None);
+		bool notRecieve = gv.Instance.NotRecieveRaidRewardCount > 0 && gv.Instance.AddRaidRewardEndDate > gv.Instance.Now.DateTimeNow;
+
+		raidObj.SetActive (running || rescue || encounter || end || notRecieve);
+		runningLabelObj.SetActive (running);
+		rescueLabelObj.SetActive (rescue);
+		endRaidLabelObj.SetActive (end);
+		enconterRateUpLabelObj.SetActive (encounter);
+		raidNotRecieveLabelObj.SetActive (notRecieve);
+		raidCautionObj.SetActive (notRecieve);
+
+		if (running) {
+			StartCoroutine (updateRunningLostLimit ());
+		}
+		if (rescue) {
+			StartCoroutine (updateRescueLostLimit ());
+		}
+		if (encounter) {
+			StartCoroutine (updateEncounterRateUpLimit ());
+		}
+		if (notRecieve) {
+			StartCoroutine (updateRecieveLimit ());
+		}
+		setRaidButtonTween (running, rescue, encounter);
+	}
+
+	// レイドボタン貼り付けアニメーション設定: 表示中の項目のアニメーションだけ最初から再生する
+	private void setRaidButtonTween(bool running, bool rescue, bool encounter)
+	{
+		List<TweenScale> tweens = new List<TweenScale> ();
+		List<bool> flags = new List<bool> ();
+		tweens.Add (runningRaidTween); flags.Add (running);
+		tweens.AddRange (runningRaidTweenList); flags.AddRange (Enumerable.Repeat (running, runningRaidTweenList.Count));
+		tweens.Add (rescueRaidTween); flags.Add (rescue);
+		tweens.AddRange (rescueRaidTweenList); flags.AddRange (Enumerable.Repeat (rescue, rescueRaidTweenList.Count));
+		tweens.Add (enconterRateUpTween); flags.Add (encounter);
+		tweens.AddRange (enconterRateUpTweenList); flags.AddRange (Enumerable.Repeat (encounter, enconterRateUpTweenList.Count));
+
+		for (int i = 0; i < tweens.Count; i++) {
+			tweens[i].ResetToBeginning ();
+			tweens[i].enabled = flags[i];
+			if (flags[i]) {
+				tweens[i].PlayForward ();
+			}
+		}
 	}
 
 	// 出撃中レイドボタン貼り付けアニメーションを行う場合:true
@@ -531,22 +603,22 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 		gv.Instance.BgmId = eventInfo.BgmId;
 		
 		switch (eventInfo.EventMenuType) {
-		case GameEnum.EventMenuType.OpenElementBrowser:
+		case GameEnum.EventMenuType.Campaign_Web:
 			// Web表示.
 			Application.OpenURL (eventInfo.Url);
 			break;
 
-		case GameEnum.EventMenuType.InviteCode:
+		case GameEnum.EventMenuType.Campaign_Invite:
 			// プロモコード
 			MenuController.Instance.select( "Menu_Others_InviteCode", true );
 			break;
 
-		case GameEnum.EventMenuType.UnitComposition:
+		case GameEnum.EventMenuType.Campaign_MakoCompose:
 			// マコ合成 -> マコ生成
 			MenuController.Instance.select( "Menu_Custom_MakoCompose_Campaign", true );
 			break;
 
-		case GameEnum.EventMenuType.SongCoin:
+		case GameEnum.EventMenuType.Campaign_CollaborationTicket:
 			// 楽曲コインお知らせメニュー
 			MenuController.Instance.select( "Menu_Home_CollaborationTicket", true );
 			break;
@@ -564,7 +636,7 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 
 		GlobalMenuController.Instance.resetStatus ();
 		
-		gv.Instance.SelectMissionCategory = GameEnum.MissionCategory.GUERRILLA;
+		gv.Instance.SelectMissionCategory = GameEnum.MissionCategory.Dayly;
 		// The chosen category and chapter are read by Menu_Mission. resetStatus runs first so
 		// earlier global menu state is cleared.
 		gv.Instance.SelectDailyMissionChapterData = GuerrillaChapter;

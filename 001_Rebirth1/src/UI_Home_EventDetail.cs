@@ -62,9 +62,9 @@ public class UI_Home_EventDetail : MenuContents
             windowObject[j].SetActive(i == j);
         }
 
-        // Ranking result banner wins only for boss ranking events that supply one; otherwise fall
+        // Ranking result banner wins only for ranking result events that supply one; otherwise fall
         // back to the campaign banner.
-        if (eventInfo.EventMenuType == GameEnum.EventMenuType.BossEventRanking && !string.IsNullOrEmpty(eventInfo.RankingResultCampaignAssetName))
+        if (eventInfo.EventMenuType == GameEnum.EventMenuType.EventMission_RankingResult && !string.IsNullOrEmpty(eventInfo.RankingResultCampaignAssetName))
         {
             AssetBundleHelper.Instance.loadSprite(banner[i].gameObject, eventInfo.RankingResultCampaignAssetName);
             detail[i].gameObject.transform.localPosition = DetailLabelPositionNormal;

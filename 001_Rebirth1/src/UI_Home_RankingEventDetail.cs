@@ -141,6 +141,65 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
     }
 
     //***********************************************************
+    // 表示内容の設定: 順位・ポイントと、次に届く報酬
+    //***********************************************************
+    private void setData(EventInfo eventInfo)
+    {
+        // Banner from the campaign asset when there is one; the detail text below it, with the
+        // collider sized to the text (880 wide) so the scroll view can drag it.
+        if (!string.IsNullOrEmpty(eventInfo.CampaignAssetName))
+        {
+            AssetBundleHelper.Instance.loadSprite(banner.gameObject, eventInfo.CampaignAssetName);
+        }
+        else
+        {
+            banner.spriteName = string.Empty;
+        }
+        detail.text = Localization.Get(eventInfo.Description.ToString());
+        detail.MakePixelPerfect();
+        var detailSize = detail.localSize;
+        var size = detailCollider.size;
+        var center = detailCollider.center;
+        size.x = 880;
+        size.y = detailSize.y;
+        center.y = detailSize.y * 0.5f;
+        detailCollider.size = size;
+        detailCollider.center = center;
+
+        UI_EventItem.create(gameObject, eventItemParent, eventInfo, true);
+        RewardButton.SetActive(eventInfo.IsReward);
+        MissionButton.SetActive(true);
+
+        long myPoint = UniqueComponent<gv>.Instance.RankingEventData.MyPoint;
+        rank.text = UniqueComponent<gv>.Instance.RankingEventData.MyRanking.ToString();
+        rankingPts.text = myPoint.ToString();
+
+        // The next reward is the first point quota (event mission or common tier) not yet reached.
+        gv.EventQuotaData.Quota next = null;
+        if (UniqueComponent<gv>.Instance.EventQuota != null)
+        {
+            foreach (GameEnum.QuotaType type in new GameEnum.QuotaType[] { GameEnum.QuotaType.EventMission, GameEnum.QuotaType.EventCommon })
+            {
+                foreach (gv.EventQuotaData.Quota quota in UniqueComponent<gv>.Instance.EventQuota.QuotaData[(int)type])
+                {
+                    if (next == null && !quota.IsAchieved && quota.QuotaCount > myPoint && quota.Items.Count > 0)
+                    {
+                        next = quota;
+                    }
+                }
+            }
+        }
+        rewardParent.SetActive(next != null);
+        if (next != null)
+        {
+            nextRewardPts.text = (next.QuotaCount - myPoint).ToString();
+            setQuotaData(next);
+        }
+
+        NGUIUtils.resetScroll(scrollView);
+    }
+
+    //***********************************************************
     // 戻る
     //***********************************************************
     public void onClick_Back ()

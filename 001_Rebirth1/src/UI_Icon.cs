@@ -54,4 +54,15 @@ public partial class UI_Icon : MonoBehaviour {
 		// Materials can never be equipped or protected.
 		setData (material, material.Rarity, material.IsNew, false, false);
     }
+
+	//! 共通: アイコン・枠・レアリティ・各マーク
+	private void setData (IAssetBundleIcon model, GameEnum.Rarity rarity, bool isNew, bool isEquip, bool isProtect)
+	{
+		AssetBundleHelper.Instance.loadIcon (icon, model);
+		frame.spriteName = MenuHelper.getIconBgSpriteName (rarity);
+		MenuHelper.setRarity (rarityIcon, rarity);
+		newIcon.SetActive (isNew);
+		equipIcon.SetActive (isEquip);
+		protectIcon.SetActive (isProtect);
+	}
 }

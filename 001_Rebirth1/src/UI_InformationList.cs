@@ -73,7 +73,6 @@ public class UI_InformationList : MenuContents {
             webView.Init(msg => {
                 Logger.error(string.Format("CallFromJS{0}", msg));
             });
-            webView.Init();
             // Margins are scaled from the UI's design height to screen pixels. For example, on a
             // 1920 screen with manualHeight 1136 and topMargin 100, top is 169 (integer division).
             var top = Screen.height * topMargin / manualHeight;

@@ -60,7 +60,7 @@ public class UI_InviteRewardItem : MyMonoBehaviour {
 			
 			itemName = rewardData.ItemType == GameEnum.Item.Gil ? Localization.Get("Label_Menu_Gift_Gil") : Localization.Get("Label_Menu_Gift_Jem");
         }
-        else if (rewardData.ItemType == GameEnum.Item.StaminaPoint)
+        else if (rewardData.ItemType == GameEnum.Item.AchievementPoint)
         { 
             UISprite sprite = icon.GetComponent<UISprite>();
             sprite.atlas = iconAtlas;

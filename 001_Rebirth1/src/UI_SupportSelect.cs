@@ -341,7 +341,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 	{
 		base.destroyAllChilds(parent);
 		// The tutorial step advances on every leave, whether or not a mission was started.
-		UniqueComponent<UI_Tutorial>.Instance.nextStepCount((int)GameEnum.TutorialStep.MissionSupportSelect);
+		UniqueComponent<UI_Tutorial>.Instance.nextStepCount(1);
 		base.onLeave(handler);
 	}
 	
@@ -438,7 +438,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 		
 		// The tutorial goes on while it is in force or the mission-select step is pending;
 		// otherwise the support-select hint is hidden.
-		if (UniqueComponent<gv>.Instance.My.Tutorial.ForceProgress == GameEnum.TutorialForceProgress.InstallComplete ||
+		if (UniqueComponent<gv>.Instance.My.Tutorial.ForceProgress == GameEnum.TutorialForceProgress.Start ||
 		    UniqueComponent<gv>.Instance.My.Tutorial.IsShowMissionSelect)
 		{
 			UniqueComponent<UI_Tutorial>.Instance.showNextStep();
@@ -982,7 +982,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 		// The failed flag is cleared before every start attempt.
 		UniqueComponent<gv>.Instance.IsMissionFailed = false;
 		
-		UniqueComponent<UI_Tutorial>.Instance.nextStepCount((int)GameEnum.TutorialStep.MissionStart);
+		UniqueComponent<UI_Tutorial>.Instance.nextStepCount(1);
 		
 		startMission();
     }

@@ -256,7 +256,7 @@ public partial class cMakeMap : MonoBehaviour
 		ChaseBoss = cChaseEnemy.CreateBoss(m_BossKind,this.gameObject);
 		if(ChaseBoss!=null){
 			m_DuelBossDistanceOld = m_DuelBossDistance;
-			ChaseBoss.EntryEnemy(this.transform,m_BossKind,eObjectType.BOSS,false,0);
+			ChaseBoss.EntryEnemy(this.transform,m_BossKind,2,false,0,0);
 			GameObject bossObj = ChaseBoss.GetObject();
 			if(bossObj!=null){
 				m_BossBehaviour = bossObj.GetComponentInChildren<cBossBehaviour>();
@@ -589,7 +589,7 @@ public partial class cMakeMap : MonoBehaviour
 						// Boss and escort appear entries become empty placeholders in the lineup.
 						// They only set m_BossKind, so when there are several the last one wins.
 						if(group==cChaseItem.eItemGroup.BOSS_APPEAR || group==cChaseItem.eItemGroup.ESCORT_APPEAR){
-							cChaseItem._data[1][i] = new cChaseItem(cChaseItem.eItemKind.NONE,eObjectType.BOSS,0,0,0);
+							cChaseItem._data[1][i] = new cChaseItem(cChaseItem.eItemKind.NONE,2,0,0,0);
 							m_BossKind = t;
 						}else{
 							cChaseItem._data[1][i] = new cChaseItem(t,entry.m_Data[i].m_X,entry.m_Data[i].m_Z,entry.m_Data[i].m_Delay,entry.m_Data[i].m_Target);

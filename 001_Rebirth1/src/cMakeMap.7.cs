@@ -591,7 +591,7 @@ public partial class cMakeMap {
 
         // CCSはここで終了
         if (cDebugSetting.isCCSMenu) {
-            cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.MISSION_SUCCESS);
+            cBattleParam.TutorialLogging(GameEnum.TutorialLogValue.PrologueMissionClear);
             cMissionEndBridge.Start(false);
         }
         //SEとBGMのストップ

@@ -38,6 +38,7 @@ public static class Program
 		}
 		if (data != null) EngineHost.DataPath = data;
 		GameConfig.Game_Server_Url = server;
+		EngineHost.HostOverride = server;
 		RegisterScenes();
 		EngineHost.SceneChanged = name => Console.WriteLine("[scene] " + name);
 

@@ -10,6 +10,8 @@ public class GameConfig
 	public static int Cipher_Key_Size = 128;
 	public static int Cipher_Block_Size = 128;
 
+	public static int Version() { return App_Version; }
+
 	public static string getVersionString()
 	{
 		return (App_Version / 10000) + "." + (App_Version / 100 % 100) + "." + (App_Version % 100);

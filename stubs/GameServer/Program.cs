@@ -1,4 +1,5 @@
 // Stands in for the game server: an HttpListener on 127.0.0.1 speaking the game's wire format (form field "param" = Cipher-encoded JSON), keeping each user's state, with no game rules.
+// It also serves the asset bundles the boot downloads (Content.cs): GET <any path>/<served name>[?version].
 // Usage: GameServer [--port N] [--state FILE]
 using System;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ static class Program
 	// One request: its data and body, the caller's record {uuid, user, tables} and the rows it changed.
 	class Req { public JsonObject Data, Body, Rec; public JsonObject Tables = new JsonObject(); }
 
-	// {next_id, asset_bundle, support_page_url, users: {uuid: record}}; sessions live in memory only.
+	// {next_id, support_page_url, users: {uuid: record}}; sessions live in memory only.
 	static JsonObject state;
 	static string statePath;
 	static readonly Dictionary<string, (string uuid, DateTime seen)> sessions = new Dictionary<string, (string, DateTime)>();
@@ -28,7 +29,7 @@ static class Program
 	static readonly string[] NoSession = { "launch", "login", "get_inherit_unique_id", "get_support_page_url", "send_redis" };
 
 	static readonly Dictionary<string, Func<Req, JsonObject>> Handlers = new Dictionary<string, Func<Req, JsonObject>> {
-		{ "launch", r => new JsonObject { ["asset_bundle"] = Copy(state["asset_bundle"]) ?? new JsonObject(), ["apple_judging"] = false } },
+		{ "launch", r => new JsonObject { ["asset_bundle"] = Content.Versions(), ["apple_judging"] = false } },
 		{ "login", Login },
 		{ "get_inherit_unique_id", InheritId },
 		{ "get_support_page_url", r => new JsonObject { ["support_page_url"] = Copy(state["support_page_url"]) ?? "" } },
@@ -109,9 +110,11 @@ static class Program
 	{
 		string path = ctx.Request.Url.AbsolutePath;
 		if (ctx.Request.HttpMethod != "POST") {
-			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting): none are served.
-			ctx.Response.StatusCode = 404;
-			Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> 404");
+			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting).
+			byte[] bundle = Content.Bundle(path.Substring(path.LastIndexOf('/') + 1));
+			ctx.Response.StatusCode = bundle == null ? 404 : 200;
+			if (bundle != null) ctx.Response.OutputStream.Write(bundle, 0, bundle.Length);
+			Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> " + ctx.Response.StatusCode);
 			return;
 		}
 		string endpoint = path.Substring(path.LastIndexOf('/') + 1);

@@ -47,6 +47,7 @@ static class Game
 		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
+		EngineHost.HostOverride = serverUrl;
 		Program.RegisterScenes();
 	}
 

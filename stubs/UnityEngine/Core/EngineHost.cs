@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         public static string ProjectRoot;
         public static string DataPath;
+        // like a device's hosts file: when set (e.g. "http://127.0.0.1:18080"), WWW sends every non-loopback http(s) request to this base, same path and query
+        public static string HostOverride;
         public static Action<string> SceneChanged;
         public static bool QuitRequested;
         internal static List<KeyValuePair<string, Type[]>> s_scenes = new List<KeyValuePair<string, Type[]>>();

@@ -47,7 +47,7 @@ namespace UnityEngine
     public sealed class Resources
     {
         internal static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
-        static readonly string[] TextExt = { ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml" };
+        internal static readonly string[] TextExt = { ".txt", ".bytes", ".json", ".csv", ".xml", ".html", ".htm", ".yaml" };
 
         static string Dir { get { return Path.Combine(EngineHost.Root(), "Assets", "Resources"); } }
 
@@ -78,7 +78,7 @@ namespace UnityEngine
                 string f;
                 if ((type == typeof(Object) || type == typeof(TextAsset)) && (f = FindFile(path, "text")) != null)
                     o = new TextAsset { m_bytes = File.ReadAllBytes(f), name = Path.GetFileNameWithoutExtension(f) };
-                else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(f) : Engine.CreateAssetObject(Path.GetFileName(path));
+                else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;
             }
@@ -110,11 +110,11 @@ namespace UnityEngine
             return o;
         }
 
-        static GameObject LoadPrefab(string file)
+        internal static GameObject LoadPrefab(string[] lines, string file)
         {
             GameObject root = null;
             List<Component> made = new List<Component>();
-            foreach (string raw in File.ReadAllLines(file))
+            foreach (string raw in lines)
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;

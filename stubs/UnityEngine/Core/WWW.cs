@@ -1,8 +1,12 @@
-// Stands in for UnityEngine.WWW, WWWForm, AssetBundle and Caching: real HTTP through System.Net.Http; no bundles are ever served.
+// Stands in for UnityEngine.WWW, WWWForm, AssetBundle and Caching: real HTTP through System.Net.Http (EngineHost.HostOverride redirects non-loopback hosts).
+// A bundle file is a zip archive whose entries are assets named by their asset path ("Assets/ABResources/Text/Localization.txt");
+// the first entry is the main asset. Entries with a text extension (or none) load as TextAsset, .prefab through the prefab format
+// (Resources.cs), .asset as a new ScriptableObject of the class named on its first line; anything else loads blank.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -87,7 +91,15 @@ namespace UnityEngine
                 return;
             }
             lock (s_pending) s_pending.Add(this);
-            m_task = Run(url, postData, headers);
+            m_task = Run(Redirect(url), postData, headers);
+        }
+
+        // as a hosts file on the device would: every non-loopback http(s) host goes to EngineHost.HostOverride
+        static string Redirect(string url)
+        {
+            if (string.IsNullOrEmpty(EngineHost.HostOverride) || !Uri.TryCreate(url, UriKind.Absolute, out Uri u)) return url;
+            if ((u.Scheme != "http" && u.Scheme != "https") || u.IsLoopback) return url;
+            return EngineHost.HostOverride.TrimEnd('/') + u.PathAndQuery;
         }
 
         static Dictionary<string, string> ToDict(Hashtable h)
@@ -136,6 +148,7 @@ namespace UnityEngine
             foreach (WWW w in all) { try { w.m_task.Wait(); } catch (Exception) { } }
         }
 
+        // downloads every time: the stand-in keeps no cache
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
 
@@ -155,17 +168,73 @@ namespace UnityEngine
             }
         }
         public Dictionary<string, string> responseHeaders { get { return m_headers; } }
-        public AssetBundle assetBundle { get { return null; } }
+        public AssetBundle assetBundle { get { if (m_bundle == null && m_done) m_bundle = AssetBundle.FromBytes(m_bytes, url); return m_bundle; } }
+        AssetBundle m_bundle;
         public Texture2D texture { get { return new Texture2D(2, 2); } }
         public void Dispose() { }
     }
 
     public sealed class AssetBundle : Object
     {
-        public Object mainAsset { get { return null; } }
-        public Object Load(string name) { return null; }
-        public Object Load(string name, Type type) { return null; }
-        public void Unload(bool unloadAllLoadedObjects) { }
+        List<KeyValuePair<string, byte[]>> m_entries = new List<KeyValuePair<string, byte[]>>();
+        Dictionary<string, Object> m_loaded = new Dictionary<string, Object>();
+
+        internal static AssetBundle FromBytes(byte[] bytes, string name)
+        {
+            try
+            {
+                AssetBundle b = new AssetBundle { name = name };
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(bytes), ZipArchiveMode.Read))
+                    foreach (ZipArchiveEntry e in zip.Entries)
+                    {
+                        if (e.FullName.EndsWith("/")) continue;
+                        MemoryStream m = new MemoryStream();
+                        using (Stream s = e.Open()) s.CopyTo(m);
+                        b.m_entries.Add(new KeyValuePair<string, byte[]>(e.FullName, m.ToArray()));
+                    }
+                return b;
+            }
+            catch (InvalidDataException) { return null; }
+        }
+
+        int Find(string name)
+        {
+            if (name == null) return -1;
+            int i = m_entries.FindIndex(e => string.Equals(e.Key, name, StringComparison.OrdinalIgnoreCase));
+            if (i < 0) i = m_entries.FindIndex(e => string.Equals(Path.ChangeExtension(e.Key, null), name, StringComparison.OrdinalIgnoreCase));
+            return i;
+        }
+
+        public Object mainAsset { get { return m_entries.Count == 0 ? null : Load(m_entries[0].Key); } }
+        public bool Contains(string name) { return Find(name) >= 0; }
+        public Object LoadAsset(string name) { return Load(name); }
+        public Object LoadAsset(string name, Type type) { return Load(name, type); }
+        public Object Load(string name) { return Load(name, typeof(Object)); }
+        public Object Load(string name, Type type)
+        {
+            int i = Find(name);
+            if (i < 0) return null;
+            string path = m_entries[i].Key, ext = Path.GetExtension(path).ToLowerInvariant();
+            if (!m_loaded.TryGetValue(path, out Object o))
+            {
+                byte[] data = m_entries[i].Value;
+                string asset = Path.GetFileNameWithoutExtension(path);
+                string[] lines = Encoding.UTF8.GetString(data).Split('\n');
+                if (ext == "" || Array.IndexOf(Resources.TextExt, ext) >= 0) o = new TextAsset { m_bytes = data, name = asset };
+                else if (ext == ".prefab") o = Resources.LoadPrefab(lines, path);
+                else if (ext == ".asset") o = ScriptableObject.CreateInstance(lines[0].Trim());
+                else o = type == null || type == typeof(Object) || type.IsAbstract ? null : Resources.Blank(type, asset);
+                if (o != null) { o.name = asset; m_loaded[path] = o; }
+            }
+            if (o is GameObject g && type != null && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+            return o == null || type == null || type.IsInstanceOfType(o) ? o : null;
+        }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects) foreach (Object o in m_loaded.Values) DestroyImmediate(o, true);
+            m_loaded.Clear();
+            m_entries.Clear();
+        }
     }
 
     public sealed class Caching

@@ -81,18 +81,18 @@ namespace Rebirth1.Chase
 				// The APPEAR frame only arms the timer, so the countdown starts one frame later
 				// and the whole life is 2.1 seconds plus a frame.
 				m_State = eAIState.AI_STATE_ACCEL1;
-				qp = LIFE_SPAN;
+				avs = LIFE_SPAN;
 				break;
 
 			case eAIState.AI_STATE_ACCEL1:
-				if (qp > 0.0f)
+				if (avs > 0.0f)
 				{
-					qp -= delta;
+					avs -= delta;
 					// The object is destroyed only once the timer drops below zero; clearing the
 					// references and setting NONE makes later updates do nothing.
-					if (qp < 0.0f)
+					if (avs < 0.0f)
 					{
-						qp = 0.0f;
+						avs = 0.0f;
 							GameObject.Destroy(m_Object);
 							m_Object = null;
 							m_ObjControl = null;
@@ -167,16 +167,16 @@ namespace Rebirth1.Chase
 			{
 			case eAIState.AI_STATE_APPEAR:
 				m_State = eAIState.AI_STATE_ACCEL1;
-				qp = LIFE_SPAN;
+				avs = LIFE_SPAN;
 				break;
 
 			case eAIState.AI_STATE_ACCEL1:
-				if (qp > 0.0f)
+				if (avs > 0.0f)
 				{
-					qp -= delta;
-					if (qp < 0.0f)
+					avs -= delta;
+					if (avs < 0.0f)
 					{
-						qp = 0.0f;
+						avs = 0.0f;
 							GameObject.Destroy(m_Object);
 							m_Object = null;
 							m_ObjControl = null;
@@ -254,16 +254,16 @@ namespace Rebirth1.Chase
 			{
 			case eAIState.AI_STATE_APPEAR:
 				m_State = eAIState.AI_STATE_ACCEL1;
-				qp = LIFE_SPAN;
+				avs = LIFE_SPAN;
 				break;
 
 			case eAIState.AI_STATE_ACCEL1:
-				if (qp > 0.0f)
+				if (avs > 0.0f)
 				{
-					qp -= delta;
-					if (qp < 0.0f)
+					avs -= delta;
+					if (avs < 0.0f)
 					{
-						qp = 0.0f;
+						avs = 0.0f;
 							GameObject.Destroy(m_Object);
 							m_Object = null;
 							m_ObjControl = null;

@@ -154,7 +154,7 @@ namespace Rebirth1.Chase
 
                     // The collision is centred on the Hips bone with the two extra arguments 1 and
                     // 0.
-                    SetupBossCollision(m_Emitter, 1.0f, 0.0f);
+                    SetupBossCollision(m_Emitter, 1.0f, 0.0f, Vector3.zero);
 
                     m_Rigidbody2D.mass = BOSS_MASS;
 

@@ -148,7 +148,7 @@ namespace Rebirth1.Chase
 
                     // The collision is centred on the Hips bone with the two extra arguments 2 and
                     // 2.
-                    SetupBossCollision(m_Emitter, 2.0f, 2.0f);
+                    SetupBossCollision(m_Emitter, 2.0f, 2.0f, Vector3.zero);
 
                     m_Rigidbody2D.mass = BOSS_MASS;
 

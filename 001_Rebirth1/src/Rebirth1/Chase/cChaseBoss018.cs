@@ -70,7 +70,7 @@ namespace Rebirth1.Chase
 
             // The defense value is read before the prefab check, so it is updated even when entry
             // then returns null.
-            m_Defense = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
+            m_Defense = (long)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
 
             if (m_Enemy01Org == null)
             {

@@ -88,7 +88,7 @@ namespace Rebirth1.Chase
             }
 
             // The defense value is read before the kind switch, even when entry returns null.
-            m_Defense = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
+            m_Defense = (long)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
 
             m_Object = null;
             switch (kind)

@@ -74,7 +74,7 @@ namespace Rebirth1.Chase
                 return (null);
             }
 
-            m_Defense = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
+            m_Defense = (long)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
 
             if (m_Enemy01Org == null)
             {

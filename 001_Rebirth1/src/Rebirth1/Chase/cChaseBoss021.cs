@@ -77,7 +77,7 @@ namespace Rebirth1.Chase
                 return (null);
             }
 
-            m_Defense = m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
+            m_Defense = (long)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DEFENSE);
 
             // Entry is logged before the kind check, even when nothing is created.
             Logger.info("cChaseBoss021 Entry");

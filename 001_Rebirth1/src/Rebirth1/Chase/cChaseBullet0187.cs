@@ -131,7 +131,7 @@ namespace Rebirth1.Chase
 				Collider	coli	= m_Bomb.GetComponent<Collider>( );
 				coli.enabled	= false;
 				}
-			m_Beh.StopAudio( m_Beh.SE_SPARK_LOOP, m_Object );
+			cChaseAudioClip.StopAudio( m_Beh.SE_SPARK_LOOP, m_Object );
 			m_Faded	= true;
 			m_AddX = 0;
 			m_AddZ = 0;

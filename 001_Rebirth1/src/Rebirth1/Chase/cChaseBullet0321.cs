@@ -1,4 +1,5 @@
 using UnityEngine;
+using Rebirth1.Sys;
 
 
 namespace Rebirth1.Chase

@@ -71,7 +71,7 @@ namespace Rebirth1.Chase
 			m_Z					= z;
 			GetObjControl();
 			m_State				= eAIState.AI_STATE_ACCEL1;
-			m_Beh				= m_MakeMap.GetBossBehaviour();
+			m_Beh				= (cBoss061Behaviour)m_MakeMap.GetBossBehaviour();
 			cChaseCollision ccc = m_Object.GetComponentInChildren<cChaseCollision>();
 			if( ccc != null ){
 				m_Bomb			= ccc.gameObject;

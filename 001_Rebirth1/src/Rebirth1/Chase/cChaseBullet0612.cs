@@ -111,7 +111,7 @@ namespace Rebirth1.Chase
 			GetObjControl();
 			m_State					= eAIState.AI_STATE_ACCEL1;
 
-			m_Beh					= m_MakeMap.GetBossBehaviour();
+			m_Beh					= (cBoss061Behaviour)m_MakeMap.GetBossBehaviour();
 			// Raised here and lowered only when the rock is removed at LIFE_LIMIT1B.
 			m_Beh.m_BulletNum ++;
 

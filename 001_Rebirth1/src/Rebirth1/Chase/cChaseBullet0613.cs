@@ -63,7 +63,7 @@ namespace Rebirth1.Chase
 			m_Z					= z;
 			GetObjControl();
 			m_State				= eAIState.AI_STATE_ACCEL1;
-			m_Beh				= m_MakeMap.GetBossBehaviour();
+			m_Beh				= (cBoss061Behaviour)m_MakeMap.GetBossBehaviour();
 			// The impact sound plays once, on spawn, because the rock spawns this shock at the
 			// moment it lands.
 			m_Beh.PlayAudio( m_Beh.SE_ROCK_HIT, null );

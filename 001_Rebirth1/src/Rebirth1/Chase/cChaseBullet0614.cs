@@ -96,7 +96,7 @@ namespace Rebirth1.Chase
 				}
 			}
 
-			m_Beh				= m_MakeMap.GetBossBehaviour();
+			m_Beh				= (cBoss061Behaviour)m_MakeMap.GetBossBehaviour();
 			m_State				= eAIState.AI_STATE_ACCEL1;
 			avs					= DEFAULT_LIFE / speed;
 #if UNITY_EDITOR

@@ -89,7 +89,7 @@ namespace Rebirth1.Chase
 			cChaseAttackInfo	cai	= m_Object.AddComponent<cChaseAttackInfo>();
 			cai.m_Kind				= cChaseStageParam.eStageParamKind.BOSS_ATTACK_B;
 			cai.m_SpeedDeceleration	= (int)m_MakeMap.GetStageParam( cChaseStageParam.eStageParamKind.BOSS_DECELERATION_B );
-			m_Beh				= m_MakeMap.GetBossBehaviour();
+			m_Beh				= (cBoss065Behaviour)m_MakeMap.GetBossBehaviour();
 			m_State				= eAIState.AI_STATE_APPEAR;
 			// startTime delays when the pillar appears, so several pillars can be staggered.
 			avs					= startTime;

@@ -84,7 +84,7 @@ namespace Rebirth1.Chase
         {
             if (!m_Loaded)
             {
-                string path = cChaseMain.CHASE_AB_RESOURCES_ROOT;
+                string path = "Assets/ABResources/Chase/";
 
                 m_Enemy01Org = Rebirth1.Sys.cResources.Load(path + "Enemy/enemy003.prefab") as GameObject;
 

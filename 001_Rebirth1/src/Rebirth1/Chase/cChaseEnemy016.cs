@@ -468,7 +468,7 @@ namespace Rebirth1.Chase
             }
             // The hit sound uses m_AudioClip[0], which assumes the prefab carries a
             // cChaseAudioClip with at least one clip.
-            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0]);
+            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0], false);
 
             m_State = eAIState.AI_STATE_DEAD;
             // Alpha starts at full so the EAI_DEAD state can fade it by 0.02 per scaled frame.
@@ -521,7 +521,7 @@ namespace Rebirth1.Chase
                 if (flag == 0)
                 {
                     // A flag of zero requests the hit sound. Any other flag hits silently.
-                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0]);
+                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0], false);
                 }
                 m_State = eAIState.AI_STATE_DEAD;
                 m_Eai = eEAI.EAI_DEAD;
@@ -535,7 +535,7 @@ namespace Rebirth1.Chase
             {
                 if (flag == 0)
                 {
-                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0]);
+                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0], false);
                 }
                 m_Anim.SetBool(STATE_DAMAGE, true);
             }
@@ -565,7 +565,7 @@ namespace Rebirth1.Chase
                 cChaseCollision collision = com.GetComponentInChildren<cChaseCollision>();
                 if (collision != null && IsChild(com))
                 {
-                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0]);
+                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[0], false);
                     setDeadByGimmick();
                     // The fence entry is removed from the shared list so the same hit is not seen
                     // again. The early return means no index is skipped during the loop.

@@ -26,6 +26,7 @@ namespace Rebirth1.Chase
 
         public eEAI m_Eai;
         private float m_DeadWaitLimit;
+        private int m_SideShift;
 
         #region AttackEffect
 

@@ -338,7 +338,7 @@ namespace Rebirth1.Chase
                 }
                 m_Running = false;
             }
-            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT]);
+            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT], false);
             m_State = eAIState.AI_STATE_DEAD;
             m_Alpha = 1.0f;
             GameObject obj = null;
@@ -394,7 +394,7 @@ namespace Rebirth1.Chase
                 m_CurrentHP = 0;
                 if (flag == 0)
                 {
-                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT]);
+                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT], false);
                 }
                 m_State = eAIState.AI_STATE_DEAD;
                 m_Eai = eEAI.EAI_DEAD;
@@ -407,7 +407,7 @@ namespace Rebirth1.Chase
             {
                 if (flag == 0)
                 {
-                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT]);
+                    cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT], false);
                 }
                 m_Anim.SetBool((m_TurnRight ? STATE_DAMAGE_RIGHT : STATE_DAMAGE_LEFT), true);
             }
@@ -450,7 +450,7 @@ namespace Rebirth1.Chase
         /// </summary>
         private void setDeadByGimmick()
         {
-            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT]);
+            cChaseSe.PlayAtObj(m_Object, m_AudioClip.m_AudioClip[(int)eACID.SE_SWORD_HIT], false);
             m_State = eAIState.AI_STATE_DEAD;
             m_Eai = eEAI.EAI_DEAD;
             SetDead(eCauseOfDeath.HIT_TO_FENCE);

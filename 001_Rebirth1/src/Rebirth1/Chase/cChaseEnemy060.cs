@@ -418,7 +418,7 @@ namespace Rebirth1.Chase
 				// Animatorにパラメーター設定
 				if( m_Beh.m_DamageMotionEnable == true )
 				{
-					m_Beh.SetAnimationParameter( STATE_DAMAGE );
+					m_Beh.SetAnimationParameter( STATE_DAMAGE, true );
 				}
 			}
 

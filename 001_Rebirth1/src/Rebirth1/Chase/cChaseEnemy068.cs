@@ -29,7 +29,7 @@ public class cChaseEnemy068 : cChaseEnemy
 	{
 		preload();
 		m_Anim = null;
-		m_EnemyId = (int)eChaseEnemy.ChaseEnemy068;
+		m_EnemyId = 68;
 		IllSize = 1;
 	}
 	

@@ -46,7 +46,7 @@ public class cChaseEnemy072 : cChaseEnemy
 		: base(obj)
 	{
 		preload();
-		m_EnemyId = (int)eChaseEnemy.ChaseEnemy072;
+		m_EnemyId = 72;
 		IllSize = 1;
 	}
 	

@@ -193,7 +193,7 @@ namespace Rebirth1.Chase
 				Transform[] trs = enemyObj.GetComponentsInChildren<Transform>();
 				foreach (Transform ttr in trs)
 				{
-					if (ttr.gameObject.layer == (int)eLayer.VIEW_MODEL)
+					if (ttr.gameObject.layer == eLayer.mdl_enemy)
 					{
 						viewTr = ttr;
 						break;
@@ -201,7 +201,7 @@ namespace Rebirth1.Chase
 				}
 				if (viewTr != null)
 				{
-					// The bomb is placed at the collider centre of the first VIEW_MODEL-layer
+					// The bomb is placed at the collider centre of the first mdl_enemy-layer
 					// child; enemies without such a child are never hit.
 					m_BombObj = (GameObject)GameObject.Instantiate(m_BulletOrgs[BOMB_ID], GetColliderCenter(viewTr.gameObject), viewTr.transform.rotation);
 					m_BombObj.transform.parent = enemyObj.transform;

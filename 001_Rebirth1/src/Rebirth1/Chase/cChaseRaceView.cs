@@ -15,7 +15,7 @@ namespace Rebirth1.Chase
 	public class cChaseRaceView
 	{
 		private const string RES_LOCATION = "Chase/RaceView/";	//リソースロケーション
-		private const eLayout	LAYOUT = eLayout.TOP;		// パネルの配置
+		private const eLayout	LAYOUT = eLayout.CENTER;		// パネルの配置
 		private const float	Z = -100.0f;				// パネルの深度
 		private const int	CX = 426;					// 中心位置
 		private const int	CY = 320;					// 中心位置

@@ -4,7 +4,6 @@ using Rebirth1;
 using Rebirth1.Sys;
 using Rebirth1.Common;
 using Object = UnityEngine.Object;
-using Error = Rebirth1.Error;
 
 namespace Rebirth1.Chase
 {

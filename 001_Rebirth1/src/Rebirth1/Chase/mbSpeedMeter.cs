@@ -295,7 +295,7 @@ namespace Rebirth1.Chase
 			}
 			// The meter follows the HP gauge's offset and releases it once that gauge's shake
 			// stops.
-			this.gameObject.transform.localPosition = m_HomePos + m_HpGp.m_LocalOfs;
+			this.gameObject.transform.localPosition = m_HomePos + (Vector3)m_HpGp.m_LocalOfs;
 			if( m_HpGp.m_shakeTime == 0 ){
 				m_shakeTime = 0;
 				m_HpGp = null;

@@ -122,6 +122,18 @@ namespace Rebirth1.Chase
 		}
 		
 		/// <summary>
+		/// 押している位置を取る（押していなければ false）
+		/// </summary>
+		private bool takeClickPoint(ref Vector2 pos) {
+			Vector3 p;
+			if ( !cInput.GetTouch(out p) ) {
+				return false;
+			}
+			pos = new Vector2( p.x, p.y );
+			return true;
+		}
+		
+		/// <summary>
 		/// クリック音をならす
 		/// </summary>
 		private void playClickSe() {

@@ -417,13 +417,13 @@ namespace Rebirth1.Duel
 
 			switch (UnityEngine.Random.Range(0,5))
 			{
-				case 1:	item.setParam(GameEnum.Item.Gil, 1, GameEnum.Rarity.Gold, 100000);	break;
-				case 2:	item.setParam(GameEnum.Item.Str, 1, GameEnum.Rarity.Gold, 50);		break;
+				case 1:	item.setParam(GameEnum.Item.Gil, 1, GameEnum.Rarity.Ssr, 100000);	break;
+				case 2:	item.setParam(GameEnum.Item.Material, 1, GameEnum.Rarity.Ssr, 50);		break;
 				case 3: item.setIngredient(eIngredient.MagicStone, 4);		break;
 				case 4: item.setWeapon(eWeapon.w001020);	item.Level = 3;	item.CompositionCount = 2;	break;
 				default:item.setWeapon(eWeapon.w001003);	item.Level = ITEM_NUM;	item.CompositionCount = 1;	break;
 			}
-			item.ItemRarity = GameEnum.Rarity.Silver;
+			item.ItemRarity = GameEnum.Rarity.Sr;
 			return item;
 		}
 
@@ -4297,7 +4297,7 @@ namespace Rebirth1.Duel
 					for (int j = 0; j < get_items[i].Number; j++)
 					{
 						cMateria materia = new cMateria();
-						materia.initialize(get_items[i].Materia.getID());
+						materia.initialize(get_items[i].Materia.getID(), -1);
 						cPlayerWealth.Instance.MateriaBox.addMateria(materia);
 					}
 					break;

@@ -112,14 +112,8 @@ namespace Rebirth1.Duel
               // Normal shares the default branch, so any reward type not listed here also sorts
               // last.
               default: return 9;
-              case GameEnum.RewardType.First:return 8;
+              case GameEnum.RewardType.FirstClear:return 8;
               case GameEnum.RewardType.Bonus:return 7;
-              case GameEnum.RewardType.MissionClear0: return 1;
-              case GameEnum.RewardType.MissionClear1: return 2;
-              case GameEnum.RewardType.MissionClear2: return 3;
-              case GameEnum.RewardType.MissionClear3: return 4;
-              case GameEnum.RewardType.MissionClear4a: return 5;
-              case GameEnum.RewardType.MissionClear4b: return 6;
 
           }
       }

@@ -71,7 +71,7 @@ namespace Rebirth1.Duel
 
       string name;
       switch (reward.Type) {
-      case GameEnum.Item.RebirthPoint:
+      case GameEnum.Item.Crystal:
          name = Localization.Get ("Label_Filter_Item_Gem");
          break;
       case GameEnum.Item.Gil:

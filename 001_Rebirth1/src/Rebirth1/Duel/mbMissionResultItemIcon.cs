@@ -31,14 +31,14 @@ namespace Rebirth1.Duel
 
     public void setData(GameEnum.Item itemType, int itemID, GameEnum.Rarity rarity, GameEnum.IconBackground iconBackground, long itemLevel, long equipOverLimitCount, System.DateTime antiEnemyStartDate, System.DateTime antiEnemyEndDate)
     {
-      // Gil and RebirthPoint use fixed built-in sprites; BlackRebirthPoint loads no picture at
+      // Gil and Crystal use fixed built-in sprites; an item of no kind loads no picture at
       // all.
-      if (itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.RebirthPoint)
+      if (itemType == GameEnum.Item.Gil || itemType == GameEnum.Item.Crystal)
       {
         UISprite sprite = m_icon.GetComponent<UISprite>();
         sprite.spriteName = (itemType == GameEnum.Item.Gil ? "ic_gil_l" : "ic_jem_l");
       }
-      else if (itemType != GameEnum.Item.BlackRebirthPoint)
+      else if (itemType != GameEnum.Item.None)
       {
         // アイコンの画像は非同期で取得する
         IAssetBundleIcon mdl_icon = new Item();
@@ -97,8 +97,7 @@ namespace Rebirth1.Duel
           icon = eIcon.BIKE;
           break;
 
-        case GameEnum.Item.Recipe:
-        case GameEnum.Item.ChocoboMaterial:
+        case GameEnum.Item.Material:
           icon = eIcon.INGREDIENT;
           break;
 
@@ -114,7 +113,7 @@ namespace Rebirth1.Duel
           icon = eIcon.GIL;
           break;
 
-        case GameEnum.Item.RebirthPoint:
+        case GameEnum.Item.Crystal:
           icon = eIcon.GEM;
           break;
 
@@ -126,7 +125,7 @@ namespace Rebirth1.Duel
           icon = eIcon.SUPPORTERa;
           break;
 
-        case GameEnum.Item.UserIcon:
+        case GameEnum.Item.Icon:
           icon = eIcon.USERICON;
           break;
 

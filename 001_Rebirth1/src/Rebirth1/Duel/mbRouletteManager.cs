@@ -103,7 +103,7 @@ namespace Rebirth1.Duel
 			// 初回クリア報酬のアイコンをキャッシュにします
 			cMissionData data = cMissionData.instance;
 			RecommendItem rewardFromTable = data.recommendFromFirstReward;
-			if (rewardFromTable != null && rewardFromTable.ItemType != GameEnum.Item.goods)
+			if (rewardFromTable != null && rewardFromTable.ItemType != GameEnum.Item.None)
 			{
 				cIconManager.RegistLoad(rewardFromTable.AssetName);
 			}

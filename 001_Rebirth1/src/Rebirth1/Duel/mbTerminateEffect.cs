@@ -166,16 +166,16 @@ namespace Rebirth1.Duel {
 				if (!rd.IsDrop) continue;
 
 				// 常設アイテム
-				if (rd.DropType == GameEnum.DropType.None ||
-					rd.DropType == GameEnum.DropType.Disposable ||
-					rd.DropType == GameEnum.DropType.Gem) {
+				if (rd.DropType == GameEnum.DropType.Definite ||
+					rd.DropType == GameEnum.DropType.DefiniteBoss ||
+					rd.DropType == GameEnum.DropType.DefiniteRaidBoss) {
 					ret |= (1<<0);
 				}
 
 				// 常設アイテム
-				if (rd.DropType == GameEnum.DropType.Baggage ||
-					rd.DropType == GameEnum.DropType.Trapping ||
-					rd.DropType == GameEnum.DropType.Mission) {
+				if (rd.DropType == GameEnum.DropType.Roulette ||
+					rd.DropType == GameEnum.DropType.RouletteBoss ||
+					rd.DropType == GameEnum.DropType.RouletteRaidBoss) {
 					ret |= (1<<1);
 				}
 			}

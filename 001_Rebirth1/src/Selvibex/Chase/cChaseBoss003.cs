@@ -126,7 +126,7 @@ namespace Rebirth1.Chase
 					} else {
 						m_Object = UnityEngine.Object.Instantiate (m_Enemy02Org, m_Enemy02Org.transform.position, m_Enemy02Org.transform.rotation) as GameObject;
 					}
-					cMap.SetReflection(m_Object);
+					Rebirth1.Map.cMap.SetReflection(m_Object);
 					// Child names below are compared against the tire, body and hand names held by
 					// this behaviour, so it must be fetched before the child scan.
 					m_Beh = m_Object.GetComponentInChildren<cBoss003Behaviour>();
@@ -191,7 +191,7 @@ namespace Rebirth1.Chase
 				
 					// 当たり判定用のレイヤー設定
 					m_MakeMap.SetCollisionLayer(m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
-					m_MakeMap.SetModelLayer(m_Object, eLayer.ChaseEnemy);
+					m_MakeMap.SetModelLayer(m_Object, eLayer.mdl_enemy);
 				
 					m_ObjControl = null;
 					GetObjControl();

@@ -126,7 +126,7 @@ namespace Rebirth1.Chase
 						// keeps the instantiated name.
 						m_Object.name = "boss004_" + slot.ToString ();
 					}
-					cMap.SetReflection(m_Object);
+					Rebirth1.Map.cMap.SetReflection(m_Object);
 					// Child names below are compared against the names held by this behaviour, so
 					// it must be fetched before the child scan.
 					m_Beh = m_Object.GetComponentInChildren<cBoss004Behaviour>();
@@ -192,7 +192,7 @@ namespace Rebirth1.Chase
 				
 					// 当たり判定用のレイヤー設定
 					m_MakeMap.SetCollisionLayer(m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
-					m_MakeMap.SetModelLayer(m_Object, eLayer.ChaseEnemy);
+					m_MakeMap.SetModelLayer(m_Object, eLayer.mdl_enemy);
 				
 					m_ObjControl = null;
 					GetObjControl();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Rebirth1.Sys;
 
 /// <summary>
 /// 追いかけOBJメイン処理クラス
@@ -151,7 +152,7 @@ namespace Rebirth1.Chase
 				
 				// 当たり判定用のレイヤー設定
 				m_MakeMap.SetCollisionLayer(m_Object, -1, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
-				m_MakeMap.SetModelLayer(m_Object, eLayer.ChaseEnemy);
+				m_MakeMap.SetModelLayer(m_Object, eLayer.mdl_enemy);
 				
 				m_ObjControl = null;
 				GetObjControl();

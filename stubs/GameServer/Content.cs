@@ -1,0 +1,68 @@
+// Stands in for the game's content host: builds the asset bundles the boot downloads from the content folder beside the server.
+// content/<Bundle>/<asset path> -> bundle <Bundle>, served under the client's hashed name (cWWW.Encode); a bundle file is a zip of
+// its assets by asset path, plus "AssetList" (the BinaryFormatter string[] of those paths that cResources reads). The "version"
+// bundle holds one asset, the BinaryFormatter Dictionary<string,int> of bundle name -> version (all 1). Files starting with '.' are skipped.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json.Nodes;
+
+static class Content
+{
+	const string VersionBundle = "version", VersionAsset = "Assets/Editor/tmp/version.bytes";
+	static readonly string Root = Path.Combine(AppContext.BaseDirectory, "content");
+
+	static string[] Names()
+	{
+		string[] dirs = Directory.Exists(Root) ? Directory.GetDirectories(Root).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray() : new string[0];
+		return dirs.Concat(new[] { VersionBundle }).ToArray();
+	}
+
+	// as cWWW.Encode: MD5 of "<name>[_<app version> for Resident and Common].unity3d", lowercase hex
+	static string Encode(string name)
+	{
+		if (name == "Resident" || name == "Common") name += "_" + GameConfig.Version();
+		return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(name + ".unity3d"))).ToLowerInvariant();
+	}
+
+	// the launch reply's "asset_bundle": served name -> version, as cVersion looks names up
+	public static JsonObject Versions()
+	{
+		var list = new JsonObject();
+		foreach (string name in Names()) list[Encode(name)] = 1;
+		return list;
+	}
+
+	public static byte[] Bundle(string servedName)
+	{
+		string name = Names().FirstOrDefault(n => Encode(n) == servedName);
+		if (name == null) return null;
+		var assets = new List<KeyValuePair<string, byte[]>>();
+		if (name == VersionBundle)
+			assets.Add(new KeyValuePair<string, byte[]>(VersionAsset, Serialize(Names().Where(n => n != VersionBundle).ToDictionary(n => n, n => 1))));
+		else {
+			string dir = Path.Combine(Root, name);
+			foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+				if (!Path.GetFileName(f).StartsWith("."))
+					assets.Add(new KeyValuePair<string, byte[]>(Path.GetRelativePath(dir, f).Replace('\\', '/'), File.ReadAllBytes(f)));
+			assets.Add(new KeyValuePair<string, byte[]>("AssetList", Serialize(assets.Select(a => a.Key).ToArray())));
+		}
+		var mem = new MemoryStream();
+		using (var zip = new ZipArchive(mem, ZipArchiveMode.Create, true))
+			foreach (var a in assets)
+				using (Stream s = zip.CreateEntry(a.Key).Open()) s.Write(a.Value, 0, a.Value.Length);
+		return mem.ToArray();
+	}
+
+	static byte[] Serialize(object o)
+	{
+		var m = new MemoryStream();
+		new BinaryFormatter().Serialize(m, o);
+		return m.ToArray();
+	}
+}
