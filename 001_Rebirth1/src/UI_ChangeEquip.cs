@@ -202,6 +202,25 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
   }
 
   /// <summary>
+  /// Shows the character with this screen's camera offset and the costume name, marks the box
+  /// button of the next pending custom tutorial, and loads the stored preset into the panels.
+  /// </summary>
+  private void setDisplay()
+  {
+    MenuHelper.visibleCharacter(true);
+    MenuHelper.getCommonModel2().m_diorama.m_cameraTargetOffset = this.cameraTargetOffset;
+    this.CostumeName.GetComponent<UILabel>().text = Localization.Get(UniqueComponent<gv>.Instance.My.Costume.Name);
+    gv.User.TutorialData tutorial = UniqueComponent<gv>.Instance.My.Tutorial;
+    bool isTutorial = UniqueComponent<UI_Tutorial>.Instance.isPlayingTutorial();
+    bool weapon = isTutorial && (tutorial.IsShowCustomWeaponStrengthen || tutorial.IsShowCustomEquipMateria);
+    bool bike = isTutorial && !weapon && tutorial.IsShowCustomBikeStrengthen;
+    this.weaponBoxButtonEffect.SetActive(weapon);
+    this.bikeBoxButtonEffect.SetActive(bike);
+    this.materiaBoxButtonEffect.SetActive(isTutorial && !weapon && !bike && tutorial.IsShowCustomMateriaStrengthen);
+    this.selectPresetButton(UniqueComponent<gv>.Instance.My.SetPresetNum, false);
+  }
+
+  /// <summary>
   /// The flag is set before the dialog opens, so the prompt appears only once per session, even if
   /// the player leaves without answering.
   /// </summary>

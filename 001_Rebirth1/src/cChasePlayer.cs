@@ -452,6 +452,18 @@ public class cChasePlayer : MonoBehaviour {
 	}
 	
 	/// <summary>
+	/// The 002 bikes seat the rider differently: the rider's animator takes the controller made
+	/// for them, kept next to the rider's prefab.
+	/// </summary>
+	protected void ChangeController2()
+	{
+		Animator anim = m_Char.GetComponentInChildren<Animator>();
+		if (anim != null) {
+			anim.runtimeAnimatorController = cResources.Load("Assets/ABResources/Chase/" + m_CharOrgName + "_002.controller") as RuntimeAnimatorController;
+		}
+	}
+
+	/// <summary>
 	/// Spawns and releases each sword, sword line and air-speed effect once with auto-kill
 	/// disabled. This warms the pool so the pooled copies are not destroyed by their own timers.
 	/// </summary>

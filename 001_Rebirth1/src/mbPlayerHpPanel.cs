@@ -9,6 +9,7 @@ public class mbPlayerHpPanel : MonoBehaviour
     public mbHpGaugeParts m_hpGauge;
     public GameObject m_backL;      // 背景（左）
     public GameObject m_backR;      // 背景（右）
+    public GameObject m_bar_back;   // バー背景（伸縮メッシュ）
     public Rebirth1.Chase.mbSpeedMeter m_speedMeter;       // 速度メーター
 
     bool m_show;

@@ -151,8 +151,11 @@ namespace UnityEngine
     }
 
     // With no controller file read, parameters are only stored and a state is only what Play named; each state's clip lasts one second.
+    public class RuntimeAnimatorController : Object { }
+
     public class Animator : Behaviour
     {
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
         readonly Dictionary<int, string> m_state = new Dictionary<int, string>();
         static readonly Dictionary<int, string> s_names = new Dictionary<int, string>();

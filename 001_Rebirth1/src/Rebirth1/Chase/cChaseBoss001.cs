@@ -150,7 +150,7 @@ public class cChaseBoss001 : cChaseEnemy
 			m_Behaviour.m_X = 2f;
 			// SetupBossCollision uses m_ObjControl from GetObjControl, so that call must come
 			// first. m_Rigidbody2D is then given the same boss mass.
-			SetupBossCollision( m_ObjControl, 1f, BOSS_MASS, new Vector3( 0f, 1f, 0f ), eHitEffectKind.NORMAL );
+			SetupBossCollision( m_ObjControl, 1f, BOSS_MASS, new Vector3( 0f, 1f, 0f ), 0 );
 			m_Rigidbody2D.mass = BOSS_MASS;
 			m_WallAttackRadius = m_Beh.WALL_ATTACK_RADIUS;
 			m_WallAttackLimit = m_Beh.WALL_ATTACK_LIMIT;

@@ -188,7 +188,7 @@ namespace Rebirth1.Chase
                         cBoss006Behaviour bk = m_Behaviour as cBoss006Behaviour;
                         if (bk != null)
                         {
-                            cChaseSe.PlayAtObj(m_ObjControl, bk.m_AudioClip[(int)cBoss006Behaviour.eSE.LOOP_BGM006], true, false);
+                            cChaseSe.PlayAtObj(m_ObjControl, bk.m_AudioClip[(int)cBoss006Behaviour.eACID.SE_SUPPORT_FLY_LOOP], true, false);
                         }
 
                         SetupBossCollision(m_ObjControl, 1.8F, 2.4F, new Vector3(0, 1, 0), 0);

@@ -178,7 +178,7 @@ namespace Rebirth1.Chase
                     m_FootSparkAnim = m_ObjControl.GetComponentInChildren<Animator>();
 
                     // Must run after the scan, because m_Emitter comes from the "Emitter" node.
-                    SetupBossCollision(m_Emitter);
+                    SetupBossCollision(m_Emitter, 1.0f, 0.0f, Vector3.zero);
 
                     m_Rigidbody2D.mass = BOSS_MASS;
 

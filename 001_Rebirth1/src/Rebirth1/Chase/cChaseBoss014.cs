@@ -137,7 +137,7 @@ namespace Rebirth1.Chase
                     m_Behaviour.m_X = 2.0f;
                     m_FootSparkAnim = m_ObjControl.GetComponentInChildren<Animator>();
 
-                    SetupBossCollision(m_Emitter);
+                    SetupBossCollision(m_Emitter, 1.0f, 0.0f, Vector3.zero);
 
                     // Lighter than the other bosses (3 against 10), so collisions push it further.
                     m_Rigidbody2D.mass = BOSS_MASS;

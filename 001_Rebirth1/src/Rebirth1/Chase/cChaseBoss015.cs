@@ -108,7 +108,7 @@ namespace Rebirth1.Chase
                     cPlayerBehaviour[] guards = m_Object.GetComponentsInChildren<cPlayerBehaviour>();
                     foreach(cPlayerBehaviour guard in guards)
                     {
-                        guard.m_PlayerID = (int)cPlayerCont.ePlayerID.JAMCHARA;
+                        guard.m_PlayerID = (int)cChasePlayer.ePlayerID.CLOUD_STRIFE;
                     }
 
                     Transform[] top_trans = m_Object.GetComponentsInChildren<Transform>();

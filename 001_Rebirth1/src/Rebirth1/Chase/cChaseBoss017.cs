@@ -106,7 +106,7 @@ namespace Rebirth1.Chase
                     cPlayerBehaviour[] enemys = m_Object.GetComponentsInChildren<cPlayerBehaviour>();
                     foreach(cPlayerBehaviour enemy in enemys)
                     {
-                        enemy.m_PlayerID = (int)cPlayerCont.ePlayerID.JAMCHARA;
+                        enemy.m_PlayerID = (int)cChasePlayer.ePlayerID.CLOUD_STRIFE;
                     }
 
                     // Shadow is set up here but no spark effect is attached; the Hips bone serves

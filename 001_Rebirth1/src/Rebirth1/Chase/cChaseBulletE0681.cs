@@ -194,7 +194,7 @@ namespace Rebirth1.Chase
                         cChaseAttackInfo attack = pillar.AddComponent<cChaseAttackInfo>();
                         // The kind is offset by element, so the stage parameter kinds must follow
                         // in order from element 1.
-                        attack.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_068_PILLAR_ELEMENT_1 + PILLAR_ELEMENT;
+                        attack.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_068_ATTACK1_0 + PILLAR_ELEMENT;
                         attack.m_SpeedDeceleration = DECELERATION;
 
                         m_MakeMap.AddBullets(p);

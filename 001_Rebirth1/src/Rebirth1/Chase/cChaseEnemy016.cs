@@ -363,7 +363,7 @@ namespace Rebirth1.Chase
             {
                 m_Anim = m_Object.GetComponentInChildren<Animator>();
                 m_AudioClip = m_Object.GetComponentInChildren<cChaseAudioClip>();
-                SetEntry(delay);
+                SetEntry(delay, "Hips");
                 m_Rigidbody2D.mass = 1.0f;
 
                 m_WallAttackRadius = m_Beh.WALL_ATTACK_RADIUS;

@@ -184,7 +184,7 @@ namespace Rebirth1.Chase
 			m_State = eAIState.AI_STATE_RUN;
 
 			// 出現演出設定
-			SetEntry( delay, "Hips", value_fade:0.6f );
+			SetEntry( delay, "Hips", 0.6f, 1.0f );
 
 			// 質量を戻します
 			m_Rigidbody2D.mass = 1.0f;

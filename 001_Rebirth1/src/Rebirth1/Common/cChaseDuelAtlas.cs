@@ -11,6 +11,14 @@ namespace Rebirth1.Common
 	{
 		#region CONSTANT
 		const string	PREFAB_PATH = "Assets/ABResources/ChaseDuel/ChaseDuel.prefab";
+		const string	BAR_EXPAND = "bar_expand";
+		#endregion
+	
+		#region PUBLIC_MEMBER
+		/// <summary>
+		/// Entry of the bar background that is stretched to the bar's length.
+		/// </summary>
+		public cAtlasInfo					m_BarExpand;
 		#endregion
 	
 		#region STATIC
@@ -37,6 +45,7 @@ namespace Rebirth1.Common
 		#region PUBLIC_FUNCTION
 		public cChaseDuelAtlas() : base(PREFAB_PATH)
 		{
+			m_BarExpand			= GetInfo(BAR_EXPAND);
 		}
 		#endregion
 	
