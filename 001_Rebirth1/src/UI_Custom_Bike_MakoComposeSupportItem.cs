@@ -427,6 +427,52 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 	}
 
 	/// <summary>
+	/// 補助アイテムの表示情報を反映: marks the selected booster, dims the ones not owned, and
+	/// shows the rates, added values and cost of the estimate for the selected booster, each rate
+	/// beside its change from the estimate without a booster.
+	/// </summary>
+	private void setSupportItem()
+	{
+		var selected = UniqueComponent<gv>.Instance.MakoComposeSelectedSupportItem;
+		for (int i = 0; i < this.MakoBooster.Count; i++)
+		{
+			var isSelected = selected != null && selected.ItemId == this.MakoBooster[i].ItemId;
+			var isOwned = this.MakoBooster[i].Count > 0;
+			NGUIUtils.setSprite(this.supportItemIconBackground[i], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, this.MakoBooster[i].Rarity));
+			this.supportItemIconEffect[i].SetActive(isSelected);
+			this.supportItemButton[i].isEnabled = isOwned;
+			if (isSelected)
+			{
+				this.supportItemButton[i].defaultColor = this.selectedSupportItemButtonColor;
+			}
+			else
+			{
+				this.supportItemButton[i].ResetDefaultColor();
+			}
+			this.supportItemButtonLabel[i].color = isOwned ? this.enableSupportItemColor : this.disableSupportItemColor;
+		}
+
+		// The estimate whose support item id matches no booster is the one without a booster.
+		var baseParam = this.MakoParam.Find(x => this.MakoBooster.Find(b => b.ItemId == x.SupportItemId) == null);
+		var param = selected != null ? this.MakoParam.Find(x => x.SupportItemId == selected.ItemId) : baseParam;
+		for (int i = 0; i < this.makoRate.Length; i++)
+		{
+			var diff = param.Effects[i].Rate - baseParam.Effects[i].Rate;
+			this.makoRate[i].text = param.Effects[i].Rate + "%";
+			this.makoRateUpDown[i].text = diff == 0 ? string.Empty : (diff > 0 ? this.rateUpColorString : this.rateDownColorString) + diff.ToString("+0;-0") + "%[-]";
+			this.makoElementAddValue[i].text = "+" + param.Effects[i].AddValue;
+		}
+
+		// 費用: composing needs the gil; when short, the button is off and the help tells why.
+		var isGilShort = param.Cost > UniqueComponent<gv>.Instance.My.Gil;
+		this.cost.text = MenuHelper.getGilString(param.Cost);
+		this.cost.color = MenuHelper.getNecessaryCostTextColor(param.Cost);
+		MenuHelper.setEnableCanPressButton(this.composeButton, !isGilShort);
+		this.composeHelpObject.SetActive(isGilShort);
+		this.composeHelpLabel.text = Localization.Get("Error_Gil_Not_Enough");
+	}
+
+	/// <summary>
 	/// 合成実行ボタン押下
 	/// </summary>
 	public void onClick_Compose()

@@ -479,6 +479,52 @@ public partial class UI_Custom_Weapon_MakoComposeSupportItem : MenuContents,
     }
 
     /// <summary>
+    /// 魔晄ブースター欄設定: marks the selected booster, dims the ones not owned, and shows the
+    /// rates, added values and cost of the estimate for the selected booster, each rate beside its
+    /// change from the estimate without a booster.
+    /// </summary>
+    private void setSupportItem()
+    {
+        Item selected = UniqueComponent<gv>.Instance.MakoComposeSelectedSupportItem;
+        for (int i = 0; i < MakoBooster.Count; ++i)
+        {
+            bool isSelected = selected != null && selected.ItemId == MakoBooster[i].ItemId;
+            bool isOwned = MakoBooster[i].Count > 0;
+            NGUIUtils.setSprite(supportItemIconBackground[i], MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, MakoBooster[i].Rarity));
+            supportItemIconEffect[i].SetActive(isSelected);
+            supportItemButton[i].isEnabled = isOwned;
+            if (isSelected)
+            {
+                supportItemButton[i].defaultColor = selectedSupportItemButtonColor;
+            }
+            else
+            {
+                supportItemButton[i].ResetDefaultColor();
+            }
+            supportItemButtonLabel[i].color = isOwned ? enableSupportItemColor : disableSupportItemColor;
+        }
+
+        // 魔晄ブースターなしの精錬効果: the entry whose support item id matches no booster.
+        PreCompositionResponse.MakoCompositionParam baseParam = MakoParam.Find(x => MakoBooster.Find(b => b.ItemId == x.SupportItemId) == null);
+        PreCompositionResponse.MakoCompositionParam param = selected != null ? MakoParam.Find(x => x.SupportItemId == selected.ItemId) : baseParam;
+        for (int i = 0; i < makoRate.Length; ++i)
+        {
+            long diff = param.Effects[i].Rate - baseParam.Effects[i].Rate;
+            makoRate[i].text = param.Effects[i].Rate + "%";
+            makoRateUpDown[i].text = diff == 0 ? string.Empty : (diff > 0 ? rateUpColorString : rateDownColorString) + diff.ToString("+0;-0") + "%[-]";
+            makoElementAddValue[i].text = "+" + param.Effects[i].AddValue;
+        }
+
+        // 費用: composing needs the gil; when short, the button is off and the help tells why.
+        bool isGilShort = param.Cost > UniqueComponent<gv>.Instance.My.Gil;
+        cost.text = MenuHelper.getGilString(param.Cost);
+        cost.color = MenuHelper.getNecessaryCostTextColor(param.Cost);
+        MenuHelper.setEnableCanPressButton(composeButton, !isGilShort);
+        composeHelpObject.SetActive(isGilShort);
+        composeHelpLabel.text = Localization.Get("Error_Gil_Not_Enough");
+    }
+
+    /// <summary>
     /// 精錬ボタン押下.
     /// </summary>
     public void onClick_Compose()

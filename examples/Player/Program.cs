@@ -59,7 +59,7 @@ public static class Program
 			if (waitScene != null && current != waitScene) continue;
 			waitScene = null;
 			if (waitFrames > 0) { waitFrames--; continue; }
-			if (input.IsCompleted) break;
+			if (input.IsCompleted && maxFrames == int.MaxValue) break;
 			if (!input.TryTake(out string cmd)) continue;
 			string[] w = cmd.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
