@@ -13,15 +13,41 @@ public static class Program
 {
 	// scene name -> the classes the host starts in it (00Entry also holds the resident objects the game's singletons live on)
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
-		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest", "mbGameManager", "mbEntryMain" } },
+		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest", "mbGameManager", "mbEntryMain", "UI_Common", "NowLoading", "MessageBox" } }, // + the resident UI the scene held (nothing creates it; reached from 00Entry and the title on)
 		{ "CCS_Title", new[] { "UI_Title" } },
+		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
 		{ "CCS_MainMenu", new[] { "MenuController" } },
 		{ "Chase", new[] { "cMakeMap" } },
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode" } },
-		{ "Roulette", new[] { "mbRouletteManager" } },
-		{ "Startup", new[] { "Rebirth1.Startup.mbStartupMain" } },
-		{ "StartupTitle", new[] { "Rebirth1.Startup.mbStartupTitleMain" } },
+		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
+		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager" } }, // the scene's copy had m_ChargeMode set; the host leaves it off
+		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
+		{ "MissionSelect", new[] { "cMissionSelect" } },
 		{ "DebugSetting", new[] { "mbDebugSettingMain" } },
+		{ "Startup", new[] { "mbStartupMain" } },
+		{ "StartupTitle", new[] { "mbStartupTitleMain" } },
+		{ "HomeTop", new[] { "mbHomeTopMain" } },
+		{ "GachaTop", new[] { "mbGachaTopMain" } }, // nothing loads it now (GACHA goes to CrystalShop)
+		{ "CrystalShop", new[] { "Rebirth1.Shop.mbCrystalShopTester" } },
+		{ "Custom", new[] { "Rebirth1.Custom.mbCustomTop" } },
+		{ "CustomWeapon", new[] { "mbCustomRevolverTop" } },
+		{ "EtcTop", new string[0] }, // no driver in the code
+		{ "FriendTop", new[] { "mbFriendTopMain" } },
+		{ "FriendList", new[] { "mbFriendListMain" } },
+		{ "FriendSearch", new[] { "mbFriendSearchMain" } },
+		{ "FriendAccept", new[] { "mbFriendAcceptMain" } },
+		{ "FriendRequest", new[] { "mbFriendRequestMain" } },
+		{ "FriendInvite", new[] { "mbFriendInviteMain" } },
+		{ "LocalizeTest", new[] { "mbLocalizeCheck" } },
+		{ "SysTest", new[] { "mbSysTestMain" } },
+		{ "CommonTest", new[] { "mbCommonTestMain" } },
+		{ "ChaseTest", new[] { "mbChaseTestMain" } },
+		{ "DuelTest", new[] { "mbDuelTestMain" } },
+		{ "DuelEntrance", new[] { "Rebirth1_Debug.mbDuelEntrance" } },
+		{ "makoTest", new[] { "makoTest" } },
+		{ "Test_TouchEffect_30FPS", new[] { "FPS_Mode30", "Test_GuiButton", "Touch_Test" } },
+		{ "Test_TouchEffect_60FPS", new[] { "FPS_Mode60", "Test_GuiButton", "Touch_Test" } },
+		{ "Test_Home_Scene", new[] { "Test_GuiButton2" } }, // by its Scene_Home_in/out buttons
 	};
 
 	static int Main(string[] args)
