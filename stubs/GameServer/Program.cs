@@ -53,19 +53,19 @@ static class Program
 		{ "change_favorite_friend", r => Toggle(r, "user_friend", "user_friend_id", "is_favorite") },
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id", "is_protected") },
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
-		{ "create_bike", r => { Add(r, "user_bike", new JsonObject { ["unlock_bike_id"] = Copy(r.Data["unlock_bike_id"]) }); return Result(r); } },
-		{ "create_weapon", r => { Add(r, "user_weapon", new JsonObject { ["unlock_weapon_id"] = Copy(r.Data["unlock_weapon_id"]) }); return Result(r); } },
+		{ "create_bike", r => With(Result(r), "create_bike", new JsonArray(Copy(Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"]))))) },
+		{ "create_weapon", r => With(Result(r), "create_weapon", new JsonArray(Copy(Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", "weapon_id", r.Data["unlock_weapon_id"]))))) },
 		{ "decompose_bike", r => Delete(r, "user_bike", r.Data["user_bike_id"]) },
 		{ "decompose_weapon", r => Delete(r, "user_weapon", r.Data["user_weapon_id"]) },
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
 		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
 		{ "sell_material", SellMaterial },
-		{ "request_friend", r => { Add(r, "user_friend_request", new JsonObject { ["request_user_id"] = Copy(r.Data["request_user_id"]) }); return Result(r); } },
+		{ "request_friend", r => { Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
 		{ "reject_friend", r => Delete(r, "user_friend", r.Data["friend_id"]) },
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
 		{ "request_cancel_friend", r => Delete(r, "user_friend_request", r.Data["cancel_request_id"]) },
-		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(Copy).ToArray()) } },
+		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(u => (JsonNode)Other(u["user_id"], "other_user")).ToArray()) } },
 		{ "get_ranking", Ranking },
 		{ "get_assistant", r => new JsonObject { ["assistant"] = Copy(Rows(r, "assistant")) } },
 		{ "get_materia_library", r => new JsonObject { ["materia_library"] = Copy(Rows(r, "materia_library")) } },
@@ -101,7 +101,7 @@ static class Program
 		Console.WriteLine("[server] listening on http://127.0.0.1:" + port + "/");
 		while (true) {
 			HttpListenerContext ctx = listener.GetContext();
-			try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[server] " + e.Message); }
+			try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[server] " + e); }
 			ctx.Response.Close();
 		}
 	}
@@ -190,7 +190,7 @@ static class Program
 	{
 		JsonObject request = Find(r, "user_friend_request", r.Data["request_id"]);
 		Delete(r, "user_friend_request", r.Data["request_id"]);
-		if (request != null) Add(r, "user_friend", new JsonObject { ["friend_user_id"] = Copy(request["request_user_id"]) });
+		if (request != null) Add(r, "user_friend", Other(request["user_id"], "user_friend"));
 		return Result(r);
 	}
 
@@ -218,23 +218,27 @@ static class Program
 	static IEnumerable<JsonObject> OtherUsers() { return Users.Select(p => (JsonObject)p.Value["user"]); }
 
 	// user_bike_id -> the user_bike row, user_materia_ids -> user_materia rows, ...
+	// The reply also carries each named row under the model's name (user_weapon -> "weapon"), the fever state and quality 0 (no great success).
 	static JsonObject Touched(Req r)
 	{
+		JsonObject result = With(With(Result(r), "fever_info", Fever(r)), "quality", 0);
 		foreach (var pair in r.Data) {
 			string key = pair.Key;
 			string table = key.EndsWith("_ids") ? key.Substring(0, key.Length - 4) : key.EndsWith("_id") ? key.Substring(0, key.Length - 3) : null;
 			if (table == null || !(r.Rec["tables"][table] is JsonArray)) continue;
 			foreach (JsonNode id in pair.Value as JsonArray ?? new JsonArray(Copy(pair.Value))) {
 				JsonObject row = Find(r, table, id);
-				if (row != null) Touch(r, table, row);
+				if (row == null) continue;
+				Touch(r, table, row);
+				if (table.StartsWith("user_")) result[table.Substring(5)] = Copy(row);
 			}
 		}
-		return Result(r);
+		return result;
 	}
 
 	static JsonObject All(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) }; }
 
-	static JsonObject Result(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = r.Tables }; }
+	static JsonObject Result(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Tables) }; }
 
 	static JsonObject With(JsonObject result, string key, JsonNode value) { result[key] = value; return result; }
 
@@ -301,6 +305,51 @@ static class Program
 			Touch(r, table, new JsonObject { ["id"] = Id(id), ["deleted"] = true });
 		}
 		return Result(r);
+	}
+
+
+	// The columns of the rows the server makes (as the client's models read them); {n} repeats 1..n.
+	static readonly Dictionary<string, string> Columns = new Dictionary<string, string> {
+		{ "user_bike", "id bike_id sort name rarity level hit_point handling acceleration defence skill_name skill_description skill_type skill_value is_new protected enable_strengthen asset_bundle_name limit_level over_limit_level strengthen_limit over_limit_cost composition_count limit_point mako_composition_count mako_composition_limit_count mako_composition_frame_count mako_composition_limit_frame_count mako_composition_param anti_enemy_info anti_enemy_description anti_enemy_target anti_enemy_id_start_date anti_enemy_id_end_date decompose_material defence_element_{10} speed_limit_rate_{4} mako_element_compatibility_{10}" },
+		{ "user_weapon", "id weapon_id sort name description rarity level limit_level over_limit_level over_limit_cost strengthen_limit composition_count attack_power attacking_count attacking_speed limit_break_name limit_break_level_1 limit_break_boss_name limit_break_boss_level_1 equipped_materia_id_{4} materia_performance_{4} materia_asset_bundle_name_{4} materia_release_{4} relesable_materia_num is_join_1 is_join_3 anti_enemy_description anti_enemy_target anti_enemy_id_start_date anti_enemy_id_end_date is_new protected enable_strengthen asset_bundle_name limit_point mako_composition_count mako_composition_limit_count mako_composition_frame_count mako_composition_limit_frame_count mako_composition_param anti_enemy_info decompose_material attack_element_{10} weapon_skill_id_{3} weapon_skill_description_{3} weapon_skill_type_{3} weapon_skill_base_skill_value_{3} weapon_skill_add_skill_value_{3} weapon_skill_value_{3} weapon_skill_release_level_{3} mako_element_compatibility_{10} materia_release_level_{4} materia_release_over_limit_{4}" },
+		{ "user_friend", "id user_id name level introduction creation_date protected icon" },
+		{ "user_friend_request", "id is_receive introduction user_id name level icon" },
+		{ "other_user", "user_id name level introduction update_date icon" },
+	};
+	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon" };
+
+	// A row of the table with every column: the given fields, else a blank value of the column's kind.
+	static JsonObject Blank(string table, JsonObject fields)
+	{
+		var row = new JsonObject();
+		foreach (string col in Columns[table].Split(' ').SelectMany(c => c.EndsWith("}") ? Enumerable.Range(1, int.Parse(c.Substring(c.IndexOf('{') + 1).TrimEnd('}'))).Select(i => c.Substring(0, c.IndexOf('{')) + i) : new[] { c })) {
+			if (fields[col] != null) row[col] = Copy(fields[col]);
+			else if (JsonColumns.Contains(col)) row[col] = new JsonArray();
+			else if (col.EndsWith("_date")) row[col] = Now();
+			else if (col == "level") row[col] = 1;
+			else row[col] = !char.IsDigit(col[col.Length - 1]) && (col.Contains("name") || col == "skill_description" || col.Contains("target") || col == "introduction") ? "" : 0;
+		}
+		return row;
+	}
+
+	// A new bike/weapon row: the fields of the user's unlock row with that id when the state has one, the unlock id as its kind id.
+	static JsonObject Created(Req r, string table, string unlockTable, string kindKey, JsonNode unlockId)
+	{
+		var fields = (JsonObject)Copy(Find(r, unlockTable, unlockId)) ?? new JsonObject();
+		fields.Remove("id");
+		fields[kindKey] = Copy(unlockId);
+		return Blank(table, fields);
+	}
+
+	// Another user as a row of the given table, from that user's record.
+	static JsonObject Other(JsonNode userId, string table)
+	{
+		JsonObject user = OtherUsers().FirstOrDefault(u => u["user_id"]?.ToString() == userId?.ToString()) ?? new JsonObject { ["user_id"] = userId?.ToString() };
+		var fields = (JsonObject)Copy(user);
+		fields.Remove("id");
+		fields["user_id"] = user["user_id"]?.ToString();
+		if (table != "other_user") fields["icon"] = new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" };
+		return Blank(table, fields);
 	}
 
 	static long NextId() { long id = Id(state["next_id"]) + 1; state["next_id"] = id; return id; }

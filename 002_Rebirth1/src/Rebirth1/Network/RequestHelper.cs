@@ -93,6 +93,8 @@ namespace Rebirth1.Network
         /// </summary>
         public static void login(LoginListener.IEventListener listener, bool isShowedLoginBonus = false)
         {
+            // Every session starts here, so the store's tables are made here before any reply brings rows.
+            createDefaultTable();
             Config dataSchema = new Config();
             if (!Database.Instance.exists(dataSchema.TableName))
             {
