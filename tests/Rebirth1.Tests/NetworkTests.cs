@@ -94,3 +94,43 @@ public class NetworkTests : IClassFixture<GameServer>
 		Assert.Equal(ErrorCode.Error_Session_Time_Out, rename.Failed);
 	}
 }
+
+// A bike the server creates is stored whole; decomposing it takes the row out again (the tables' delete flag).
+public class BikeTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public BikeTests(GameServer server) { this.server = server; }
+
+	class Calls : LoginListener.IEventListener, CreateBikeListener.IEventListener, DecomposeBikeListener.IEventListener
+	{
+		public object Last;
+		public int Failed = -1;
+		public void onLogin(LoginResponse response) { Last = response; }
+		public void onLoginFailed(int errorCode) { Failed = errorCode; }
+		public void onLoginProgress(float progress) { }
+		public void onCreateBike(CreateBikeResponse response) { Last = response; }
+		public void onCreateBikeFailed(int errorCode) { Failed = errorCode; }
+		public void onDecomposeBike(DecomposeBikeResponse response) { Last = response; }
+		public void onDecomposeBikeFailed(int errorCode) { Failed = errorCode; }
+		public void Wait() { Assert.True(Game.StepUntil(() => Last != null || Failed >= 0)); Assert.Equal(-1, Failed); Last = null; }
+	}
+
+	[Fact]
+	public void ACreatedBikeIsStoredAndADecomposedOneRemoved()
+	{
+		Game.Reset(server.Url);
+		Game.Scene(typeof(gv), typeof(DatabaseConnection), typeof(Database), typeof(UnityLibs.QueryStack), typeof(PushNotification));
+		var calls = new Calls();
+		RequestHelper.login(calls, false);
+		calls.Wait();
+		RequestHelper.createNewBike(calls, new Rebirth1.Model.UnlockBike { Id = "1001" });
+		Assert.True(Game.StepUntil(() => calls.Last != null || calls.Failed >= 0));
+		var bike = ((CreateBikeResponse)calls.Last).newBike;
+		calls.Wait();
+		Assert.NotNull(Database.Instance.get<Rebirth1.Model.Bike>(bike.Id.ToString()));
+
+		RequestHelper.DecomposeBike(calls, bike);
+		calls.Wait();
+		Assert.Null(Database.Instance.get<Rebirth1.Model.Bike>(bike.Id.ToString()));
+	}
+}
