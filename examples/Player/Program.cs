@@ -11,9 +11,10 @@ using UnityEngine;
 
 public static class Program
 {
-	// scene name -> the classes the host starts in it (00Entry also holds the resident objects the game's singletons live on)
+	// scene name -> the classes the host starts in it (00Entry also holds the resident objects the game's singletons live on);
+	// "Class: field=value" also sets a value the scene held (keep-alive waits for login: no session before it)
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
-		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest", "mbGameManager", "mbEntryMain", "UI_Common", "NowLoading", "MessageBox" } }, // + the resident UI the scene held (nothing creates it; reached from 00Entry and the title on)
+		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\"]", "mbGameManager", "mbEntryMain", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms" } }, // + the resident UI the scene held (nothing creates it; reached from 00Entry and the title on)
 		{ "CCS_Title", new[] { "UI_Title" } },
 		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
 		{ "CCS_MainMenu", new[] { "MenuController" } },
@@ -115,8 +116,8 @@ public static class Program
 	{
 		Assembly game = typeof(GameConfig).Assembly;
 		foreach (var entry in Scenes) {
-			var types = entry.Value.Select(n => game.GetType(n)).Where(t => t != null).ToArray();
-			EngineHost.RegisterScene(entry.Key, types);
+			var found = entry.Value.Where(n => game.GetType(n.Split(':')[0]) != null).ToArray();
+			EngineHost.RegisterScene(entry.Key, found.Select(n => game.GetType(n.Split(':')[0])).ToArray(), found.Select(n => n.Contains(':') ? n.Substring(n.IndexOf(':') + 1) : null).ToArray());
 		}
 	}
 

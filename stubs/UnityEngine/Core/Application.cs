@@ -37,6 +37,7 @@ namespace UnityEngine
             string name = s_pending; AsyncOperation op = s_pendingOp;
             s_pending = null; s_pendingOp = null;
             EngineHost.LoadScene(name);
+            Engine.Broadcast("OnLevelWasLoaded", s_level); // a level the game loaded, not the first one the player starts
             if (op != null) op.m_done = true;
         }
         internal static void ResetAll() { s_levelName = ""; s_pending = null; s_pendingOp = null; s_level = 0; targetFrameRate = -1; }

@@ -15,10 +15,20 @@ namespace UnityEngine
         public static bool QuitRequested;
         internal static List<KeyValuePair<string, Type[]>> s_scenes = new List<KeyValuePair<string, Type[]>>();
 
+        internal static Dictionary<string, string[]> s_values = new Dictionary<string, string[]>();
+
         public static void RegisterScene(string name, params Type[] startClasses)
         {
             s_scenes.RemoveAll(s => s.Key == name);
             s_scenes.Add(new KeyValuePair<string, Type[]>(name, startClasses));
+            s_values.Remove(name);
+        }
+
+        // values[i]: "field=value" (the prefab format's) that the scene held for start class i, set before it wakes; or null
+        public static void RegisterScene(string name, Type[] startClasses, string[] values)
+        {
+            RegisterScene(name, startClasses);
+            s_values[name] = values;
         }
 
         public static void LoadScene(string name)
@@ -30,8 +40,17 @@ namespace UnityEngine
             Time.s_levelStart = Time.time;
             SceneChanged?.Invoke(name);
             if (index < 0 || s_scenes[index].Value.Length == 0) Debug.Log("scene " + name + ": no start classes, empty");
-            else foreach (Type t in s_scenes[index].Value) new GameObject(t.Name, false).AddComponent(t);
-            Engine.Broadcast("OnLevelWasLoaded", index);
+            else for (int i = 0; i < s_scenes[index].Value.Length; i++)
+            {
+                Type t = s_scenes[index].Value[i];
+                string v = s_values.TryGetValue(name, out string[] vs) ? vs[i] : null;
+                GameObject go = new GameObject(t.Name, false);
+                go.m_activeSelf = v == null;
+                Component c = go.AddComponent(t);
+                if (v == null) continue;
+                Resources.SetField(c, v, name);
+                go.SetActive(true);
+            }
         }
 
         public static void Step() { Engine.Frame(); }

@@ -3,8 +3,10 @@
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
 // (path from the root object; after ':' component class names, resolved by name over all loaded assemblies, and the
-// optional tag=, layer=, inactive, and field=value for the component named before it; missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
+// A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
+// fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
 // Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped).
 using System;
 using System.Collections.Generic;
@@ -78,6 +80,7 @@ namespace UnityEngine
                 string f;
                 if ((type == typeof(Object) || type == typeof(TextAsset)) && (f = FindFile(path, "text")) != null)
                     o = new TextAsset { m_bytes = File.ReadAllBytes(f), name = Path.GetFileNameWithoutExtension(f) };
+                else if (typeof(ScriptableObject).IsAssignableFrom(type) && (f = FindFile(path, ".asset")) != null) o = LoadAsset(File.ReadAllLines(f), f);
                 else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;
@@ -110,6 +113,50 @@ namespace UnityEngine
             return o;
         }
 
+        internal static void SetField(object target, string s, string file)
+        {
+            var f = target.GetType().GetField(s.Substring(0, s.IndexOf('=')).Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            string v = s.Substring(s.IndexOf('=') + 1).Trim();
+            if (f == null) Debug.LogWarning(file + ": no field " + s);
+            else if (v.StartsWith("[") || v.StartsWith("{")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
+            else f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        // as the engine's serializer: fields by name, no constructor needed
+        static object FromJson(System.Text.Json.JsonElement e, Type t)
+        {
+            if (e.ValueKind == System.Text.Json.JsonValueKind.Array)
+            {
+                Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+                foreach (System.Text.Json.JsonElement x in e.EnumerateArray()) list.Add(FromJson(x, et));
+                if (!t.IsArray) return list;
+                Array a = Array.CreateInstance(et, list.Count);
+                list.CopyTo(a, 0);
+                return a;
+            }
+            if (e.ValueKind != System.Text.Json.JsonValueKind.Object)
+                return t.IsEnum ? Enum.Parse(t, e.ToString()) : Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
+            object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            foreach (System.Text.Json.JsonProperty p in e.EnumerateObject())
+            {
+                var f = t.GetField(p.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                if (f != null) f.SetValue(o, FromJson(p.Value, f.FieldType));
+            }
+            return o;
+        }
+
+        // a .asset file: the ScriptableObject's class name on the first line, then field=value lines; fields left out load as the engine's empty values
+        internal static ScriptableObject LoadAsset(string[] lines, string file)
+        {
+            ScriptableObject o = lines.Length == 0 ? null : ScriptableObject.CreateInstance(lines[0].Trim());
+            if (o == null) return null;
+            for (int i = 1; i < lines.Length; i++)
+                if (lines[i].Contains("=") && !lines[i].TrimStart().StartsWith("#")) SetField(o, lines[i], file);
+            Serial.Fill(o);
+            return o;
+        }
+
         internal static GameObject LoadPrefab(string[] lines, string file)
         {
             GameObject root = null;
@@ -129,20 +176,18 @@ namespace UnityEngine
                     t = c;
                 }
                 if (colon < 0) continue;
-                foreach (string item in line.Substring(colon + 1).Split(','))
+                string items = line.Substring(colon + 1);
+                int json = items.IndexOfAny(new[] { '[', '{' });
+                List<string> parts = new List<string>((json < 0 ? items : items.Substring(0, items.LastIndexOf(',', json) + 1)).Split(','));
+                if (json >= 0) parts.Add(items.Substring(items.LastIndexOf(',', json) + 1));
+                foreach (string item in parts)
                 {
                     string s = item.Trim();
                     if (s.Length == 0) continue;
                     if (s == "inactive") t.gameObject.m_activeSelf = false;
                     else if (s.StartsWith("tag=")) t.gameObject.tag = s.Substring(4);
                     else if (s.StartsWith("layer=")) t.gameObject.layer = int.Parse(s.Substring(6));
-                    else if (s.Contains("=") && made.Count > 0)
-                    {
-                        Component last = made[made.Count - 1];
-                        var f = last.GetType().GetField(s.Substring(0, s.IndexOf('=')), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-                        if (f == null) Debug.LogWarning("prefab " + file + ": no field " + s);
-                        else f.SetValue(last, Convert.ChangeType(s.Substring(s.IndexOf('=') + 1), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-                    }
+                    else if (s.Contains("=") && made.Count > 0) SetField(made[made.Count - 1], s, file);
                     else
                     {
                         Type ct = Engine.FindType(s);

@@ -135,6 +135,8 @@ namespace UnityEngine
             FillObject(c, c.gameObject, depth);
         }
 
+        internal static void Fill(ScriptableObject o) { FillObject(o, null, 1); }
+
         static void FillObject(object target, GameObject go, int depth)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
@@ -152,6 +154,7 @@ namespace UnityEngine
             if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
+                if (go == null) return null;
                 Transform found = Named(go.transform, name);
                 if (found != null)
                 {

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.WWW, WWWForm, AssetBundle and Caching: real HTTP through System.Net.Http (EngineHost.HostOverride redirects non-loopback hosts).
 // A bundle file is a zip archive whose entries are assets named by their asset path ("Assets/ABResources/Text/Localization.txt");
 // the first entry is the main asset. Entries with a text extension (or none) load as TextAsset, .prefab through the prefab format
-// (Resources.cs), .asset as a new ScriptableObject of the class named on its first line; anything else loads blank.
+// (Resources.cs), .asset through the asset format (Resources.cs); anything else loads blank.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -222,7 +222,7 @@ namespace UnityEngine
                 string[] lines = Encoding.UTF8.GetString(data).Split('\n');
                 if (ext == "" || Array.IndexOf(Resources.TextExt, ext) >= 0) o = new TextAsset { m_bytes = data, name = asset };
                 else if (ext == ".prefab") o = Resources.LoadPrefab(lines, path);
-                else if (ext == ".asset") o = ScriptableObject.CreateInstance(lines[0].Trim());
+                else if (ext == ".asset") o = Resources.LoadAsset(lines, path);
                 else o = type == null || type == typeof(Object) || type.IsAbstract ? null : Resources.Blank(type, asset);
                 if (o != null) { o.name = asset; m_loaded[path] = o; }
             }

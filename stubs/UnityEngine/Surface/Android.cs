@@ -1,4 +1,4 @@
-// Stands in for the engine's Android bridges: as on a player without Android, calls reach nothing and return defaults.
+// Stands in for the engine's Android bridges: as on a player without Android, calls reach nothing and return defaults (a Java object result: an inert bridge object).
 using System;
 
 namespace UnityEngine
@@ -10,12 +10,13 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         internal string className { get; private set; }
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { return Nothing<ReturnType>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
-        public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return Nothing<ReturnType>(); }
+        public FieldType Get<FieldType>(string fieldName) { return Nothing<FieldType>(); }
         public void Set<FieldType>(string fieldName, FieldType val) { }
-        public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
+        public FieldType GetStatic<FieldType>(string fieldName) { return Nothing<FieldType>(); }
+        static T Nothing<T>() { return typeof(T) == typeof(AndroidJavaClass) ? (T)(object)new AndroidJavaClass(null) : typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
         public void Dispose() { }
     }
 
