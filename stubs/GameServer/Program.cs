@@ -68,20 +68,35 @@ static class Program
 		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(u => (JsonNode)Other(u["user_id"], "other_user")).ToArray()) } },
 		{ "get_ranking", Ranking },
 		{ "get_assistant", r => new JsonObject { ["assistant"] = Copy(Rows(r, "assistant")) } },
-		{ "get_materia_library", r => new JsonObject { ["materia_library"] = Copy(Rows(r, "materia_library")) } },
+		{ "get_materia_library", r => new JsonObject { ["materia_library"] = new JsonObject() } },
 		{ "get_weapon_library", r => new JsonObject { ["weapon_libraries"] = Copy(Rows(r, "weapon_libraries")) } },
 		{ "get_developer_payload", r => new JsonObject { ["product_id"] = Copy(r.Data["product_id"]), ["developer_payload"] = Guid.NewGuid().ToString("N") } },
 		{ "start_bridge_transaction", r => new JsonObject { ["bridge_trans_id"] = Guid.NewGuid().ToString("N") } },
+		// Game-rule endpoints whose reply the client reads more from: the rows the request names (made when the state has none), else neutral values.
+		{ "get_tutorial_materia", r => new JsonObject { ["materia"] = new JsonArray() } },
+		{ "evolve_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["materia_id"]); return With(Touched(r), "evolve_materia", new JsonArray(m)); } },
+		{ "strengthen_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["target_materia_id"]); return With(Touched(r), "materia", m); } },
+		{ "recovery_supporter", r => { JsonNode s = Named(r, "user_supporter", r.Data["user_supporter_id"]); return With(Touched(r), "supporter", s); } },
+		{ "over_limit_weapon", r => { JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
+		{ "over_limit_bike", r => { JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
+		{ "start_mission", r => With(Touched(r), "clear_condition", new JsonArray()) },
+		{ "end_mission", EndMission },
+		{ "add_raid_reward", EndMission },
+		{ "send_rescue", r => With(With(With(Touched(r), "send_rescue_title", ""), "send_rescue_message", ""), "send_rescue", new JsonArray()) },
+		{ "receive_achievement", r => With(Touched(r), "ap", 0) },
+		{ "receive_achievement_all", r => With(With(Touched(r), "ap", 0), "count", 0) },
+		{ "input_serial_code", r => With(Touched(r), "get_gifts", new JsonArray()) },
+		{ "draw_roulette", r => With(With(With(With(Touched(r), "roulette_pocket", new JsonArray()), "hit_pocket", 0), "is_rare", 0), "hit_roulette_name", "") },
+		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
+		{ "finish_bridge_transaction", FinishBridge },
 	};
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
 	static readonly string[] Actions = {
-		"strengthen_bike", "strengthen_weapon", "strengthen_materia", "evolve_materia", "over_limit_bike", "over_limit_weapon",
-		"mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon", "pre_composition", "remove_all_equip_materia",
-		"start_mission", "end_mission", "retire_mission", "use_crystal", "add_reward", "add_raid_reward", "add_raid_roulette_reward", "send_rescue",
-		"get_mission_detail", "get_tutorial_materia", "get_library", "get_material_equipment_info", "get_way_of_take_material",
-		"draw_roulette", "double_up", "recovery_life", "recovery_supporter", "talk_supporter", "receive_achievement", "receive_achievement_all",
-		"gem_exchange_item", "input_serial_code", "input_invite_code", "extend_possession", "SendReceipt", "finish_bridge_transaction",
+		"strengthen_bike", "strengthen_weapon", "mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon",
+		"pre_composition", "remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
+		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
+		"gem_exchange_item", "input_invite_code", "extend_possession", "SendReceipt",
 	};
 
 	static int Main(string[] args)
@@ -205,12 +220,37 @@ static class Program
 		return Result(r);
 	}
 
+	// A mission's result: the user's level and experience as they stand, nothing gained.
+	static JsonObject EndMission(Req r)
+	{
+		JsonObject result = Touched(r);
+		foreach (string key in new[] { "add_gil", "add_experience", "add_materia_experience", "score", "max_score", "clear_rank" }) result[key] = 0;
+		result["is_level_up"] = false;
+		result["pre_level"] = Id(User(r)["level"]);
+		result["pre_experience"] = Id(User(r)["experience"]);
+		result["pre_next_experience"] = Id(User(r)["next_experience"]);
+		result["evaluation_parameter"] = new JsonArray();
+		result["materia_growth_parameter"] = new JsonArray();
+		return result;
+	}
+
+	// The purchase of the user's shop row the request names, nothing counted.
+	static JsonObject FinishBridge(Req r)
+	{
+		JsonObject shop = Find(r, "shop", r.Data["shop_id"]) ?? new JsonObject();
+		JsonObject result = With(With(Touched(r), "count", 0), "price", Id(shop["price"]));
+		result["product_id"] = shop["product_id"]?.ToString() ?? "";
+		result["name"] = shop["name"]?.ToString() ?? "";
+		foreach (string key in new[] { "is_first_charge", "is_created_gem", "is_gem", "is_used" }) result[key] = false;
+		return result;
+	}
+
 	static JsonObject Ranking(Req r)
 	{
 		List<JsonObject> users = OtherUsers().ToList();
 		int start = Math.Max(0, (int)Id(r.Data["start_rank"]) - 1);
 		return new JsonObject {
-			["ranking"] = new JsonArray(users.Skip(start).Select((u, i) => { var c = (JsonObject)Copy(u); c["rank"] = start + i + 1; return (JsonNode)c; }).ToArray()),
+			["ranking"] = new JsonArray(users.Skip(start).Select((u, i) => { var c = (JsonObject)Copy(u); c["rank"] = start + i + 1; c["total_score"] = 0; c["asset_bundle_name"] = ""; return (JsonNode)c; }).ToArray()),
 			["my_ranking_index"] = users.FindIndex(u => Id(u["id"]) == Id(User(r)["id"])),
 		};
 	}
@@ -282,6 +322,15 @@ static class Program
 		return row;
 	}
 
+	// The user's row of the table with that id; a row the state lacks is made blank under that id.
+	static JsonNode Named(Req r, string table, JsonNode id)
+	{
+		JsonObject row = Find(r, table, id);
+		if (row == null) { row = Blank(table, new JsonObject { ["id"] = Id(id), ["user_id"] = Copy(User(r)["user_id"]) }); Rows(r, table).Add(row); }
+		Touch(r, table, row);
+		return Copy(row);
+	}
+
 	static JsonObject Update(Req r, string table, JsonNode id, string key)
 	{
 		JsonObject row = Find(r, table, id);
@@ -315,8 +364,10 @@ static class Program
 		{ "user_friend", "id user_id name level introduction creation_date protected icon" },
 		{ "user_friend_request", "id is_receive introduction user_id name level icon" },
 		{ "other_user", "user_id name level introduction update_date icon" },
+		{ "user_materia", "id user_id materia_id sort name experience next_experience level max_level rarity element attack_power effect_type effect_description recovery_time asset_bundle_name protected is_equipped is_new is_sell sell_price strengthen_add_exp strengthen_add_exp_same_element strengthen_cost is_evolve evolve_cost creation_date limit_point mako_compose_effect catalyst_id catalyst_rank probability duration value2 value3 is_impossible_plural_equip same_kind_materia_id_list attack_element_{10}" },
+		{ "user_supporter", "id supporter_id name description rarity level experience next_experience skill_1 skill_2 asset_name_icon asset_name_2d sortie_time sortie_recovery_span talk_time talk_recovery_span talk_ap talk_count_until_level_up skills" },
 	};
-	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon" };
+	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon", "same_kind_materia_id_list", "skills" };
 
 	// A row of the table with every column: the given fields, else a blank value of the column's kind.
 	static JsonObject Blank(string table, JsonObject fields)
@@ -325,7 +376,8 @@ static class Program
 		foreach (string col in Columns[table].Split(' ').SelectMany(c => c.EndsWith("}") ? Enumerable.Range(1, int.Parse(c.Substring(c.IndexOf('{') + 1).TrimEnd('}'))).Select(i => c.Substring(0, c.IndexOf('{')) + i) : new[] { c })) {
 			if (fields[col] != null) row[col] = Copy(fields[col]);
 			else if (JsonColumns.Contains(col)) row[col] = new JsonArray();
-			else if (col.EndsWith("_date")) row[col] = Now();
+			else if (col.EndsWith("_date") || col == "sortie_time" || col == "talk_time") row[col] = Now();
+			else if (col.EndsWith("_span")) row[col] = "00:00:00";
 			else if (col == "level") row[col] = 1;
 			else row[col] = !char.IsDigit(col[col.Length - 1]) && (col.Contains("name") || col == "skill_description" || col.Contains("target") || col == "introduction") ? "" : 0;
 		}
