@@ -26,12 +26,20 @@
       /// </summary>
       private static AndroidJavaObject plugin = new AndroidJavaObject("com.velranex.utils.Logger");
 
+      // Messages below this level are dropped; nothing sets it at the start, so warnings and errors show.
+      private static Level s_level = Level.Warning;
+
       public static void setLevel(Level level)
       {
+          s_level = level;
       }
 
       public static void log(string message, Level level)
       {
+          if (level < s_level || level == Level.None) return;
+          if (level == Level.Error) Debug.LogError(message);
+          else if (level == Level.Warning) Debug.LogWarning(message);
+          else Debug.Log(message);
       }
 
       public static void verbose(string message)

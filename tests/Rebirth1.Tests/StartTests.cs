@@ -35,4 +35,16 @@ public class StartTests : IClassFixture<GameServer>
 		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
 		Assert.True(Game.StepUntil(() => message.text == "Message_Title_ConfirmTutorialSkip"));
 	}
+
+	[Fact]
+	public void ALaunchThatCantReachTheServerOffersARetry()
+	{
+		Game.Reset("http://127.0.0.1:1");
+		string scene = null;
+		EngineHost.SceneChanged = name => scene = name;
+		EngineHost.LoadScene("00Entry");
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		Assert.True(Game.StepUntil(() => message.text == "Error_Network_Connection_Failed", 600));
+		Assert.Equal("00Entry", scene);
+	}
 }
