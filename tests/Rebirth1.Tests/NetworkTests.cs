@@ -101,8 +101,11 @@ public class BikeTests : IClassFixture<GameServer>
 	readonly GameServer server;
 	public BikeTests(GameServer server) { this.server = server; }
 
-	class Calls : LoginListener.IEventListener, CreateBikeListener.IEventListener, DecomposeBikeListener.IEventListener
+	class Calls : LoginListener.IEventListener, CreateBikeListener.IEventListener, DecomposeBikeListener.IEventListener, GetBikeListListener.IEventListener
 	{
+		public List<Rebirth1.Model.Bike> Bikes;
+		public void onGetBikeList(List<Rebirth1.Model.Bike> list) { Bikes = list; }
+		public void onGetBikeListFailed() { Failed = 0; }
 		public object Last;
 		public int Failed = -1;
 		public void onLogin(LoginResponse response) { Last = response; }
@@ -127,10 +130,19 @@ public class BikeTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => calls.Last != null || calls.Failed >= 0));
 		var bike = ((CreateBikeResponse)calls.Last).newBike;
 		calls.Wait();
-		Assert.NotNull(Database.Instance.get<Rebirth1.Model.Bike>(bike.Id.ToString()));
+		Assert.Contains(Bikes(calls), b => b.Id == bike.Id);
 
 		RequestHelper.DecomposeBike(calls, bike);
 		calls.Wait();
-		Assert.Null(Database.Instance.get<Rebirth1.Model.Bike>(bike.Id.ToString()));
+		Assert.DoesNotContain(Bikes(calls), b => b.Id == bike.Id);
+	}
+
+	// The bike list as the screens read it, through RequestHelper.
+	static List<Rebirth1.Model.Bike> Bikes(Calls calls)
+	{
+		calls.Bikes = null;
+		RequestHelper.getBikeList(calls);
+		Assert.True(Game.StepUntil(() => calls.Bikes != null));
+		return calls.Bikes;
 	}
 }
