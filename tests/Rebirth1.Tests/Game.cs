@@ -12,6 +12,8 @@ using Xunit;
 public sealed class GameServer : IDisposable
 {
 	public readonly string Url;
+	// the stand-in prints one line a request
+	public readonly System.Collections.Concurrent.ConcurrentQueue<string> Log = new System.Collections.Concurrent.ConcurrentQueue<string>();
 	readonly Process process;
 
 	public GameServer()
@@ -22,7 +24,7 @@ public sealed class GameServer : IDisposable
 		probe.Stop();
 		process = Process.Start(new ProcessStartInfo("dotnet", "GameServer.dll --port " + port) {
 			WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, UseShellExecute = false });
-		process.OutputDataReceived += (s, e) => { };
+		process.OutputDataReceived += (s, e) => { if (e.Data != null) Log.Enqueue(e.Data); };
 		process.BeginOutputReadLine();
 		Url = "http://127.0.0.1:" + port;
 		for (int i = 0; i < 200; i++) {

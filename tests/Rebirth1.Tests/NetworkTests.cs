@@ -84,6 +84,17 @@ public class NetworkTests : IClassFixture<GameServer>
 	}
 
 	[Fact]
+	public void TheKeepAliveTimerPostsAfterLogin()
+	{
+		Resident();
+		new GameObject("RegularHttpRequest").AddComponent<RegularHttpRequest>();
+		var login = new Login();
+		RequestHelper.login(login, false);
+		Assert.True(Game.StepUntil(() => login.Response != null));
+		Assert.True(Game.StepUntil(() => System.Linq.Enumerable.Any(server.Log, l => l.Contains("/keep_alive")), 3000));
+	}
+
+	[Fact]
 	public void AStaleSessionIsRefused()
 	{
 		Resident();
