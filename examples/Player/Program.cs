@@ -12,14 +12,19 @@ using UnityEngine;
 public static class Program
 {
 	// scene name -> the classes the host starts in it (00Entry also holds the resident objects the game's singletons live on);
-	// "Class: field=value" also sets a value the scene held (keep-alive waits for login: no session before it)
+	// "Class: field=value" also sets a value the scene held (keep-alive waits for login: no session before it);
+	// "Object/Class" puts the class on the scene object of that name that the code finds by name
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
 		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\"]", "mbGameManager", "mbEntryMain", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms" } }, // + the resident UI the scene held (nothing creates it; reached from 00Entry and the title on)
-		{ "CCS_Title", new[] { "UI_Title" } },
+		{ "CCS_Title", new[] { "UI_Title", "GlobalFilter" } }, // the title also held the global filter (the mission loading screen hides it on the prologue)
 		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
-		{ "CCS_MainMenu", new[] { "MenuController" } },
-		{ "Chase", new[] { "cMakeMap" } },
-		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode" } },
+		{ "CCS_MainMenu", new[] { "MenuController: tag=MenuParent", "UI_Tutorial", "GlobalFilter",
+			"GlobalMenuController: {\"button\":[\"Button_Home\",\"Button_Roulette\",\"Button_Custom\",\"Button_Mission\",\"Button_Talk\",\"Button_Shop\",\"Button_Friend\",\"Button_Others\"],\"buttonSprite\":[\"Sprite_Home\",\"Sprite_Roulette\",\"Sprite_Custom\",\"Sprite_Mission\",\"Sprite_Talk\",\"Sprite_Shop\",\"Sprite_Friend\",\"Sprite_Others\"],\"defaultSpriteName\":[\"menu_Home\",\"menu_Roulette\",\"menu_Custom\",\"menu_Mission\",\"menu_Talk\",\"menu_Shop\",\"menu_Friend\",\"menu_Others\"],\"currentSpriteName\":[\"menu_Home_on\",\"menu_Roulette_on\",\"menu_Custom_on\",\"menu_Mission_on\",\"menu_Talk_on\",\"menu_Shop_on\",\"menu_Friend_on\",\"menu_Others_on\"],\"specialSpriteName\":[\"menu_Home_special\",\"menu_Roulette_special\",\"menu_Custom_special\",\"menu_Mission_special\",\"menu_Talk_special\",\"menu_Shop_special\",\"menu_Friend_special\",\"menu_Others_special\"]}",
+			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController", "WebViewMenu" } }, // MenuController's object is the menus' parent; the global menu's 8 buttons and their sprite names
+		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform" } }, // cMakeMap finds the chase camera on its own object; the Dummy rail (clips, camera marks) by name
+		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
+			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
+			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource" } }, // + the objects the scene held, by name ("object/class")
 		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
 		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager" } }, // the scene's copy had m_ChargeMode set; the host leaves it off
 		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
@@ -116,8 +121,10 @@ public static class Program
 	{
 		Assembly game = typeof(GameConfig).Assembly;
 		foreach (var entry in Scenes) {
-			var found = entry.Value.Where(n => game.GetType(n.Split(':')[0]) != null).ToArray();
-			EngineHost.RegisterScene(entry.Key, found.Select(n => game.GetType(n.Split(':')[0])).ToArray(), found.Select(n => n.Contains(':') ? n.Substring(n.IndexOf(':') + 1) : null).ToArray());
+			Func<string, Type> cls = n => { string c = n.Split(':')[0].Substring(n.Split(':')[0].LastIndexOf('/') + 1); return game.GetType(c) ?? typeof(GameObject).Assembly.GetType(c); };
+			var found = entry.Value.Where(n => cls(n) != null).ToArray();
+			EngineHost.RegisterScene(entry.Key, found.Select(cls).ToArray(), found.Select(n => n.Contains(':') ? n.Substring(n.IndexOf(':') + 1) : null).ToArray(),
+				found.Select(n => n.Split(':')[0].Contains('/') ? n.Substring(0, n.Split(':')[0].LastIndexOf('/')) : null).ToArray());
 		}
 	}
 

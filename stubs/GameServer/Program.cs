@@ -15,6 +15,7 @@ static class Program
 	// Codes of the game's Rebirth1.Network.ErrorCode.
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
+	const int KeepAliveSecond = 60, PrologueMissionId = 1;
 
 	class Fail : Exception { public readonly int Code; public Fail(int code) { Code = code; } }
 
@@ -38,7 +39,7 @@ static class Program
 		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r) } },
 		{ "sync_user_data", All },
 		{ "get_mission", All },
-		{ "create_character", r => { User(r)["user_state"] = Bool(r.Data["tutorial_skip"]) ? 4 : 2; return Set(r, "name"); } },
+		{ "create_character", CreateCharacter },
 		{ "update_tutorial_progress", r => { User(r)["user_state"] = 3; return Set(r, "tutorial_type"); } },
 		{ "change_name", r => Set(r, "name") },
 		{ "change_nationality", r => SetAs(r, "nationality", "nationality_id") },
@@ -182,6 +183,29 @@ static class Program
 		result["user_state"] = Copy(User(r)["user_state"]);
 		result["fever_info"] = Fever(r);
 		result["is_new_user"] = isNew;
+		result["keep_alive_second"] = KeepAliveSecond;
+		return result;
+	}
+
+	// A new character; one keeping the tutorial starts it forced, from its start, on the prologue: the mission the client counts as id 1 (cBattleParam.IsPrologueMission).
+	static JsonObject CreateCharacter(Req r)
+	{
+		bool skip = Bool(r.Data["tutorial_skip"]);
+		User(r)["user_state"] = skip ? 4 : 2;
+		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
+		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject()))["id"].GetValue<long>();
+		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject()))["id"].GetValue<long>();
+		if (!skip) {
+			User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
+			var mission = new JsonObject { ["id"] = PrologueMissionId, ["description"] = "", ["event_mission_id"] = 0 };
+			foreach (string tier in new[] { "first_rank_reward_creatable", "clear_reward_creatable", "item_bonus_creatable", "first_rank_reward_recommend", "item_bonus_recommend" }) {
+				mission[tier + "_name"] = 0;
+				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
+			}
+			Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = new JsonArray(Blank("mission", mission)), ["chapter"] = new JsonArray() });
+		}
+		JsonObject result = Set(r, "name");
+		if (!skip) result["first_mission_id"] = PrologueMissionId.ToString();
 		return result;
 	}
 
@@ -365,9 +389,10 @@ static class Program
 		{ "user_friend_request", "id is_receive introduction user_id name level icon" },
 		{ "other_user", "user_id name level introduction update_date icon" },
 		{ "user_materia", "id user_id materia_id sort name experience next_experience level max_level rarity element attack_power effect_type effect_description recovery_time asset_bundle_name protected is_equipped is_new is_sell sell_price strengthen_add_exp strengthen_add_exp_same_element strengthen_cost is_evolve evolve_cost creation_date limit_point mako_compose_effect catalyst_id catalyst_rank probability duration value2 value3 is_impossible_plural_equip same_kind_materia_id_list attack_element_{10}" },
+		{ "mission", "id mission_category chapter_id theme name description stamina clear_rank clear_count play_count asset_bundle_name demo_on_start gil experience materia_experience event_mission_id gimmick_nice_limit_point gimmick_cool_limit_point boss_attack_nice_limit_point boss_attack_cool_limit_point mission_limit_rate weak_element_limit_rate strong_element_limit_rate reward_items clear_condition first_rank_reward_creatable_material_name first_rank_reward_creatable_name first_rank_reward_creatable_rarity first_rank_reward_creatable_asset_bundle_name clear_reward_creatable_material_name clear_reward_creatable_name clear_reward_creatable_rarity clear_reward_creatable_asset_bundle_name item_bonus_creatable_material_name item_bonus_creatable_name item_bonus_creatable_rarity item_bonus_creatable_asset_bundle_name first_rank_reward_recommend_name first_rank_reward_recommend_type first_rank_reward_recommend_rarity first_rank_reward_recommend_icon_background first_rank_reward_recommend_asset_bundle_name first_rank_reward_recommend_count item_bonus_recommend_name item_bonus_recommend_type item_bonus_recommend_rarity item_bonus_recommend_icon_background item_bonus_recommend_asset_bundle_name item_bonus_recommend_count" },
 		{ "user_supporter", "id supporter_id name description rarity level experience next_experience skill_1 skill_2 asset_name_icon asset_name_2d sortie_time sortie_recovery_span talk_time talk_recovery_span talk_ap talk_count_until_level_up skills" },
 	};
-	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon", "same_kind_materia_id_list", "skills" };
+	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon", "same_kind_materia_id_list", "skills", "reward_items", "clear_condition" };
 
 	// A row of the table with every column: the given fields, else a blank value of the column's kind.
 	static JsonObject Blank(string table, JsonObject fields)

@@ -55,6 +55,7 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }

@@ -16,19 +16,28 @@ namespace UnityEngine
         internal static List<KeyValuePair<string, Type[]>> s_scenes = new List<KeyValuePair<string, Type[]>>();
 
         internal static Dictionary<string, string[]> s_values = new Dictionary<string, string[]>();
+        internal static Dictionary<string, string[]> s_objects = new Dictionary<string, string[]>();
 
         public static void RegisterScene(string name, params Type[] startClasses)
         {
             s_scenes.RemoveAll(s => s.Key == name);
             s_scenes.Add(new KeyValuePair<string, Type[]>(name, startClasses));
             s_values.Remove(name);
+            s_objects.Remove(name);
         }
 
-        // values[i]: "field=value" (the prefab format's) that the scene held for start class i, set before it wakes; or null
+        // values[i]: "field=value" (the prefab format's) that the scene held for start class i, set before it wakes, or {"field":json,..} for several, or "tag=X" for its object, or "prefab=Path": the object is that prefab's copy (its root holds the class); or null
         public static void RegisterScene(string name, Type[] startClasses, string[] values)
         {
             RegisterScene(name, startClasses);
             s_values[name] = values;
+        }
+
+        // objects[i]: the name of the scene object start class i sits on (null: the class's name); start classes naming one object share it; "Parent/Child" names a child of an object listed before
+        public static void RegisterScene(string name, Type[] startClasses, string[] values, string[] objects)
+        {
+            RegisterScene(name, startClasses, values);
+            s_objects[name] = objects;
         }
 
         public static void LoadScene(string name)
@@ -44,11 +53,17 @@ namespace UnityEngine
             {
                 Type t = s_scenes[index].Value[i];
                 string v = s_values.TryGetValue(name, out string[] vs) ? vs[i] : null;
-                GameObject go = new GameObject(t.Name, false);
-                go.m_activeSelf = v == null;
+                if (v != null && v.Trim().StartsWith("prefab=")) { Object.Instantiate(Resources.Load(v.Trim().Substring(7))).name = t.Name; continue; }
+                string on = s_objects.TryGetValue(name, out string[] os) && os[i] != null ? os[i] : null;
+                GameObject parent = on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))) : null; // "Parent/Child": a child of an object listed before
+                if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
+                GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null) : null;
+                if (go == null) { go = new GameObject(on ?? t.Name, false); go.m_activeSelf = v == null; if (parent != null) go.transform.parent = parent.transform; }
                 Component c = go.AddComponent(t);
                 if (v == null) continue;
-                Resources.SetField(c, v, name);
+                if (v.Trim().StartsWith("tag=")) go.tag = v.Trim().Substring(4);
+                else if (v.Trim().StartsWith("{")) foreach (System.Text.Json.JsonProperty p in System.Text.Json.JsonDocument.Parse(v).RootElement.EnumerateObject()) Resources.SetField(c, p.Name + "=" + p.Value.GetRawText(), name);
+                else Resources.SetField(c, v, name);
                 go.SetActive(true);
             }
         }

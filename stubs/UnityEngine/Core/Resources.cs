@@ -2,7 +2,7 @@
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
-// (path from the root object; after ':' component class names, resolved by name over all loaded assemblies, and the
+// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing; after ':' component class names, resolved by name over all loaded assemblies, and the
 // optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
@@ -61,7 +61,7 @@ namespace UnityEngine
             foreach (string f in Directory.GetFiles(dir))
             {
                 string e = Path.GetExtension(f).ToLowerInvariant();
-                if (e == ".meta" || !string.Equals(Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase)) continue;
+                if (e == ".meta" || !string.Equals(Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase) && !string.Equals(Path.GetFileName(f), file, StringComparison.OrdinalIgnoreCase)) continue;	// an asset path (bundle key) names the file with its extension
                 if (ext == null ? true : ext == "text" ? Array.IndexOf(TextExt, e) >= 0 : e == ext) return f;
             }
             return null;
@@ -113,8 +113,11 @@ namespace UnityEngine
             return o;
         }
 
+        [ThreadStatic] static GameObject s_holder;
+
         internal static void SetField(object target, string s, string file)
         {
+            s_holder = (target as Component)?.gameObject;
             var f = target.GetType().GetField(s.Substring(0, s.IndexOf('=')).Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             string v = s.Substring(s.IndexOf('=') + 1).Trim();
             if (f == null) Debug.LogWarning(file + ": no field " + s);
@@ -135,6 +138,7 @@ namespace UnityEngine
                 list.CopyTo(a, 0);
                 return a;
             }
+            if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t)) return Serial.Blank(t, e.GetString(), s_holder, 1);
             if (e.ValueKind != System.Text.Json.JsonValueKind.Object)
                 return t.IsEnum ? Enum.Parse(t, e.ToString()) : Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
             object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);

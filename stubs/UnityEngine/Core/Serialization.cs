@@ -147,7 +147,7 @@ namespace UnityEngine
             }
         }
 
-        static object Blank(Type t, string name, GameObject go, int depth)
+        internal static object Blank(Type t, string name, GameObject go, int depth)
         {
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
