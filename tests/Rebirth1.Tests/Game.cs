@@ -43,10 +43,10 @@ public sealed class GameServer : IDisposable
 static class Game
 {
 	// A fresh engine, data folder and server setting; the scene table is the player's.
-	public static void Reset(string serverUrl)
+	public static void Reset(string serverUrl, string dataPath = null)
 	{
 		EngineHost.Reset();
-		EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
 		EngineHost.HostOverride = serverUrl;
