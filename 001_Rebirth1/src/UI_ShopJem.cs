@@ -170,6 +170,9 @@ public class UI_ShopJem : MenuContents
 				                            ? Localization.Get(UniqueComponent<gv>.Instance.PurchaseCampaignMessageKey)
 				                            : string.Empty );
 				Logger.info ("============ShopItem list num ===========" + result.Count.ToString ());
+				foreach (ShopItem item in result) {
+						UI_ShopJemItem.create (jemsParent, gameObject, item);
+				}
 			
 				UnityLibs.NGUIUtils.resetScroll (jemsParent, jemsParent);
 		}

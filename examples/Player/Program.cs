@@ -20,16 +20,16 @@ public static class Program
 		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
 		{ "CCS_MainMenu", new[] { "MenuController: tag=MenuParent", "UI_Tutorial", "GlobalFilter",
 			"GlobalMenuController: {\"button\":[\"Button_Home\",\"Button_Roulette\",\"Button_Custom\",\"Button_Mission\",\"Button_Talk\",\"Button_Shop\",\"Button_Friend\",\"Button_Others\"],\"buttonSprite\":[\"Sprite_Home\",\"Sprite_Roulette\",\"Sprite_Custom\",\"Sprite_Mission\",\"Sprite_Talk\",\"Sprite_Shop\",\"Sprite_Friend\",\"Sprite_Others\"],\"defaultSpriteName\":[\"menu_Home\",\"menu_Roulette\",\"menu_Custom\",\"menu_Mission\",\"menu_Talk\",\"menu_Shop\",\"menu_Friend\",\"menu_Others\"],\"currentSpriteName\":[\"menu_Home_on\",\"menu_Roulette_on\",\"menu_Custom_on\",\"menu_Mission_on\",\"menu_Talk_on\",\"menu_Shop_on\",\"menu_Friend_on\",\"menu_Others_on\"],\"specialSpriteName\":[\"menu_Home_special\",\"menu_Roulette_special\",\"menu_Custom_special\",\"menu_Mission_special\",\"menu_Talk_special\",\"menu_Shop_special\",\"menu_Friend_special\",\"menu_Others_special\"]}",
-			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController", "WebViewMenu" } }, // MenuController's object is the menus' parent; the global menu's 8 buttons and their sprite names
+			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox", "mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu" } }, // MenuController's object is the menus' parent; the global menu's 8 buttons and their sprite names
 		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform" } }, // cMakeMap finds the chase camera on its own object; the Dummy rail (clips, camera marks) by name
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
 			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource" } }, // + the objects the scene held, by name ("object/class")
 		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
-		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager" } }, // the scene's copy had m_ChargeMode set; the host leaves it off
+		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager: m_ChargeMode=true" } }, // the scene's copy had m_ChargeMode set
 		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
 		{ "MissionSelect", new[] { "cMissionSelect" } },
-		{ "DebugSetting", new[] { "mbDebugSettingMain" } },
+		{ "DebugSetting", new[] { "mbGameManager", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup)
 		{ "Startup", new[] { "mbStartupMain" } },
 		{ "StartupTitle", new[] { "mbStartupTitleMain" } },
 		{ "HomeTop", new[] { "mbHomeTopMain" } },
@@ -44,13 +44,13 @@ public static class Program
 		{ "FriendAccept", new[] { "mbFriendAcceptMain" } },
 		{ "FriendRequest", new[] { "mbFriendRequestMain" } },
 		{ "FriendInvite", new[] { "mbFriendInviteMain" } },
-		{ "LocalizeTest", new[] { "mbLocalizeCheck" } },
+		{ "LocalizeTest", new[] { "mbGameManager", "mbLocalizeCheck" } }, // it loads the localization itself, through the resident manager's download (cWWW)
 		{ "SysTest", new[] { "mbSysTestMain" } },
 		{ "CommonTest", new[] { "mbCommonTestMain" } },
 		{ "ChaseTest", new[] { "mbChaseTestMain" } },
 		{ "DuelTest", new[] { "mbDuelTestMain" } },
-		{ "DuelEntrance", new[] { "Rebirth1_Debug.mbDuelEntrance" } },
-		{ "makoTest", new[] { "makoTest" } },
+		{ "DuelEntrance", new[] { "mbGameManager", "DuelDemoDebugger/Rebirth1.Duel.mbDuelDemoDebugger", "Rebirth1_Debug.mbDuelEntrance" } }, // + the debugger object it finds by name
+		{ "makoTest", new[] { "makoTest: texts=[\"Type\",\"Element\",\"Id\",\"ComposeRank\",\"ResultRank\",\"Support\"]" } }, // the scene's six labels (setTexts writes 0..5)
 		{ "Test_TouchEffect_30FPS", new[] { "FPS_Mode30", "Test_GuiButton", "Touch_Test" } },
 		{ "Test_TouchEffect_60FPS", new[] { "FPS_Mode60", "Test_GuiButton", "Touch_Test" } },
 		{ "Test_Home_Scene", new[] { "Test_GuiButton2" } }, // by its Scene_Home_in/out buttons

@@ -15,7 +15,7 @@ static class Program
 	// Codes of the game's Rebirth1.Network.ErrorCode.
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
-	const int KeepAliveSecond = 60, PrologueMissionId = 1;
+	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
 
 	class Fail : Exception { public readonly int Code; public Fail(int code) { Code = code; } }
 
@@ -44,11 +44,11 @@ static class Program
 		{ "change_name", r => Set(r, "name") },
 		{ "change_nationality", r => SetAs(r, "nationality", "nationality_id") },
 		{ "change_introduction", r => Set(r, "introduction") },
-		{ "change_equip_preset", r => SetAs(r, "set_preset_num", "preset_num") },
+		{ "change_equip_preset", r => { JsonNode p = (User(r)["preset"] as JsonArray)?[(int)Id(r.Data["preset_num"])]; if (p != null) { User(r)["equip_weapon_id"] = Copy(p["equip_weapon_id"]); User(r)["equip_bike_id"] = Copy(p["equip_bike_id"]); } return SetAs(r, "set_preset_num", "preset_num"); } },
 		{ "set_birthday", r => Set(r, "year", "month") },
 		{ "change_user_icon", r => { User(r)["icon"] = Listed(r, "user_icon", r.Data["user_icon_id"]); return With(Result(r), "user_icon", Listed(r, "user_icon", r.Data["user_icon_id"])); } },
-		{ "change_equip_bike", r => With(SetAs(r, "equip_bike_id", "user_bike_id"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])) },
-		{ "change_equip_weapon", r => With(SetAs(r, "equip_weapon_id", "user_weapon_id"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])) },
+		{ "change_equip_bike", r => { Preset(r, "equip_bike_id", "user_bike_id"); return With(SetAs(r, "equip_bike_id", "user_bike_id"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])); } },
+		{ "change_equip_weapon", r => { Preset(r, "equip_weapon_id", "user_weapon_id"); return With(SetAs(r, "equip_weapon_id", "user_weapon_id"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])); } },
 		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
 		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
 		{ "change_favorite_friend", r => Toggle(r, "user_friend", "user_friend_id", "is_favorite") },
@@ -195,6 +195,9 @@ static class Program
 		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
 		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject()))["id"].GetValue<long>();
 		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject()))["id"].GetValue<long>();
+		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
+		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
+		User(r)["set_preset_num"] = 0;
 		if (!skip) {
 			User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
 			var mission = new JsonObject { ["id"] = PrologueMissionId, ["description"] = "", ["event_mission_id"] = 0 };
@@ -207,6 +210,12 @@ static class Program
 		JsonObject result = Set(r, "name");
 		if (!skip) result["first_mission_id"] = PrologueMissionId.ToString();
 		return result;
+	}
+
+	// The equipment a change_equip_* request puts in the preset it names (select_preset; none when the field is left out).
+	static void Preset(Req r, string userKey, string dataKey)
+	{
+		if (r.Data["select_preset"] != null && User(r)["preset"] is JsonArray list && Id(r.Data["select_preset"]) < list.Count) list[(int)Id(r.Data["select_preset"])][userKey] = Copy(r.Data[dataKey]);
 	}
 
 	// A fresh id for handing the account on; the user keeps the last one given.
@@ -404,6 +413,8 @@ static class Program
 			else if (col.EndsWith("_date") || col == "sortie_time" || col == "talk_time") row[col] = Now();
 			else if (col.EndsWith("_span")) row[col] = "00:00:00";
 			else if (col == "level") row[col] = 1;
+			// A limit break name key ends in its pattern and demo digits (cWeapon, cBattleParam read them): "0101" is the first of each.
+			else if (col.StartsWith("limit_break_") && col.EndsWith("name")) row[col] = "0101";
 			else row[col] = !char.IsDigit(col[col.Length - 1]) && (col.Contains("name") || col == "skill_description" || col.Contains("target") || col == "introduction") ? "" : 0;
 		}
 		return row;

@@ -204,7 +204,7 @@ namespace UnityEngine
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static float haloStrength { get; set; } = 0.5f;
         public static float flareStrength { get; set; } = 1f;
-        public static Material skybox { get; set; }
+        public static Material skybox { get; set; } = new Material((Shader)null); // the scene's skybox: blank, as missing art
     }
 
     public enum ShadowProjection { CloseFit = 0, StableFit = 1 }
