@@ -126,10 +126,16 @@ static class Program
 	{
 		string path = ctx.Request.Url.AbsolutePath;
 		if (ctx.Request.HttpMethod != "POST") {
-			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting).
+			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting); one the content
+			// folder lacks is art that isn't here, served as an empty bundle (its assets load blank).
 			byte[] bundle = Content.Bundle(path.Substring(path.LastIndexOf('/') + 1));
-			ctx.Response.StatusCode = bundle == null ? 404 : 200;
-			if (bundle != null) ctx.Response.OutputStream.Write(bundle, 0, bundle.Length);
+			if (bundle == null) {
+				var empty = new MemoryStream();
+				new System.IO.Compression.ZipArchive(empty, System.IO.Compression.ZipArchiveMode.Create).Dispose();
+				bundle = empty.ToArray();
+			}
+			ctx.Response.StatusCode = 200;
+			ctx.Response.OutputStream.Write(bundle, 0, bundle.Length);
 			Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> " + ctx.Response.StatusCode);
 			return;
 		}

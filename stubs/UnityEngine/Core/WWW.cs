@@ -213,7 +213,8 @@ namespace UnityEngine
         public Object Load(string name, Type type)
         {
             int i = Find(name);
-            if (i < 0) return null;
+            // an asset the bundle lacks is missing art: a blank of the requested type
+            if (i < 0) return name == null || type == null || type.IsAbstract ? null : type == typeof(Object) ? Engine.CreateAssetObject(Path.GetFileNameWithoutExtension(name)) : Resources.Blank(type, Path.GetFileNameWithoutExtension(name));
             string path = m_entries[i].Key, ext = Path.GetExtension(path).ToLowerInvariant();
             if (!m_loaded.TryGetValue(path, out Object o))
             {
