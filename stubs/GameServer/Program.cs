@@ -90,12 +90,13 @@ static class Program
 		{ "draw_roulette", r => With(With(With(With(Touched(r), "roulette_pocket", new JsonArray()), "hit_pocket", 0), "is_rare", 0), "hit_roulette_name", "") },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
+		{ "pre_composition", PreComposition },
 	};
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
 	static readonly string[] Actions = {
 		"strengthen_bike", "strengthen_weapon", "mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon",
-		"pre_composition", "remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
+		"remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
 		"gem_exchange_item", "input_invite_code", "extend_possession", "SendReceipt",
 	};
@@ -222,6 +223,15 @@ static class Program
 	static void Preset(Req r, string userKey, string dataKey)
 	{
 		if (r.Data["select_preset"] != null && User(r)["preset"] is JsonArray list && Id(r.Data["select_preset"]) < list.Count) list[(int)Id(r.Data["select_preset"])][userKey] = Copy(r.Data[dataKey]);
+	}
+
+	// The preview of a custom action (custom_category, custom_execute_type as GameEnum numbers them): the rows it names, no change (no rules), success 0.
+	static JsonObject PreComposition(Req r)
+	{
+		string[] category = { "", "weapon", "bike", "materia" }, type = { "", "create", "strengthen", "decomposition", "over_limit", "evolve", "mako_composition" };
+		long c = Id(r.Data["custom_category"]), t = Id(r.Data["custom_execute_type"]);
+		string key = t == 6 ? "mako_composition_value" : (c < category.Length ? category[c] : "") + "_" + (t < type.Length ? type[t] : "") + "_value";
+		return With(With(Touched(r), key, new JsonObject()), "success", 0);
 	}
 
 	// A fresh id for handing the account on; the user keeps the last one given.
