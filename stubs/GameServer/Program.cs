@@ -61,7 +61,7 @@ static class Program
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
 		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
 		{ "sell_material", SellMaterial },
-		{ "request_friend", r => { Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); return Result(r); } },
+		{ "request_friend", r => { JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
 		{ "reject_friend", r => Delete(r, "user_friend", r.Data["friend_id"]) },
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
@@ -454,6 +454,18 @@ static class Program
 		fields["user_id"] = user["user_id"]?.ToString();
 		if (table != "other_user") fields["icon"] = new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" };
 		return Blank(table, fields);
+	}
+
+	// The request's other half: the requested user's row (same id, received), seen at its next sync.
+	static void Received(JsonObject sent, JsonNode userId, JsonObject row)
+	{
+		var target = (JsonObject)Users.Select(p => p.Value).FirstOrDefault(u => u["user"]["user_id"]?.ToString() == userId?.ToString());
+		if (target == null) return;
+		var tables = (JsonObject)target["tables"];
+		if (!(tables["user_friend_request"] is JsonArray)) tables["user_friend_request"] = new JsonArray();
+		row["id"] = Id(sent["id"]);
+		row["is_receive"] = true;
+		((JsonArray)tables["user_friend_request"]).Add(row);
 	}
 
 	static long NextId() { long id = Id(state["next_id"]) + 1; state["next_id"] = id; return id; }

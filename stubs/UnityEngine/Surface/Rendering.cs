@@ -58,6 +58,7 @@ namespace UnityEngine
             foreach (KeyValuePair<string, object> kv in source.m_props) m_props[kv.Key] = kv.Value;
         }
         public Material(string contents) { name = contents; }
+        Material() { SetTexture("_MainTex", new Texture2D(2, 2)); } // the loader's placeholder for a material with art: its texture blank
 
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
