@@ -69,4 +69,29 @@ static class Game
 		}
 		return done();
 	}
+
+	// The program's start, as the player runs it, to the title.
+	public static string Boot(string serverUrl, string dataPath = null)
+	{
+		Reset(serverUrl, dataPath);
+		string scene = null;
+		EngineHost.SceneChanged = name => scene = name;
+		EngineHost.LoadScene("00Entry");
+		Assert.True(StepUntil(() => scene == "CCS_Title", 3000));
+		StepUntil(() => false, 60);
+		return scene;
+	}
+
+	// The title, for a new user who skips the tutorial, through to the main menu's home.
+	public static void ToMainMenu()
+	{
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		Assert.True(Game.StepUntil(() => message.text == "Message_Title_ConfirmTutorialSkip"));
+		UniqueComponent<MessageBox>.Instance.onClick_No();
+		Game.StepUntil(() => false, 5);
+		UniqueComponent<MessageBox>.Instance.onClick_Yes();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
+		Assert.True(Game.StepUntil(() => MenuController.Instance.CurrentMenuName == MenuController.Menu_Home, 600));
+	}
 }

@@ -7,16 +7,7 @@ public class StartTests : IClassFixture<GameServer>
 	readonly GameServer server;
 	public StartTests(GameServer server) { this.server = server; }
 
-	string Boot(string dataPath = null)
-	{
-		Game.Reset(server.Url, dataPath);
-		string scene = null;
-		EngineHost.SceneChanged = name => scene = name;
-		EngineHost.LoadScene("00Entry");
-		Assert.True(Game.StepUntil(() => scene == "CCS_Title", 3000));
-		Game.StepUntil(() => false, 60);
-		return scene;
-	}
+	string Boot(string dataPath = null) { return Game.Boot(server.Url, dataPath); }
 
 	[Fact]
 	public void TheStartReachesTheTitle()
@@ -48,24 +39,11 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.Equal("00Entry", scene);
 	}
 
-	// The title, for a new user who skips the tutorial, through to the main menu's home.
-	void ToMainMenu()
-	{
-		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
-		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
-		Assert.True(Game.StepUntil(() => message.text == "Message_Title_ConfirmTutorialSkip"));
-		UniqueComponent<MessageBox>.Instance.onClick_No();
-		Game.StepUntil(() => false, 5);
-		UniqueComponent<MessageBox>.Instance.onClick_Yes();
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
-		Assert.True(Game.StepUntil(() => MenuController.Instance.CurrentMenuName == MenuController.Menu_Home, 600));
-	}
-
 	[Fact]
 	public void ANewUserWhoSkipsTheTutorialReachesHomeAndMovesBetweenMenus()
 	{
 		Boot();
-		ToMainMenu();
+		Game.ToMainMenu();
 		GameObject.Find("Menu_Home").SendMessage("onClick_InformationList");
 		Assert.True(Game.StepUntil(() => MenuController.Instance.CurrentMenuName == "Menu_Home_InformationList", 600));
 		Assert.Equal(new[] { MenuController.Menu_Home }, MenuController.Instance.MenuStack);
@@ -79,7 +57,7 @@ public class StartTests : IClassFixture<GameServer>
 	{
 		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
 		Boot(data);
-		ToMainMenu();
+		Game.ToMainMenu();
 		int created = System.Linq.Enumerable.Count(server.Log, l => l.Contains("/create_character"));
 
 		Boot(data);

@@ -203,7 +203,7 @@ namespace Rebirth1.Model
             return (int)MaxMateriaSlotNum;
         }
 
-        public UnlockWeapon(Dictionary<string, object> param)
+        public UnlockWeapon(Dictionary<string, object> param) : this()
         {
             deserialize(toRecord(param));
         }
