@@ -28,6 +28,29 @@ public class MenuTests : IClassFixture<GameServer>
 	}
 }
 
+public class RefusedTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public RefusedTests(GameServer server) { this.server = server; }
+
+	[Fact]
+	public void ARequestTheServerRefusesShowsTheCommonError()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		gv.Instance.SessionId = "stale";
+		GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Others");
+		Game.StepUntil(() => false, 100);
+		GameObject.Find("Menu_Others").SendMessage("onClick_UserSetting");
+		Game.StepUntil(() => false, 100);
+		GameObject.Find("Menu_Others_UserSetting").SendMessage("onClick_ChangeName");
+		Game.StepUntil(() => false, 100);
+		GameObject.Find("Menu_Others_ChangeName").SendMessage("onClick_Decide");
+		Game.StepUntil(() => false, 200);
+		Assert.Equal("Error_Session_Time_Out", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+	}
+}
+
 public class FriendTests : IClassFixture<GameServer>
 {
 	readonly GameServer server;

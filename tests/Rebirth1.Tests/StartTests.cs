@@ -65,4 +65,30 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
 		Assert.Equal(created, System.Linq.Enumerable.Count(server.Log, l => l.Contains("/create_character")));
 	}
+
+	[Fact]
+	public void ANameOfSpacesIsRefusedBeforeAnyRequest()
+	{
+		Boot();
+		var title = GameObject.Find("UI_Title");
+		title.transform.Find("nameValue").GetComponent<UIInput>().value = "   ";
+		int sent = server.Log.Count;
+		title.SendMessage("onClick_NameEntryDecide");
+		Game.StepUntil(() => false, 30);
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		Assert.Equal("Error_Input_String_Empty", message.text);
+		Assert.DoesNotContain(System.Linq.Enumerable.Skip(server.Log, sent), l => l.Contains("/create_character"));
+	}
+
+	[Fact]
+	public void ALoginThatCantReachTheServerShowsTheNetworkError()
+	{
+		var own = new GameServer();
+		Game.Boot(own.Url);
+		own.Dispose();
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		Assert.True(Game.StepUntil(() => message.text == "Error_Network_Connection_Failed", 600));
+		Assert.Equal("CCS_Title", Application.loadedLevelName);
+	}
 }
