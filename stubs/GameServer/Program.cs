@@ -56,8 +56,8 @@ static class Program
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
 		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
 		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", "weapon_id", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
-		{ "decompose_bike", r => Delete(r, "user_bike", r.Data["user_bike_id"]) },
-		{ "decompose_weapon", r => Delete(r, "user_weapon", r.Data["user_weapon_id"]) },
+		{ "decompose_bike", r => With(Delete(r, "user_bike", r.Data["user_bike_id"]), "user_item", new JsonArray()) }, // the materials gained: none (no rules)
+		{ "decompose_weapon", r => With(Delete(r, "user_weapon", r.Data["user_weapon_id"]), "user_item", new JsonArray()) },
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
 		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
 		{ "sell_material", SellMaterial },
