@@ -14,6 +14,17 @@ public class MenuTests : IClassFixture<GameServer>
 	}
 
 	[Fact]
+	public void HomeShowsTheUsersNameAndGems()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Transform status = GameObject.Find("UI_TopPlayerStatus").transform;
+		Assert.False(string.IsNullOrEmpty(gv.Instance.My.Name));
+		Assert.Equal(gv.Instance.My.Name, status.Find("name").GetComponent<UILabel>().text);
+		Assert.Equal("0", status.Find("gemValue").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
 	public void ANewNameIsSentAndShown()
 	{
 		Game.Boot(server.Url);
