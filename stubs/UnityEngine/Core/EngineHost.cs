@@ -44,6 +44,9 @@ namespace UnityEngine
         {
             Engine.EndSceneObjects();
             int index = s_scenes.FindIndex(s => s.Key == name);
+            // scene names match without regard to case ("00entry" in older screens is "00Entry")
+            if (index < 0) index = s_scenes.FindIndex(s => string.Equals(s.Key, name, StringComparison.OrdinalIgnoreCase));
+            if (index >= 0) name = s_scenes[index].Key;
             Application.s_levelName = name;
             Application.s_level = index;
             Time.s_levelStart = Time.time;
