@@ -80,7 +80,7 @@ static class Program
 		{ "recovery_supporter", r => { JsonNode s = Named(r, "user_supporter", r.Data["user_supporter_id"]); return With(Touched(r), "supporter", s); } },
 		{ "over_limit_weapon", r => { JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
 		{ "over_limit_bike", r => { JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
-		{ "start_mission", r => With(Touched(r), "clear_condition", new JsonArray()) },
+		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
 		{ "add_raid_reward", EndMission },
 		{ "send_rescue", r => With(With(With(Touched(r), "send_rescue_title", ""), "send_rescue_message", ""), "send_rescue", new JsonArray()) },
@@ -180,7 +180,7 @@ static class Program
 		bool isNew = Users[uuid] == null;
 		if (isNew) {
 			long id = NextId();
-			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["user_state"] = 1 }, ["tables"] = new JsonObject(), ["created"] = Now() };
+			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) }, ["tables"] = new JsonObject(), ["created"] = Now() };
 		}
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = (uuid, DateTime.Now);
@@ -332,6 +332,23 @@ static class Program
 	static JsonObject With(JsonObject result, string key, JsonNode value) { result[key] = value; return result; }
 
 	static JsonObject User(Req r) { return (JsonObject)r.Rec["user"]; }
+
+	// start_mission: the mission row's clear_condition, the limit breaks of the user's first weapon row (else the first, "0101"; gv.LimitBreak reads the name as a number
+	// whose last four digits are the name key, so a leading 1 keeps the key's zeros),
+	// and damage_coefficient in percent equal to the client's own defaults in cBattleParam.setupDamageCoefficient (1.0, 2.0, 0.5, 0.0, -0.5, 1.0, 1.0, 1.25, 1.5, 0.3, 1.1, 1.05, 0.85, 1.3).
+	static JsonObject StartMission(Req r)
+	{
+		JsonObject mission = r.Data["mission_id"] == null ? null : Find(r, "mission", r.Data["mission_id"]);
+		JsonObject weapon = Rows(r, "user_weapon").OfType<JsonObject>().FirstOrDefault();
+		JsonObject limitBreak = new JsonObject {
+			["limit_break_normal"] = new JsonObject { ["name"] = Id("1" + (weapon?["limit_break_name"]?.ToString() ?? "0101")), ["limit_break_level_1"] = Id(weapon?["limit_break_level_1"]) },
+			["limit_break_boss"] = new JsonObject { ["name"] = Id("1" + (weapon?["limit_break_boss_name"]?.ToString() ?? "0101")), ["limit_break_level_1"] = Id(weapon?["limit_break_boss_level_1"]) } };
+		JsonObject damage = new JsonObject();
+		string[] keys = { "element_normal", "element_weak", "element_resist", "element_invalid", "element_absorb", "anti_enemy_category_element_magnification", "speed_bonus_low", "speed_bonus_medium", "speed_bonus_high", "wall_attack", "quick_time_event_perfect", "quick_time_event_good", "quick_time_event_guard", "attack_count_bonus" };
+		string[] percents = { "100", "200", "50", "0", "-50", "100", "100", "125", "150", "30", "110", "105", "85", "130" };
+		for (int i = 0; i < keys.Length; i++) damage[keys[i]] = percents[i];
+		return With(With(With(Touched(r), "clear_condition", Copy(mission?["clear_condition"]) ?? new JsonArray()), "limit_break", limitBreak), "damage_coefficient", damage);
+	}
 
 	static JsonObject Set(Req r, params string[] keys)
 	{

@@ -205,7 +205,8 @@ namespace UnityEngine
             return i;
         }
 
-        public Object mainAsset { get { return m_entries.Count == 0 ? null : Load(m_entries[0].Key); } }
+        // an empty bundle (art the server lacks) has a blank main object
+        public Object mainAsset { get { return m_entries.Count == 0 ? Engine.CreateAssetObject(name) : Load(m_entries[0].Key); } }
         public bool Contains(string name) { return Find(name) >= 0; }
         public Object LoadAsset(string name) { return Load(name); }
         public Object LoadAsset(string name, Type type) { return Load(name, type); }

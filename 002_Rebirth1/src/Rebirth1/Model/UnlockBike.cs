@@ -91,7 +91,7 @@ namespace Rebirth1.Model
       return total;
     }
 
-    public UnlockBike(Dictionary<string, object> param)
+    public UnlockBike(Dictionary<string, object> param) : this()
     {
       deserialize(toRecord(param));
     }

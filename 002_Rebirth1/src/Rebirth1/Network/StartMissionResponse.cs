@@ -142,6 +142,11 @@
                   UniqueComponent<gv>.Instance.LimitBreakBoss = new gv.LimitBreak(dic2["limit_break_boss"] as Dictionary<string, object>);
               }
 
+              if (response.ContainsKey("damage_coefficient"))
+              {
+                  UniqueComponent<gv>.Instance.DamageCoefficientData = new gv.DamageCoefficient(response["damage_coefficient"] as Dictionary<string, object>);
+              }
+
               // RareDrops, RarePops and RaidAnnounces always start as new lists, so readers get an
               // empty list rather than null when the key is absent.
               this.RareDrops = new List<StartMissionResponse.RareDrop>();
