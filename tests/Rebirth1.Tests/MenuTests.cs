@@ -106,3 +106,29 @@ public class FriendTests : IClassFixture<GameServer>
 		Assert.Contains(server.Log, l => l.Contains("/accept_friend") && l.EndsWith("-> 0"));
 	}
 }
+
+public class CustomTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public CustomTests(GameServer server) { this.server = server; }
+
+	static void Tap(string obj, string handler, int frames = 150)
+	{
+		GameObject.Find(obj).SendMessage(handler);
+		Game.StepUntil(() => false, frames);
+	}
+
+	[Fact]
+	public void AnotherWeaponIsEquippedAndConfirmed()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+		Tap("TutorialMessageBox", "onClick_Window");
+		Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+		Tap("UI_WeaponItem_2", "onClick_WeaponItem");
+		Tap("Menu_Custom_Weapon_Selected", "onClick_StatusComparisonChange");
+		Assert.Contains(server.Log, l => l.Contains("/change_equip_weapon") && l.EndsWith("-> 0"));
+		Assert.Equal("Message_Menu_Custom_Weapon_Selected_ChangeWeapon_Result", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+	}
+}
