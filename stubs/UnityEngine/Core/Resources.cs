@@ -81,6 +81,8 @@ namespace UnityEngine
                 if ((type == typeof(Object) || type == typeof(TextAsset)) && (f = FindFile(path, "text")) != null)
                     o = new TextAsset { m_bytes = File.ReadAllBytes(f), name = Path.GetFileNameWithoutExtension(f) };
                 else if (typeof(ScriptableObject).IsAssignableFrom(type) && (f = FindFile(path, ".asset")) != null) o = LoadAsset(File.ReadAllLines(f), f);
+                // a missing data file (named with a text extension) is no art: null, as the engine gives
+                else if (Array.IndexOf(TextExt, Path.GetExtension(path).ToLowerInvariant()) >= 0) return null;
                 else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;
