@@ -166,6 +166,8 @@ namespace UnityEngine
                 GameObject child = new GameObject(name, go.m_asset);
                 child.transform.AttachRaw(go.transform);
                 if (t == typeof(GameObject)) return child;
+                // a game script's placeholder waits inactive: it holds the field's values but runs no Awake, Start or Update of its own
+                if (typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(MonoBehaviour).Assembly && t.Assembly.GetName().Name != "NGUI") child.m_activeSelf = false;
                 return Engine.AddComponent(child, t, depth + 1);
             }
             if (typeof(Object).IsAssignableFrom(t)) return t.IsAbstract ? null : Resources.Blank(t, name);
