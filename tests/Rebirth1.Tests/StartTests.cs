@@ -91,4 +91,17 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => message.text == "Error_Network_Connection_Failed", 600));
 		Assert.Equal("CCS_Title", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void ANewUserWhoKeepsTheTutorialStartsThePrologueMission()
+	{
+		Boot();
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		Assert.True(Game.StepUntil(() => message.text == "Message_Title_ConfirmTutorialSkip"));
+		UniqueComponent<MessageBox>.Instance.onClick_Yes();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+		Assert.NotNull(GameObject.Find("MapRoot").GetComponent<cMakeMap>());
+	}
 }
