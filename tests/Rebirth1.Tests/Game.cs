@@ -46,6 +46,8 @@ static class Game
 	public static void Reset(string serverUrl, string dataPath = null)
 	{
 		EngineHost.Reset();
+		// a new run of the program starts with no scene change under way (a test may end in the middle of one)
+		typeof(Rebirth1.Sys.cSceneManager).GetField("s_inst", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
