@@ -1,6 +1,6 @@
 // The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
 // Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
-// Standard input, run between frames: send <object> <method> [arg] | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
+// Standard input, run between frames: send <object> <method> [arg] | tap | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -21,10 +21,10 @@ public static class Program
 		{ "CCS_MainMenu", new[] { "MenuController: tag=MenuParent", "UI_Tutorial", "GlobalFilter",
 			"GlobalMenuController: {\"button\":[\"Button_Home\",\"Button_Roulette\",\"Button_Custom\",\"Button_Mission\",\"Button_Talk\",\"Button_Shop\",\"Button_Friend\",\"Button_Others\"],\"buttonSprite\":[\"Sprite_Home\",\"Sprite_Roulette\",\"Sprite_Custom\",\"Sprite_Mission\",\"Sprite_Talk\",\"Sprite_Shop\",\"Sprite_Friend\",\"Sprite_Others\"],\"defaultSpriteName\":[\"menu_Home\",\"menu_Roulette\",\"menu_Custom\",\"menu_Mission\",\"menu_Talk\",\"menu_Shop\",\"menu_Friend\",\"menu_Others\"],\"currentSpriteName\":[\"menu_Home_on\",\"menu_Roulette_on\",\"menu_Custom_on\",\"menu_Mission_on\",\"menu_Talk_on\",\"menu_Shop_on\",\"menu_Friend_on\",\"menu_Others_on\"],\"specialSpriteName\":[\"menu_Home_special\",\"menu_Roulette_special\",\"menu_Custom_special\",\"menu_Mission_special\",\"menu_Talk_special\",\"menu_Shop_special\",\"menu_Friend_special\",\"menu_Others_special\"]}",
 			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox", "mbCommonModel2: prefab=Prefabs/Scene/mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu" } }, // MenuController's object is the menus' parent; the global menu's 8 buttons and their sprite names
-		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform", "Collision2D/UnityEngine.Transform" } }, // cMakeMap finds the chase camera on its own object; the Dummy rail (clips, camera marks) and the 2D collision root by name
+		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "MapRoot/SE/cChaseAudioClip: m_AudioClip=[\"se_get_energy\",\"se_bike_boost\",\"se_fever_gear_get\",\"se_sword_swish01\",\"se_sword_swish02\",\"se_wall_atk_loop\",\"se_tunnel_loop\",\"se_barricade_break\",\"se_super_wallatk_loop\",\"se_dodge_sign\",\"se_nice_dodge\",\"se_into_limit_break\",\"se_sys_info\",\"se_sys_rare_pop\",\"se_sys_rare_drop\",\"se_sys_rare_store\",\"se_sys_debuff_icon\",\"se_sys_debuff_damage\",\"se_sys_debuff_damage_e\"]", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform", "Collision2D/UnityEngine.Transform" } }, // cMakeMap finds its SE clips (one per eACID) under its object and the chase camera on its own object; the Dummy rail (clips, camera marks) and the 2D collision root by name
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
-			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource" } }, // + the objects the scene held, by name ("object/class")
+			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource", "ResultReward/Rebirth1.Duel.mbMissionResult" } }, // + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
 		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
 		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager: m_ChargeMode=true" } }, // the scene's copy had m_ChargeMode set
 		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
@@ -106,6 +106,7 @@ public static class Program
 				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
+			case "tap": EngineHost.Tap(); break; // a tap on the screen, where no button takes it
 			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label)
 				var field = w.Length > 3 ? GameObject.Find(w[1])?.transform.Find(w[2]) : null;
 				if (field == null) { Console.WriteLine("[player] no field " + (w.Length > 2 ? w[1] + "/" + w[2] : "")); break; }

@@ -51,7 +51,7 @@ static class Program
 		{ "change_equip_weapon", r => { Preset(r, "equip_weapon_id", "user_weapon_id"); return With(SetAs(r, "equip_weapon_id", "user_weapon_id"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])); } },
 		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
 		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
-		{ "change_favorite_friend", r => Toggle(r, "user_friend", "user_friend_id", "is_favorite") },
+		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id", "is_protected") },
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
 		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
@@ -63,7 +63,7 @@ static class Program
 		{ "sell_material", SellMaterial },
 		{ "request_friend", r => { JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
-		{ "reject_friend", r => Delete(r, "user_friend", r.Data["friend_id"]) },
+		{ "reject_friend", r => Delete(r, "user_friend", new JsonArray(Rows(r, "user_friend").OfType<JsonObject>().Where(x => Id(x["user_id"]) == Id(r.Data["friend_id"])).Select(x => Copy(x["id"])).ToArray())) }, // friend_id is the friend's user id
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
 		{ "request_cancel_friend", r => Delete(r, "user_friend_request", r.Data["cancel_request_id"]) },
 		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(u => (JsonNode)Other(u["user_id"], "other_user")).ToArray()) } },

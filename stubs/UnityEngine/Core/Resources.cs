@@ -146,7 +146,7 @@ namespace UnityEngine
             object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             foreach (System.Text.Json.JsonProperty p in e.EnumerateObject())
             {
-                var f = t.GetField(p.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                var f = t.GetField(p.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? t.GetField("<" + p.Name + ">k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);	// or a property's (Mesh.vertices)
                 if (f != null) f.SetValue(o, FromJson(p.Value, f.FieldType));
             }
             return o;
