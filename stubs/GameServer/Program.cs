@@ -42,7 +42,7 @@ static class Program
 		{ "create_character", CreateCharacter },
 		{ "update_tutorial_progress", r => { User(r)["user_state"] = 3; return Set(r, "tutorial_type"); } },
 		{ "change_name", r => Set(r, "name") },
-		{ "change_nationality", r => SetAs(r, "nationality", "nationality_id") },
+		{ "change_nationality", r => { User(r)["nationality"] = Copy(Rows(r, "nationality").OfType<JsonObject>().FirstOrDefault(x => Id(x["nationality_id"]) == Id(r.Data["nationality_id"]))?["name"]) ?? Copy(r.Data["nationality_id"]); return Result(r); } }, // the client matches the user's nationality to a row's name
 		{ "change_introduction", r => Set(r, "introduction") },
 		{ "change_equip_preset", r => { JsonNode p = (User(r)["preset"] as JsonArray)?[(int)Id(r.Data["preset_num"])]; if (p != null) { User(r)["equip_weapon_id"] = Copy(p["equip_weapon_id"]); User(r)["equip_bike_id"] = Copy(p["equip_bike_id"]); } return SetAs(r, "set_preset_num", "preset_num"); } },
 		{ "set_birthday", r => Set(r, "year", "month") },

@@ -25,7 +25,7 @@ public class MenuTests : IClassFixture<GameServer>
 	}
 
 	[Fact]
-	public void ANewNameIsSentAndShown()
+	public void ANewNameIsSentAndShownAndANameOfSpacesIsRefused()
 	{
 		Game.Boot(server.Url);
 		Game.ToMainMenu();
@@ -36,6 +36,13 @@ public class MenuTests : IClassFixture<GameServer>
 		Tap("Menu_Others_ChangeName", "onClick_Decide", 200);
 		Assert.Contains(server.Log, l => l.Contains("/change_name") && l.EndsWith("-> 0"));
 		Assert.Equal("Barret", GameObject.Find("Menu_Others_UserSetting").transform.Find("userName").GetComponent<UILabel>().text);
+
+		int sent = server.Log.Count;
+		Tap("Menu_Others_UserSetting", "onClick_ChangeName");
+		GameObject.Find("Menu_Others_ChangeName").transform.Find("name").GetComponent<UIInput>().value = "\u3000 ";
+		Tap("Menu_Others_ChangeName", "onClick_Decide");
+		Assert.Equal("Error_Input_String_Empty", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+		Assert.DoesNotContain(System.Linq.Enumerable.Skip(server.Log, sent), l => l.Contains("/change_name"));
 	}
 }
 
