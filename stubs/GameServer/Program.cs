@@ -207,7 +207,9 @@ static class Program
 		User(r)["set_preset_num"] = 0;
 		if (!skip) {
 			User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
-			var mission = new JsonObject { ["id"] = PrologueMissionId, ["description"] = "", ["event_mission_id"] = 0 };
+			// the prologue is the plain local mission (cMissionTable.4.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss)
+			var mission = new JsonObject { ["id"] = PrologueMissionId, ["description"] = "", ["event_mission_id"] = 0,
+				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = PrologueMissionId.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }) };
 			foreach (string tier in new[] { "first_rank_reward_creatable", "clear_reward_creatable", "item_bonus_creatable", "first_rank_reward_recommend", "item_bonus_recommend" }) {
 				mission[tier + "_name"] = 0;
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
