@@ -285,12 +285,14 @@ static class Program
 		return result;
 	}
 
-	// The purchase of the user's shop row the request names, nothing counted.
+	// The purchase of the user's shop row the request names: the row's gems (count + extra_count) are added to the user's crystal.
 	static JsonObject FinishBridge(Req r)
 	{
 		JsonObject shop = Find(r, "shop", r.Data["shop_id"]) ?? new JsonObject();
-		JsonObject result = With(With(Touched(r), "count", 0), "price", Id(shop["price"]));
-		result["product_id"] = shop["product_id"]?.ToString() ?? "";
+		long gems = Id(shop["count"]) + Id(shop["extra_count"]);
+		User(r)["crystal"] = Id(User(r)["crystal"]) + gems;
+		JsonObject result = With(With(Touched(r), "count", gems), "price", Id(shop["price"]));
+		result["product_id"] = (shop["product_key"] ?? shop["product_id"])?.ToString() ?? "";
 		result["name"] = shop["name"]?.ToString() ?? "";
 		foreach (string key in new[] { "is_first_charge", "is_created_gem", "is_gem", "is_used" }) result[key] = false;
 		return result;

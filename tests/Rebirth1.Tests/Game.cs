@@ -16,13 +16,16 @@ public sealed class GameServer : IDisposable
 	public readonly System.Collections.Concurrent.ConcurrentQueue<string> Log = new System.Collections.Concurrent.ConcurrentQueue<string>();
 	readonly Process process;
 
-	public GameServer()
+	public GameServer() : this(null) { }
+
+	// state: the file the stand-in reads its users from and writes them back to (--state)
+	internal GameServer(string state)
 	{
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		process = Process.Start(new ProcessStartInfo("dotnet", "GameServer.dll --port " + port) {
+		process = Process.Start(new ProcessStartInfo("dotnet", "GameServer.dll --port " + port + (state == null ? "" : " --state \"" + state + "\"")) {
 			WorkingDirectory = AppContext.BaseDirectory, RedirectStandardOutput = true, UseShellExecute = false });
 		process.OutputDataReceived += (s, e) => { if (e.Data != null) Log.Enqueue(e.Data); };
 		process.BeginOutputReadLine();
