@@ -1,6 +1,6 @@
 // The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
 // Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
-// Standard input, run between frames: send <object> <method> [arg] | tap | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
+// Standard input, run between frames: send <object> <method> [arg] | tap | key <KeyCode> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -107,6 +107,7 @@ public static class Program
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
 			case "tap": EngineHost.Tap(); break; // a tap on the screen, where no button takes it
+			case "key": if (w.Length > 1) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break; // a key pressed for a frame
 			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label)
 				var field = w.Length > 3 ? GameObject.Find(w[1])?.transform.Find(w[2]) : null;
 				if (field == null) { Console.WriteLine("[player] no field " + (w.Length > 2 ? w[1] + "/" + w[2] : "")); break; }

@@ -74,6 +74,8 @@ namespace UnityEngine
         public static void Step() { Engine.Frame(); }
         // a tap on the screen: the mouse button goes up during the next frame
         public static void Tap() { Input.s_tapFrame = Time.frameCount; }
+        // a key pressed and let go during the next frame
+        public static void Key(KeyCode key) { Input.s_key = key; Input.s_keyFrame = Time.frameCount; }
 
         // the scene's root objects, active or not (for the host's object lookups and dumps)
         public static GameObject[] Roots() { return Array.FindAll(Engine.SceneObjects(), g => g.transform.parent == null); }

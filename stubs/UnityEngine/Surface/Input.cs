@@ -33,9 +33,10 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        internal static KeyCode s_key; internal static int s_keyFrame = -1; // the key a host's press (EngineHost.Key) puts down and lifts during one frame
+        public static bool GetKeyDown(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetButtonDown(string name) { return false; }
         public static float GetAxis(string name) { return 0f; }
