@@ -38,7 +38,7 @@ public sealed class GameServer : IDisposable
 
 	public void Dispose()
 	{
-		if (!process.HasExited) process.Kill();
+		if (!process.HasExited) { process.Kill(); process.WaitForExit(); }
 		process.Dispose();
 	}
 }
