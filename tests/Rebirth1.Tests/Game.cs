@@ -49,8 +49,9 @@ static class Game
 	public static void Reset(string serverUrl, string dataPath = null)
 	{
 		EngineHost.Reset();
-		// a new run of the program starts with no scene change under way (a test may end in the middle of one)
-		typeof(Rebirth1.Sys.cSceneManager).GetField("s_inst", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// a new run of the program: the game's statics start over as in a new process (a test may end with work under way)
+		foreach (Type t in typeof(GameConfig).Assembly.GetTypes())
+			if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 		EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
@@ -71,6 +72,7 @@ static class Game
 		for (int i = 0; i < frames; i++) {
 			if (done()) return true;
 			EngineHost.Step();
+			System.Threading.Thread.Sleep(1); // frames take real time, as in the player (some waits in the game are on the real clock)
 		}
 		return done();
 	}
@@ -82,7 +84,7 @@ static class Game
 		string scene = null;
 		EngineHost.SceneChanged = name => scene = name;
 		EngineHost.LoadScene("00Entry");
-		Assert.True(StepUntil(() => scene == "CCS_Title", 3000));
+		Assert.True(StepUntil(() => scene == "CCS_Title", 3000), "boot stopped in " + scene + "; " + UniqueComponent<MessageBox>.Instance?.transform.Find("message")?.GetComponent<UILabel>()?.text);
 		StepUntil(() => false, 60);
 		return scene;
 	}

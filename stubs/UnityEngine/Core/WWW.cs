@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public sealed class WWW : IDisposable, IEngineWait
     {
-        static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(60), DefaultRequestHeaders = { ConnectionClose = true } }; // no pooled connection outlives a server that went away
         static readonly List<WWW> s_pending = new List<WWW>();
         Task m_task;
         byte[] m_bytes = new byte[0];
