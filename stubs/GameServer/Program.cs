@@ -117,9 +117,12 @@ static class Program
 		listener.Start();
 		Console.WriteLine("[server] listening on http://127.0.0.1:" + port + "/");
 		while (true) {
-			HttpListenerContext ctx = listener.GetContext();
-			try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[server] " + e); }
-			ctx.Response.Close();
+			// a connection that closes without a request (a port probe) or a client gone mid-reply ends only that exchange
+			try {
+				HttpListenerContext ctx = listener.GetContext();
+				try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[server] " + e); }
+				ctx.Response.Close();
+			} catch (Exception e) { Console.WriteLine("[server] " + e.Message); }
 		}
 	}
 
