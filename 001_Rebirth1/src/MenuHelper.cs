@@ -60,6 +60,29 @@ public static class MenuHelper
 		return LoginBonusShowedDate == now.Date.ToString();
 	}
 
+	/// <summary>
+	/// An event detail screen's banner (the campaign asset, or none) and detail text, with the
+	/// collider sized to the text (880 wide) so the scroll view can drag it.
+	/// </summary>
+	public static void setEventDetail(UISprite banner, UILabel detail, BoxCollider detailCollider, EventInfo eventInfo)
+	{
+		if (!string.IsNullOrEmpty(eventInfo.CampaignAssetName)) {
+			AssetBundleHelper.Instance.loadSprite(banner.gameObject, eventInfo.CampaignAssetName);
+		} else {
+			banner.spriteName = string.Empty;
+		}
+		detail.text = Localization.Get(eventInfo.Description.ToString());
+		detail.MakePixelPerfect();
+		var detailSize = detail.localSize;
+		var size = detailCollider.size;
+		var center = detailCollider.center;
+		size.x = 880;
+		size.y = detailSize.y;
+		center.y = detailSize.y * 0.5f;
+		detailCollider.size = size;
+		detailCollider.center = center;
+	}
+
 	public static void changeSceneTitle()
 	{
 		NowLoading.Instance.hide();

@@ -145,26 +145,7 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
     //***********************************************************
     private void setData(EventInfo eventInfo)
     {
-        // Banner from the campaign asset when there is one; the detail text below it, with the
-        // collider sized to the text (880 wide) so the scroll view can drag it.
-        if (!string.IsNullOrEmpty(eventInfo.CampaignAssetName))
-        {
-            AssetBundleHelper.Instance.loadSprite(banner.gameObject, eventInfo.CampaignAssetName);
-        }
-        else
-        {
-            banner.spriteName = string.Empty;
-        }
-        detail.text = Localization.Get(eventInfo.Description.ToString());
-        detail.MakePixelPerfect();
-        var detailSize = detail.localSize;
-        var size = detailCollider.size;
-        var center = detailCollider.center;
-        size.x = 880;
-        size.y = detailSize.y;
-        center.y = detailSize.y * 0.5f;
-        detailCollider.size = size;
-        detailCollider.center = center;
+        MenuHelper.setEventDetail(banner, detail, detailCollider, eventInfo);
 
         UI_EventItem.create(gameObject, eventItemParent, eventInfo, true);
         RewardButton.SetActive(eventInfo.IsReward);
