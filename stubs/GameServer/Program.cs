@@ -194,7 +194,17 @@ static class Program
 		result["fever_info"] = Fever(r);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
+		LoginBonus(r, result);
 		return result;
+	}
+
+	// The daily login bonus: the state file may hold its schedule (state "login_bonus": one list of rewards a day); a user's first login of a day moves on a day, after the last back to the first.
+	static void LoginBonus(Req r, JsonObject result)
+	{
+		if (!(state["login_bonus"] is JsonArray days) || days.Count == 0 || (string)r.Rec["bonus_date"] == DateTime.Now.ToString("yyyy-MM-dd")) return;
+		r.Rec["bonus_date"] = DateTime.Now.ToString("yyyy-MM-dd");
+		r.Rec["bonus_day"] = Id(r.Rec["bonus_day"]) % days.Count + 1;
+		result["login_bonus"] = new JsonObject { ["day_count"] = Id(r.Rec["bonus_day"]), ["bonus_list"] = Copy(days) };
 	}
 
 	// A new character; one keeping the tutorial starts it forced, from its start, on the prologue: the mission the client counts as id 1 (cBattleParam.IsPrologueMission).

@@ -45,14 +45,18 @@ public sealed class GameServer : IDisposable
 
 static class Game
 {
+	static string lastMade; // the data folder the last run made for itself, removed at the next
+
 	// A fresh engine, data folder and server setting; the scene table is the player's.
 	public static void Reset(string serverUrl, string dataPath = null)
 	{
 		EngineHost.Reset();
+		if (lastMade != null && Directory.Exists(lastMade)) Directory.Delete(lastMade, true);
+		lastMade = dataPath == null ? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")) : null;
 		// a new run of the program: the game's statics start over as in a new process (a test may end with work under way)
 		foreach (Type t in typeof(GameConfig).Assembly.GetTypes())
 			if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-		EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = dataPath ?? lastMade;
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
 		EngineHost.HostOverride = serverUrl;

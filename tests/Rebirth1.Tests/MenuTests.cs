@@ -46,6 +46,35 @@ public class MenuTests : IClassFixture<GameServer>
 	}
 }
 
+// The daily login bonus: the server's schedule (its state file) and the user's first login of the day open the bonus window over home.
+public class LoginBonusTests
+{
+	[Fact]
+	public void TheFirstLoginOfTheDayShowsTodaysBonusOverHome()
+	{
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
+		var day = new System.Text.Json.Nodes.JsonObject { ["item_type"] = "1", ["item_id"] = "1", ["name"] = "gem", ["rarity"] = "1", ["icon_background"] = "0", ["count"] = "5", ["level"] = "0", ["composition_count"] = "0", ["asset_bundle_name"] = "", ["footer"] = "" };
+		System.IO.File.WriteAllText(data + ".state.json", "{\"next_id\":0,\"users\":{},\"login_bonus\":[[" + day.ToJsonString() + "],[" + day.ToJsonString() + "]]}");
+		using (var server = new GameServer(data + ".state.json")) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Transform bonus = LoginBonus.Instance.transform;
+			Assert.True(bonus.gameObject.activeSelf);
+			Assert.Equal(2, bonus.Find("itemParent").childCount);
+			// day 1 of 2: today's cell has the effect and nothing is marked received yet
+			Assert.True(bonus.Find("itemParent").GetChild(0).Find("getEffect").gameObject.activeSelf);
+			Assert.False(bonus.Find("itemParent").GetChild(1).Find("getEffect").gameObject.activeSelf);
+			Assert.True(Game.StepUntil(() => bonus.Find("bonusList").gameObject.activeSelf, 3000));
+			LoginBonus.Instance.onClick_BonusList();
+			LoginBonus.Instance.onClick_TodayBonusOk();
+			LoginBonus.Instance.onClick_NextBonusOk();
+			Assert.False(bonus.gameObject.activeSelf);
+			Assert.Equal(0, gv.Instance.LoginBonusDayCount);
+			Assert.Equal(MenuController.Menu_Home, MenuController.Instance.CurrentMenuName);
+		}
+	}
+}
+
 public class RefusedTests : IClassFixture<GameServer>
 {
 	readonly GameServer server;
