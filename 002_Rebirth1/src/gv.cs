@@ -128,6 +128,15 @@ public partial class gv : UniqueComponent<gv>
                 Tutorial.IsForce = flag(tutorial, "is_force");
                 Tutorial.ForceProgress = (TutorialForceProgress)num(tutorial, "force_progress");
                 Tutorial.EquipMateriaId = text(tutorial, "equip_materia_id");
+                Tutorial.IsShowMateriaOverLimit = flag(tutorial, "is_show_materia_over_limit");
+                Tutorial.IsShowMissionFailedAdvice = flag(tutorial, "is_show_mission_failed_advice");
+                Tutorial.IsShowWeaponCreate = flag(tutorial, "is_show_weapon_create");
+                Tutorial.IsShowMissionSelect = flag(tutorial, "is_show_mission_select");
+                Tutorial.IsShowCustomTutorial = flag(tutorial, "is_show_custom_tutorial");
+                Tutorial.IsShowCustomWeaponStrengthen = flag(tutorial, "is_show_custom_weapon_strengthen");
+                Tutorial.IsShowCustomEquipMateria = flag(tutorial, "is_show_custom_equip_materia");
+                Tutorial.IsShowCustomBikeStrengthen = flag(tutorial, "is_show_custom_bike_strengthen");
+                Tutorial.IsShowCustomMateriaStrengthen = flag(tutorial, "is_show_custom_materia_strengthen");
             }
         }
         

@@ -14,6 +14,8 @@ static class Program
 {
 	// Codes of the game's Rebirth1.Network.ErrorCode.
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7;
+	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
+	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
 	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
 
@@ -36,11 +38,11 @@ static class Program
 		{ "get_support_page_url", r => new JsonObject { ["support_page_url"] = Copy(state["support_page_url"]) ?? "" } },
 		{ "send_redis", r => new JsonObject() },
 		{ "logging", r => new JsonObject() },
-		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r) } },
+		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r), ["invite_info"] = InviteInfo(r) } },
 		{ "sync_user_data", All },
 		{ "get_mission", All },
 		{ "create_character", CreateCharacter },
-		{ "update_tutorial_progress", r => { User(r)["user_state"] = 3; return Set(r, "tutorial_type"); } },
+		{ "update_tutorial_progress", UpdateTutorialProgress },
 		{ "change_name", r => Set(r, "name") },
 		{ "change_nationality", r => { User(r)["nationality"] = Copy(Rows(r, "nationality").OfType<JsonObject>().FirstOrDefault(x => Id(x["nationality_id"]) == Id(r.Data["nationality_id"]))?["name"]) ?? Copy(r.Data["nationality_id"]); return Result(r); } }, // the client matches the user's nationality to a row's name
 		{ "change_introduction", r => Set(r, "introduction") },
@@ -61,7 +63,7 @@ static class Program
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
 		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
 		{ "sell_material", SellMaterial },
-		{ "request_friend", r => { JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
+		{ "request_friend", r => { Requestable(r, r.Data["request_user_id"]); JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
 		{ "reject_friend", r => Delete(r, "user_friend", new JsonArray(Rows(r, "user_friend").OfType<JsonObject>().Where(x => Id(x["user_id"]) == Id(r.Data["friend_id"])).Select(x => Copy(x["id"])).ToArray())) }, // friend_id is the friend's user id
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
@@ -91,6 +93,7 @@ static class Program
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
+		{ "input_invite_code", InputInviteCode },
 	};
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
@@ -98,7 +101,7 @@ static class Program
 		"strengthen_bike", "strengthen_weapon", "mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon",
 		"remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
-		"gem_exchange_item", "input_invite_code", "extend_possession", "SendReceipt",
+		"gem_exchange_item", "extend_possession", "SendReceipt",
 	};
 
 	static int Main(string[] args)
@@ -183,7 +186,7 @@ static class Program
 		bool isNew = Users[uuid] == null;
 		if (isNew) {
 			long id = NextId();
-			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) }, ["tables"] = new JsonObject(), ["created"] = Now() };
+			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["invite_code"] = id.ToString(), ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) }, ["tables"] = new JsonObject(), ["created"] = Now() };
 		}
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = (uuid, DateTime.Now);
@@ -192,6 +195,7 @@ static class Program
 		result["session_id"] = session;
 		result["user_state"] = Copy(User(r)["user_state"]);
 		result["fever_info"] = Fever(r);
+		result["invite_info"] = InviteInfo(r);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
 		return result;
@@ -253,15 +257,66 @@ static class Program
 		return new JsonObject { ["friend_count"] = Rows(r, "user_friend").Count, ["point"] = 0, ["start_date"] = Copy(r.Rec["created"]) ?? Now() };
 	}
 
+	// The tutorial the client reports as seen (GameEnum.TutorialType: 0 Custom, 1 MissionSelect) is no longer to be shown (gv.User reads tutorial.is_show_*).
+	static JsonObject UpdateTutorialProgress(Req r)
+	{
+		string[] shown = { "is_show_custom_tutorial", "is_show_mission_select" };
+		long type = Id(r.Data["tutorial_type"]);
+		if (!(User(r)["tutorial"] is JsonObject)) User(r)["tutorial"] = new JsonObject();
+		if (type < shown.Length) User(r)["tutorial"][shown[type]] = false;
+		return Set(r, "tutorial_type");
+	}
+
+	// gv.InviteInfoData: how many users entered this user's code, the code this user entered, and the rewards (no rules: one zero reward for entering a code, none for inviting).
+	static JsonObject InviteInfo(Req r)
+	{
+		string mine = User(r)["invite_code"]?.ToString();
+		return new JsonObject {
+			["invite_count"] = OtherUsers().Count(u => mine != null && u["input_invite_code"]?.ToString() == mine),
+			["is_input_invite_code"] = User(r)["input_invite_code"] != null,
+			["input_invite_code"] = Copy(User(r)["input_invite_code"]) ?? "",
+			["input_invite_code_reward"] = new JsonArray(new JsonObject { ["item_type"] = 0, ["name"] = 0, ["rarity"] = 0, ["icon_background"] = 0, ["asset_bundle_name"] = "", ["count"] = 0 }),
+			["invite_reward"] = new JsonArray() };
+	}
+
+	// A code is entered once, and only another user's code.
+	static JsonObject InputInviteCode(Req r)
+	{
+		if (User(r)["input_invite_code"] != null) throw new Fail(Error_Already_Input_Invite_Code);
+		string code = r.Data["input_code"]?.ToString();
+		if (!OtherUsers().Any(u => u != User(r) && u["invite_code"]?.ToString() == code)) throw new Fail(Error_Invite_Code_Not_Available);
+		User(r)["input_invite_code"] = code;
+		return With(Result(r), "invite_info", InviteInfo(r));
+	}
+
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	static JsonObject AcceptFriend(Req r)
 	{
 		JsonObject request = Find(r, "user_friend_request", r.Data["request_id"]);
+		if (FriendsFull(r.Rec)) throw new Fail(Error_Friend_Count_Limit);
+		if (request != null && FriendsFull(Record(request["user_id"]))) throw new Fail(Error_Receiver_Friend_Count_Limit);
 		Delete(r, "user_friend_request", r.Data["request_id"]);
 		if (request != null) Add(r, "user_friend", Other(request["user_id"], "user_friend"));
 		return Result(r);
 	}
+
+	// A request goes once between two users, while both have room (limited_friend_count, where the user's state sets one).
+	static void Requestable(Req r, JsonNode userId)
+	{
+		JsonObject open = Rows(r, "user_friend_request").OfType<JsonObject>().FirstOrDefault(x => x["user_id"]?.ToString() == userId?.ToString());
+		if (open != null) throw new Fail(Bool(open["is_receive"]) ? Error_Friend_Request_Already_Received : Error_Friend_Request_Already_Send);
+		if (FriendsFull(r.Rec)) throw new Fail(Error_Friend_Count_Limit);
+		if (FriendsFull(Record(userId))) throw new Fail(Error_Receiver_Friend_Count_Limit);
+	}
+
+	static bool FriendsFull(JsonObject rec)
+	{
+		JsonNode limit = rec?["user"]?["limited_friend_count"];
+		return limit != null && ((rec["tables"]?["user_friend"] as JsonArray)?.Count ?? 0) >= Id(limit);
+	}
+
+	static JsonObject Record(JsonNode userId) { return (JsonObject)Users.Select(p => p.Value).FirstOrDefault(u => u["user"]["user_id"]?.ToString() == userId?.ToString()); }
 
 	static JsonObject SellMaterial(Req r)
 	{

@@ -1,0 +1,322 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Friends, supporters, the user's profile, settings, the tutorial and invite codes, from the main menu against the server stand-in.
+// A user's rows (friends, supporters, icons, tutorial flags) come from the server's state file, written here as the server's login keeps them.
+public class SocialTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public SocialTests(GameServer server) { this.server = server; }
+
+	static void Tap(string obj, string handler, int frames = 150)
+	{
+		GameObject.Find(obj).SendMessage(handler);
+		Game.StepUntil(() => false, frames);
+	}
+
+	static string NewData() { return Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N")); }
+
+	static string Message() { return UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text; }
+
+	static string FriendMessage() { return UniqueComponent<FriendMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text; }
+
+	static UILabel Label(string obj, string child) { return GameObject.Find(obj).transform.Find(child).GetComponent<UILabel>(); }
+
+	// A server whose state holds the user of that data folder (new, as before its character is made) with these user fields and rows.
+	static GameServer Seeded(string data, JsonObject fields, JsonObject tables)
+	{
+		string state = data + ".state.json";
+		EngineHost.DataPath = data;
+		var user = new JsonObject { ["id"] = 1, ["user_id"] = "1", ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) };
+		foreach (var pair in fields) user[pair.Key] = pair.Value.DeepClone();
+		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
+		File.WriteAllText(state, new JsonObject { ["next_id"] = 100, ["users"] = users }.ToJsonString());
+		return new GameServer(state);
+	}
+
+	// A new run of the program with the same data folder, logged in to the main menu.
+	static void Restart(string url, string data)
+	{
+		Game.Boot(url, data);
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
+		Game.StepUntil(() => false, 300);
+	}
+
+	static JsonObject Friend(long id, string userId, string name)
+	{
+		return new JsonObject { ["id"] = id, ["user_id"] = userId, ["name"] = name, ["level"] = 1, ["introduction"] = "", ["creation_date"] = "2000-01-01 00:00:00", ["protected"] = 0,
+			["icon"] = new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" } };
+	}
+
+	static void OpenFriendList()
+	{
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend", 100);
+		GameObject.Find("Menu_Friend").SendMessage("onClick_FriendList");
+		Assert.True(Game.StepUntil(() => GameObject.Find("Menu_Friend_FriendList")?.transform.Find("parent").childCount > 0, 600));
+	}
+
+	[Fact]
+	public void AFriendIsMarkedFavouriteAndThenRemoved()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")) })) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			OpenFriendList();
+			Tap("000_21", "onClick_FriendFavorite", 20);
+			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => FriendMessage() == "Message_Menu_Custom_Weapon_Selected_ChangeFavorite_Result", 300));
+
+			UniqueComponent<FriendMessageBox>.Instance.onClick_Ok();
+			Tap("000_21", "onClick_FriendReject", 20);
+			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => Message() == "Message_Friend_DeleteFriend", 300));
+			Game.StepUntil(() => false, 100);
+			Assert.Null(GameObject.Find("000_21"));
+			Assert.Contains(seeded.Log, l => l.Contains("/change_favorite_friend") && l.EndsWith("-> 0"));
+			Assert.Contains(seeded.Log, l => l.Contains("/reject_friend") && l.EndsWith("-> 0"));
+		}
+	}
+
+	[Fact]
+	public void TalkingToASupporterIsSentAndItsResultLineShown()
+	{
+		string data = NewData();
+		var supporter = new JsonObject { ["id"] = 5, ["supporter_id"] = "7", ["name"] = "Tifa", ["description"] = "", ["rarity"] = 1, ["level"] = 1, ["experience"] = 0, ["next_experience"] = 10,
+			["skill_1"] = "", ["skill_2"] = "", ["asset_name_icon"] = "", ["asset_name_2d"] = "", ["sortie_time"] = "2000-01-01 00:00:00", ["sortie_recovery_span"] = "00:00:00",
+			["talk_time"] = "2000-01-01 00:00:00", ["talk_recovery_span"] = "00:00:00", ["talk_ap"] = 0, ["talk_count_until_level_up"] = 3, ["skills"] = new JsonArray() };
+		// GameEnum.SupporterTalkState: 1 TalkCan, 3 TalkResult
+		var talk = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 1, ["message"] = "hello" },
+			new JsonObject { ["id"] = 2, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 3, ["message"] = "thanks" });
+		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk })) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Address");
+			Assert.True(Game.StepUntil(() => GameObject.Find("UI_SupportItem") != null, 600));
+			Tap("UI_SupportItem", "onClick_SupportItem");
+			Assert.Equal("Tifa", Label("Menu_Address_CharacterInfo", "characterName").text);
+			Assert.Equal("hello", Label("Menu_Address_CharacterInfo", "balloon").text);
+			Tap("Menu_Address_CharacterInfo", "onClick_Talk", 20);
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => Label("Menu_Address_CharacterInfo", "balloon").text == "thanks", 300));
+			Assert.Contains(seeded.Log, l => l.Contains("/talk_supporter") && l.EndsWith("-> 0"));
+		}
+	}
+
+	[Fact]
+	public void AnIconFromTheUsersListIsChosenAndMarkedCurrent()
+	{
+		string data = NewData();
+		var icons = new JsonArray(new JsonObject { ["id"] = 11, ["icon_id"] = "1", ["name"] = "Cloud", ["asset_bundle_name"] = "" },
+			new JsonObject { ["id"] = 12, ["icon_id"] = "2", ["name"] = "Zack", ["asset_bundle_name"] = "" });
+		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_icon"] = icons })) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+			Tap("Menu_Others", "onClick_UserSetting", 100);
+			Tap("Menu_Others_UserSetting", "onClick_ChangeIcon");
+			Tap("Zack", "onClick_UserIconItem", 20);
+			Tap("Menu_Others_SelectUserIcon", "onClick_Decide");
+			Assert.Equal("Message_ChangeUserIcon_Success", Message());
+			Assert.Equal("12", gv.Instance.My.UserIcon.Id);
+			Assert.True(GameObject.Find("Zack").transform.Find("currentMark").gameObject.activeSelf);
+			Assert.False(GameObject.Find("Cloud").transform.Find("currentMark").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ANewCommentIsSentAndShown()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_UserSetting", 100);
+		Tap("Menu_Others_UserSetting", "onClick_ChangeComment", 100);
+		GameObject.Find("Menu_Others_ChangeComment").transform.Find("comment").GetComponent<UIInput>().value = "Seventh Heaven";
+		Tap("Menu_Others_ChangeComment", "onClick_Decide");
+		Assert.Equal("Seventh Heaven", Label("Menu_Others_UserSetting", "comment").text);
+		Assert.Contains(server.Log, l => l.Contains("/change_introduction") && l.EndsWith("-> 0"));
+	}
+
+	[Fact]
+	public void AGameSettingIsKeptAcrossARestart()
+	{
+		string data = NewData();
+		Game.Boot(server.Url, data);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_GameSetting", 100);
+		Assert.Equal("Label_Menu_Others_GameSetting_GyroSensorOff", Label("Menu_Others_GameSetting", "gyroValue").text);
+		Tap("Menu_Others_GameSetting", "onClick_GyroSensor", 10);
+
+		Restart(server.Url, data);
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_GameSetting", 100);
+		Assert.Equal("Label_Menu_Others_GameSetting_GyroSensorOn", Label("Menu_Others_GameSetting", "gyroValue").text);
+	}
+
+	[Fact]
+	public void SkippingTheCustomTutorialIsKeptOnTheServer()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_custom_tutorial"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Assert.True(gv.Instance.My.Tutorial.IsShowCustomTutorial);
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+			Tap("TutorialMessageBox", "onClick_Window", 100);
+			Assert.Equal("Message_Menu_Custom_ConfirmTutorialSkip", Message());
+			UniqueComponent<MessageBox>.Instance.onClick_No();
+			Game.StepUntil(() => false, 10);
+			Assert.Equal("Message_Title_ReconfirmTutorialSkip", Message());
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => seeded.Log.Any(l => l.Contains("/update_tutorial_progress") && l.EndsWith("-> 0")), 300));
+			Game.StepUntil(() => false, 50);
+			Assert.False(gv.Instance.My.Tutorial.IsShowCustomTutorial);
+
+			// the next run: the server reports the custom tutorial as done
+			Restart(seeded.Url, data);
+			Assert.False(gv.Instance.My.Tutorial.IsShowCustomTutorial);
+		}
+	}
+
+	[Fact]
+	public void AnotherUsersInviteCodeIsEnteredOnceAndCountedForThem()
+	{
+		string a = NewData(), b = NewData();
+		Game.Boot(server.Url, a);
+		Game.ToMainMenu();
+		string code = gv.Instance.My.InviteCode;
+		Assert.Equal(0, gv.Instance.InviteInfo.InviteCount);
+
+		Game.Boot(server.Url, b);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_FriendCode", 100);
+		Tap("Menu_Others_InviteCode", "onClick_RegisterCode", 100);
+		GameObject.Find("Menu_Others_InviteCodeRegisterCode").transform.Find("inviteCode").GetComponent<UIInput>().value = code;
+		Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
+		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_RegisterFinished", UniqueComponent<IconMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_Completed", Label("Menu_Others_InviteCodeRegisterCode", "message").text);
+		Assert.Contains(server.Log, l => l.Contains("/input_invite_code") && l.EndsWith("-> 0"));
+
+		Restart(server.Url, a);
+		Assert.Equal(1, gv.Instance.InviteInfo.InviteCount);
+	}
+
+	// Rules the jobs rest on.
+
+	[Fact]
+	public void AFullFriendListRefusesAnAcceptWithTheOfferToExtendIt()
+	{
+		string data = NewData();
+		var request = new JsonObject { ["id"] = 31, ["is_receive"] = true, ["introduction"] = "", ["user_id"] = "88", ["name"] = "Barret", ["level"] = 1,
+			["icon"] = new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" } };
+		using (GameServer seeded = Seeded(data, new JsonObject { ["limited_friend_count"] = 1 },
+			new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")), ["user_friend_request"] = new JsonArray(request) })) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Friend", 100);
+			Tap("Menu_Friend", "onClick_FriendAccept");
+			Tap("Barret", "onClick_Approval", 20);
+			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => seeded.Log.Any(l => l.Contains("/accept_friend") && l.EndsWith("-> 189")), 300));
+			Game.StepUntil(() => false, 20);
+			Assert.True(UniqueComponent<ShopMessageBox>.Instance.gameObject.activeSelf);
+			Assert.NotNull(GameObject.Find("Barret"));
+		}
+	}
+
+	[Fact]
+	public void ARequestToAUserWhoAlreadyAskedIsRefused()
+	{
+		string a = NewData(), b = NewData();
+		Game.Boot(server.Url, a);
+		Game.ToMainMenu();
+		string aId = gv.Instance.My.UserId;
+		Game.Boot(server.Url, b);
+		Game.ToMainMenu();
+		string bId = gv.Instance.My.UserId;
+		SendRequest(aId);
+		Assert.Equal("Message_Friend_RequestSuccess", FriendMessage());
+
+		Restart(server.Url, a);
+		SendRequest(bId);
+		Assert.Equal("Error_Friend_Request_Already_Received", Message());
+	}
+
+	static void SendRequest(string userId)
+	{
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend", 100);
+		Tap("Menu_Friend", "onClick_FriendSearch", 100);
+		Tap("Menu_Friend_FriendSearch", "onClick_IdSearch", 100);
+		GameObject.Find("Menu_Friend_IDSearch").transform.Find("userId").GetComponent<UILabel>().text = userId;
+		Tap("Menu_Friend_IDSearch", "onClick_IdSearch");
+		Tap("000_" + userId, "onClick_ListOtherUser", 20);
+		Tap("FriendMessageBox", "onClick_Yes");
+	}
+
+	[Fact]
+	public void ANameIsSentWithoutLineBreaksCutToElevenAndAnEmptyOneIsNotSent()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_UserSetting", 100);
+		Tap("Menu_Others_UserSetting", "onClick_ChangeName", 100);
+		UIInput name = GameObject.Find("Menu_Others_ChangeName").transform.Find("name").GetComponent<UIInput>();
+		int sent = server.Log.Count;
+		name.value = "";
+		Tap("Menu_Others_ChangeName", "onClick_Decide");
+		Assert.DoesNotContain(server.Log.Skip(sent), l => l.Contains("/change_name"));
+		Assert.False(UniqueComponent<MessageBox>.Instance.gameObject.activeSelf);
+
+		name.value = "Cid\nHighwind of Rocket Town";
+		Tap("Menu_Others_ChangeName", "onClick_Decide");
+		Assert.Equal("CidHighwind", gv.Instance.My.Name);
+		Assert.Equal("CidHighwind", Label("Menu_Others_UserSetting", "userName").text);
+	}
+
+	[Fact]
+	public void TheUsersOwnInviteCodeAndAnUnknownOneAreRefused()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_FriendCode", 100);
+		Tap("Menu_Others_InviteCode", "onClick_RegisterCode", 100);
+		UIInput code = GameObject.Find("Menu_Others_InviteCodeRegisterCode").transform.Find("inviteCode").GetComponent<UIInput>();
+		int sent = server.Log.Count;
+		code.value = gv.Instance.My.InviteCode;
+		Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
+		Assert.Equal("Error_Registed_My_InviteCode", Message());
+		Assert.DoesNotContain(server.Log.Skip(sent), l => l.Contains("/input_invite_code"));
+
+		UniqueComponent<MessageBox>.Instance.onClick_Ok();
+		code.value = "no-such-code";
+		Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
+		Assert.Equal("Error_Invite_Code_Not_Available", Message());
+		Assert.False(gv.Instance.InviteInfo.IsInputInviteCode);
+	}
+
+	[Fact]
+	public void TheChosenLanguageIsUsedFromTheNextStart()
+	{
+		string data = NewData();
+		Game.Boot(server.Url, data);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_SelectLanguage", 100);
+		Tap("Menu_Others_Language", "onClick_Japanese", 10);
+		Assert.Equal("Label_Common_Language_Japanese", Label("Menu_Others_Language", "selectedLanguage").text);
+
+		Restart(server.Url, data);
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+		Tap("Menu_Others", "onClick_SelectLanguage", 100);
+		Assert.Equal("Label_Common_Language_Japanese", Label("Menu_Others_Language", "selectedLanguage").text);
+	}
+}
