@@ -44,6 +44,45 @@ public partial class UI_Custom_Materia_Strengthen : MenuContents, IGetMateriaLis
 		UI_ButtonLabelColor.setActive(unselectButton, true, true);
 	}
 
+	public override void onEnter(CompleteEventHandler handler){
+		base.onEnter (handler);
+		UniqueComponent<CommonInformation>.Instance.setClickBackHandler (onClick_Back);
+		createCommonObject ();
+		SortList = new List<GridBase.SortType>() {
+			GridBase.SortType.GetTiming,
+			GridBase.SortType.Sort,
+			GridBase.SortType.Rarity,
+			GridBase.SortType.Category,
+			GridBase.SortType.EffectValue,
+			GridBase.SortType.Charge,
+			GridBase.SortType.Element,
+			GridBase.SortType.Level,
+			GridBase.SortType.MaxLevel,
+			GridBase.SortType.AttackElementFire,
+			GridBase.SortType.AttackElementThunder,
+			GridBase.SortType.AttackElementFreeze,
+			GridBase.SortType.AttackElementWater,
+			GridBase.SortType.AttackElementAir,
+			GridBase.SortType.AttackElementEarth,
+			GridBase.SortType.AttackElementGravity,
+			GridBase.SortType.AttackElementPoison,
+			GridBase.SortType.AttackElementHoly,
+			GridBase.SortType.AttackElementNone,
+		};
+		// Index 0 is the favourite toggle and index 1 the evolve toggle, as onSetSort reads them.
+		FilterList = new string[2]{"Label_SortFilterWindow_FilterFavorite", "Label_SortFilterWindow_FilterEvolve"};
+		Grid = materiaParent.GetComponent<MateriaGrid>();
+		UniqueComponent<UI_SortFilterWindow>.Instance.initializeSetting(gameObject, "HaveMateria", GridBase.SortType.GetTiming, GridBase.OrderType.Ascending);
+		// Every pick is dropped on entry; the base materia is in the list too and marks itself (UI_StrengthenMateriaItem.IsBase).
+		selectMateriaList = new List<UI_StrengthenMateriaItem>();
+		// The strengthen tutorial lists the tutorial materia the materia top kept in gv.
+		if (UniqueComponent<gv>.Instance.My.Tutorial.IsShowCustomMateriaStrengthen) {
+			onGetMateriaList (UniqueComponent<gv>.Instance.TutorialMateriaList);
+		} else {
+			RequestHelper.getMateriaList (this);
+		}
+	}
+
 	public override void onLeave(CompleteEventHandler handler){
 		destroyAllChilds (materiaParent);
 		base.onLeave (handler);

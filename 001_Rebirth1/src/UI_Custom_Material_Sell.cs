@@ -115,7 +115,7 @@ public class UI_Custom_Material_Sell : MenuContents,
             string.Format(Localization.Get("Message_Menu_Custom_Material_Sell_Check"), totalSellPrice.text),
             MessageBox.Kind.YesNo,
             delegate(MessageBox.Selected selected) {
-                if (selected == MessageBox.Selected.Ok)
+                if (selected == MessageBox.Selected.Yes)
                 {
                     sellMaterial();
                 }

@@ -64,6 +64,41 @@ public class UI_Custom_TopMateria : MenuContents, GetWeaponListener.IEventListen
 		UI_ButtonLabelColor.setActive(sellButton, true);
 	}
 
+	public override void onEnter(MenuContents.CompleteEventHandler handler)
+	{
+		base.onEnter(handler);
+		UniqueComponent<CommonInformation>.Instance.setClickBackHandler(onClick_Back);
+		createCommonObject();
+		SortList = new List<GridBase.SortType>
+		{
+			GridBase.SortType.GetTiming,
+			GridBase.SortType.Sort,
+			GridBase.SortType.Rarity,
+			GridBase.SortType.Category,
+			GridBase.SortType.EffectValue,
+			GridBase.SortType.Charge,
+			GridBase.SortType.Element,
+			GridBase.SortType.Level,
+			GridBase.SortType.MaxLevel,
+			GridBase.SortType.AttackElementFire,
+			GridBase.SortType.AttackElementThunder,
+			GridBase.SortType.AttackElementFreeze,
+			GridBase.SortType.AttackElementWater,
+			GridBase.SortType.AttackElementAir,
+			GridBase.SortType.AttackElementEarth,
+			GridBase.SortType.AttackElementGravity,
+			GridBase.SortType.AttackElementPoison,
+			GridBase.SortType.AttackElementHoly,
+			GridBase.SortType.AttackElementNone
+		};
+		// Filter slot 0 is favourite priority and slot 1 the evolve filter, as onSetSort reads them.
+		FilterList = new string[2] { "Label_SortFilterWindow_FilterFavorite", "Label_SortFilterWindow_FilterEvolve" };
+		Grid = materiaParent.GetComponent<MateriaGrid>();
+		UniqueComponent<UI_SortFilterWindow>.Instance.initializeSetting(base.gameObject, "HaveMateria", GridBase.SortType.GetTiming, GridBase.OrderType.Ascending);
+		// The equipped weapon comes first; its answer (onGetWeapon) asks for the materia list.
+		RequestHelper.getWeapon(this, UniqueComponent<gv>.Instance.My.EquipWeaponId);
+	}
+
 	public override void onLeave(MenuContents.CompleteEventHandler handler)
 	{
 		// Item objects are torn down on leave, so each visit rebuilds the list from a fresh

@@ -52,7 +52,7 @@ static class Program
 		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
 		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
-		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id", "is_protected") },
+		{ "change_protected_materia", r => { JsonObject row = Find(r, "user_materia", r.Data["user_materia_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_materia", row); } return Result(r); } }, // Materia reads the lock from "protected" (0/1)
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
 		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
 		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", "weapon_id", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
@@ -111,6 +111,8 @@ static class Program
 		foreach (string name in Actions) Handlers[name] = Touched;
 		state = statePath != null && File.Exists(statePath) ? (JsonObject)JsonNode.Parse(File.ReadAllText(statePath)) : new JsonObject();
 		if (state["users"] == null) state["users"] = new JsonObject();
+		// rows seeded in the state file get every column of their table (the given fields, else blank values)
+		foreach (var user in Users) foreach (var table in ((JsonObject)user.Value["tables"]).Where(t => Columns.ContainsKey(t.Key) && t.Value is JsonArray)) foreach (JsonObject row in ((JsonArray)table.Value).OfType<JsonObject>()) foreach (var col in Blank(table.Key, row)) if (row[col.Key] == null) row[col.Key] = Copy(col.Value);
 
 		var listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -236,7 +238,12 @@ static class Program
 		string[] category = { "", "weapon", "bike", "materia" }, type = { "", "create", "strengthen", "decomposition", "over_limit", "evolve", "mako_composition" };
 		long c = Id(r.Data["custom_category"]), t = Id(r.Data["custom_execute_type"]);
 		string key = t == 6 ? "mako_composition_value" : (c < category.Length ? category[c] : "") + "_" + (t < type.Length ? type[t] : "") + "_value";
-		return With(With(Touched(r), key, new JsonObject()), "success", 0);
+		JsonObject value = new JsonObject();
+		// a materia evolution's preview: the named materia as it stands (no rules), under the evolve_ names the client reads
+		JsonObject materia = c == 3 && t == 5 ? Find(r, "user_materia", r.Data["id"]) : null;
+		if (materia != null) foreach (string col in "name level experience next_experience rarity effect_type attack_power recovery_time effect_description asset_bundle_name".Split(' ')) value["evolve_" + col] = Copy(materia[col]);
+		if (materia != null) value["evolve_limit_level"] = Copy(materia["max_level"]);
+		return With(With(Touched(r), key, value), "success", 0);
 	}
 
 	// A fresh id for handing the account on; the user keeps the last one given.
@@ -439,6 +446,8 @@ static class Program
 		{ "other_user", "user_id name level introduction update_date icon" },
 		{ "user_materia", "id user_id materia_id sort name experience next_experience level max_level rarity element attack_power effect_type effect_description recovery_time asset_bundle_name protected is_equipped is_new is_sell sell_price strengthen_add_exp strengthen_add_exp_same_element strengthen_cost is_evolve evolve_cost creation_date limit_point mako_compose_effect catalyst_id catalyst_rank probability duration value2 value3 is_impossible_plural_equip same_kind_materia_id_list attack_element_{10}" },
 		{ "mission", "id mission_category chapter_id theme name description stamina clear_rank clear_count play_count asset_bundle_name demo_on_start gil experience materia_experience event_mission_id gimmick_nice_limit_point gimmick_cool_limit_point boss_attack_nice_limit_point boss_attack_cool_limit_point mission_limit_rate weak_element_limit_rate strong_element_limit_rate reward_items clear_condition first_rank_reward_creatable_material_name first_rank_reward_creatable_name first_rank_reward_creatable_rarity first_rank_reward_creatable_asset_bundle_name clear_reward_creatable_material_name clear_reward_creatable_name clear_reward_creatable_rarity clear_reward_creatable_asset_bundle_name item_bonus_creatable_material_name item_bonus_creatable_name item_bonus_creatable_rarity item_bonus_creatable_asset_bundle_name first_rank_reward_recommend_name first_rank_reward_recommend_type first_rank_reward_recommend_rarity first_rank_reward_recommend_icon_background first_rank_reward_recommend_asset_bundle_name first_rank_reward_recommend_count item_bonus_recommend_name item_bonus_recommend_type item_bonus_recommend_rarity item_bonus_recommend_icon_background item_bonus_recommend_asset_bundle_name item_bonus_recommend_count" },
+		{ "unlock_weapon", "id name weapon_id sort level limit_level attack_power attacking_count attacking_speed rarity is_join_1 is_join_3 is_create create_cost materia_release_{4} relesable_materia_num unlock_materia_slot_num materia_performance_{4} asset_bundle_name anti_enemy_info anti_enemy_description anti_enemy_target anti_enemy_id_start_date anti_enemy_id_end_date limit_break_name limit_break_level_1 limit_break_boss_name limit_break_boss_level_1 mako_composition_limit_count mako_composition_limit_frame_count attack_element_{10} item_id_{6} create_material_count_{6} asset_bundle_name_{6} rarity_{6} icon_background_{6} weapon_skill_name_{3} weapon_skill_description_{3} weapon_skill_base_skill_value_{3} weapon_skill_add_skill_value_{3} weapon_skill_value_{3} weapon_skill_release_level_{3} mako_element_compatibility_{10} materia_release_level_{4} materia_release_over_limit_{4}" },
+		{ "user_item", "id item_id name use_type material_type rarity icon_background price count is_new asset_bundle_name creatable_equipment_material_name creatable_equipment_name creatable_equipment_rarity creatable_equipment_asset_bundle_name creatable_equipment_unlock_id creatable_equipment_item_type creatable_equipment_possession_count mako_compose_effect need_count catalyst_id catalyst_rank effect_value" },
 		{ "user_supporter", "id supporter_id name description rarity level experience next_experience skill_1 skill_2 asset_name_icon asset_name_2d sortie_time sortie_recovery_span talk_time talk_recovery_span talk_ap talk_count_until_level_up skills" },
 	};
 	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon", "same_kind_materia_id_list", "skills", "reward_items", "clear_condition" };

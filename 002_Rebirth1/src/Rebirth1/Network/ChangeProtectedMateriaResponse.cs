@@ -15,6 +15,8 @@ namespace Rebirth1.Network
         {
             RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
             {
+                // Flipped locally after the tables update, as the weapon and bike favourites are.
+                this.TargetMateria.Protected = !this.TargetMateria.Protected;
                 complete();
             });
         }

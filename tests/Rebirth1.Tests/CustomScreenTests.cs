@@ -1,0 +1,369 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Rebirth1.Model;
+using UnityEngine;
+using Xunit;
+
+// The custom screens' jobs from the main menu, each on a new user whose extra rows are seeded in the server stand-in's state
+// (the starting weapon and bike are made by create_character as for any new user), then the rules the jobs rest on.
+public class CustomScreenTests
+{
+	// a weapon of kind 5 at its limit level (over-limit is next), with 3 mako frames of which one is filled
+	const string Weapon = "{\"id\":901,\"weapon_id\":5,\"name\":\"5\",\"level\":10,\"limit_level\":10,\"strengthen_limit\":50,\"rarity\":3,\"mako_composition_limit_count\":5,\"mako_composition_limit_frame_count\":3,\"mako_composition_frame_count\":1,"
+		+ "\"mako_composition_param\":[{\"id\":11,\"composition_name\":\"\",\"element\":1,\"effect_value\":5,\"composition_rank\":1},{\"id\":0,\"composition_name\":\"\",\"element\":0,\"effect_value\":0,\"composition_rank\":0},{\"id\":0,\"composition_name\":\"\",\"element\":0,\"effect_value\":0,\"composition_rank\":0}]}";
+
+	// another of kind 5 at the same level, with no mako frame filled
+	static readonly string Spare = Weapon.Replace("\"id\":901", "\"id\":902").Replace("\"mako_composition_frame_count\":1", "\"mako_composition_frame_count\":0");
+
+	static string Materia(int id, int level, int element = 0, int isEvolve = 0, bool equipped = false)
+	{
+		return "{\"id\":" + id + ",\"materia_id\":7,\"name\":\"7\",\"level\":" + level + ",\"max_level\":5,\"rarity\":2,\"element\":" + element + ",\"sell_price\":100,\"strengthen_cost\":30,\"strengthen_add_exp\":10,\"strengthen_add_exp_same_element\":15,\"is_evolve\":" + isEvolve + ",\"is_equipped\":" + (equipped ? 1 : 0) + "}";
+	}
+
+	static string Item(int id, int useType, int materialType, int count, int price = 0, int catalyst = 0)
+	{
+		return "{\"id\":" + id + ",\"item_id\":\"" + id + "\",\"name\":\"" + id + "\",\"use_type\":" + useType + ",\"material_type\":" + materialType + ",\"count\":" + count + ",\"price\":" + price + ",\"rarity\":1,\"catalyst_id\":" + catalyst + ",\"need_count\":1,\"creatable_equipment_material_name\":0,\"creatable_equipment_name\":0}";
+	}
+
+	// A new user (the device id of a fresh data folder) whose state already holds the given rows; the server stand-in gives them every column.
+	static GameServer Seeded(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
+	{
+		data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
+		string state = data + ".state.json";
+		EngineHost.DataPath = data;
+		var tables = new JsonObject {
+			["user_weapon"] = JsonNode.Parse("[" + weapons + "]"), ["user_bike"] = JsonNode.Parse("[" + bikes + "]"),
+			["user_materia"] = JsonNode.Parse("[" + materia + "]"), ["user_item"] = JsonNode.Parse("[" + items + "]"), ["unlock_weapon"] = JsonNode.Parse("[" + unlockWeapons + "]") };
+		var user = new JsonObject { ["id"] = 1, ["user_id"] = "1", ["name"] = "", ["user_state"] = 1, ["gil"] = 100000, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) };
+		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
+		File.WriteAllText(state, new JsonObject { ["next_id"] = 1000, ["users"] = users }.ToJsonString());
+		return new GameServer(state);
+	}
+
+	// Boots the seeded user to the main menu and opens the custom menu's equipment screen.
+	static void ToCustom(GameServer server, string data)
+	{
+		Game.Boot(server.Url, data);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+		Tap("TutorialMessageBox", "onClick_Window");
+	}
+
+	static void Tap(string obj, string handler, int frames = 150)
+	{
+		GameObject.Find(obj).SendMessage(handler);
+		Game.StepUntil(() => false, frames);
+	}
+
+	static string Message(string box = "MessageBox")
+	{
+		return GameObject.Find(box).transform.Find("message").GetComponent<UILabel>().text;
+	}
+
+	static string Label(string menu, string child)
+	{
+		return GameObject.Find(menu).GetComponentsInChildren<UILabel>(true).First(l => l.name == child).text;
+	}
+
+	static UIButton Button(string menu, string child)
+	{
+		return GameObject.Find(menu).GetComponentsInChildren<UIButton>(true).First(b => b.name == child);
+	}
+
+	static bool Sent(GameServer server, string endpoint)
+	{
+		return server.Log.Any(l => l.Contains("/" + endpoint + " ") && l.EndsWith("-> 0"));
+	}
+
+	// A tap on the screen ends an effect before its time (the screens' Update), then the result screen opens.
+	static void SkipEffect(string result)
+	{
+		EngineHost.Tap();
+		Assert.True(Game.StepUntil(() => GameObject.Find(result) != null, 300), result + " did not open");
+	}
+
+	[Fact]
+	public void AnotherBikeIsEquipped()
+	{
+		using (GameServer server = Seeded(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			Tap("UI_BikeItem_951", "onClick_BikeItem");
+			Tap("Menu_Custom_Bike_Selected", "onClick_StatusComparisonChange");
+			Assert.True(Sent(server, "change_equip_bike"));
+			Assert.Equal("951", gv.Instance.My.EquipBikeId);
+		}
+	}
+
+	[Fact]
+	public void TheEquippedWeaponIsStrengthened()
+	{
+		using (GameServer server = Seeded(out string data)) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_EquipWeaponStrengthen", 300);
+			Tap("Menu_Custom_Weapon_Strengthen", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "strengthen_weapon"));
+			SkipEffect("Menu_Custom_Weapon_ResultStrengthen");
+		}
+	}
+
+	[Fact]
+	public void AWeaponIsCreatedFromItsUnlock()
+	{
+		using (GameServer server = Seeded(out string data, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":100}")) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
+			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "create_weapon"));
+			SkipEffect("Menu_Custom_Weapon_ResultCreate");
+		}
+	}
+
+	[Fact]
+	public void AWeaponIsDecomposed()
+	{
+		using (GameServer server = Seeded(out string data, weapons: Weapon)) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_Decomposition");
+			Tap("Menu_Custom_Weapon_Decomposition", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "decompose_weapon"));
+		}
+	}
+
+	[Fact]
+	public void AWeaponAtItsLimitGoesOverItWithASpareOfTheSameKind()
+	{
+		using (GameServer server = Seeded(out string data, weapons: Weapon + "," + Spare)) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_Strengthen", 200);
+			Tap("Menu_Custom_Weapon_OverLimit", "onClick_SelectedMaterialWeapon");
+			Tap("UI_WeaponItem_902", "onClick_WeaponItem", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "over_limit_weapon"));
+			SkipEffect("Menu_Custom_Weapon_ResultOverLimit");
+		}
+	}
+
+	[Fact]
+	public void AFilledMakoFrameIsReleasedWithTheTool()
+	{
+		using (GameServer server = Seeded(out string data, weapons: Weapon, items: Item(703, 6, 16, 2))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_MakoCompose");
+			Tap("Menu_Custom_Weapon_MakoCompose", "onClick_Decompose");
+			Tap("000_", "onClick_Decompose", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "mako_decompose_weapon"));
+			Assert.Equal("Message_Menu_Custom_MakoDecompose_Result", Message());
+		}
+	}
+
+	[Fact]
+	public void AMateriaIsStrengthenedWithAnother()
+	{
+		using (GameServer server = Seeded(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("000_801", "onClick_SelectMateriaItem");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Strengthen");
+			Tap("001_802", "onClick_StrengthenMateriaItem", 10);
+			Tap("Menu_Custom_Materia_Strengthen", "onClick_Decide");
+			Tap("Menu_Custom_Materia_StrengthenMaterial", "onClick_Execute", 30);
+			Assert.True(Sent(server, "strengthen_materia"));
+			SkipEffect("Menu_Custom_Materia_ResultStrengthen");
+		}
+	}
+
+	[Fact]
+	public void AMateriaAtItsMaxLevelEvolvesWithAnother()
+	{
+		using (GameServer server = Seeded(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 5))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("000_803", "onClick_SelectMateriaItem");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Evolve");
+			Tap("Menu_Custom_Materia_Evolve", "onClick_SelectMateria");
+			Tap("UI_MateriaEvolveMaterialItem", "onClick_MateriaEvolveMaterialItem", 30);
+			Tap("IconMessageBox", "onClick_Ok");
+			Assert.True(Sent(server, "evolve_materia"));
+			SkipEffect("Menu_Custom_Materia_ResultEvolve");
+		}
+	}
+
+	[Fact]
+	public void AMateriaIsProtectedThenSold()
+	{
+		using (GameServer server = Seeded(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("000_801", "onClick_SelectMateriaItem");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Favorite", 10);
+			Tap("MessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "change_protected_materia"));
+			Assert.Equal("Message_Menu_Custom_Weapon_Selected_ChangeFavorite_Result", Message());
+			Assert.True(gv.Instance.CustomSelectedMateria.Protected);
+
+			Tap("MessageBox", "onClick_Ok", 10);
+			Tap("Menu_Custom_Materia_Selected", "onClick_Back");
+			Tap("Menu_Custom_TopMateria", "onClick_SellMateria");
+			Tap("001_802", "onClick_SelectMateriaItem", 10);
+			Assert.Equal("100", Label("Menu_Custom_Materia_SellList", "sellMoney"));
+			Tap("Menu_Custom_Materia_SellList", "onClick_Execute");
+			Tap("Menu_Custom_Materia_SellCheck", "onClick_Yes");
+			Assert.True(Sent(server, "sell_materia"));
+			string[] left = GameObject.Find("Menu_Custom_Materia_SellList").GetComponentsInChildren<UI_SellMateriaItem>().Select(i => i.name).ToArray();
+			Assert.Equal(new[] { "000_801" }, left);
+		}
+	}
+
+	[Fact]
+	public void SomeOfAMaterialIsSold()
+	{
+		using (GameServer server = Seeded(out string data, items: Item(702, 1, 1, 5, 10))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			Tap("000_702", "onClick_SelectMaterialItem");
+			Tap("Menu_Custom_Material_Selected", "onClick_Sell");
+			Tap("Menu_Custom_Material_Sell", "onClick_OnePlus", 5);
+			Tap("Menu_Custom_Material_Sell", "onClick_Execute", 10);
+			Tap("MessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "sell_material"));
+			Assert.Equal("3", Label("Menu_Custom_TopMaterial", "count"));
+		}
+	}
+
+	// Refusals the screens make themselves, before any request: no spare weapon at the level, no release tool.
+	[Fact]
+	public void WeaponJobsWithoutTheirMaterialAreRefusedOnTheScreen()
+	{
+		using (GameServer server = Seeded(out string data, weapons: Weapon + "," + Spare.Replace("\"level\":10,", "\"level\":1,"))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_Strengthen", 200);
+			Tap("Menu_Custom_Weapon_OverLimit", "onClick_SelectedMaterialWeapon", 10);
+			Assert.Equal("Error_Weapon_Material_Not_Exists", Message());
+			Tap("MessageBox", "onClick_Ok");
+			// Ok opens the spare list (empty); the weapon's mako screen, as its Selected screen opens it
+			UniqueComponent<MenuController>.Instance.select("Menu_Custom_Weapon_MakoCompose", true);
+			Game.StepUntil(() => false, 150);
+			Tap("Menu_Custom_Weapon_MakoCompose", "onClick_Decompose");
+			Tap("000_", "onClick_Decompose", 10);
+			Assert.Equal("Error_Mako_Release_Item_Not_Exists", Message());
+			Assert.DoesNotContain(server.Log, l => l.Contains("/over_limit_weapon") || l.Contains("/mako_decompose_weapon"));
+		}
+	}
+
+	// Nothing picked: strengthen and sell keep their execute buttons off; an evolution with no copy at its max level is refused.
+	[Fact]
+	public void MateriaJobsWithNothingPickedAreRefusedOnTheScreen()
+	{
+		using (GameServer server = Seeded(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 4))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("000_803", "onClick_SelectMateriaItem");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Evolve");
+			Tap("Menu_Custom_Materia_Evolve", "onClick_SelectMateria", 10);
+			Assert.Equal("Error_Materia_Evolve_Material_Not_Enough", Message());
+			Tap("MessageBox", "onClick_Ok");
+			Tap("Menu_Custom_Materia_EvolveMaterial", "onClick_Back");
+			Tap("Menu_Custom_Materia_Evolve", "onClick_Back");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Strengthen");
+			Assert.False(Button("Menu_Custom_Materia_Strengthen", "executeButton").isEnabled);
+			Tap("001_804", "onClick_StrengthenMateriaItem", 10);
+			Assert.True(Button("Menu_Custom_Materia_Strengthen", "executeButton").isEnabled);
+			Tap("Menu_Custom_Materia_Strengthen", "onClick_Unselect", 10);
+			Assert.False(Button("Menu_Custom_Materia_Strengthen", "executeButton").isEnabled);
+			Tap("Menu_Custom_Materia_Strengthen", "onClick_Back");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Back");
+			Tap("Menu_Custom_TopMateria", "onClick_SellMateria");
+			Assert.False(Button("Menu_Custom_Materia_SellList", "executeButton").isEnabled);
+			Assert.DoesNotContain(server.Log, l => l.Contains("/evolve_materia") || l.Contains("/strengthen_materia") || l.Contains("/sell_materia"));
+		}
+	}
+
+	// Cost and preview: the picks' cost is the base's strengthen cost per pick, the experience takes the same-element bonus;
+	// a material sale counts from 1 to the stock and costs price x count.
+	[Fact]
+	public void StrengthenAndSaleValuesFollowThePicks()
+	{
+		using (GameServer server = Seeded(out string data, materia: Materia(801, 1, element: 2) + "," + Materia(802, 1, element: 2) + "," + Materia(805, 1, element: 3), items: Item(702, 1, 1, 5, 10))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("000_801", "onClick_SelectMateriaItem");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Strengthen");
+			Tap("001_802", "onClick_StrengthenMateriaItem", 10);
+			Tap("002_805", "onClick_StrengthenMateriaItem", 10);
+			Assert.Equal("2/5", Label("Menu_Custom_Materia_Strengthen", "materialCount"));
+			Assert.Equal("20", Label("Menu_Custom_Materia_Strengthen", "getExperience"));
+			Tap("Menu_Custom_Materia_Strengthen", "onClick_Decide");
+			Assert.Equal("25", Label("Menu_Custom_Materia_StrengthenMaterial", "getExperience"));
+			Assert.Equal(MenuHelper.getGilString(60), Label("Menu_Custom_Materia_StrengthenMaterial", "costValue"));
+
+			Tap("Menu_Custom_Materia_StrengthenMaterial", "onClick_Back");
+			UniqueComponent<MenuController>.Instance.select("Menu_Custom_TopMaterial", true);
+			Game.StepUntil(() => false, 150);
+			Tap("000_702", "onClick_SelectMaterialItem");
+			Tap("Menu_Custom_Material_Selected", "onClick_Sell");
+			Assert.Equal("1", Label("Menu_Custom_Material_Sell", "sellCount"));
+			Tap("Menu_Custom_Material_Sell", "onClick_TenPlus", 5);
+			Assert.Equal("5", Label("Menu_Custom_Material_Sell", "sellCount"));
+			Assert.Equal(MenuHelper.getGilString(50), Label("Menu_Custom_Material_Sell", "totalSellPrice"));
+			Tap("Menu_Custom_Material_Sell", "onClick_TenMinus", 5);
+			Assert.Equal("1", Label("Menu_Custom_Material_Sell", "sellCount"));
+		}
+	}
+
+	// The materia grid's order: protected first with favourite priority, evolvable first under the evolve filter, then the sort key.
+	[Fact]
+	public void TheMateriaGridSortsByPriorityThenKey()
+	{
+		Game.Reset(null);
+		MateriaGrid grid = new GameObject("grid").AddComponent<MateriaGrid>();
+		Materia a = new Materia { Id = "1" }, b = new Materia { Id = "2", Protected = true }, c = new Materia { Id = "3", IsEvolve = true };
+		var list = new List<Materia> { c, b, a };
+		grid.SortInfoData = new GridBase.SortInfo { Type1 = GridBase.SortType.GetTiming, OrderType1 = GridBase.OrderType.Ascending };
+		list.Sort(grid.customSort);
+		Assert.Equal(new[] { "1", "2", "3" }, list.Select(m => m.Id));
+		grid.SortInfoData.OrderType1 = GridBase.OrderType.Descending;
+		list.Sort(grid.customSort);
+		Assert.Equal(new[] { "3", "2", "1" }, list.Select(m => m.Id));
+		grid.FavoritePrior = true;
+		list.Sort(grid.customSort);
+		Assert.Equal(new[] { "2", "3", "1" }, list.Select(m => m.Id));
+		grid.FavoritePrior = false;
+		grid.MateriaFilter = GridBase.MateriaFilterType.IsEvolve;
+		grid.SortInfoData.OrderType1 = GridBase.OrderType.Ascending;
+		list.Sort(grid.customSort);
+		Assert.Equal(new[] { "3", "1", "2" }, list.Select(m => m.Id));
+	}
+
+	// The material grid's category filter hides the other kinds (GridBase.Reposition turns them off) and All shows them again.
+	[Fact]
+	public void TheMaterialGridFiltersByCategory()
+	{
+		using (GameServer server = Seeded(out string data, items: Item(701, 7, 0, 3, 0, 1) + "," + Item(702, 1, 1, 5, 10))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			var top = GameObject.Find("Menu_Custom_TopMaterial").GetComponent<UI_Custom_TopMaterial>();
+			top.onChangeActiveFilter(GridBase.MaterialFilterType.General);
+			Assert.False(GameObject.Find("Menu_Custom_TopMaterial").GetComponentsInChildren<UI_SelectMaterialItem>(true).First(i => i.name == "000_701").gameObject.activeSelf);
+			Assert.True(GameObject.Find("Menu_Custom_TopMaterial").GetComponentsInChildren<UI_SelectMaterialItem>(true).First(i => i.name == "001_702").gameObject.activeSelf);
+			top.onChangeActiveFilter(GridBase.MaterialFilterType.All);
+			Assert.True(GameObject.Find("Menu_Custom_TopMaterial").GetComponentsInChildren<UI_SelectMaterialItem>(true).First(i => i.name == "000_701").gameObject.activeSelf);
+		}
+	}
+}
