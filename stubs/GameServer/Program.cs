@@ -51,10 +51,10 @@ static class Program
 		{ "change_user_icon", r => { User(r)["icon"] = Listed(r, "user_icon", r.Data["user_icon_id"]); return With(Result(r), "user_icon", Listed(r, "user_icon", r.Data["user_icon_id"])); } },
 		{ "change_equip_bike", r => { Preset(r, "equip_bike_id", "user_bike_id"); return With(SetAs(r, "equip_bike_id", "user_bike_id"), "equip_bike", Listed(r, "user_bike", r.Data["user_bike_id"])); } },
 		{ "change_equip_weapon", r => { Preset(r, "equip_weapon_id", "user_weapon_id"); return With(SetAs(r, "equip_weapon_id", "user_weapon_id"), "equip_weapon", Listed(r, "user_weapon", r.Data["user_weapon_id"])); } },
-		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id", "is_favorite") },
-		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id", "is_favorite") },
+		{ "change_favorite_bike", r => Toggle(r, "user_bike", "user_bike_id") },
+		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id") },
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
-		{ "change_protected_materia", r => { JsonObject row = Find(r, "user_materia", r.Data["user_materia_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_materia", row); } return Result(r); } }, // Materia reads the lock from "protected" (0/1)
+		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id") },
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
 		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
 		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", "weapon_id", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
@@ -483,10 +483,11 @@ static class Program
 		return Result(r);
 	}
 
-	static JsonObject Toggle(Req r, string table, string idKey, string flag)
+	// Weapons, bikes and materia keep the favourite / lock in "protected" (0/1), as the client's models read it.
+	static JsonObject Toggle(Req r, string table, string idKey)
 	{
 		JsonObject row = Find(r, table, r.Data[idKey]);
-		if (row != null) { row[flag] = !Bool(row[flag]); Touch(r, table, row); }
+		if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, table, row); }
 		return Result(r);
 	}
 
