@@ -200,7 +200,7 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 		}
 
 		// スクロールパネルのリセット
-		NGUIUtils.resetScroll(eventInfoListParent, eventInfoListParent);
+		NGUIUtils.resetScroll(scrollView.gameObject, eventInfoListParent);
 
 		// バナースライド設定
 		scrollBanner.setInitPageNum (list.Count);

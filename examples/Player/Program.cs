@@ -94,6 +94,8 @@ public static class Program
 			if (input.IsCompleted && maxFrames == int.MaxValue) break;
 			if (!input.TryTake(out string cmd)) continue;
 			string[] w = cmd.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+			// an object name with spaces goes in double quotes: send "EventBannerItem - 1" onClick_EventBannerItem
+			if (cmd.StartsWith("send \"") && cmd.IndexOf('"', 6) > 0) w = new[] { "send", cmd.Substring(6, cmd.IndexOf('"', 6) - 6) }.Concat(cmd.Substring(cmd.IndexOf('"', 6) + 1).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 			if (w.Length == 0) continue;
 			switch (w[0]) {
 			case "quit": return 0;

@@ -13,7 +13,8 @@ using UnityLibs.Network;
 static class Program
 {
 	// Codes of the game's Rebirth1.Network.ErrorCode.
-	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7;
+	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
+		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
 	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
 
@@ -36,7 +37,7 @@ static class Program
 		{ "get_support_page_url", r => new JsonObject { ["support_page_url"] = Copy(state["support_page_url"]) ?? "" } },
 		{ "send_redis", r => new JsonObject() },
 		{ "logging", r => new JsonObject() },
-		{ "keep_alive", r => new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r) } },
+		{ "keep_alive", r => { JsonObject result = new JsonObject { ["user"] = Copy(r.Rec["user"]), ["fever_info"] = Fever(r) }; JsonObject ranking = RankingEventInfo(r); if (ranking != null) result["ranking_event_info"] = ranking; return result; } },
 		{ "sync_user_data", All },
 		{ "get_mission", All },
 		{ "create_character", CreateCharacter },
@@ -59,7 +60,7 @@ static class Program
 		{ "decompose_bike", r => With(Delete(r, "user_bike", r.Data["user_bike_id"]), "user_item", new JsonArray()) }, // the materials gained: none (no rules)
 		{ "decompose_weapon", r => With(Delete(r, "user_weapon", r.Data["user_weapon_id"]), "user_item", new JsonArray()) },
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
-		{ "receive_gift", r => Delete(r, "user_gift", r.Data["gift_ids"]) },
+		{ "receive_gift", ReceiveGift },
 		{ "sell_material", SellMaterial },
 		{ "request_friend", r => { JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
@@ -84,8 +85,9 @@ static class Program
 		{ "end_mission", EndMission },
 		{ "add_raid_reward", EndMission },
 		{ "send_rescue", r => With(With(With(Touched(r), "send_rescue_title", ""), "send_rescue_message", ""), "send_rescue", new JsonArray()) },
-		{ "receive_achievement", r => With(Touched(r), "ap", 0) },
-		{ "receive_achievement_all", r => With(With(Touched(r), "ap", 0), "count", 0) },
+		{ "receive_achievement", r => ReceiveAchievements(r, new[] { Find(r, "user_achievement", r.Data["id"]) ?? throw new Fail(Error_Achievement_Not_Exist) }) },
+		{ "receive_achievement_all", r => ReceiveAchievements(r, Rows(r, "user_achievement").OfType<JsonObject>().Where(a => Bool(a["is_clear"]) && !Bool(a["is_receipt"])).ToArray()) },
+		{ "gem_exchange_item", GemExchangeItem },
 		{ "input_serial_code", r => With(Touched(r), "get_gifts", new JsonArray()) },
 		{ "draw_roulette", r => With(With(With(With(Touched(r), "roulette_pocket", new JsonArray()), "hit_pocket", 0), "is_rare", 0), "hit_roulette_name", "") },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
@@ -98,7 +100,7 @@ static class Program
 		"strengthen_bike", "strengthen_weapon", "mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon",
 		"remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
-		"gem_exchange_item", "input_invite_code", "extend_possession", "SendReceipt",
+		"input_invite_code", "extend_possession", "SendReceipt",
 	};
 
 	static int Main(string[] args)
@@ -301,6 +303,94 @@ static class Program
 		return result;
 	}
 
+	// The user's gem_exchange row the request names, for its price (its sale price inside one of its sale windows at the shop entry time the client sends):
+	// the row's item, count times, goes to the user; too few gems: Error_Crystal_Not_Enough.
+	static JsonObject GemExchangeItem(Req r)
+	{
+		JsonObject row = Find(r, "gem_exchange", r.Data["id"]) ?? throw new Fail(Error_Invalid_Params);
+		DateTime at = DateTime.ParseExact(r.Data["shop_entry_time"]?.ToString() ?? "", "yyyy/MM/dd HH-mm-ss", null);
+		bool sale = (row["sale_date"] as JsonArray ?? new JsonArray()).Any(w => DateTime.Parse(w["sale_start_date"].ToString()) <= at && at <= DateTime.Parse(w["sale_end_date"].ToString()));
+		long price = Id(row[sale ? "sale_price" : "price"]);
+		if (Id(User(r)["crystal"]) < price) throw new Fail(Error_Crystal_Not_Enough);
+		User(r)["crystal"] = Id(User(r)["crystal"]) - price;
+		Give(r, Id(row["item_type"]), row["master_id"], Id(row["count"]));
+		return Result(r);
+	}
+
+	// Each of the user's gifts the request names that is unreceived and within its limited_time is received: marked received (the client lists it
+	// among the received gifts) and its item given; received_count is how many were.
+	static JsonObject ReceiveGift(Req r)
+	{
+		long received = 0;
+		foreach (JsonNode id in r.Data["gift_ids"] as JsonArray ?? new JsonArray()) {
+			JsonObject gift = Find(r, "user_gift", id);
+			if (gift == null || Bool(gift["received"]) || DateTime.Parse(gift["limited_time"].ToString()) < DateTime.Now) continue;
+			gift["received"] = 1;
+			Touch(r, "user_gift", gift);
+			Give(r, Id(gift["item_type"]), gift["item_id"], Id(gift["count"]));
+			received++;
+		}
+		return With(Result(r), "received_count", received);
+	}
+
+	// An item of a kind as GameEnum.Item numbers them (1 gil, 2 crystal, 4 materia, 5 bike, 6 weapon, 7 consume, 9 material, 11 achievement point) added to the user;
+	// materials and consumables count up in user_item by item_id, equipment comes as new rows of that kind. Other kinds the stand-in doesn't keep.
+	static void Give(Req r, long type, JsonNode masterId, long count)
+	{
+		string field = type == 1 ? "gil" : type == 2 ? "crystal" : type == 11 ? "ap" : null, kind = type == 4 ? "materia" : type == 5 ? "bike" : type == 6 ? "weapon" : null;
+		if (field != null) User(r)[field] = Id(User(r)[field]) + count;
+		for (int i = 0; kind != null && i < count; i++) Add(r, "user_" + kind, Blank("user_" + kind, new JsonObject { [kind + "_id"] = Copy(masterId) }));
+		if (type == 7 || type == 9) {
+			JsonObject item = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == masterId?.ToString());
+			if (item == null) Add(r, "user_item", Blank("user_item", new JsonObject { ["item_id"] = masterId?.ToString(), ["count"] = count, ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 }));
+			else { item["count"] = Id(item["count"]) + count; Touch(r, "user_item", item); }
+		}
+		Achieve(r);
+	}
+
+	// The user's achievements (rows of user_achievement) measured from the user's state where it holds the count (GameEnum.AchievementType GetGil: the user's gil);
+	// one whose count reaches its condition_count is clear. Rows that change go into the reply.
+	static void Achieve(Req r)
+	{
+		foreach (JsonObject a in Rows(r, "user_achievement").OfType<JsonObject>()) {
+			long count = Id(a["type"]) == 27 ? Id(User(r)["gil"]) : Id(a["current_count"]);
+			bool clear = count >= Id(a["condition_count"]);
+			if (count == Id(a["current_count"]) && clear == Bool(a["is_clear"])) continue;
+			a["current_count"] = count.ToString();
+			a["is_clear"] = clear ? 1 : 0;
+			Touch(r, "user_achievement", a);
+		}
+	}
+
+	// Cleared achievements not yet received: each is marked received and its points (ap) and gems go to the user; the reply counts them and the points.
+	static JsonObject ReceiveAchievements(Req r, JsonObject[] rows)
+	{
+		if (rows.Length == 0) throw new Fail(Error_Achievement_Not_Exist);
+		foreach (JsonObject a in rows) {
+			if (!Bool(a["is_clear"])) throw new Fail(Error_Achievement_Not_Yet_Achieved);
+			if (Bool(a["is_receipt"])) throw new Fail(Error_Achievement_Arleady_Receipt);
+		}
+		foreach (JsonObject a in rows) {
+			a["is_receipt"] = 1;
+			Touch(r, "user_achievement", a);
+			User(r)["ap"] = Id(User(r)["ap"]) + Id(a["point"]);
+			User(r)["crystal"] = Id(User(r)["crystal"]) + Id(a["gem"]);
+		}
+		return With(With(Result(r), "ap", rows.Sum(a => Id(a["point"]))), "count", rows.Length);
+	}
+
+	// The ranking event running now (an "event" row with is_ranking between its start_date and end_date), as the user stands in it: the state by its
+	// first_half_end_date (GameEnum.RankingEventState), the user's rank among all users and points (ranking_point, kept by no rule: 0), the event's bonus time (none).
+	static JsonObject RankingEventInfo(Req r)
+	{
+		JsonObject ev = Rows(r, "event").OfType<JsonObject>().FirstOrDefault(e => Bool(e["is_ranking"]) && DateTime.Parse(e["start_date"].ToString()) <= DateTime.Now && DateTime.Now <= DateTime.Parse(e["end_date"].ToString()));
+		if (ev == null) return null;
+		bool firstHalf = ev["first_half_end_date"] == null || DateTime.Now <= DateTime.Parse(ev["first_half_end_date"].ToString());
+		return new JsonObject { ["ranking_event_state"] = firstHalf ? 0 : 1, ["total_ranking_start_rank"] = new JsonArray(), ["daily_ranking_start_rank"] = new JsonArray(), ["first_half_ranking_start_rank"] = new JsonArray(),
+			["my_ranking"] = OtherUsers().ToList().FindIndex(u => Id(u["id"]) == Id(User(r)["id"])) + 1, ["my_point"] = Id(User(r)["ranking_point"]), ["my_group"] = 0, ["is_result_announcement"] = false,
+			["bonus_time_start_date"] = Copy(ev["start_date"]), ["bonus_time"] = 0 };
+	}
+
 	static JsonObject Ranking(Req r)
 	{
 		List<JsonObject> users = OtherUsers().ToList();
@@ -332,7 +422,7 @@ static class Program
 		return result;
 	}
 
-	static JsonObject All(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) }; }
+	static JsonObject All(Req r) { Achieve(r); return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) }; }
 
 	static JsonObject Result(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Tables) }; }
 
@@ -439,6 +529,7 @@ static class Program
 		{ "other_user", "user_id name level introduction update_date icon" },
 		{ "user_materia", "id user_id materia_id sort name experience next_experience level max_level rarity element attack_power effect_type effect_description recovery_time asset_bundle_name protected is_equipped is_new is_sell sell_price strengthen_add_exp strengthen_add_exp_same_element strengthen_cost is_evolve evolve_cost creation_date limit_point mako_compose_effect catalyst_id catalyst_rank probability duration value2 value3 is_impossible_plural_equip same_kind_materia_id_list attack_element_{10}" },
 		{ "mission", "id mission_category chapter_id theme name description stamina clear_rank clear_count play_count asset_bundle_name demo_on_start gil experience materia_experience event_mission_id gimmick_nice_limit_point gimmick_cool_limit_point boss_attack_nice_limit_point boss_attack_cool_limit_point mission_limit_rate weak_element_limit_rate strong_element_limit_rate reward_items clear_condition first_rank_reward_creatable_material_name first_rank_reward_creatable_name first_rank_reward_creatable_rarity first_rank_reward_creatable_asset_bundle_name clear_reward_creatable_material_name clear_reward_creatable_name clear_reward_creatable_rarity clear_reward_creatable_asset_bundle_name item_bonus_creatable_material_name item_bonus_creatable_name item_bonus_creatable_rarity item_bonus_creatable_asset_bundle_name first_rank_reward_recommend_name first_rank_reward_recommend_type first_rank_reward_recommend_rarity first_rank_reward_recommend_icon_background first_rank_reward_recommend_asset_bundle_name first_rank_reward_recommend_count item_bonus_recommend_name item_bonus_recommend_type item_bonus_recommend_rarity item_bonus_recommend_icon_background item_bonus_recommend_asset_bundle_name item_bonus_recommend_count" },
+		{ "user_item", "id item_id name use_type material_type rarity icon_background price count is_new asset_bundle_name creatable_equipment_material_name creatable_equipment_name creatable_equipment_rarity creatable_equipment_asset_bundle_name creatable_equipment_unlock_id creatable_equipment_item_type creatable_equipment_possession_count mako_compose_effect need_count catalyst_id catalyst_rank effect_value" },
 		{ "user_supporter", "id supporter_id name description rarity level experience next_experience skill_1 skill_2 asset_name_icon asset_name_2d sortie_time sortie_recovery_span talk_time talk_recovery_span talk_ap talk_count_until_level_up skills" },
 	};
 	static readonly string[] JsonColumns = { "mako_composition_param", "anti_enemy_info", "decompose_material", "icon", "same_kind_materia_id_list", "skills", "reward_items", "clear_condition" };

@@ -23,6 +23,10 @@ namespace Rebirth1.Network
 			// completion.
 			this.count = (long)response["count"];
 			this.ap = (long)response["ap"];
+			// The user after the reward: the screen shows its points and gems before and after.
+			if (response.ContainsKey("user")) {
+				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
+			}
 
 			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate() {
 				complete();

@@ -6,7 +6,7 @@ using Rebirth1.Model;
 namespace Rebirth1.Network
 {
 	/// <summary>
-	/// The list properties are never filled here; only the table update runs.
+	/// Keeps how many of the gifts sent were received; the list properties are never filled here.
 	/// </summary>
 	public class ReceiveGiftResponse : ResponseBase
 	{
@@ -32,6 +32,7 @@ namespace Rebirth1.Network
 		success(HttpRequestCompleteCallback complete, DefaultHttpRequest.DefaultField field,
 				Dictionary<string, object> response)
 		{
+			this.ReceivedCount = (long)response["received_count"];
 			// A missing tables key throws before complete is reached.
 			RequestHelper.updateTables(response["tables"] as Dictionary<string, object>, delegate()
 			{

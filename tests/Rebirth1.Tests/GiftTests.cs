@@ -1,0 +1,185 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// A user the server stand-in knows by this run's device id, with the rows a test gives it (as the server hands them to the client's tables).
+static class Seeded
+{
+	public static readonly string Later = "2100-01-01 00:00:00";
+
+	public static GameServer Server(JsonObject user, JsonObject tables, out string data, out string state)
+	{
+		data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
+		state = data + ".state.json";
+		EngineHost.DataPath = data; // the device id the client sends comes from its data folder
+		user["id"] = 1; user["user_id"] = "1"; user["name"] = ""; user["user_state"] = 1;
+		user["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" });
+		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
+		File.WriteAllText(state, new JsonObject { ["next_id"] = 100, ["users"] = users }.ToJsonString());
+		return new GameServer(state);
+	}
+
+	// The user's record as the server stand-in keeps it after the last request.
+	public static JsonObject Record(string state) { return (JsonObject)JsonNode.Parse(File.ReadAllText(state))["users"][SystemInfo.deviceUniqueIdentifier]; }
+
+	public static JsonObject Gift(string id, string itemType, string itemId, string count, string limitedTime)
+	{
+		return new JsonObject { ["id"] = id, ["item_id"] = itemId, ["name"] = "gift" + id, ["rarity"] = 1, ["icon_background"] = 0, ["count"] = count, ["item_type"] = itemType,
+			["message"] = "", ["limited_time"] = limitedTime, ["get_time"] = "2000-01-01 00:00:00", ["received"] = 0, ["asset_bundle_name"] = "" };
+	}
+
+	// GameEnum.AchievementType 27: GetGil
+	public static JsonObject GilAchievement(string id, string conditionCount)
+	{
+		return new JsonObject { ["id"] = id, ["type"] = "27", ["condition_count"] = conditionCount, ["point"] = "10", ["current_count"] = "0", ["is_clear"] = 0, ["is_receipt"] = 0, ["gem"] = "5" };
+	}
+
+	public static string Message() { return UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text; }
+
+	public static void Tap(string obj, string handler, int frames = 150)
+	{
+		GameObject.Find(obj).SendMessage(handler);
+		Game.StepUntil(() => false, frames);
+	}
+}
+
+// The gift box: a gift received moves to the received list and its item goes to the user; "receive all" tells all, some or none.
+public class GiftTests
+{
+	[Fact]
+	public void AGiftReceivedMovesToTheReceivedListAndItsItemGoesToTheUser()
+	{
+		// GameEnum.Item 9: Material
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["user_gift"] = new JsonArray(Seeded.Gift("1", "9", "7", "3", Seeded.Later)) }, out string data, out string state)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("Menu_Home", "onClick_GiftBox");
+			UI_GiftBoxItem row = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
+			Assert.Equal("1", row.GiftData.Id);
+			row.onClick_ListItem();
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received", 300));
+			Assert.Equal("3", Seeded.Record(state)["tables"]["user_item"].AsArray().Single(i => i["item_id"].ToString() == "7")["count"].ToString());
+
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Game.StepUntil(() => false, 100);
+			Assert.Empty(GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>());
+			Seeded.Tap("Menu_Home_GiftBox", "onClick_HistoryButton");
+			UI_GiftBoxItem received = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
+			Assert.Equal("1", received.ReceivedGiftData.Id);
+		}
+	}
+
+	[Fact]
+	public void ReceiveAllTellsWhetherSomeOrNoneOfTheGiftsCouldBeReceived()
+	{
+		// a gift of gil and one whose limited time has passed
+		var gifts = new JsonArray(Seeded.Gift("1", "1", "0", "100", Seeded.Later), Seeded.Gift("2", "1", "0", "50", "2001-01-01 00:00:00"));
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["user_gift"] = gifts }, out string data, out string state)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("Menu_Home", "onClick_GiftBox");
+			Seeded.Tap("Menu_Home_GiftBox", "onClick_GetAllButton");
+			Assert.Equal("Message_Menu_Gift_AllReceivedOnlyPossible", Seeded.Message());
+			Assert.Equal(100, (long)Seeded.Record(state)["user"]["gil"]);
+
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Game.StepUntil(() => false, 100);
+			Seeded.Tap("Menu_Home_GiftBox", "onClick_GetAllButton");
+			Assert.Equal("Message_Menu_Gift_AllReceivedNotPossible", Seeded.Message());
+			Assert.Equal(100, (long)Seeded.Record(state)["user"]["gil"]);
+		}
+	}
+}
+
+// Achievements: one the user's state has reached is received (its points and gems go to the user); one not reached, or already received, is refused.
+public class AchievementTests
+{
+	[Fact]
+	public void AnAchievementReachedIsReceivedAndItsPointsAndGemsGoToTheUser()
+	{
+		// the user's gil reaches the achievement's condition
+		using (var server = Seeded.Server(new JsonObject { ["gil"] = 5, ["crystal"] = 1 }, new JsonObject { ["user_achievement"] = new JsonArray(Seeded.GilAchievement("1", "5")) }, out string data, out string state)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+			Seeded.Tap("Menu_Others", "onClick_Achievement");
+			UI_AchievementItem item = GameObject.Find("Menu_Others_AchievementList").GetComponentsInChildren<UI_AchievementItem>().Single(i => i.IsCreated);
+			Assert.True(item.IsEnableReceiveButton);
+			item.onClick_Receive();
+			Transform box = UniqueComponent<ShopMessageBox>.Instance.transform;
+			Assert.True(Game.StepUntil(() => box.Find("message").GetComponent<UILabel>().text == "Message_Menu_Others_AchievementList_Received", 300));
+			Assert.Equal("0", box.Find("addMessageValue").GetComponent<UILabel>().text);
+			Assert.Equal("10", box.Find("addMessageAddValue").GetComponent<UILabel>().text);
+			Assert.Equal("6", box.Find("possessionJemAddValue").GetComponent<UILabel>().text);
+			Assert.Equal(10, (long)Seeded.Record(state)["user"]["ap"]);
+		}
+	}
+
+	[Fact]
+	public void AnAchievementNotReachedOrAlreadyReceivedIsRefusedAndAGiftOfGilReachesIt()
+	{
+		var achievements = new JsonArray(Seeded.GilAchievement("1", "5"), Seeded.GilAchievement("2", "100"));
+		var gifts = new JsonArray(Seeded.Gift("1", "1", "0", "100", Seeded.Later));
+		using (var server = Seeded.Server(new JsonObject { ["gil"] = 5 }, new JsonObject { ["user_achievement"] = achievements, ["user_gift"] = gifts }, out string data, out string state)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+			UniqueComponent<TutorialMessageBox>.Instance.onClick_Window(); // the explanation shown on the first visit, read
+			Seeded.Tap("Menu_Others", "onClick_Achievement");
+			GameObject list = GameObject.Find("Menu_Others_AchievementList");
+			UI_AchievementItem reached = list.GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == "1");
+			UI_AchievementItem notReached = list.GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == "2");
+			Assert.False(notReached.IsEnableReceiveButton);
+			list.SendMessage("onClick_Receive", notReached);
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Error_Achievement_Not_Yet_Achieved", 300));
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			list.SendMessage("onClick_Receive", reached);
+			Game.StepUntil(() => false, 150);
+			UniqueComponent<ShopMessageBox>.Instance.onClick_Ok();
+			list.SendMessage("onClick_Receive", reached);
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Error_Achievement_Arleady_Receipt", 300));
+			Assert.Equal(10, (long)Seeded.Record(state)["user"]["ap"]);
+
+			// 100 gil more from a gift: the user's gil reaches the second achievement
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
+			Seeded.Tap("Menu_Home", "onClick_GiftBox");
+			GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated).onClick_ListItem();
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received_Gil", 300));
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+			Seeded.Tap("Menu_Others", "onClick_Achievement");
+			Assert.True(GameObject.Find("Menu_Others_AchievementList").GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == "2").IsEnableReceiveButton);
+		}
+	}
+}
+
+// The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users.
+public class RankingTests
+{
+	[Fact]
+	public void TheRankingListOfARunningRankingEventFills()
+	{
+		// GameEnum.MissionCategory 2: Event; GameEnum.EventMenuType 5: EventMission_Ranking
+		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+		var ev = new JsonObject { ["event_id"] = "1", ["name"] = "0", ["description"] = "0", ["is_reward"] = 0, ["is_ranking"] = 1, ["mission_category"] = "2", ["event_menu_type"] = "5",
+			["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev) }, out string data, out string state)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			// the ranking event's standing comes with the keep-alive
+			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/keep_alive")) && gv.Instance.RankingEventData != null, 2500));
+			GameObject.Find("Menu_Home").GetComponentInChildren<UI_EventBannerItem>().onClick_EventBannerItem();
+			Game.StepUntil(() => false, 150);
+			Assert.Equal("1", GameObject.Find("Menu_Home_RankingEventDetail").transform.Find("rank").GetComponent<UILabel>().text);
+			Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_Ranking");
+			Assert.Contains(server.Log, l => l.Contains("/get_ranking") && l.EndsWith("-> 0"));
+			UI_RankingEventRankingItem row = GameObject.Find("Menu_Mission_RankingEventRankingList").GetComponentInChildren<UI_RankingEventRankingItem>();
+			Assert.Equal("1", row.transform.Find("ranking").GetComponent<UILabel>().text);
+			Assert.Equal(gv.Instance.My.Name, row.transform.Find("name").GetComponent<UILabel>().text);
+		}
+	}
+}
