@@ -1,6 +1,6 @@
 // The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
 // Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
-// Standard input, run between frames: send <object> <method> [arg] | tap | key <KeyCode> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
+// Standard input, run between frames: send <object> <method> [arg] | tap | key <KeyCode> | click <control text> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -28,12 +28,12 @@ public static class Program
 		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
 		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager: m_ChargeMode=true" } }, // the scene's copy had m_ChargeMode set
 		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
-		{ "MissionSelect", new[] { "cMissionSelect" } },
-		{ "DebugSetting", new[] { "mbGameManager", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup)
+		{ "MissionSelect", new[] { "mbGameManager", "cMissionSelect" } }, // + the resident manager (from the boot, or the scene's own copy when started here)
+		{ "DebugSetting", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\",\"DebugSetting\"]", "mbGameManager", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup); + the residents of 00Entry, whose menu led here (the title it goes on to uses them; no keep-alive before the login)
 		{ "Startup", new[] { "mbStartupMain" } },
 		{ "StartupTitle", new[] { "mbStartupTitleMain" } },
 		{ "HomeTop", new[] { "mbHomeTopMain" } },
-		{ "GachaTop", new[] { "mbGachaTopMain" } }, // nothing loads it now (GACHA goes to CrystalShop)
+		{ "GachaTop", new[] { "mbGameManager", "mbGachaTopMain" } }, // nothing loads it now (GACHA goes to CrystalShop); + the resident manager, as MissionSelect
 		{ "CrystalShop", new[] { "Rebirth1.Shop.mbCrystalShopTester" } },
 		{ "Custom", new[] { "Rebirth1.Custom.mbCustomTop" } },
 		{ "CustomWeapon", new[] { "mbCustomRevolverTop" } },
@@ -49,11 +49,11 @@ public static class Program
 		{ "CommonTest", new[] { "mbCommonTestMain" } },
 		{ "ChaseTest", new[] { "mbChaseTestMain" } },
 		{ "DuelTest", new[] { "mbDuelTestMain" } },
-		{ "DuelEntrance", new[] { "mbGameManager", "DuelDemoDebugger/Rebirth1.Duel.mbDuelDemoDebugger", "Rebirth1_Debug.mbDuelEntrance" } }, // + the debugger object it finds by name
+		{ "DuelEntrance", new[] { "mbGameManager", "UI_Common", "DuelDemoDebugger/Rebirth1.Duel.mbDuelDemoDebugger", "Rebirth1_Debug.mbDuelEntrance" } }, // + the debugger object it finds by name; the resident UI of 00Entry, whose menu led here (the duel's camera turns its listener off)
 		{ "makoTest", new[] { "makoTest: texts=[\"Type\",\"Element\",\"Id\",\"ComposeRank\",\"ResultRank\",\"Support\"]" } }, // the scene's six labels (setTexts writes 0..5)
 		{ "Test_TouchEffect_30FPS", new[] { "FPS_Mode30", "Test_GuiButton", "Touch_Test" } },
 		{ "Test_TouchEffect_60FPS", new[] { "FPS_Mode60", "Test_GuiButton", "Touch_Test" } },
-		{ "Test_Home_Scene", new[] { "Test_GuiButton2" } }, // by its Scene_Home_in/out buttons
+		{ "Test_Home_Scene", new[] { "Test_GuiButton2", "Test_GuiButton2/button_menu_set_transform/UnityEngine.Animator", "Test_GuiButton2/button_bunner_set_transform/UnityEngine.Animator", "Test_GuiButton2/chara_icon_transform/UnityEngine.Animator", "Test_GuiButton2/header_line_transform/UnityEngine.Animator", "Test_GuiButton2/statas_transform/UnityEngine.Animator" } }, // by its Scene_Home_in/out buttons; + the five animated parts it finds by name
 	};
 
 	static int Main(string[] args)
@@ -107,6 +107,7 @@ public static class Program
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
 			case "tap": EngineHost.Tap(); break; // a tap on the screen, where no button takes it
+			case "click": EngineHost.Click(cmd.Trim().Substring(5).Trim()); break; // a click on the OnGUI button, toggle or grid cell showing this text
 			case "key": if (w.Length > 1) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break; // a key pressed for a frame
 			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label)
 				var field = w.Length > 3 ? GameObject.Find(w[1])?.transform.Find(w[2]) : null;

@@ -1,14 +1,25 @@
+using System;
+using System.IO;
+using System.Linq;
 using Rebirth1_Debug;
 using UnityEngine;
 using Xunit;
 
-// The debug settings scene reads its switches from PlayerPrefs; the server setting the player gave still holds.
+// The debug and test scenes: debug settings (switches in PlayerPrefs, tapped through the screen's OnGUI controls), the duel entrance, each scene's start.
 public class DebugTests
 {
+	// A new run; the CCS-menu switch has no initializer for Game.Reset to run again (an earlier test's title flow left it on), so it starts off here as in a new process (00Entry's start, whose menu leads to these scenes, also clears it).
+	static void Reset(string serverUrl, string dataPath = null)
+	{
+		Game.Reset(serverUrl, dataPath);
+		cDebugSetting.isCCSMenu = false;
+	}
+
+	// The debug settings scene reads its switches from PlayerPrefs; the server setting the player gave still holds.
 	[Fact]
 	public void DebugSettingReadsItsSwitchesAndKeepsTheServerSetting()
 	{
-		Game.Reset("http://127.0.0.1:1");
+		Reset("http://127.0.0.1:1");
 		PlayerPrefs.SetInt("key3", 1);
 		PlayerPrefs.SetInt("key16", (int)eServerIs.SDEV2);
 		PlayerPrefs.SetInt("key9", (int)eAssetBundleFrom.INCLUSION);
@@ -21,5 +32,110 @@ public class DebugTests
 		Assert.Equal(eServerIs.SDEV2, cDebugSetting.serverIs);
 		Assert.Equal(eAssetBundleFrom.INCLUSION, cDebugSetting.assetBundleFrom);
 		Assert.Equal("http://127.0.0.1:1", GameConfig.Game_Server_Url);
+	}
+
+	// A switch tapped on the screen ("Other" page, "FPS INDICATE") is kept: after a restart on the same data the screen shows it on, so a tap turns it off.
+	[Fact]
+	public void DebugSettingSwitchTappedIsKeptAcrossARestart()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
+		for (int run = 0; run < 2; run++) {
+			Reset("http://127.0.0.1:1", data);
+			EngineHost.LoadScene("DebugSetting");
+			Game.StepUntil(() => false, 10);
+			EngineHost.Click("Other");
+			Game.StepUntil(() => false, 2);
+			EngineHost.Click("FPS INDICATE");
+			Game.StepUntil(() => false, 2);
+			Assert.Equal(run == 0, cDebugSetting.isFpsIndicate);
+			Assert.Equal(run == 0 ? 1 : 0, PlayerPrefs.GetInt("key3"));
+		}
+	}
+
+	// DuelEntrance: the player character (Cloud002) and the boss (a bomb) picked on its lists, then "DuelTest開始", start the duel with them; its demo debugger plays the win.
+	[Fact]
+	public void DuelEntranceStartsADuelWithTheChosenCharacters()
+	{
+		using (var server = new GameServer()) {
+			Reset(server.Url);
+			var log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			Rebirth1.Duel.cDuelSettingParam settings;
+			try {
+				EngineHost.LoadScene("DuelEntrance");
+				Game.StepUntil(() => false, 10);
+				foreach (string text in new[] { "p001002:Cloud002", "ue004001000000000000:リスキーボム", "DuelTest開始" }) {
+					EngineHost.Click(text);
+					Game.StepUntil(() => false, 2);
+				}
+				Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000), log.ToString());
+				settings = Rebirth1.Duel.mbDuelMode.Settings;
+				Game.StepUntil(() => false, 30);
+				EngineHost.Click("defeat"); // the demo debugger's button: the win result plays
+				Game.StepUntil(() => false, 300);
+			} finally { Console.SetOut(console); }
+			Assert.Equal(Rebirth1.Duel.eDuelPlayer.p001002, settings.PlayerUnion.getPlayerID());
+			Assert.Equal(Rebirth1.Duel.eDuelEnemyUnion.ue004001000000000000, settings.EnemyUnion.getEnemyUnion());
+			Assert.Equal(2, PlayerPrefs.GetInt("DuelPlayerCharacter"));
+			Assert.Equal(Rebirth1.Duel.eBattleResult.Win, Rebirth1.Duel.Common.Result);
+			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		}
+	}
+
+	// Each debug and test scene, started as the player starts it, runs its frames without an exception (and after a click on one of its OnGUI buttons, where given).
+	[Theory]
+	[InlineData("DebugSetting", "StreamingAsset")]
+	[InlineData("DuelEntrance")]
+	[InlineData("LocalizeTest")]
+	[InlineData("SysTest")]
+	[InlineData("CommonTest")]
+	[InlineData("ChaseTest")]
+	[InlineData("DuelTest")]
+	[InlineData("makoTest")]
+	[InlineData("Test_Home_Scene", "Scene_Home_in")]
+	[InlineData("Test_TouchEffect_30FPS", "New Home SCene")]
+	[InlineData("Test_TouchEffect_60FPS")]
+	[InlineData("GachaTop")]
+	[InlineData("MissionSelect")]
+	[InlineData("mbViewerMain")]
+	[InlineData("mbGuiTextureText")]
+	[InlineData("Rebirth1_Debug.mbWWWResourcesTest")]
+	[InlineData("cChaseDebugGUI")]
+	public void SceneRunsItsFrames(string scene, string click = null)
+	{
+		using (var server = new GameServer()) {
+			Reset(server.Url);
+			var log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			try {
+				if (Program.Scenes.ContainsKey(scene)) EngineHost.LoadScene(scene); else Game.Scene(typeof(GameConfig).Assembly.GetType(scene));
+				Game.StepUntil(() => false, 60);
+				if (click != null) EngineHost.Click(click);
+				Game.StepUntil(() => false, 60);
+			} finally { Console.SetOut(console); }
+			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		}
+	}
+
+	// The model viewer (its scene's name is nowhere in the code): with the resident manager and its 33 prefabs (blank art), it shows one and changes it on a rank button.
+	[Fact]
+	public void ViewerTargetManagerShowsAndChangesItsModel()
+	{
+		Reset("http://127.0.0.1:1");
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try {
+			string prefabs = "m_Prefabs=[" + string.Join(",", Enumerable.Range(0, 33).Select(i => "\"model" + i + "\"")) + "]";
+			EngineHost.RegisterScene("Viewer", new[] { typeof(mbGameManager), typeof(Rebirth1.GM.mbViewerTargetManager) }, new[] { null, prefabs });
+			EngineHost.LoadScene("Viewer");
+			Game.StepUntil(() => false, 10);
+			EngineHost.Click("Rare");
+			Game.StepUntil(() => false, 10);
+		} finally { Console.SetOut(console); }
+		Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		Assert.NotNull(GameObject.Find("model2(Clone)"));
 	}
 }

@@ -45,7 +45,7 @@ namespace UnityEngine
         public static string persistentDataPath { get { return EngineHost.Data(); } }
         public static string temporaryCachePath { get { string p = Path.Combine(EngineHost.Data(), "Cache"); Directory.CreateDirectory(p); return p; } }
         public static string dataPath { get { return Path.Combine(EngineHost.Root(), "Assets"); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+        public static string streamingAssetsPath { get { string p = Path.Combine(dataPath, "StreamingAssets"); Directory.CreateDirectory(p); return p; } } // a player always has it (empty when the build put nothing there)
         public static string srcValue { get { return ""; } }
         public static string absoluteURL { get { return ""; } }
         public static RuntimePlatform platform

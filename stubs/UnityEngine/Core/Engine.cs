@@ -311,6 +311,7 @@ namespace UnityEngine
         {
             WWW.WaitPending();
             Application.RunPendingLoad();
+            RunDestroys(); // what the loaded scene's Awake destroyed goes with the load, before any Start or Update
             RunStarts();
             while (Time.s_fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f && Time.fixedDeltaTime > 0f)
             {
@@ -324,9 +325,14 @@ namespace UnityEngine
             Each("LateUpdate", true);
             Each("OnGUI", true);
             RunCoroutines(1);
+            RunDestroys();
+            Time.Advance();
+        }
+
+        static void RunDestroys()
+        {
             foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
                 if (d.Value <= Time.time) { s_destroys.Remove(d); DestroyNow(d.Key); }
-            Time.Advance();
         }
 
         internal static void EndSceneObjects()

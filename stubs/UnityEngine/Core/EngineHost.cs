@@ -76,6 +76,8 @@ namespace UnityEngine
         public static void Tap() { Input.s_tapFrame = Time.frameCount; }
         // a key pressed and let go during the next frame
         public static void Key(KeyCode key) { Input.s_key = key; Input.s_keyFrame = Time.frameCount; }
+        // a click on an OnGUI control during the next frame: the first button, toggle or selection-grid cell showing this text takes it
+        public static void Click(string text) { GUI.s_click = text; GUI.s_clickFrame = Time.frameCount; }
 
         // the scene's root objects, active or not (for the host's object lookups and dumps)
         public static GameObject[] Roots() { return Array.FindAll(Engine.SceneObjects(), g => g.transform.parent == null); }
@@ -89,6 +91,7 @@ namespace UnityEngine
             Resources.s_cache.Clear();
             Application.ResetAll();
             QuitRequested = false;
+            GUI.s_click = null;
         }
 
         internal static string Root()

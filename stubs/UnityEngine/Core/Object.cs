@@ -65,7 +65,9 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) r.Add(go);
                 foreach (Component c in go.m_components) if (type.IsInstanceOfType(c)) r.Add(c);
             }
-            return r.ToArray();
+            Object[] a = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), r.Count); // an array of the type asked for, as the engine's (callers cast it)
+            r.CopyTo(a);
+            return a;
         }
     }
 

@@ -83,6 +83,8 @@ namespace UnityEngine
                 else if (typeof(ScriptableObject).IsAssignableFrom(type) && (f = FindFile(path, ".asset")) != null) o = LoadAsset(File.ReadAllLines(f), f);
                 // a missing data file (named with a text extension) is no art: null, as the engine gives
                 else if (Array.IndexOf(TextExt, Path.GetExtension(path).ToLowerInvariant()) >= 0) return null;
+                // a missing image asked for untyped is a blank texture, as the engine gives the asset's own type
+                else if (type == typeof(Object) && Array.IndexOf(new[] { ".tga", ".png", ".jpg", ".psd" }, Path.GetExtension(path).ToLowerInvariant()) >= 0) o = Blank(typeof(Texture2D), Path.GetFileName(path));
                 else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;

@@ -1,4 +1,4 @@
-// Stands in for the engine's immediate-mode GUI, fonts and text components: OnGUI runs with no input, so controls draw nothing, buttons answer false and value controls hand their value back.
+// Stands in for the engine's immediate-mode GUI, fonts and text components: controls draw nothing; a host's click (EngineHost.Click) on a control's text presses the first button, toggle or grid cell showing it in the next frame's OnGUI; else buttons answer false and value controls hand their value back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -75,21 +75,24 @@ namespace UnityEngine
         public static bool changed { get; set; }
         public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        internal static string s_click; internal static int s_clickFrame = -1; // the control text a host's click presses during one frame
+        internal static bool Clicked(string text) { if (text == null || text != s_click || Time.frameCount != s_clickFrame) return false; s_click = null; return true; }
+        internal static int Select(int selected, string[] texts) { int i = s_click == null ? -1 : System.Array.IndexOf(texts, s_click); return i >= 0 && Clicked(texts[i]) ? i : selected; }
 
         public static void Label(Rect position, string text, GUIStyle style = null) { }
         public static void Label(Rect position, Texture image, GUIStyle style = null) { }
         public static void Box(Rect position, string text, GUIStyle style = null) { }
         public static void Box(Rect position, Texture image, GUIStyle style = null) { }
-        public static bool Button(Rect position, string text, GUIStyle style = null) { return false; }
+        public static bool Button(Rect position, string text, GUIStyle style = null) { return Clicked(text); }
         public static bool Button(Rect position, Texture image, GUIStyle style = null) { return false; }
-        public static bool Toggle(Rect position, bool value, string text, GUIStyle style = null) { return value; }
+        public static bool Toggle(Rect position, bool value, string text, GUIStyle style = null) { return Clicked(text) ? !value : value; }
         public static bool Toggle(Rect position, bool value, Texture image, GUIStyle style = null) { return value; }
         public static string TextField(Rect position, string text, GUIStyle style = null) { return text; }
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style = null) { return text; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return value; }
         public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue, GUIStyle style = null) { return value; }
-        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style = null) { return selected; }
+        public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style = null) { return Select(selected, texts); }
         public static int SelectionGrid(Rect position, int selected, Texture[] images, int xCount, GUIStyle style = null) { return selected; }
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
@@ -117,18 +120,18 @@ namespace UnityEngine
         public static void Box(string text, params GUILayoutOption[] options) { }
         public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static void Box(Texture image, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text); }
         public static bool Button(Texture image, params GUILayoutOption[] options) { return false; }
         public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return text; }
         public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) { return selected; }
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Select(selected, texts); }
+        public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) { return GUI.Select(selected, texts); }
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }

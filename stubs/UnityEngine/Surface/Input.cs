@@ -47,7 +47,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return new Touch(); }
 
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool anyKeyDown { get { return false; } }
+        public static bool anyKeyDown { get { return Time.frameCount == s_keyFrame; } } // a host's key press (EngineHost.Key)
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
         public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
