@@ -550,6 +550,7 @@ public class UI_SupportSelect : MenuContents, Rebirth1.Network.StartMissionListe
 	private void setSupporterRecoveryItem(List<Item> result)
 	{
 		SupporterRecoveryItemList = MenuHelper.getSupporterRecoveryItemList(result);
+		UniqueComponent<gv>.Instance.SupporterRecoveryItemId = SupporterRecoveryItemList.ConvertAll((Item item) => item.Id);
 
 		// Slots past the number of recovery items are hidden, so an empty list hides every
 		// initial-window ticket.

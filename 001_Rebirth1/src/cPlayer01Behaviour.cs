@@ -2,10 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The bike part of the player model: reads the jump/slide state from its Animator and holds the
-/// attack, wall-hit and semi-auto values the chase player reads and resets.
+/// attack, wall-hit and semi-auto values the chase player reads and resets. An attack input swings
+/// the sword: its hit is out for the swing's frames (m_AttackCount), else put away.
 /// </summary>
 public class cPlayer01Behaviour : cPlayerBehaviour
 {
+	const int ATTACK_FRAMES = 10;		// 剣を振っている間
 	public int m_SlideKind = -1;		// -1:なし 0:ブレーキスライド 1:スピンスライド
 	public int m_AttackCount;
 	public bool m_WallHit;
@@ -30,6 +32,15 @@ public class cPlayer01Behaviour : cPlayerBehaviour
 			m_SlideKind = 0;
 		} else {
 			m_SlideKind = -1;
+		}
+		cMakeMap map = cMakeMap.MapRoot.GetComponent<cMakeMap>();
+		if (m_AttackCount > 0) {
+			m_AttackCount--;
+		} else if (map.GetHandleAttack(m_PlayerID) != 0.0f) {
+			m_AttackCount = ATTACK_FRAMES;
+		}
+		foreach (Collider c in map.ChasePlayer.GetSwordRoot().GetComponentsInChildren<Collider>()) {
+			c.enabled = m_AttackCount > 0;
 		}
 	}
 

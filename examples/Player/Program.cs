@@ -106,7 +106,7 @@ public static class Program
 				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
-			case "tap": EngineHost.Tap(); break; // a tap on the screen, where no button takes it
+			case "tap": if (w.Length > 2) EngineHost.Tap(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); else EngineHost.Tap(); break; // a tap on the screen, where no button takes it; tap X Y: at that screen point (the chase's buttons are found by position)
 			case "key": if (w.Length > 1) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break; // a key pressed for a frame
 			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label)
 				var field = w.Length > 3 ? GameObject.Find(w[1])?.transform.Find(w[2]) : null;

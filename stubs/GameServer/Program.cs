@@ -203,21 +203,23 @@ static class Program
 		bool skip = Bool(r.Data["tutorial_skip"]);
 		User(r)["user_state"] = skip ? 4 : 2;
 		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
-		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject()))["id"].GetValue<long>();
+		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100 }))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack the client gives a weapon of its own (cWeapon())
 		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose
 		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
 		User(r)["set_preset_num"] = 0;
-		if (!skip) {
-			User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
-			// the prologue is the plain local mission (cMissionTable.4.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss)
-			var mission = new JsonObject { ["id"] = PrologueMissionId, ["description"] = "", ["event_mission_id"] = 0,
+		if (!skip) User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
+		{
+			// the prologue is the plain local mission (cMissionTable.4.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss);
+			// it opens the first normal chapter (mission_category 0) for every new character, the one skipping the tutorial too (UI_Mission lists the chapters it has)
+			var mission = new JsonObject { ["id"] = PrologueMissionId, ["chapter_id"] = 1, ["description"] = "", ["event_mission_id"] = 0,
+				["reward_items"] = new JsonObject { ["first_rank_reward"] = new JsonArray(), ["item_bonus"] = new JsonArray(), ["clear_reward"] = new JsonArray() }, // no rewards (no master data), in the form UI_MissionStatus reads
 				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = PrologueMissionId.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }) };
 			foreach (string tier in new[] { "first_rank_reward_creatable", "clear_reward_creatable", "item_bonus_creatable", "first_rank_reward_recommend", "item_bonus_recommend" }) {
 				mission[tier + "_name"] = 0;
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
 			}
-			Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = new JsonArray(Blank("mission", mission)), ["chapter"] = new JsonArray() });
+			Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = new JsonArray(Blank("mission", mission)), ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
 		}
 		JsonObject result = Set(r, "name");
 		if (!skip) result["first_mission_id"] = PrologueMissionId.ToString();
@@ -345,7 +347,7 @@ static class Program
 	// and damage_coefficient in percent equal to the client's own defaults in cBattleParam.setupDamageCoefficient (1.0, 2.0, 0.5, 0.0, -0.5, 1.0, 1.0, 1.25, 1.5, 0.3, 1.1, 1.05, 0.85, 1.3).
 	static JsonObject StartMission(Req r)
 	{
-		JsonObject mission = r.Data["mission_id"] == null ? null : Find(r, "mission", r.Data["mission_id"]);
+		JsonObject mission = r.Data["mission_id"] == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"])); // the user's missions are kept by chapter (mission_progress)
 		JsonObject weapon = Rows(r, "user_weapon").OfType<JsonObject>().FirstOrDefault();
 		JsonObject limitBreak = new JsonObject {
 			["limit_break_normal"] = new JsonObject { ["name"] = Id("1" + (weapon?["limit_break_name"]?.ToString() ?? "0101")), ["limit_break_level_1"] = Id(weapon?["limit_break_level_1"]) },

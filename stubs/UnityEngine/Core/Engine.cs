@@ -316,6 +316,7 @@ namespace UnityEngine
             {
                 Time.s_fixedTime += Time.fixedDeltaTime;
                 Each("FixedUpdate", true);
+                Physics.Step();
                 RunCoroutines(2);
             }
             Each("Update", true);

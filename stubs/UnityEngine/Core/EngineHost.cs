@@ -74,6 +74,8 @@ namespace UnityEngine
         public static void Step() { Engine.Frame(); }
         // a tap on the screen: the mouse button goes up during the next frame
         public static void Tap() { Input.s_tapFrame = Time.frameCount; }
+        // a tap at a screen point (pixels from the bottom left): the button goes down there during the next frame and up the frame after
+        public static void Tap(float x, float y) { Input.s_mouse = new Vector3(x, y, 0f); Input.s_downFrame = Time.frameCount; Input.s_tapFrame = Time.frameCount + 1; }
         // a key pressed and let go during the next frame
         public static void Key(KeyCode key) { Input.s_key = key; Input.s_keyFrame = Time.frameCount; }
 
@@ -88,6 +90,7 @@ namespace UnityEngine
             PlayerPrefs.s_prefs = null;
             Resources.s_cache.Clear();
             Application.ResetAll();
+            Input.s_keyFrame = Input.s_tapFrame = Input.s_downFrame = -1;	// a press or tap of an earlier run never comes due in this one
             QuitRequested = false;
         }
 

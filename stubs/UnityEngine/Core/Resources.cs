@@ -120,7 +120,8 @@ namespace UnityEngine
         internal static void SetField(object target, string s, string file)
         {
             s_holder = (target as Component)?.gameObject;
-            var f = target.GetType().GetField(s.Substring(0, s.IndexOf('=')).Trim(), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            string n = s.Substring(0, s.IndexOf('=')).Trim();
+            var f = target.GetType().GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? target.GetType().GetField("<" + n + ">k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);	// or a property's (SphereCollider.radius)
             string v = s.Substring(s.IndexOf('=') + 1).Trim();
             if (f == null) Debug.LogWarning(file + ": no field " + s);
             else if (v.StartsWith("[") || v.StartsWith("{")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));

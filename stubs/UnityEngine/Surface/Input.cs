@@ -1,4 +1,4 @@
-// Stands in for the engine's input and device classes: no input arrives, so every query answers its default; the screen is a fixed 1136x640 landscape.
+// Stands in for the engine's input and device classes: only the host's key presses and taps (EngineHost.Key, Tap) arrive, every other query answers its default; the screen is a fixed 1136x640 landscape.
 
 namespace UnityEngine
 {
@@ -40,13 +40,14 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetButtonDown(string name) { return false; }
         public static float GetAxis(string name) { return 0f; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        internal static int s_downFrame = -1; internal static Vector3 s_mouse; // a host's tap at a point (EngineHost.Tap(x, y)) puts the button down there for a frame
+        public static bool GetMouseButton(int button) { return button == 0 && Time.frameCount == s_downFrame; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_downFrame; }
         internal static int s_tapFrame = -1; // the frame a host's tap (EngineHost.Tap) lifts the button on
         public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_tapFrame; }
         public static Touch GetTouch(int index) { return new Touch(); }
 
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return s_mouse; } }
         public static bool anyKeyDown { get { return false; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }

@@ -1,4 +1,4 @@
-// Stands in for the engine's physics: bodies and colliders keep their settings, nothing is simulated, and no query hits anything.
+// Stands in for the engine's physics: bodies and colliders keep their settings, nothing moves, and no query hits anything; colliders that meet get their contact messages (Physics).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -76,6 +76,7 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+        internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * radius * 2f); } }
     }
 
     public class CapsuleCollider : Collider
@@ -154,6 +155,45 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    // Contacts: once a physics step, two enabled colliders (one of them on a rigidbody) whose bounds meet get OnCollisionEnter, then
+    // OnCollisionStay while they meet and OnCollisionExit when they part, with one contact point between them; nothing moves or pushes.
+    public class Physics
+    {
+        static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
+
+        internal static void Step()
+        {
+            List<Collider> cols = new List<Collider>();
+            List<Rigidbody> bodies = new List<Rigidbody>();
+            foreach (GameObject go in Engine.SceneObjects())
+                if (go.activeInHierarchy) foreach (Collider c in go.GetComponents<Collider>()) if (c.enabled) { cols.Add(c); bodies.Add(c.attachedRigidbody); }
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            bool any = bodies.Exists(x => (object)x != null);
+            for (int i = 0; any && i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    Collider a = cols[i], b = cols[j];
+                    if ((object)bodies[i] == (object)bodies[j]) continue;	// both on none, or on the same body
+                    Bounds ba = a.bounds, bb = b.bounds;
+                    Vector3 d = ba.center - bb.center, e = ba.extents + bb.extents;
+                    if (Mathf.Abs(d.x) > e.x || Mathf.Abs(d.y) > e.y || Mathf.Abs(d.z) > e.z) continue;
+                    now.Add((a, b));
+                    string phase = s_touching.Contains((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
+                    Send(a, b, phase); Send(b, a, phase);
+                }
+            foreach ((Collider a, Collider b) in s_touching)
+                if (!now.Contains((a, b)) && a && b) { Send(a, b, "OnCollisionExit"); Send(b, a, "OnCollisionExit"); }
+            s_touching = now;
+        }
+
+        static void Send(Collider self, Collider other, string phase)
+        {
+            Vector3 p = (self.bounds.center + other.bounds.center) * 0.5f;
+            Collision c = new Collision { collider = other, contacts = new[] { new ContactPoint { point = p, normal = (self.bounds.center - other.bounds.center).normalized, thisCollider = self, otherCollider = other } } };
+            Engine.Send(self.gameObject, phase, c);
+        }
     }
 
     public class Physics2D

@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rebirth1.Chase;
+using Rebirth1.GM;
+using UnityEngine;
+using Xunit;
+
+// Missions and the chase stage: the mission list from the server stand-in, a mission started from it, a stage won by the
+// player's attacks into the Duel scene, pause and retire; then the rules they rest on.
+public class MissionTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public MissionTests(GameServer server) { this.server = server; }
+
+	static void Send(string obj, string handler, int frames = 100)
+	{
+		GameObject.Find(obj).SendMessage(handler);
+		Game.StepUntil(() => false, frames);
+	}
+
+	// A tap on a chase button at the middle of its tap area (the chase hit-tests its buttons by screen position).
+	static void TapOn(GameObject button)
+	{
+		Mesh mesh = button.GetComponent<MeshFilter>().mesh;
+		mesh.RecalculateBounds();
+		Vector3 p = button.transform.TransformPoint(mesh.bounds.center);
+		EngineHost.Tap(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
+		Game.StepUntil(() => false, 30);
+	}
+
+	// A new user who skipped the tutorial, at the first chapter's mission list.
+	static void ToMissionList()
+	{
+		Game.ToMainMenu();
+		Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
+		UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
+		Game.StepUntil(() => false, 50);
+		Send("UI_ChapterItem", "onClick_ChapterItem");
+	}
+
+	// From the mission list through the mission's status and the supporter choice into the chase's race.
+	static cMakeMap StartMission()
+	{
+		Send("UI_MissionItem", "onClick_MissionItem");
+		Send("Menu_MissionSelect", "onClick_Ready");
+		Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		cMakeMap map = Object.FindObjectOfType<cMakeMap>();
+		Assert.True(Game.StepUntil(() => map.IsRaceStatRace(), 1500));
+		return map;
+	}
+
+	// A new user keeping the tutorial, in the prologue chase's race.
+	static cMakeMap PrologueRace()
+	{
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Message_Title_ConfirmTutorialSkip"));
+		UniqueComponent<MessageBox>.Instance.onClick_Yes();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		cMakeMap map = Object.FindObjectOfType<cMakeMap>();
+		Assert.True(Game.StepUntil(() => map.IsRaceStatRace(), 1500));
+		return map;
+	}
+
+	[Fact]
+	public void TheMissionListFillsFromTheServer()
+	{
+		Game.Boot(server.Url);
+		ToMissionList();
+		Assert.NotNull(GameObject.Find("UI_MissionItem"));
+	}
+
+	[Fact]
+	public void AMissionFromTheListStartsTheChaseWithItsClearCondition()
+	{
+		Game.Boot(server.Url);
+		ToMissionList();
+		StartMission();
+		Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+		Assert.Equal(eMissionGoal.BOSS, cMakeMap.m_MissionGoal);	// the mission's clear condition (type 1, the boss), as the server sent it
+	}
+
+	[Fact]
+	public void PauseAndRetireGoBackToTheMenu()
+	{
+		// a new run of the program: the pause manager a chase of an earlier test left (a static the compiler gives no initializer, which Game.Reset leaves) is gone
+		typeof(Rebirth1.Sys.cPauseManager).GetField("s_inst", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		Game.Boot(server.Url);
+		ToMissionList();
+		StartMission();
+		EngineHost.Key(KeyCode.Escape);
+		Assert.True(Game.StepUntil(() => Rebirth1.Sys.cPauseManager.isPause, 30));
+		TapOn(Object.FindObjectOfType<mbPauseMenuPanel>().m_retireButton);
+		TapOn(Object.FindObjectOfType<mbPauseRetirePanel>().m_decideButton);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500));
+		Assert.Contains(server.Log, l => l.Contains("/retire_mission") && l.EndsWith("-> 0"));
+	}
+
+	[Fact]
+	public void AttacksOnTheBossWinTheStageIntoTheDuel()
+	{
+		Game.Boot(server.Url);
+		PrologueRace();
+		cBattlePlayerParam boss = cBattleParam.instance.enemy;
+		long full = boss.hp;
+		Game.StepUntil(() => false, 100);
+		Assert.Equal(full, boss.hp);	// the boss rides beside the bike, but a sword not swung hits nothing
+		for (int i = 0; i < 200 && boss.hp == full; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		// one hit: the weapon's attack (100) less the boss's defence (0), within the 1% jitter
+		Assert.InRange(full - boss.hp, 99, 101);
+		for (int i = 0; i < 400 && boss.hp > 0; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		Assert.Equal(0, boss.hp);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 1500));
+		Assert.Equal(Rebirth1.Duel.eDuelScene.LiteWin, Rebirth1.Duel.mbDuelMode.SceneReservation);	// the prologue has no mission demo: the lite win
+	}
+
+	[Fact]
+	public void AWeaponHitOnABarrieredBossDoesNoDamage()
+	{
+		Game.Boot(server.Url);
+		cMakeMap map = PrologueRace();
+		var cai = new GameObject("sword").AddComponent<cChaseAttackInfo>();
+		cai.m_Kind = cChaseStageParam.eStageParamKind.PLAYER_WEAPON;
+		Assert.InRange(cChaseAttackInfo.GetDamage(cai, map.GetBoss().m_DefenceParam), 99, 101);
+		cai.isCalcDamage = false;
+		cChasePlayer.BossBarrierCount = 1f;
+		Assert.Equal(0, cChaseAttackInfo.GetDamage(cai, map.GetBoss().m_DefenceParam));
+		Assert.Equal(cChaseAttackInfo.eEffectType.NO_EFFECT, cChaseAttackInfo.GetEffectType(cai, map.GetBoss().m_DefenceParam));
+	}
+
+	[Fact]
+	public void ABossRareDropsOnceAndNotAgainOnceTaken()
+	{
+		Game.Boot(server.Url);
+		PrologueRace();
+		var rdp = new cRareDropParam();
+		rdp.m_RareDrop[0] = true;
+		rdp.m_RareDropIndex[0] = 0;
+		rdp.m_RareDropLap[0] = 0;
+		int d0, d1;
+		cChaseDuelCalcAdapter.drawRareDrop(rdp, 0, false, out d0, out d1);
+		Assert.Equal(-1, d0);
+		Assert.Equal(0, d1);	// a definite drop counts as rare 1
+		cChaseDuelCalcAdapter.drawRareDrop(rdp, 0, false, out d0, out d1);
+		Assert.Equal(-1, d1);	// taken on this lap: no second drop
+		rdp.m_RareDropType[0] = GameEnum.DropType.Roulette;
+		rdp.m_RareDropLap[0] = 1;
+		cChaseDuelCalcAdapter.drawRareDrop(rdp, 0, false, out d0, out d1);
+		Assert.Equal(0, d0);	// any other kind counts as rare 2
+	}
+
+	[Fact]
+	public void AnEnemyEntryMakesTheEnemyClassOfItsKind()
+	{
+		Game.Boot(server.Url);
+		cMakeMap map = PrologueRace();
+		Assert.IsType<Rebirth1.Chase.cChaseEnemy001>(cChaseEnemy.CreateEnemy(1, map.gameObject, false));
+		Assert.Null(cChaseEnemy.CreateEnemy(999, map.gameObject, false));	// a kind no class stands for enters nothing
+	}
+
+	// The chase's goal from the mission's clear conditions: the first boss, escort, time, range or sweep condition sets it; none is a plain arrival.
+	[Theory]
+	[InlineData(null, eMissionGoal.ARRIVAL)]
+	[InlineData(1L, eMissionGoal.BOSS)]
+	[InlineData(2L, eMissionGoal.CONVOY)]
+	[InlineData(3L, eMissionGoal.TIMELIMIT)]
+	[InlineData(4L, eMissionGoal.SURVIVAL)]
+	[InlineData(5L, eMissionGoal.ARRIVAL2)]
+	public void TheGoalFollowsTheClearCondition(long? type, eMissionGoal goal)
+	{
+		var conditions = new List<Rebirth1.Network.StartMissionResponse.Condition>();
+		if (type != null)
+			conditions.Add(new Rebirth1.Network.StartMissionResponse.Condition(new Dictionary<string, object> { ["target_id"] = "0", ["need_value"] = "1", ["type"] = type.ToString() }));
+		var data = new cMissionData();
+		data.setConditions(conditions);
+		Assert.Equal(goal, data.goal);
+	}
+}
