@@ -24,10 +24,11 @@ public static class Program
 		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "MapRoot/SE/cChaseAudioClip: m_AudioClip=[\"se_get_energy\",\"se_bike_boost\",\"se_fever_gear_get\",\"se_sword_swish01\",\"se_sword_swish02\",\"se_wall_atk_loop\",\"se_tunnel_loop\",\"se_barricade_break\",\"se_super_wallatk_loop\",\"se_dodge_sign\",\"se_nice_dodge\",\"se_into_limit_break\",\"se_sys_info\",\"se_sys_rare_pop\",\"se_sys_rare_drop\",\"se_sys_rare_store\",\"se_sys_debuff_icon\",\"se_sys_debuff_damage\",\"se_sys_debuff_damage_e\"]", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform", "Collision2D/UnityEngine.Transform" } }, // cMakeMap finds its SE clips (one per eACID) under its object and the chase camera on its own object; the Dummy rail (clips, camera marks) and the 2D collision root by name
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
-			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource", "ResultReward/Rebirth1.Duel.mbMissionResult" } }, // + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
+			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource", "ResultReward/Rebirth1.Duel.mbMissionResult",
+			"UI Root/UIRoot", "UI Root/NGUIUtilScalableUIRoot", "UI Root/Rebirth1.Duel.mbNguiObjects: m_Objects=[\"Menu_Shop_Jem\"]", "UI Root/Menu_Shop_Jem/UI_ShopJem" } }, // the NGUI root with the lose view's gem shop in its registry; + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
 		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
 		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager: m_ChargeMode=true" } }, // the scene's copy had m_ChargeMode set
-		{ "SimpleChat", new[] { "Rebirth1.Skit.mbSkit" } },
+		{ "SimpleChat", new[] { "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\"}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite) and sounds under its object
 		{ "MissionSelect", new[] { "cMissionSelect" } },
 		{ "DebugSetting", new[] { "mbGameManager", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup)
 		{ "Startup", new[] { "mbStartupMain" } },
@@ -128,7 +129,7 @@ public static class Program
 	{
 		Assembly game = typeof(GameConfig).Assembly;
 		foreach (var entry in Scenes) {
-			Func<string, Type> cls = n => { string c = n.Split(':')[0].Substring(n.Split(':')[0].LastIndexOf('/') + 1); return game.GetType(c) ?? typeof(GameObject).Assembly.GetType(c); };
+			Func<string, Type> cls = n => { string c = n.Split(':')[0].Substring(n.Split(':')[0].LastIndexOf('/') + 1); return game.GetType(c) ?? typeof(GameObject).Assembly.GetType(c) ?? typeof(UILabel).Assembly.GetType(c); }; // the game's, the engine's or NGUI's
 			var found = entry.Value.Where(n => cls(n) != null).ToArray();
 			EngineHost.RegisterScene(entry.Key, found.Select(cls).ToArray(), found.Select(n => n.Contains(':') ? n.Substring(n.IndexOf(':') + 1) : null).ToArray(),
 				found.Select(n => n.Split(':')[0].Contains('/') ? n.Substring(0, n.Split(':')[0].LastIndexOf('/')) : null).ToArray());

@@ -203,7 +203,7 @@ static class Program
 		bool skip = Bool(r.Data["tutorial_skip"]);
 		User(r)["user_state"] = skip ? 4 : 2;
 		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
-		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject()))["id"].GetValue<long>();
+		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100 }))["id"].GetValue<long>(); // the plainest weapon that can hit: attack power
 		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose
 		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());

@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal bool m_done;
         public bool isDone { get { return m_done; } }
-        public float progress { get { return m_done ? 1f : 0f; } }
+        public float progress { get { return m_done ? 1f : allowSceneActivation ? 0f : 0.9f; } } // a load held from activation stops at 0.9
         public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
         bool IEngineWait.Done { get { return m_done; } }
@@ -33,7 +33,7 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return s_pendingOp = new AsyncOperation(); }
         internal static void RunPendingLoad()
         {
-            if (s_pending == null) return;
+            if (s_pending == null || (s_pendingOp != null && !s_pendingOp.allowSceneActivation)) return; // held until the game allows activation
             string name = s_pending; AsyncOperation op = s_pendingOp;
             s_pending = null; s_pendingOp = null;
             EngineHost.LoadScene(name);

@@ -41,8 +41,8 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { return false; }
         public static float GetAxis(string name) { return 0f; }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        internal static int s_tapFrame = -1; // the frame a host's tap (EngineHost.Tap) lifts the button on
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == s_tapFrame; } // a host's tap presses and lifts the button on one frame
+        internal static int s_tapFrame = -1; // the frame of a host's tap (EngineHost.Tap)
         public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_tapFrame; }
         public static Touch GetTouch(int index) { return new Touch(); }
 

@@ -1,0 +1,210 @@
+using System.Linq;
+using Rebirth1.Duel;
+using Rebirth1.GM;
+using Rebirth1.Sys;
+using UnityEngine;
+using Xunit;
+
+// The limit-break duel and the mission's end, from the state a chase leaves (the prologue mission started through the title).
+public class DuelTests : IClassFixture<GameServer>
+{
+	readonly GameServer server;
+	public DuelTests(GameServer server) { this.server = server; }
+
+	// A new user keeping the tutorial: the prologue chase, running.
+	cMakeMap Chase()
+	{
+		Game.Boot(server.Url);
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Message_Title_ConfirmTutorialSkip"));
+		UniqueComponent<MessageBox>.Instance.onClick_Yes();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().PlayerOperationOk(), 600));
+		return Object.FindObjectOfType<cMakeMap>();
+	}
+
+	// The chase's own win (its time-win end, as its update calls it).
+	static void Win(cMakeMap map)
+	{
+		typeof(cMakeMap).GetMethod("StopTimeWin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(map, null);
+	}
+
+	[Fact]
+	public void TheBossesLimitBreakDamagesThePlayerInTheDuelAndTheChaseGoesOn()
+	{
+		var map = Chase();
+		long hp = cBattleParam.instance.player.hp;
+		Assert.True(map.BossLimitBreakAction());
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		long damage = Rebirth1.Duel.Common.CalcData.Damage;
+		Assert.True(damage > 0);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Assert.Equal(Rebirth1.Chase.eChaseEntry.EnemyAttack, cMakeMap.EntryReservation);
+		Assert.True(Game.StepUntil(() => cBattleParam.instance.player.hp < hp, 600), cBattleParam.instance.player.hp + " " + cBattleParam.instance.player.limitDamageReserve + " " + damage);
+	}
+
+	[Fact]
+	public void AWonChaseEndsTheMissionShowsTheRewardsAndReturnsToTheMenu()
+	{
+		Win(Chase());
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 600));
+		// the result panels go on at a tap; the prologue's reward window waits for its tutorial filter, then for Next
+		mbMissionResult rewards = null;
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); rewards = GameObject.Find("ResultReward")?.GetComponent<mbMissionResult>(); return rewards != null && ((Component)Field(rewards, "m_Window")).gameObject.activeSelf; }, 1500));
+		Game.StepUntil(() => false, 30);
+		Assert.Equal("0", ((UILabel)Field(rewards, "m_GilValue")).text); // end_mission's gil (the stand-in has no rules: none)
+		rewards.onClick_TutorialFilter();
+		Game.StepUntil(() => false, 30);
+		rewards.onClickNext();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500));
+	}
+
+	const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+	static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
+
+	// The chase's player at 0 hit points: the chase ends in the lose scene; the lose view waits for a tap.
+	cDuelLoseView Lose()
+	{
+		Chase();
+		cBattleParam.instance.player.hp = 0;
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		var mode = Object.FindObjectOfType<mbDuelMode>();
+		Assert.True(Game.StepUntil(() => Field(mode, "m_loseView") != null, 3000));
+		var view = (cDuelLoseView)Field(mode, "m_loseView");
+		Game.StepUntil(() => false, 30);
+		EngineHost.Tap();
+		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "CONTINUE_CONFIRM", 300), Field(view, "m_stat").ToString());
+		return view;
+	}
+
+	// A tap on a duel button, as the button receiver hands it on.
+	static void Press(GameObject button)
+	{
+		Assert.True(Game.StepUntil(() => !Rebirth1.Sys.cScreen.IsFade(), 300));
+		button.GetComponent<mbDuelButton>().onButton(new cButtonInfo(button) { m_stat = eButtonStat.TAP });
+	}
+
+	[Fact]
+	public void ALostChaseOffersContinueWhichIsRefusedWithTooFewGems()
+	{
+		var view = Lose();
+		gv.Instance.ContinueMissionGem = 128;
+		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
+		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "NO_GEM", 100));
+		Assert.DoesNotContain(server.Log, l => l.Contains("/use_crystal"));
+	}
+
+	[Fact]
+	public void AContinueThatCostsNoMoreThanTheUsersGemsRestartsTheChaseAtZeroHitPoints()
+	{
+		var view = Lose();
+		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1000), Field(view, "m_stat").ToString());
+		Assert.Contains(server.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
+		Assert.Equal(Rebirth1.Chase.eChaseEntry.Continue_HP0, cMakeMap.EntryReservation);
+	}
+
+	[Fact]
+	public void RetireSendsRetireMissionAndReturnsToTheMenu()
+	{
+		var view = Lose();
+		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonCancel);
+		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "GAMEOVER_CONFIRM", 100));
+		Press(((mbLoseRetirePanel)Field(view, "m_RetirePanel")).m_ButtonRetire);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500), Field(view, "m_stat").ToString());
+		Assert.Contains(server.Log, l => l.Contains("/retire_mission") && l.EndsWith("-> 0"));
+	}
+
+	// A mission with a skit goes through SimpleChat (NextScene set as cMissionStartBridge sets it); a tap shows the next line, the last goes on.
+	[Fact]
+	public void TheSkitShowsItsLinesAndGoesOnToTheNextScene()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Rebirth1.Skit.mbSkit.NextScene = "CCS_MainMenu";
+		cSceneManager.ChangeScene("SimpleChat", false);
+		Rebirth1.Skit.mbSkit skit = null;
+		Assert.True(Game.StepUntil(() => (skit = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && skit.Message != null, 600));
+		Assert.EndsWith("(skit 999001 line 1)", skit.Message);
+		EngineHost.Tap();
+		Game.StepUntil(() => false, 5);
+		Assert.EndsWith("(skit 999001 line 2)", skit.Message);
+		EngineHost.Tap();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 600));
+	}
+
+	// The chase's own limit-break exit (the player's attack), as its input handler starts it.
+	static void PlayerLimitBreak(cMakeMap map)
+	{
+		var seq = (System.Collections.IEnumerator)typeof(cMakeMap).GetMethod("ASAPSceneSeq", Any).Invoke(map, new object[] { eDuelScene.PlayerAttack });
+		map.StartCoroutine(seq);
+	}
+
+	[Fact]
+	public void APlayerLimitBreakThatTakesTheBossesLastHitPointsWinsTheMission()
+	{
+		var map = Chase();
+		cBattleParam.instance.enemy.hp = 1;
+		PlayerLimitBreak(map);
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.CalcData != null, 300));
+		var calc = Rebirth1.Duel.Common.CalcData;
+		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.Result == eBattleResult.MissionResult, 3000), Rebirth1.Duel.Common.Result + " " + calc.Damage);
+		Assert.True(calc.Damage > 0);
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 600));
+	}
+
+	[Fact]
+	public void TheBossesLimitBreakLeavesThePlayerOneHitPointInTheForcedTutorial()
+	{
+		var map = Chase();
+		Assert.True(cBattleParam.IsTutorialForce());
+		cBattleParam.instance.player.hp = 1;
+		cBattleParam.instance.player.limitDamageReserve = 0;
+		Assert.True(map.BossLimitBreakAction());
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Assert.Equal(eBattleResult.Continue, Rebirth1.Duel.Common.Result);
+	}
+
+	// Limit-break damage (cBattleDamage) with the coefficients of the started prologue mission.
+	[Fact]
+	public void LimitBreakDamageIsAttackLessDefenceTimesTheBonusAndTheWeaknessOfTheDefender()
+	{
+		Chase();
+		var player = cBattleParam.instance.player;
+		var boss = cBattleParam.instance.enemy;
+		player.attackParam3 = new cAttackParam(1000, null);
+		boss.defenceParam = new cDefenceParam(200, null, null, 1f);
+		float plain = 800 * cBattleParam.dmgCoefficientPhysic * cBattleParam.GetLimitBreakBonus();
+		Assert.InRange(cBattleDamage.calcDamage_PlayerLimitBreak(out var effect), plain * 0.99f - 1, plain * 1.01f);
+		Assert.Equal(cChaseAttackInfo.eEffectType.NORMAL, effect);
+		// a weapon the boss is weak against (anti value 2) doubles it
+		boss.defenceParam = new cDefenceParam(200, null, null, 2f);
+		Assert.InRange(cBattleDamage.calcDamage_PlayerLimitBreak(out effect), plain * 2 * 0.99f - 1, plain * 2 * 1.01f);
+		Assert.Equal(cChaseAttackInfo.eEffectType.WEAK, effect);
+		// an element the boss is weak to counts over its plain value
+		var fire = new long[cBattleDamage.ELEMENT_SIZE]; fire[1] = 100;
+		var weak = new GameEnum.ElementAttribute[cBattleDamage.ELEMENT_SIZE]; weak[1] = GameEnum.ElementAttribute.Weak;
+		player.attackParam3 = new cAttackParam(0, fire);
+		boss.defenceParam = new cDefenceParam(0, null, weak, 1f);
+		long weakHit = cBattleDamage.calcDamage_PlayerLimitBreak(out effect);
+		boss.defenceParam = new cDefenceParam(0, null, null, 1f);
+		long plainHit = cBattleDamage.calcDamage_PlayerLimitBreak(out _);
+		Assert.True(weakHit > plainHit * 1.5, weakHit + " " + plainHit);
+	}
+
+	[Fact]
+	public void TheBossesLimitBreakIsItsSpecialAttackLessThePlayersDefence()
+	{
+		Chase();
+		cBattleParam.instance.enemy.attackParam = new cAttackParam(500, null);
+		cBattleParam.instance.player.defenceParam = new cDefenceParam(100, null, null, 1f);
+		float expected = 400 * cBattleParam.dmgCoefficientPhysic * cBattleParam.getSupportDamageRatio();
+		Assert.InRange(cBattleDamage.calcDamage_BossLimitBreak(out _), expected * 0.99f - 1, expected * 1.01f);
+		// a defence above the attack takes nothing
+		cBattleParam.instance.player.defenceParam = new cDefenceParam(600, null, null, 1f);
+		Assert.Equal(0, cBattleDamage.calcDamage_BossLimitBreak(out _));
+	}
+}
