@@ -55,9 +55,6 @@ static class Game
 		EngineHost.Reset();
 		if (lastMade != null && Directory.Exists(lastMade)) Directory.Delete(lastMade, true);
 		lastMade = dataPath == null ? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")) : null;
-		// a new run of the program: the game's statics start over as in a new process (a test may end with work under way)
-		foreach (Type t in typeof(GameConfig).Assembly.GetTypes())
-			if (!t.ContainsGenericParameters && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 		EngineHost.DataPath = dataPath ?? lastMade;
 		Directory.CreateDirectory(EngineHost.DataPath);
 		GameConfig.Game_Server_Url = serverUrl;
