@@ -225,13 +225,6 @@ public class UI_Custom_Materia_StrengthenMaterial : MenuContents,
         UI_Fever.create(feverParent, feverPosition, gameObject);
     }
 
-    public void onClick_Execute()
-    {
-        Logger.info("Click => Custom_Materia_Strengthen");
-        // Gil and materials are checked by the server; its refusals come back in onStrengthenMateriaFailed.
-        strengthenMateria();
-    }
-
     void strengthenMateria()
     { // 強化実行時に保持しているべきデータを保持後、強化実行を要求する
         // BaseMateria is captured before the request so it stays fixed even if

@@ -181,7 +181,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Materia_Selected", "onClick_Strengthen");
 			Tap("001_802", "onClick_StrengthenMateriaItem", 10);
 			Tap("Menu_Custom_Materia_Strengthen", "onClick_Decide");
-			Tap("Menu_Custom_Materia_StrengthenMaterial", "onClick_Execute", 30);
+			Tap("Menu_Custom_Materia_StrengthenMaterial", "strengthenMateria", 30);
 			Assert.True(Sent(server, "strengthen_materia"));
 			SkipEffect("Menu_Custom_Materia_ResultStrengthen");
 		}
