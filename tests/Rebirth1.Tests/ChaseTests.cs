@@ -2,7 +2,7 @@ using Rebirth1.Chase;
 using UnityEngine;
 using Xunit;
 
-// The prologue chase's controls: a key the player presses reaches the chase input as an attack.
+// The prologue chase's controls: a key the player presses reaches the chase input as an attack; the boss's attacks from its AI table.
 public class ChaseTests : IClassFixture<GameServer>
 {
 	readonly GameServer server;
@@ -29,5 +29,22 @@ public class ChaseTests : IClassFixture<GameServer>
 		EngineHost.Key(KeyCode.X);
 		EngineHost.Step();
 		Assert.True(input.isRightAttack && !input.isLeftAttack);
+	}
+
+	// The prologue's boss AI table holds one entry for the whole fight, attack A at any distance: the boss casts three thunder
+	// bullets, which strike the bike. The server sends no attack for the prologue's boss, so each hit takes 1.
+	[Fact]
+	public void TheBossAttacksByItsAITableAndTheBikeLosesHP()
+	{
+		Start();
+		cMakeMap map = Object.FindObjectOfType<cMakeMap>();
+		mbChaseBossAI ai = map.GetComponent<mbChaseBossAI>();
+		Rebirth1.GM.cBattlePlayerParam player = Rebirth1.GM.cBattleParam.instance.player;
+		long full = player.hp;
+		Assert.True(Game.StepUntil(() => ai.m_Action == cBossBehaviour.eAction.ACTION_ATTACK_A, 600));
+		Assert.Equal(full, player.hp);
+		Assert.True(Game.StepUntil(() => player.hp < full, 600));
+		Assert.Equal(full - 1, player.hp);
+		Assert.True(map.GetBossBehaviour().IsActionBusy());	// hit by the attack's bullets, in the attack
 	}
 }

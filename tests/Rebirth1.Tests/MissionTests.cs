@@ -155,13 +155,32 @@ public class MissionTests : IClassFixture<GameServer>
 		Assert.Equal(0, d0);	// any other kind counts as rare 2
 	}
 
+	// The prologue's stage entry table holds one zone over the whole course with one wave, a saucer (ENEMY_001_02) a second
+	// (100 hundredths) after the wave starts, the wave starting again while none of it is left. The bike is in the zone in the
+	// opening, where the wave's first saucer enters nothing; the next comes in the race, and the sword kills it as it hits the boss.
 	[Fact]
-	public void AnEnemyEntryMakesTheEnemyClassOfItsKind()
+	public void TheStageEntryTableSendsItsEnemyInAndTheSwordKillsIt()
 	{
 		Game.Boot(server.Url);
-		cMakeMap map = PrologueRace();
-		Assert.IsType<Rebirth1.Chase.cChaseEnemy001>(cChaseEnemy.CreateEnemy(1, map.gameObject, false));
-		Assert.Null(cChaseEnemy.CreateEnemy(999, map.gameObject, false));	// a kind no class stands for enters nothing
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Message_Title_ConfirmTutorialSkip"));
+		UniqueComponent<MessageBox>.Instance.onClick_Yes();
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		cMakeMap map = Object.FindObjectOfType<cMakeMap>();
+		Assert.True(Game.StepUntil(() => map.GetComponent<mbChaseEnemyEntry>() != null && map.GetComponent<mbChaseEnemyEntry>().m_Group2 == 0, 1500));
+		float zone = Time.time;
+		Assert.True(Game.StepUntil(() => map.IsRaceStatRace(), 600));
+		Assert.InRange(Time.time - zone, 1.1f, 2f);
+		Assert.Empty(map.ChaseEnemies);
+		Assert.True(Game.StepUntil(() => map.ChaseEnemies.Count > 0, 600));
+		Assert.InRange(Time.time - zone, 2f, 2.2f);	// two waits of a second, and the frames between the passes
+		var enemy = Assert.IsType<Rebirth1.Chase.cChaseEnemy001>(map.ChaseEnemies[0]);
+		Assert.Equal(cChaseItem.eItemKind.ENEMY_001_02, enemy.m_Kind);
+		for (int i = 0; i < 200 && enemy.GetCauseOfDeath() != cChaseEnemy.eCauseOfDeath.HIT_TO_WEAPON; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		Assert.Equal(cChaseEnemy.eCauseOfDeath.HIT_TO_WEAPON, enemy.GetCauseOfDeath());
 	}
 
 	// The chase's goal from the mission's clear conditions: the first boss, escort, time, range or sweep condition sets it; none is a plain arrival.
