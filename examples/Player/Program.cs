@@ -26,7 +26,7 @@ public static class Program
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
 			"duel_character_player/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_enemy/Rebirth1.Duel.mbDuelCharacterResource", "duel_character_support/Rebirth1.Duel.mbDuelCharacterResource", "ResultReward/Rebirth1.Duel.mbMissionResult",
 			"UI Root/UIRoot", "UI Root/NGUIUtilScalableUIRoot", "UI Root/Rebirth1.Duel.mbNguiObjects: m_Objects=[\"Menu_Shop_Jem\"]", "UI Root/Menu_Shop_Jem/UI_ShopJem" } }, // the NGUI root with the lose view's gem shop in its registry; + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
-		{ "Roulette", new[] { "Rebirth1.Duel.mbRouletteManager" } },
+		{ "Roulette", new[] { "RouletteAudio/Rebirth1.mbAudioStore", "Rebirth1.Duel.mbRouletteManager: prefab=Prefabs/Scene/Roulette" } }, // the manager's object holds the wheel's stage and the NGUI root; its sounds sit on their own object
 		{ "ChargeRoulette", new[] { "Rebirth1.Duel.mbRouletteManager: m_ChargeMode=true" } }, // the scene's copy had m_ChargeMode set
 		{ "SimpleChat", new[] { "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\"}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite) and sounds under its object
 		{ "MissionSelect", new[] { "mbGameManager", "cMissionSelect" } }, // + the resident manager (from the boot, or the scene's own copy when started here)

@@ -44,7 +44,7 @@ public class DuelTests : IClassFixture<GameServer>
 	}
 
 	[Fact]
-	public void AWonChaseEndsTheMissionShowsTheRewardsAndReturnsToTheMenu()
+	public void AWonChaseEndsTheMissionShowsTheRewardsAndTheRouletteAppliesItsOutcome()
 	{
 		Win(Chase());
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
@@ -57,9 +57,25 @@ public class DuelTests : IClassFixture<GameServer>
 		rewards.onClick_TutorialFilter();
 		Game.StepUntil(() => false, 30);
 		rewards.onClickNext();
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500));
+		// a won mission's roulette data (cMissionEndBridge) takes it to the roulette before the menu
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+		// the wheel turns and stops at a tap; in the prologue the player then takes the other nine saucers (each a tap on it, as the roulette's raycast records it) and decides
+		object roulette = null;
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); roulette = Field(Object.FindObjectOfType<mbRouletteManager>(), "m_Roulette"); return roulette != null && Field(roulette, "m_Phase").ToString() == "Select" && (bool)Field(roulette, "m_SelectPermission"); }, 6000), Phase());
+		var statuses = (eThumbnailStatus[])Field(roulette, "m_Statuses");
+		for (int i = 0; i < statuses.Length; i++)
+			if (statuses[i] != eThumbnailStatus.Fix) { Set(roulette, "m_SelectedIndex", i); Game.StepUntil(() => false, 2); }
+		Assert.Equal(9, (int)Field(roulette, "m_NecessaryGem"));
+		var decide = Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).First(); // decide sits at the top (the layout counts y down), detail below
+		Press(decide.gameObject);
+		// the chosen rewards go to the server (add_reward); then the menu
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000), Phase());
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000), Phase());
 	}
 
+	// the roulette's phase, for a failure's message
+	static string Phase() { var m = Object.FindObjectOfType<mbRouletteManager>(); var r = m == null ? null : Field(m, "m_Roulette"); return Application.loadedLevelName + " " + (r == null ? "no roulette" : Field(r, "m_Phase")); }
+	static void Set(object o, string name, object v) { o.GetType().GetField(name, Any).SetValue(o, v); }
 	const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
 	static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
 

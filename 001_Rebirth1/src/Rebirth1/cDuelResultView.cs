@@ -239,6 +239,12 @@ namespace Rebirth1
             cBgm.Stop(1.25f);
             yield return new WaitForSeconds(RESULT_NEXT_WAIT_TIME);
 
+            // ルーレットへ
+            if (cBattleParam.instance.getRouletteData() != null)
+            {
+                yield return m_mb.StartCoroutine(ForRoulette_Seq());
+            }
+
             // Clear the flag only after the music has faded and the final wait has passed.
             m_avail = false;
         }

@@ -85,6 +85,8 @@ namespace UnityEngine
                 else if (Array.IndexOf(TextExt, Path.GetExtension(path).ToLowerInvariant()) >= 0) return null;
                 // a missing image asked for untyped is a blank texture, as the engine gives the asset's own type
                 else if (type == typeof(Object) && Array.IndexOf(new[] { ".tga", ".png", ".jpg", ".psd" }, Path.GetExtension(path).ToLowerInvariant()) >= 0) o = Blank(typeof(Texture2D), Path.GetFileName(path));
+                // a sound shipped as a blank .wav (no audio) loads untyped as a clip
+                else if (type == typeof(Object) && (f = FindFile(path, ".wav")) != null) o = Blank(typeof(AudioClip), Path.GetFileNameWithoutExtension(f));
                 else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;

@@ -295,6 +295,16 @@ namespace Rebirth1.Duel {
 			while (m_resultView.IsAvail()) {
 				yield return 0;
 			}
+
+			// ルーレットへ（ミッションの終了処理はルーレットの後）
+			Rebirth1.GM.cRouletteData roulette_data = Rebirth1.GM.cBattleParam.instance.getRouletteData();
+			if (roulette_data != null) {
+				mbRouletteManager.RouletteData = roulette_data;
+				mbRouletteManager.NextScene = cMissionStartBridge.GetMenuSceneToBack();
+				m_NextScene = "Roulette";
+				StartCoroutine(unloadEndSequence());
+				yield break;
+			}
 		
 			// 即時にフェードを開始する
 			Rebirth1.Sys.cScreen.FadeOut();
