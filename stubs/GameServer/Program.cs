@@ -91,7 +91,7 @@ static class Program
 		{ "receive_achievement_all", r => ReceiveAchievements(r, Rows(r, "user_achievement").OfType<JsonObject>().Where(a => Bool(a["is_clear"]) && !Bool(a["is_receipt"])).ToArray()) },
 		{ "gem_exchange_item", GemExchangeItem },
 		{ "input_serial_code", r => With(Touched(r), "get_gifts", new JsonArray()) },
-		{ "draw_roulette", r => With(With(With(With(Touched(r), "roulette_pocket", new JsonArray()), "hit_pocket", 0), "is_rare", 0), "hit_roulette_name", "") },
+		{ "draw_roulette", DrawRoulette },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
@@ -389,6 +389,27 @@ static class Program
 		User(r)["crystal"] = Id(User(r)["crystal"]) - price;
 		Give(r, Id(row["item_type"]), row["master_id"], Id(row["count"]));
 		return Result(r);
+	}
+
+	// The user's roulette row the request names: paid with one of the user's tickets (user_item with the row's ticket_id) or the row's gems (too few: Error_Crystal_Not_Enough);
+	// its pockets (roulette_pocket: item_id, type, count, rarity, name, level, composition_count, pocket) are the wheel, one pocket number is hit at random and its items go to the user.
+	static JsonObject DrawRoulette(Req r)
+	{
+		JsonObject row = Find(r, "roulette", r.Data["roulette_id"]) ?? throw new Fail(Error_Invalid_Params);
+		JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == row["ticket_id"]?.ToString());
+		if (Bool(r.Data["is_use_ticket"])) {
+			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Invalid_Params);
+			ticket["count"] = Id(ticket["count"]) - 1;
+			Touch(r, "user_item", ticket);
+		} else {
+			if (Id(User(r)["crystal"]) < Id(row["gem"])) throw new Fail(Error_Crystal_Not_Enough);
+			User(r)["crystal"] = Id(User(r)["crystal"]) - Id(row["gem"]);
+		}
+		JsonArray pockets = row["roulette_pocket"] as JsonArray ?? new JsonArray();
+		long[] numbers = pockets.Select(p => Id(p["pocket"])).Distinct().ToArray();
+		long hit = numbers.Length == 0 ? 0 : numbers[new Random().Next(numbers.Length)];
+		foreach (JsonNode p in pockets.Where(p => Id(p["pocket"]) == hit)) Give(r, Id(p["type"]), p["item_id"], Id(p["count"]));
+		return With(With(With(With(Result(r), "roulette_pocket", Copy(pockets)), "hit_pocket", hit), "is_rare", 0), "hit_roulette_name", "");
 	}
 
 	// Each of the user's gifts the request names that is unreceived and within its limited_time is received: marked received (the client lists it

@@ -73,6 +73,52 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000), Phase());
 	}
 
+	// A charge roulette whose ten pockets each hold a material, drawn with the user's one ticket.
+	static System.Text.Json.Nodes.JsonObject ChargeTables()
+	{
+		var pockets = new System.Text.Json.Nodes.JsonArray();
+		for (int i = 0; i < 10; i++) pockets.Add(new System.Text.Json.Nodes.JsonObject { ["item_id"] = (710 + i).ToString(), ["type"] = 9, ["count"] = 2, ["rarity"] = 1, ["name"] = "", ["level"] = 1, ["composition_count"] = 0, ["pocket"] = i }); // GameEnum.Item 9: Material
+		var roulette = new System.Text.Json.Nodes.JsonObject { ["id"] = "1", ["roulette_name"] = "", ["type"] = 1, ["gem"] = 100, ["ticket_id"] = "501", ["always_roulette_select_message"] = "", ["always_roulette_execute_message"] = "", ["is_campaign"] = 0,
+			["asset_bundle_name"] = "", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = Seeded.Later, ["roulette_pocket"] = pockets };
+		var ticket = new System.Text.Json.Nodes.JsonObject { ["id"] = 501, ["item_id"] = "501", ["name"] = "501", ["use_type"] = 1, ["material_type"] = 17, ["count"] = 1, ["rarity"] = 1, ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 };
+		return new System.Text.Json.Nodes.JsonObject { ["roulette"] = new System.Text.Json.Nodes.JsonArray(roulette), ["user_item"] = new System.Text.Json.Nodes.JsonArray(ticket) };
+	}
+
+	[Fact]
+	public void AChargeSpinFromTheRouletteMenuDrawsAnItemOfTheRouletteForTheUserAndReturnsToTheMenu()
+	{
+		using (var charge = Seeded.Server(new System.Text.Json.Nodes.JsonObject { ["limited_gift_count"] = 100 }, ChargeTables(), out string data, out string state)) {
+			Game.Boot(charge.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Roulette");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window"); // the menu's first visit explains it first
+			// the menu lists the roulette (getRouletteInfoList) and shows the ticket count
+			Assert.True(Game.StepUntil(() => GameObject.Find("Menu_Roulette").GetComponentsInChildren<UI_RouletteBannerItem>().Length == 1, 600));
+			Seeded.Tap("Menu_Roulette", "onClick_StarRoulette");
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "ChargeRoulette", 1500));
+			// the ticket's start button, then pay
+			mbChargeRouletteStartButton start = null;
+			Assert.True(Game.StepUntil(() => (start = Object.FindObjectsOfType<mbChargeRouletteStartButton>().FirstOrDefault(b => b.gameObject.activeInHierarchy)) != null, 1500), ChargePhase());
+			start.onClickStart();
+			Assert.True(Game.StepUntil(() => ChargePhase() == "ConfirmPay" && Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 600), ChargePhase());
+			Press(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.x).Last().gameObject); // pay sits right of cancel
+			Assert.True(Game.StepUntil(() => charge.Log.Any(l => l.Contains("/draw_roulette") && l.EndsWith("-> 0")), 1500), ChargePhase());
+			// the hit pocket's material is the user's; the ticket is spent
+			var items = (System.Text.Json.Nodes.JsonArray)Seeded.Record(state)["tables"]["user_item"];
+			Assert.Equal(0, (int)items.Single(i => i["item_id"].ToString() == "501")["count"]);
+			Assert.Single(items.Where(i => i["item_id"].ToString() != "501" && (int)i["count"] == 2));
+			// the result waits for a tap; then back leaves for the menu
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Field(Field(Object.FindObjectOfType<mbRouletteManager>(), "m_Roulette"), "m_ChargePhase").ToString() == "SelectRoulette" && Object.FindObjectsOfType<mbDuelBackButton>().Any(b => b.gameObject.activeInHierarchy); }, 6000), ChargePhase());
+			Game.StepUntil(() => false, 30);
+			GameObject back = Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject;
+			back.GetComponents<mbDuelButton>().Last().onButton(new cButtonInfo(back) { m_stat = eButtonStat.TAP }); // the button the roulette added to the back button (the receiver's last registration)
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000), ChargePhase());
+			Assert.True(Game.StepUntil(() => MenuController.Instance != null && MenuController.Instance.CurrentMenuName == "Menu_Roulette", 600));
+		}
+	}
+
+	// the charge roulette's phase (else the scene), for the waits and a failure's message
+	static string ChargePhase() { var m = Object.FindObjectOfType<mbRouletteManager>(); var r = m == null ? null : Field(m, "m_Roulette"); return r == null ? Application.loadedLevelName : Field(r, "m_ChargePhase").ToString(); }
 	// the roulette's phase, for a failure's message
 	static string Phase() { var m = Object.FindObjectOfType<mbRouletteManager>(); var r = m == null ? null : Field(m, "m_Roulette"); return Application.loadedLevelName + " " + (r == null ? "no roulette" : Field(r, "m_Phase")); }
 	static void Set(object o, string name, object v) { o.GetType().GetField(name, Any).SetValue(o, v); }
