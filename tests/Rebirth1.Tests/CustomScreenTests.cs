@@ -28,18 +28,12 @@ public class CustomScreenTests
 	}
 
 	// A new user (the device id of a fresh data folder) whose state already holds the given rows; the server stand-in gives them every column.
-	static GameServer Seeded(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
+	static GameServer SeededWithRows(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
 	{
-		data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
-		string state = data + ".state.json";
-		EngineHost.DataPath = data;
 		var tables = new JsonObject {
 			["user_weapon"] = JsonNode.Parse("[" + weapons + "]"), ["user_bike"] = JsonNode.Parse("[" + bikes + "]"),
 			["user_materia"] = JsonNode.Parse("[" + materia + "]"), ["user_item"] = JsonNode.Parse("[" + items + "]"), ["unlock_weapon"] = JsonNode.Parse("[" + unlockWeapons + "]") };
-		var user = new JsonObject { ["id"] = 1, ["user_id"] = "1", ["name"] = "", ["user_state"] = 1, ["gil"] = 100000, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) };
-		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
-		File.WriteAllText(state, new JsonObject { ["next_id"] = 1000, ["users"] = users }.ToJsonString());
-		return new GameServer(state);
+		return Seeded.Server(new JsonObject { ["gil"] = 100000 }, tables, out data, out _);
 	}
 
 	// Boots the seeded user to the main menu and opens the custom menu's equipment screen.
@@ -87,7 +81,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AnotherBikeIsEquipped()
 	{
-		using (GameServer server = Seeded(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
+		using (GameServer server = SeededWithRows(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
 			Tap("UI_BikeItem_951", "onClick_BikeItem");
@@ -100,7 +94,7 @@ public class CustomScreenTests
 	[Fact]
 	public void TheEquippedWeaponIsStrengthened()
 	{
-		using (GameServer server = Seeded(out string data)) {
+		using (GameServer server = SeededWithRows(out string data)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_EquipWeaponStrengthen", 300);
 			Tap("Menu_Custom_Weapon_Strengthen", "onClick_Execute", 30);
@@ -113,7 +107,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AWeaponIsCreatedFromItsUnlock()
 	{
-		using (GameServer server = Seeded(out string data, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":100}")) {
+		using (GameServer server = SeededWithRows(out string data, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":100}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
@@ -128,7 +122,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AWeaponIsDecomposed()
 	{
-		using (GameServer server = Seeded(out string data, weapons: Weapon)) {
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -142,7 +136,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AWeaponAtItsLimitGoesOverItWithASpareOfTheSameKind()
 	{
-		using (GameServer server = Seeded(out string data, weapons: Weapon + "," + Spare)) {
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon + "," + Spare)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -158,7 +152,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AFilledMakoFrameIsReleasedWithTheTool()
 	{
-		using (GameServer server = Seeded(out string data, weapons: Weapon, items: Item(703, 6, 16, 2))) {
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon, items: Item(703, 6, 16, 2))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -174,7 +168,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AMateriaIsStrengthenedWithAnother()
 	{
-		using (GameServer server = Seeded(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+		using (GameServer server = SeededWithRows(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_801", "onClick_SelectMateriaItem");
@@ -190,7 +184,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AMateriaAtItsMaxLevelEvolvesWithAnother()
 	{
-		using (GameServer server = Seeded(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 5))) {
+		using (GameServer server = SeededWithRows(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 5))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_803", "onClick_SelectMateriaItem");
@@ -206,7 +200,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AMateriaIsProtectedThenSold()
 	{
-		using (GameServer server = Seeded(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+		using (GameServer server = SeededWithRows(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_801", "onClick_SelectMateriaItem");
@@ -232,7 +226,7 @@ public class CustomScreenTests
 	[Fact]
 	public void SomeOfAMaterialIsSold()
 	{
-		using (GameServer server = Seeded(out string data, items: Item(702, 1, 1, 5, 10))) {
+		using (GameServer server = SeededWithRows(out string data, items: Item(702, 1, 1, 5, 10))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
 			Tap("000_702", "onClick_SelectMaterialItem");
@@ -249,7 +243,7 @@ public class CustomScreenTests
 	[Fact]
 	public void WeaponJobsWithoutTheirMaterialAreRefusedOnTheScreen()
 	{
-		using (GameServer server = Seeded(out string data, weapons: Weapon + "," + Spare.Replace("\"level\":10,", "\"level\":1,"))) {
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon + "," + Spare.Replace("\"level\":10,", "\"level\":1,"))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -271,7 +265,7 @@ public class CustomScreenTests
 	[Fact]
 	public void MateriaJobsWithNothingPickedAreRefusedOnTheScreen()
 	{
-		using (GameServer server = Seeded(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 4))) {
+		using (GameServer server = SeededWithRows(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 4))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_803", "onClick_SelectMateriaItem");
@@ -300,7 +294,7 @@ public class CustomScreenTests
 	[Fact]
 	public void StrengthenAndSaleValuesFollowThePicks()
 	{
-		using (GameServer server = Seeded(out string data, materia: Materia(801, 1, element: 2) + "," + Materia(802, 1, element: 2) + "," + Materia(805, 1, element: 3), items: Item(702, 1, 1, 5, 10))) {
+		using (GameServer server = SeededWithRows(out string data, materia: Materia(801, 1, element: 2) + "," + Materia(802, 1, element: 2) + "," + Materia(805, 1, element: 3), items: Item(702, 1, 1, 5, 10))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_801", "onClick_SelectMateriaItem");
@@ -355,7 +349,7 @@ public class CustomScreenTests
 	[Fact]
 	public void TheMaterialGridFiltersByCategory()
 	{
-		using (GameServer server = Seeded(out string data, items: Item(701, 7, 0, 3, 0, 1) + "," + Item(702, 1, 1, 5, 10))) {
+		using (GameServer server = SeededWithRows(out string data, items: Item(701, 7, 0, 3, 0, 1) + "," + Item(702, 1, 1, 5, 10))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
 			var top = GameObject.Find("Menu_Custom_TopMaterial").GetComponent<UI_Custom_TopMaterial>();

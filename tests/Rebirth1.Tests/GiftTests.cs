@@ -14,6 +14,12 @@ static class Seeded
 	{
 		data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		state = data + ".state.json";
+		return Server(data, user, tables);
+	}
+
+	public static GameServer Server(string data, JsonObject user, JsonObject tables)
+	{
+		string state = data + ".state.json";
 		EngineHost.DataPath = data; // the device id the client sends comes from its data folder
 		user["id"] = 1; user["user_id"] = "1"; user["name"] = ""; user["user_state"] = 1;
 		user["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" });

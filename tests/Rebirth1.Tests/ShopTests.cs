@@ -16,18 +16,12 @@ public class ShopTests
 	[Fact]
 	public void APaidGemPurchaseIsFinishedOnTheServerAndTheGemsRise()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
-		string state = data + ".state.json";
 		// the user as the server's login writes it (known by the device id), with a shop row as the server hands it to the client's shop table
-		EngineHost.DataPath = data;
 		var shop = new JsonObject {
 			["id"] = "1", ["shop_id"] = "1", ["name"] = "gems", ["description"] = "", ["price"] = "120", ["discount_price"] = "120", ["count"] = "10", ["extra_count"] = "2",
 			["product_key"] = "gem10", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = "2100-01-01 00:00:00", ["is_discount"] = "0", ["asset_bundle_name"] = "", ["item_type"] = "0" };
-		var user = new JsonObject { ["id"] = 1, ["user_id"] = "1", ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) };
-		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = new JsonObject { ["shop"] = new JsonArray(shop) } } };
-		File.WriteAllText(state, new JsonObject { ["next_id"] = 1, ["users"] = users }.ToJsonString());
 
-		using (var server = new GameServer(state)) {
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["shop"] = new JsonArray(shop) }, out string data, out _)) {
 			try {
 				InAppBilling.Supported = true;
 				InAppBilling.TestPurchaseInfo = "{\"productId\":\"gem10\"}";

@@ -25,18 +25,6 @@ public class SocialTests : IClassFixture<GameServer>
 
 	static UILabel Label(string obj, string child) { return GameObject.Find(obj).transform.Find(child).GetComponent<UILabel>(); }
 
-	// A server whose state holds the user of that data folder (new, as before its character is made) with these user fields and rows.
-	static GameServer Seeded(string data, JsonObject fields, JsonObject tables)
-	{
-		string state = data + ".state.json";
-		EngineHost.DataPath = data;
-		var user = new JsonObject { ["id"] = 1, ["user_id"] = "1", ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) };
-		foreach (var pair in fields) user[pair.Key] = pair.Value.DeepClone();
-		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
-		File.WriteAllText(state, new JsonObject { ["next_id"] = 100, ["users"] = users }.ToJsonString());
-		return new GameServer(state);
-	}
-
 	// A new run of the program with the same data folder, logged in to the main menu.
 	static void Restart(string url, string data)
 	{
@@ -63,7 +51,7 @@ public class SocialTests : IClassFixture<GameServer>
 	public void AFriendIsMarkedFavouriteAndThenRemoved()
 	{
 		string data = NewData();
-		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")) })) {
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")) })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			OpenFriendList();
@@ -92,7 +80,7 @@ public class SocialTests : IClassFixture<GameServer>
 		// GameEnum.SupporterTalkState: 1 TalkCan, 3 TalkResult
 		var talk = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 1, ["message"] = "hello" },
 			new JsonObject { ["id"] = 2, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 3, ["message"] = "thanks" });
-		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk })) {
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Address");
@@ -113,7 +101,7 @@ public class SocialTests : IClassFixture<GameServer>
 		string data = NewData();
 		var icons = new JsonArray(new JsonObject { ["id"] = 11, ["icon_id"] = "1", ["name"] = "Cloud", ["asset_bundle_name"] = "" },
 			new JsonObject { ["id"] = 12, ["icon_id"] = "2", ["name"] = "Zack", ["asset_bundle_name"] = "" });
-		using (GameServer seeded = Seeded(data, new JsonObject(), new JsonObject { ["user_icon"] = icons })) {
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_icon"] = icons })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
@@ -163,7 +151,7 @@ public class SocialTests : IClassFixture<GameServer>
 	public void SkippingTheCustomTutorialIsKeptOnTheServer()
 	{
 		string data = NewData();
-		using (GameServer seeded = Seeded(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_custom_tutorial"] = true } }, new JsonObject())) {
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_custom_tutorial"] = true } }, new JsonObject())) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			Assert.True(gv.Instance.My.Tutorial.IsShowCustomTutorial);
@@ -216,7 +204,7 @@ public class SocialTests : IClassFixture<GameServer>
 		string data = NewData();
 		var request = new JsonObject { ["id"] = 31, ["is_receive"] = true, ["introduction"] = "", ["user_id"] = "88", ["name"] = "Barret", ["level"] = 1,
 			["icon"] = new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" } };
-		using (GameServer seeded = Seeded(data, new JsonObject { ["limited_friend_count"] = 1 },
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["limited_friend_count"] = 1 },
 			new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")), ["user_friend_request"] = new JsonArray(request) })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
