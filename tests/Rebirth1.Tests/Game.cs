@@ -30,10 +30,10 @@ public sealed class GameServer : IDisposable
 		process.OutputDataReceived += (s, e) => { if (e.Data != null) Log.Enqueue(e.Data); };
 		process.BeginOutputReadLine();
 		Url = "http://127.0.0.1:" + port;
-		// no connection before the stand-in says it listens: one arriving while HttpListener.Start sets up can end the process
-		for (int i = 0; i < 200 && !System.Linq.Enumerable.Any(Log, l => l.StartsWith("[server] listening")); i++) System.Threading.Thread.Sleep(50);
-		for (int i = 0; i < 200; i++) {
-			try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { System.Threading.Thread.Sleep(50); }
+		// ready once the stand-in says it listens (it says so after HttpListener.Start; a connection arriving while that sets up can end the process)
+		for (int i = 0; i < 400; i++) {
+			if (System.Linq.Enumerable.Any(Log, l => l.StartsWith("[server] listening"))) return;
+			System.Threading.Thread.Sleep(50);
 		}
 		throw new Exception("server stand-in did not start");
 	}
