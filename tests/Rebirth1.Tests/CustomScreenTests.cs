@@ -161,7 +161,7 @@ public class CustomScreenTests
 			Tap("000_", "onClick_Decompose", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "mako_decompose_weapon"));
-			Assert.Equal("Message_Menu_Custom_MakoDecompose_Result", Message());
+			Assert.Equal("Message_Menu_Custom_MakoDecompose_Result  Label_UI_MakoStatusItem_EffectAttackValue_1 5 1 3 1 3", Message());
 		}
 	}
 
@@ -256,7 +256,7 @@ public class CustomScreenTests
 			Game.StepUntil(() => false, 150);
 			Tap("Menu_Custom_Weapon_MakoCompose", "onClick_Decompose");
 			Tap("000_", "onClick_Decompose", 10);
-			Assert.Equal("Error_Mako_Release_Item_Not_Exists", Message());
+			Assert.Equal("Error_Mako_Release_Item_Not_Exists ", Message());
 			Assert.DoesNotContain(server.Log, l => l.Contains("/over_limit_weapon") || l.Contains("/mako_decompose_weapon"));
 		}
 	}

@@ -66,7 +66,7 @@ public class GiftTests
 			UI_GiftBoxItem row = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
 			Assert.Equal("1", row.GiftData.Id);
 			row.onClick_ListItem();
-			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received", 300));
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received gift1 3", 300));
 			Assert.Equal("3", Seeded.Record(state)["tables"]["user_item"].AsArray().Single(i => i["item_id"].ToString() == "7")["count"].ToString());
 
 			UniqueComponent<MessageBox>.Instance.onClick_Yes();
@@ -154,7 +154,7 @@ public class AchievementTests
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
 			Seeded.Tap("Menu_Home", "onClick_GiftBox");
 			GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated).onClick_ListItem();
-			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received_Gil", 300));
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Menu_Gift_Received_Gil 100", 300));
 			UniqueComponent<MessageBox>.Instance.onClick_Yes();
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
 			Seeded.Tap("Menu_Others", "onClick_Achievement");

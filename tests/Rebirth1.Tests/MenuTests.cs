@@ -64,6 +64,9 @@ public class LoginBonusTests
 			// day 1 of 2: today's cell has the effect and nothing is marked received yet
 			Assert.True(bonus.Find("itemParent").GetChild(0).Find("getEffect").gameObject.activeSelf);
 			Assert.False(bonus.Find("itemParent").GetChild(1).Find("getEffect").gameObject.activeSelf);
+			// the values the screen formats into its labels: each cell's day, today's day and reward count
+			Assert.Equal("Label_Menu_LoginBonus_DayCount 2", bonus.Find("itemParent").GetChild(1).Find("dayCountLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Label_Menu_LoginBonus_TodayBonusMessage 1 Label_Menu_LoginBonus_Gil 5", bonus.Find("todayBonusMessage").GetComponent<UILabel>().text);
 			Assert.True(Game.StepUntil(() => bonus.Find("bonusList").gameObject.activeSelf, 3000));
 			LoginBonus.Instance.onClick_BonusList();
 			LoginBonus.Instance.onClick_TodayBonusOk();

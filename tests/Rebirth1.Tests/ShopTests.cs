@@ -32,7 +32,7 @@ public class ShopTests
 				Tap("Menu_Shop", "onClick_BuyJem");
 				Tap("JemItem", "onClick_JemItem", 30);
 				UniqueComponent<MessageBox>.Instance.onClick_Yes();
-				Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Label_Menu_Shop_Jem_Buy_Result", 600));
+				Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Label_Menu_Shop_Jem_Buy_Result gems 12", 600));
 				Assert.Contains(server.Log, l => l.Contains("/finish_bridge_transaction") && l.EndsWith("-> 0"));
 				Assert.Equal(before + 12, gv.Instance.My.Crystal);
 			} finally {

@@ -62,7 +62,7 @@ public class SocialTests : IClassFixture<GameServer>
 			UniqueComponent<FriendMessageBox>.Instance.onClick_Ok();
 			Tap("000_21", "onClick_FriendReject", 20);
 			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
-			Assert.True(Game.StepUntil(() => Message() == "Message_Friend_DeleteFriend", 300));
+			Assert.True(Game.StepUntil(() => Message() == "Message_Friend_DeleteFriend Aerith", 300));
 			Game.StepUntil(() => false, 100);
 			Assert.Null(GameObject.Find("000_21"));
 			Assert.Contains(seeded.Log, l => l.Contains("/change_favorite_friend") && l.EndsWith("-> 0"));
@@ -188,7 +188,7 @@ public class SocialTests : IClassFixture<GameServer>
 		Tap("Menu_Others_InviteCode", "onClick_RegisterCode", 100);
 		GameObject.Find("Menu_Others_InviteCodeRegisterCode").transform.Find("inviteCode").GetComponent<UIInput>().value = code;
 		Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
-		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_RegisterFinished", UniqueComponent<IconMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_RegisterFinished 0 0", UniqueComponent<IconMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
 		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_Completed", Label("Menu_Others_InviteCodeRegisterCode", "message").text);
 		Assert.Contains(server.Log, l => l.Contains("/input_invite_code") && l.EndsWith("-> 0"));
 
