@@ -15,6 +15,7 @@ static class Program
 	// Codes of the game's Rebirth1.Network.ErrorCode.
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
+	const int Error_Item_Not_Exists = 83, Error_Gasoline_Already_Full = 228, Error_Material_Not_Enough = 203;
 	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
@@ -96,12 +97,15 @@ static class Program
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
 		{ "input_invite_code", InputInviteCode },
+		{ "use_crystal", UseCrystal },
+		{ "mako_compose_weapon", MakoCompose },
+		{ "mako_compose_bike", MakoCompose },
 	};
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
 	static readonly string[] Actions = {
-		"strengthen_bike", "strengthen_weapon", "mako_compose_bike", "mako_compose_weapon", "mako_decompose_bike", "mako_decompose_weapon",
-		"remove_all_equip_materia", "retire_mission", "use_crystal", "add_reward", "add_raid_roulette_reward",
+		"strengthen_bike", "strengthen_weapon", "mako_decompose_bike", "mako_decompose_weapon",
+		"remove_all_equip_materia", "retire_mission", "add_reward", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
 		"extend_possession", "SendReceipt",
 	};
@@ -202,9 +206,21 @@ static class Program
 		result["invite_info"] = InviteInfo(r);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
+		foreach (var setting in Settings) result[setting.Key] = Setting(setting.Key);
 		LoginBonus(r, result);
 		return result;
 	}
+
+	// The game's settings, sent at login (LoginResponse reads one key each): the state file's value under that key, else these plain defaults
+	// (the continue's and the result roulette's gems are the client's own fallbacks, mbContinuePanel and cResultRoulette.calcGem).
+	static readonly JsonObject Settings = new JsonObject {
+		["one_recover_gasoline_time"] = 300, ["recover_gasoline_gem"] = 10, ["recover_supporter_gem"] = 10, ["continue_mission_gem"] = 128, ["fever_time_span"] = 0,
+		["mako_compose_support_item_id"] = new JsonArray("801", "802", "803"), ["mako_compose_support_item_asset_name"] = new JsonArray("", "", ""), // the mako boosters: user_item rows with these item_id (material_type 15)
+		["mako_compose_support_item_rarity"] = new JsonArray(1, 2, 3), ["mako_compose_support_item_rank"] = new JsonArray(1, 2, 3),
+		["mako_release_tool_name"] = "", ["mako_release_tool_asset_name"] = "", ["mako_release_tool_rarity"] = 1,
+	};
+
+	static JsonNode Setting(string key) { return Copy(state[key] ?? Settings[key]); }
 
 	// The daily login bonus: the state file may hold its schedule (state "login_bonus": one list of rewards a day); a user's first login of a day moves on a day, after the last back to the first.
 	static void LoginBonus(Req r, JsonObject result)
@@ -261,7 +277,60 @@ static class Program
 		JsonObject materia = c == 3 && t == 5 ? Find(r, "user_materia", r.Data["id"]) : null;
 		if (materia != null) foreach (string col in "name level experience next_experience rarity effect_type attack_power recovery_time effect_description asset_bundle_name".Split(' ')) value["evolve_" + col] = Copy(materia[col]);
 		if (materia != null) value["evolve_limit_level"] = Copy(materia["max_level"]);
+		// a mako composition's preview: the element of the materia it uses (else none), and for no booster ("0") and each booster of the settings
+		// the cost and, per rank (GameEnum.MakoCompositionRank F..A), the rate and added value: none (no rules)
+		if (t == 6) {
+			JsonObject used = Id(r.Data["addition"]?["material"]?["item_type"]) == 4 ? Find(r, "user_materia", r.Data["addition"]["material"]["user_item_id"]) : null;
+			value["element"] = Id(used?["element"]);
+			value["params"] = new JsonArray(new[] { "0" }.Concat(Setting("mako_compose_support_item_id").AsArray().Select(x => x.ToString())).Select(id => (JsonNode)new JsonObject { ["support_item_id"] = id, ["cost"] = 0,
+				["effects"] = new JsonArray(Enumerable.Range(1, 6).Select(rank => (JsonNode)new JsonObject { ["rank"] = rank, ["rate"] = 0, ["add_value"] = 0 }).ToArray()) }).ToArray());
+		}
 		return With(With(Touched(r), key, value), "success", 0);
+	}
+
+	// use_crystal, purpose as GameEnum.Shop numbers them: the continue (1) takes continue_mission_gem; a gasoline recovery (2) takes recover_gasoline_gem and fills the
+	// gasoline (refused when full), or takes one of the user's tickets (user_item with the request's item_id) and adds its effect_value in percent of max_gasoline
+	// (the client shows the gem recovery as 100). The gasoline stands as gv.User reads it: full again at recovery_gasoline_time, one unit every one_recover_gasoline_time seconds.
+	static JsonObject UseCrystal(Req r)
+	{
+		long purpose = Id(r.Data["purpose"]), max = Id(User(r)["max_gasoline"]), unit = Math.Max(1, Id(Setting("one_recover_gasoline_time")));
+		DateTime full = DateTime.TryParse(User(r)["recovery_gasoline_time"]?.ToString(), out DateTime at) && at > DateTime.Now ? at : DateTime.Now;
+		long gasoline = Id(User(r)["gasoline"]) > max ? Id(User(r)["gasoline"]) : Math.Max(0, max - (long)Math.Ceiling((full - DateTime.Now).TotalSeconds / unit));
+		if (purpose == 2 && Bool(r.Data["is_use_ticket"])) {
+			JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == r.Data["item_id"]?.ToString());
+			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Item_Not_Exists);
+			ticket["count"] = Id(ticket["count"]) - 1;
+			Touch(r, "user_item", ticket);
+			gasoline += max * Id(ticket["effect_value"]) / 100;
+		} else {
+			if (purpose == 2 && gasoline >= max) throw new Fail(Error_Gasoline_Already_Full);
+			long gems = purpose == 1 ? Id(Setting("continue_mission_gem")) : purpose == 2 ? Id(Setting("recover_gasoline_gem")) : 0;
+			if (Id(User(r)["crystal"]) < gems) throw new Fail(Error_Crystal_Not_Enough);
+			User(r)["crystal"] = Id(User(r)["crystal"]) - gems;
+			if (purpose == 2) gasoline = max;
+		}
+		if (purpose == 2) {
+			User(r)["gasoline"] = gasoline;
+			User(r)["recovery_gasoline_time"] = DateTime.Now.AddSeconds(Math.Max(0, max - gasoline) * unit).ToString("yyyy-MM-dd HH:mm:ss");
+		}
+		return Touched(r);
+	}
+
+	// A mako composition spends what it uses: the mako stone (user_material_id, a user_item row) by its need_count, the materia, the booster (user_support_item_id) by one;
+	// the weapon or bike comes back as it stands (no rules).
+	static JsonObject MakoCompose(Req r)
+	{
+		foreach (var (key, need) in new[] { ("user_material_id", 0L), ("user_support_item_id", 1L) }) {
+			JsonObject item = r.Data[key] == null ? null : Find(r, "user_item", r.Data[key]) ?? throw new Fail(Error_Material_Not_Enough);
+			if (item == null) continue;
+			long spent = need > 0 ? need : Math.Max(1, Id(item["need_count"]));
+			if (Id(item["count"]) < spent) throw new Fail(Error_Material_Not_Enough);
+			item["count"] = Id(item["count"]) - spent;
+			Touch(r, "user_item", item);
+		}
+		JsonObject result = Touched(r);
+		if (r.Data["user_materia_id"] != null) { Delete(r, "user_materia", r.Data["user_materia_id"]); result["tables"] = Copy(r.Tables); }
+		return result;
 	}
 
 	// A fresh id for handing the account on; the user keeps the last one given.

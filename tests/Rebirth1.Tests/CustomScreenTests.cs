@@ -165,6 +165,27 @@ public class CustomScreenTests
 		}
 	}
 
+	// A mako stone (use_type 7) composed into the weapon with the first booster of the login's settings (material_type 15, item_id 801):
+	// the support-item screen shows the preview (pre_composition), the composition spends the stone and the booster, the effect ends at a tap.
+	[Fact]
+	public void AMakoStoneIsComposedIntoAWeaponWithABooster()
+	{
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon, items: Item(811, 7, 0, 2, catalyst: 1) + "," + Item(801, 1, 15, 1))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_MakoCompose");
+			Tap("Menu_Custom_Weapon_MakoCompose", "onClick_StoneCompose");
+			Tap("000_811", "onClick_SelectMaterialItem");
+			Assert.True(Sent(server, "pre_composition"));
+			Tap("Menu_Custom_Weapon_MakoComposeSupportItem", "onClick_SupportItem01", 30);
+			Tap("Menu_Custom_Weapon_MakoComposeSupportItem", "onClick_Compose", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "mako_compose_weapon"));
+			SkipEffect("Menu_Custom_Weapon_MakoComposeResult");
+		}
+	}
+
 	[Fact]
 	public void AMateriaIsStrengthenedWithAnother()
 	{

@@ -40,6 +40,19 @@ namespace Rebirth1.Network
 					UniqueComponent<RegularHttpRequest>.Instance.setInterval(gv.Instance.KeepAliveSecond);
 				}
 			}
+			// The game's settings come once a login, one key each (the fever span before the fever info, which reads it).
+			if (response.ContainsKey("one_recover_gasoline_time")) gv.Instance.OneRecoverGasolineTime = (long)response["one_recover_gasoline_time"];
+			if (response.ContainsKey("recover_gasoline_gem")) gv.Instance.RecoverGasolineGem = (long)response["recover_gasoline_gem"];
+			if (response.ContainsKey("recover_supporter_gem")) gv.Instance.RecoverSupporterGem = (long)response["recover_supporter_gem"];
+			if (response.ContainsKey("continue_mission_gem")) gv.Instance.ContinueMissionGem = (long)response["continue_mission_gem"];
+			if (response.ContainsKey("fever_time_span")) gv.Instance.FeverTimeSpan = (int)(long)response["fever_time_span"];
+			if (response.ContainsKey("mako_compose_support_item_id")) gv.Instance.MakoComposeSupportItemId = ((List<object>)response["mako_compose_support_item_id"]).ConvertAll(x => x.ToString());
+			if (response.ContainsKey("mako_compose_support_item_asset_name")) gv.Instance.MakoComposeSupportItemAssetName = ((List<object>)response["mako_compose_support_item_asset_name"]).ConvertAll(x => x.ToString());
+			if (response.ContainsKey("mako_compose_support_item_rarity")) gv.Instance.MakoComposeSupportItemRarity = ((List<object>)response["mako_compose_support_item_rarity"]).ConvertAll(x => (GameEnum.Rarity)(long)x);
+			if (response.ContainsKey("mako_compose_support_item_rank")) gv.Instance.MakoComposeSupportItemRank = ((List<object>)response["mako_compose_support_item_rank"]).ConvertAll(x => (long)x);
+			if (response.ContainsKey("mako_release_tool_name")) gv.Instance.MakoReleaseToolName = (string)response["mako_release_tool_name"];
+			if (response.ContainsKey("mako_release_tool_asset_name")) gv.Instance.MakoReleaseToolAssetName = (string)response["mako_release_tool_asset_name"];
+			if (response.ContainsKey("mako_release_tool_rarity")) gv.Instance.MakoReleaseToolRarity = (GameEnum.Rarity)(long)response["mako_release_tool_rarity"];
 			if (response.ContainsKey("user"))
 			{
 				gv.Instance.My = new gv.User(response["user"] as Dictionary<string, object>);
