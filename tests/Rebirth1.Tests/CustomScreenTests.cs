@@ -182,7 +182,8 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Weapon_MakoComposeSupportItem", "onClick_Compose", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "mako_compose_weapon"));
-			SkipEffect("Menu_Custom_Weapon_MakoComposeResult");
+			// a tap skips the effect, a later one ends it
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return GameObject.Find("Menu_Custom_Weapon_MakoComposeResult") != null; }, 600));
 		}
 	}
 
