@@ -187,6 +187,26 @@ public class CustomScreenTests
 		}
 	}
 
+	// A materia (catalyst_id 3) composed into a bike with no booster: the preview takes the materia's element, the composition spends the materia.
+	[Fact]
+	public void AMateriaIsComposedIntoABike()
+	{
+		string bike = "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000," + Weapon.Substring(Weapon.IndexOf("\"mako_composition_limit_count"));
+		using (GameServer server = SeededWithRows(out string data, bikes: bike, materia: Materia(961, 1, element: 1).Replace("}", ",\"catalyst_id\":3}"))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			Tap("UI_BikeItem_951", "onClick_BikeItem");
+			Tap("Menu_Custom_Bike_Selected", "onClick_MakoCompose");
+			Tap("Menu_Custom_Bike_MakoCompose", "onClick_MateriaCompose");
+			Tap("000_961", "onClick_SelectMateriaItem");
+			Assert.True(Sent(server, "pre_composition"));
+			Tap("Menu_Custom_Bike_MakoComposeSupportItem", "onClick_Compose", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "mako_compose_bike"));
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return GameObject.Find("Menu_Custom_Bike_MakoComposeResult") != null; }, 600));
+		}
+	}
+
 	[Fact]
 	public void AMateriaIsStrengthenedWithAnother()
 	{
