@@ -24,6 +24,25 @@ public class MenuTests : IClassFixture<GameServer>
 		Assert.Equal("0", status.Find("gemValue").GetComponent<UILabel>().text);
 	}
 
+	// The gasoline label counts the units from the time left until full (one_recover_gasoline_time, 300 s, a unit); a recovery by gems takes recover_gasoline_gem (10) and fills it.
+	[Fact]
+	public void TheGasolineLabelCountsFromTheRecoveryTimeAndARecoveryByGemsFillsIt()
+	{
+		var user = new System.Text.Json.Nodes.JsonObject { ["crystal"] = 15, ["gasoline"] = 3, ["max_gasoline"] = 10, ["recovery_gasoline_time"] = System.DateTime.Now.AddSeconds(7 * 300 - 60).ToString("yyyy-MM-dd HH:mm:ss") };
+		using (GameServer seeded = Seeded.Server(user, new System.Text.Json.Nodes.JsonObject(), out string data, out string state)) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Transform status = GameObject.Find("UI_TopPlayerStatus").transform;
+			Assert.Equal("3/", status.Find("gasolineValue").GetComponent<UILabel>().text);
+			Assert.Equal("10", status.Find("gasolineMaxValue").GetComponent<UILabel>().text);
+			Tap("UI_TopPlayerStatus", "onClickGasolineRecovery");
+			Tap("ShopMessageBox", "onClick_Yes");
+			Assert.Contains(seeded.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
+			Assert.Equal(5, (int)Seeded.Record(state)["user"]["crystal"]);
+			Assert.Equal("10/", status.Find("gasolineValue").GetComponent<UILabel>().text);
+		}
+	}
+
 	[Fact]
 	public void ANewNameIsSentAndShownAndANameOfSpacesIsRefused()
 	{
