@@ -40,13 +40,14 @@ static class Content
 
 	public static byte[] Bundle(string servedName)
 	{
-		string name = Names().FirstOrDefault(n => Encode(n) == servedName); // none: art that isn't here, a bundle of no assets (its AssetList empty, as cResources registers it)
+		string name = Names().FirstOrDefault(n => Encode(n) == servedName); // none: art that isn't here, a bundle of one blank object (its main asset), listed as cResources registers it
 		var assets = new List<KeyValuePair<string, byte[]>>();
 		if (name == VersionBundle)
 			assets.Add(new KeyValuePair<string, byte[]>(VersionAsset, Serialize(Names().Where(n => n != VersionBundle).ToDictionary(n => n, n => 1))));
 		else {
 			string dir = Path.Combine(Root, name ?? "");
-			foreach (string f in (name == null ? new string[0] : Directory.GetFiles(dir, "*", SearchOption.AllDirectories)).OrderBy(f => f, StringComparer.Ordinal))
+			if (name == null) assets.Add(new KeyValuePair<string, byte[]>(servedName + ".prefab", new byte[0]));
+			else foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 				if (!Path.GetFileName(f).StartsWith("."))
 					assets.Add(new KeyValuePair<string, byte[]>(Path.GetRelativePath(dir, f).Replace('\\', '/'), File.ReadAllBytes(f)));
 			assets.Add(new KeyValuePair<string, byte[]>("AssetList", Serialize(assets.Select(a => a.Key).ToArray())));

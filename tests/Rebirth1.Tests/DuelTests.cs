@@ -11,10 +11,10 @@ public class DuelTests : IClassFixture<GameServer>
 	readonly GameServer server;
 	public DuelTests(GameServer server) { this.server = server; }
 
-	// A new user keeping the tutorial: the prologue chase, running.
-	cMakeMap Chase()
+	// A new user keeping the tutorial: the prologue chase, running (on the given server and data folder, else the class's).
+	cMakeMap Chase(GameServer on = null, string data = null)
 	{
-		Game.Boot(server.Url);
+		Game.Boot((on ?? server).Url, data);
 		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
 		Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Message_Title_ConfirmTutorialSkip"));
 		UniqueComponent<MessageBox>.Instance.onClick_Yes();
@@ -126,9 +126,9 @@ public class DuelTests : IClassFixture<GameServer>
 	static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
 
 	// The chase's player at 0 hit points: the chase ends in the lose scene; the lose view waits for a tap.
-	cDuelLoseView Lose()
+	cDuelLoseView Lose(GameServer on = null, string data = null)
 	{
-		Chase();
+		Chase(on, data);
 		cBattleParam.instance.player.hp = 0;
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
 		var mode = Object.FindObjectOfType<mbDuelMode>();
@@ -150,21 +150,23 @@ public class DuelTests : IClassFixture<GameServer>
 	[Fact]
 	public void ALostChaseOffersContinueWhichIsRefusedWithTooFewGems()
 	{
-		var view = Lose();
-		gv.Instance.ContinueMissionGem = 128;
+		var view = Lose(); // a new user has no gems; the continue costs the login's continue_mission_gem (128)
 		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
 		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "NO_GEM", 100));
 		Assert.DoesNotContain(server.Log, l => l.Contains("/use_crystal"));
 	}
 
 	[Fact]
-	public void AContinueThatCostsNoMoreThanTheUsersGemsRestartsTheChaseAtZeroHitPoints()
+	public void AContinueThatCostsNoMoreThanTheUsersGemsTakesThemAndRestartsTheChaseAtZeroHitPoints()
 	{
-		var view = Lose();
-		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1000), Field(view, "m_stat").ToString());
-		Assert.Contains(server.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
-		Assert.Equal(Rebirth1.Chase.eChaseEntry.Continue_HP0, cMakeMap.EntryReservation);
+		using (var rich = Seeded.Server(new System.Text.Json.Nodes.JsonObject { ["crystal"] = 130 }, new System.Text.Json.Nodes.JsonObject(), out string data, out string state)) {
+			var view = Lose(rich, data);
+			Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1000), Field(view, "m_stat").ToString());
+			Assert.Contains(rich.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
+			Assert.Equal(2, (int)Seeded.Record(state)["user"]["crystal"]);
+			Assert.Equal(Rebirth1.Chase.eChaseEntry.Continue_HP0, cMakeMap.EntryReservation);
+		}
 	}
 
 	[Fact]
