@@ -15,7 +15,7 @@ static class Program
 	// Codes of the game's Rebirth1.Network.ErrorCode.
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
-	const int Error_Item_Not_Exists = 83, Error_Gasoline_Already_Full = 228, Error_Material_Not_Enough = 203;
+	const int Error_Item_Not_Exists = 83, Error_Gasoline_Already_Full = 228, Error_Material_Not_Enough = 203, Error_Limit_Extend_Weapon_Count = 233, Error_Limit_Extend_Bike_Count = 234, Error_Limit_Extend_Materia_Count = 235;
 	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
@@ -206,7 +206,7 @@ static class Program
 		result["invite_info"] = InviteInfo(r);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
-		foreach (var setting in Settings) result[setting.Key] = Setting(setting.Key);
+		foreach (string key in Settings.Select(p => p.Key).Concat(OptionalSettings.Where(k => state[k] != null))) result[key] = Setting(key);
 		LoginBonus(r, result);
 		return result;
 	}
@@ -218,7 +218,17 @@ static class Program
 		["mako_compose_support_item_id"] = new JsonArray("801", "802", "803"), ["mako_compose_support_item_asset_name"] = new JsonArray("", "", ""), // the mako boosters: user_item rows with these item_id (material_type 15)
 		["mako_compose_support_item_rarity"] = new JsonArray(1, 2, 3), ["mako_compose_support_item_rank"] = new JsonArray(1, 2, 3),
 		["mako_release_tool_name"] = "", ["mako_release_tool_asset_name"] = "", ["mako_release_tool_rarity"] = 1,
+		["extend_weapon_gem"] = 10, ["extend_bike_gem"] = 10, ["extend_materia_gem"] = 10, ["extend_friend_gem"] = 10, ["extend_weapon_count"] = 5, ["extend_bike_count"] = 5, ["extend_materia_count"] = 5, ["extend_friend_count"] = 5,
+		["extend_weapon_limit"] = 500, ["extend_bike_limit"] = 500, ["extend_materia_limit"] = 500,
+		["roulette_use_gem_1"] = 16, ["roulette_use_gem_2"] = 50, ["roulette_use_gem_3"] = 100, ["roulette_use_gem_4"] = 200, ["roulette_use_gem_5"] = 400, ["roulette_use_gem_6"] = 700, ["roulette_use_gem_7"] = 1000, ["roulette_use_gem_8"] = 5000, ["roulette_use_gem_9"] = 9999,
+		["invite_limit"] = 10, ["usable_invite"] = true, ["usable_facebook"] = false, ["is_usable_item_excahnge"] = true, ["is_usable_auto_play"] = true, ["is_service_end"] = false,
+		["information_url"] = "", ["information_update_time"] = "", ["data_buckup_help_url"] = "", ["promotion_code_product_key"] = new JsonArray(),
 	};
+	// the ticket icons of the strengthen, over-limit and evolve screens: <ticket>_asset_name, _rarity, _icon_background
+	static readonly string[] Tickets = { "strengthen_material_ticket", "strengthen_ticket", "weapon_strengthen_ticket", "bike_strengthen_ticket", "over_limit_ticket", "weapon_over_limit_ticket", "bike_over_limit_ticket", "materia_evolve_ticket" };
+	static Program() { foreach (string t in Tickets) { Settings[t + "_asset_name"] = ""; Settings[t + "_rarity"] = 1; Settings[t + "_icon_background"] = 0; } }
+	// settings sent only where the state sets them (no plain default): the service's last day
+	static readonly string[] OptionalSettings = { "service_last_date" };
 
 	static JsonNode Setting(string key) { return Copy(state[key] ?? Settings[key]); }
 
@@ -288,7 +298,8 @@ static class Program
 		return With(With(Touched(r), key, value), "success", 0);
 	}
 
-	// use_crystal, purpose as GameEnum.Shop numbers them: the continue (1) takes continue_mission_gem; a gasoline recovery (2) takes recover_gasoline_gem and fills the
+	// use_crystal, purpose as GameEnum.Shop numbers them: the continue (1) takes continue_mission_gem; a box extension (3 materia, 5 friends, 7 weapons, 9 bikes) takes
+	// extend_<box>_gem and adds extend_<box>_count to the user's limited_<box>_count (refused at extend_<box>_limit); a gasoline recovery (2) takes recover_gasoline_gem and fills the
 	// gasoline (refused when full), or takes one of the user's tickets (user_item with the request's item_id) and adds its effect_value in percent of max_gasoline
 	// (the client shows the gem recovery as 100). The gasoline stands as gv.User reads it: full again at recovery_gasoline_time, one unit every one_recover_gasoline_time seconds.
 	static JsonObject UseCrystal(Req r)
@@ -304,10 +315,14 @@ static class Program
 			gasoline += max * Id(ticket["effect_value"]) / 100;
 		} else {
 			if (purpose == 2 && gasoline >= max) throw new Fail(Error_Gasoline_Already_Full);
-			long gems = purpose == 1 ? Id(Setting("continue_mission_gem")) : purpose == 2 ? Id(Setting("recover_gasoline_gem")) : 0;
+			string box = purpose == 3 ? "materia" : purpose == 5 ? "friend" : purpose == 7 ? "weapon" : purpose == 9 ? "bike" : null;
+			long gems = purpose == 1 ? Id(Setting("continue_mission_gem")) : purpose == 2 ? Id(Setting("recover_gasoline_gem")) : box != null ? Id(Setting("extend_" + box + "_gem")) : 0;
+			if (box != null && Setting("extend_" + box + "_limit") != null && Id(User(r)["limited_" + box + "_count"]) >= Id(Setting("extend_" + box + "_limit")))
+				throw new Fail(box == "weapon" ? Error_Limit_Extend_Weapon_Count : box == "bike" ? Error_Limit_Extend_Bike_Count : Error_Limit_Extend_Materia_Count);
 			if (Id(User(r)["crystal"]) < gems) throw new Fail(Error_Crystal_Not_Enough);
 			User(r)["crystal"] = Id(User(r)["crystal"]) - gems;
 			if (purpose == 2) gasoline = max;
+			if (box != null) User(r)["limited_" + box + "_count"] = Id(User(r)["limited_" + box + "_count"]) + Id(Setting("extend_" + box + "_count"));
 		}
 		if (purpose == 2) {
 			User(r)["gasoline"] = gasoline;
