@@ -142,13 +142,8 @@ static class Program
 		string path = ctx.Request.Url.AbsolutePath;
 		if (ctx.Request.HttpMethod != "POST") {
 			// Files the client fetches by URL are asset bundles (cWWW, from its own CDN setting); one the content
-			// folder lacks is art that isn't here, served as an empty bundle (its assets load blank).
+			// folder lacks is art that isn't here, served as a bundle of one blank object (its assets load blank).
 			byte[] bundle = Content.Bundle(path.Substring(path.LastIndexOf('/') + 1));
-			if (bundle == null) {
-				var empty = new MemoryStream();
-				new System.IO.Compression.ZipArchive(empty, System.IO.Compression.ZipArchiveMode.Create).Dispose();
-				bundle = empty.ToArray();
-			}
 			ctx.Response.StatusCode = 200;
 			ctx.Response.OutputStream.Write(bundle, 0, bundle.Length);
 			Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> " + ctx.Response.StatusCode);
@@ -335,11 +330,11 @@ static class Program
 	// the weapon or bike comes back as it stands (no rules).
 	static JsonObject MakoCompose(Req r)
 	{
-		foreach (var (key, need) in new[] { ("user_material_id", 0L), ("user_support_item_id", 1L) }) {
-			JsonObject item = r.Data[key] == null ? null : Find(r, "user_item", r.Data[key]) ?? throw new Fail(Error_Material_Not_Enough);
-			if (item == null) continue;
-			long spent = need > 0 ? need : Math.Max(1, Id(item["need_count"]));
-			if (Id(item["count"]) < spent) throw new Fail(Error_Material_Not_Enough);
+		foreach (string key in new[] { "user_material_id", "user_support_item_id" }) {
+			if (r.Data[key] == null) continue;
+			JsonObject item = Find(r, "user_item", r.Data[key]);
+			long spent = key == "user_material_id" ? Math.Max(1, Id(item?["need_count"])) : 1;
+			if (item == null || Id(item["count"]) < spent) throw new Fail(Error_Material_Not_Enough);
 			item["count"] = Id(item["count"]) - spent;
 			Touch(r, "user_item", item);
 		}
