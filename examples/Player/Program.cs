@@ -28,30 +28,30 @@ public static class Program
 			"UI Root/UIRoot", "UI Root/NGUIUtilScalableUIRoot", "UI Root/Rebirth1.Duel.mbNguiObjects: m_Objects=[\"Menu_Shop_Jem\"]", "UI Root/Menu_Shop_Jem/UI_ShopJem" } }, // the NGUI root with the lose view's gem shop in its registry; + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
 		{ "Roulette", new[] { "RouletteAudio/Rebirth1.mbAudioStore", "Rebirth1.Duel.mbRouletteManager: prefab=Prefabs/Scene/Roulette" } }, // the manager's object holds the wheel's stage and the NGUI root; its sounds sit on their own object
 		{ "ChargeRoulette", new[] { "RouletteAudio/Rebirth1.mbAudioStore: m_Clips=[\"se_sys_roulette_roll_loop\"]", "Rebirth1.Duel.mbRouletteManager: prefab=Prefabs/Scene/ChargeRoulette" } }, // the scene's copy had m_ChargeMode set (its prefab holds it); the Roulette scene's objects with the charge stage; the spin's loop sound (blank)
-		{ "SimpleChat", new[] { "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\"}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite) and sounds under its object
+		{ "SimpleChat", new[] { "mbGameManager", "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\"}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite) and sounds under its object; + the resident manager, as MissionSelect
 		{ "MissionSelect", new[] { "mbGameManager", "cMissionSelect" } }, // + the resident manager (from the boot, or the scene's own copy when started here)
 		{ "DebugSetting", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\",\"DebugSetting\"]", "mbGameManager", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup); + the residents of 00Entry, whose menu led here (the title it goes on to uses them; no keep-alive before the login)
-		{ "Startup", new[] { "mbStartupMain" } },
-		{ "StartupTitle", new[] { "mbStartupTitleMain" } },
-		{ "HomeTop", new[] { "mbHomeTopMain" } },
+		{ "Startup", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbStartupMain", "mbStartupMain/UnityEngine.GUIText" } }, // the older boot scene: it logs in and makes the character itself (its progress in its own GUIText), with the residents of 00Entry that a login needs; the older scenes hold the resident manager on the object "GameManager", its GUI3D camera found by name (GameManager/CameraGUI3D: the scroll lists' cameras copy it)
+		{ "StartupTitle", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbStartupTitleMain" } },
+		{ "HomeTop", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbHomeTopMain" } },
 		{ "GachaTop", new[] { "mbGameManager", "mbGachaTopMain" } }, // nothing loads it now (GACHA goes to CrystalShop); + the resident manager, as MissionSelect
-		{ "CrystalShop", new[] { "Rebirth1.Shop.mbCrystalShopTester" } },
-		{ "Custom", new[] { "Rebirth1.Custom.mbCustomTop" } },
-		{ "CustomWeapon", new[] { "mbCustomRevolverTop" } },
+		{ "CrystalShop", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbDuelDebugAwake", "Rebirth1.Shop.mbCrystalShopTester" } }, // + the scene's setup when started by itself (mbDuelDebugAwake: the common texts and buttons, as the boot sets them up)
+		{ "Custom", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "Rebirth1.Custom.mbCustomTop" } },
+		{ "CustomWeapon", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbCustomRevolverTop" } },
 		{ "EtcTop", new string[0] }, // no driver in the code
-		{ "FriendTop", new[] { "mbFriendTopMain" } },
-		{ "FriendList", new[] { "mbFriendListMain" } },
-		{ "FriendSearch", new[] { "mbFriendSearchMain" } },
-		{ "FriendAccept", new[] { "mbFriendAcceptMain" } },
-		{ "FriendRequest", new[] { "mbFriendRequestMain" } },
-		{ "FriendInvite", new[] { "mbFriendInviteMain" } },
+		{ "FriendTop", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbDuelDebugAwake", "mbFriendTopMain" } }, // + the scene's setup when started by itself, as CrystalShop
+		{ "FriendList", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbFriendListMain" } },
+		{ "FriendSearch", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbFriendSearchMain" } },
+		{ "FriendAccept", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbFriendAcceptMain" } },
+		{ "FriendRequest", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbFriendRequestMain" } },
+		{ "FriendInvite", new[] { "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbFriendInviteMain" } },
 		{ "LocalizeTest", new[] { "mbGameManager", "mbLocalizeCheck" } }, // it loads the localization itself, through the resident manager's download (cWWW)
 		{ "SysTest", new[] { "mbSysTestMain" } },
 		{ "CommonTest", new[] { "mbCommonTestMain" } },
 		{ "ChaseTest", new[] { "mbChaseTestMain" } },
 		{ "DuelTest", new[] { "mbDuelTestMain" } },
 		{ "DuelEntrance", new[] { "mbGameManager", "UI_Common", "DuelDemoDebugger/Rebirth1.Duel.mbDuelDemoDebugger", "Rebirth1_Debug.mbDuelEntrance" } }, // + the debugger object it finds by name; the resident UI of 00Entry, whose menu led here (the duel's camera turns its listener off)
-		{ "makoTest", new[] { "makoTest: texts=[\"Type\",\"Element\",\"Id\",\"ComposeRank\",\"ResultRank\",\"Support\"]" } }, // the scene's six labels (setTexts writes 0..5)
+		{ "makoTest", new[] { "makoTest: texts=[\"Type\",\"Element\",\"Id\",\"ComposeRank\",\"ResultRank\",\"Support\"]", "makoTest/creater/MakoComposeDirectionCreater: {\"m_bikeDirections\":[\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\",\"Prefabs/Scene/MakoBikeDirection\"],\"m_weaponDirections\":[\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\",\"Prefabs/Scene/MakoWeaponDirection\"]}" } }, // the scene's six labels (setTexts writes 0..5); its creater object, the effect builder holding the bike and weapon effect prefabs (one an element)
 		{ "Test_TouchEffect_30FPS", new[] { "FPS_Mode30", "Test_GuiButton", "Touch_Test" } },
 		{ "Test_TouchEffect_60FPS", new[] { "FPS_Mode60", "Test_GuiButton", "Touch_Test" } },
 		{ "Test_Home_Scene", new[] { "Test_GuiButton2", "Test_GuiButton2/button_menu_set_transform/UnityEngine.Animator", "Test_GuiButton2/button_bunner_set_transform/UnityEngine.Animator", "Test_GuiButton2/chara_icon_transform/UnityEngine.Animator", "Test_GuiButton2/header_line_transform/UnityEngine.Animator", "Test_GuiButton2/statas_transform/UnityEngine.Animator" } }, // by its Scene_Home_in/out buttons; + the five animated parts it finds by name

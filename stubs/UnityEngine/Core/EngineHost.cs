@@ -51,6 +51,7 @@ namespace UnityEngine
             Application.s_level = index;
             Time.s_levelStart = Time.time;
             SceneChanged?.Invoke(name);
+            var kept = new HashSet<GameObject>(Engine.SceneObjects());
             if (index < 0 || s_scenes[index].Value.Length == 0) Debug.Log("scene " + name + ": no start classes, empty");
             else for (int i = 0; i < s_scenes[index].Value.Length; i++)
             {
@@ -60,7 +61,7 @@ namespace UnityEngine
                 string on = s_objects.TryGetValue(name, out string[] os) && os[i] != null ? os[i] : null;
                 GameObject parent = on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))) : null; // "Parent/Child": a child of an object listed before
                 if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
-                GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null) : null;
+                GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null && !kept.Contains(g)) : null; // this scene's object (one kept from the last scene is another)
                 if (go == null) { go = new GameObject(on ?? t.Name, false); go.m_activeSelf = v == null; if (parent != null) go.transform.parent = parent.transform; }
                 Component c = go.AddComponent(t);
                 if (v == null) continue;

@@ -2,7 +2,7 @@
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
-// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing; after ':' component class names, resolved by name over all loaded assemblies, and the
+// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing, or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
 // optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
@@ -128,7 +128,7 @@ namespace UnityEngine
             var f = target.GetType().GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? target.GetType().GetField("<" + n + ">k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);	// or a property's (SphereCollider.radius)
             string v = s.Substring(s.IndexOf('=') + 1).Trim();
             if (f == null) Debug.LogWarning(file + ": no field " + s);
-            else if (v.StartsWith("[") || v.StartsWith("{")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
+            else if (v.StartsWith("[") || v.StartsWith("{") || v.StartsWith("\"")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
             else f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
         }
 
@@ -145,7 +145,12 @@ namespace UnityEngine
                 list.CopyTo(a, 0);
                 return a;
             }
-            if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t)) return Serial.Blank(t, e.GetString(), s_holder, 1);
+            if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
+            {
+                if (!e.GetString().Contains("/")) return Serial.Blank(t, e.GetString(), s_holder, 1);
+                GameObject holder = s_holder; Object asset = Load(e.GetString(), t); s_holder = holder;	// a path: the prefab asset the field holds (loading it may read other fields)
+                return asset;
+            }
             if (e.ValueKind != System.Text.Json.JsonValueKind.Object)
                 return t.IsEnum ? Enum.Parse(t, e.ToString()) : Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
             object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
