@@ -52,7 +52,8 @@ public class DebugTests
 		}
 	}
 
-	// DuelEntrance: the player character (Cloud002) and the boss (a bomb) picked on its lists, then "DuelTest開始", start the duel with them; its demo debugger plays the win.
+	// DuelEntrance: the player character (Cloud002) and the boss (a tank) picked on its lists, then "DuelTest開始", start the duel with them; its demo debugger plays the win.
+	// Cloud002 has no demo parameters of its own: the engine answers null for them (absent from the folder that ships them), so the code falls back to Cloud001's.
 	[Fact]
 	public void DuelEntranceStartsADuelWithTheChosenCharacters()
 	{
@@ -62,28 +63,31 @@ public class DebugTests
 			TextWriter console = Console.Out;
 			Console.SetOut(log);
 			Rebirth1.Duel.cDuelSettingParam settings;
+			Rebirth1.Duel.mbDuelDemoParameter playerParams;
 			try {
 				EngineHost.LoadScene("DuelEntrance");
 				Game.StepUntil(() => false, 10);
-				foreach (string text in new[] { "p001002:Cloud002", "ue004001000000000000:リスキーボム", "DuelTest開始" }) {
+				foreach (string text in new[] { "p001002:Cloud002", "ue003001000000000000:ジェネラルタンク", "DuelTest開始" }) {
 					EngineHost.Click(text);
 					Game.StepUntil(() => false, 2);
 				}
 				Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000), log.ToString());
 				settings = Rebirth1.Duel.mbDuelMode.Settings;
 				Game.StepUntil(() => false, 30);
+				playerParams = GameObject.Find("PlayerDemoParam")?.GetComponent<Rebirth1.Duel.mbDuelDemoParameter>();
 				EngineHost.Click("defeat"); // the demo debugger's button: the win result plays
 				Game.StepUntil(() => false, 300);
 			} finally { Console.SetOut(console); }
 			Assert.Equal(Rebirth1.Duel.eDuelPlayer.p001002, settings.PlayerUnion.getPlayerID());
-			Assert.Equal(Rebirth1.Duel.eDuelEnemyUnion.ue004001000000000000, settings.EnemyUnion.getEnemyUnion());
+			Assert.Equal(Rebirth1.Duel.eDuelEnemyUnion.ue003001000000000000, settings.EnemyUnion.getEnemyUnion());
+			Assert.NotNull(playerParams);
 			Assert.Equal(2, PlayerPrefs.GetInt("DuelPlayerCharacter"));
 			Assert.Equal(Rebirth1.Duel.eBattleResult.Win, Rebirth1.Duel.Common.Result);
 			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
 		}
 	}
 
-	// Each debug and test scene, started as the player starts it, runs its frames without an exception (and after a click on one of its OnGUI buttons, where given).
+	// Each debug, test and older scene, started as the player starts it, runs its frames without an exception in the log (and after a click on one of its OnGUI buttons, where given).
 	[Theory]
 	[InlineData("DebugSetting", "StreamingAsset")]
 	[InlineData("DuelEntrance")]
@@ -92,11 +96,24 @@ public class DebugTests
 	[InlineData("CommonTest")]
 	[InlineData("ChaseTest")]
 	[InlineData("DuelTest")]
-	[InlineData("makoTest")]
+	[InlineData("makoTest", "start")]
 	[InlineData("Test_Home_Scene", "Scene_Home_in")]
 	[InlineData("Test_TouchEffect_30FPS", "New Home SCene")]
 	[InlineData("Test_TouchEffect_60FPS")]
 	[InlineData("GachaTop")]
+	[InlineData("Startup")]
+	[InlineData("StartupTitle")]
+	[InlineData("HomeTop", "00entry")]
+	[InlineData("CrystalShop")]
+	[InlineData("Custom")]
+	[InlineData("CustomWeapon", "戻る")]
+	[InlineData("FriendTop")]
+	[InlineData("FriendList")]
+	[InlineData("FriendSearch")]
+	[InlineData("FriendAccept")]
+	[InlineData("FriendRequest")]
+	[InlineData("FriendInvite")]
+	[InlineData("SimpleChat")]
 	[InlineData("MissionSelect")]
 	[InlineData("mbViewerMain")]
 	[InlineData("mbGuiTextureText")]

@@ -7,7 +7,8 @@
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
 // fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
-// Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped).
+// Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped), but for what the engine answers null:
+// a data file named with its text extension, and a prefab (untyped or GameObject) missing from a folder that ships prefabs (such a folder holds all of its kind, blank ones for art).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,7 +88,10 @@ namespace UnityEngine
                 else if (type == typeof(Object) && Array.IndexOf(new[] { ".tga", ".png", ".jpg", ".psd" }, Path.GetExtension(path).ToLowerInvariant()) >= 0) o = Blank(typeof(Texture2D), Path.GetFileName(path));
                 // a sound shipped as a blank .wav (no audio) loads untyped as a clip
                 else if (type == typeof(Object) && (f = FindFile(path, ".wav")) != null) o = Blank(typeof(AudioClip), Path.GetFileNameWithoutExtension(f));
-                else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
+                else if (go && (f = FindFile(path, ".prefab")) != null) o = LoadPrefab(File.ReadAllLines(f), f);
+                // a prefab missing from a folder that ships prefabs is absent: null, as the engine gives (that folder holds all of its kind, with blank ones for art; the code's own fallback runs)
+                else if ((type == typeof(Object) || type == typeof(GameObject)) && PrefabFolder(path)) return null;
+                else if (go) o = Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;
             }
@@ -96,6 +100,12 @@ namespace UnityEngine
             return o;
         }
 
+
+        static bool PrefabFolder(string path)
+        {
+            string dir = Path.GetDirectoryName(Path.Combine(Dir, path.Replace('\\', '/')));
+            return Directory.Exists(dir) && Directory.GetFiles(dir, "*.prefab").Length > 0;
+        }
 
         public static Object LoadAssetAtPath(string assetPath, Type type) { return null; }
         public static T LoadAssetAtPath<T>(string assetPath) where T : Object { return null; }
