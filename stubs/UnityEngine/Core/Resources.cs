@@ -84,8 +84,9 @@ namespace UnityEngine
                 else if (typeof(ScriptableObject).IsAssignableFrom(type) && (f = FindFile(path, ".asset")) != null) o = LoadAsset(File.ReadAllLines(f), f);
                 // a missing data file (named with a text extension) is no art: null, as the engine gives
                 else if (Array.IndexOf(TextExt, Path.GetExtension(path).ToLowerInvariant()) >= 0) return null;
-                // a missing image asked for untyped is a blank texture, as the engine gives the asset's own type
+                // a missing image (or cubemap) asked for untyped is a blank texture, as the engine gives the asset's own type
                 else if (type == typeof(Object) && Array.IndexOf(new[] { ".tga", ".png", ".jpg", ".psd" }, Path.GetExtension(path).ToLowerInvariant()) >= 0) o = Blank(typeof(Texture2D), Path.GetFileName(path));
+                else if (type == typeof(Object) && Path.GetExtension(path).ToLowerInvariant() == ".cubemap") o = Blank(typeof(Cubemap), Path.GetFileName(path));
                 // a sound shipped as a blank .wav (no audio) loads untyped as a clip
                 else if (type == typeof(Object) && (f = FindFile(path, ".wav")) != null) o = Blank(typeof(AudioClip), Path.GetFileNameWithoutExtension(f));
                 else if (go && (f = FindFile(path, ".prefab")) != null) o = LoadPrefab(File.ReadAllLines(f), f);
