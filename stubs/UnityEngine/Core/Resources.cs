@@ -3,7 +3,7 @@
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
 // (path from the root object; a JSON string where an object is due names the object under the holder, made when missing, or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
-// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
 // fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
