@@ -2,12 +2,13 @@
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
-// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing; after ':' component class names, resolved by name over all loaded assemblies, and the
-// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing, or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
+// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
 // fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
-// Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped).
+// Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped), but for what the engine answers null:
+// a data file named with its text extension, and a prefab (untyped or GameObject) missing from a folder that ships prefabs (such a folder holds all of its kind, blank ones for art).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,11 +84,15 @@ namespace UnityEngine
                 else if (typeof(ScriptableObject).IsAssignableFrom(type) && (f = FindFile(path, ".asset")) != null) o = LoadAsset(File.ReadAllLines(f), f);
                 // a missing data file (named with a text extension) is no art: null, as the engine gives
                 else if (Array.IndexOf(TextExt, Path.GetExtension(path).ToLowerInvariant()) >= 0) return null;
-                // a missing image asked for untyped is a blank texture, as the engine gives the asset's own type
+                // a missing image (or cubemap) asked for untyped is a blank texture, as the engine gives the asset's own type
                 else if (type == typeof(Object) && Array.IndexOf(new[] { ".tga", ".png", ".jpg", ".psd" }, Path.GetExtension(path).ToLowerInvariant()) >= 0) o = Blank(typeof(Texture2D), Path.GetFileName(path));
+                else if (type == typeof(Object) && Path.GetExtension(path).ToLowerInvariant() == ".cubemap") o = Blank(typeof(Cubemap), Path.GetFileName(path));
                 // a sound shipped as a blank .wav (no audio) loads untyped as a clip
                 else if (type == typeof(Object) && (f = FindFile(path, ".wav")) != null) o = Blank(typeof(AudioClip), Path.GetFileNameWithoutExtension(f));
-                else if (go) o = (f = FindFile(path, ".prefab")) != null ? LoadPrefab(File.ReadAllLines(f), f) : Engine.CreateAssetObject(Path.GetFileName(path));
+                else if (go && (f = FindFile(path, ".prefab")) != null) o = LoadPrefab(File.ReadAllLines(f), f);
+                // a prefab missing from a folder that ships prefabs is absent: null, as the engine gives (that folder holds all of its kind, with blank ones for art; the code's own fallback runs)
+                else if ((type == typeof(Object) || type == typeof(GameObject)) && PrefabFolder(path)) return null;
+                else if (go) o = Engine.CreateAssetObject(Path.GetFileName(path));
                 else o = Blank(type, Path.GetFileName(path));
                 s_cache[key] = o;
             }
@@ -96,6 +101,12 @@ namespace UnityEngine
             return o;
         }
 
+
+        static bool PrefabFolder(string path)
+        {
+            string dir = Path.GetDirectoryName(Path.Combine(Dir, path.Replace('\\', '/')));
+            return Directory.Exists(dir) && Directory.GetFiles(dir, "*.prefab").Length > 0;
+        }
 
         public static Object LoadAssetAtPath(string assetPath, Type type) { return null; }
         public static T LoadAssetAtPath<T>(string assetPath) where T : Object { return null; }
@@ -128,7 +139,7 @@ namespace UnityEngine
             var f = target.GetType().GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? target.GetType().GetField("<" + n + ">k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);	// or a property's (SphereCollider.radius)
             string v = s.Substring(s.IndexOf('=') + 1).Trim();
             if (f == null) Debug.LogWarning(file + ": no field " + s);
-            else if (v.StartsWith("[") || v.StartsWith("{")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
+            else if (v.StartsWith("[") || v.StartsWith("{") || v.StartsWith("\"")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
             else f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
         }
 
@@ -145,7 +156,12 @@ namespace UnityEngine
                 list.CopyTo(a, 0);
                 return a;
             }
-            if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t)) return Serial.Blank(t, e.GetString(), s_holder, 1);
+            if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
+            {
+                if (!e.GetString().Contains("/")) return Serial.Blank(t, e.GetString(), s_holder, 1);
+                GameObject holder = s_holder; Object asset = Load(e.GetString(), t); s_holder = holder;	// a path: the prefab asset the field holds (loading it may read other fields)
+                return asset;
+            }
             if (e.ValueKind != System.Text.Json.JsonValueKind.Object)
                 return t.IsEnum ? Enum.Parse(t, e.ToString()) : Convert.ChangeType(e.ToString(), t, System.Globalization.CultureInfo.InvariantCulture);
             object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
