@@ -307,6 +307,7 @@ public partial class cMakeMap : MonoBehaviour {
 		if (IsRaceStatClosing()) {
 			return false;
 		}
+		m_btlEnemy.slot = (int)m_btlEnemy.limitBreak;	// the level its full gauge reached (the duel's attack), as the player's limit break keeps its slot
 		m_btlEnemy.limitBreak = 0.0f;	// zero
 		m_LastDuel = 1;
 		if(m_BossAI!=null){

@@ -222,7 +222,7 @@ static class Program
 		User(r)["user_state"] = skip ? 4 : 2;
 		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
 		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100 }))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack the client gives a weapon of its own (cWeapon())
-		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose
+		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000, ["speed_limit_rate_1"] = 1, ["speed_limit_rate_2"] = 1, ["speed_limit_rate_3"] = 1, ["speed_limit_rate_4"] = 1 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose, a kill's energy at every speed as it is
 		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
 		User(r)["set_preset_num"] = 0;

@@ -62,7 +62,7 @@ namespace UnityEngine
                 if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
                 GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null) : null;
                 if (go == null) { go = new GameObject(on ?? t.Name, false); go.m_activeSelf = v == null; if (parent != null) go.transform.parent = parent.transform; }
-                Component c = go.AddComponent(t);
+                Component c = Engine.AddComponent(go, t, 0); // a scene's object, deserialized
                 if (v == null) continue;
                 if (v.Trim().StartsWith("tag=")) go.tag = v.Trim().Substring(4);
                 else if (v.Trim().StartsWith("{")) foreach (System.Text.Json.JsonProperty p in System.Text.Json.JsonDocument.Parse(v).RootElement.EnumerateObject()) Resources.SetField(c, p.Name + "=" + p.Value.GetRawText(), name);

@@ -68,7 +68,7 @@ namespace UnityEngine
         public void SampleAnimation(AnimationClip clip, float time) { }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type type) { return Engine.AddComponent(this, type, 0); }
+        public Component AddComponent(Type type) { Serial.s_added = true; try { return Engine.AddComponent(this, type, 0); } finally { Serial.s_added = false; } } // added by the game at run time: no serialized data (Serial.Blank)
         public Component AddComponent(string className) { Type t = Engine.FindType(className); return t != null ? AddComponent(t) : null; }
 
         public Component GetComponent(Type type)

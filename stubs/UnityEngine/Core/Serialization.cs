@@ -147,10 +147,12 @@ namespace UnityEngine
             }
         }
 
+        [ThreadStatic] internal static bool s_added; // GameObject.AddComponent is running
+
         internal static object Blank(Type t, string name, GameObject go, int depth)
         {
             if (t == typeof(string)) return "";
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsArray) return s_added && depth == 0 ? null : Array.CreateInstance(t.GetElementType(), 0); // a component the game adds at run time is not deserialized: its arrays stay null
             if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {

@@ -1,4 +1,4 @@
-// Stands in for the engine's input and device classes: only the host's key presses and taps (EngineHost.Key, Tap) arrive, every other query answers its default; the screen is a fixed 1136x640 landscape.
+// Stands in for the engine's input and device classes: only the host's key presses and taps (EngineHost.Key, Tap; a tap at a point is a touch too) arrive, every other query answers its default; the screen is a fixed 1136x640 landscape.
 
 namespace UnityEngine
 {
@@ -45,12 +45,13 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && (Time.frameCount == s_downFrame || Time.frameCount == s_tapFrame && s_downFrame != s_tapFrame - 1); } // a tap with no point presses and lifts on one frame
         internal static int s_tapFrame = -1; // the frame a host's tap (EngineHost.Tap) lifts the button on
         public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_tapFrame; }
-        public static Touch GetTouch(int index) { return new Touch(); }
+        // a host's tap at a point is also the device's one touch there: it begins on the frame the button goes down and ends on the frame it comes up
+        public static Touch GetTouch(int index) { Touch t = new Touch(); if (touchCount > index) { t.position = s_mouse; t.phase = Time.frameCount == s_downFrame ? TouchPhase.Began : TouchPhase.Ended; } return t; }
 
         public static Vector3 mousePosition { get { return s_mouse; } }
         public static bool anyKeyDown { get { return Time.frameCount == s_keyFrame; } } // a host's key press (EngineHost.Key)
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        public static int touchCount { get { return Time.frameCount == s_downFrame || Time.frameCount == s_tapFrame && s_downFrame == s_tapFrame - 1 ? 1 : 0; } }
+        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
         public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
         public static Gyroscope gyro { get { return s_gyro; } }
     }

@@ -1,4 +1,4 @@
-// Stands in for the engine's physics: bodies and colliders keep their settings, nothing moves, and no query hits anything; colliders that meet get their contact messages (Physics).
+// Stands in for the engine's physics: bodies and colliders keep their settings, nothing moves, and no query hits anything but a ray cast on one collider (its bounds); colliders that meet get their contact messages (Physics).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -57,7 +57,22 @@ namespace UnityEngine
                 return new Bounds(t.TransformPoint(lb.center), new Vector3(Mathf.Abs(s.x * ls.x), Mathf.Abs(s.y * ls.y), Mathf.Abs(s.z * ls.z)));
             }
         }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
+        // the ray against the collider's bounds (the slab test): the nearest point it enters them, within maxDistance
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            Bounds b = bounds; Vector3 o = ray.origin, d = ray.direction, mn = b.min, mx = b.max;
+            float near = 0f, far = maxDistance;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-9f) { if (o[i] < mn[i] || o[i] > mx[i]) return false; continue; }
+                float t1 = (mn[i] - o[i]) / d[i], t2 = (mx[i] - o[i]) / d[i];
+                near = Mathf.Max(near, Mathf.Min(t1, t2)); far = Mathf.Min(far, Mathf.Max(t1, t2));
+                if (near > far) return false;
+            }
+            hitInfo = new RaycastHit { point = o + d * near, distance = near, collider = this };
+            return true;
+        }
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             Bounds b = bounds; Vector3 mn = b.min, mx = b.max;

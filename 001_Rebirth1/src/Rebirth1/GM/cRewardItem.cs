@@ -257,7 +257,7 @@ namespace Rebirth1.GM
         case GameEnum.Item.Crystal:         return eRewardType.Gem;
         case GameEnum.Item.Costume:     return eRewardType.Costume;
         case GameEnum.Item.Icon:        return eRewardType.Icon;
-        case GameEnum.Item.Material:    return eRewardType.Material;
+        case GameEnum.Item.Material:    return eRewardType.Ingredient;	// this version's material is the ingredient (setIngredient)
         case GameEnum.Item.Supporter:   return eRewardType.Supporter;
         case GameEnum.Item.AchievementPoint: return eRewardType.AchievementPoint;
         default: break;
