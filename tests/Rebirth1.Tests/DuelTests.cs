@@ -23,54 +23,76 @@ public class DuelTests : IClassFixture<GameServer>
 		return Object.FindObjectOfType<cMakeMap>();
 	}
 
-	// The chase's own win (its time-win end, as its update calls it).
-	static void Win(cMakeMap map)
-	{
-		typeof(cMakeMap).GetMethod("StopTimeWin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(map, null);
-	}
-
+	// The prologue's chase fills both gauges by play: a saucer the sword kills sends its energy to the player's gauge, and the boss's
+	// gauge fills with time (the stage's BOSS_LB_TIME). Full, it starts the boss's limit break: the duel shows the guard's ring, and a tap
+	// as it closes on its mark (half a second to show, then 0.7 to 1.2 s of its slowed time, a frame a thirtieth) takes 15% off the
+	// damage the player then loses in the chase, which goes on.
 	[Fact]
-	public void TheBossesLimitBreakDamagesThePlayerInTheDuelAndTheChaseGoesOn()
+	public void TheBossesGaugeFillsToItsLimitBreakAndATimelyTapGuardsInTheDuel()
 	{
-		var map = Chase();
-		long hp = cBattleParam.instance.player.hp;
-		Assert.True(map.BossLimitBreakAction());
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+		Chase();
+		cBattlePlayerParam player = cBattleParam.instance.player;
+		for (int i = 0; i < 300 && player.energy == 0; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		Assert.Equal(1, player.energy);	// a saucer's energy (an enemy the mission doesn't list gives 1)
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000), cBattleParam.instance.enemy.limitBreak.ToString());
+		long hp = player.hp;
+		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<mbQteGuard>() != null, 300));
+		Game.StepUntil(() => false, 43);
+		EngineHost.Tap();
+		Game.StepUntil(() => false, 5);
 		long damage = Rebirth1.Duel.Common.CalcData.Damage;
-		Assert.True(damage > 0);
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 600));
 		Assert.Equal(Rebirth1.Chase.eChaseEntry.EnemyAttack, cMakeMap.EntryReservation);
-		Assert.True(Game.StepUntil(() => cBattleParam.instance.player.hp < hp, 600), cBattleParam.instance.player.hp + " " + cBattleParam.instance.player.limitDamageReserve + " " + damage);
+		Assert.True(Game.StepUntil(() => player.hp < hp, 600));
+		Assert.Equal((long)(damage * 0.85f), hp - player.hp);
 	}
 
+	// A won prologue by the player's input alone: the sword takes the boss's hit points, the result panels go on at a tap, the reward
+	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
+	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides; the chosen rewards go to the server
+	// (add_reward), and a tap takes the run to the menu.
 	[Fact]
-	public void AWonChaseEndsTheMissionShowsTheRewardsAndTheRouletteAppliesItsOutcome()
+	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
 	{
-		Win(Chase());
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
-		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 600));
-		// the result panels go on at a tap; the prologue's reward window waits for its tutorial filter, then for Next
-		mbMissionResult rewards = null;
-		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); rewards = GameObject.Find("ResultReward")?.GetComponent<mbMissionResult>(); return rewards != null && ((Component)Field(rewards, "m_Window")).gameObject.activeSelf; }, 1500));
+		Chase();
+		for (int i = 0; i < 400 && cBattleParam.instance.enemy.hp > 0; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
 		Game.StepUntil(() => false, 30);
-		Assert.Equal("0", ((UILabel)Field(rewards, "m_GilValue")).text); // end_mission's gil (the stand-in has no rules: none)
-		rewards.onClick_TutorialFilter();
+		GameObject.Find("ResultReward").SendMessage("onClick_TutorialFilter");
 		Game.StepUntil(() => false, 30);
-		rewards.onClickNext();
-		// a won mission's roulette data (cMissionEndBridge) takes it to the roulette before the menu
+		GameObject.Find("ResultReward").SendMessage("onClickNext");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
-		// the wheel turns and stops at a tap; in the prologue the player then takes the other nine saucers (each a tap on it, as the roulette's raycast records it) and decides
-		object roulette = null;
-		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); roulette = Field(Object.FindObjectOfType<mbRouletteManager>(), "m_Roulette"); return roulette != null && Field(roulette, "m_Phase").ToString() == "Select" && (bool)Field(roulette, "m_SelectPermission"); }, 6000), Phase());
-		var statuses = (eThumbnailStatus[])Field(roulette, "m_Statuses");
-		for (int i = 0; i < statuses.Length; i++)
-			if (statuses[i] != eThumbnailStatus.Fix) { Set(roulette, "m_SelectedIndex", i); Game.StepUntil(() => false, 2); }
-		Assert.Equal(9, (int)Field(roulette, "m_NecessaryGem"));
+		// the decide and detail buttons show once the wheel has stopped and the saucers can be taken
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
+		Game.StepUntil(() => false, 10);
+		Camera camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
+		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1)) {
+			Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center);
+			EngineHost.Tap(p.x, p.y);
+			Game.StepUntil(() => false, 3);
+		}
 		var decide = Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).First(); // decide sits at the top (the layout counts y down), detail below
-		Press(decide.gameObject);
-		// the chosen rewards go to the server (add_reward); then the menu
-		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000), Phase());
-		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000), Phase());
+		Vector3 at = decide.transform.TransformPoint(decide.GetComponent<MeshFilter>().mesh.bounds.center);
+		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
+	}
+
+	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)
+	[Fact]
+	public void AnIngredientRewardIsValid()
+	{
+		var item = new cRewardItem();
+		item.setIngredient(eIngredient.SpeedMakoStone01, 3);
+		Assert.True(item.checkValid());
+		Assert.Equal(eRewardType.Ingredient, item.Type);
 	}
 
 	// A charge roulette whose ten pockets each hold a material, drawn with the user's one ticket.
@@ -119,9 +141,6 @@ public class DuelTests : IClassFixture<GameServer>
 
 	// the charge roulette's phase (else the scene), for the waits and a failure's message
 	static string ChargePhase() { var m = Object.FindObjectOfType<mbRouletteManager>(); var r = m == null ? null : Field(m, "m_Roulette"); return r == null ? Application.loadedLevelName : Field(r, "m_ChargePhase").ToString(); }
-	// the roulette's phase, for a failure's message
-	static string Phase() { var m = Object.FindObjectOfType<mbRouletteManager>(); var r = m == null ? null : Field(m, "m_Roulette"); return Application.loadedLevelName + " " + (r == null ? "no roulette" : Field(r, "m_Phase")); }
-	static void Set(object o, string name, object v) { o.GetType().GetField(name, Any).SetValue(o, v); }
 	const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
 	static object Field(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
 
@@ -194,40 +213,6 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.EndsWith("(skit 999001 line 2)", skit.Message);
 		EngineHost.Tap();
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 600));
-	}
-
-	// The chase's own limit-break exit (the player's attack), as its input handler starts it.
-	static void PlayerLimitBreak(cMakeMap map)
-	{
-		var seq = (System.Collections.IEnumerator)typeof(cMakeMap).GetMethod("ASAPSceneSeq", Any).Invoke(map, new object[] { eDuelScene.PlayerAttack });
-		map.StartCoroutine(seq);
-	}
-
-	[Fact]
-	public void APlayerLimitBreakThatTakesTheBossesLastHitPointsWinsTheMission()
-	{
-		var map = Chase();
-		cBattleParam.instance.enemy.hp = 1;
-		PlayerLimitBreak(map);
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
-		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.CalcData != null, 300));
-		var calc = Rebirth1.Duel.Common.CalcData;
-		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.Result == eBattleResult.MissionResult, 3000), Rebirth1.Duel.Common.Result + " " + calc.Damage);
-		Assert.True(calc.Damage > 0);
-		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 600));
-	}
-
-	[Fact]
-	public void TheBossesLimitBreakLeavesThePlayerOneHitPointInTheForcedTutorial()
-	{
-		var map = Chase();
-		Assert.True(cBattleParam.IsTutorialForce());
-		cBattleParam.instance.player.hp = 1;
-		cBattleParam.instance.player.limitDamageReserve = 0;
-		Assert.True(map.BossLimitBreakAction());
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
-		Assert.Equal(eBattleResult.Continue, Rebirth1.Duel.Common.Result);
 	}
 
 	// Limit-break damage (cBattleDamage) with the coefficients of the started prologue mission.

@@ -93,6 +93,7 @@ namespace UnityEngine
             Resources.s_cache.Clear();
             Application.ResetAll();
             Input.s_keyFrame = Input.s_tapFrame = Input.s_downFrame = -1;	// a press or tap of an earlier run never comes due in this one
+            Input.s_mouse = Vector3.zero;	// nor does a plain tap land where its last point was
             QuitRequested = false;
             GUI.s_click = null;
         }

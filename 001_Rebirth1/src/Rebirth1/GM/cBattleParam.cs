@@ -131,6 +131,17 @@ namespace Rebirth1.GM
                 float breakRatio = getWeaponSkillValue(eWeaponSkill.BreakAtkUp);
                 m_player.attackParam3 = new cAttackParam(ap, breakRatio);
 
+                // マテリア: one action a pit the weapon has open (the chase's mount panel taps them by pit); a pit joined to its
+                // neighbour (pair A: pits 0 and 1, pair B: pits 2 and 3) pairs its materia with the neighbour's
+                int pits = weapon.getAvailablePitNumber();
+                m_player.materiaAction = new cMateriaAction[pits];
+                for (int i = 0; i < pits; i++) {
+                    int pair = i ^ 1;
+                    bool joined = (i < 2) ? weapon.isAvailMateriaConnectA() : weapon.isAvailMateriaConnectB();
+                    m_player.materiaAction[i] = new cMateriaAction(weapon.getMateria(i), joined ? weapon.getMateria(pair) : null,
+                                                                   weapon.getMateriaRatio(i), joined ? weapon.getMateriaRatio(pair) : 0f, i);
+                }
+
 
                 // アルテマ
                 m_player.isArtema = weapon.isArtema;
