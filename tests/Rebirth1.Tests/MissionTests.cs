@@ -28,10 +28,11 @@ public class MissionTests : IClassFixture<GameServer>
 		Game.StepUntil(() => false, 30);
 	}
 
-	// A new user who skipped the tutorial, at the first chapter's mission list.
-	static void ToMissionList()
+	// A new user who skipped the tutorial, at the first chapter's mission list (after the given taps on the home screen).
+	static void ToMissionList(System.Action atHome = null)
 	{
 		Game.ToMainMenu();
+		atHome?.Invoke();
 		Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
 		UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
 		Game.StepUntil(() => false, 50);
@@ -181,6 +182,33 @@ public class MissionTests : IClassFixture<GameServer>
 			Game.StepUntil(() => false, 10);
 		}
 		Assert.Equal(cChaseEnemy.eCauseOfDeath.HIT_TO_WEAPON, enemy.GetCauseOfDeath());
+	}
+
+	// A weapon with one open pit holding a fire materia (the server's rows), equipped from the custom menu: the mission's chase shows
+	// the materia on its mount panel, charged, and a tap on it fires it.
+	[Fact]
+	public void TheEquippedWeaponsMateriaShowInTheChaseAndATapFiresIt()
+	{
+		var weapon = new System.Text.Json.Nodes.JsonObject { ["id"] = 901, ["weapon_id"] = 1, ["name"] = "1", ["level"] = 1, ["attack_power"] = 100, ["materia_release_1"] = 1, ["relesable_materia_num"] = "1", ["materia_performance_1"] = "100", ["equipped_materia_id_1"] = "801" };
+		var materia = new System.Text.Json.Nodes.JsonObject { ["id"] = 801, ["materia_id"] = 1, ["name"] = "1", ["level"] = 1, ["max_level"] = 5, ["rarity"] = 1, ["is_equipped"] = 1 };
+		var tables = new System.Text.Json.Nodes.JsonObject { ["user_weapon"] = new System.Text.Json.Nodes.JsonArray(weapon), ["user_materia"] = new System.Text.Json.Nodes.JsonArray(materia) };
+		using (GameServer seeded = Seeded.Server(new System.Text.Json.Nodes.JsonObject(), tables, out string data, out _)) {
+			Game.Boot(seeded.Url, data);
+			ToMissionList(() => {
+				Send("GlobalMenuController", "onClick_GlobalMenu_Custom");
+				UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();
+				Send("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+				Send("UI_WeaponItem_901", "onClick_WeaponItem");
+				Send("Menu_Custom_Weapon_Selected", "onClick_StatusComparisonChange");
+			});
+			StartMission();
+			var panel = Object.FindObjectsOfType<mbMateriaMountPanel>().First(p => p.name.StartsWith("MateriaMountPanelL"));
+			GameObject item = panel.m_item[0], hole = panel.m_hole[0];
+			Assert.True(item.activeInHierarchy);
+			Assert.Equal(0, cBattleParam.instance.useMateriaCount);
+			TapOn(hole);
+			Assert.Equal(1, cBattleParam.instance.useMateriaCount);
+		}
 	}
 
 	// The chase's goal from the mission's clear conditions: the first boss, escort, time, range or sweep condition sets it; none is a plain arrival.
