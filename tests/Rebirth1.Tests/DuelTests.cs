@@ -52,8 +52,8 @@ public class DuelTests : IClassFixture<GameServer>
 
 	// A won prologue by the player's input alone: the sword takes the boss's hit points, the result panels go on at a tap, the reward
 	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
-	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides; the chosen rewards go to the server
-	// (add_reward), and a tap takes the run to the menu.
+	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides (its tutorial decides only once all nine
+	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu.
 	[Fact]
 	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
 	{
