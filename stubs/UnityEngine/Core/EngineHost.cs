@@ -63,7 +63,7 @@ namespace UnityEngine
                 if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
                 GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null && !kept.Contains(g)) : null; // this scene's object (one kept from the last scene is another)
                 if (go == null) { go = new GameObject(on ?? t.Name, false); go.m_activeSelf = v == null; if (parent != null) go.transform.parent = parent.transform; }
-                Component c = go.AddComponent(t);
+                Component c = Engine.AddComponent(go, t, 0); // a scene's object, deserialized
                 if (v == null) continue;
                 if (v.Trim().StartsWith("tag=")) go.tag = v.Trim().Substring(4);
                 else if (v.Trim().StartsWith("{")) foreach (System.Text.Json.JsonProperty p in System.Text.Json.JsonDocument.Parse(v).RootElement.EnumerateObject()) Resources.SetField(c, p.Name + "=" + p.Value.GetRawText(), name);
@@ -94,6 +94,7 @@ namespace UnityEngine
             Resources.s_cache.Clear();
             Application.ResetAll();
             Input.s_keyFrame = Input.s_tapFrame = Input.s_downFrame = -1;	// a press or tap of an earlier run never comes due in this one
+            Input.s_mouse = Vector3.zero;	// nor does a plain tap land where its last point was
             QuitRequested = false;
             GUI.s_click = null;
         }
