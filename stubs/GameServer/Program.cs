@@ -17,6 +17,7 @@ static class Program
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
 	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
+	const int Error_User_Not_Exist = 186, Error_Search_User_Self = 187;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
 	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
 
@@ -57,10 +58,10 @@ static class Program
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id") },
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
-		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", "bike_id", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
-		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", "weapon_id", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
-		{ "decompose_bike", r => With(Delete(r, "user_bike", r.Data["user_bike_id"]), "user_item", new JsonArray()) }, // the materials gained: none (no rules)
-		{ "decompose_weapon", r => With(Delete(r, "user_weapon", r.Data["user_weapon_id"]), "user_item", new JsonArray()) },
+		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
+		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
+		{ "decompose_bike", r => Decompose(r, "user_bike", r.Data["user_bike_id"]) },
+		{ "decompose_weapon", r => Decompose(r, "user_weapon", r.Data["user_weapon_id"]) },
 		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
 		{ "receive_gift", ReceiveGift },
 		{ "sell_material", SellMaterial },
@@ -69,7 +70,7 @@ static class Program
 		{ "reject_friend", r => Delete(r, "user_friend", new JsonArray(Rows(r, "user_friend").OfType<JsonObject>().Where(x => Id(x["user_id"]) == Id(r.Data["friend_id"])).Select(x => Copy(x["id"])).ToArray())) }, // friend_id is the friend's user id
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
 		{ "request_cancel_friend", r => Delete(r, "user_friend_request", r.Data["cancel_request_id"]) },
-		{ "search_user", r => new JsonObject { ["other_users"] = new JsonArray(OtherUsers().Where(u => u["user_id"]?.ToString() == r.Data["target_value"]?.ToString() || u["name"]?.ToString() == r.Data["target_value"]?.ToString()).Select(u => (JsonNode)Other(u["user_id"], "other_user")).ToArray()) } },
+		{ "search_user", SearchUser },
 		{ "get_ranking", Ranking },
 		{ "get_assistant", r => new JsonObject { ["assistant"] = Copy(Rows(r, "assistant")) } },
 		{ "get_materia_library", r => new JsonObject { ["materia_library"] = new JsonObject() } },
@@ -191,6 +192,8 @@ static class Program
 		if (isNew) {
 			long id = NextId();
 			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["invite_code"] = id.ToString(), ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) }, ["tables"] = new JsonObject(), ["created"] = Now() };
+			// the standing and limits a user row carries (gv.User): the client's own starting values (cBattleParam.StartParams: level 1, exp 0, next_exp 100, 5 friends), room for 100 of each kept kind
+			foreach (var f in new Dictionary<string, long> { ["level"] = 1, ["exp"] = 0, ["next_exp"] = 100, ["limited_friend_count"] = 5, ["limited_gift_count"] = 100, ["limited_weapon_count"] = 100, ["limited_bike_count"] = 100, ["limited_materia_count"] = 100 }) Users[uuid]["user"][f.Key] = f.Value;
 		}
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = (uuid, DateTime.Now);
@@ -237,6 +240,8 @@ static class Program
 				mission[tier + "_name"] = 0;
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
 			}
+			// the state's own row of the prologue (state "mission", seeded in FILE: its gil, experience, reward_items) gives its fields
+			foreach (var f in (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == PrologueMissionId) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
 			Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = new JsonArray(Blank("mission", mission)), ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
 		}
 		JsonObject result = Set(r, "name");
@@ -319,7 +324,33 @@ static class Program
 		if (request != null && FriendsFull(Record(request["user_id"]))) throw new Fail(Error_Receiver_Friend_Count_Limit);
 		Delete(r, "user_friend_request", r.Data["request_id"]);
 		if (request != null) Add(r, "user_friend", Other(request["user_id"], "user_friend"));
+		if (request != null) Befriended(Record(request["user_id"]), request["id"], User(r)["user_id"]);
 		return Result(r);
+	}
+
+	// The sender's half of an accepted request, seen at its next sync: its request (same id) is closed and the accepting user is its friend.
+	static void Befriended(JsonObject sender, JsonNode requestId, JsonNode userId)
+	{
+		if (sender == null) return;
+		var tables = (JsonObject)sender["tables"];
+		foreach (string table in new[] { "user_friend_request", "user_friend" }) if (!(tables[table] is JsonArray)) tables[table] = new JsonArray();
+		var requests = (JsonArray)tables["user_friend_request"];
+		JsonObject sent = requests.OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(requestId));
+		if (sent != null) requests[requests.IndexOf(sent)] = new JsonObject { ["id"] = Id(requestId), ["deleted"] = true }; // a closed row, sent once (All)
+		JsonObject friend = Other(userId, "user_friend");
+		friend["id"] = NextId();
+		((JsonArray)tables["user_friend"]).Add(friend);
+	}
+
+	// Other users whose id (or name) is the one searched for, every other user for an empty one (the client's suggested users);
+	// the user's own id: Error_Search_User_Self, no one: Error_User_Not_Exist (UI_IdSearch shows "no search" for both).
+	static JsonObject SearchUser(Req r)
+	{
+		string target = r.Data["target_value"]?.ToString() ?? "";
+		if (target == User(r)["user_id"]?.ToString()) throw new Fail(Error_Search_User_Self);
+		JsonNode[] found = OtherUsers().Where(u => u != User(r) && (target == "" || u["user_id"]?.ToString() == target || u["name"]?.ToString() == target)).Select(u => (JsonNode)Other(u["user_id"], "other_user")).ToArray();
+		if (found.Length == 0) throw new Fail(Error_User_Not_Exist);
+		return new JsonObject { ["other_users"] = new JsonArray(found) };
 	}
 
 	// A request goes once between two users, while both have room (limited_friend_count, where the user's state sets one).
@@ -350,15 +381,27 @@ static class Program
 		return Result(r);
 	}
 
-	// A mission's result: the user's level and experience as they stand, nothing gained.
+	// A mission's result: the user's level and experience before it (the user row's level, exp, next_exp); a mission of the user's rows (mission_id) gives its gil,
+	// its experience (no level up: no rules) and its clear rewards (reward_items' clear_reward), which the reply lists as mission_reward; no score or rank.
 	static JsonObject EndMission(Req r)
 	{
-		JsonObject result = Touched(r);
-		foreach (string key in new[] { "add_gil", "add_experience", "add_materia_experience", "score", "max_score", "clear_rank" }) result[key] = 0;
+		long level = Id(User(r)["level"]), exp = Id(User(r)["exp"]), next = Id(User(r)["next_exp"]);
+		JsonObject mission = r.Data["mission_id"] == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"]));
+		var rewards = new JsonArray();
+		foreach (JsonNode reward in (mission?["reward_items"]?["clear_reward"] as JsonArray ?? new JsonArray()).SelectMany(p => p as JsonArray ?? new JsonArray()).ToList()) {
+			rewards.Add(new JsonObject { ["item_id"] = reward["item_id"]?.ToString(), ["item_type"] = Id(reward["type"]), ["count"] = Id(reward["count"]), ["rarity"] = Id(reward["rarity"]), ["icon_background"] = Id(reward["icon_background"]),
+				["name"] = reward["name"]?.ToString() ?? "", ["level"] = reward["level"] == null ? 1 : Id(reward["level"]), ["composition_count"] = Id(reward["composition_count"]), ["use_type"] = Id(reward["item_use_type"]), ["reward_type"] = 1 }); // GameEnum.RewardType 1: Normal
+			Give(r, Id(reward["type"]), reward["item_id"], Id(reward["count"]));
+		}
+		if (mission != null) { Give(r, 1, null, Id(mission["gil"])); User(r)["exp"] = exp + Id(mission["experience"]); }
+		JsonObject result = With(Touched(r), "mission_reward", rewards);
+		foreach (string key in new[] { "add_materia_experience", "score", "max_score", "clear_rank" }) result[key] = 0;
+		result["add_gil"] = Id(mission?["gil"]);
+		result["add_experience"] = Id(mission?["experience"]);
 		result["is_level_up"] = false;
-		result["pre_level"] = Id(User(r)["level"]);
-		result["pre_experience"] = Id(User(r)["experience"]);
-		result["pre_next_experience"] = Id(User(r)["next_experience"]);
+		result["pre_level"] = level;
+		result["pre_experience"] = exp;
+		result["pre_next_experience"] = next;
 		result["evaluation_parameter"] = new JsonArray();
 		result["materia_growth_parameter"] = new JsonArray();
 		return result;
@@ -517,7 +560,14 @@ static class Program
 		return result;
 	}
 
-	static JsonObject All(Req r) { Achieve(r); return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) }; }
+	static JsonObject All(Req r)
+	{
+		Achieve(r);
+		JsonObject all = new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Rec["tables"]) };
+		// a row another user's action closed ("deleted", Befriended) reaches the client once
+		foreach (JsonArray rows in ((JsonObject)r.Rec["tables"]).Select(t => t.Value).OfType<JsonArray>()) foreach (JsonNode row in rows.Where(x => x is JsonObject o && Bool(o["deleted"])).ToList()) rows.Remove(row);
+		return all;
+	}
 
 	static JsonObject Result(Req r) { return new JsonObject { ["user"] = Copy(r.Rec["user"]), ["tables"] = Copy(r.Tables) }; }
 
@@ -648,12 +698,24 @@ static class Program
 		return row;
 	}
 
-	// A new bike/weapon row: the fields of the user's unlock row with that id when the state has one, the unlock id as its kind id.
-	static JsonObject Created(Req r, string table, string unlockTable, string kindKey, JsonNode unlockId)
+	// A weapon or bike taken apart: the materials its row lists (decompose_material) go to the user's user_item rows; the reply lists each as given (the entry over the user's row).
+	static JsonObject Decompose(Req r, string table, JsonNode id)
+	{
+		var given = new JsonArray();
+		foreach (JsonNode m in Find(r, table, id)?["decompose_material"] as JsonArray ?? new JsonArray()) {
+			Give(r, 9, m["item_id"], Id(m["count"])); // GameEnum.Item 9: Material
+			var row = (JsonObject)Copy(Rows(r, "user_item").OfType<JsonObject>().First(x => x["item_id"]?.ToString() == m["item_id"]?.ToString()));
+			foreach (var f in (JsonObject)m) row[f.Key] = Copy(f.Value);
+			given.Add(row);
+		}
+		return With(Delete(r, table, id), "user_item", given);
+	}
+
+	// A new bike/weapon row: the fields of the user's unlock row with that id when the state has one (its bike_id / weapon_id the new row's kind).
+	static JsonObject Created(Req r, string table, string unlockTable, JsonNode unlockId)
 	{
 		var fields = (JsonObject)Copy(Find(r, unlockTable, unlockId)) ?? new JsonObject();
 		fields.Remove("id");
-		fields[kindKey] = Copy(unlockId);
 		return Blank(table, fields);
 	}
 
