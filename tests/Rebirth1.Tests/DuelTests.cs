@@ -12,9 +12,9 @@ public class DuelTests : IClassFixture<GameServer>
 	public DuelTests(GameServer server) { this.server = server; }
 
 	// A new user keeping the tutorial: the prologue chase, running.
-	cMakeMap Chase()
+	cMakeMap Chase(string url = null)
 	{
-		Game.Boot(server.Url);
+		Game.Boot(url ?? server.Url);
 		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
 		Assert.True(Game.StepUntil(() => UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text == "Message_Title_ConfirmTutorialSkip"));
 		UniqueComponent<MessageBox>.Instance.onClick_Yes();
@@ -46,14 +46,22 @@ public class DuelTests : IClassFixture<GameServer>
 	[Fact]
 	public void AWonChaseEndsTheMissionShowsTheRewardsAndTheRouletteAppliesItsOutcome()
 	{
-		Win(Chase());
+		// the server's own row of the prologue (its state file) gives its gil, its experience and a clear reward: two of material 3
+		string reward = "{\"item_id\":\"3\",\"type\":9,\"name\":\"3\",\"count\":2,\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
+		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
+		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
+		using var server = new GameServer(state);
+		Win(Chase(server.Url));
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 600));
 		// the result panels go on at a tap; the prologue's reward window waits for its tutorial filter, then for Next
 		mbMissionResult rewards = null;
 		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); rewards = GameObject.Find("ResultReward")?.GetComponent<mbMissionResult>(); return rewards != null && ((Component)Field(rewards, "m_Window")).gameObject.activeSelf; }, 1500));
 		Game.StepUntil(() => false, 30);
-		Assert.Equal("0", ((UILabel)Field(rewards, "m_GilValue")).text); // end_mission's gil (the stand-in has no rules: none)
+		Assert.Equal("30", ((UILabel)Field(rewards, "m_GilValue")).text); // the mission's gil
+		Assert.Contains(rewards.GetComponentsInChildren<UILabel>(true), l => l.name == "m_ItemName" && l.text == "3×2"); // its clear reward, listed
+		Assert.Equal(0, cBattleParam.getPreExp()); // a new user's experience before, and after
+		Assert.Equal(40, cBattleParam.getExp());
 		rewards.onClick_TutorialFilter();
 		Game.StepUntil(() => false, 30);
 		rewards.onClickNext();

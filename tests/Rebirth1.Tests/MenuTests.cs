@@ -44,6 +44,15 @@ public class MenuTests : IClassFixture<GameServer>
 		Assert.Equal("Error_Input_String_Empty", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
 		Assert.DoesNotContain(System.Linq.Enumerable.Skip(server.Log, sent), l => l.Contains("/change_name"));
 	}
+
+	[Fact]
+	public void ANewUserOpensTheRouletteMenu()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Roulette");
+		Assert.Equal(MenuController.Menu_Roulette, MenuController.Instance.CurrentMenuName); // a new user's gift box has room (limited_gift_count)
+	}
 }
 
 // The daily login bonus: the server's schedule (its state file) and the user's first login of the day open the bonus window over home.
@@ -111,8 +120,25 @@ public class FriendTests : IClassFixture<GameServer>
 
 	static string NewData() { return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N")); }
 
+	// A new run of the program with the same data folder, logged in to the main menu.
+	void Again(string data)
+	{
+		Game.Boot(server.Url, data);
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
+		Game.StepUntil(() => false, 300);
+	}
+
+	// The user ids the friend list shows.
+	static string[] FriendIds()
+	{
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend");
+		Tap("Menu_Friend", "onClick_FriendList", 300);
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Object.FindObjectsOfType<UI_FriendListItem>(), f => f.FriendData?.UserId));
+	}
+
 	[Fact]
-	public void AFriendRequestFoundByIdIsAcceptedByTheOtherUser()
+	public void AFriendRequestFoundByIdIsAcceptedAndBothAreFriends()
 	{
 		string a = NewData(), b = NewData();
 		Game.Boot(server.Url, a);
@@ -121,7 +147,7 @@ public class FriendTests : IClassFixture<GameServer>
 
 		Game.Boot(server.Url, b);
 		Game.ToMainMenu();
-		string bName = gv.Instance.My.Name;
+		string bId = gv.Instance.My.UserId, bName = gv.Instance.My.Name;
 		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend");
 		Tap("Menu_Friend", "onClick_FriendSearch");
 		Tap("Menu_Friend_FriendSearch", "onClick_IdSearch");
@@ -131,15 +157,21 @@ public class FriendTests : IClassFixture<GameServer>
 		Tap("FriendMessageBox", "onClick_Yes");
 		Assert.Contains(server.Log, l => l.Contains("/request_friend") && l.EndsWith("-> 0"));
 
-		Game.Boot(server.Url, a);
-		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
-		Game.StepUntil(() => false, 300);
+		Again(a);
 		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend");
 		Tap("Menu_Friend", "onClick_FriendAccept");
 		Tap(bName, "onClick_Approval");
 		Tap("FriendMessageBox", "onClick_Yes");
 		Assert.Contains(server.Log, l => l.Contains("/accept_friend") && l.EndsWith("-> 0"));
+		Tap("FriendMessageBox", "onClick_Ok");
+		Assert.Contains(bId, FriendIds());
+
+		// the sender's next run: the accepting user is its friend and its request is closed
+		Again(b);
+		Assert.Contains(aId, FriendIds());
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend");
+		Tap("Menu_Friend", "onClick_FriendRequest");
+		Assert.Empty(Object.FindObjectsOfType<UI_FriendReceiveUser>());
 	}
 }
 

@@ -237,15 +237,34 @@ public class SocialTests : IClassFixture<GameServer>
 		Assert.Equal("Error_Friend_Request_Already_Received", Message());
 	}
 
-	static void SendRequest(string userId)
+	static void Search(string userId)
 	{
 		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend", 100);
 		Tap("Menu_Friend", "onClick_FriendSearch", 100);
 		Tap("Menu_Friend_FriendSearch", "onClick_IdSearch", 100);
 		GameObject.Find("Menu_Friend_IDSearch").transform.Find("userId").GetComponent<UILabel>().text = userId;
 		Tap("Menu_Friend_IDSearch", "onClick_IdSearch");
+	}
+
+	static void SendRequest(string userId)
+	{
+		Search(userId);
 		Tap("000_" + userId, "onClick_ListOtherUser", 20);
 		Tap("FriendMessageBox", "onClick_Yes");
+	}
+
+	[Fact]
+	public void AnUnknownIdAndTheUsersOwnFindNoOne()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Search("999999999");
+		Assert.Equal("Message_Friend_NoSearch", Message());
+		UniqueComponent<MessageBox>.Instance.onClick_Ok();
+		GameObject.Find("Menu_Friend_IDSearch").transform.Find("userId").GetComponent<UILabel>().text = gv.Instance.My.UserId;
+		Tap("Menu_Friend_IDSearch", "onClick_IdSearch");
+		Assert.Equal("Message_Friend_NoSearch", Message());
+		Assert.Contains(server.Log, l => l.Contains("/search_user") && l.EndsWith("-> 187"));
 	}
 
 	[Fact]
