@@ -116,13 +116,16 @@ public class CustomScreenTests
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "create_weapon"));
 			SkipEffect("Menu_Custom_Weapon_ResultCreate");
+			Assert.Equal("6", gv.Instance.CreateWeaponResult.WeaponId); // the unlock row's weapon kind
 		}
 	}
 
 	[Fact]
 	public void AWeaponIsDecomposed()
 	{
-		using (GameServer server = SeededWithRows(out string data, weapons: Weapon)) {
+		// the weapon's row lists what taking it apart gives: three of material 44
+		string weapon = Weapon.Replace("{\"id\":901,", "{\"id\":901,\"decompose_material\":[{\"item_id\":\"44\",\"name\":44,\"count\":3,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\"}],");
+		using (GameServer server = SeededWithRows(out string data, weapons: weapon)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -130,6 +133,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Weapon_Decomposition", "onClick_Execute", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "decompose_weapon"));
+			Assert.Contains(GameObject.Find("Menu_Custom_Weapon_ResultDecomposition").GetComponentsInChildren<UILabel>(true), l => l.name == "name" && l.text == "44");
 		}
 	}
 
