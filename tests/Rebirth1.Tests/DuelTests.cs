@@ -57,7 +57,12 @@ public class DuelTests : IClassFixture<GameServer>
 	[Fact]
 	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
 	{
-		Chase();
+		// the server's own row of the prologue (its state file) gives its gil, its experience and a clear reward: two of material 3
+		string reward = "{\"item_id\":\"3\",\"type\":9,\"name\":\"3\",\"count\":2,\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
+		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
+		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
+		using var server = new GameServer(state);
+		Chase(server);
 		for (int i = 0; i < 400 && cBattleParam.instance.enemy.hp > 0; i++) {
 			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
 			Game.StepUntil(() => false, 10);
@@ -65,6 +70,11 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
 		Game.StepUntil(() => false, 30);
+		var rewards = GameObject.Find("ResultReward").GetComponent<mbMissionResult>();
+		Assert.Equal("30", ((UILabel)Field(rewards, "m_GilValue")).text); // the mission's gil
+		Assert.Contains(rewards.GetComponentsInChildren<UILabel>(true), l => l.name == "m_ItemName" && l.text == "3×2"); // its clear reward, listed
+		Assert.Equal(0, cBattleParam.getPreExp()); // a new user's experience before, and after
+		Assert.Equal(40, cBattleParam.getExp());
 		GameObject.Find("ResultReward").SendMessage("onClick_TutorialFilter");
 		Game.StepUntil(() => false, 30);
 		GameObject.Find("ResultReward").SendMessage("onClickNext");
