@@ -1,6 +1,6 @@
 // The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
 // Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
-// Standard input, run between frames: send <object> <method> [arg] | tap | key <KeyCode> | click <control text> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
+// Standard input, run between frames: send <object>[#n] <method> [arg] | tap | key <KeyCode> | click <control text> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -105,7 +105,7 @@ public static class Program
 				else waitFrames = w.Length > 1 ? int.Parse(w[1]) : 1;
 				break;
 			case "send":
-				var target = w.Length > 1 ? GameObject.Find(w[1]) : null;
+				var target = w.Length > 1 ? Nth(w[1]) : null;
 				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
@@ -139,6 +139,18 @@ public static class Program
 		}
 	}
 
+	// The named object, or with #N the N-th (from 1) of the active objects of that name in the order dump prints them (a list's rows).
+	static GameObject Nth(string name)
+	{
+		int hash = name.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+		var all = new List<GameObject>();
+		Action<Transform> walk = null;
+		walk = t => { if (!t.gameObject.activeSelf) return; if (t.name == name.Substring(0, hash)) all.Add(t.gameObject); foreach (Transform c in t) walk(c); };
+		foreach (var r in EngineHost.Roots()) walk(r.transform);
+		return n >= 1 && n <= all.Count ? all[n - 1] : null;
+	}
+
 	// The object's tree, with the text its labels show.
 	static void Dump(Transform t, string indent)
 	{
@@ -146,7 +158,8 @@ public static class Program
 		foreach (var c in t.GetComponents<Component>()) {
 			if (c == null || c is Transform) continue;
 			var text = c.GetType().GetProperty("text", typeof(string));
-			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : c.GetType().Name);
+			var mesh = c is MeshFilter f && f.sharedMesh != null ? f.sharedMesh.name : null; // a 3D text's mesh is named after the characters it shows
+			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : mesh != null ? c.GetType().Name + " \"" + mesh + "\"" : c.GetType().Name);
 		}
 		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + string.Join(", ", parts));
 		foreach (Transform child in t) Dump(child, indent + "  ");

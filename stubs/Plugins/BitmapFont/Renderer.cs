@@ -22,6 +22,7 @@ namespace BitmapFont
         private VerticalAlign verticalAlign;
         private float spaceAdvance, lineSpacing, letterSpacing, tabSpacing, leftMargin, rightMargin;
         private int[] allTriangles = new int[0];
+        private string shown = "";	// the characters laid out, one a quad (the mesh is named after those it shows, so a reader of the scene sees its text)
 
         public Renderer(string fontName, int fontSize, int wid, int hei, Align align, VerticalAlign verticalAlign,
             float spaceAdvance, float lineSpacing, float letterSpacing, float tabSpacing, float leftMargin, float rightMargin)
@@ -47,6 +48,7 @@ namespace BitmapFont
             var colors = new List<Color>();
             var lineStarts = new List<int>();
             var lineWidths = new List<float>();
+            var chars = new System.Text.StringBuilder();
             cTextAttr cur = new cTextAttr(iniAttr), backup = null;
             float x = 0, y = 0, lineHei = cur.fontSize * lineSpacing, maxWid = 0;
             lineStarts.Add(0);
@@ -87,6 +89,7 @@ namespace BitmapFont
                 verts.Add(new Vector3(x + slant, y, 0));
                 verts.Add(new Vector3(x + adv + slant, y, 0));
                 for (int k = 0; k < 4; k++) colors.Add(cur.mojiCol);
+                chars.Append(c);
                 x += adv + cur.letterSpacing;
                 lineHei = Mathf.Max(lineHei, size * lineSpacing);
             }
@@ -120,6 +123,8 @@ namespace BitmapFont
             mesh.uv = new Vector2[verts.Count];
             mesh.colors = colors.ToArray();
             mesh.triangles = allTriangles;
+            shown = chars.ToString();
+            mesh.name = shown;
         }
 
         // Shows only the characters from start, len of them.
@@ -130,6 +135,7 @@ namespace BitmapFont
             var tris = new int[(to - from) * 6];
             System.Array.Copy(allTriangles, from * 6, tris, 0, tris.Length);
             mesh.triangles = tris;
+            mesh.name = shown.Substring(from, to - from);
         }
     }
 }
