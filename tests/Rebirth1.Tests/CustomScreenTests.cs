@@ -85,7 +85,8 @@ public class CustomScreenTests
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
 			Tap("UI_BikeItem_951", "onClick_BikeItem");
-			Tap("Menu_Custom_Bike_Selected", "onClick_StatusComparisonChange");
+			Tap("Menu_Custom_Bike_Selected", "onClick_Equip", 10);
+			Tap("UI_BikeStatusComparison", "onClick_Change");
 			Assert.True(Sent(server, "change_equip_bike"));
 			Assert.Equal("951", gv.Instance.My.EquipBikeId);
 		}
