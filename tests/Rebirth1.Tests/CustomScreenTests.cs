@@ -112,6 +112,9 @@ public class CustomScreenTests
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
+			Tap("Menu_Custom_Weapon_CreateList", "onClick_Back"); // one Back leaves the list (its old sort window is shut)
+			Assert.Equal("Menu_Custom_TopWeapon", MenuController.Instance.CurrentMenuName);
+			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
 			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
 			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
 			Tap("IconMessageBox", "onClick_Yes");
