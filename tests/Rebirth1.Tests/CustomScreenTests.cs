@@ -243,6 +243,23 @@ public class CustomScreenTests
 		}
 	}
 
+	[Fact]
+	public void SeveralMaterialsAreSoldAtOnce()
+	{
+		using (GameServer server = SeededWithRows(out string data, items: Item(702, 1, 1, 5, 10) + "," + Item(703, 1, 1, 3, 7))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			Tap("Menu_Custom_TopMaterial", "onClick_MultiSell");
+			Tap("000_702", "onClick_TenPlus", 5);
+			Tap("001_703", "onClick_OnePlus", 5);
+			Assert.Equal(MenuHelper.getGilString(57), Label("Menu_Custom_Material_SellList", "totalSellPrice"));
+			Tap("Menu_Custom_Material_SellList", "onClick_Execute", 10);
+			Tap("MessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "sell_material"));
+			Assert.Equal(new[] { "2" }, GameObject.Find("Menu_Custom_TopMaterial").GetComponentsInChildren<UI_SelectMaterialItem>().Select(i => i.transform.Find("count").GetComponent<UILabel>().text));
+		}
+	}
+
 	// Refusals the screens make themselves, before any request: no spare weapon at the level, no release tool.
 	[Fact]
 	public void WeaponJobsWithoutTheirMaterialAreRefusedOnTheScreen()
