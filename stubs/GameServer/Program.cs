@@ -288,7 +288,7 @@ static class Program
 		return Set(r, "tutorial_type");
 	}
 
-	// gv.InviteInfoData: how many users entered this user's code, the code this user entered, and the rewards (no rules: one zero reward for entering a code, none for inviting).
+	// gv.InviteInfoData: how many users entered this user's code, the code this user entered, and the rewards (no rules: one zero reward for entering a code; for inviting, the user's seeded `invite_reward` groups, else none).
 	static JsonObject InviteInfo(Req r)
 	{
 		string mine = User(r)["invite_code"]?.ToString();
@@ -297,7 +297,7 @@ static class Program
 			["is_input_invite_code"] = User(r)["input_invite_code"] != null,
 			["input_invite_code"] = Copy(User(r)["input_invite_code"]) ?? "",
 			["input_invite_code_reward"] = new JsonArray(new JsonObject { ["item_type"] = 0, ["name"] = 0, ["rarity"] = 0, ["icon_background"] = 0, ["asset_bundle_name"] = "", ["count"] = 0 }),
-			["invite_reward"] = new JsonArray() };
+			["invite_reward"] = Copy(User(r)["invite_reward"]) ?? new JsonArray() }; // the reward table, where the state seeds one
 	}
 
 	// A code is entered once, and only another user's code.

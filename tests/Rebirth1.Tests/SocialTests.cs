@@ -196,6 +196,24 @@ public class SocialTests : IClassFixture<GameServer>
 		Assert.Equal(1, gv.Instance.InviteInfo.InviteCount);
 	}
 
+	[Fact]
+	public void TheInviteRewardsAreListedOneRowAnItem()
+	{
+		string data = NewData();
+		var rewards = JsonNode.Parse("[{\"invite_count\":1,\"rewards\":[{\"item_type\":1,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":500}]},"
+			+ "{\"invite_count\":3,\"rewards\":[{\"item_type\":2,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":10}]}]");
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["invite_reward"] = rewards }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+			Tap("Menu_Others", "onClick_FriendCode", 100);
+			Tap("Menu_Others_InviteCode", "onClick_InviteFriend", 100);
+			Tap("Menu_Others_InviteCodeInviteFriend", "onClick_Reward", 100);
+			Assert.Equal(new[] { "Label_Menu_Gift_Gil × 500", "Label_Menu_Gift_Jem × 10" },
+				GameObject.Find("Menu_Others_InviteCodeReward").GetComponentsInChildren<UI_InviteRewardItem>().Select(i => i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+		}
+	}
+
 	// Rules the jobs rest on.
 
 	[Fact]
