@@ -302,8 +302,8 @@ public partial class UI_CharacterInfo : MenuContents,
 		skillInfo.SetActive(false);
 		talkInfo.SetActive(false);
 		resultInfo.SetActive(true);
-		// Confirm stays disabled until the result text is finished; when no level-up happens
-		// nothing in this class enables it.
+		// Confirm stays disabled until the result text is finished (at once with no level-up,
+		// after the opened skills with one).
 		resultConfirmButton.isEnabled = false;
 
 		setResultData(data);
@@ -335,6 +335,9 @@ public partial class UI_CharacterInfo : MenuContents,
 			// Only a level-up fetches newly opened skills, and that reply appends them to
 			// ResultText.
 			RequestHelper.getSupporterOpenSkillList(this, supporter.SupporterId, supporter.Level);
+		}
+		else {
+			resultConfirmButton.isEnabled = true;
 		}
 		
 		NGUIUtils.setText(talkResult, ResultText);

@@ -80,7 +80,9 @@ public class SocialTests : IClassFixture<GameServer>
 		// GameEnum.SupporterTalkState: 1 TalkCan, 3 TalkResult
 		var talk = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 1, ["message"] = "hello" },
 			new JsonObject { ["id"] = 2, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 3, ["message"] = "thanks" });
-		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk })) {
+		var skills = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_skill_id"] = "31", ["supporter_id"] = "7", ["name"] = "Guard", ["description"] = "", ["rarity"] = 1, ["type"] = 1, ["effect_value"] = 0,
+			["level"] = 1, ["asset_name"] = "", ["need_friendly_level"] = 1, ["learned"] = "true", ["now_use"] = "true" });
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk, ["supporter_skill"] = skills })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Address");
@@ -92,6 +94,13 @@ public class SocialTests : IClassFixture<GameServer>
 			UniqueComponent<MessageBox>.Instance.onClick_Yes();
 			Assert.True(Game.StepUntil(() => Label("Menu_Address_CharacterInfo", "balloon").text == "thanks", 300));
 			Assert.Contains(seeded.Log, l => l.Contains("/talk_supporter") && l.EndsWith("-> 0"));
+			// no level-up: Confirm is on once the result is shown, and takes the screen back to the talk and the skill slots
+			Assert.True(GameObject.Find("Menu_Address_CharacterInfo").GetComponentsInChildren<UIButton>().First(b => b.name == "resultConfirmButton").isEnabled);
+			Tap("Menu_Address_CharacterInfo", "onClick_ResultConfirm", 30);
+			Assert.Equal("hello", Label("Menu_Address_CharacterInfo", "balloon").text);
+			Assert.Equal("Guard Lv.1", Label("Menu_Address_CharacterInfo", "skillInfo/supportSkill1").text);
+			Tap("Menu_Address_CharacterInfo", "onClick_SupportSkillList");
+			Assert.Single(GameObject.Find("Menu_Address_SkillList").GetComponentsInChildren<UI_SupporterSkillListItem>());
 		}
 	}
 

@@ -65,6 +65,9 @@ namespace Rebirth1.Network
 				case "supporter_talk":
 					return new SupporterTalkCommitter();
 
+				case "supporter_skill":
+					return new SupporterSkillCommitter();
+
 				case "unlock_bike":
 					return new UnlockBikeCommitter();
 
