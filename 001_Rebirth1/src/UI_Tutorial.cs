@@ -601,6 +601,10 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 			UniqueComponent<TutorialMenuController>.Instance.getCurrentMenu().setEnableButtonFilters(stepData.EnableButtonIndexList);
 			UniqueComponent<TutorialMenuController>.Instance.getCommonMenu().setEnableButtonFilters(stepData.EnableCommonButtonIndex);
 			UniqueComponent<TutorialMenuController>.Instance.getUICommon().setEnableButtonFilters((UI_TutorialUICommon.ButtonFilter)stepData.EnableUICommonButtonIndex);
+			if(stepData.MessageBoxCallback != null) {
+				stepData.MessageBoxCallback();
+				stepData.MessageBoxCallback = null;
+			}
 			break;
 		case TutorialType.Dummy:
 			UniqueComponent<TutorialMenuController>.Instance.getCurrentMenu().Enable = false;

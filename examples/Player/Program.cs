@@ -20,7 +20,7 @@ public static class Program
 		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
 		{ "CCS_MainMenu", new[] { "UI_Tutorial", "GlobalFilter",
 			"GlobalMenuController: {\"button\":[\"Button_Home\",\"Button_Roulette\",\"Button_Custom\",\"Button_Mission\",\"Button_Talk\",\"Button_Shop\",\"Button_Friend\",\"Button_Others\"],\"buttonSprite\":[\"Sprite_Home\",\"Sprite_Roulette\",\"Sprite_Custom\",\"Sprite_Mission\",\"Sprite_Talk\",\"Sprite_Shop\",\"Sprite_Friend\",\"Sprite_Others\"],\"defaultSpriteName\":[\"menu_Home\",\"menu_Roulette\",\"menu_Custom\",\"menu_Mission\",\"menu_Talk\",\"menu_Shop\",\"menu_Friend\",\"menu_Others\"],\"currentSpriteName\":[\"menu_Home_on\",\"menu_Roulette_on\",\"menu_Custom_on\",\"menu_Mission_on\",\"menu_Talk_on\",\"menu_Shop_on\",\"menu_Friend_on\",\"menu_Others_on\"],\"specialSpriteName\":[\"menu_Home_special\",\"menu_Roulette_special\",\"menu_Custom_special\",\"menu_Mission_special\",\"menu_Talk_special\",\"menu_Shop_special\",\"menu_Friend_special\",\"menu_Others_special\"]}",
-			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus: prefab=Prefabs/Scene/LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox", "mbCommonModel2: prefab=Prefabs/Scene/mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu", "MenuController: tag=MenuParent" } }, // MenuController's object is the menus' parent, started last: the windows it opens from its Start have started (and hidden themselves) before; the global menu's 8 buttons and their sprite names
+			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus: prefab=Prefabs/Scene/LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox: prefab=Prefabs/Scene/TutorialMessageBox", "mbCommonModel2: prefab=Prefabs/Scene/mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu", "MenuController: tag=MenuParent" } }, // MenuController's object is the menus' parent, started last: the windows it opens from its Start have started (and hidden themselves) before; the global menu's 8 buttons and their sprite names
 		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "MapRoot/cChaseDamage", "MapRoot/SE/cChaseAudioClip: m_AudioClip=[\"se_get_energy\",\"se_bike_boost\",\"se_fever_gear_get\",\"se_sword_swish01\",\"se_sword_swish02\",\"se_wall_atk_loop\",\"se_tunnel_loop\",\"se_barricade_break\",\"se_super_wallatk_loop\",\"se_dodge_sign\",\"se_nice_dodge\",\"se_into_limit_break\",\"se_sys_info\",\"se_sys_rare_pop\",\"se_sys_rare_drop\",\"se_sys_rare_store\",\"se_sys_debuff_icon\",\"se_sys_debuff_damage\",\"se_sys_debuff_damage_e\"]", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform", "Collision2D/UnityEngine.Transform" } }, // cMakeMap finds its SE clips (one per eACID) under its object and the chase camera on its own object; the Dummy rail (clips, camera marks) and the 2D collision root by name; the damage overlay the bike and the chase timer find on the map root
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
@@ -105,7 +105,7 @@ public static class Program
 				else waitFrames = w.Length > 1 ? int.Parse(w[1]) : 1;
 				break;
 			case "send":
-				var target = w.Length > 1 ? Nth(w[1]) : null;
+				var target = w.Length > 1 ? Nth(w[1], w.Length > 2 ? w[2] : null) : null;
 				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
@@ -139,16 +139,20 @@ public static class Program
 		}
 	}
 
-	// The named object, or with #N the N-th (from 1) of the active objects of that name in the order dump prints them (a list's rows).
-	static GameObject Nth(string name)
+	// The named object, or with #N the N-th (from 1) of the active objects of that name in the order dump prints them (a list's rows);
+	// without #N, the first of them whose scripts take the handler (a tutorial's cover is named after the menu it covers).
+	static GameObject Nth(string name, string handler)
 	{
 		int hash = name.LastIndexOf('#');
-		if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out int n)) return GameObject.Find(name);
+		bool nth = hash >= 0 && int.TryParse(name.Substring(hash + 1), out _);
+		string bare = nth ? name.Substring(0, hash) : name;
+		if (!nth && bare.Contains("/")) return GameObject.Find(name);
 		var all = new List<GameObject>();
 		Action<Transform> walk = null;
-		walk = t => { if (!t.gameObject.activeSelf) return; if (t.name == name.Substring(0, hash)) all.Add(t.gameObject); foreach (Transform c in t) walk(c); };
+		walk = t => { if (!t.gameObject.activeSelf) return; if (t.name == bare) all.Add(t.gameObject); foreach (Transform c in t) walk(c); };
 		foreach (var r in EngineHost.Roots()) walk(r.transform);
-		return n >= 1 && n <= all.Count ? all[n - 1] : null;
+		if (nth) { int n = int.Parse(name.Substring(hash + 1)); return n >= 1 && n <= all.Count ? all[n - 1] : null; }
+		return all.FirstOrDefault(g => handler != null && g.GetComponents<MonoBehaviour>().Any(m => m != null && m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)) ?? GameObject.Find(name);
 	}
 
 	// The object's tree, with the text its labels show.

@@ -181,6 +181,29 @@ public class SocialTests : IClassFixture<GameServer>
 		}
 	}
 
+	// The mission tutorial (a seeded flag) guides through a chapter, a mission and the supporter choice; its last step reports it seen, so the mission starts.
+	[Fact]
+	public void TheMissionTutorialIsFollowedToTheMissionStart()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_mission_select"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Mission", 100);
+			Tap("TutorialMessageBox", "onClick_Window", 30);	// the mission menu's explanation, then the guide's first line
+			Tap("TutorialMessageBox", "onClick_Window", 30);
+			Tap("UI_ChapterItem", "onClick_ChapterItem", 100);
+			Tap("UI_MissionItem", "onClick_MissionItem", 100);
+			Tap("TutorialMessageBox", "onClick_Window", 30);
+			MenuController.Instance.transform.Find("Menu_MissionSelect").SendMessage("onClick_Ready");	// the tutorial's cover of this menu bears its name too
+			Game.StepUntil(() => false, 100);
+			for (int i = 0; i < 3; i++) Tap("TutorialMessageBox", "onClick_Window", 30);
+			Assert.Contains(seeded.Log, l => l.Contains("/update_tutorial_progress") && l.EndsWith("-> 0"));
+			MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").SendMessage("onClick_MissionStart");
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		}
+	}
+
 	[Fact]
 	public void AnotherUsersInviteCodeIsEnteredOnceAndCountedForThem()
 	{
