@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -66,12 +67,34 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.Equal(created, System.Linq.Enumerable.Count(server.Log, l => l.Contains("/create_character")));
 	}
 
+	// A known user hands the account on from the title's menu: Escape there asks to quit, and the id is asked for only once both boxes are ticked.
+	[Fact]
+	public void TheTitlesInheritAsksForBothBoxesThenGetsAnId()
+	{
+		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
+		Boot(data);
+		Game.ToMainMenu();
+		Boot(data);
+		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+		EngineHost.Key(KeyCode.Escape);
+		Assert.True(Game.StepUntil(() => message.text == "Message_Exit_Confirmation", 10));
+		UniqueComponent<MessageBox>.Instance.onClick_No();
+		GameObject title = GameObject.Find("UI_Title");
+		foreach (string handler in new[] { "onClick_Menu", "onClick_Inherit", "onClick_Backuped", "onClick_IheritExecute" }) { title.SendMessage(handler); Game.StepUntil(() => false, 5); }
+		Assert.Equal("Message_Title_Inherit_AllCheck", message.text);
+		UniqueComponent<MessageBox>.Instance.onClick_Ok();
+		GameObject.Find("inheritConfirmToggle1").SendMessage("OnClick");
+		GameObject.Find("inheritConfirmToggle2").SendMessage("OnClick");
+		title.SendMessage("onClick_IheritExecute");
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/get_inherit_unique_id") && l.EndsWith("-> 0")), 300));
+	}
+
 	[Fact]
 	public void ANameOfSpacesIsRefusedBeforeAnyRequest()
 	{
 		Boot();
 		var title = GameObject.Find("UI_Title");
-		title.transform.Find("nameValue").GetComponent<UIInput>().value = "   ";
+		title.transform.Find("nameInput/nameValue").GetComponent<UIInput>().value = "   ";
 		int sent = server.Log.Count;
 		title.SendMessage("onClick_NameEntryDecide");
 		Game.StepUntil(() => false, 30);
