@@ -24,6 +24,21 @@ public class MenuTests : IClassFixture<GameServer>
 		Assert.Equal("0", status.Find("gemValue").GetComponent<UILabel>().text);
 	}
 
+	// The texts of the others menu: the terms of use, then the licences, each in its scroll view.
+	[Fact]
+	public void TheTermsAndTheLicencesOpenFromTheOthersMenu()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+		Tap("TutorialMessageBox", "onClick_Window", 30);	// the others menu's first-visit explanation
+		Tap("Menu_Others", "onClick_UsePolicy");
+		Assert.Equal("Menu_Others_UsePolicy", MenuController.Instance.CurrentMenuName);
+		Tap("CommonInformation", "onClickBack");
+		Tap("Menu_Others", "onClick_License");
+		Assert.Equal("Label_Menu_Others_License_License_Message_Android_0", GameObject.Find("Menu_Others_License").GetComponentInChildren<UILabel>().text);
+	}
+
 	[Fact]
 	public void ANewNameIsSentAndShownAndANameOfSpacesIsRefused()
 	{
