@@ -84,6 +84,9 @@ public class CustomScreenTests
 		using (GameServer server = SeededWithRows(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			Tap("Menu_Custom_TopBike", "onClick_CreateBike");	// the bike create list opens (its sort label set) and its Back returns
+			Assert.Equal("Label_Sort_Rarity", Label("Menu_Custom_Bike_CreateList", "sortLabel"));
+			Tap("Menu_Custom_Bike_CreateList", "onClick_Back");
 			Tap("UI_BikeItem_951", "onClick_BikeItem");
 			Tap("Menu_Custom_Bike_Selected", "onClick_Equip", 10);
 			Tap("UI_BikeStatusComparison", "onClick_Change");
