@@ -2,7 +2,7 @@
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
-// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing; after ':' component class names, resolved by name over all loaded assemblies, and the
+// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing (JSON values are set after every line has made its objects); after ':' component class names, resolved by name over all loaded assemblies, and the
 // optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..] or {..}, runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
@@ -172,6 +172,7 @@ namespace UnityEngine
         {
             GameObject root = null;
             List<Component> made = new List<Component>();
+            List<KeyValuePair<Component, string>> refs = new List<KeyValuePair<Component, string>>();	// JSON values, set once every line has made its objects (a name in them may be a later line's object)
             foreach (string raw in lines)
             {
                 string line = raw.Trim();
@@ -198,6 +199,7 @@ namespace UnityEngine
                     if (s == "inactive") t.gameObject.m_activeSelf = false;
                     else if (s.StartsWith("tag=")) t.gameObject.tag = s.Substring(4);
                     else if (s.StartsWith("layer=")) t.gameObject.layer = int.Parse(s.Substring(6));
+                    else if (s.Contains("=") && made.Count > 0 && (s.Substring(s.IndexOf('=') + 1).TrimStart().StartsWith("[") || s.Substring(s.IndexOf('=') + 1).TrimStart().StartsWith("{"))) refs.Add(new KeyValuePair<Component, string>(made[made.Count - 1], s));
                     else if (s.Contains("=") && made.Count > 0) SetField(made[made.Count - 1], s, file);
                     else
                     {
@@ -207,6 +209,7 @@ namespace UnityEngine
                     }
                 }
             }
+            foreach (KeyValuePair<Component, string> r in refs) SetField(r.Key, r.Value, file);
             foreach (Component c in made) if (c != null) Serial.Fill(c, 0);
             return root ?? Engine.CreateAssetObject(Path.GetFileNameWithoutExtension(file));
         }
