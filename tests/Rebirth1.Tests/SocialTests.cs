@@ -181,6 +181,30 @@ public class SocialTests : IClassFixture<GameServer>
 		}
 	}
 
+	// The custom tutorial kept: its guide's lines lead from the equipment screen to the weapon list and a weapon's screen.
+	[Fact]
+	public void TheCustomTutorialGuidesToAWeaponsScreen()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_custom_tutorial"] = true, ["is_show_custom_weapon_strengthen"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+			Tap("TutorialMessageBox", "onClick_Window", 50);
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Game.StepUntil(() => false, 100);
+			UILabel line = GameObject.Find("TutorialMessageBox").GetComponentsInChildren<UILabel>(true).First(l => l.name == "messageValue");
+			Assert.Equal("TutorialMessage_Menu_Custom_InformationTutorial", line.text);
+			Tap("TutorialMessageBox", "onClick_Window", 50);
+			MenuController.Instance.transform.Find("Menu_Custom_ChangeEquip").SendMessage("onClick_WeaponBox");	// the tutorial's cover of the menu bears its name too
+			Game.StepUntil(() => false, 150);
+			Assert.Equal("TutorialMessage_WeaponStrengthen_0", line.text);
+			MenuController.Instance.transform.Find("Menu_Custom_TopWeapon").GetComponentInChildren<UI_WeaponItem>().SendMessage("onClick_WeaponItem");
+			Game.StepUntil(() => false, 150);
+			Assert.Equal("TutorialMessage_WeaponStrengthen_1", line.text);
+		}
+	}
+
 	// The mission tutorial (a seeded flag) guides through a chapter, a mission and the supporter choice; its last step reports it seen, so the mission starts.
 	[Fact]
 	public void TheMissionTutorialIsFollowedToTheMissionStart()
