@@ -178,7 +178,8 @@ public class CustomTests : IClassFixture<GameServer>
 		Tap("TutorialMessageBox", "onClick_Window");
 		Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 		Tap("UI_WeaponItem_2", "onClick_WeaponItem");
-		Tap("Menu_Custom_Weapon_Selected", "onClick_StatusComparisonChange");
+		Tap("Menu_Custom_Weapon_Selected", "onClick_Equip", 10);	// the comparison window, then its Change button
+		Tap("UI_WeaponStatusComparison", "onClick_Change");
 		Assert.Contains(server.Log, l => l.Contains("/change_equip_weapon") && l.EndsWith("-> 0"));
 		Assert.Equal("Message_Menu_Custom_Weapon_Selected_ChangeWeapon_Result", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
 	}
