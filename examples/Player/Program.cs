@@ -1,6 +1,6 @@
 // The host's part of the engine: the scene table, the first scene, the server setting and the frame loop.
 // Usage: Player [scene] [--server URL] [--data DIR] [--frames N]
-// Standard input, run between frames: send <object> <method> [arg] | tap | key <KeyCode> | click <control text> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
+// Standard input, run between frames: send <object>[#n] <method> [arg] | tap | key <KeyCode> | click <control text> | type <object> <child> <text> | dump <object> | wait <frames> | wait scene <name> | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,11 +16,11 @@ public static class Program
 	// "Object/Class" puts the class on the scene object of that name that the code finds by name
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
 		{ "00Entry", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\"]", "mbGameManager", "mbEntryMain", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms" } }, // + the resident UI the scene held (nothing creates it; reached from 00Entry and the title on)
-		{ "CCS_Title", new[] { "UI_Title", "GlobalFilter" } }, // the title also held the global filter (the mission loading screen hides it on the prologue)
+		{ "CCS_Title", new[] { "UI_Title: prefab=Prefabs/Scene/UI_Title", "GlobalFilter" } }, // the title also held the global filter (the mission loading screen hides it on the prologue)
 		{ "CCS_Tutorial", new string[0] }, // resident list only; driver unknown
 		{ "CCS_MainMenu", new[] { "UI_Tutorial", "GlobalFilter",
 			"GlobalMenuController: {\"button\":[\"Button_Home\",\"Button_Roulette\",\"Button_Custom\",\"Button_Mission\",\"Button_Talk\",\"Button_Shop\",\"Button_Friend\",\"Button_Others\"],\"buttonSprite\":[\"Sprite_Home\",\"Sprite_Roulette\",\"Sprite_Custom\",\"Sprite_Mission\",\"Sprite_Talk\",\"Sprite_Shop\",\"Sprite_Friend\",\"Sprite_Others\"],\"defaultSpriteName\":[\"menu_Home\",\"menu_Roulette\",\"menu_Custom\",\"menu_Mission\",\"menu_Talk\",\"menu_Shop\",\"menu_Friend\",\"menu_Others\"],\"currentSpriteName\":[\"menu_Home_on\",\"menu_Roulette_on\",\"menu_Custom_on\",\"menu_Mission_on\",\"menu_Talk_on\",\"menu_Shop_on\",\"menu_Friend_on\",\"menu_Others_on\"],\"specialSpriteName\":[\"menu_Home_special\",\"menu_Roulette_special\",\"menu_Custom_special\",\"menu_Mission_special\",\"menu_Talk_special\",\"menu_Shop_special\",\"menu_Friend_special\",\"menu_Others_special\"]}",
-			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus: prefab=Prefabs/Scene/LoginBonus", "CampaignLoginBonus", "IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox", "GasolineRecoveryItemSelect: prefab=Prefabs/Scene/GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox", "mbCommonModel2: prefab=Prefabs/Scene/mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu", "MenuController: tag=MenuParent" } }, // MenuController's object is the menus' parent, started last: the windows it opens from its Start have started (and hidden themselves) before; the global menu's 8 buttons and their sprite names
+			"CommonInformation", "UI_TopPlayerStatus", "LoginBonus: prefab=Prefabs/Scene/LoginBonus", "CampaignLoginBonus", "IconMessageBox: prefab=Prefabs/Scene/IconMessageBox", "ShopMessageBox: prefab=Prefabs/Scene/ShopMessageBox", "FriendMessageBox: prefab=Prefabs/Scene/FriendMessageBox", "GasolineRecoveryItemSelect: prefab=Prefabs/Scene/GasolineRecoveryItemSelect", "MissionReward", "RaidEventMessageBox", "UI_RaidClear", "RankingResult", "EventAchieveReward: prefab=Prefabs/Scene/EventAchieveReward", "ChapterClear", "SpecialMissionNotification", "CustomEquipment: prefab=Prefabs/Scene/CustomEquipment", "BgmController", "Purchase", "TutorialMenuController: prefab=Prefabs/Scene/TutorialMenuController", "TutorialMessageBox: prefab=Prefabs/Scene/TutorialMessageBox", "mbCommonModel2: prefab=Prefabs/Scene/mbCommonModel2", "UI_SortFilterWindow: prefab=Prefabs/Scene/UI_SortFilterWindow", "WebViewMenu", "MenuController: tag=MenuParent" } }, // MenuController's object is the menus' parent, started last: the windows it opens from its Start have started (and hidden themselves) before; the global menu's 8 buttons and their sprite names
 		{ "Chase", new[] { "MapRoot/cChaseCamera", "MapRoot/cMakeMap", "MapRoot/cChaseDamage", "MapRoot/SE/cChaseAudioClip: m_AudioClip=[\"se_get_energy\",\"se_bike_boost\",\"se_fever_gear_get\",\"se_sword_swish01\",\"se_sword_swish02\",\"se_wall_atk_loop\",\"se_tunnel_loop\",\"se_barricade_break\",\"se_super_wallatk_loop\",\"se_dodge_sign\",\"se_nice_dodge\",\"se_into_limit_break\",\"se_sys_info\",\"se_sys_rare_pop\",\"se_sys_rare_drop\",\"se_sys_rare_store\",\"se_sys_debuff_icon\",\"se_sys_debuff_damage\",\"se_sys_debuff_damage_e\"]", "Dummy/UnityEngine.Animation", "Dummy/Camera/UnityEngine.Transform", "Dummy/Camera_00/UnityEngine.Transform", "Dummy/Camera_01/UnityEngine.Transform", "Collision2D/UnityEngine.Transform" } }, // cMakeMap finds its SE clips (one per eACID) under its object and the chase camera on its own object; the Dummy rail (clips, camera marks) and the 2D collision root by name; the damage overlay the bike and the chase timer find on the map root
 		{ "Duel", new[] { "Rebirth1.Duel.mbDuelMode", "DuelAudio/Rebirth1.mbAudioStore", "DuelCamera/Rebirth1.Duel.mbDuelCamera", "DuelCamera/Rebirth1.Duel.mbQuickTimeEvent", "DuelCamera/Rebirth1.Duel.mbTerminateEffect", "MainCamera/UnityEngine.Camera", "MainCamera/UnityEngine.AudioListener", "MainCamera/UnityEngine.Animation",
 			"SubCamera/UnityEngine.Camera", "SubCamera/UnityEngine.AudioListener", "SubCamera/UnityEngine.Animation",
@@ -105,7 +105,7 @@ public static class Program
 				else waitFrames = w.Length > 1 ? int.Parse(w[1]) : 1;
 				break;
 			case "send":
-				var target = w.Length > 1 ? GameObject.Find(w[1]) : null;
+				var target = w.Length > 1 ? Nth(w[1], w.Length > 2 ? w[2] : null) : null;
 				if (target == null) { Console.WriteLine("[player] no object " + (w.Length > 1 ? w[1] : "")); break; }
 				if (w.Length > 3) target.SendMessage(w[2], w[3]); else target.SendMessage(w[2]);
 				break;
@@ -139,6 +139,22 @@ public static class Program
 		}
 	}
 
+	// The named object, or with #N the N-th (from 1) of the active objects of that name in the order dump prints them (a list's rows);
+	// without #N, the first of them whose scripts take the handler (a tutorial's cover is named after the menu it covers).
+	static GameObject Nth(string name, string handler)
+	{
+		int hash = name.LastIndexOf('#');
+		bool nth = hash >= 0 && int.TryParse(name.Substring(hash + 1), out _);
+		string bare = nth ? name.Substring(0, hash) : name;
+		if (!nth && bare.Contains("/")) return GameObject.Find(name);
+		var all = new List<GameObject>();
+		Action<Transform> walk = null;
+		walk = t => { if (!t.gameObject.activeSelf) return; if (t.name == bare) all.Add(t.gameObject); foreach (Transform c in t) walk(c); };
+		foreach (var r in EngineHost.Roots()) walk(r.transform);
+		if (nth) { int n = int.Parse(name.Substring(hash + 1)); return n >= 1 && n <= all.Count ? all[n - 1] : null; }
+		return all.FirstOrDefault(g => handler != null && g.GetComponents<MonoBehaviour>().Any(m => m != null && m.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)) ?? GameObject.Find(name);
+	}
+
 	// The object's tree, with the text its labels show.
 	static void Dump(Transform t, string indent)
 	{
@@ -146,7 +162,8 @@ public static class Program
 		foreach (var c in t.GetComponents<Component>()) {
 			if (c == null || c is Transform) continue;
 			var text = c.GetType().GetProperty("text", typeof(string));
-			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : c.GetType().Name);
+			var mesh = c is MeshFilter f && f.sharedMesh != null ? f.sharedMesh.name : null; // a 3D text's mesh is named after the characters it shows
+			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : mesh != null ? c.GetType().Name + " \"" + mesh + "\"" : c.GetType().Name);
 		}
 		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + string.Join(", ", parts));
 		foreach (Transform child in t) Dump(child, indent + "  ");

@@ -84,8 +84,12 @@ public class CustomScreenTests
 		using (GameServer server = SeededWithRows(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			Tap("Menu_Custom_TopBike", "onClick_CreateBike");	// the bike create list opens (its sort label set) and its Back returns
+			Assert.Equal("Label_Sort_Rarity", Label("Menu_Custom_Bike_CreateList", "sortLabel"));
+			Tap("Menu_Custom_Bike_CreateList", "onClick_Back");
 			Tap("UI_BikeItem_951", "onClick_BikeItem");
-			Tap("Menu_Custom_Bike_Selected", "onClick_StatusComparisonChange");
+			Tap("Menu_Custom_Bike_Selected", "onClick_Equip", 10);
+			Tap("UI_BikeStatusComparison", "onClick_Change");
 			Assert.True(Sent(server, "change_equip_bike"));
 			Assert.Equal("951", gv.Instance.My.EquipBikeId);
 		}
@@ -110,6 +114,9 @@ public class CustomScreenTests
 		using (GameServer server = SeededWithRows(out string data, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":100}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
+			Tap("Menu_Custom_Weapon_CreateList", "onClick_Back"); // one Back leaves the list (its old sort window is shut)
+			Assert.Equal("Menu_Custom_TopWeapon", MenuController.Instance.CurrentMenuName);
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
 			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
 			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
@@ -282,6 +289,23 @@ public class CustomScreenTests
 			Tap("MessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "sell_material"));
 			Assert.Equal("3", Label("Menu_Custom_TopMaterial", "count"));
+		}
+	}
+
+	[Fact]
+	public void SeveralMaterialsAreSoldAtOnce()
+	{
+		using (GameServer server = SeededWithRows(out string data, items: Item(702, 1, 1, 5, 10) + "," + Item(703, 1, 1, 3, 7))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			Tap("Menu_Custom_TopMaterial", "onClick_MultiSell");
+			Tap("000_702", "onClick_TenPlus", 5);
+			Tap("001_703", "onClick_OnePlus", 5);
+			Assert.Equal(MenuHelper.getGilString(57), Label("Menu_Custom_Material_SellList", "totalSellPrice"));
+			Tap("Menu_Custom_Material_SellList", "onClick_Execute", 10);
+			Tap("MessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "sell_material"));
+			Assert.Equal(new[] { "2" }, GameObject.Find("Menu_Custom_TopMaterial").GetComponentsInChildren<UI_SelectMaterialItem>().Select(i => i.transform.Find("count").GetComponent<UILabel>().text));
 		}
 	}
 

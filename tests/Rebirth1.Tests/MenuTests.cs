@@ -43,6 +43,21 @@ public class MenuTests : IClassFixture<GameServer>
 		}
 	}
 
+	// The texts of the others menu: the terms of use, then the licences, each in its scroll view.
+	[Fact]
+	public void TheTermsAndTheLicencesOpenFromTheOthersMenu()
+	{
+		Game.Boot(server.Url);
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+		Tap("TutorialMessageBox", "onClick_Window", 30);	// the others menu's first-visit explanation
+		Tap("Menu_Others", "onClick_UsePolicy");
+		Assert.Equal("Menu_Others_UsePolicy", MenuController.Instance.CurrentMenuName);
+		Tap("CommonInformation", "onClickBack");
+		Tap("Menu_Others", "onClick_License");
+		Assert.Equal("Label_Menu_Others_License_License_Message_Android_0", GameObject.Find("Menu_Others_License").GetComponentInChildren<UILabel>().text);
+	}
+
 	[Fact]
 	public void ANewNameIsSentAndShownAndANameOfSpacesIsRefused()
 	{
@@ -217,7 +232,8 @@ public class CustomTests : IClassFixture<GameServer>
 		Tap("TutorialMessageBox", "onClick_Window");
 		Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 		Tap("UI_WeaponItem_2", "onClick_WeaponItem");
-		Tap("Menu_Custom_Weapon_Selected", "onClick_StatusComparisonChange");
+		Tap("Menu_Custom_Weapon_Selected", "onClick_Equip", 10);	// the comparison window, then its Change button
+		Tap("UI_WeaponStatusComparison", "onClick_Change");
 		Assert.Contains(server.Log, l => l.Contains("/change_equip_weapon") && l.EndsWith("-> 0"));
 		Assert.Equal("Message_Menu_Custom_Weapon_Selected_ChangeWeapon_Result", UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
 	}

@@ -80,7 +80,9 @@ public class SocialTests : IClassFixture<GameServer>
 		// GameEnum.SupporterTalkState: 1 TalkCan, 3 TalkResult
 		var talk = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 1, ["message"] = "hello" },
 			new JsonObject { ["id"] = 2, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 3, ["message"] = "thanks" });
-		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk })) {
+		var skills = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_skill_id"] = "31", ["supporter_id"] = "7", ["name"] = "Guard", ["description"] = "", ["rarity"] = 1, ["type"] = 1, ["effect_value"] = 0,
+			["level"] = 1, ["asset_name"] = "", ["need_friendly_level"] = 1, ["learned"] = "true", ["now_use"] = "true" });
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk, ["supporter_skill"] = skills })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Address");
@@ -92,6 +94,13 @@ public class SocialTests : IClassFixture<GameServer>
 			UniqueComponent<MessageBox>.Instance.onClick_Yes();
 			Assert.True(Game.StepUntil(() => Label("Menu_Address_CharacterInfo", "balloon").text == "thanks", 300));
 			Assert.Contains(seeded.Log, l => l.Contains("/talk_supporter") && l.EndsWith("-> 0"));
+			// no level-up: Confirm is on once the result is shown, and takes the screen back to the talk and the skill slots
+			Assert.True(GameObject.Find("Menu_Address_CharacterInfo").GetComponentsInChildren<UIButton>().First(b => b.name == "resultConfirmButton").isEnabled);
+			Tap("Menu_Address_CharacterInfo", "onClick_ResultConfirm", 30);
+			Assert.Equal("hello", Label("Menu_Address_CharacterInfo", "balloon").text);
+			Assert.Equal("Guard Lv.1", Label("Menu_Address_CharacterInfo", "skillInfo/supportSkill1").text);
+			Tap("Menu_Address_CharacterInfo", "onClick_SupportSkillList");
+			Assert.Single(GameObject.Find("Menu_Address_SkillList").GetComponentsInChildren<UI_SupporterSkillListItem>());
 		}
 	}
 
@@ -172,6 +181,53 @@ public class SocialTests : IClassFixture<GameServer>
 		}
 	}
 
+	// The custom tutorial kept: its guide's lines lead from the equipment screen to the weapon list and a weapon's screen.
+	[Fact]
+	public void TheCustomTutorialGuidesToAWeaponsScreen()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_custom_tutorial"] = true, ["is_show_custom_weapon_strengthen"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+			Tap("TutorialMessageBox", "onClick_Window", 50);
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Game.StepUntil(() => false, 100);
+			UILabel line = GameObject.Find("TutorialMessageBox").GetComponentsInChildren<UILabel>(true).First(l => l.name == "messageValue");
+			Assert.Equal("TutorialMessage_Menu_Custom_InformationTutorial", line.text);
+			Tap("TutorialMessageBox", "onClick_Window", 50);
+			MenuController.Instance.transform.Find("Menu_Custom_ChangeEquip").SendMessage("onClick_WeaponBox");	// the tutorial's cover of the menu bears its name too
+			Game.StepUntil(() => false, 150);
+			Assert.Equal("TutorialMessage_WeaponStrengthen_0", line.text);
+			MenuController.Instance.transform.Find("Menu_Custom_TopWeapon").GetComponentInChildren<UI_WeaponItem>().SendMessage("onClick_WeaponItem");
+			Game.StepUntil(() => false, 150);
+			Assert.Equal("TutorialMessage_WeaponStrengthen_1", line.text);
+		}
+	}
+
+	// The mission tutorial (a seeded flag) guides through a chapter, a mission and the supporter choice; its last step reports it seen, so the mission starts.
+	[Fact]
+	public void TheMissionTutorialIsFollowedToTheMissionStart()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_mission_select"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Mission", 100);
+			Tap("TutorialMessageBox", "onClick_Window", 30);	// the mission menu's explanation, then the guide's first line
+			Tap("TutorialMessageBox", "onClick_Window", 30);
+			Tap("UI_ChapterItem", "onClick_ChapterItem", 100);
+			Tap("UI_MissionItem", "onClick_MissionItem", 100);
+			Tap("TutorialMessageBox", "onClick_Window", 30);
+			MenuController.Instance.transform.Find("Menu_MissionSelect").SendMessage("onClick_Ready");	// the tutorial's cover of this menu bears its name too
+			Game.StepUntil(() => false, 100);
+			for (int i = 0; i < 3; i++) Tap("TutorialMessageBox", "onClick_Window", 30);
+			Assert.Contains(seeded.Log, l => l.Contains("/update_tutorial_progress") && l.EndsWith("-> 0"));
+			MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").SendMessage("onClick_MissionStart");
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		}
+	}
+
 	[Fact]
 	public void AnotherUsersInviteCodeIsEnteredOnceAndCountedForThem()
 	{
@@ -194,6 +250,24 @@ public class SocialTests : IClassFixture<GameServer>
 
 		Restart(server.Url, a);
 		Assert.Equal(1, gv.Instance.InviteInfo.InviteCount);
+	}
+
+	[Fact]
+	public void TheInviteRewardsAreListedOneRowAnItem()
+	{
+		string data = NewData();
+		var rewards = JsonNode.Parse("[{\"invite_count\":1,\"rewards\":[{\"item_type\":1,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":500}]},"
+			+ "{\"invite_count\":3,\"rewards\":[{\"item_type\":2,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":10}]}]");
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["invite_reward"] = rewards }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+			Tap("Menu_Others", "onClick_FriendCode", 100);
+			Tap("Menu_Others_InviteCode", "onClick_InviteFriend", 100);
+			Tap("Menu_Others_InviteCodeInviteFriend", "onClick_Reward", 100);
+			Assert.Equal(new[] { "Label_Menu_Gift_Gil × 500", "Label_Menu_Gift_Jem × 10" },
+				GameObject.Find("Menu_Others_InviteCodeReward").GetComponentsInChildren<UI_InviteRewardItem>().Select(i => i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+		}
 	}
 
 	// Rules the jobs rest on.
