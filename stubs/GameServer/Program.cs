@@ -191,8 +191,8 @@ static class Program
 		if (isNew) {
 			long id = NextId();
 			Users[uuid] = new JsonObject { ["uuid"] = uuid, ["user"] = new JsonObject { ["id"] = id, ["user_id"] = id.ToString(), ["invite_code"] = id.ToString(), ["name"] = "", ["user_state"] = 1, ["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" }) }, ["tables"] = new JsonObject(), ["created"] = Now() };
-			// the standing and limits a user row carries (gv.User): the client's own starting values (cBattleParam.StartParams: level 1, exp 0, next_exp 100, 5 friends), room for 100 of each kept kind
-			foreach (var f in new Dictionary<string, long> { ["level"] = 1, ["exp"] = 0, ["next_exp"] = 100, ["limited_friend_count"] = 5, ["limited_gift_count"] = 100, ["limited_weapon_count"] = 100, ["limited_bike_count"] = 100, ["limited_materia_count"] = 100 }) Users[uuid]["user"][f.Key] = f.Value;
+			// the standing and limits a user row carries (gv.User): the client's own starting values (cBattleParam.StartParams: level 1, exp 0, next_exp 100, 5 friends, 100 gasoline), room for 100 of each kept kind
+			foreach (var f in new Dictionary<string, long> { ["level"] = 1, ["exp"] = 0, ["next_exp"] = 100, ["limited_friend_count"] = 5, ["max_gasoline"] = 100, ["limited_gift_count"] = 100, ["limited_weapon_count"] = 100, ["limited_bike_count"] = 100, ["limited_materia_count"] = 100 }) Users[uuid]["user"][f.Key] = f.Value;
 		}
 		string session = Guid.NewGuid().ToString("N");
 		sessions[session] = (uuid, DateTime.Now);
