@@ -85,11 +85,11 @@ namespace UnityEngine
             if (go.m_asset || go.m_dead) return;
             bool now = go.activeInHierarchy;
             if (was == now) return;
-            Walk(go, now);
+            Walk(go, now, true);
         }
-        static void Walk(GameObject go, bool now)
+        static void Walk(GameObject go, bool now, bool root = false)
         {
-            if (!go.m_activeSelf) return;
+            if (!root && !go.m_activeSelf) return;	// a child inactive itself doesn't change; the object set inactive does
             foreach (Component c in go.m_components.ToArray())
                 if (c is MonoBehaviour mb)
                 {
