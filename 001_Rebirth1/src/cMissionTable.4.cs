@@ -1,4 +1,4 @@
-// The local mission table (generated part, not in the source): every mission one plain entry on the stage data that ships (mission001, map m001003, goal BOSS).
+// The local mission table (generated part, not in the source): every mission one plain entry on the stage data that ships (mission001, map m001003, goal BOSS); missions 2 and 3 open with a skit.
 using Rebirth1.GM;
 using Rebirth1.Duel;
 using Rebirth1.Map;
@@ -17,6 +17,9 @@ public partial class cMissionTable
 			new cMissionCategoryInformation(eMissionCategory.CHALLENGE, eDayOfWeek.WEEK_NONE, m_ChallengeTheme, true),
 			new cMissionCategoryInformation(eMissionCategory.VERSUS, eDayOfWeek.WEEK_NONE, m_VersusTheme, true),
 		};
+		// the story missions that open with a skit (the skits cSkitUtility lists): the two after the prologue
+		getLocalMission(2).m_SkitID = 999001;
+		getLocalMission(3).m_SkitID = 999002;
 	}
 
 	private static cMissionThemeInformation[] Themes(int themes, int missions)

@@ -16,6 +16,7 @@ static class Program
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
 	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
+	const int Error_Raid_Not_Exist = 260;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
 	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
@@ -86,7 +87,7 @@ static class Program
 		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
 		{ "add_raid_reward", EndMission },
-		{ "send_rescue", r => With(With(With(Touched(r), "send_rescue_title", ""), "send_rescue_message", ""), "send_rescue", new JsonArray()) },
+		{ "send_rescue", SendRescue },
 		{ "receive_achievement", r => ReceiveAchievements(r, new[] { Find(r, "user_achievement", r.Data["id"]) ?? throw new Fail(Error_Achievement_Not_Exist) }) },
 		{ "receive_achievement_all", r => ReceiveAchievements(r, Rows(r, "user_achievement").OfType<JsonObject>().Where(a => Bool(a["is_clear"]) && !Bool(a["is_receipt"])).ToArray()) },
 		{ "gem_exchange_item", GemExchangeItem },
@@ -200,6 +201,7 @@ static class Program
 		result["user_state"] = Copy(User(r)["user_state"]);
 		result["fever_info"] = Fever(r);
 		result["invite_info"] = InviteInfo(r);
+		RaidSettings(result);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
 		LoginBonus(r, result);
@@ -213,6 +215,16 @@ static class Program
 		r.Rec["bonus_date"] = DateTime.Now.ToString("yyyy-MM-dd");
 		r.Rec["bonus_day"] = Id(r.Rec["bonus_day"]) % days.Count + 1;
 		result["login_bonus"] = new JsonObject { ["day_count"] = Id(r.Rec["bonus_day"]), ["bonus_list"] = Copy(days) };
+	}
+
+	// The raid period (gv.RaidStartDate, RaidEndDate, AddRaidRewardEndDate) only where the state file sets it (state "raid_start_date", "raid_end_date", "add_raid_reward_end_date");
+	// the label colours the raid history's countdown reads (gv.DifineColor: Label_0 for a day or more left, Label_1..Label_23 by hours left, Label_Time_Minutes under an hour; [r, g, b, a]), the state's "difine_color" else white and, under an hour, red.
+	static void RaidSettings(JsonObject result)
+	{
+		foreach (string key in new[] { "raid_start_date", "raid_end_date", "add_raid_reward_end_date" }) if (state[key] != null) result[key] = Copy(state[key]);
+		var colors = new JsonObject { ["Label_Time_Minutes"] = new JsonArray(1, 0, 0, 1) };
+		for (int i = 0; i < 24; i++) colors["Label_" + i] = new JsonArray(1, 1, 1, 1);
+		result["difine_color"] = Copy(state["difine_color"]) ?? colors;
 	}
 
 	// A new character; one keeping the tutorial starts it forced, from its start, on the prologue: the mission the client counts as id 1 (cBattleParam.IsPrologueMission).
@@ -354,6 +366,7 @@ static class Program
 	static JsonObject EndMission(Req r)
 	{
 		JsonObject result = Touched(r);
+		if (r.Data["user_raid_id"] != null) RaidDamage(r);
 		foreach (string key in new[] { "add_gil", "add_experience", "add_materia_experience", "score", "max_score", "clear_rank" }) result[key] = 0;
 		result["is_level_up"] = false;
 		result["pre_level"] = Id(User(r)["level"]);
@@ -362,6 +375,44 @@ static class Program
 		result["evaluation_parameter"] = new JsonArray();
 		result["materia_growth_parameter"] = new JsonArray();
 		return result;
+	}
+
+	// The raid a request names (user_raid_id): the user's own running raid, else one in the user's rescue list; none: Error_Raid_Not_Exist.
+	static JsonObject Raid(Req r)
+	{
+		return Rows(r, "running_user_raid").Concat(Rows(r, "rescue_user_raid")).OfType<JsonObject>().FirstOrDefault(x => Id(x["user_raid_id"]) == Id(r.Data["user_raid_id"])) ?? throw new Fail(Error_Raid_Not_Exist);
+	}
+
+	// Every user's row of that raid (the finder's running raid, the others' rescue rows).
+	static IEnumerable<JsonObject> RaidRows(JsonNode userRaidId)
+	{
+		return Users.Select(p => (JsonObject)p.Value["tables"]).SelectMany(t => new[] { t["running_user_raid"], t["rescue_user_raid"] }).OfType<JsonArray>().SelectMany(a => a.OfType<JsonObject>()).Where(x => Id(x["user_raid_id"]) == Id(userRaidId));
+	}
+
+	// A raid battle's end: the boss damage the client reports comes off the raid's hit points (not below 0) in every user's row of it; the user's row goes in the reply.
+	static void RaidDamage(Req r)
+	{
+		JsonObject mine = Raid(r);
+		foreach (JsonObject row in RaidRows(r.Data["user_raid_id"]).ToList()) row["now_hp"] = Math.Max(0, Id(row["now_hp"]) - Id(r.Data["boss_damage"])).ToString();
+		Touch(r, Rows(r, "running_user_raid").Contains(mine) ? "running_user_raid" : "rescue_user_raid", mine);
+	}
+
+	// A rescue request for the user's running raid: the raid is marked requested, and each other user's rescue list (rescue_user_raid) holds it from then on (seen at
+	// that user's next sync); no push ids to send to (send_rescue empty).
+	static JsonObject SendRescue(Req r)
+	{
+		JsonObject raid = Rows(r, "running_user_raid").OfType<JsonObject>().FirstOrDefault(x => Id(x["user_raid_id"]) == Id(r.Data["user_raid_id"])) ?? throw new Fail(Error_Raid_Not_Exist);
+		raid["is_rescue_request"] = 1;
+		Touch(r, "running_user_raid", raid);
+		foreach (JsonObject tables in Users.Where(p => p.Value != r.Rec).Select(p => (JsonObject)p.Value["tables"])) {
+			if (!(tables["rescue_user_raid"] is JsonArray)) tables["rescue_user_raid"] = new JsonArray();
+			var list = (JsonArray)tables["rescue_user_raid"];
+			if (list.OfType<JsonObject>().Any(x => Id(x["user_raid_id"]) == Id(raid["user_raid_id"]))) continue;
+			var shared = (JsonObject)Copy(raid);
+			shared.Remove("is_rescue_request");
+			list.Add(shared);
+		}
+		return With(With(With(Result(r), "send_rescue_title", ""), "send_rescue_message", ""), "send_rescue", new JsonArray());
 	}
 
 	// The purchase of the user's shop row the request names: the row's gems (count + extra_count) are added to the user's crystal.
@@ -525,12 +576,14 @@ static class Program
 
 	static JsonObject User(Req r) { return (JsonObject)r.Rec["user"]; }
 
-	// start_mission: the mission row's clear_condition, the limit breaks of the user's first weapon row (else the first, "0101"; gv.LimitBreak reads the name as a number
+	// start_mission: the mission row's clear_condition (a raid battle: the raid's mission, and the raid boss's hit points as its row holds them), the limit breaks of the user's first weapon row (else the first, "0101"; gv.LimitBreak reads the name as a number
 	// whose last four digits are the name key, so a leading 1 keeps the key's zeros),
 	// and damage_coefficient in percent equal to the client's own defaults in cBattleParam.setupDamageCoefficient (1.0, 2.0, 0.5, 0.0, -0.5, 1.0, 1.0, 1.25, 1.5, 0.3, 1.1, 1.05, 0.85, 1.3).
 	static JsonObject StartMission(Req r)
 	{
-		JsonObject mission = r.Data["mission_id"] == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"])); // the user's missions are kept by chapter (mission_progress)
+		JsonObject raid = r.Data["user_raid_id"] == null ? null : Raid(r); // a raid battle names the raid, whose mission it is
+		JsonNode missionId = raid?["mission_id"] ?? r.Data["mission_id"];
+		JsonObject mission = missionId == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(missionId)); // the user's missions are kept by chapter (mission_progress)
 		JsonObject weapon = Rows(r, "user_weapon").OfType<JsonObject>().FirstOrDefault();
 		JsonObject limitBreak = new JsonObject {
 			["limit_break_normal"] = new JsonObject { ["name"] = Id("1" + (weapon?["limit_break_name"]?.ToString() ?? "0101")), ["limit_break_level_1"] = Id(weapon?["limit_break_level_1"]) },
@@ -539,7 +592,9 @@ static class Program
 		string[] keys = { "element_normal", "element_weak", "element_resist", "element_invalid", "element_absorb", "anti_enemy_category_element_magnification", "speed_bonus_low", "speed_bonus_medium", "speed_bonus_high", "wall_attack", "quick_time_event_perfect", "quick_time_event_good", "quick_time_event_guard", "attack_count_bonus" };
 		string[] percents = { "100", "200", "50", "0", "-50", "100", "100", "125", "150", "30", "110", "105", "85", "130" };
 		for (int i = 0; i < keys.Length; i++) damage[keys[i]] = percents[i];
-		return With(With(With(Touched(r), "clear_condition", Copy(mission?["clear_condition"]) ?? new JsonArray()), "limit_break", limitBreak), "damage_coefficient", damage);
+		JsonObject result = With(With(With(Touched(r), "clear_condition", Copy(mission?["clear_condition"]) ?? new JsonArray()), "limit_break", limitBreak), "damage_coefficient", damage);
+		if (raid != null) result["raid_boss_now_hp"] = Id(raid["now_hp"]); // the raid boss as the raid's row leaves it
+		return result;
 	}
 
 	static JsonObject Set(Req r, params string[] keys)

@@ -66,6 +66,28 @@ namespace Rebirth1.Network
 			{
 				gv.Instance.InviteInfo = new gv.InviteInfoData(response["invite_info"] as Dictionary<string, object>);
 			}
+			if (response.ContainsKey("raid_start_date"))
+			{
+				gv.Instance.RaidStartDate = System.DateTime.Parse((string)response["raid_start_date"]);
+			}
+			if (response.ContainsKey("raid_end_date"))
+			{
+				gv.Instance.RaidEndDate = System.DateTime.Parse((string)response["raid_end_date"]);
+			}
+			if (response.ContainsKey("add_raid_reward_end_date"))
+			{
+				gv.Instance.AddRaidRewardEndDate = System.DateTime.Parse((string)response["add_raid_reward_end_date"]);
+			}
+			if (response.ContainsKey("difine_color"))
+			{
+				// label colour name -> [r, g, b, a]
+				gv.Instance.DifineColor = new Dictionary<string, UnityEngine.Color>();
+				foreach (KeyValuePair<string, object> color in response["difine_color"] as Dictionary<string, object>)
+				{
+					List<object> rgba = color.Value as List<object>;
+					gv.Instance.DifineColor[color.Key] = new UnityEngine.Color(System.Convert.ToSingle(rgba[0]), System.Convert.ToSingle(rgba[1]), System.Convert.ToSingle(rgba[2]), System.Convert.ToSingle(rgba[3]));
+				}
+			}
 			if (!response.ContainsKey("tables"))
 			{
 				complete();
