@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Rebirth1.Chase;
 using Rebirth1.GM;
 using UnityEngine;
@@ -19,7 +21,7 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// A tap on a chase button at the middle of its tap area (the chase hit-tests its buttons by screen position).
-	static void TapOn(GameObject button)
+	internal static void TapOn(GameObject button)
 	{
 		Mesh mesh = button.GetComponent<MeshFilter>().mesh;
 		mesh.RecalculateBounds();
@@ -118,6 +120,34 @@ public class MissionTests : IClassFixture<GameServer>
 		Assert.Equal(0, boss.hp);
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 1500));
 		Assert.Equal(Rebirth1.Duel.eDuelScene.LiteWin, Rebirth1.Duel.mbDuelMode.SceneReservation);	// the prologue has no mission demo: the lite win
+	}
+
+	// Mission 2 of the local table opens with a skit: a user who played has it in the first chapter; its start shows the skit's lines, a tap each, then the chase.
+	[Fact]
+	public void AMissionWithASkitShowsTheSkitsLinesThenItsChase()
+	{
+		string data = RaidTests.Folder(), state = data + ".state.json";
+		JsonObject played = RaidTests.Played(state, data);
+		RaidTests.Mission(RaidTests.User(played, data), 2, 0);
+		File.WriteAllText(state, played.ToJsonString());
+		using (var skitServer = new GameServer(state)) {
+			RaidTests.Home(skitServer.Url, data);
+			Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
+			UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
+			Game.StepUntil(() => false, 50);
+			Send("UI_ChapterItem", "onClick_ChapterItem");
+			Send("UI_MissionItem", "onClick_MissionItem");	// the list's first row: the newest mission
+			Send("Menu_MissionSelect", "onClick_Ready");
+			Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
+			Rebirth1.Skit.mbSkit skit = null;
+			Assert.True(Game.StepUntil(() => (skit = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && skit.Message != null, 3000));
+			Assert.EndsWith("(skit 999001 line 1)", skit.Message);
+			EngineHost.Tap();
+			Game.StepUntil(() => false, 5);
+			Assert.EndsWith("(skit 999001 line 2)", skit.Message);
+			EngineHost.Tap();
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1500));
+		}
 	}
 
 	[Fact]

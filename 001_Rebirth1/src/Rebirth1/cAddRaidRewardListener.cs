@@ -42,6 +42,7 @@ namespace Rebirth1
 			IsEnd = true;
 			Response = response;
 			IsSuccess = true;
+			UniqueComponent<gv>.Instance.IsAddRaidRouletteRewardFinish = true;
 		}
 		
 		public void onAddRaidRouletteRewardFailed(int errorCode)
