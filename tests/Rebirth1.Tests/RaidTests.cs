@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Rebirth1.Duel;
+using Rebirth1.GM;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Raids, on the state a server keeps of users who played: a raid in its period listed in the history and its battle; a lost raid's
+// rescue request, listed in another user's rescue list, who joins it.
+public class RaidTests
+{
+	internal static string Folder() { return Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")); }
+
+	// New users (one a data folder) who made their characters, skipping the tutorial, on a server stand-in keeping its state in a file: that state.
+	internal static JsonObject Played(string state, params string[] data)
+	{
+		using (var server = new GameServer(state))
+			foreach (string d in data) { Game.Boot(server.Url, d); Game.ToMainMenu(); }
+		return (JsonObject)JsonNode.Parse(File.ReadAllText(state));
+	}
+
+	// The record of the user of a data folder (the device id the client sends comes from it).
+	internal static JsonObject User(JsonObject state, string data) { EngineHost.DataPath = data; return (JsonObject)state["users"][SystemInfo.deviceUniqueIdentifier]; }
+
+	// Another mission for the user: a copy of the user's first under another id and category (GameEnum.MissionCategory: 0 normal, 3 raid).
+	internal static void Mission(JsonObject user, long id, long category)
+	{
+		var progress = (JsonArray)user["tables"]["mission_progress"];
+		var mission = (JsonObject)progress[0]["mission"][0].DeepClone();
+		mission["id"] = id;
+		mission["mission_category"] = category;
+		progress.Add(new JsonObject { ["mission"] = new JsonArray(mission), ["chapter"] = new JsonArray() });
+	}
+
+	static string At(int hours) { return DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss"); }
+
+	// A raid period around now, the raid's mission (500) for each user, and the first user's running raid, its boss at 500 of 1000 hit points
+	// for three more hours; the bikes have the hit points given.
+	static string Raid(long bikeHp, params string[] data)
+	{
+		string state = data[0] + ".state.json";
+		JsonObject s = Played(state, data);
+		s["raid_start_date"] = At(-24);
+		s["raid_end_date"] = At(24);
+		s["add_raid_reward_end_date"] = At(48);
+		foreach (string d in data) {
+			Mission(User(s, d), 500, 3);
+			foreach (JsonObject bike in (JsonArray)User(s, d)["tables"]["user_bike"]) bike["hit_point"] = bikeHp;
+		}
+		JsonObject finder = User(s, data[0]);
+		finder["tables"]["running_user_raid"] = new JsonArray(new JsonObject { ["user_raid_id"] = 1, ["mission_id"] = "500", ["level"] = "1", ["name"] = "raid_boss", ["now_hp"] = "500", ["max_hp"] = "1000",
+			["escape_date_time"] = At(3), ["rescue_user_num"] = "0", ["point"] = "0", ["point_ranking"] = "0", ["user_id"] = finder["user"]["user_id"].DeepClone(), ["user_name"] = "finder",
+			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(), ["gasoline"] = "1", ["is_rescue_request"] = 0 });
+		File.WriteAllText(state, s.ToJsonString());
+		return state;
+	}
+
+	// A known user, from the title to home.
+	internal static void Home(string url, string data)
+	{
+		Game.Boot(url, data);
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000));
+		Assert.True(Game.StepUntil(() => MenuController.Instance.CurrentMenuName == MenuController.Menu_Home, 600));
+	}
+
+	// Home's raid button: the raid history's one row.
+	static UI_RaidHistoryItem History(string url, string data, string tab = null)
+	{
+		Home(url, data);
+		Seeded.Tap("Menu_Home", "onClick_Raid");
+		if (tab != null) Seeded.Tap("Menu_Mission_RaidHistory", tab);
+		return GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated);
+	}
+
+	static string Label(Component row, string path) { return row.transform.Find(path).GetComponent<UILabel>().text; }
+
+	// The row's battle button, through the mission's status and the supporter choice, into the raid's chase.
+	static void Battle(UI_RaidHistoryItem row)
+	{
+		row.onClick_Button();
+		Game.StepUntil(() => false, 150);
+		Seeded.Tap("Menu_MissionSelect", "onClick_Ready");
+		Seeded.Tap("Menu_Mission_SupportSelect", "onClick_MissionStart");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+	}
+
+	[Fact]
+	public void ARaidInItsPeriodIsListedInTheHistoryAndItsBattleStartsOnTheRaidsBoss()
+	{
+		string a = Folder();
+		using (var server = new GameServer(Raid(1000, a))) {
+			UI_RaidHistoryItem row = History(server.Url, a);
+			Assert.True(gv.Instance.IsRaidPeriod);
+			Assert.Equal("500 / 1000", Label(row, "hitPointValue"));
+			Battle(row);
+			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
+			Assert.Equal(500, cBattleParam.instance.enemy.hp);	// the boss as the raid's row leaves it
+		}
+	}
+
+	[Fact]
+	public void ALostRaidsRescueRequestIsInAnotherUsersRescueListWhoJoinsTheRaid()
+	{
+		string a = Folder(), b = Folder();
+		using (var server = new GameServer(Raid(1, a, b))) {
+			Battle(History(server.Url, a));
+			// the boss's attack takes the bike's one hit point: the lose view, after a tap, offers to ask for rescue
+			mbRequestRescuePanel panel = null;
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (panel = Object.FindObjectOfType<mbRequestRescuePanel>()) != null; }, 3000));
+			MissionTests.TapOn(panel.m_RequestRescueButton);
+			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/send_rescue") && l.EndsWith("-> 0")), 600));
+			// the other user's help tab lists the raid under its finder's name, and its battle starts
+			UI_RaidHistoryItem row = History(server.Url, b, "onClick_HelpTab");
+			Assert.Equal("finder", Label(row, "encounter/encounterName"));
+			Battle(row);
+			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+		}
+	}
+}
