@@ -4,12 +4,13 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Rebirth1.Duel;
 using Rebirth1.GM;
+using Rebirth1.Sys;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 // Raids, on the state a server keeps of users who played: a raid in its period listed in the history and its battle; a lost raid's
-// rescue request, listed in another user's rescue list, who joins it.
+// rescue request, listed in another user's rescue list, who joins it; a won raid's roulette.
 public class RaidTests
 {
 	internal static string Folder() { return Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")); }
@@ -120,6 +121,41 @@ public class RaidTests
 			Assert.Equal("finder", Label(row, "encounter/encounterName"));
 			Battle(row);
 			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+		}
+	}
+
+	[Fact]
+	public void AWonRaidGoesToTheRaidRouletteWhoseRewardsGoToTheServer()
+	{
+		string a = Folder();
+		using (var server = new GameServer(Raid(1000, a))) {
+			Battle(History(server.Url, a));
+			cBattlePlayerParam boss = cBattleParam.instance.enemy;
+			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
+			for (int i = 0; i < 400 && boss.hp > 0; i++) {
+				EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+				Game.StepUntil(() => false, 10);
+			}
+			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
+			// the result panels go on at a tap, the reward window's Next to the roulette
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return GameObject.Find("ResultReward")?.transform.Find("m_Window").gameObject.activeSelf == true; }, 1500));
+			Seeded.Tap("ResultReward", "onClickNext");
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+			// the wheel stops at a tap; decide (below the detail button), then decide again in the confirmation (right of "select again")
+			mbDuelButton decide = null;
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (decide = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.y).FirstOrDefault()) != null; }, 3000));
+			Assert.True(Game.StepUntil(() => !cScreen.IsFade(), 300));
+			Game.StepUntil(() => false, 60);
+			MissionTests.TapOn(decide.gameObject);
+			Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Length == 2 && !decide.gameObject.activeInHierarchy, 600));
+			Game.StepUntil(() => false, 30);
+			GameObject ok = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.x).Last().gameObject;
+			Vector3 at = ok.transform.TransformPoint(cButtonReceiver.GetBounds(ok).center);	// a bar button: its parts' meshes
+			EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
+			// the raid's rewards go to the server; the menu tells they were received
+			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_raid_roulette_reward") && l.EndsWith("-> 0")), 1500));
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 3000));
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Raid_GetReward_Encounter", 600));
 		}
 	}
 }
