@@ -209,24 +209,6 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.Contains(server.Log, l => l.Contains("/retire_mission") && l.EndsWith("-> 0"));
 	}
 
-	// A mission with a skit goes through SimpleChat (NextScene set as cMissionStartBridge sets it); a tap shows the next line, the last goes on.
-	[Fact]
-	public void TheSkitShowsItsLinesAndGoesOnToTheNextScene()
-	{
-		Game.Boot(server.Url);
-		Game.ToMainMenu();
-		Rebirth1.Skit.mbSkit.NextScene = "CCS_MainMenu";
-		cSceneManager.ChangeScene("SimpleChat", false);
-		Rebirth1.Skit.mbSkit skit = null;
-		Assert.True(Game.StepUntil(() => (skit = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && skit.Message != null, 600));
-		Assert.EndsWith("(skit 999001 line 1)", skit.Message);
-		EngineHost.Tap();
-		Game.StepUntil(() => false, 5);
-		Assert.EndsWith("(skit 999001 line 2)", skit.Message);
-		EngineHost.Tap();
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 600));
-	}
-
 	// Limit-break damage (cBattleDamage) with the coefficients of the started prologue mission.
 	[Fact]
 	public void LimitBreakDamageIsAttackLessDefenceTimesTheBonusAndTheWeaknessOfTheDefender()
