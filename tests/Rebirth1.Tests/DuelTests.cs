@@ -158,10 +158,9 @@ public class DuelTests : IClassFixture<GameServer>
 	cDuelLoseView Lose(GameServer on = null, string data = null)
 	{
 		Chase(on, data);
-		cBattleParam.instance.player.hp = 0;
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
-		var mode = Object.FindObjectOfType<mbDuelMode>();
-		Assert.True(Game.StepUntil(() => Field(mode, "m_loseView") != null, 3000));
+		// no guard and no attack: the boss's limit breaks wear the player down until a duel is lost
+		mbDuelMode mode = null;
+		Assert.True(Game.StepUntil(() => (mode = Object.FindObjectOfType<mbDuelMode>()) != null && Field(mode, "m_loseView") != null, 40000), cBattleParam.instance.player.hp.ToString());
 		var view = (cDuelLoseView)Field(mode, "m_loseView");
 		Game.StepUntil(() => false, 30);
 		EngineHost.Tap();
