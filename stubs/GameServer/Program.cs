@@ -203,7 +203,6 @@ static class Program
 		result["user_state"] = Copy(User(r)["user_state"]);
 		result["fever_info"] = Fever(r);
 		result["invite_info"] = InviteInfo(r);
-		RaidSettings(result);
 		result["is_new_user"] = isNew;
 		result["keep_alive_second"] = KeepAliveSecond;
 		foreach (string key in Settings.Select(p => p.Key).Concat(OptionalSettings.Where(k => state[k] != null))) result[key] = Setting(key);
@@ -226,9 +225,16 @@ static class Program
 	};
 	// the ticket icons of the strengthen, over-limit and evolve screens: <ticket>_asset_name, _rarity, _icon_background
 	static readonly string[] Tickets = { "strengthen_material_ticket", "strengthen_ticket", "weapon_strengthen_ticket", "bike_strengthen_ticket", "over_limit_ticket", "weapon_over_limit_ticket", "bike_over_limit_ticket", "materia_evolve_ticket" };
-	static Program() { foreach (string t in Tickets) { Settings[t + "_asset_name"] = ""; Settings[t + "_rarity"] = 1; Settings[t + "_icon_background"] = 0; } }
-	// settings sent only where the state sets them (no plain default): the service's last day
-	static readonly string[] OptionalSettings = { "service_last_date" };
+	// the label colours the raid history's countdown reads (gv.DifineColor: Label_0 for a day or more left, Label_1..Label_23 by hours left, Label_Time_Minutes under an hour; [r, g, b, a]): white and, under an hour, red
+	static Program()
+	{
+		foreach (string t in Tickets) { Settings[t + "_asset_name"] = ""; Settings[t + "_rarity"] = 1; Settings[t + "_icon_background"] = 0; }
+		var colors = new JsonObject { ["Label_Time_Minutes"] = new JsonArray(1, 0, 0, 1) };
+		for (int i = 0; i < 24; i++) colors["Label_" + i] = new JsonArray(1, 1, 1, 1);
+		Settings["difine_color"] = colors;
+	}
+	// settings sent only where the state sets them (no plain default): the service's last day, the raid period (gv.RaidStartDate, RaidEndDate, AddRaidRewardEndDate)
+	static readonly string[] OptionalSettings = { "service_last_date", "raid_start_date", "raid_end_date", "add_raid_reward_end_date" };
 
 	static JsonNode Setting(string key) { return Copy(state[key] ?? Settings[key]); }
 
@@ -239,16 +245,6 @@ static class Program
 		r.Rec["bonus_date"] = DateTime.Now.ToString("yyyy-MM-dd");
 		r.Rec["bonus_day"] = Id(r.Rec["bonus_day"]) % days.Count + 1;
 		result["login_bonus"] = new JsonObject { ["day_count"] = Id(r.Rec["bonus_day"]), ["bonus_list"] = Copy(days) };
-	}
-
-	// The raid period (gv.RaidStartDate, RaidEndDate, AddRaidRewardEndDate) only where the state file sets it (state "raid_start_date", "raid_end_date", "add_raid_reward_end_date");
-	// the label colours the raid history's countdown reads (gv.DifineColor: Label_0 for a day or more left, Label_1..Label_23 by hours left, Label_Time_Minutes under an hour; [r, g, b, a]), the state's "difine_color" else white and, under an hour, red.
-	static void RaidSettings(JsonObject result)
-	{
-		foreach (string key in new[] { "raid_start_date", "raid_end_date", "add_raid_reward_end_date" }) if (state[key] != null) result[key] = Copy(state[key]);
-		var colors = new JsonObject { ["Label_Time_Minutes"] = new JsonArray(1, 0, 0, 1) };
-		for (int i = 0; i < 24; i++) colors["Label_" + i] = new JsonArray(1, 1, 1, 1);
-		result["difine_color"] = Copy(state["difine_color"]) ?? colors;
 	}
 
 	// A new character; one keeping the tutorial starts it forced, from its start, on the prologue: the mission the client counts as id 1 (cBattleParam.IsPrologueMission).
