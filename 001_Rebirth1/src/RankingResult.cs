@@ -99,6 +99,8 @@ public partial class RankingResult : UniqueComponent<RankingResult>, GetEventInf
 	
 	public void close()	{
         this.deactivate();
+		// The result is seen (or there was none to show): the announcement is cleared, so the pop-up check the callback runs goes on to the next.
+		gv.Instance.IsResultAnnouncement = false;
 		if (this.Callback != null) {
 			this.Callback();
 		}

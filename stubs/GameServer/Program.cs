@@ -16,7 +16,7 @@ static class Program
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
 	const int Error_Item_Not_Exists = 83, Error_Gasoline_Already_Full = 228, Error_Material_Not_Enough = 203, Error_Limit_Extend_Weapon_Count = 233, Error_Limit_Extend_Bike_Count = 234, Error_Limit_Extend_Materia_Count = 235;
-	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
+	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221, Error_Serial_Code_Not_Available = 219, Error_Already_Input_Serial_Code = 220;
 	const int Error_Raid_Not_Exist = 260;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	const int Error_User_Not_Exist = 186, Error_Search_User_Self = 187;
@@ -83,17 +83,17 @@ static class Program
 		{ "get_tutorial_materia", r => new JsonObject { ["materia"] = new JsonArray() } },
 		{ "evolve_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["materia_id"]); return With(Touched(r), "evolve_materia", new JsonArray(m)); } },
 		{ "strengthen_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["target_materia_id"]); return With(Touched(r), "materia", m); } },
-		{ "recovery_supporter", r => { JsonNode s = Named(r, "user_supporter", r.Data["user_supporter_id"]); return With(Touched(r), "supporter", s); } },
+		{ "recovery_supporter", RecoverySupporter },
 		{ "over_limit_weapon", r => { JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
 		{ "over_limit_bike", r => { JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
 		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
-		{ "add_raid_reward", EndMission },
+		{ "add_raid_reward", AddRaidReward },
 		{ "send_rescue", SendRescue },
 		{ "receive_achievement", r => ReceiveAchievements(r, new[] { Find(r, "user_achievement", r.Data["id"]) ?? throw new Fail(Error_Achievement_Not_Exist) }) },
 		{ "receive_achievement_all", r => ReceiveAchievements(r, Rows(r, "user_achievement").OfType<JsonObject>().Where(a => Bool(a["is_clear"]) && !Bool(a["is_receipt"])).ToArray()) },
 		{ "gem_exchange_item", GemExchangeItem },
-		{ "input_serial_code", r => With(Touched(r), "get_gifts", new JsonArray()) },
+		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
@@ -339,6 +339,27 @@ static class Program
 		return Touched(r);
 	}
 
+	// A supporter out on a sortie (its sortie_time to come) made available: with one of the user's tickets the request names (user_item with its item_id; none:
+	// Error_Item_Not_Exists) its sortie_time comes the ticket's effect_value seconds sooner, else recover_supporter_gem are taken (too few: Error_Crystal_Not_Enough)
+	// and it is available at once.
+	static JsonObject RecoverySupporter(Req r)
+	{
+		JsonObject supporter = Find(r, "user_supporter", r.Data["user_supporter_id"]) ?? throw new Fail(Error_Invalid_Params);
+		if (r.Data["item_id"] != null) {
+			JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == r.Data["item_id"].ToString());
+			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Item_Not_Exists);
+			ticket["count"] = Id(ticket["count"]) - 1;
+			Touch(r, "user_item", ticket);
+			supporter["sortie_time"] = DateTime.Parse(supporter["sortie_time"].ToString()).AddSeconds(-Id(ticket["effect_value"])).ToString("yyyy-MM-dd HH:mm:ss");
+		} else {
+			if (Id(User(r)["crystal"]) < Id(Setting("recover_supporter_gem"))) throw new Fail(Error_Crystal_Not_Enough);
+			User(r)["crystal"] = Id(User(r)["crystal"]) - Id(Setting("recover_supporter_gem"));
+			supporter["sortie_time"] = Now();
+		}
+		Touch(r, "user_supporter", supporter);
+		return With(Result(r), "supporter", Copy(supporter));
+	}
+
 	// A mako composition spends what it uses: the mako stone (user_material_id, a user_item row) by its need_count, the materia, the booster (user_support_item_id) by one;
 	// the weapon or bike comes back as it stands (no rules).
 	static JsonObject MakoCompose(Req r)
@@ -380,7 +401,8 @@ static class Program
 		return Set(r, "tutorial_type");
 	}
 
-	// gv.InviteInfoData: how many users entered this user's code, the code this user entered, and the rewards (no rules: one zero reward for entering a code; for inviting, the user's seeded `invite_reward` groups, else none).
+	// gv.InviteInfoData: how many users entered this user's code, the code this user entered, and the rewards (for entering a code, the state's `input_invite_code_reward`, else one zero reward (the client shows the first);
+	// for inviting, the user's seeded `invite_reward` groups, else none).
 	static JsonObject InviteInfo(Req r)
 	{
 		string mine = User(r)["invite_code"]?.ToString();
@@ -388,18 +410,47 @@ static class Program
 			["invite_count"] = OtherUsers().Count(u => mine != null && u["input_invite_code"]?.ToString() == mine),
 			["is_input_invite_code"] = User(r)["input_invite_code"] != null,
 			["input_invite_code"] = Copy(User(r)["input_invite_code"]) ?? "",
-			["input_invite_code_reward"] = new JsonArray(new JsonObject { ["item_type"] = 0, ["name"] = 0, ["rarity"] = 0, ["icon_background"] = 0, ["asset_bundle_name"] = "", ["count"] = 0 }),
+			["input_invite_code_reward"] = Copy(state["input_invite_code_reward"]) ?? new JsonArray(new JsonObject { ["item_type"] = 0, ["name"] = 0, ["rarity"] = 0, ["icon_background"] = 0, ["asset_bundle_name"] = "", ["count"] = 0 }),
 			["invite_reward"] = Copy(User(r)["invite_reward"]) ?? new JsonArray() }; // the reward table, where the state seeds one
 	}
 
-	// A code is entered once, and only another user's code.
+	// A code is entered once, and only another user's code. The user gets the state's input_invite_code_reward as gifts; the code's holder, whose invite count
+	// the entry raises, gets as gifts the rewards of its invite_reward group of that count (seen at its next sync).
 	static JsonObject InputInviteCode(Req r)
 	{
 		if (User(r)["input_invite_code"] != null) throw new Fail(Error_Already_Input_Invite_Code);
 		string code = r.Data["input_code"]?.ToString();
 		if (!OtherUsers().Any(u => u != User(r) && u["invite_code"]?.ToString() == code)) throw new Fail(Error_Invite_Code_Not_Available);
 		User(r)["input_invite_code"] = code;
+		foreach (JsonNode reward in state["input_invite_code_reward"] as JsonArray ?? new JsonArray()) Add(r, "user_gift", GiftRow(reward));
+		var inviter = (JsonObject)Users.Select(p => p.Value).First(u => u != r.Rec && u["user"]["invite_code"]?.ToString() == code);
+		long count = OtherUsers().Count(u => u["input_invite_code"]?.ToString() == code);
+		var tables = (JsonObject)inviter["tables"];
+		if (!(tables["user_gift"] is JsonArray)) tables["user_gift"] = new JsonArray();
+		foreach (JsonNode group in (inviter["user"]["invite_reward"] as JsonArray ?? new JsonArray()).Where(g => Id(g["invite_count"]) == count))
+			foreach (JsonNode reward in group["rewards"] as JsonArray ?? new JsonArray()) { JsonObject gift = GiftRow(reward); gift["id"] = NextId(); ((JsonArray)tables["user_gift"]).Add(gift); }
 		return With(Result(r), "invite_info", InviteInfo(r));
+	}
+
+	// A gift (a user_gift row, as the gift box reads it) of the given fields: by default a gift of nothing with no message, got now and with no time limit.
+	static JsonObject GiftRow(JsonNode fields)
+	{
+		var row = new JsonObject { ["item_id"] = "0", ["name"] = "", ["rarity"] = 1, ["icon_background"] = 0, ["count"] = 0, ["item_type"] = 0, ["message"] = "", ["limited_time"] = "9999-12-31 23:59:59", ["get_time"] = Now(), ["received"] = 0, ["asset_bundle_name"] = "" };
+		foreach (var f in fields as JsonObject ?? new JsonObject()) row[f.Key] = Copy(f.Value);
+		return row;
+	}
+
+	// A serial code (the state's serial_code: code -> the gifts it gives, each a gift row's fields) gives its gifts once a user (the record's entered_serial_code),
+	// as new gifts; an unknown code is refused (Error_Serial_Code_Not_Available), one the user entered before too (Error_Already_Input_Serial_Code).
+	static JsonObject InputSerialCode(Req r)
+	{
+		string code = r.Data["input_code"]?.ToString() ?? "";
+		JsonArray gifts = (state["serial_code"] as JsonObject)?[code] as JsonArray ?? throw new Fail(Error_Serial_Code_Not_Available);
+		if (!(r.Rec["entered_serial_code"] is JsonArray used)) r.Rec["entered_serial_code"] = used = new JsonArray();
+		if (used.Any(c => c.ToString() == code)) throw new Fail(Error_Already_Input_Serial_Code);
+		used.Add(code);
+		JsonNode[] given = gifts.Select(g => Copy(Add(r, "user_gift", GiftRow(g)))).ToArray();
+		return With(Result(r), "get_gifts", new JsonArray(given));
 	}
 
 	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
@@ -493,6 +544,16 @@ static class Program
 		result["evaluation_parameter"] = new JsonArray();
 		result["materia_growth_parameter"] = new JsonArray();
 		return result;
+	}
+
+	// The raid history's End tab: the user's row of the ended raid (end_user_raid; none: Error_Raid_Not_Exist) has its reward taken (reward_state 2,
+	// GameEnum.RaidBossRewardState Received); the reply is a mission's end with no mission (no rewards: no master data) and that row.
+	static JsonObject AddRaidReward(Req r)
+	{
+		JsonObject row = Rows(r, "end_user_raid").OfType<JsonObject>().FirstOrDefault(x => Id(x["user_raid_id"]) == Id(r.Data["user_raid_id"])) ?? throw new Fail(Error_Raid_Not_Exist);
+		row["reward_state"] = 2;
+		Touch(r, "end_user_raid", row);
+		return EndMission(new Req { Body = r.Body, Data = new JsonObject(), Rec = r.Rec, Tables = r.Tables });
 	}
 
 	// The raid a request names (user_raid_id): the user's own running raid, else one in the user's rescue list; none: Error_Raid_Not_Exist.
@@ -644,26 +705,35 @@ static class Program
 	}
 
 	// The ranking event running now (an "event" row with is_ranking between its start_date and end_date), as the user stands in it: the state by its
-	// first_half_end_date (GameEnum.RankingEventState), the user's rank among all users and points (ranking_point, kept by no rule: 0), the event's bonus time (none).
+	// first_half_end_date and second_half_end_date (GameEnum.RankingEventState; past the second, the ranking has ended and its result is announced, once a user:
+	// the record's ranking_result_seen),
+	// the user's rank among all users by their ranking points (Ranked) and points, the event's bonus time (none).
 	static JsonObject RankingEventInfo(Req r)
 	{
 		JsonObject ev = Rows(r, "event").OfType<JsonObject>().FirstOrDefault(e => Bool(e["is_ranking"]) && DateTime.Parse(e["start_date"].ToString()) <= DateTime.Now && DateTime.Now <= DateTime.Parse(e["end_date"].ToString()));
 		if (ev == null) return null;
 		bool firstHalf = ev["first_half_end_date"] == null || DateTime.Now <= DateTime.Parse(ev["first_half_end_date"].ToString());
-		return new JsonObject { ["ranking_event_state"] = firstHalf ? 0 : 1, ["total_ranking_start_rank"] = new JsonArray(), ["daily_ranking_start_rank"] = new JsonArray(), ["first_half_ranking_start_rank"] = new JsonArray(),
-			["my_ranking"] = OtherUsers().ToList().FindIndex(u => Id(u["id"]) == Id(User(r)["id"])) + 1, ["my_point"] = Id(User(r)["ranking_point"]), ["my_group"] = 0, ["is_result_announcement"] = false,
+		bool ended = ev["second_half_end_date"] != null && DateTime.Now > DateTime.Parse(ev["second_half_end_date"].ToString());
+		if (!(r.Rec["ranking_result_seen"] is JsonArray seen)) r.Rec["ranking_result_seen"] = seen = new JsonArray();
+		bool announce = ended && !seen.Any(e => e.ToString() == ev["event_id"]?.ToString());
+		if (announce) seen.Add(ev["event_id"]?.ToString());
+		return new JsonObject { ["ranking_event_state"] = ended ? 2 : firstHalf ? 0 : 1, ["total_ranking_start_rank"] = new JsonArray(), ["daily_ranking_start_rank"] = new JsonArray(), ["first_half_ranking_start_rank"] = new JsonArray(),
+			["my_ranking"] = Ranked().FindIndex(u => Id(u["id"]) == Id(User(r)["id"])) + 1, ["my_point"] = Id(User(r)["ranking_point"]), ["my_group"] = 0, ["is_result_announcement"] = announce,
 			["bonus_time_start_date"] = Copy(ev["start_date"]), ["bonus_time"] = 0 };
 	}
 
+	// All users by their ranking points (the user row's ranking_point, as the state holds it), most first; the ranking sends them as each row's score.
 	static JsonObject Ranking(Req r)
 	{
-		List<JsonObject> users = OtherUsers().ToList();
+		List<JsonObject> users = Ranked();
 		int start = Math.Max(0, (int)Id(r.Data["start_rank"]) - 1);
 		return new JsonObject {
-			["ranking"] = new JsonArray(users.Skip(start).Select((u, i) => { var c = (JsonObject)Copy(u); c["rank"] = start + i + 1; c["total_score"] = 0; c["asset_bundle_name"] = ""; return (JsonNode)c; }).ToArray()),
+			["ranking"] = new JsonArray(users.Skip(start).Select((u, i) => { var c = (JsonObject)Copy(u); c["rank"] = start + i + 1; c["total_score"] = Id(u["ranking_point"]); c["asset_bundle_name"] = ""; return (JsonNode)c; }).ToArray()),
 			["my_ranking_index"] = users.FindIndex(u => Id(u["id"]) == Id(User(r)["id"])),
 		};
 	}
+
+	static List<JsonObject> Ranked() { return OtherUsers().OrderByDescending(u => Id(u["ranking_point"])).ToList(); }
 
 	static IEnumerable<JsonObject> OtherUsers() { return Users.Select(p => (JsonObject)p.Value["user"]); }
 

@@ -10,21 +10,25 @@ static class Seeded
 {
 	public static readonly string Later = "2100-01-01 00:00:00";
 
-	public static GameServer Server(JsonObject user, JsonObject tables, out string data, out string state)
+	// more: the state file's other keys (its users beside this one, the server's settings and tables)
+	public static GameServer Server(JsonObject user, JsonObject tables, out string data, out string state, JsonObject more = null)
 	{
 		data = Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N"));
 		state = data + ".state.json";
-		return Server(data, user, tables);
+		return Server(data, user, tables, more);
 	}
 
-	public static GameServer Server(string data, JsonObject user, JsonObject tables)
+	public static GameServer Server(string data, JsonObject user, JsonObject tables, JsonObject more = null)
 	{
 		string state = data + ".state.json";
 		EngineHost.DataPath = data; // the device id the client sends comes from its data folder
 		user["id"] = 1; user["user_id"] = "1"; user["name"] = ""; user["user_state"] = 1;
 		user["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" });
-		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
-		File.WriteAllText(state, new JsonObject { ["next_id"] = 100, ["users"] = users }.ToJsonString());
+		JsonObject file = more ?? new JsonObject();
+		if (file["users"] == null) file["users"] = new JsonObject();
+		file["users"][SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables };
+		file["next_id"] = 100;
+		File.WriteAllText(state, file.ToJsonString());
 		return new GameServer(state);
 	}
 
@@ -98,6 +102,35 @@ public class GiftTests
 			Assert.Equal(100, (long)Seeded.Record(state)["user"]["gil"]);
 		}
 	}
+
+	// The server's serial code SPRING gives 300 gil as a gift: entered from the others menu, its gift is listed and is the user's; entered again,
+	// or an unknown code, it is refused.
+	[Fact]
+	public void ASerialCodeGivesItsGiftsOnceAndAnUnknownOneIsRefused()
+	{
+		var codes = new JsonObject { ["serial_code"] = new JsonObject { ["SPRING"] = JsonNode.Parse("[{\"item_type\":1,\"count\":300}]") } };
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject(), out string data, out string state, codes)) {
+			Game.Boot(server.Url, data);
+			Game.ToMainMenu();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+			Seeded.Tap("Menu_Others", "onClick_SerialCode");
+			UIInput code = GameObject.Find("Menu_Others_SerialCode").transform.Find("serialCode").GetComponent<UIInput>();
+			code.value = "SPRING";
+			Seeded.Tap("Menu_Others_SerialCode", "onClick_SerialCode");
+			Assert.Equal("Label_Menu_Gift_Gil×300", GameObject.Find("Menu_Others_SerialCode").GetComponentInChildren<UI_SerialCodeItem>().transform.Find("name").GetComponent<UILabel>().text);
+			Assert.Equal("300", Seeded.Record(state)["tables"]["user_gift"].AsArray().Single()["count"].ToString());
+
+			Seeded.Tap("Menu_Others_SerialCode", "onClick_ReEnter", 10);
+			code.value = "SPRING";
+			Seeded.Tap("Menu_Others_SerialCode", "onClick_SerialCode");
+			Assert.Equal("Message_Menu_Others_SerialCode_AlreadyInputSerialCode", Seeded.Message());
+			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			code.value = "WINTER";
+			Seeded.Tap("Menu_Others_SerialCode", "onClick_SerialCode");
+			Assert.Equal("Message_Menu_Others_SerialCode_SerialCodeNotAvailable", Seeded.Message());
+			Assert.Single(Seeded.Record(state)["tables"]["user_gift"].AsArray());
+		}
+	}
 }
 
 // Achievements: one the user's state has reached is received (its points and gems go to the user); one not reached, or already received, is refused.
@@ -163,7 +196,7 @@ public class AchievementTests
 	}
 }
 
-// The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users.
+// The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users; an ended ranking's result over home.
 public class RankingTests
 {
 	// A campaign and a boss event (GameEnum.EventMenuType 2, 1): the home pager shows a page a banner, and each banner opens its detail screen.
@@ -187,26 +220,40 @@ public class RankingTests
 		}
 	}
 
+	// A ranking event whose ranking (both halves) ended an hour ago, its event (the result's time) running on, and a user before this one in the state with fewer ranking points:
+	// the result is announced with the keep-alive and shows over home, once; the ranking lists the users by their points.
 	[Fact]
-	public void TheRankingListOfARunningRankingEventFills()
+	public void AnEndedRankingEventsResultShowsOnceOverHomeAndItsRankingListsTheUsersByPoints()
 	{
 		// GameEnum.MissionCategory 2: Event; GameEnum.EventMenuType 5: EventMission_Ranking
-		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"), ended = DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss");
 		var ev = new JsonObject { ["event_id"] = "1", ["name"] = "0", ["description"] = "0", ["is_reward"] = 0, ["is_ranking"] = 1, ["mission_category"] = "2", ["event_menu_type"] = "5",
-			["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev) }, out string data, out string state)) {
+			["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = ended, ["second_half_end_date"] = ended };
+		var other = new JsonObject { ["uuid"] = "other", ["user"] = new JsonObject { ["id"] = 2, ["user_id"] = "2", ["name"] = "Tifa", ["ranking_point"] = 50 }, ["tables"] = new JsonObject() };
+		using (var server = Seeded.Server(new JsonObject { ["ranking_point"] = 100 }, new JsonObject { ["event"] = new JsonArray(ev) }, out string data, out string state, new JsonObject { ["users"] = new JsonObject { ["other"] = other } })) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
-			// the ranking event's standing comes with the keep-alive
-			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/keep_alive")) && gv.Instance.RankingEventData != null, 2500));
+			Assert.True(Game.StepUntil(() => gv.Instance.IsResultAnnouncement, 2500));
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
+			Transform result = RankingResult.Instance.transform;
+			Assert.True(Game.StepUntil(() => result.Find("panel").gameObject.activeInHierarchy, 300));
+			Assert.Equal("1", result.Find("result/labelRank").GetComponent<UILabel>().text);
+			Assert.Equal("100", result.Find("result/labelRankingPoint").GetComponent<UILabel>().text);
+			Seeded.Tap("RankingResult", "onClick_Close");
+			Assert.False(result.gameObject.activeSelf);
+			Assert.Equal(MenuController.Menu_Home, MenuController.Instance.CurrentMenuName);
+			// not again at the next keep-alive
+			int alive = server.Log.Count(l => l.Contains("/keep_alive"));
+			Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/keep_alive")) > alive, 2500));
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
+			Assert.False(result.gameObject.activeSelf);
+
 			GameObject.Find("Menu_Home").GetComponentInChildren<UI_EventBannerItem>().onClick_EventBannerItem();
 			Game.StepUntil(() => false, 150);
-			Assert.Equal("1", GameObject.Find("Menu_Home_RankingEventDetail").transform.Find("rank").GetComponent<UILabel>().text);
 			Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_Ranking");
 			Assert.Contains(server.Log, l => l.Contains("/get_ranking") && l.EndsWith("-> 0"));
-			UI_RankingEventRankingItem row = GameObject.Find("Menu_Mission_RankingEventRankingList").GetComponentInChildren<UI_RankingEventRankingItem>();
-			Assert.Equal("1", row.transform.Find("ranking").GetComponent<UILabel>().text);
-			Assert.Equal(gv.Instance.My.Name, row.transform.Find("name").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { "1 " + gv.Instance.My.Name + " 100", "2 Tifa 50" }, GameObject.Find("Menu_Mission_RankingEventRankingList").GetComponentsInChildren<UI_RankingEventRankingItem>()
+				.Select(row => string.Join(" ", new[] { "ranking", "name", "point" }.Select(l => row.transform.Find(l).GetComponent<UILabel>().text))));
 		}
 	}
 }

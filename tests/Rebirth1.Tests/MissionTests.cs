@@ -241,6 +241,38 @@ public class MissionTests : IClassFixture<GameServer>
 		}
 	}
 
+	// Two supporters out for an hour and 15 gems, 10 a recovery (recover_supporter_gem): at the supporter choice the first is recovered by gems and can go at once,
+	// the second is refused for too few gems.
+	[Fact]
+	public void ASupporterOutIsRecoveredByGemsAndRefusedWithTooFew()
+	{
+		System.Func<long, JsonObject> supporter = id => new JsonObject { ["id"] = id, ["supporter_id"] = id.ToString(), ["name"] = "s" + id, ["sortie_time"] = System.DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") };
+		using (GameServer seeded = Seeded.Server(new JsonObject { ["crystal"] = 15 }, new JsonObject { ["user_supporter"] = new JsonArray(supporter(5), supporter(6)) }, out string data, out string state)) {
+			Game.Boot(seeded.Url, data);
+			ToMissionList();
+			Send("UI_MissionItem", "onClick_MissionItem");
+			Send("Menu_MissionSelect", "onClick_Ready");
+			UI_SupportSelectItem[] cards = GameObject.Find("Menu_Mission_SupportSelect").GetComponentsInChildren<UI_SupportSelectItem>();
+			cards[0].SendMessage("onClick_Support");
+			Game.StepUntil(() => false, 10);
+			Send("ShopMessageBox", "onClick_Yes");
+			Assert.Equal("Menu_Supportn_Recovery_Supporter", Seeded.Message());
+			JsonObject user = Seeded.Record(state);
+			Assert.Equal(5, (int)user["user"]["crystal"]);
+			Assert.True(System.DateTime.Parse(user["tables"]["user_supporter"].AsArray().Single(x => x["name"].ToString() == cards[0].SupporterData.Name)["sortie_time"].ToString()) <= System.DateTime.Now);
+			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			cards[0].SendMessage("onClick_Support");
+			Game.StepUntil(() => false, 10);
+			Assert.Equal(cards[0].SupporterData.Name, gv.Instance.SupporterData?.Name);	// chosen: it can go
+
+			cards[1].SendMessage("onClick_Support");
+			Game.StepUntil(() => false, 10);
+			Send("ShopMessageBox", "onClick_Yes");
+			Assert.Equal("Error_Gem_Not_Enough", Seeded.Message());
+			Assert.Equal(5, (int)Seeded.Record(state)["user"]["crystal"]);
+		}
+	}
+
 	// The chase's goal from the mission's clear conditions: the first boss, escort, time, range or sweep condition sets it; none is a plain arrival.
 	[Theory]
 	[InlineData(null, eMissionGoal.ARRIVAL)]

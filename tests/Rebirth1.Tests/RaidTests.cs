@@ -89,14 +89,28 @@ public class RaidTests
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
 	}
 
+	// Also an ended raid of the user's, its reward not taken (GameEnum.RaidBossRewardState 1): the End tab's button takes it.
 	[Fact]
-	public void ARaidInItsPeriodIsListedInTheHistoryAndItsBattleStartsOnTheRaidsBoss()
+	public void ARaidInItsPeriodIsListedInTheHistoryAndItsBattleStartsOnTheRaidsBossAndAnEndedOnesRewardIsTaken()
 	{
-		string a = Folder();
-		using (var server = new GameServer(Raid(1000, a))) {
+		string a = Folder(), state = Raid(1000, a);
+		JsonObject s = (JsonObject)JsonNode.Parse(File.ReadAllText(state));
+		User(s, a)["tables"]["end_user_raid"] = new JsonArray(new JsonObject { ["user_raid_id"] = 2, ["mission_id"] = "500", ["level"] = "1", ["name"] = "raid_boss", ["now_hp"] = "0", ["max_hp"] = "1000",
+			["escape_date_time"] = At(-1), ["rescue_user_num"] = "0", ["point"] = "0", ["point_ranking"] = "0", ["user_id"] = User(s, a)["user"]["user_id"].DeepClone(), ["user_name"] = "finder",
+			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(), ["is_kill"] = 1, ["is_over_kill"] = 0, ["reward_state"] = 1, ["is_end_roulette"] = 1, ["kill_date_time"] = At(-1) });
+		File.WriteAllText(state, s.ToJsonString());
+		using (var server = new GameServer(state)) {
 			UI_RaidHistoryItem row = History(server.Url, a);
 			Assert.True(gv.Instance.IsRaidPeriod);
 			Assert.Equal("500 / 1000", Label(row, "hitPointValue"));
+
+			Seeded.Tap("Menu_Mission_RaidHistory", "onClick_EndTab");
+			GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated).SendMessage("onClick_Button");
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Raid_GetReward_EncounterHistory", 300));
+			Assert.Equal(2, (int)User((JsonObject)JsonNode.Parse(File.ReadAllText(state)), a)["tables"]["end_user_raid"][0]["reward_state"]);
+			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			Seeded.Tap("Menu_Mission_RaidHistory", "onClick_EncountTab");
+			row = GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated);
 			Battle(row);
 			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
 			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));

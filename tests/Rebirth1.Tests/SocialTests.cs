@@ -228,28 +228,34 @@ public class SocialTests : IClassFixture<GameServer>
 		}
 	}
 
+	// The code of a user whose invite rewards give 500 gil at one invite, entered by a new user, who gets the server's reward for entering a code (5 gems):
+	// the code's holder counts one invite and gets its gil as a gift.
 	[Fact]
-	public void AnotherUsersInviteCodeIsEnteredOnceAndCountedForThem()
+	public void AnotherUsersInviteCodeIsEnteredOnceAndCountedForThemWhoGetTheirInviteRewards()
 	{
 		string a = NewData(), b = NewData();
-		Game.Boot(server.Url, a);
-		Game.ToMainMenu();
-		string code = gv.Instance.My.InviteCode;
-		Assert.Equal(0, gv.Instance.InviteInfo.InviteCount);
+		var rewards = JsonNode.Parse("[{\"invite_count\":1,\"rewards\":[{\"item_type\":1,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":500}]}]");
+		var entered = JsonNode.Parse("[{\"item_type\":2,\"name\":0,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\",\"count\":5}]");
+		using (GameServer seeded = Seeded.Server(a, new JsonObject { ["invite_code"] = "1", ["invite_reward"] = rewards }, new JsonObject(), new JsonObject { ["input_invite_code_reward"] = entered })) {
+			Game.Boot(seeded.Url, b);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
+			Tap("Menu_Others", "onClick_FriendCode", 100);
+			Tap("Menu_Others_InviteCode", "onClick_RegisterCode", 100);
+			GameObject.Find("Menu_Others_InviteCodeRegisterCode").transform.Find("inviteCode").GetComponent<UIInput>().value = "1";
+			Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
+			Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_RegisterFinished Label_Menu_Gift_Jem 5", UniqueComponent<IconMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
+			Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_Completed", Label("Menu_Others_InviteCodeRegisterCode", "message").text);
+			Assert.Contains(seeded.Log, l => l.Contains("/input_invite_code") && l.EndsWith("-> 0"));
 
-		Game.Boot(server.Url, b);
-		Game.ToMainMenu();
-		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
-		Tap("Menu_Others", "onClick_FriendCode", 100);
-		Tap("Menu_Others_InviteCode", "onClick_RegisterCode", 100);
-		GameObject.Find("Menu_Others_InviteCodeRegisterCode").transform.Find("inviteCode").GetComponent<UIInput>().value = code;
-		Tap("Menu_Others_InviteCodeRegisterCode", "onClick_InviteCode");
-		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_RegisterFinished 0 0", UniqueComponent<IconMessageBox>.Instance.transform.Find("message").GetComponent<UILabel>().text);
-		Assert.Equal("Message_Menu_Others_InviteCodeRegisterCode_Completed", Label("Menu_Others_InviteCodeRegisterCode", "message").text);
-		Assert.Contains(server.Log, l => l.Contains("/input_invite_code") && l.EndsWith("-> 0"));
-
-		Restart(server.Url, a);
-		Assert.Equal(1, gv.Instance.InviteInfo.InviteCount);
+			Game.Boot(seeded.Url, a);
+			Game.ToMainMenu();
+			Assert.Equal(1, gv.Instance.InviteInfo.InviteCount);
+			Tap("Menu_Home", "onClick_GiftBox");
+			UI_GiftBoxItem gift = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
+			Assert.Equal("Label_Menu_Gift_Gil×500", gift.transform.Find("name").GetComponent<UILabel>().text);
+			Assert.Equal("500", Seeded.Record(a + ".state.json")["tables"]["user_gift"][0]["count"].ToString());
+		}
 	}
 
 	[Fact]
