@@ -22,6 +22,7 @@ static class Program
 	const int Error_User_Not_Exist = 186, Error_Search_User_Self = 187;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
 	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
+	const int MenuMissionChapter11Start = 4, TutorialEnd = 24; // GameEnum.TutorialForceProgress
 
 	class Fail : Exception { public readonly int Code; public Fail(int code) { Code = code; } }
 
@@ -88,6 +89,7 @@ static class Program
 		{ "over_limit_bike", r => { JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
 		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
+		{ "add_reward", AddReward },
 		{ "add_raid_reward", AddRaidReward },
 		{ "send_rescue", SendRescue },
 		{ "receive_achievement", r => ReceiveAchievements(r, new[] { Find(r, "user_achievement", r.Data["id"]) ?? throw new Fail(Error_Achievement_Not_Exist) }) },
@@ -107,7 +109,7 @@ static class Program
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
 	static readonly string[] Actions = {
 		"strengthen_bike", "strengthen_weapon", "mako_decompose_bike", "mako_decompose_weapon",
-		"remove_all_equip_materia", "retire_mission", "add_reward", "add_raid_roulette_reward",
+		"remove_all_equip_materia", "retire_mission", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
 		"extend_possession", "SendReceipt",
 	};
@@ -523,6 +525,7 @@ static class Program
 	// its experience (no level up: no rules) and its clear rewards (reward_items' clear_reward), which the reply lists as mission_reward; no score or rank.
 	static JsonObject EndMission(Req r)
 	{
+		Tutorial(r, MenuMissionChapter11Start, TutorialEnd);
 		long level = Id(User(r)["level"]), exp = Id(User(r)["exp"]), next = Id(User(r)["next_exp"]);
 		JsonObject mission = r.Data["mission_id"] == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"]));
 		var rewards = new JsonArray();
@@ -544,6 +547,23 @@ static class Program
 		result["evaluation_parameter"] = new JsonArray();
 		result["materia_growth_parameter"] = new JsonArray();
 		return result;
+	}
+
+	// A roulette's rewards taken: the game's rules (the stored rows the request names); the prologue's (a forced tutorial before MenuMissionChapter11Start) leads the tutorial on to the first chapter's mission.
+	static JsonObject AddReward(Req r)
+	{
+		Tutorial(r, 0, MenuMissionChapter11Start);
+		return Touched(r);
+	}
+
+	// A forced tutorial's progress (the user's tutorial.force_progress) moves on as the client's requests tell: from `from` or later to `to`, at End no longer forced
+	// (the prologue's rewards lead to the first chapter's mission, whose end, in the reply the client reads it from, ends the tutorial).
+	static void Tutorial(Req r, long from, long to)
+	{
+		JsonObject tutorial = User(r)["tutorial"] as JsonObject;
+		if (tutorial == null || !Bool(tutorial["is_force"]) || Id(tutorial["force_progress"]) < from || Id(tutorial["force_progress"]) >= to) return;
+		tutorial["force_progress"] = to;
+		tutorial["is_force"] = to != TutorialEnd;
 	}
 
 	// The raid history's End tab: the user's row of the ended raid (end_user_raid; none: Error_Raid_Not_Exist) has its reward taken (reward_state 2,

@@ -53,7 +53,7 @@ public class DuelTests : IClassFixture<GameServer>
 	// A won prologue by the player's input alone: the sword takes the boss's hit points, the result panels go on at a tap, the reward
 	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
 	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides (its tutorial decides only once all nine
-	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu.
+	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the first chapter's mission.
 	[Fact]
 	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
 	{
@@ -93,6 +93,21 @@ public class DuelTests : IClassFixture<GameServer>
 		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
+		// the prologue's rewards taken, the forced tutorial goes on (GameEnum.TutorialForceProgress 4, MenuMissionChapter11Start): the mission menu's finger leads to
+		// the chapter, its mission, Ready and the start
+		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));
+		Assert.Equal(4, (int)System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(state))["users"].AsObject().Single().Value["user"]["tutorial"]["force_progress"]);
+		void Follow(string finger, System.Func<GameObject> button, string handler)
+		{
+			Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<UI_TutorialIconFingerItem>().Any(f => f.transform.parent.name == finger), 300), finger);
+			button().SendMessage(handler);
+			Game.StepUntil(() => false, 60);
+		}
+		Follow("List_1", () => GameObject.Find("UI_ChapterItem"), "onClick_ChapterItem");
+		Follow("List_1", () => GameObject.Find("UI_MissionItem"), "onClick_MissionItem");
+		Follow("Ready", () => MenuController.Instance.transform.Find("Menu_MissionSelect").gameObject, "onClick_Ready");	// the tutorial's cover of a menu bears its name too
+		Follow("MissionStart", () => MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").gameObject, "onClick_MissionStart");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)
