@@ -1,10 +1,9 @@
-// Stands in for the in-app billing plug-in: it answers the listener object by message, and says billing is unavailable and nothing is bought unless a test sets the hooks below.
+// Stands in for the in-app billing plug-in: it answers the listener object by message, as a store that is there and is never paid: billing is supported, nothing is owned, and a purchase fails unless a test sets the hook below.
 using UnityEngine;
 
 public static class InAppBilling
 {
-    // Test hooks: billing counts as available only when Supported is set; a purchase succeeds only when TestPurchaseInfo is set.
-    public static bool Supported;
+    // Test hook: a purchase succeeds only when TestPurchaseInfo is set.
     public static string TestPurchaseInfo;
     public static string TestSignature = string.Empty;
 
@@ -15,8 +14,7 @@ public static class InAppBilling
     public static void initialize(string objectName)
     {
         listener = objectName;
-        if (Supported) send("billingSupported", null);
-        else send("billingNotSupported", "billing is not available");
+        send("billingSupported", null);
     }
 
     public static void terminate()
@@ -36,7 +34,7 @@ public static class InAppBilling
 
     public static void purchaseProduct(string productId)
     {
-        if (!Supported || TestPurchaseInfo == null)
+        if (TestPurchaseInfo == null)
         {
             send("purchaseFailed", "not purchased: " + productId);
             return;

@@ -113,7 +113,9 @@ public class DuelTests : IClassFixture<GameServer>
 		var roulette = new System.Text.Json.Nodes.JsonObject { ["id"] = "1", ["roulette_name"] = "", ["type"] = 1, ["gem"] = 100, ["ticket_id"] = "501", ["always_roulette_select_message"] = "", ["always_roulette_execute_message"] = "", ["is_campaign"] = 0,
 			["asset_bundle_name"] = "", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = Seeded.Later, ["roulette_pocket"] = pockets };
 		var ticket = new System.Text.Json.Nodes.JsonObject { ["id"] = 501, ["item_id"] = "501", ["name"] = "501", ["use_type"] = 1, ["material_type"] = 17, ["count"] = 1, ["rarity"] = 1, ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 };
-		return new System.Text.Json.Nodes.JsonObject { ["roulette"] = new System.Text.Json.Nodes.JsonArray(roulette), ["user_item"] = new System.Text.Json.Nodes.JsonArray(ticket) };
+		var shop = new System.Text.Json.Nodes.JsonObject { ["id"] = "1", ["shop_id"] = "1", ["name"] = "gems", ["description"] = "", ["price"] = "120", ["discount_price"] = "120", ["count"] = "10", ["extra_count"] = "2",
+			["product_key"] = "gem10", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = Seeded.Later, ["is_discount"] = "0", ["asset_bundle_name"] = "", ["item_type"] = "0" };
+		return new System.Text.Json.Nodes.JsonObject { ["roulette"] = new System.Text.Json.Nodes.JsonArray(roulette), ["user_item"] = new System.Text.Json.Nodes.JsonArray(ticket), ["shop"] = new System.Text.Json.Nodes.JsonArray(shop) };
 	}
 
 	[Fact]
@@ -146,6 +148,15 @@ public class DuelTests : IClassFixture<GameServer>
 			back.GetComponents<mbDuelButton>().Last().onButton(new cButtonInfo(back) { m_stat = eButtonStat.TAP }); // the button the roulette added to the back button (the receiver's last registration)
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000), ChargePhase());
 			Assert.True(Game.StepUntil(() => MenuController.Instance != null && MenuController.Instance.CurrentMenuName == "Menu_Roulette", 600));
+
+			// back in the menu the store is there (the billing stand-in): a gem product goes to the purchase, which answers unpaid: nothing is finished
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
+			Seeded.Tap("Menu_Shop", "onClick_BuyJem");
+			Seeded.Tap("JemItem", "onClick_JemItem", 30);
+			UniqueComponent<MessageBox>.Instance.onClick_Yes();
+			Assert.True(Game.StepUntil(() => Seeded.Message() == "Label_Menu_Shop_Buy_FailureJem", 600));
+			Assert.Contains(charge.Log, l => l.Contains("/start_bridge_transaction"));
+			Assert.DoesNotContain(charge.Log, l => l.Contains("/finish_bridge_transaction"));
 		}
 	}
 

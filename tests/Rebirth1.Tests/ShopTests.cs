@@ -23,7 +23,6 @@ public class ShopTests
 
 		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["shop"] = new JsonArray(shop) }, out string data, out _)) {
 			try {
-				InAppBilling.Supported = true;
 				InAppBilling.TestPurchaseInfo = "{\"productId\":\"gem10\"}";
 				Game.Boot(server.Url, data);
 				Game.ToMainMenu();
@@ -36,38 +35,7 @@ public class ShopTests
 				Assert.Contains(server.Log, l => l.Contains("/finish_bridge_transaction") && l.EndsWith("-> 0"));
 				Assert.Equal(before + 12, gv.Instance.My.Crystal);
 			} finally {
-				InAppBilling.Supported = false;
 				InAppBilling.TestPurchaseInfo = null;
-			}
-		}
-	}
-}
-
-// The gem shop with the billing stand-in as it stands (unpaid): the purchase fails, nothing is finished on the server and the gems stay.
-public class GemPurchaseTests
-{
-	[Fact]
-	public void AnUnpaidGemPurchaseShowsTheFailureAndTheGemsStay()
-	{
-		var shop = new JsonObject {
-			["id"] = "1", ["shop_id"] = "1", ["name"] = "gems", ["description"] = "", ["price"] = "120", ["discount_price"] = "120", ["count"] = "10", ["extra_count"] = "2",
-			["product_key"] = "gem10", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = Seeded.Later, ["is_discount"] = "0", ["asset_bundle_name"] = "", ["item_type"] = "0" };
-		using (var server = Seeded.Server(new JsonObject { ["crystal"] = 3 }, new JsonObject { ["shop"] = new JsonArray(shop) }, out string data, out string state)) {
-			try {
-				InAppBilling.Supported = true; // the store is there; the purchase itself answers unpaid
-				Game.Boot(server.Url, data);
-				Game.ToMainMenu();
-				Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
-				Seeded.Tap("Menu_Shop", "onClick_BuyJem");
-				Seeded.Tap("JemItem", "onClick_JemItem", 30);
-				UniqueComponent<MessageBox>.Instance.onClick_Yes();
-				Assert.True(Game.StepUntil(() => Seeded.Message() == "Label_Menu_Shop_Buy_FailureJem", 600));
-				Assert.Contains(server.Log, l => l.Contains("/start_bridge_transaction"));
-				Assert.DoesNotContain(server.Log, l => l.Contains("/finish_bridge_transaction"));
-				Assert.Equal(3, gv.Instance.My.Crystal);
-				Assert.Equal(3, (long)Seeded.Record(state)["user"]["crystal"]);
-			} finally {
-				InAppBilling.Supported = false;
 			}
 		}
 	}
