@@ -16,6 +16,7 @@ static class Program
 	const int Error_None = 0, Error_File_Not_Found = 2, Error_Invalid_Params = 4, Error_Session_Time_Out = 6, Error_Parse = 7, Error_Crystal_Not_Enough = 39,
 		Error_Achievement_Not_Yet_Achieved = 216, Error_Achievement_Arleady_Receipt = 217, Error_Achievement_Not_Exist = 241;
 	const int Error_Item_Not_Exists = 83, Error_Gasoline_Already_Full = 228, Error_Material_Not_Enough = 203, Error_Limit_Extend_Weapon_Count = 233, Error_Limit_Extend_Bike_Count = 234, Error_Limit_Extend_Materia_Count = 235;
+	const int Error_Gil_Not_Enough = 40, Error_StrengthenMaterialTicket_Not_Enough = 244, Error_StrengthenTicket_Not_Enough = 245, Error_OverLimitTicket_Not_Exists = 246, Error_MateriaEvoutionTicket_Not_Exists = 247;
 	const int Error_Invite_Code_Not_Available = 116, Error_Already_Input_Invite_Code = 221;
 	const int Error_Raid_Not_Exist = 260;
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
@@ -60,16 +61,16 @@ static class Program
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id") },
 		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
-		{ "create_bike", r => { var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
-		{ "create_weapon", r => { var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
+		{ "create_bike", r => { Pay(r, Id(Find(r, "unlock_bike", r.Data["unlock_bike_id"])?["create_cost"])); var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
+		{ "create_weapon", r => { Pay(r, Id(Find(r, "unlock_weapon", r.Data["unlock_weapon_id"])?["create_cost"])); var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
 		{ "decompose_bike", r => Decompose(r, "user_bike", r.Data["user_bike_id"]) },
 		{ "decompose_weapon", r => Decompose(r, "user_weapon", r.Data["user_weapon_id"]) },
-		{ "sell_materia", r => Delete(r, "user_materia", r.Data["user_materia_ids"]) },
+		{ "sell_materia", r => { foreach (JsonNode id in r.Data["user_materia_ids"] as JsonArray ?? new JsonArray()) Give(r, 1, null, Id(Find(r, "user_materia", id)?["sell_price"])); return Delete(r, "user_materia", r.Data["user_materia_ids"]); } }, // each sold row's sell_price in gil
 		{ "receive_gift", ReceiveGift },
 		{ "sell_material", SellMaterial },
 		{ "request_friend", r => { Requestable(r, r.Data["request_user_id"]); JsonObject sent = Add(r, "user_friend_request", Other(r.Data["request_user_id"], "user_friend_request")); Received(sent, r.Data["request_user_id"], Other(User(r)["user_id"], "user_friend_request")); return Result(r); } },
 		{ "accept_friend", AcceptFriend },
-		{ "reject_friend", r => Delete(r, "user_friend", new JsonArray(Rows(r, "user_friend").OfType<JsonObject>().Where(x => Id(x["user_id"]) == Id(r.Data["friend_id"])).Select(x => Copy(x["id"])).ToArray())) }, // friend_id is the friend's user id
+		{ "reject_friend", r => { Unfriended(Record(r.Data["friend_id"]), User(r)["user_id"]); return Delete(r, "user_friend", new JsonArray(Rows(r, "user_friend").OfType<JsonObject>().Where(x => Id(x["user_id"]) == Id(r.Data["friend_id"])).Select(x => Copy(x["id"])).ToArray())); } }, // friend_id is the friend's user id
 		{ "request_reject_friend", r => Delete(r, "user_friend_request", r.Data["request_id"]) },
 		{ "request_cancel_friend", r => Delete(r, "user_friend_request", r.Data["cancel_request_id"]) },
 		{ "search_user", SearchUser },
@@ -81,11 +82,13 @@ static class Program
 		{ "start_bridge_transaction", r => new JsonObject { ["bridge_trans_id"] = Guid.NewGuid().ToString("N") } },
 		// Game-rule endpoints whose reply the client reads more from: the rows the request names (made when the state has none), else neutral values.
 		{ "get_tutorial_materia", r => new JsonObject { ["materia"] = new JsonArray() } },
-		{ "evolve_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["materia_id"]); return With(Touched(r), "evolve_materia", new JsonArray(m)); } },
-		{ "strengthen_materia", r => { JsonNode m = Named(r, "user_materia", r.Data["target_materia_id"]); return With(Touched(r), "materia", m); } },
+		{ "evolve_materia", r => { Spend(r, Error_MateriaEvoutionTicket_Not_Exists, "user_materia", r.Data["material_materia_id"]); JsonNode m = Named(r, "user_materia", r.Data["materia_id"]); return With(Touched(r), "evolve_materia", new JsonArray(m)); } },
+		{ "strengthen_materia", r => { Spend(r, 0, "user_materia", r.Data["materia_ids"]); JsonNode m = Named(r, "user_materia", r.Data["target_materia_id"]); return With(Touched(r), "materia", m); } },
 		{ "recovery_supporter", r => { JsonNode s = Named(r, "user_supporter", r.Data["user_supporter_id"]); return With(Touched(r), "supporter", s); } },
-		{ "over_limit_weapon", r => { JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
-		{ "over_limit_bike", r => { JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
+		{ "over_limit_weapon", r => { Spend(r, Error_OverLimitTicket_Not_Exists, "user_weapon", r.Data["material_weapon_id"]); JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
+		{ "over_limit_bike", r => { Spend(r, Error_OverLimitTicket_Not_Exists, "user_bike", r.Data["material_bike_id"]); JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
+		{ "strengthen_weapon", r => { Spend(r, Id(r.Data["ticket_type"]) == 4 ? Error_StrengthenMaterialTicket_Not_Enough : Error_StrengthenTicket_Not_Enough, null, null); return Touched(r); } }, // GameEnum.MaterialType 4: StrengthenMaterialTicket
+		{ "strengthen_bike", r => { Spend(r, Id(r.Data["ticket_type"]) == 4 ? Error_StrengthenMaterialTicket_Not_Enough : Error_StrengthenTicket_Not_Enough, null, null); return Touched(r); } },
 		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
 		{ "add_raid_reward", EndMission },
@@ -106,7 +109,7 @@ static class Program
 
 	// Endpoints whose work is game rules: they answer the user and the stored rows the request names (user_bike_id -> user_bike, ...).
 	static readonly string[] Actions = {
-		"strengthen_bike", "strengthen_weapon", "mako_decompose_bike", "mako_decompose_weapon",
+		"mako_decompose_bike", "mako_decompose_weapon",
 		"remove_all_equip_materia", "retire_mission", "add_reward", "add_raid_roulette_reward",
 		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
 		"extend_possession", "SendReceipt",
@@ -169,6 +172,7 @@ static class Program
 				req.Rec = (JsonObject)Users[sessions[session].uuid];
 			}
 			result = handler(req);
+			if (req.Rec != null) Count(req.Rec, result["user"] as JsonObject);
 			if (statePath != null) File.WriteAllText(statePath, state.ToJsonString());
 		} catch (Fail f) {
 			code = f.Code;
@@ -356,6 +360,18 @@ static class Program
 		return result;
 	}
 
+	// What a strengthen, over-limit or evolution names is spent: one ticket of its ticket_type (a user_item row of that material_type; none: the code the screen
+	// tells), the materials it lists (user_item by item_id, item_count each; too few: Error_Material_Not_Enough) and the spare rows of the table (ids, 0 for none).
+	static void Spend(Req r, int noTicket, string spareTable, JsonNode spareIds)
+	{
+		JsonObject ticket = Bool(r.Data["is_use_ticket"]) ? Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => Id(x["material_type"]) == Id(r.Data["ticket_type"]) && Id(x["count"]) > 0) ?? throw new Fail(noTicket) : null;
+		var used = (r.Data["material"] as JsonArray ?? new JsonArray()).Select(m => (row: Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == m["item_id"]?.ToString()), count: Id(m["item_count"]))).ToList();
+		if (used.Any(u => u.row == null || Id(u.row["count"]) < u.count)) throw new Fail(Error_Material_Not_Enough);
+		if (ticket != null) used.Add((ticket, 1));
+		foreach (var u in used) { u.row["count"] = Id(u.row["count"]) - u.count; Touch(r, "user_item", u.row); }
+		if (spareTable != null) Delete(r, spareTable, new JsonArray((spareIds as JsonArray ?? new JsonArray(Copy(spareIds))).Where(id => Id(id) != 0).Select(Copy).ToArray()));
+	}
+
 	// A fresh id for handing the account on; the user keeps the last one given.
 	static JsonObject InheritId(Req r)
 	{
@@ -368,6 +384,15 @@ static class Program
 	static JsonObject Fever(Req r)
 	{
 		return new JsonObject { ["friend_count"] = Rows(r, "user_friend").Count, ["point"] = 0, ["start_date"] = Copy(r.Rec["created"]) ?? Now() };
+	}
+
+	// The user row's counts (gv.User) follow the user's rows: weapons, bikes, materia, friends, and the gifts not received; the reply's user row too.
+	static void Count(JsonObject rec, JsonObject reply)
+	{
+		foreach (string kind in new[] { "weapon", "bike", "materia", "friend", "gift" }) {
+			rec["user"][kind + "_count"] = (rec["tables"]["user_" + kind] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Count(x => !Bool(x["deleted"]) && !Bool(x["received"]));
+			if (reply != null) reply[kind + "_count"] = Copy(rec["user"][kind + "_count"]);
+		}
 	}
 
 	// The tutorial the client reports as seen (GameEnum.TutorialType: 0 Custom, 1 MissionSelect) is no longer to be shown (gv.User reads tutorial.is_show_*).
@@ -429,6 +454,13 @@ static class Program
 		((JsonArray)tables["user_friend"]).Add(friend);
 	}
 
+	// The other half of a removed friend, seen at its next sync: that user's friend row of this user is closed.
+	static void Unfriended(JsonObject friend, JsonNode userId)
+	{
+		if (!(friend?["tables"]?["user_friend"] is JsonArray rows)) return;
+		foreach (JsonObject row in rows.OfType<JsonObject>().Where(x => x["user_id"]?.ToString() == userId?.ToString()).ToList()) rows[rows.IndexOf(row)] = new JsonObject { ["id"] = Id(row["id"]), ["deleted"] = true }; // a closed row, sent once (All)
+	}
+
 	// Other users whose id (or name) is the one searched for, every other user for an empty one (the client's suggested users);
 	// the user's own id: Error_Search_User_Self, no one: Error_User_Not_Exist (UI_IdSearch shows "no search" for both).
 	static JsonObject SearchUser(Req r)
@@ -463,6 +495,7 @@ static class Program
 			JsonObject row = Find(r, "user_item", sold["id"]);
 			if (row == null) continue;
 			row["count"] = Id(row["count"]) - Id(sold["count"]);
+			Give(r, 1, null, Id(row["price"]) * Id(sold["count"])); // the row's price a unit, in gil
 			if (Id(row["count"]) > 0) Touch(r, "user_item", row); else Delete(r, "user_item", sold["id"]);
 		}
 		return Result(r);
@@ -610,6 +643,13 @@ static class Program
 			else { item["count"] = Id(item["count"]) + count; Touch(r, "user_item", item); }
 		}
 		Achieve(r);
+	}
+
+	// Gil the user pays; too little: Error_Gil_Not_Enough.
+	static void Pay(Req r, long gil)
+	{
+		if (Id(User(r)["gil"]) < gil) throw new Fail(Error_Gil_Not_Enough);
+		User(r)["gil"] = Id(User(r)["gil"]) - gil;
 	}
 
 	// The user's achievements (rows of user_achievement) measured from the user's state where it holds the count (GameEnum.AchievementType GetGil: the user's gil);

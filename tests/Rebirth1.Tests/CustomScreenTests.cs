@@ -28,12 +28,14 @@ public class CustomScreenTests
 	}
 
 	// A new user (the device id of a fresh data folder) whose state already holds the given rows; the server stand-in gives them every column.
-	static GameServer SeededWithRows(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
+	static GameServer SeededWithRows(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "") { return SeededWithRows(out data, out _, weapons, bikes, materia, items, unlockWeapons); }
+
+	static GameServer SeededWithRows(out string data, out string state, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
 	{
 		var tables = new JsonObject {
 			["user_weapon"] = JsonNode.Parse("[" + weapons + "]"), ["user_bike"] = JsonNode.Parse("[" + bikes + "]"),
 			["user_materia"] = JsonNode.Parse("[" + materia + "]"), ["user_item"] = JsonNode.Parse("[" + items + "]"), ["unlock_weapon"] = JsonNode.Parse("[" + unlockWeapons + "]") };
-		return Seeded.Server(new JsonObject { ["gil"] = 100000 }, tables, out data, out _);
+		return Seeded.Server(new JsonObject { ["gil"] = 100000 }, tables, out data, out state);
 	}
 
 	// Boots the seeded user to the main menu and opens the custom menu's equipment screen.
@@ -95,23 +97,27 @@ public class CustomScreenTests
 		}
 	}
 
+	// with one of the user's two strengthen tickets (use_type 6, GameEnum.MaterialType 7: StrengthenTicket), which the strengthen spends
 	[Fact]
-	public void TheEquippedWeaponIsStrengthened()
+	public void TheEquippedWeaponIsStrengthenedWithATicket()
 	{
-		using (GameServer server = SeededWithRows(out string data)) {
+		using (GameServer server = SeededWithRows(out string data, out string state, items: Item(705, 6, 7, 2))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_EquipWeaponStrengthen", 300);
 			Tap("Menu_Custom_Weapon_Strengthen", "onClick_Execute", 30);
+			Tap("Menu_Custom_Weapon_Strengthen", "onClick_SelectStrengthenTicket", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "strengthen_weapon"));
+			Assert.Equal("1", Seeded.Record(state)["tables"]["user_item"][0]["count"].ToString());
 			SkipEffect("Menu_Custom_Weapon_ResultStrengthen");
 		}
 	}
 
+	// it costs the unlock's create_cost: the user's 100000 gil pay once, a second is refused
 	[Fact]
-	public void AWeaponIsCreatedFromItsUnlock()
+	public void AWeaponIsCreatedFromItsUnlockForItsCost()
 	{
-		using (GameServer server = SeededWithRows(out string data, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":100}")) {
+		using (GameServer server = SeededWithRows(out string data, out string state, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":60000}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
@@ -124,6 +130,14 @@ public class CustomScreenTests
 			Assert.True(Sent(server, "create_weapon"));
 			SkipEffect("Menu_Custom_Weapon_ResultCreate");
 			Assert.Equal("6", gv.Instance.CreateWeaponResult.WeaponId); // the unlock row's weapon kind
+			Assert.Equal("40,000", GameObject.Find("UI_TopPlayerStatus").transform.Find("gilValue").GetComponent<UILabel>().text);
+
+			Tap("Menu_Custom_Weapon_ResultCreate", "onClick_Confirm");
+			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.Equal("Error_Gil_Not_Enough", Message());
+			Assert.Equal(40000, (long)Seeded.Record(state)["user"]["gil"]);
 		}
 	}
 
@@ -147,7 +161,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AWeaponAtItsLimitGoesOverItWithASpareOfTheSameKind()
 	{
-		using (GameServer server = SeededWithRows(out string data, weapons: Weapon + "," + Spare)) {
+		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon + "," + Spare)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -157,6 +171,7 @@ public class CustomScreenTests
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "over_limit_weapon"));
 			SkipEffect("Menu_Custom_Weapon_ResultOverLimit");
+			Assert.DoesNotContain(Seeded.Record(state)["tables"]["user_weapon"].AsArray(), w => w["id"].ToString() == "902"); // the spare is spent
 		}
 	}
 
@@ -218,12 +233,14 @@ public class CustomScreenTests
 		}
 	}
 
+	// the materia fed in is spent; the materia box counts the user's materia
 	[Fact]
 	public void AMateriaIsStrengthenedWithAnother()
 	{
-		using (GameServer server = SeededWithRows(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, materia: Materia(801, 1) + "," + Materia(802, 1))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Assert.Equal("Label_UI_CustomBox_Value 2 0", Label("Menu_Custom_TopMateria", "boxValue"));
 			Tap("000_801", "onClick_SelectMateriaItem");
 			Tap("Menu_Custom_Materia_Selected", "onClick_Strengthen");
 			Tap("001_802", "onClick_StrengthenMateriaItem", 10);
@@ -231,13 +248,17 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Materia_StrengthenMaterial", "strengthenMateria", 30);
 			Assert.True(Sent(server, "strengthen_materia"));
 			SkipEffect("Menu_Custom_Materia_ResultStrengthen");
+			Assert.Equal(new[] { "801" }, Seeded.Record(state)["tables"]["user_materia"].AsArray().Select(m => m["id"].ToString()));
+			Tap("Menu_Custom_Materia_ResultStrengthen", "onClick_Confirm");
+			Tap("Menu_Custom_Materia_Selected", "onClick_Back");
+			Assert.Equal("Label_UI_CustomBox_Value 1 0", Label("Menu_Custom_TopMateria", "boxValue"));
 		}
 	}
 
 	[Fact]
 	public void AMateriaAtItsMaxLevelEvolvesWithAnother()
 	{
-		using (GameServer server = SeededWithRows(out string data, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 5))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, materia: Materia(803, 5, isEvolve: 1) + "," + Materia(804, 5))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_803", "onClick_SelectMateriaItem");
@@ -246,6 +267,7 @@ public class CustomScreenTests
 			Tap("UI_MateriaEvolveMaterialItem", "onClick_MateriaEvolveMaterialItem", 30);
 			Tap("IconMessageBox", "onClick_Ok");
 			Assert.True(Sent(server, "evolve_materia"));
+			Assert.Equal(new[] { "803" }, Seeded.Record(state)["tables"]["user_materia"].AsArray().Select(m => m["id"].ToString())); // the copy fed in is spent
 			SkipEffect("Menu_Custom_Materia_ResultEvolve");
 		}
 	}
@@ -253,7 +275,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AMateriaIsProtectedThenSold()
 	{
-		using (GameServer server = SeededWithRows(out string data, materia: Materia(801, 1) + "," + Materia(802, 1))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, materia: Materia(801, 1) + "," + Materia(802, 1))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
 			Tap("000_801", "onClick_SelectMateriaItem");
@@ -273,13 +295,14 @@ public class CustomScreenTests
 			Assert.True(Sent(server, "sell_materia"));
 			string[] left = GameObject.Find("Menu_Custom_Materia_SellList").GetComponentsInChildren<UI_SellMateriaItem>().Select(i => i.name).ToArray();
 			Assert.Equal(new[] { "000_801" }, left);
+			Assert.Equal(100100, (long)Seeded.Record(state)["user"]["gil"]); // its sell_price
 		}
 	}
 
 	[Fact]
 	public void SomeOfAMaterialIsSold()
 	{
-		using (GameServer server = SeededWithRows(out string data, items: Item(702, 1, 1, 5, 10))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, items: Item(702, 1, 1, 5, 10))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
 			Tap("000_702", "onClick_SelectMaterialItem");
@@ -289,6 +312,7 @@ public class CustomScreenTests
 			Tap("MessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "sell_material"));
 			Assert.Equal("3", Label("Menu_Custom_TopMaterial", "count"));
+			Assert.Equal(100020, (long)Seeded.Record(state)["user"]["gil"]); // two at its price of 10
 		}
 	}
 

@@ -17,13 +17,15 @@ static class Seeded
 		return Server(data, user, tables);
 	}
 
-	public static GameServer Server(string data, JsonObject user, JsonObject tables)
+	// others: other users' records (uuid, user, tables), as the server keeps them
+	public static GameServer Server(string data, JsonObject user, JsonObject tables, params JsonObject[] others)
 	{
 		string state = data + ".state.json";
 		EngineHost.DataPath = data; // the device id the client sends comes from its data folder
 		user["id"] = 1; user["user_id"] = "1"; user["name"] = ""; user["user_state"] = 1;
 		user["icon"] = new JsonArray(new JsonObject { ["id"] = "0", ["name"] = "", ["asset_bundle_name"] = "" });
 		var users = new JsonObject { [SystemInfo.deviceUniqueIdentifier] = new JsonObject { ["uuid"] = SystemInfo.deviceUniqueIdentifier, ["user"] = user, ["tables"] = tables } };
+		foreach (JsonObject other in others) users[other["uuid"].ToString()] = other;
 		File.WriteAllText(state, new JsonObject { ["next_id"] = 100, ["users"] = users }.ToJsonString());
 		return new GameServer(state);
 	}
@@ -62,6 +64,7 @@ public class GiftTests
 		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["user_gift"] = new JsonArray(Seeded.Gift("1", "9", "7", "3", Seeded.Later)) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
+			Assert.Equal("1", GameObject.Find("Menu_Home").GetComponentsInChildren<UILabel>(true).First(l => l.name == "giftBoxBadgeValue").text); // the gifts not received
 			Seeded.Tap("Menu_Home", "onClick_GiftBox");
 			UI_GiftBoxItem row = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
 			Assert.Equal("1", row.GiftData.Id);

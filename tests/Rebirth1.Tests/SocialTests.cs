@@ -47,14 +47,17 @@ public class SocialTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => GameObject.Find("Menu_Friend_FriendList")?.transform.Find("parent").childCount > 0, 600));
 	}
 
+	// Removed, the friend leaves both users' lists (Aerith, user 77, holds the user as her friend 22).
 	[Fact]
 	public void AFriendIsMarkedFavouriteAndThenRemoved()
 	{
 		string data = NewData();
-		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")) })) {
+		var aerith = new JsonObject { ["uuid"] = "aerith", ["user"] = new JsonObject { ["id"] = 77, ["user_id"] = "77", ["name"] = "Aerith" }, ["tables"] = new JsonObject { ["user_friend"] = new JsonArray(Friend(22, "1", "")) } };
+		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_friend"] = new JsonArray(Friend(21, "77", "Aerith")) }, aerith)) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			OpenFriendList();
+			Assert.Equal("Label_UI_CustomBox_FriendValue 1 0", GameObject.Find("Menu_Friend_FriendList").GetComponentsInChildren<UILabel>(true).First(l => l.name == "boxValue").text);
 			Tap("000_21", "onClick_FriendFavorite", 20);
 			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
 			Assert.True(Game.StepUntil(() => FriendMessage() == "Message_Menu_Custom_Weapon_Selected_ChangeFavorite_Result", 300));
@@ -67,6 +70,8 @@ public class SocialTests : IClassFixture<GameServer>
 			Assert.Null(GameObject.Find("000_21"));
 			Assert.Contains(seeded.Log, l => l.Contains("/change_favorite_friend") && l.EndsWith("-> 0"));
 			Assert.Contains(seeded.Log, l => l.Contains("/reject_friend") && l.EndsWith("-> 0"));
+			Assert.Empty(Seeded.Record(data + ".state.json")["tables"]["user_friend"].AsArray());
+			Assert.DoesNotContain(JsonNode.Parse(File.ReadAllText(data + ".state.json"))["users"]["aerith"]["tables"]["user_friend"].AsArray(), f => f["user_id"]?.ToString() == "1");
 		}
 	}
 
