@@ -66,6 +66,7 @@ public class GiftTests
 		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["user_gift"] = new JsonArray(Seeded.Gift("1", "9", "7", "3", Seeded.Later)) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
+			Assert.Equal("1", GameObject.Find("Menu_Home").GetComponentsInChildren<UILabel>(true).First(l => l.name == "giftBoxBadgeValue").text); // the gifts not received
 			Seeded.Tap("Menu_Home", "onClick_GiftBox");
 			UI_GiftBoxItem row = GameObject.Find("Menu_Home_GiftBox").GetComponentsInChildren<UI_GiftBoxItem>().Single(i => i.IsCreated);
 			Assert.Equal("1", row.GiftData.Id);
