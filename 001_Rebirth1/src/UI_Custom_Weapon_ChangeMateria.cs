@@ -238,6 +238,57 @@ public class UI_Custom_Weapon_ChangeMateria : MenuContents , GetWeaponListener.I
 		UI_ButtonLabelColor.setActive(removeUIButton, true, true);
 	}
 
+	public override void onEnter(MenuContents.CompleteEventHandler handler)
+	{
+		UniqueComponent<CommonInformation>.Instance.setClickBackHandler(onClick_Back);
+		SelectedWeapon = UniqueComponent<gv>.Instance.CustomSelectedWeapon;
+		// Every slot starts empty; the materia list fills the equipped ones (setEquipMateriaInfo).
+		EquipmentMaterias = new Materia[MateriaSlotCount];
+		for (int slot = 0; slot < MateriaSlotCount; slot++)
+		{
+			EquipmentMaterias[slot] = new Materia();
+			EquipmentMaterias[slot].Id = "0";
+		}
+		Status = MateriaSelectedStatus.None;
+		IsChanged = false;
+		createCommonObject();
+		setWeaponStatus();
+		setUnlockMateriaSlot();
+		selectCursor.SetActive(false);
+		equipMateriaInfo.SetActive(false);
+		removeButton.SetActive(false);
+		materaiCollider.SetActive(true);
+		NGUIUtils.setText(selectMessage, Localization.Get("Menu_Custom_Weapon_ChangeMateria_SelectMessage"));
+		SortList = new List<GridBase.SortType>
+		{
+			GridBase.SortType.GetTiming,
+			GridBase.SortType.Sort,
+			GridBase.SortType.Rarity,
+			GridBase.SortType.Category,
+			GridBase.SortType.EffectValue,
+			GridBase.SortType.Charge,
+			GridBase.SortType.Element,
+			GridBase.SortType.Level,
+			GridBase.SortType.MaxLevel,
+			GridBase.SortType.AttackElementFire,
+			GridBase.SortType.AttackElementThunder,
+			GridBase.SortType.AttackElementFreeze,
+			GridBase.SortType.AttackElementWater,
+			GridBase.SortType.AttackElementAir,
+			GridBase.SortType.AttackElementEarth,
+			GridBase.SortType.AttackElementGravity,
+			GridBase.SortType.AttackElementPoison,
+			GridBase.SortType.AttackElementHoly,
+			GridBase.SortType.AttackElementNone
+		};
+		// Filter slot 0 is favourite priority and slot 1 the evolve filter, as onSetSort reads them.
+		FilterList = new string[2] { "Label_SortFilterWindow_FilterFavorite", "Label_SortFilterWindow_FilterEvolve" };
+		MyGrid = materiaParent.GetComponent<ChangeWeaponMateriaGrid>();
+		UniqueComponent<UI_SortFilterWindow>.Instance.initializeSetting(gameObject, "HaveMateria", GridBase.SortType.GetTiming, GridBase.OrderType.Ascending);
+		RequestHelper.getMateriaList(this);
+		base.onEnter(handler);
+	}
+
 	private void createCommonObject()
 	{
 		destroyAllChilds(customBoxParent);

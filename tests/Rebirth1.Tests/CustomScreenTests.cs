@@ -176,6 +176,26 @@ public class CustomScreenTests
 		}
 	}
 
+	// The weapon's materia screen: its first slot open, the user's materia listed; one goes in slot 1 and Back sends the change.
+	[Fact]
+	public void AMateriaIsPutInAWeaponsFirstSlot()
+	{
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"relesable_materia_num\":4,"), materia: Materia(801, 2))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
+			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			Tap("Menu_Custom_Weapon_Selected", "onClick_EquipMateria");
+			Assert.Equal("5", Label("Menu_Custom_Weapon_ChangeMateria", "name"));
+			Assert.Equal("Label_Menu_Custom_ChangeMateria_Level 10 10", Label("Menu_Custom_Weapon_ChangeMateria", "level"));
+			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_MateriaSlot1", 10);
+			Tap("000_801", "onClick_ChangeMateriaItem", 10);
+			Assert.Equal("Label_CommonMenu_Level2", Label("Menu_Custom_Weapon_ChangeMateria", "materiaLevel1"));
+			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_Back");
+			Assert.True(Sent(server, "change_equip_materia"));
+			Assert.Equal("Menu_Custom_Weapon_Selected", MenuController.Instance.CurrentMenuName);
+		}
+	}
+
 	// A mako stone (use_type 7) composed into the weapon with the first booster of the login's settings (material_type 15, item_id 801):
 	// the support-item screen shows the preview (pre_composition), the composition spends the stone and the booster, the effect ends at a tap.
 	[Fact]
