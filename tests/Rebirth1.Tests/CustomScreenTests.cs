@@ -28,11 +28,11 @@ public class CustomScreenTests
 	}
 
 	// A new user (the device id of a fresh data folder) whose state already holds the given rows; the server stand-in gives them every column.
-	static GameServer SeededWithRows(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "")
+	static GameServer SeededWithRows(out string data, string weapons = "", string bikes = "", string materia = "", string items = "", string unlockWeapons = "", string unlockBikes = "")
 	{
 		var tables = new JsonObject {
 			["user_weapon"] = JsonNode.Parse("[" + weapons + "]"), ["user_bike"] = JsonNode.Parse("[" + bikes + "]"),
-			["user_materia"] = JsonNode.Parse("[" + materia + "]"), ["user_item"] = JsonNode.Parse("[" + items + "]"), ["unlock_weapon"] = JsonNode.Parse("[" + unlockWeapons + "]") };
+			["user_materia"] = JsonNode.Parse("[" + materia + "]"), ["user_item"] = JsonNode.Parse("[" + items + "]"), ["unlock_weapon"] = JsonNode.Parse("[" + unlockWeapons + "]"), ["unlock_bike"] = JsonNode.Parse("[" + unlockBikes + "]") };
 		return Seeded.Server(new JsonObject { ["gil"] = 100000 }, tables, out data, out _);
 	}
 
@@ -78,20 +78,28 @@ public class CustomScreenTests
 		Assert.True(Game.StepUntil(() => GameObject.Find(result) != null, 300), result + " did not open");
 	}
 
+	// A bike is created from the create list (its sort label set), its result confirmed, and the new bike equipped.
 	[Fact]
-	public void AnotherBikeIsEquipped()
+	public void ABikeIsCreatedThenEquipped()
 	{
-		using (GameServer server = SeededWithRows(out string data, bikes: "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"hit_point\":1000}")) {
+		using (GameServer server = SeededWithRows(out string data, unlockBikes: "{\"id\":651,\"bike_id\":4,\"name\":\"4\",\"rarity\":2,\"is_create\":1,\"create_cost\":100,\"hit_point\":900}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
-			Tap("Menu_Custom_TopBike", "onClick_CreateBike");	// the bike create list opens (its sort label set) and its Back returns
+			Tap("Menu_Custom_TopBike", "onClick_CreateBike");
 			Assert.Equal("Label_Sort_Rarity", Label("Menu_Custom_Bike_CreateList", "sortLabel"));
+			Tap("UI_BikeItem_651", "onClick_BikeItem");
+			Tap("Menu_Custom_Bike_Create", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "create_bike"));
+			SkipEffect("Menu_Custom_Bike_ResultCreate");
+			Tap("Menu_Custom_Bike_ResultCreate", "onClick_Confirm");
 			Tap("Menu_Custom_Bike_CreateList", "onClick_Back");
-			Tap("UI_BikeItem_951", "onClick_BikeItem");
+			string made = gv.Instance.CreateBikeResult.Id;
+			Tap("UI_BikeItem_" + made, "onClick_BikeItem");
 			Tap("Menu_Custom_Bike_Selected", "onClick_Equip", 10);
 			Tap("UI_BikeStatusComparison", "onClick_Change");
 			Assert.True(Sent(server, "change_equip_bike"));
-			Assert.Equal("951", gv.Instance.My.EquipBikeId);
+			Assert.Equal(made, gv.Instance.My.EquipBikeId);
 		}
 	}
 
