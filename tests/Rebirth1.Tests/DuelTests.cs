@@ -82,6 +82,12 @@ public class DuelTests : IClassFixture<GameServer>
 		// the decide and detail buttons show once the wheel has stopped and the saucers can be taken
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
 		Game.StepUntil(() => false, 10);
+		// the detail button opens the rewards' detail, its back button returns to the wheel
+		TapBar(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).Last().gameObject);
+		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
+		Assert.True(detail != null && detail.GetComponentsInChildren<UI_MissionClearRewardSaucerName>().Length == 20);
+		TapBar(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
+		Assert.True(Game.StepUntil(() => !detail.activeSelf && Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 300));
 		Camera camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
 		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1)) {
 			Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center);
@@ -93,6 +99,14 @@ public class DuelTests : IClassFixture<GameServer>
 		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
+	}
+
+	// a tap on a bar button (its parts' meshes)
+	static void TapBar(GameObject button)
+	{
+		Vector3 at = button.transform.TransformPoint(cButtonReceiver.GetBounds(button).center);
+		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
+		Game.StepUntil(() => false, 30);
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)
