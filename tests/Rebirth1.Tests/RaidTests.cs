@@ -10,7 +10,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Raids, on the state a server keeps of users who played: a raid in its period listed in the history and its battle; a lost raid's
-// rescue request, listed in another user's rescue list, who joins it; a won raid's roulette.
+// rescue request, listed in another user's rescue list, who joins it and wins it; a won raid's roulette.
 public class RaidTests
 {
 	internal static string Folder() { return Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")); }
@@ -39,7 +39,7 @@ public class RaidTests
 	static string At(int hours) { return DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	// A raid period around now, the raid's mission (500) for each user, and the first user's running raid, its boss at 500 of 1000 hit points
-	// for three more hours; the bikes have the hit points given.
+	// for three more hours; the first user's bikes have the hit points given (the others a new user's).
 	static string Raid(long bikeHp, params string[] data)
 	{
 		string state = data[0] + ".state.json";
@@ -47,11 +47,9 @@ public class RaidTests
 		s["raid_start_date"] = At(-24);
 		s["raid_end_date"] = At(24);
 		s["add_raid_reward_end_date"] = At(48);
-		foreach (string d in data) {
-			Mission(User(s, d), 500, 3);
-			foreach (JsonObject bike in (JsonArray)User(s, d)["tables"]["user_bike"]) bike["hit_point"] = bikeHp;
-		}
+		foreach (string d in data) Mission(User(s, d), 500, 3);
 		JsonObject finder = User(s, data[0]);
+		foreach (JsonObject bike in (JsonArray)finder["tables"]["user_bike"]) bike["hit_point"] = bikeHp;
 		finder["tables"]["running_user_raid"] = new JsonArray(new JsonObject { ["user_raid_id"] = 1, ["mission_id"] = "500", ["level"] = "1", ["name"] = "raid_boss", ["now_hp"] = "500", ["max_hp"] = "1000",
 			["escape_date_time"] = At(3), ["rescue_user_num"] = "0", ["point"] = "0", ["point_ranking"] = "0", ["user_id"] = finder["user"]["user_id"].DeepClone(), ["user_name"] = "finder",
 			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(), ["gasoline"] = "1", ["is_rescue_request"] = 0 });
@@ -105,7 +103,7 @@ public class RaidTests
 	}
 
 	[Fact]
-	public void ALostRaidsRescueRequestIsInAnotherUsersRescueListWhoJoinsTheRaid()
+	public void ALostRaidsRescueRequestIsInAnotherUsersRescueListWhoJoinsAndWinsTheRaid()
 	{
 		string a = Folder(), b = Folder();
 		using (var server = new GameServer(Raid(1, a, b))) {
@@ -121,6 +119,7 @@ public class RaidTests
 			Assert.Equal("finder", Label(row, "encounter/encounterName"));
 			Battle(row);
 			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+			Win(server, "Message_Raid_GetReward_Helper");
 		}
 	}
 
@@ -130,32 +129,39 @@ public class RaidTests
 		string a = Folder();
 		using (var server = new GameServer(Raid(1000, a))) {
 			Battle(History(server.Url, a));
-			cBattlePlayerParam boss = cBattleParam.instance.enemy;
-			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
-			for (int i = 0; i < 400 && boss.hp > 0; i++) {
-				EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
-				Game.StepUntil(() => false, 10);
-			}
-			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
-			// the result panels go on at a tap, the reward window's Next to the roulette
-			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return GameObject.Find("ResultReward")?.transform.Find("m_Window").gameObject.activeSelf == true; }, 1500));
-			Seeded.Tap("ResultReward", "onClickNext");
-			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
-			// the wheel stops at a tap; decide (below the detail button), then decide again in the confirmation (right of "select again")
-			mbDuelButton decide = null;
-			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (decide = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.y).FirstOrDefault()) != null; }, 3000));
-			Assert.True(Game.StepUntil(() => !cScreen.IsFade(), 300));
-			Game.StepUntil(() => false, 60);
-			MissionTests.TapOn(decide.gameObject);
-			Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Length == 2 && !decide.gameObject.activeInHierarchy, 600));
-			Game.StepUntil(() => false, 30);
-			GameObject ok = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.x).Last().gameObject;
-			Vector3 at = ok.transform.TransformPoint(cButtonReceiver.GetBounds(ok).center);	// a bar button: its parts' meshes
-			EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
-			// the raid's rewards go to the server; the menu tells they were received
-			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_raid_roulette_reward") && l.EndsWith("-> 0")), 1500));
-			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 3000));
-			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Raid_GetReward_Encounter", 600));
+			Win(server, "Message_Raid_GetReward_Encounter");
 		}
+	}
+
+	// The raid's boss beaten by the sword; the result panels, the raid roulette's decide and its confirmation; the rewards to the server,
+	// and the menu's message of the finder's (or helper's) reward.
+	static void Win(GameServer server, string message)
+	{
+		cBattlePlayerParam boss = cBattleParam.instance.enemy;
+		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
+		for (int i = 0; i < 400 && boss.hp > 0; i++) {
+			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+			Game.StepUntil(() => false, 10);
+		}
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
+		// the result panels go on at a tap, the reward window's Next to the roulette
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return GameObject.Find("ResultReward")?.transform.Find("m_Window").gameObject.activeSelf == true; }, 1500));
+		Seeded.Tap("ResultReward", "onClickNext");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+		// the wheel stops at a tap; decide (below the detail button), then decide again in the confirmation (right of "select again")
+		mbDuelButton decide = null;
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (decide = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.y).FirstOrDefault()) != null; }, 3000));
+		Assert.True(Game.StepUntil(() => !cScreen.IsFade(), 300));
+		Game.StepUntil(() => false, 60);
+		MissionTests.TapOn(decide.gameObject);
+		Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Length == 2 && !decide.gameObject.activeInHierarchy, 600));
+		Game.StepUntil(() => false, 30);
+		GameObject ok = Object.FindObjectsOfType<mbDuelButton>().OrderBy(x => x.transform.position.x).Last().gameObject;
+		Vector3 at = ok.transform.TransformPoint(cButtonReceiver.GetBounds(ok).center);	// a bar button: its parts' meshes
+		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
+		// the raid's rewards go to the server; the menu tells they were received
+		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_raid_roulette_reward") && l.EndsWith("-> 0")), 1500));
+		Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 3000));
+		Assert.True(Game.StepUntil(() => Seeded.Message() == message, 600));
 	}
 }

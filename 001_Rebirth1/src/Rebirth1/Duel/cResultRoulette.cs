@@ -4345,7 +4345,7 @@ namespace Rebirth1.Duel
 						Rebirth1.Network.RequestHelper.addRaidRouletteReward
 						(
 							listenerRaid,
-							((Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRunningRaidData).UserRaidId,
+							(UniqueComponent<gv>.Instance.SelectedRunningRaidData != null ? UniqueComponent<gv>.Instance.SelectedRunningRaidData : (Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRescueRaidData).UserRaidId,
 							rewardListWithNum,
 							rewardListWithItem,
 							rewardListWithMat,
@@ -5063,7 +5063,7 @@ namespace Rebirth1.Duel
 				}
 			}
 		}
-		private string RaidStopIndexKey { get { return "RRI" + (((Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRunningRaidData).UserRaidId); } }
+		private string RaidStopIndexKey { get { return "RRI" + ((UniqueComponent<gv>.Instance.SelectedRunningRaidData != null ? UniqueComponent<gv>.Instance.SelectedRunningRaidData : (Rebirth1.Model.RaidBase)UniqueComponent<gv>.Instance.SelectedRescueRaidData).UserRaidId); } }
 		////////////////////////////////
 		// member variable
 		////////////////////////////////
