@@ -468,6 +468,7 @@ public class cMissionSelectStart : MonoBehaviour
 		{
 			// SimpleChat へ行く場合は行き先情報を書いておく
 			mbSkit.NextScene = next_scene;
+			mbSkit.SkitID = m_MissionInfo.m_SkitID;
 			next_scene = "SimpleChat";
 		}
 

@@ -504,6 +504,7 @@ public class cMissionStartBridge :
 		// スキット画面へ経由させる
 		if( m_MissionInfo != null && m_MissionInfo.m_SkitID != 0 ){
 			Rebirth1.Skit.mbSkit.NextScene                             =   next_scene;
+			Rebirth1.Skit.mbSkit.SkitID                                =   m_MissionInfo.m_SkitID;
 			next_scene                                                 =   "SimpleChat";
 		}
 		

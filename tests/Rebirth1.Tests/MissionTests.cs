@@ -123,31 +123,36 @@ public class MissionTests : IClassFixture<GameServer>
 		Assert.Equal(Rebirth1.Duel.eDuelScene.LiteWin, Rebirth1.Duel.mbDuelMode.SceneReservation);	// the prologue has no mission demo: the lite win
 	}
 
-	// Mission 2 of the local table opens with a skit: a user who played has it in the first chapter; its start shows the skit's lines, a tap each, then the chase.
+	// Missions 2 and 3 of the local table open with their skits (999001, 999002): a user who played has them in the first chapter; a mission's
+	// start shows its own skit's lines, a tap each, then the chase.
 	[Fact]
 	public void AMissionWithASkitShowsTheSkitsLinesThenItsChase()
 	{
 		string data = RaidTests.Folder(), state = data + ".state.json";
 		JsonObject played = RaidTests.Played(state, data);
 		RaidTests.Mission(RaidTests.User(played, data), 2, 0);
+		RaidTests.Mission(RaidTests.User(played, data), 3, 0);
 		File.WriteAllText(state, played.ToJsonString());
 		using (var skitServer = new GameServer(state)) {
-			RaidTests.Home(skitServer.Url, data);
-			Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
-			UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
-			Game.StepUntil(() => false, 50);
-			Send("UI_ChapterItem", "onClick_ChapterItem");
-			Send("UI_MissionItem", "onClick_MissionItem");	// the list's first row: the newest mission
-			Send("Menu_MissionSelect", "onClick_Ready");
-			Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
-			Rebirth1.Skit.mbSkit skit = null;
-			Assert.True(Game.StepUntil(() => (skit = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && skit.Message != null, 3000));
-			Assert.EndsWith("(skit 999001 line 1)", skit.Message);
-			EngineHost.Tap();
-			Game.StepUntil(() => false, 5);
-			Assert.EndsWith("(skit 999001 line 2)", skit.Message);
-			EngineHost.Tap();
-			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1500));
+			foreach (var (mission, skit) in new[] { ("3", "999002"), ("2", "999001") }) {
+				RaidTests.Home(skitServer.Url, data);
+				Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
+				if (mission == "3") UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
+				Game.StepUntil(() => false, 50);
+				Send("UI_ChapterItem", "onClick_ChapterItem");
+				Object.FindObjectsOfType<UI_MissionItem>().Single(i => i.MissionData.Id == mission).SendMessage("onClick_MissionItem");
+				Game.StepUntil(() => false, 100);
+				Send("Menu_MissionSelect", "onClick_Ready");
+				Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
+				Rebirth1.Skit.mbSkit driver = null;
+				Assert.True(Game.StepUntil(() => (driver = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && driver.Message != null, 3000));
+				Assert.EndsWith("(skit " + skit + " line 1)", driver.Message);
+				EngineHost.Tap();
+				Game.StepUntil(() => false, 5);
+				Assert.EndsWith("(skit " + skit + " line 2)", driver.Message);
+				EngineHost.Tap();
+				Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 1500));
+			}
 		}
 	}
 

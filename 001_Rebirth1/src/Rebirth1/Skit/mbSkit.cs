@@ -6,12 +6,13 @@ namespace Rebirth1.Skit
 {
     /// <summary>
     /// Driver of the "SimpleChat" scene: holds the scene's atlas and sounds, shows the lines of the
-    /// skits cSkitUtility lists one by one (a tap goes on), and goes on to NextScene after the last
-    /// line or once the chat is skipped.
+    /// skit SkitID (the mission's, set with NextScene by the mission start that routed here) one by
+    /// one (a tap goes on), and goes on to NextScene after the last line or once the chat is skipped.
     /// </summary>
     public class mbSkit : MonoBehaviour
     {
         public static string NextScene = null;
+        public static int SkitID = 0;
 
         public cAtlasManager SkitAtlas = null;
         public mbAudioStore m_AudioStore = null;
@@ -36,14 +37,9 @@ namespace Rebirth1.Skit
             m_Attachment.open();
 
             // スキットのせりふを集める
-            System.Collections.Generic.List<cPhraseData> phrases = new System.Collections.Generic.List<cPhraseData>();
-            foreach (int skit_id in cSkitUtility.searchSkitList())
-            {
-                cSkitData data = new cSkitData(skit_id, cMissionData.instance.mapID);
-                data.loadCharacter();
-                phrases.AddRange(data.single_datas);
-            }
-            m_Phrases = phrases.ToArray();
+            cSkitData data = new cSkitData(SkitID, cMissionData.instance.mapID);
+            data.loadCharacter();
+            m_Phrases = data.single_datas;
             m_Text = new cTextObj(new cTextObjParam());
             nextPhrase();
         }
