@@ -99,7 +99,6 @@ public class DebugTests
 	[InlineData("makoTest", "start")]
 	[InlineData("Test_Home_Scene", "Scene_Home_in")]
 	[InlineData("Test_TouchEffect_30FPS", "New Home SCene")]
-	[InlineData("Test_TouchEffect_60FPS")]
 	[InlineData("GachaTop")]
 	[InlineData("Startup")]
 	[InlineData("StartupTitle")]
@@ -134,6 +133,24 @@ public class DebugTests
 			} finally { Console.SetOut(console); }
 			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
 		}
+	}
+
+	// The touch test, started by its name: a tap is the device's Fire1 press, and makes the touch effect where it lands.
+	[Fact]
+	public void ATapInTheTouchTestMakesItsEffect()
+	{
+		Reset("http://127.0.0.1:1");
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try {
+			EngineHost.LoadScene("Test_TouchEffect_60FPS");
+			Game.StepUntil(() => false, 10);
+			EngineHost.Tap(568, 320);
+			Game.StepUntil(() => false, 2);
+		} finally { Console.SetOut(console); }
+		Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		Assert.NotNull(GameObject.Find("Eff_TouchEffect(Clone)"));
 	}
 
 	// The model viewer (its scene's name is nowhere in the code): with the resident manager and its 33 prefabs (blank art), it shows one and changes it on a rank button.

@@ -1,4 +1,4 @@
-// Stands in for the engine's input and device classes: only the host's key presses and taps (EngineHost.Key, Tap; a tap at a point is a touch too) arrive, every other query answers its default; the screen is a fixed 1136x640 landscape.
+// Stands in for the engine's input and device classes: only the host's key presses and taps (EngineHost.Key, Tap; a tap at a point is a touch too, and any tap the Fire1 button) arrive, every other query answers its default; the screen is a fixed 1136x640 landscape.
 
 namespace UnityEngine
 {
@@ -38,7 +38,7 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
+        public static bool GetButtonDown(string name) { return name == "Fire1" && GetMouseButtonDown(0); } // a tap is the device's Fire1 press for its frame
         public static float GetAxis(string name) { return 0f; }
         internal static int s_downFrame = -1; internal static Vector3 s_mouse; // a host's tap at a point (EngineHost.Tap(x, y)) puts the button down there for a frame
         public static bool GetMouseButton(int button) { return button == 0 && Time.frameCount == s_downFrame; }
