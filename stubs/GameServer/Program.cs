@@ -61,7 +61,7 @@ static class Program
 		{ "change_favorite_weapon", r => Toggle(r, "user_weapon", "user_weapon_id") },
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id") },
-		{ "change_equip_materia", r => Update(r, "user_weapon", r.Data["weapon_id"], "equip_materia_list") },
+		{ "change_equip_materia", EquipMateria },
 		{ "create_bike", r => { Pay(r, Id(Find(r, "unlock_bike", r.Data["unlock_bike_id"])?["create_cost"])); var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
 		{ "create_weapon", r => { Pay(r, Id(Find(r, "unlock_weapon", r.Data["unlock_weapon_id"])?["create_cost"])); var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
 		{ "decompose_bike", r => Decompose(r, "user_bike", r.Data["user_bike_id"]) },
@@ -899,10 +899,20 @@ static class Program
 		return Copy(row);
 	}
 
-	static JsonObject Update(Req r, string table, JsonNode id, string key)
+	// The weapon's materia slots (equipped_materia_id_1..4, "0" an empty one, as the client reads them) hold the list's materia by slot_number;
+	// each materia row says whether it is equipped (is_equipped).
+	static JsonObject EquipMateria(Req r)
 	{
-		JsonObject row = Find(r, table, id);
-		if (row != null) { row[key] = Copy(r.Data[key]); Touch(r, table, row); }
+		JsonObject weapon = Find(r, "user_weapon", r.Data["weapon_id"]) ?? throw new Fail(Error_Invalid_Params);
+		var list = (r.Data["equip_materia_list"] as JsonArray ?? new JsonArray()).ToDictionary(m => Id(m["slot_number"]), m => m["materia_id"].ToString());
+		for (int slot = 1; slot <= 4; slot++) {
+			foreach (string id in new[] { weapon["equipped_materia_id_" + slot]?.ToString(), list.GetValueOrDefault(slot) }) {
+				JsonObject materia = id == null ? null : Find(r, "user_materia", id);
+				if (materia != null) { materia["is_equipped"] = list.ContainsValue(id) ? 1 : 0; Touch(r, "user_materia", materia); }
+			}
+			weapon["equipped_materia_id_" + slot] = list.GetValueOrDefault(slot, "0");
+		}
+		Touch(r, "user_weapon", weapon);
 		return Result(r);
 	}
 

@@ -203,7 +203,7 @@ public class CustomScreenTests
 	[Fact]
 	public void AMateriaIsPutInAWeaponsFirstSlot()
 	{
-		using (GameServer server = SeededWithRows(out string data, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"relesable_materia_num\":4,"), materia: Materia(801, 2))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"relesable_materia_num\":4,"), materia: Materia(801, 2))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
@@ -216,6 +216,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_Back");
 			Assert.True(Sent(server, "change_equip_materia"));
 			Assert.Equal("Menu_Custom_Weapon_Selected", MenuController.Instance.CurrentMenuName);
+			Assert.Equal("801", Seeded.Record(state)["tables"]["user_weapon"][0]["equipped_materia_id_1"].ToString());
 		}
 	}
 
