@@ -28,7 +28,7 @@ public static class Program
 			"UI Root/UIRoot", "UI Root/NGUIUtilScalableUIRoot", "UI Root/Rebirth1.Duel.mbNguiObjects: m_Objects=[\"Menu_Shop_Jem\",\"UI_RaidRankingWindow\"]", "UI Root/Menu_Shop_Jem/UI_ShopJem", "UI Root/UI_RaidRankingWindow/UI_RaidRankingWindow" } }, // the NGUI root with the lose view's gem shop and the raid result's ranking window in its registry; + the objects the scene held, by name ("object/class"); the result view finds the reward window by name
 		{ "Roulette", new[] { "RouletteAudio/Rebirth1.mbAudioStore", "Rebirth1.Duel.mbRouletteManager: prefab=Prefabs/Scene/Roulette" } }, // the manager's object holds the wheel's stage and the NGUI root; its sounds sit on their own object
 		{ "ChargeRoulette", new[] { "RouletteAudio/Rebirth1.mbAudioStore: m_Clips=[\"se_sys_roulette_roll_loop\"]", "Rebirth1.Duel.mbRouletteManager: prefab=Prefabs/Scene/ChargeRoulette" } }, // the scene's copy had m_ChargeMode set (its prefab holds it); the Roulette scene's objects with the charge stage; the spin's loop sound (blank)
-		{ "SimpleChat", new[] { "mbGameManager", "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\"}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite) and sounds under its object; + the resident manager, as MissionSelect
+		{ "SimpleChat", new[] { "mbGameManager", "SimpleChat/Rebirth1.Skit.mbSkit", "SimpleChat/SkitAtlas/mbAtlas: m_info=[{\"name\":\"ic_skip\",\"width\":32,\"height\":32,\"texWid\":32,\"texHei\":32}]", "SimpleChat/SkitAudio/Rebirth1.mbAudioStore" } }, // the skit driver finds its atlas (the skip button's sprite, sized as the other atlases' blank sprites: a tap finds the button by its size) and sounds under its object; + the resident manager, as MissionSelect
 		{ "MissionSelect", new[] { "mbGameManager", "cMissionSelect" } }, // + the resident manager (from the boot, or the scene's own copy when started here)
 		{ "DebugSetting", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "Rebirth1.Network.RegularHttpRequest: IgnoreScenes=[\"00Entry\",\"CCS_Title\",\"DebugSetting\"]", "mbGameManager", "UI_Common", "NowLoading", "MessageBox", "SocialPlatforms", "mbDebugSettingMain" } }, // the scene held the resident manager (a second copy destroys itself; its CCS_Title button calls mbGameManager.Startup); + the residents of 00Entry, whose menu led here (the title it goes on to uses them; no keep-alive before the login)
 		{ "Startup", new[] { "gv", "DatabaseConnection", "Database", "UnityLibs.QueryStack", "PushNotification", "GameManager/mbGameManager: m_cameraObj=\"CameraGUI3D\"", "mbStartupMain", "mbStartupMain/UnityEngine.GUIText" } }, // the older boot scene: it logs in and makes the character itself (its progress in its own GUIText), with the residents of 00Entry that a login needs; the older scenes hold the resident manager on the object "GameManager", its GUI3D camera found by name (GameManager/CameraGUI3D: the scroll lists' cameras copy it)
@@ -95,8 +95,8 @@ public static class Program
 			if (input.IsCompleted && maxFrames == int.MaxValue) break;
 			if (!input.TryTake(out string cmd)) continue;
 			string[] w = cmd.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
-			// an object name with spaces goes in double quotes: send "EventBannerItem - 1" onClick_EventBannerItem
-			if (cmd.StartsWith("send \"") && cmd.IndexOf('"', 6) > 0) w = new[] { "send", cmd.Substring(6, cmd.IndexOf('"', 6) - 6) }.Concat(cmd.Substring(cmd.IndexOf('"', 6) + 1).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+			// an object name with spaces goes in double quotes: send "EventBannerItem - 1" onClick_EventBannerItem, dump "BossGaugePanel(Clone)"
+			if ((cmd.StartsWith("send \"") || cmd.StartsWith("dump \"")) && cmd.IndexOf('"', 6) > 0) w = new[] { cmd.Substring(0, 4), cmd.Substring(6, cmd.IndexOf('"', 6) - 6) }.Concat(cmd.Substring(cmd.IndexOf('"', 6) + 1).Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
 			if (w.Length == 0) continue;
 			switch (w[0]) {
 			case "quit": return 0;
@@ -112,10 +112,11 @@ public static class Program
 			case "tap": if (w.Length > 2) EngineHost.Tap(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); else EngineHost.Tap(); break; // a tap on the screen, where no button takes it; tap X Y: at that screen point (the chase's buttons are found by position)
 			case "click": EngineHost.Click(cmd.Trim().Substring(5).Trim()); break; // a click on the OnGUI button, toggle or grid cell showing this text
 			case "key": if (w.Length > 1) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break; // a key pressed for a frame
-			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label)
-				var field = w.Length > 3 ? GameObject.Find(w[1])?.transform.Find(w[2]) : null;
+			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label), the rest of the line as typed
+				var typed = System.Text.RegularExpressions.Regex.Match(cmd, @"^\s*type +(\S+) +(\S+) (.*)$");
+				var field = typed.Success ? GameObject.Find(typed.Groups[1].Value)?.transform.Find(typed.Groups[2].Value) : null;
 				if (field == null) { Console.WriteLine("[player] no field " + (w.Length > 2 ? w[1] + "/" + w[2] : "")); break; }
-				if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = w[3]; else field.GetComponent<UILabel>().text = w[3];
+				if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = typed.Groups[3].Value; else field.GetComponent<UILabel>().text = typed.Groups[3].Value;
 				break;
 			case "dump":
 				var root = w.Length > 1 ? EngineHost.Roots().FirstOrDefault(r => r.name == w[1]) ?? GameObject.Find(w[1]) : null;
@@ -165,7 +166,22 @@ public static class Program
 			var mesh = c is MeshFilter f && f.sharedMesh != null ? f.sharedMesh.name : null; // a 3D text's mesh is named after the characters it shows
 			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : mesh != null ? c.GetType().Name + " \"" + mesh + "\"" : c.GetType().Name);
 		}
-		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + ": " + string.Join(", ", parts));
+		string at = Seen(t.gameObject);
+		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + (at != null ? " @ " + at : "") + (t.GetComponent<UIButton>() is UIButton b && !b.isEnabled ? " (disabled)" : "") + ": " + string.Join(", ", parts));
 		foreach (Transform child in t) Dump(child, indent + "  ");
+	}
+
+	// Where the topmost camera that sees the active object shows it (its collider's, else its renderer's centre): the point `tap X Y` takes.
+	static string Seen(GameObject g)
+	{
+		Collider c = g.GetComponent<Collider>();
+		Renderer r = g.GetComponent<Renderer>();
+		if (c == null && r == null || !g.activeInHierarchy) return null;
+		Vector3 p = c != null ? c.bounds.center : r.bounds.center;
+		foreach (Camera cam in Camera.allCameras.Where(x => (x.cullingMask & 1 << g.layer) != 0).OrderByDescending(x => x.depth)) {
+			Vector3 v = cam.WorldToViewportPoint(p);
+			if (v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f && v.z >= cam.nearClipPlane && v.z <= cam.farClipPlane) { Vector3 s = cam.WorldToScreenPoint(p); return Mathf.RoundToInt(s.x) + " " + Mathf.RoundToInt(s.y); }
+		}
+		return null;
 	}
 }

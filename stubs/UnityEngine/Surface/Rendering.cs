@@ -13,7 +13,19 @@ namespace UnityEngine
         public bool useLightProbes { get; set; }
         public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
-        public Bounds bounds { get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); } }
+        // the box of its mesh (the MeshFilter's vertices) in world space; without one, its position
+        public Bounds bounds
+        {
+            get
+            {
+                MeshFilter f = GetComponent<MeshFilter>();
+                Vector3[] vs = f != null && f.sharedMesh != null ? f.sharedMesh.vertices : new Vector3[0];
+                if (vs.Length == 0) return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
+                Bounds b = new Bounds(transform.TransformPoint(vs[0]), Vector3.zero);
+                foreach (Vector3 v in vs) b.Encapsulate(transform.TransformPoint(v));
+                return b;
+            }
+        }
         public Material material { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
         public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return m_materials; } set { m_materials = value ?? new Material[0]; } }
