@@ -253,8 +253,8 @@ static class Program
 		bool skip = Bool(r.Data["tutorial_skip"]);
 		User(r)["user_state"] = skip ? 4 : 2;
 		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
-		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100 }))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack the client gives a weapon of its own (cWeapon())
-		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000, ["speed_limit_rate_1"] = 1, ["speed_limit_rate_2"] = 1, ["speed_limit_rate_3"] = 1, ["speed_limit_rate_4"] = 1 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose, a kill's energy at every speed as it is
+		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100, ["limit_point"] = 1 }))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack and the limit point (a hit's energy) the client gives a weapon of its own (cWeapon())
+		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000, ["speed_limit_rate_1"] = 1, ["speed_limit_rate_2"] = 1, ["speed_limit_rate_3"] = 1, ["speed_limit_rate_4"] = 1, ["limit_point"] = 1 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose, a kill's energy at every speed as it is, the client's own limit point (cBike())
 		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
 		User(r)["set_preset_num"] = 0;
@@ -264,7 +264,9 @@ static class Program
 			// it opens the first normal chapter (mission_category 0) for every new character, the one skipping the tutorial too (UI_Mission lists the chapters it has)
 			var mission = new JsonObject { ["id"] = PrologueMissionId, ["chapter_id"] = 1, ["description"] = "", ["event_mission_id"] = 0,
 				["reward_items"] = new JsonObject { ["first_rank_reward"] = new JsonArray(), ["item_bonus"] = new JsonArray(), ["clear_reward"] = new JsonArray() }, // no rewards (no master data), in the form UI_MissionStatus reads
-				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = PrologueMissionId.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }) };
+				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = PrologueMissionId.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }),
+				// the limit points and rates the client gives a mission of its own (cMissionData): a hit's energy as the weapon's limit point
+				["gimmick_nice_limit_point"] = 1, ["gimmick_cool_limit_point"] = 3, ["boss_attack_nice_limit_point"] = 1, ["boss_attack_cool_limit_point"] = 3, ["mission_limit_rate"] = 1, ["strong_element_limit_rate"] = 3, ["weak_element_limit_rate"] = 0.5 };
 			foreach (string tier in new[] { "first_rank_reward_creatable", "clear_reward_creatable", "item_bonus_creatable", "first_rank_reward_recommend", "item_bonus_recommend" }) {
 				mission[tier + "_name"] = 0;
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;

@@ -32,11 +32,11 @@ public class DuelTests : IClassFixture<GameServer>
 	{
 		Chase();
 		cBattlePlayerParam player = cBattleParam.instance.player;
-		for (int i = 0; i < 300 && player.energy == 0; i++) {
+		for (int i = 0; i < 300 && player.energy < 2; i++) {
 			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
 			Game.StepUntil(() => false, 10);
 		}
-		Assert.Equal(1, player.energy);	// a saucer's energy (an enemy the mission doesn't list gives 1)
+		Assert.Equal(2, player.energy);	// a saucer the sword kills: its hit's limit point (the weapon's, 1) and its kill's energy (an enemy the mission doesn't list gives 1)
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000), cBattleParam.instance.enemy.limitBreak.ToString());
 		long hp = player.hp;
 		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<mbQteGuard>() != null, 300));
@@ -50,7 +50,9 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.Equal((long)(damage * 0.85f), hp - player.hp);
 	}
 
-	// A won prologue by the player's input alone: the sword takes the boss's hit points, the result panels go on at a tap, the reward
+	// A won prologue by the player's input alone: the sword's hits and kills fill the player's limit gauge to its first level (10), and a
+	// tap on the boss's gauge where the GUI camera shows it starts the player's limit break, whose tap mark takes a tap (a good one adds
+	// to its damage) and which finishes the boss; the result panels go on at a tap, the reward
 	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
 	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides (its tutorial decides only once all nine
 	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu.
@@ -63,10 +65,17 @@ public class DuelTests : IClassFixture<GameServer>
 		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
 		using var server = new GameServer(state);
 		Chase(server);
-		for (int i = 0; i < 400 && cBattleParam.instance.enemy.hp > 0; i++) {
+		for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
 			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
 			Game.StepUntil(() => false, 10);
 		}
+		Renderer gauge = GameObject.Find("BossGaugePanel(Clone)").transform.Find("m_touch").GetComponent<Renderer>();
+		Vector3 on = Camera.allCameras.Where(c => (c.cullingMask & 1 << gauge.gameObject.layer) != 0).OrderByDescending(c => c.depth).First().WorldToScreenPoint(gauge.bounds.center);
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(on.x, on.y); return Application.loadedLevelName == "Duel"; }, 600)); // again while the bike can't be steered (a crash, a slide)
+		Assert.Equal(eDuelScene.PlayerAttack, mbDuelMode.SceneReservation);
+		Assert.True(Game.StepUntil(() => GameObject.Find("qte2dTap.prefab(Clone)") != null, 300));
+		EngineHost.Tap();
+		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.QuickTimeEvent.getDamageRatio() > 1f, 5));
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
 		Game.StepUntil(() => false, 30);
