@@ -62,8 +62,8 @@ static class Program
 		{ "change_favorite_friend", r => { JsonObject row = Find(r, "user_friend", r.Data["user_friend_id"]); if (row != null) { row["protected"] = Id(row["protected"]) == 1 ? 0 : 1; Touch(r, "user_friend", row); } return Result(r); } }, // Friend reads the favourite from "protected" (0/1)
 		{ "change_protected_materia", r => Toggle(r, "user_materia", "user_materia_id") },
 		{ "change_equip_materia", EquipMateria },
-		{ "create_bike", r => { Pay(r, Id(Find(r, "unlock_bike", r.Data["unlock_bike_id"])?["create_cost"])); var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
-		{ "create_weapon", r => { Pay(r, Id(Find(r, "unlock_weapon", r.Data["unlock_weapon_id"])?["create_cost"])); var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
+		{ "create_bike", r => { Pay(r, "gil", Id(Find(r, "unlock_bike", r.Data["unlock_bike_id"])?["create_cost"]), Error_Gil_Not_Enough); var row = Add(r, "user_bike", Created(r, "user_bike", "unlock_bike", r.Data["unlock_bike_id"])); return With(Result(r), "create_bike", new JsonArray(Copy(row))); } },
+		{ "create_weapon", r => { Pay(r, "gil", Id(Find(r, "unlock_weapon", r.Data["unlock_weapon_id"])?["create_cost"]), Error_Gil_Not_Enough); var row = Add(r, "user_weapon", Created(r, "user_weapon", "unlock_weapon", r.Data["unlock_weapon_id"])); return With(Result(r), "create_weapon", new JsonArray(Copy(row))); } },
 		{ "decompose_bike", r => Decompose(r, "user_bike", r.Data["user_bike_id"]) },
 		{ "decompose_weapon", r => Decompose(r, "user_weapon", r.Data["user_weapon_id"]) },
 		{ "sell_materia", r => { foreach (JsonNode id in r.Data["user_materia_ids"] as JsonArray ?? new JsonArray()) Give(r, 1, null, Id(Find(r, "user_materia", id)?["sell_price"])); return Delete(r, "user_materia", r.Data["user_materia_ids"]); } }, // each sold row's sell_price in gil
@@ -88,8 +88,8 @@ static class Program
 		{ "recovery_supporter", RecoverySupporter },
 		{ "over_limit_weapon", r => { Spend(r, Error_OverLimitTicket_Not_Exists, "user_weapon", r.Data["material_weapon_id"]); JsonNode w = Named(r, "user_weapon", r.Data["over_limit_weapon_id"]); return With(Touched(r), "over_limit_weapon", new JsonArray(w)); } },
 		{ "over_limit_bike", r => { Spend(r, Error_OverLimitTicket_Not_Exists, "user_bike", r.Data["material_bike_id"]); JsonNode b = Named(r, "user_bike", r.Data["over_limit_bike_id"]); return With(Touched(r), "over_limit_bike", new JsonArray(b)); } },
-		{ "strengthen_weapon", r => { Spend(r, Id(r.Data["ticket_type"]) == 4 ? Error_StrengthenMaterialTicket_Not_Enough : Error_StrengthenTicket_Not_Enough, null, null); return Touched(r); } }, // GameEnum.MaterialType 4: StrengthenMaterialTicket
-		{ "strengthen_bike", r => { Spend(r, Id(r.Data["ticket_type"]) == 4 ? Error_StrengthenMaterialTicket_Not_Enough : Error_StrengthenTicket_Not_Enough, null, null); return Touched(r); } },
+		{ "strengthen_weapon", Strengthen },
+		{ "strengthen_bike", Strengthen },
 		{ "start_mission", StartMission },
 		{ "end_mission", EndMission },
 		{ "add_reward", AddReward },
@@ -324,10 +324,7 @@ static class Program
 		DateTime full = DateTime.TryParse(User(r)["recovery_gasoline_time"]?.ToString(), out DateTime at) && at > DateTime.Now ? at : DateTime.Now;
 		long gasoline = Id(User(r)["gasoline"]) > max ? Id(User(r)["gasoline"]) : Math.Max(0, max - (long)Math.Ceiling((full - DateTime.Now).TotalSeconds / unit));
 		if (purpose == 2 && Bool(r.Data["is_use_ticket"])) {
-			JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == r.Data["item_id"]?.ToString());
-			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Item_Not_Exists);
-			ticket["count"] = Id(ticket["count"]) - 1;
-			Touch(r, "user_item", ticket);
+			JsonObject ticket = UseTicket(r, r.Data["item_id"], Error_Item_Not_Exists);
 			gasoline += max * Id(ticket["effect_value"]) / 100;
 		} else {
 			if (purpose == 2 && gasoline >= max) throw new Fail(Error_Gasoline_Already_Full);
@@ -335,8 +332,7 @@ static class Program
 			long gems = purpose == 1 ? Id(Setting("continue_mission_gem")) : purpose == 2 ? Id(Setting("recover_gasoline_gem")) : box != null ? Id(Setting("extend_" + box + "_gem")) : 0;
 			if (box != null && Setting("extend_" + box + "_limit") != null && Id(User(r)["limited_" + box + "_count"]) >= Id(Setting("extend_" + box + "_limit")))
 				throw new Fail(box == "weapon" ? Error_Limit_Extend_Weapon_Count : box == "bike" ? Error_Limit_Extend_Bike_Count : Error_Limit_Extend_Materia_Count);
-			if (Id(User(r)["crystal"]) < gems) throw new Fail(Error_Crystal_Not_Enough);
-			User(r)["crystal"] = Id(User(r)["crystal"]) - gems;
+			Pay(r, "crystal", gems, Error_Crystal_Not_Enough);
 			if (purpose == 2) gasoline = max;
 			if (box != null) User(r)["limited_" + box + "_count"] = Id(User(r)["limited_" + box + "_count"]) + Id(Setting("extend_" + box + "_count"));
 		}
@@ -354,14 +350,10 @@ static class Program
 	{
 		JsonObject supporter = Find(r, "user_supporter", r.Data["user_supporter_id"]) ?? throw new Fail(Error_Invalid_Params);
 		if (r.Data["item_id"] != null) {
-			JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == r.Data["item_id"].ToString());
-			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Item_Not_Exists);
-			ticket["count"] = Id(ticket["count"]) - 1;
-			Touch(r, "user_item", ticket);
+			JsonObject ticket = UseTicket(r, r.Data["item_id"], Error_Item_Not_Exists);
 			supporter["sortie_time"] = DateTime.Parse(supporter["sortie_time"].ToString()).AddSeconds(-Id(ticket["effect_value"])).ToString("yyyy-MM-dd HH:mm:ss");
 		} else {
-			if (Id(User(r)["crystal"]) < Id(Setting("recover_supporter_gem"))) throw new Fail(Error_Crystal_Not_Enough);
-			User(r)["crystal"] = Id(User(r)["crystal"]) - Id(Setting("recover_supporter_gem"));
+			Pay(r, "crystal", Id(Setting("recover_supporter_gem")), Error_Crystal_Not_Enough);
 			supporter["sortie_time"] = Now();
 		}
 		Touch(r, "user_supporter", supporter);
@@ -390,11 +382,18 @@ static class Program
 	static void Spend(Req r, int noTicket, string spareTable, JsonNode spareIds)
 	{
 		JsonObject ticket = Bool(r.Data["is_use_ticket"]) ? Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => Id(x["material_type"]) == Id(r.Data["ticket_type"]) && Id(x["count"]) > 0) ?? throw new Fail(noTicket) : null;
-		var used = (r.Data["material"] as JsonArray ?? new JsonArray()).Select(m => (row: Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == m["item_id"]?.ToString()), count: Id(m["item_count"]))).ToList();
+		var used = (r.Data["material"] as JsonArray ?? new JsonArray()).Select(m => (row: Item(r, m["item_id"]), count: Id(m["item_count"]))).ToList();
 		if (used.Any(u => u.row == null || Id(u.row["count"]) < u.count)) throw new Fail(Error_Material_Not_Enough);
 		if (ticket != null) used.Add((ticket, 1));
 		foreach (var u in used) { u.row["count"] = Id(u.row["count"]) - u.count; Touch(r, "user_item", u.row); }
 		if (spareTable != null) Delete(r, spareTable, new JsonArray((spareIds as JsonArray ?? new JsonArray(Copy(spareIds))).Where(id => Id(id) != 0).Select(Copy).ToArray()));
+	}
+
+	// A weapon or bike strengthened spends its ticket (GameEnum.MaterialType 4: StrengthenMaterialTicket, else a strengthen ticket) and materials.
+	static JsonObject Strengthen(Req r)
+	{
+		Spend(r, Id(r.Data["ticket_type"]) == 4 ? Error_StrengthenMaterialTicket_Not_Enough : Error_StrengthenTicket_Not_Enough, null, null);
+		return Touched(r);
 	}
 
 	// A fresh id for handing the account on; the user keeps the last one given.
@@ -454,10 +453,8 @@ static class Program
 		foreach (JsonNode reward in state["input_invite_code_reward"] as JsonArray ?? new JsonArray()) Add(r, "user_gift", GiftRow(reward));
 		var inviter = (JsonObject)Users.Select(p => p.Value).First(u => u != r.Rec && u["user"]["invite_code"]?.ToString() == code);
 		long count = OtherUsers().Count(u => u["input_invite_code"]?.ToString() == code);
-		var tables = (JsonObject)inviter["tables"];
-		if (!(tables["user_gift"] is JsonArray)) tables["user_gift"] = new JsonArray();
 		foreach (JsonNode group in (inviter["user"]["invite_reward"] as JsonArray ?? new JsonArray()).Where(g => Id(g["invite_count"]) == count))
-			foreach (JsonNode reward in group["rewards"] as JsonArray ?? new JsonArray()) { JsonObject gift = GiftRow(reward); gift["id"] = NextId(); ((JsonArray)tables["user_gift"]).Add(gift); }
+			foreach (JsonNode reward in group["rewards"] as JsonArray ?? new JsonArray()) { JsonObject gift = GiftRow(reward); gift["id"] = NextId(); Rows(inviter, "user_gift").Add(gift); }
 		return With(Result(r), "invite_info", InviteInfo(r));
 	}
 
@@ -499,14 +496,12 @@ static class Program
 	static void Befriended(JsonObject sender, JsonNode requestId, JsonNode userId)
 	{
 		if (sender == null) return;
-		var tables = (JsonObject)sender["tables"];
-		foreach (string table in new[] { "user_friend_request", "user_friend" }) if (!(tables[table] is JsonArray)) tables[table] = new JsonArray();
-		var requests = (JsonArray)tables["user_friend_request"];
+		JsonArray requests = Rows(sender, "user_friend_request");
 		JsonObject sent = requests.OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(requestId));
 		if (sent != null) requests[requests.IndexOf(sent)] = new JsonObject { ["id"] = Id(requestId), ["deleted"] = true }; // a closed row, sent once (All)
 		JsonObject friend = Other(userId, "user_friend");
 		friend["id"] = NextId();
-		((JsonArray)tables["user_friend"]).Add(friend);
+		Rows(sender, "user_friend").Add(friend);
 	}
 
 	// The other half of a removed friend, seen at its next sync: that user's friend row of this user is closed.
@@ -562,7 +557,7 @@ static class Program
 	{
 		Tutorial(r, MenuMissionChapter11Start, TutorialEnd);
 		long level = Id(User(r)["level"]), exp = Id(User(r)["exp"]), next = Id(User(r)["next_exp"]);
-		JsonObject mission = r.Data["mission_id"] == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"]));
+		JsonObject mission = Mission(r, r.Data["mission_id"]);
 		var rewards = new JsonArray();
 		foreach (JsonNode reward in (mission?["reward_items"]?["clear_reward"] as JsonArray ?? new JsonArray()).SelectMany(p => p as JsonArray ?? new JsonArray()).ToList()) {
 			rewards.Add(new JsonObject { ["item_id"] = reward["item_id"]?.ToString(), ["item_type"] = Id(reward["type"]), ["count"] = Id(reward["count"]), ["rarity"] = Id(reward["rarity"]), ["icon_background"] = Id(reward["icon_background"]),
@@ -638,9 +633,8 @@ static class Program
 		JsonObject raid = Rows(r, "running_user_raid").OfType<JsonObject>().FirstOrDefault(x => Id(x["user_raid_id"]) == Id(r.Data["user_raid_id"])) ?? throw new Fail(Error_Raid_Not_Exist);
 		raid["is_rescue_request"] = 1;
 		Touch(r, "running_user_raid", raid);
-		foreach (JsonObject tables in Users.Where(p => p.Value != r.Rec).Select(p => (JsonObject)p.Value["tables"])) {
-			if (!(tables["rescue_user_raid"] is JsonArray)) tables["rescue_user_raid"] = new JsonArray();
-			var list = (JsonArray)tables["rescue_user_raid"];
+		foreach (JsonObject other in Users.Where(p => p.Value != r.Rec).Select(p => (JsonObject)p.Value)) {
+			JsonArray list = Rows(other, "rescue_user_raid");
 			if (list.OfType<JsonObject>().Any(x => Id(x["user_raid_id"]) == Id(raid["user_raid_id"]))) continue;
 			var shared = (JsonObject)Copy(raid);
 			shared.Remove("is_rescue_request");
@@ -670,8 +664,7 @@ static class Program
 		DateTime at = DateTime.ParseExact(r.Data["shop_entry_time"]?.ToString() ?? "", "yyyy/MM/dd HH-mm-ss", null);
 		bool sale = (row["sale_date"] as JsonArray ?? new JsonArray()).Any(w => DateTime.Parse(w["sale_start_date"].ToString()) <= at && at <= DateTime.Parse(w["sale_end_date"].ToString()));
 		long price = Id(row[sale ? "sale_price" : "price"]);
-		if (Id(User(r)["crystal"]) < price) throw new Fail(Error_Crystal_Not_Enough);
-		User(r)["crystal"] = Id(User(r)["crystal"]) - price;
+		Pay(r, "crystal", price, Error_Crystal_Not_Enough);
 		Give(r, Id(row["item_type"]), row["master_id"], Id(row["count"]));
 		return Result(r);
 	}
@@ -681,15 +674,8 @@ static class Program
 	static JsonObject DrawRoulette(Req r)
 	{
 		JsonObject row = Find(r, "roulette", r.Data["roulette_id"]) ?? throw new Fail(Error_Invalid_Params);
-		JsonObject ticket = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == row["ticket_id"]?.ToString());
-		if (Bool(r.Data["is_use_ticket"])) {
-			if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(Error_Invalid_Params);
-			ticket["count"] = Id(ticket["count"]) - 1;
-			Touch(r, "user_item", ticket);
-		} else {
-			if (Id(User(r)["crystal"]) < Id(row["gem"])) throw new Fail(Error_Crystal_Not_Enough);
-			User(r)["crystal"] = Id(User(r)["crystal"]) - Id(row["gem"]);
-		}
+		if (Bool(r.Data["is_use_ticket"])) UseTicket(r, row["ticket_id"], Error_Invalid_Params);
+		else Pay(r, "crystal", Id(row["gem"]), Error_Crystal_Not_Enough);
 		JsonArray pockets = row["roulette_pocket"] as JsonArray ?? new JsonArray();
 		long[] numbers = pockets.Select(p => Id(p["pocket"])).Distinct().ToArray();
 		long hit = numbers.Length == 0 ? 0 : numbers[new Random().Next(numbers.Length)];
@@ -721,18 +707,31 @@ static class Program
 		if (field != null) User(r)[field] = Id(User(r)[field]) + count;
 		for (int i = 0; kind != null && i < count; i++) Add(r, "user_" + kind, Blank("user_" + kind, new JsonObject { [kind + "_id"] = Copy(masterId) }));
 		if (type == 7 || type == 9) {
-			JsonObject item = Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == masterId?.ToString());
+			JsonObject item = Item(r, masterId);
 			if (item == null) Add(r, "user_item", Blank("user_item", new JsonObject { ["item_id"] = masterId?.ToString(), ["count"] = count, ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 }));
 			else { item["count"] = Id(item["count"]) + count; Touch(r, "user_item", item); }
 		}
 		Achieve(r);
 	}
 
-	// Gil the user pays; too little: Error_Gil_Not_Enough.
-	static void Pay(Req r, long gil)
+	// What the user pays from its row's field (gil, crystal); too little: the refusal the client checks.
+	static void Pay(Req r, string field, long amount, int refusal)
 	{
-		if (Id(User(r)["gil"]) < gil) throw new Fail(Error_Gil_Not_Enough);
-		User(r)["gil"] = Id(User(r)["gil"]) - gil;
+		if (Id(User(r)[field]) < amount) throw new Fail(refusal);
+		User(r)[field] = Id(User(r)[field]) - amount;
+	}
+
+	// The user's user_item row of that item.
+	static JsonObject Item(Req r, JsonNode itemId) { return Rows(r, "user_item").OfType<JsonObject>().FirstOrDefault(x => x["item_id"]?.ToString() == itemId?.ToString()); }
+
+	// One of the user's tickets of that item used; none: the refusal the client checks.
+	static JsonObject UseTicket(Req r, JsonNode itemId, int refusal)
+	{
+		JsonObject ticket = Item(r, itemId);
+		if (ticket == null || Id(ticket["count"]) < 1) throw new Fail(refusal);
+		ticket["count"] = Id(ticket["count"]) - 1;
+		Touch(r, "user_item", ticket);
+		return ticket;
 	}
 
 	// The user's achievements (rows of user_achievement) measured from the user's state where it holds the count (GameEnum.AchievementType GetGil: the user's gil);
@@ -840,7 +839,7 @@ static class Program
 	{
 		JsonObject raid = r.Data["user_raid_id"] == null ? null : Raid(r); // a raid battle names the raid, whose mission it is
 		JsonNode missionId = raid?["mission_id"] ?? r.Data["mission_id"];
-		JsonObject mission = missionId == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(missionId)); // the user's missions are kept by chapter (mission_progress)
+		JsonObject mission = Mission(r, missionId);
 		JsonObject weapon = Rows(r, "user_weapon").OfType<JsonObject>().FirstOrDefault();
 		JsonObject limitBreak = new JsonObject {
 			["limit_break_normal"] = new JsonObject { ["name"] = Id("1" + (weapon?["limit_break_name"]?.ToString() ?? "0101")), ["limit_break_level_1"] = Id(weapon?["limit_break_level_1"]) },
@@ -853,6 +852,9 @@ static class Program
 		if (raid != null) result["raid_boss_now_hp"] = Id(raid["now_hp"]); // the raid boss as the raid's row leaves it
 		return result;
 	}
+
+	// The user's mission row of that id (the user's missions are kept by chapter, mission_progress); none named: null.
+	static JsonObject Mission(Req r, JsonNode id) { return id == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(id)); }
 
 	static JsonObject Set(Req r, params string[] keys)
 	{
@@ -867,9 +869,12 @@ static class Program
 		return Result(r);
 	}
 
-	static JsonArray Rows(Req r, string table)
+	static JsonArray Rows(Req r, string table) { return Rows(r.Rec, table); }
+
+	// A user's rows of the table (its record's, this user's or another's), an empty table made where the record has none.
+	static JsonArray Rows(JsonObject rec, string table)
 	{
-		var tables = (JsonObject)r.Rec["tables"];
+		var tables = (JsonObject)rec["tables"];
 		if (!(tables[table] is JsonArray)) tables[table] = new JsonArray();
 		return (JsonArray)tables[table];
 	}
@@ -977,7 +982,7 @@ static class Program
 		var given = new JsonArray();
 		foreach (JsonNode m in Find(r, table, id)?["decompose_material"] as JsonArray ?? new JsonArray()) {
 			Give(r, 9, m["item_id"], Id(m["count"])); // GameEnum.Item 9: Material
-			var row = (JsonObject)Copy(Rows(r, "user_item").OfType<JsonObject>().First(x => x["item_id"]?.ToString() == m["item_id"]?.ToString()));
+			var row = (JsonObject)Copy(Item(r, m["item_id"]));
 			foreach (var f in (JsonObject)m) row[f.Key] = Copy(f.Value);
 			given.Add(row);
 		}
@@ -1006,13 +1011,11 @@ static class Program
 	// The request's other half: the requested user's row (same id, received), seen at its next sync.
 	static void Received(JsonObject sent, JsonNode userId, JsonObject row)
 	{
-		var target = (JsonObject)Users.Select(p => p.Value).FirstOrDefault(u => u["user"]["user_id"]?.ToString() == userId?.ToString());
+		JsonObject target = Record(userId);
 		if (target == null) return;
-		var tables = (JsonObject)target["tables"];
-		if (!(tables["user_friend_request"] is JsonArray)) tables["user_friend_request"] = new JsonArray();
 		row["id"] = Id(sent["id"]);
 		row["is_receive"] = true;
-		((JsonArray)tables["user_friend_request"]).Add(row);
+		Rows(target, "user_friend_request").Add(row);
 	}
 
 	static long NextId() { long id = Id(state["next_id"]) + 1; state["next_id"] = id; return id; }
