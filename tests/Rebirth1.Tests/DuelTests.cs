@@ -92,10 +92,10 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
 		Game.StepUntil(() => false, 10);
 		// the detail button opens the rewards' detail, its back button returns to the wheel
-		TapBar(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).Last().gameObject);
+		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).Last().gameObject);
 		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
 		Assert.True(detail != null && detail.GetComponentsInChildren<UI_MissionClearRewardSaucerName>().Length == 20);
-		TapBar(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
+		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
 		Assert.True(Game.StepUntil(() => !detail.activeSelf && Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 300));
 		Camera camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
 		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1)) {
@@ -123,14 +123,6 @@ public class DuelTests : IClassFixture<GameServer>
 		Follow("Ready", () => MenuController.Instance.transform.Find("Menu_MissionSelect").gameObject, "onClick_Ready");	// the tutorial's cover of a menu bears its name too
 		Follow("MissionStart", () => MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").gameObject, "onClick_MissionStart");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
-	}
-
-	// a tap on a bar button (its parts' meshes)
-	static void TapBar(GameObject button)
-	{
-		Vector3 at = button.transform.TransformPoint(cButtonReceiver.GetBounds(button).center);
-		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
-		Game.StepUntil(() => false, 30);
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)

@@ -20,12 +20,10 @@ public class MissionTests : IClassFixture<GameServer>
 		Game.StepUntil(() => false, frames);
 	}
 
-	// A tap on a chase button at the middle of its tap area (the chase hit-tests its buttons by screen position).
+	// A tap on a chase or duel button at the middle of its tap area, its parts' meshes (the game hit-tests its buttons by screen position).
 	internal static void TapOn(GameObject button)
 	{
-		Mesh mesh = button.GetComponent<MeshFilter>().mesh;
-		mesh.RecalculateBounds();
-		Vector3 p = button.transform.TransformPoint(mesh.bounds.center);
+		Vector3 p = button.transform.TransformPoint(Rebirth1.Sys.cButtonReceiver.GetBounds(button).center);
 		EngineHost.Tap(p.x + Screen.width / 2f, p.y + Screen.height / 2f);
 		Game.StepUntil(() => false, 30);
 	}
