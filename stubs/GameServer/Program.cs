@@ -258,9 +258,9 @@ static class Program
 	{
 		bool skip = Bool(r.Data["tutorial_skip"]);
 		User(r)["user_state"] = skip ? 4 : 2;
-		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind).
-		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", new JsonObject { ["attack_power"] = 100, ["limit_point"] = 1 }))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack and the limit point (a hit's energy) the client gives a weapon of its own (cWeapon())
-		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", new JsonObject { ["hit_point"] = 1000, ["speed_limit_rate_1"] = 1, ["speed_limit_rate_2"] = 1, ["speed_limit_rate_3"] = 1, ["speed_limit_rate_4"] = 1, ["limit_point"] = 1 }))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose, a kill's energy at every speed as it is, the client's own limit point (cBike())
+		// A character starts with a weapon and a bike, equipped (blank rows: kind 0, which the client takes as its default kind, but for the state's own kinds).
+		User(r)["equip_weapon_id"] = Add(r, "user_weapon", Blank("user_weapon", Start("weapon", new JsonObject { ["attack_power"] = 100, ["limit_point"] = 1 })))["id"].GetValue<long>(); // the plainest weapon that can cut: the attack and the limit point (a hit's energy) the client gives a weapon of its own (cWeapon())
+		User(r)["equip_bike_id"] = Add(r, "user_bike", Blank("user_bike", Start("bike", new JsonObject { ["hit_point"] = 1000, ["speed_limit_rate_1"] = 1, ["speed_limit_rate_2"] = 1, ["speed_limit_rate_3"] = 1, ["speed_limit_rate_4"] = 1, ["limit_point"] = 1 })))["id"].GetValue<long>(); // the plainest bike that can ride: hit points to lose, a kill's energy at every speed as it is, the client's own limit point (cBike())
 		// The equipment presets (the custom menu's 5 preset buttons), each holding the starting weapon and bike.
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
 		User(r)["set_preset_num"] = 0;
@@ -285,6 +285,9 @@ static class Program
 		if (!skip) result["first_mission_id"] = PrologueMissionId.ToString();
 		return result;
 	}
+
+	// A new character's weapon or bike: its plain fields, then those of the state's own row (state "start_weapon", "start_bike", seeded in FILE: its kind, weapon_id or bike_id).
+	static JsonObject Start(string what, JsonObject fields) { foreach (var f in state["start_" + what] as JsonObject ?? new JsonObject()) fields[f.Key] = Copy(f.Value); return fields; }
 
 	// The equipment a change_equip_* request puts in the preset it names (select_preset; none when the field is left out).
 	static void Preset(Req r, string userKey, string dataKey)

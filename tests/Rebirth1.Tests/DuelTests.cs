@@ -56,13 +56,19 @@ public class DuelTests : IClassFixture<GameServer>
 	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
 	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides (its tutorial decides only once all nine
 	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the first chapter's mission.
-	[Fact]
-	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
+	// The same, with no exception in the game's log, for a new character whose weapon and bike are of other kinds (the server's start_weapon,
+	// start_bike): w001007 on b001003, and on b002005 (a 002 bike).
+	[Theory]
+	[InlineData(0, 0)]
+	[InlineData(7, 3)]
+	[InlineData(7, 9)]
+	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps(int weapon, int bike)
 	{
+		var log = new System.IO.StringWriter(); var console = System.Console.Out; System.Console.SetOut(log); // the game's log
 		// the server's own row of the prologue (its state file) gives its gil, its experience and a clear reward: two of material 3
 		string reward = "{\"item_id\":\"3\",\"type\":9,\"name\":\"3\",\"count\":2,\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
 		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
-		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
+		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
 		using var server = new GameServer(state);
 		Chase(server);
 		for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
@@ -123,6 +129,8 @@ public class DuelTests : IClassFixture<GameServer>
 		Follow("Ready", () => MenuController.Instance.transform.Find("Menu_MissionSelect").gameObject, "onClick_Ready");	// the tutorial's cover of a menu bears its name too
 		Follow("MissionStart", () => MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").gameObject, "onClick_MissionStart");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Exception:", log.ToString());
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)
