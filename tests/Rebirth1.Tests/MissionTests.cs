@@ -95,6 +95,9 @@ public class MissionTests : IClassFixture<GameServer>
 		TapOn(Object.FindObjectOfType<mbPauseRetirePanel>().m_decideButton);
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500));
 		Assert.Contains(server.Log, l => l.Contains("/retire_mission") && l.EndsWith("-> 0"));
+		// the menu's objects of the visit before went with that scene (the title's filter with the title): one of each, the one the game uses
+		Assert.Equal(new[] { UniqueComponent<UI_TopPlayerStatus>.Instance }, Object.FindObjectsOfType<UI_TopPlayerStatus>());
+		Assert.Equal(new[] { UniqueComponent<GlobalFilter>.Instance }, Object.FindObjectsOfType<GlobalFilter>());
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ namespace UnityEngine
             s_objects.Remove(name);
         }
 
-        // values[i]: "field=value" (the prefab format's) that the scene held for start class i, set before it wakes, or {"field":json,..} for several, or "tag=X" for its object, or "prefab=Path": the object (named as the entry names it, else after the class) is that prefab's copy (its root holds the class); or null
+        // values[i]: "field=value" (the prefab format's) that the scene held for start class i, set before it wakes, or {"field":json,..} for several, or "tag=X" for its object, or "prefab=Path": the object (named as the entry names it, else after the class; "Parent/Child": a child of an object listed before) is that prefab's copy (its root holds the class); or null
         public static void RegisterScene(string name, Type[] startClasses, string[] values)
         {
             RegisterScene(name, startClasses);
@@ -57,8 +57,8 @@ namespace UnityEngine
             {
                 Type t = s_scenes[index].Value[i];
                 string v = s_values.TryGetValue(name, out string[] vs) ? vs[i] : null;
-                if (v != null && v.Trim().StartsWith("prefab=")) { Object.Instantiate(Resources.Load(v.Trim().Substring(7))).name = s_objects.TryGetValue(name, out string[] po) && po[i] != null ? po[i] : t.Name; continue; }
                 string on = s_objects.TryGetValue(name, out string[] os) && os[i] != null ? os[i] : null;
+                if (v != null && v.Trim().StartsWith("prefab=")) { Object.Instantiate(Resources.Load(v.Trim().Substring(7)), on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))).transform : null).name = on != null ? on.Substring(on.LastIndexOf('/') + 1) : t.Name; continue; }
                 GameObject parent = on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))) : null; // "Parent/Child": a child of an object listed before
                 if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
                 GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null && !kept.Contains(g)) : null; // this scene's object (one kept from the last scene is another)

@@ -40,7 +40,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
-            if (go) go.transform.root.gameObject.m_keep = true;
+            if (go && go.transform.parent == null) go.m_keep = true; // a root only: a child's call has no effect, it goes with its scene's root
         }
 
         internal virtual void OnDestroyObject() { m_dead = true; }
