@@ -222,7 +222,7 @@ public class RankingTests
 	}
 
 	// A ranking event whose ranking (both halves) ended an hour ago, its event (the result's time) running on, and a user before this one in the state with fewer ranking points:
-	// the result is announced with the keep-alive and shows over home, once; the ranking lists the users by their points.
+	// its detail opens before the first keep-alive; the result is announced with the keep-alive and shows over home, once; the detail then shows the user's rank and points, the ranking lists the users by their points.
 	[Fact]
 	public void AnEndedRankingEventsResultShowsOnceOverHomeAndItsRankingListsTheUsersByPoints()
 	{
@@ -234,6 +234,12 @@ public class RankingTests
 		using (var server = Seeded.Server(new JsonObject { ["ranking_point"] = 100 }, new JsonObject { ["event"] = new JsonArray(ev) }, out string data, out string state, new JsonObject { ["users"] = new JsonObject { ["other"] = other } })) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
+			// its banner tapped before the first keep-alive: the detail opens, the rank and points not yet known
+			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 1") != null, 600));
+			Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
+			Assert.Equal("0", GameObject.Find("Menu_Home_RankingEventDetail").transform.Find("rank").GetComponent<UILabel>().text);
+			Assert.DoesNotContain(server.Log, l => l.Contains("/keep_alive"));
+			Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_Back");
 			Assert.True(Game.StepUntil(() => gv.Instance.IsResultAnnouncement, 2500));
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
 			Transform result = RankingResult.Instance.transform;
@@ -249,8 +255,9 @@ public class RankingTests
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
 			Assert.False(result.gameObject.activeSelf);
 
-			GameObject.Find("Menu_Home").GetComponentInChildren<UI_EventBannerItem>().onClick_EventBannerItem();
-			Game.StepUntil(() => false, 150);
+			Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
+			Transform detail = GameObject.Find("Menu_Home_RankingEventDetail").transform;
+			Assert.Equal("1 100", detail.Find("rank").GetComponent<UILabel>().text + " " + detail.Find("rankingPts").GetComponent<UILabel>().text);
 			Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_Ranking");
 			Assert.Contains(server.Log, l => l.Contains("/get_ranking") && l.EndsWith("-> 0"));
 			Assert.Equal(new[] { "1 " + gv.Instance.My.Name + " 100", "2 Tifa 50" }, GameObject.Find("Menu_Mission_RankingEventRankingList").GetComponentsInChildren<UI_RankingEventRankingItem>()
