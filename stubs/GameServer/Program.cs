@@ -562,7 +562,7 @@ static class Program
 		foreach (JsonNode reward in (mission?["reward_items"]?["clear_reward"] as JsonArray ?? new JsonArray()).SelectMany(p => p as JsonArray ?? new JsonArray()).ToList()) {
 			rewards.Add(new JsonObject { ["item_id"] = reward["item_id"]?.ToString(), ["item_type"] = Id(reward["type"]), ["count"] = Id(reward["count"]), ["rarity"] = Id(reward["rarity"]), ["icon_background"] = Id(reward["icon_background"]),
 				["name"] = reward["name"]?.ToString() ?? "", ["level"] = reward["level"] == null ? 1 : Id(reward["level"]), ["composition_count"] = Id(reward["composition_count"]), ["use_type"] = Id(reward["item_use_type"]), ["reward_type"] = 1 }); // GameEnum.RewardType 1: Normal
-			Give(r, Id(reward["type"]), reward["item_id"], Id(reward["count"]));
+			Give(r, Id(reward["type"]), reward["item_id"], Id(reward["count"]), reward);
 		}
 		if (mission != null) { Give(r, 1, null, Id(mission["gil"])); User(r)["exp"] = exp + Id(mission["experience"]); }
 		JsonObject result = With(Touched(r), "mission_reward", rewards);
@@ -679,7 +679,7 @@ static class Program
 		JsonArray pockets = row["roulette_pocket"] as JsonArray ?? new JsonArray();
 		long[] numbers = pockets.Select(p => Id(p["pocket"])).Distinct().ToArray();
 		long hit = numbers.Length == 0 ? 0 : numbers[new Random().Next(numbers.Length)];
-		foreach (JsonNode p in pockets.Where(p => Id(p["pocket"]) == hit)) Give(r, Id(p["type"]), p["item_id"], Id(p["count"]));
+		foreach (JsonNode p in pockets.Where(p => Id(p["pocket"]) == hit)) Give(r, Id(p["type"]), p["item_id"], Id(p["count"]), p);
 		return With(With(With(With(Result(r), "roulette_pocket", Copy(pockets)), "hit_pocket", hit), "is_rare", 0), "hit_roulette_name", "");
 	}
 
@@ -693,7 +693,7 @@ static class Program
 			if (gift == null || Bool(gift["received"]) || DateTime.Parse(gift["limited_time"].ToString()) < DateTime.Now) continue;
 			gift["received"] = 1;
 			Touch(r, "user_gift", gift);
-			Give(r, Id(gift["item_type"]), gift["item_id"], Id(gift["count"]));
+			Give(r, Id(gift["item_type"]), gift["item_id"], Id(gift["count"]), gift);
 			received++;
 		}
 		return With(Result(r), "received_count", received);
@@ -701,14 +701,17 @@ static class Program
 
 	// An item of a kind as GameEnum.Item numbers them (1 gil, 2 crystal, 4 materia, 5 bike, 6 weapon, 7 consume, 9 material, 11 achievement point) added to the user;
 	// materials and consumables count up in user_item by item_id, equipment comes as new rows of that kind. Other kinds the stand-in doesn't keep.
-	static void Give(Req r, long type, JsonNode masterId, long count)
+	// A new row takes the fields of the entry that gives it (a gift's row, a decompose_material entry, a reward or roulette pocket: its name, rarity, ...).
+	static void Give(Req r, long type, JsonNode masterId, long count, JsonNode entry = null)
 	{
 		string field = type == 1 ? "gil" : type == 2 ? "crystal" : type == 11 ? "ap" : null, kind = type == 4 ? "materia" : type == 5 ? "bike" : type == 6 ? "weapon" : null;
+		var fields = new JsonObject { ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 };
+		foreach (var f in entry as JsonObject ?? new JsonObject()) fields[f.Key] = Copy(f.Value);
 		if (field != null) User(r)[field] = Id(User(r)[field]) + count;
-		for (int i = 0; kind != null && i < count; i++) Add(r, "user_" + kind, Blank("user_" + kind, new JsonObject { [kind + "_id"] = Copy(masterId) }));
+		for (int i = 0; kind != null && i < count; i++) Add(r, "user_" + kind, Blank("user_" + kind, With(fields, kind + "_id", Copy(masterId))));
 		if (type == 7 || type == 9) {
 			JsonObject item = Item(r, masterId);
-			if (item == null) Add(r, "user_item", Blank("user_item", new JsonObject { ["item_id"] = masterId?.ToString(), ["count"] = count, ["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 }));
+			if (item == null) Add(r, "user_item", Blank("user_item", With(With(fields, "item_id", masterId?.ToString()), "count", count)));
 			else { item["count"] = Id(item["count"]) + count; Touch(r, "user_item", item); }
 		}
 		Achieve(r);
@@ -981,7 +984,7 @@ static class Program
 	{
 		var given = new JsonArray();
 		foreach (JsonNode m in Find(r, table, id)?["decompose_material"] as JsonArray ?? new JsonArray()) {
-			Give(r, 9, m["item_id"], Id(m["count"])); // GameEnum.Item 9: Material
+			Give(r, 9, m["item_id"], Id(m["count"]), m); // GameEnum.Item 9: Material
 			var row = (JsonObject)Copy(Item(r, m["item_id"]));
 			foreach (var f in (JsonObject)m) row[f.Key] = Copy(f.Value);
 			given.Add(row);

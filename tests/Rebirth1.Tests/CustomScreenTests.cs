@@ -163,6 +163,11 @@ public class CustomScreenTests
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "decompose_weapon"));
 			Assert.Contains(GameObject.Find("Menu_Custom_Weapon_ResultDecomposition").GetComponentsInChildren<UILabel>(true), l => l.name == "name" && l.text == "44");
+			// the user had none of it: the material box lists the new row by its name
+			Tap("Menu_Custom_Weapon_ResultDecomposition", "onClick_Confirm");
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			Assert.Equal("44", Label("Menu_Custom_TopMaterial", "name"));
 		}
 	}
 
