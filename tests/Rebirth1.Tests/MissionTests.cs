@@ -244,13 +244,17 @@ public class MissionTests : IClassFixture<GameServer>
 		}
 	}
 
-	// Two supporters out for an hour and 15 gems, 10 a recovery (recover_supporter_gem): at the supporter choice the first is recovered by gems and can go at once,
-	// the second is refused for too few gems.
+	// Two supporters out for an hour, 15 gems, 10 a recovery (recover_supporter_gem), and two kinds of recovery ticket (use_type 6, GameEnum.MaterialType 18: SupporterRecoveryItem,
+	// 30 and 120 minutes sooner): at the supporter choice the offer shows each ticket's count and effect; the first supporter is recovered by gems and can go at once,
+	// the second is refused for too few gems, then recovered by the second ticket, which is spent.
 	[Fact]
 	public void ASupporterOutIsRecoveredByGemsAndRefusedWithTooFew()
 	{
 		System.Func<long, JsonObject> supporter = id => new JsonObject { ["id"] = id, ["supporter_id"] = id.ToString(), ["name"] = "s" + id, ["sortie_time"] = System.DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") };
-		using (GameServer seeded = Seeded.Server(new JsonObject { ["crystal"] = 15 }, new JsonObject { ["user_supporter"] = new JsonArray(supporter(5), supporter(6)) }, out string data, out string state)) {
+		System.Func<long, long, long, JsonObject> ticket = (id, count, effect) => new JsonObject { ["id"] = id, ["item_id"] = id.ToString(), ["name"] = "t" + id, ["use_type"] = 6, ["material_type"] = 18, ["count"] = count, ["effect_value"] = effect,
+			["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 };
+		var tables = new JsonObject { ["user_supporter"] = new JsonArray(supporter(5), supporter(6)), ["user_item"] = new JsonArray(ticket(901, 2, 1800), ticket(902, 1, 7200)) };
+		using (GameServer seeded = Seeded.Server(new JsonObject { ["crystal"] = 15 }, tables, out string data, out string state)) {
 			Game.Boot(seeded.Url, data);
 			ToMissionList();
 			Send("UI_MissionItem", "onClick_MissionItem");
@@ -258,6 +262,10 @@ public class MissionTests : IClassFixture<GameServer>
 			UI_SupportSelectItem[] cards = GameObject.Find("Menu_Mission_SupportSelect").GetComponentsInChildren<UI_SupportSelectItem>();
 			cards[0].SendMessage("onClick_Support");
 			Game.StepUntil(() => false, 10);
+			Transform offer = GameObject.Find("selectItemPanel").transform;
+			Assert.Equal(new[] { "Label_Menu_Mission_SupportSelect_SelectItemCount_Value 2 Label_Mneu_Mission_SupportSelect_SelectItemEffect_Value 30", "Label_Menu_Mission_SupportSelect_SelectItemCount_Value 1 Label_Mneu_Mission_SupportSelect_SelectItemEffect_Value 120" },
+				new[] { 1, 2 }.Select(i => offer.Find("selectWindowTickets" + i + "/selectWindowTicketCountValues" + i).GetComponent<UILabel>().text + " " + offer.Find("selectWindowTickets" + i + "/selectWindowTicketEffectValues" + i).GetComponent<UILabel>().text));
+			Send("Menu_Mission_SupportSelect", "onClick_SupporterRecoveryitem3", 10);	// the gems
 			Send("ShopMessageBox", "onClick_Yes");
 			Assert.Equal("Menu_Supportn_Recovery_Supporter", Seeded.Message());
 			JsonObject user = Seeded.Record(state);
@@ -270,9 +278,16 @@ public class MissionTests : IClassFixture<GameServer>
 
 			cards[1].SendMessage("onClick_Support");
 			Game.StepUntil(() => false, 10);
+			Send("Menu_Mission_SupportSelect", "onClick_SupporterRecoveryitem3", 10);
 			Send("ShopMessageBox", "onClick_Yes");
 			Assert.Equal("Error_Gem_Not_Enough", Seeded.Message());
 			Assert.Equal(5, (int)Seeded.Record(state)["user"]["crystal"]);
+			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			Send("Menu_Mission_SupportSelect", "onClick_SupporterRecoveryitem2", 10);
+			Send("IconMessageBox", "onClick_Yes");
+			user = Seeded.Record(state);
+			Assert.Equal(0, (int)user["tables"]["user_item"].AsArray().Single(x => x["item_id"].ToString() == "902")["count"]);
+			Assert.True(System.DateTime.Parse(user["tables"]["user_supporter"].AsArray().Single(x => x["name"].ToString() == cards[1].SupporterData.Name)["sortie_time"].ToString()) <= System.DateTime.Now);
 		}
 	}
 
