@@ -22,7 +22,7 @@ static class Program
 	const int Error_Friend_Request_Already_Received = 18, Error_Friend_Request_Already_Send = 19, Error_Friend_Count_Limit = 189, Error_Receiver_Friend_Count_Limit = 190;
 	const int Error_User_Not_Exist = 186, Error_Search_User_Self = 187;
 	static readonly TimeSpan SessionLife = TimeSpan.FromHours(1);
-	const int KeepAliveSecond = 60, PrologueMissionId = 1, PresetCount = 5;
+	const int KeepAliveSecond = 60, PrologueMissionId = 1, FirstStoryMissionId = 2, PresetCount = 5;
 	const int MenuMissionChapter11Start = 4, TutorialEnd = 24; // GameEnum.TutorialForceProgress
 
 	class Fail : Exception { public readonly int Code; public Fail(int code) { Code = code; } }
@@ -265,22 +265,25 @@ static class Program
 		User(r)["preset"] = new JsonArray(Enumerable.Range(0, PresetCount).Select(i => (JsonNode)new JsonObject { ["equip_weapon_id"] = Copy(User(r)["equip_weapon_id"]), ["equip_bike_id"] = Copy(User(r)["equip_bike_id"]) }).ToArray());
 		User(r)["set_preset_num"] = 0;
 		if (!skip) User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
-		{
+		var missions = new JsonArray();
+		foreach (long id in skip ? new long[] { PrologueMissionId } : new long[] { PrologueMissionId, FirstStoryMissionId }) {
 			// the prologue is the plain local mission (cMissionTable.4.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss);
-			// it opens the first normal chapter (mission_category 0) for every new character, the one skipping the tutorial too (UI_Mission lists the chapters it has)
-			var mission = new JsonObject { ["id"] = PrologueMissionId, ["chapter_id"] = 1, ["description"] = "", ["event_mission_id"] = 0,
+			// it opens the first normal chapter (mission_category 0) for every new character, the one skipping the tutorial too (UI_Mission lists the chapters it has);
+			// one keeping the tutorial has the chapter's first story mission after it (the local table's 2, listed first), where the forced tutorial leads (MenuMissionChapter11Start)
+			var mission = new JsonObject { ["id"] = id, ["chapter_id"] = 1, ["description"] = "", ["event_mission_id"] = 0,
 				["reward_items"] = new JsonObject { ["first_rank_reward"] = new JsonArray(), ["item_bonus"] = new JsonArray(), ["clear_reward"] = new JsonArray() }, // no rewards (no master data), in the form UI_MissionStatus reads
-				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = PrologueMissionId.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }),
+				["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = id.ToString(), ["type"] = "1", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "1", ["icon_asset_bundle_name"] = "" }),
 				// the limit points and rates the client gives a mission of its own (cMissionData): a hit's energy as the weapon's limit point
 				["gimmick_nice_limit_point"] = 1, ["gimmick_cool_limit_point"] = 3, ["boss_attack_nice_limit_point"] = 1, ["boss_attack_cool_limit_point"] = 3, ["mission_limit_rate"] = 1, ["strong_element_limit_rate"] = 3, ["weak_element_limit_rate"] = 0.5 };
 			foreach (string tier in new[] { "first_rank_reward_creatable", "clear_reward_creatable", "item_bonus_creatable", "first_rank_reward_recommend", "item_bonus_recommend" }) {
 				mission[tier + "_name"] = 0;
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
 			}
-			// the state's own row of the prologue (state "mission", seeded in FILE: its gil, experience, reward_items) gives its fields
-			foreach (var f in (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == PrologueMissionId) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
-			Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = new JsonArray(Blank("mission", mission)), ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
+			// the state's own row of the mission (state "mission", seeded in FILE: its gil, experience, reward_items) gives its fields
+			foreach (var f in (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == id) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
+			missions.Add(Blank("mission", mission));
 		}
+		Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = missions, ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
 		JsonObject result = Set(r, "name");
 		if (!skip) result["first_mission_id"] = PrologueMissionId.ToString();
 		return result;

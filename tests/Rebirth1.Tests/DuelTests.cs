@@ -53,9 +53,11 @@ public class DuelTests : IClassFixture<GameServer>
 	// A won prologue by the player's input alone: the sword's hits and kills fill the player's limit gauge to its first level (10), and a
 	// tap on the boss's gauge where the GUI camera shows it starts the player's limit break, whose tap mark takes a tap (a good one adds
 	// to its damage) and which finishes the boss; the result panels go on at a tap, the reward
-	// window's tutorial filter and Next are its buttons; the roulette's wheel stops at a tap, and in the prologue the player takes the
-	// other nine saucers, each a tap where it shows (the wheel stops on the first), then decides (its tutorial decides only once all nine
-	// are taken); the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the first chapter's mission.
+	// window's tutorial filter and Next are its buttons; the roulette's tutorial pages go on at a tap, its finger shows on the stop button,
+	// the wheel stops at a tap, and in the prologue the player takes the other nine saucers, each a tap where a finger shows (the wheel stops
+	// on the first), then decides where the finger moves (its tutorial decides only once all nine are taken, else its page tells so);
+	// the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the
+	// first chapter's mission (2, its skit, then its chase), whose roulette is a plain one; after its rewards the menu tells the tutorial's end.
 	[Fact]
 	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps()
 	{
@@ -65,20 +67,24 @@ public class DuelTests : IClassFixture<GameServer>
 		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
 		using var server = new GameServer(state);
 		Chase(server);
-		for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
-			EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
-			Game.StepUntil(() => false, 10);
+		void Win(int missions)
+		{
+			for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
+				EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X);
+				Game.StepUntil(() => false, 10);
+			}
+			Renderer gauge = GameObject.Find("BossGaugePanel(Clone)").transform.Find("m_touch").GetComponent<Renderer>();
+			Vector3 on = Camera.allCameras.Where(c => (c.cullingMask & 1 << gauge.gameObject.layer) != 0).OrderByDescending(c => c.depth).First().WorldToScreenPoint(gauge.bounds.center);
+			Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(on.x, on.y); return Application.loadedLevelName == "Duel"; }, 600)); // again while the bike can't be steered (a crash, a slide)
+			Assert.Equal(eDuelScene.PlayerAttack, mbDuelMode.SceneReservation);
+			Assert.True(Game.StepUntil(() => GameObject.Find("qte2dTap.prefab(Clone)") != null, 300));
+			EngineHost.Tap();
+			Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.QuickTimeEvent.getDamageRatio() > 1f, 5));
+			Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/end_mission") && l.EndsWith("-> 0")) == missions, 1500));
+			Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
+			Game.StepUntil(() => false, 30);
 		}
-		Renderer gauge = GameObject.Find("BossGaugePanel(Clone)").transform.Find("m_touch").GetComponent<Renderer>();
-		Vector3 on = Camera.allCameras.Where(c => (c.cullingMask & 1 << gauge.gameObject.layer) != 0).OrderByDescending(c => c.depth).First().WorldToScreenPoint(gauge.bounds.center);
-		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(on.x, on.y); return Application.loadedLevelName == "Duel"; }, 600)); // again while the bike can't be steered (a crash, a slide)
-		Assert.Equal(eDuelScene.PlayerAttack, mbDuelMode.SceneReservation);
-		Assert.True(Game.StepUntil(() => GameObject.Find("qte2dTap.prefab(Clone)") != null, 300));
-		EngineHost.Tap();
-		Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.QuickTimeEvent.getDamageRatio() > 1f, 5));
-		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/end_mission") && l.EndsWith("-> 0")), 1500));
-		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
-		Game.StepUntil(() => false, 30);
+		Win(1);
 		var rewards = GameObject.Find("ResultReward").GetComponent<mbMissionResult>();
 		Assert.Equal("30", ((UILabel)Field(rewards, "m_GilValue")).text); // the mission's gil
 		Assert.Contains(rewards.GetComponentsInChildren<UILabel>(true), l => l.name == "m_ItemName" && l.text == "3×2"); // its clear reward, listed
@@ -88,9 +94,27 @@ public class DuelTests : IClassFixture<GameServer>
 		Game.StepUntil(() => false, 30);
 		GameObject.Find("ResultReward").SendMessage("onClickNext");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+		// the tutorial's pages (the text mesh shows its page), each gone at a tap
+		void Page(string page)
+		{
+			Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<MeshFilter>().Any(m => m.mesh.name == page), 1500), page);
+			EngineHost.Tap();
+			Assert.True(Game.StepUntil(() => !Object.FindObjectsOfType<MeshFilter>().Any(m => m.mesh.name == page), 60), page);
+		}
+		Page("(roulette tutorial start page 1)");
+		Assert.True(Game.StepUntil(() => GameObject.Find("Finger_Upper") != null, 600)); // the finger on the stop button
+		EngineHost.Tap();
+		Page("(roulette tutorial stop page 1)");
+		int Fingers() => GameObject.Find("TutorialRouletteFingers").GetComponentsInChildren<UISprite>().Count(f => f.name != "Finger_Decide");
+		Assert.Equal(9, Fingers()); // one on each saucer to take, none on the one the wheel stopped on
 		// the decide and detail buttons show once the wheel has stopped and the saucers can be taken
-		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
+		Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 600));
 		Game.StepUntil(() => false, 10);
+		// decide before the nine are taken: the tutorial's page tells so, and the choice goes on
+		System.Func<mbDuelButton> decide = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).First(); // decide sits at the top (the layout counts y down), detail below
+		MissionTests.TapOn(decide().gameObject);
+		Page("(roulette tutorial selection error page 1)");
+		Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 300));
 		// the detail button opens the rewards' detail, its back button returns to the wheel
 		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).Last().gameObject);
 		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
@@ -103,13 +127,13 @@ public class DuelTests : IClassFixture<GameServer>
 			EngineHost.Tap(p.x, p.y);
 			Game.StepUntil(() => false, 3);
 		}
-		var decide = Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).First(); // decide sits at the top (the layout counts y down), detail below
-		Vector3 at = decide.transform.TransformPoint(decide.GetComponent<MeshFilter>().mesh.bounds.center);
-		EngineHost.Tap(at.x + Screen.width / 2f, at.y + Screen.height / 2f);
+		Assert.Equal(0, Fingers()); // the nine taken: the finger is on decide
+		Assert.NotNull(GameObject.Find("Finger_Decide"));
+		MissionTests.TapOn(decide().gameObject);
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
 		// the prologue's rewards taken, the forced tutorial goes on (GameEnum.TutorialForceProgress 4, MenuMissionChapter11Start): the mission menu's finger leads to
-		// the chapter, its mission, Ready and the start
+		// the chapter, its mission (the first listed: 2), Ready and the start
 		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));
 		Assert.Equal(4, (int)System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(state))["users"].AsObject().Single().Value["user"]["tutorial"]["force_progress"]);
 		void Follow(string finger, System.Func<GameObject> button, string handler)
@@ -122,7 +146,30 @@ public class DuelTests : IClassFixture<GameServer>
 		Follow("List_1", () => GameObject.Find("UI_MissionItem"), "onClick_MissionItem");
 		Follow("Ready", () => MenuController.Instance.transform.Find("Menu_MissionSelect").gameObject, "onClick_Ready");	// the tutorial's cover of a menu bears its name too
 		Follow("MissionStart", () => MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").gameObject, "onClick_MissionStart");
-		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		Rebirth1.Skit.mbSkit skit = null;
+		Assert.True(Game.StepUntil(() => (skit = Object.FindObjectOfType<Rebirth1.Skit.mbSkit>()) != null && skit.Message != null, 3000));
+		Assert.EndsWith("(skit 999001 line 1)", skit.Message); // mission 2's skit
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "Chase"; }, 1500));
+		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().PlayerOperationOk(), 600));
+		Win(2);
+		GameObject.Find("ResultReward").SendMessage("onClickNext");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
+		Assert.Null(GameObject.Find("TutorialRouletteFingers")); // a plain roulette
+		Game.StepUntil(() => false, 10);
+		MissionTests.TapOn(decide().gameObject);
+		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.x).Last().gameObject); // one reward taken: its confirmation's decide, right of "select again"
+		Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/add_reward") && l.EndsWith("-> 0")) == 2, 3000));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
+		// the tutorial's end: its message, read, then Home and the shop open
+		bool Ended() => Object.FindObjectsOfType<UILabel>().Any(l => l.text == "TutorialMessage_End_Home_0");
+		Assert.True(Game.StepUntil(Ended, 600));
+		UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();
+		Assert.True(Game.StepUntil(() => !Ended(), 60));
+		foreach (var (handler, menu) in new[] { ("onClick_GlobalMenu_Home", MenuController.Menu_Home), ("onClick_GlobalMenu_Shop", MenuController.Menu_Shop) }) {
+			GlobalMenuController.Instance.SendMessage(handler);
+			Assert.True(Game.StepUntil(() => MenuController.Instance.CurrentMenuName == menu, 300), menu);
+		}
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)
