@@ -123,6 +123,40 @@ public class DuelTests : IClassFixture<GameServer>
 		Follow("Ready", () => MenuController.Instance.transform.Find("Menu_MissionSelect").gameObject, "onClick_Ready");	// the tutorial's cover of a menu bears its name too
 		Follow("MissionStart", () => MenuController.Instance.transform.Find("Menu_Mission_SupportSelect").gameObject, "onClick_MissionStart");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
+		// the gem-lack window: a new user who skipped the tutorial (no gems) wins the prologue from the mission list the same way, so its roulette
+		// has no tutorial; the two saucers after the hit one (the first: the reply names no stop) reserved, decide shows the window (its text, two
+		// buttons): "go to shop" (right) opens the gem shop over the wheel, whose back returns; "select again" (left) drops the reservations, so
+		// decide confirms the hit saucer alone (decide, right) to add_reward and the menu
+		Game.Boot(server.Url);
+		MissionTests.ToMissionList();
+		MissionTests.StartMission();
+		for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) { EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X); Game.StepUntil(() => false, 10); }
+		gauge = GameObject.Find("BossGaugePanel(Clone)").transform.Find("m_touch").GetComponent<Renderer>();
+		on = Camera.allCameras.Where(c => (c.cullingMask & 1 << gauge.gameObject.layer) != 0).OrderByDescending(c => c.depth).First().WorldToScreenPoint(gauge.bounds.center);
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(on.x, on.y); return Application.loadedLevelName == "Duel"; }, 600));
+		Assert.True(Game.StepUntil(() => GameObject.Find("qte2dTap.prefab(Clone)") != null, 300));
+		EngineHost.Tap();
+		Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/end_mission") && l.EndsWith("-> 0")) == 2, 1500));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
+		Game.StepUntil(() => false, 30);
+		GameObject.Find("ResultReward").SendMessage("onClickNext");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
+		System.Func<mbDuelButton[]> shown = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ToArray(); // decide, detail; a window's left, right
+		System.Func<string, bool> says = t => Object.FindObjectsOfType<MeshFilter>().Any(m => m.gameObject.activeInHierarchy && m.sharedMesh?.name == t); // a window's text
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return shown().Length == 2; }, 6000));
+		Game.StepUntil(() => false, 10);
+		camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
+		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1).Take(2)) { Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center); EngineHost.Tap(p.x, p.y); Game.StepUntil(() => false, 3); }
+		void TapThen(GameObject button, System.Func<bool> then) { MissionTests.TapOn(button); Assert.True(Game.StepUntil(then, 300)); }
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_gem_lack") && shown().Length == 2);	// decide
+		TapThen(shown()[1].gameObject, () => GameObject.Find("Menu_Shop_Jem") != null);	// go to shop
+		TapThen(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject, () => GameObject.Find("Menu_Shop_Jem") == null && shown().Length == 2);
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_gem_lack") && shown().Length == 2);
+		TapThen(shown()[0].gameObject, () => !says("roulette_caution_gem_lack") && shown().Length == 2);	// select again
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_single_get") && shown().Length == 2);	// decide
+		MissionTests.TapOn(shown()[1].gameObject);
+		Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/add_reward") && l.EndsWith("-> 0")) == 2, 3000));
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
 	}
 
 	// An ingredient reward is a valid one (the roulette would swap an invalid one for bronze)

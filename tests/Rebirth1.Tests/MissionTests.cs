@@ -29,7 +29,7 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// A new user who skipped the tutorial, at the first chapter's mission list (after the given taps on the home screen).
-	static void ToMissionList(System.Action atHome = null)
+	internal static void ToMissionList(System.Action atHome = null)
 	{
 		Game.ToMainMenu();
 		atHome?.Invoke();
@@ -40,7 +40,7 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// From the mission list through the mission's status and the supporter choice into the chase's race.
-	static cMakeMap StartMission()
+	internal static cMakeMap StartMission()
 	{
 		Send("UI_MissionItem", "onClick_MissionItem");
 		Send("Menu_MissionSelect", "onClick_Ready");

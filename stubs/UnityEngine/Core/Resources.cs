@@ -3,7 +3,7 @@
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
 // (path from the root object; a JSON string where an object is due names the object under the holder, made when missing (JSON values are set after every line has made its objects), or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
-// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line). A serialized reference left unset is
+// optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line; a line whose items are only prefab=Path holds there a copy of that prefab, its root named as the line names it). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
 // fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
@@ -184,12 +184,26 @@ namespace UnityEngine
             return o;
         }
 
+        // a line "Path/Name: prefab=Other" holds there a copy of the prefab Other (its root named Name), as a scene holds a prefab's instance
+        static IEnumerable<string> Nested(string[] lines)
+        {
+            foreach (string raw in lines)
+            {
+                int colon = raw.IndexOf(':');
+                string at = colon < 0 ? null : raw.Substring(0, colon).Trim(), other = colon < 0 ? "" : raw.Substring(colon + 1).Trim();
+                string f = other.StartsWith("prefab=") ? FindFile(other.Substring(7), ".prefab") : null;
+                if (f == null) { yield return raw; continue; }
+                foreach (string l in Nested(File.ReadAllLines(f)))
+                    if (l.Trim().Length > 0 && !l.Trim().StartsWith("#")) yield return at + (l.Trim().IndexOfAny(new[] { '/', ':' }) is int i && i >= 0 ? l.Trim().Substring(i) : "");
+            }
+        }
+
         internal static GameObject LoadPrefab(string[] lines, string file)
         {
             GameObject root = null;
             List<Component> made = new List<Component>();
             List<KeyValuePair<Component, string>> refs = new List<KeyValuePair<Component, string>>();	// JSON values, set once every line has made its objects (a name in them may be a later line's object)
-            foreach (string raw in lines)
+            foreach (string raw in Nested(lines))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
