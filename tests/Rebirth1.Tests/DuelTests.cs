@@ -57,7 +57,10 @@ public class DuelTests : IClassFixture<GameServer>
 	// the wheel stops at a tap, and in the prologue the player takes the other nine saucers, each a tap where a finger shows (the wheel stops
 	// on the first), then decides where the finger moves (its tutorial decides only once all nine are taken, else its page tells so);
 	// the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the
-	// first chapter's mission (2, its skit, then its chase), whose roulette is a plain one; after its rewards the menu tells the tutorial's end.
+	// first chapter's mission (2, its skit, then its chase), whose roulette is a plain one: with no gems, the two saucers after the hit one
+	// (the first: the reply names no stop) reserved, decide shows the gem-lack window (its text, two buttons): "go to shop" (right) opens the
+	// gem shop over the wheel, whose back returns; "select again" (left) drops the reservations, so decide confirms the hit saucer alone
+	// (decide, right) to add_reward; after its rewards the menu tells the tutorial's end.
 	// The same, with no exception in the game's log, for a new character whose weapon and bike are of other kinds (the server's start_weapon,
 	// start_bike): w001007 on b001003, and on b002005 (a 002 bike).
 	[Theory]
@@ -160,11 +163,21 @@ public class DuelTests : IClassFixture<GameServer>
 		Win(2);
 		GameObject.Find("ResultReward").SendMessage("onClickNext");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
-		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2; }, 6000));
+		System.Func<mbDuelButton[]> shown = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ToArray(); // decide, detail; a window's left, right
+		System.Func<string, bool> says = t => Object.FindObjectsOfType<MeshFilter>().Any(m => m.gameObject.activeInHierarchy && m.sharedMesh?.name == t); // a window's text
+		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return shown().Length == 2; }, 6000));
 		Assert.Null(GameObject.Find("TutorialRouletteFingers")); // a plain roulette
 		Game.StepUntil(() => false, 10);
-		MissionTests.TapOn(decide().gameObject);
-		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.x).Last().gameObject); // one reward taken: its confirmation's decide, right of "select again"
+		camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
+		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1).Take(2)) { Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center); EngineHost.Tap(p.x, p.y); Game.StepUntil(() => false, 3); }
+		void TapThen(GameObject button, System.Func<bool> then) { MissionTests.TapOn(button); Assert.True(Game.StepUntil(then, 300)); }
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_gem_lack") && shown().Length == 2);	// decide
+		TapThen(shown()[1].gameObject, () => GameObject.Find("Menu_Shop_Jem") != null);	// go to shop
+		TapThen(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject, () => GameObject.Find("Menu_Shop_Jem") == null && shown().Length == 2);
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_gem_lack") && shown().Length == 2);
+		TapThen(shown()[0].gameObject, () => !says("roulette_caution_gem_lack") && shown().Length == 2);	// select again
+		TapThen(shown()[0].gameObject, () => says("roulette_caution_single_get") && shown().Length == 2);	// decide
+		MissionTests.TapOn(shown()[1].gameObject);
 		Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/add_reward") && l.EndsWith("-> 0")) == 2, 3000));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
 		// the tutorial's end: its message, read, then Home and the shop open
