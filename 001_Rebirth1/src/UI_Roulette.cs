@@ -187,9 +187,10 @@ public class UI_Roulette : MenuContents, RouletteListener.IEventListener, GetIte
 	public void onGetItem (Item item)
 	{
 		Logger.info ( "===onGetItem===" );
-		// The ticket button shows how many tickets of the banner in view are held.
-		this.ticketButtonLabel.text = item.Count.ToString();
-		this.ticketButton.isEnabled = item.Count > 0;
+		// The ticket button shows how many tickets of the banner in view are held (no row: none).
+		long count = item != null ? item.Count : 0;
+		this.ticketButtonLabel.text = count.ToString();
+		this.ticketButton.isEnabled = count > 0;
 	}
 
 	public void onGetItemFailed()

@@ -219,6 +219,22 @@ public class DuelTests : IClassFixture<GameServer>
 	[Fact]
 	public void AChargeSpinFromTheRouletteMenuDrawsAnItemOfTheRouletteForTheUserAndReturnsToTheMenu()
 	{
+		// a user holding no ticket (no row of it) and no gems: decide (right of back) shows the gem-lack window, whose one button (OK: it offers no shop) returns to the choice
+		var lacking = ChargeTables(); lacking.Remove("user_item");
+		using (var lack = Seeded.Server(new System.Text.Json.Nodes.JsonObject { ["limited_gift_count"] = 100 }, lacking, out string lackData, out _)) {
+			Game.Boot(lack.Url, lackData);
+			Game.ToMainMenu();
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Roulette");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window");
+			Seeded.Tap("Menu_Roulette", "onClick_StarRoulette");
+			System.Func<GameObject[]> shown = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.gameObject).Distinct().OrderBy(b => b.transform.position.x).ToArray();
+			Assert.True(Game.StepUntil(() => shown().Length == 2 && !cScreen.IsFade(), 3000));
+			MissionTests.TapOn(shown()[1]);
+			Assert.True(Game.StepUntil(() => shown().Length == 1 && Object.FindObjectsOfType<MeshFilter>().Any(m => m.sharedMesh?.name == "Label_ChargeRoulette_LackGemOK"), 300));
+			MissionTests.TapOn(shown()[0]);
+			Assert.True(Game.StepUntil(() => shown().Length == 2, 300));
+			Assert.DoesNotContain(lack.Log, l => l.Contains("/draw_roulette"));
+		}
 		using (var charge = Seeded.Server(new System.Text.Json.Nodes.JsonObject { ["limited_gift_count"] = 100 }, ChargeTables(), out string data, out string state)) {
 			Game.Boot(charge.Url, data);
 			Game.ToMainMenu();
