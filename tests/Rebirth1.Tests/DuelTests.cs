@@ -117,28 +117,33 @@ public class DuelTests : IClassFixture<GameServer>
 		int Fingers() => GameObject.Find("TutorialRouletteFingers").GetComponentsInChildren<UISprite>().Count(f => f.name != "Finger_Decide");
 		Assert.Equal(9, Fingers()); // one on each saucer to take, none on the one the wheel stopped on
 		// the decide and detail buttons show once the wheel has stopped and the saucers can be taken
-		Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 600));
+		System.Func<mbDuelButton[]> shown = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ToArray(); // decide sits at the top (the layout counts y down), detail below; a window's left, right
+		Assert.True(Game.StepUntil(() => shown().Length == 2, 600));
 		Game.StepUntil(() => false, 10);
 		// decide before the nine are taken: the tutorial's page tells so, and the choice goes on
-		System.Func<mbDuelButton> decide = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).First(); // decide sits at the top (the layout counts y down), detail below
-		MissionTests.TapOn(decide().gameObject);
+		MissionTests.TapOn(shown()[0].gameObject);
 		Page("(roulette tutorial selection error page 1)");
-		Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 300));
+		Assert.True(Game.StepUntil(() => shown().Length == 2, 300));
 		// the detail button opens the rewards' detail, its back button returns to the wheel
-		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).Last().gameObject);
+		MissionTests.TapOn(shown()[1].gameObject);
 		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
 		Assert.True(detail != null && detail.GetComponentsInChildren<UI_MissionClearRewardSaucerName>().Length == 20);
 		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
-		Assert.True(Game.StepUntil(() => !detail.activeSelf && Object.FindObjectsOfType<mbDuelButton>().Count(b => b.gameObject.activeInHierarchy) == 2, 300));
-		Camera camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
-		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1)) {
-			Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center);
-			EngineHost.Tap(p.x, p.y);
-			Game.StepUntil(() => false, 3);
+		Assert.True(Game.StepUntil(() => !detail.activeSelf && shown().Length == 2, 300));
+		// the saucers after the one the wheel stopped on, taken: each a tap where the roulette's camera shows it
+		void Take(int count)
+		{
+			Camera camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
+			foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1).Take(count)) {
+				Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center);
+				EngineHost.Tap(p.x, p.y);
+				Game.StepUntil(() => false, 3);
+			}
 		}
+		Take(9);
 		Assert.Equal(0, Fingers()); // the nine taken: the finger is on decide
 		Assert.NotNull(GameObject.Find("Finger_Decide"));
-		MissionTests.TapOn(decide().gameObject);
+		MissionTests.TapOn(shown()[0].gameObject);
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
 		// the prologue's rewards taken, the forced tutorial goes on (GameEnum.TutorialForceProgress 4, MenuMissionChapter11Start): the mission menu's finger leads to
@@ -163,13 +168,11 @@ public class DuelTests : IClassFixture<GameServer>
 		Win(2);
 		GameObject.Find("ResultReward").SendMessage("onClickNext");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Roulette", 1500));
-		System.Func<mbDuelButton[]> shown = () => Object.FindObjectsOfType<mbDuelButton>().Where(b => b.gameObject.activeInHierarchy).OrderBy(b => b.transform.position.y).ThenBy(b => b.transform.position.x).ToArray(); // decide, detail; a window's left, right
 		System.Func<string, bool> says = t => Object.FindObjectsOfType<MeshFilter>().Any(m => m.gameObject.activeInHierarchy && m.sharedMesh?.name == t); // a window's text
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return shown().Length == 2; }, 6000));
 		Assert.Null(GameObject.Find("TutorialRouletteFingers")); // a plain roulette
 		Game.StepUntil(() => false, 10);
-		camera = Object.FindObjectOfType<mbRouletteManager>().GetComponentInChildren<Camera>();
-		foreach (BoxCollider saucer in Object.FindObjectsOfType<BoxCollider>().Where(b => b.name == "cRewardThumbnail").OrderBy(b => b.transform.parent.name).Skip(1).Take(2)) { Vector3 p = camera.WorldToScreenPoint(saucer.bounds.center); EngineHost.Tap(p.x, p.y); Game.StepUntil(() => false, 3); }
+		Take(2);
 		void TapThen(GameObject button, System.Func<bool> then) { MissionTests.TapOn(button); Assert.True(Game.StepUntil(then, 300)); }
 		TapThen(shown()[0].gameObject, () => says("roulette_caution_gem_lack") && shown().Length == 2);	// decide
 		TapThen(shown()[1].gameObject, () => GameObject.Find("Menu_Shop_Jem") != null);	// go to shop

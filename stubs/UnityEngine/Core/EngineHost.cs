@@ -58,9 +58,9 @@ namespace UnityEngine
                 Type t = s_scenes[index].Value[i];
                 string v = s_values.TryGetValue(name, out string[] vs) ? vs[i] : null;
                 string on = s_objects.TryGetValue(name, out string[] os) && os[i] != null ? os[i] : null;
-                if (v != null && v.Trim().StartsWith("prefab=")) { Object.Instantiate(Resources.Load(v.Trim().Substring(7)), on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))).transform : null).name = on != null ? on.Substring(on.LastIndexOf('/') + 1) : t.Name; continue; }
                 GameObject parent = on != null && on.Contains('/') ? GameObject.Find(on.Substring(0, on.LastIndexOf('/'))) : null; // "Parent/Child": a child of an object listed before
                 if (parent != null) on = on.Substring(on.LastIndexOf('/') + 1);
+                if (v != null && v.Trim().StartsWith("prefab=")) { Object.Instantiate(Resources.Load(v.Trim().Substring(7)), parent != null ? parent.transform : null).name = on ?? t.Name; continue; }
                 GameObject go = parent != null ? parent.transform.Find(on)?.gameObject : on != null ? Array.Find(Engine.SceneObjects(), g => g.name == on && g.transform.parent == null && !kept.Contains(g)) : null; // this scene's object (one kept from the last scene is another)
                 if (go == null) { go = new GameObject(on ?? t.Name, false); go.m_activeSelf = v == null; if (parent != null) go.transform.parent = parent.transform; }
                 Component c = Engine.AddComponent(go, t, 0); // a scene's object, deserialized
