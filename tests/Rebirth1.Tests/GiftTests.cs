@@ -200,14 +200,21 @@ public class AchievementTests
 // The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users; an ended ranking's result over home.
 public class RankingTests
 {
-	// A campaign and a boss event (GameEnum.EventMenuType 2, 1): the home pager shows a page a banner, and each banner opens its detail screen.
+	// A campaign and a boss event (GameEnum.EventMenuType 2, 1): the home pager shows a page a banner, and each banner opens its detail screen;
+	// the boss event's rewards show its event mission's quotas, a row an item (its range, name and count), with the mission's count and the next quota's.
 	[Fact]
 	public void EachEventBannerOpensItsDetail()
 	{
 		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
 		Func<string, string, JsonObject> ev = (id, type) => new JsonObject { ["event_id"] = id, ["name"] = "0", ["description"] = "7" + id, ["is_reward"] = 0, ["is_ranking"] = 0, ["mission_category"] = "2",
 			["event_menu_type"] = type, ["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), ev("2", "1")) }, out string data, out string state)) {
+		Func<string, string, string, JsonObject> quota = (from, to, count) => new JsonObject { ["quota_id"] = from, ["quota_count"] = from, ["quota_count_to"] = to, ["is_achieved"] = 0,
+			["items"] = new JsonArray(new JsonObject { ["item_id"] = "7", ["item_type"] = "9", ["item_name"] = "0", ["item_asset_bundle_name"] = "", ["item_rarity"] = "1", ["item_count"] = count }).ToJsonString() };
+		JsonObject boss = ev("2", "1");
+		boss["is_reward"] = 1;
+		boss["event_mission"] = new JsonArray(new JsonObject { ["event_mission_id"] = "1", ["event_mission_name"] = "5", ["event_id"] = "2", ["event_target_id"] = "0", ["achieve_reward_message"] = "",
+			["event_quota"] = new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), ["count"] = "3", ["next_reward_count"] = "10", ["is_new"] = 1, ["is_clear"] = 0, ["event_mission_progress"] = new JsonArray() });
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
 			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 2") != null, 600));
@@ -218,6 +225,11 @@ public class RankingTests
 			Seeded.Tap("EventBannerItem - 2", "onClick_EventBannerItem");
 			Assert.Equal("72", GameObject.Find("Menu_Home_BossEventDetail").transform.Find("scrollView/detail").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("Menu_Home_BossEventDetail").GetComponentInChildren<UI_EventItem>());
+			Seeded.Tap("Menu_Home_BossEventDetail", "onClick_RewardConfirm");
+			Transform rewards = GameObject.Find("Menu_Mission_EventMissionReward").transform;
+			Assert.Equal(1f, rewards.GetComponent<UIPanel>().alpha);	// faded in once the list is built
+			Assert.Equal(new[] { "10～20 0×2", "20～30 0×5" }, rewards.GetComponentsInChildren<UI_EventMissionRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+			Assert.Equal("3 10", rewards.Find("nowCount").GetComponent<UILabel>().text + " " + rewards.Find("nextCount").GetComponent<UILabel>().text);
 		}
 	}
 

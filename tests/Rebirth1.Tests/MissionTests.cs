@@ -39,10 +39,10 @@ public class MissionTests : IClassFixture<GameServer>
 		Send("UI_ChapterItem", "onClick_ChapterItem");
 	}
 
-	// From the mission list through the mission's status and the supporter choice into the chase's race.
-	static cMakeMap StartMission()
+	// From the mission list (or its status, open) through the mission's status and the supporter choice into the chase's race.
+	static cMakeMap StartMission(bool atStatus = false)
 	{
-		Send("UI_MissionItem", "onClick_MissionItem");
+		if (!atStatus) Send("UI_MissionItem", "onClick_MissionItem");
 		Send("Menu_MissionSelect", "onClick_Ready");
 		Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
@@ -71,14 +71,32 @@ public class MissionTests : IClassFixture<GameServer>
 		Assert.NotNull(GameObject.Find("UI_MissionItem"));
 	}
 
+	// A mission whose clear conditions are an escort and a clear time (GameEnum.MissionConditionType 2, 3; the state's "mission"): its status lists them
+	// numbered from 1, each with its own icon, and its enemy tab opens on the server's detail; the chase's goal is the first condition's, the escort.
 	[Fact]
 	public void AMissionFromTheListStartsTheChaseWithItsClearCondition()
 	{
-		Game.Boot(server.Url);
-		ToMissionList();
-		StartMission();
-		Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
-		Assert.Equal(eMissionGoal.BOSS, cMakeMap.m_MissionGoal);	// the mission's clear condition (type 1, the boss), as the server sent it
+		string state = RaidTests.Folder() + ".state.json";
+		System.Func<string, string, JsonObject> condition = (type, need) => new JsonObject { ["id"] = type, ["mission_id"] = "1", ["type"] = type, ["target_id"] = "0", ["target_name"] = "", ["need_value"] = need, ["icon_asset_bundle_name"] = "" };
+		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(condition("2", "1"), condition("3", "90")) }) }.ToJsonString());
+		using (var seeded = new GameServer(state)) {
+			Game.Boot(seeded.Url);
+			ToMissionList();
+			var log = new StringWriter();
+			TextWriter console = System.Console.Out;
+			System.Console.SetOut(log);
+			try {
+				Send("UI_MissionItem", "onClick_MissionItem");
+				Send("UI_MissionStatus", "onClick_EnemyInfo");
+			} finally { System.Console.SetOut(console); }
+			Assert.DoesNotContain("Exception:", log.ToString());
+			Assert.Equal(new[] { "Label_Menu_Mission_ClearCondition 1 Message_ClearConditionType_Escort  icon_EscortMission", "Label_Menu_Mission_ClearCondition 2 Message_ClearConditionType_ClearTime 90 icon_DeliveryMission" },
+				GameObject.Find("UI_MissionStatus").GetComponentsInChildren<UI_ClearCondition>().Select(c => string.Join(" ", c.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + c.GetComponentInChildren<UISprite>().spriteName));
+			Assert.Contains(seeded.Log, l => l.Contains("/get_mission_detail") && l.EndsWith("-> 0"));
+			StartMission(true);
+			Assert.Contains(seeded.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
+			Assert.Equal(eMissionGoal.CONVOY, cMakeMap.m_MissionGoal);	// the mission's first clear condition, as the server sent it
+		}
 	}
 
 	[Fact]
