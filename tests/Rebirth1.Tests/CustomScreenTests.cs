@@ -171,6 +171,32 @@ public class CustomScreenTests
 		}
 	}
 
+	// The equipped and the protected bike's decompose buttons are off, their reasons shown; a spare bike's materials are listed and it is taken apart.
+	[Fact]
+	public void OnlyASpareBikeIsDecomposed()
+	{
+		string bike = "{\"id\":951,\"bike_id\":3,\"name\":\"3\",\"decompose_material\":[{\"item_id\":\"44\",\"name\":44,\"count\":3,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"\"}]}";
+		using (GameServer server = SeededWithRows(out string data, bikes: bike + "," + bike.Replace("951,", "952,\"protected\":1,"))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			foreach (string id in new[] { gv.Instance.My.EquipBikeId, "952", "951" }) {
+				Tap("UI_BikeItem_" + id, "onClick_BikeItem");
+				Tap("Menu_Custom_Bike_Selected", "onClick_Decomposition");
+				Assert.Equal(id == "951", Button("Menu_Custom_Bike_Decomposition", "buttonDecomposition").isEnabled);
+				if (id != "951") {
+					Assert.Equal(id == "952" ? "Label_Menu_Custom_State_Protected" : "Label_Menu_Custom_State_Equipment", Label("Menu_Custom_Bike_Decomposition", "buttonStateLabel"));
+					Tap("Menu_Custom_Bike_Decomposition", "onClick_Back");
+					Tap("Menu_Custom_Bike_Selected", "onClick_Back");
+				}
+			}
+			Assert.Single(GameObject.Find("Menu_Custom_Bike_Decomposition").GetComponentsInChildren<UI_DecomposeMaterialItem>());
+			Tap("Menu_Custom_Bike_Decomposition", "onClick_Execute", 30);
+			Tap("IconMessageBox", "onClick_Yes");
+			Assert.True(Sent(server, "decompose_bike"));
+			Assert.NotNull(GameObject.Find("Menu_Custom_Bike_ResultDecomposition"));
+		}
+	}
+
 	[Fact]
 	public void AWeaponAtItsLimitGoesOverItWithASpareOfTheSameKind()
 	{
@@ -330,6 +356,24 @@ public class CustomScreenTests
 			string[] left = GameObject.Find("Menu_Custom_Materia_SellList").GetComponentsInChildren<UI_SellMateriaItem>().Select(i => i.name).ToArray();
 			Assert.Equal(new[] { "000_801" }, left);
 			Assert.Equal(100100, (long)Seeded.Record(state)["user"]["gil"]); // its sell_price
+		}
+	}
+
+	// An equipped materia picked for sale first shows the weapon holding it; picked from there, it is sold.
+	[Fact]
+	public void AnEquippedMateriaIsSoldAfterItsWarning()
+	{
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"equipped_materia_id_1\":801,"), materia: Materia(801, 1, equipped: true) + "," + Materia(802, 1))) {
+			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_MateriaBox");
+			Tap("Menu_Custom_TopMateria", "onClick_SellMateria");
+			Tap("000_801", "onClick_SelectMateriaItem", 30);
+			Assert.Equal(new[] { "UI_WeaponItem_901" }, GameObject.Find("UI_MateriaEquipWeaponWindow").GetComponentsInChildren<UI_WeaponItem>().Select(i => i.name));
+			Tap("UI_MateriaEquipWeaponWindow", "onClick_Execute", 10);
+			Tap("Menu_Custom_Materia_SellList", "onClick_Execute");
+			Tap("Menu_Custom_Materia_SellCheck", "onClick_Yes");
+			Assert.True(Sent(server, "sell_materia"));
+			Assert.Equal(new[] { "000_802" }, GameObject.Find("Menu_Custom_Materia_SellList").GetComponentsInChildren<UI_SellMateriaItem>().Select(i => i.name));
 		}
 	}
 
