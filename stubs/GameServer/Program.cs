@@ -585,10 +585,12 @@ static class Program
 		return result;
 	}
 
-	// A roulette's rewards taken: the game's rules (the stored rows the request names); the prologue's (a forced tutorial before MenuMissionChapter11Start) leads the tutorial on to the first chapter's mission.
+	// A roulette's rewards taken: the game's rules (the stored rows the request names); the prologue's (a forced tutorial before MenuMissionChapter11Start) leads the tutorial on to the first chapter's mission,
+	// and the prologue over, the user is created (LoginResponse.UserState.Created: the title's login goes to the menu, where the forced tutorial goes on).
 	static JsonObject AddReward(Req r)
 	{
 		Tutorial(r, 0, MenuMissionChapter11Start);
+		User(r)["user_state"] = 4;
 		return Touched(r);
 	}
 

@@ -75,7 +75,7 @@ public class DuelTests : IClassFixture<GameServer>
 		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
 		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
 		using var server = new GameServer(state);
-		Chase(server);
+		Chase(server, state + ".data");
 		void Win(int missions)
 		{
 			for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
@@ -150,6 +150,11 @@ public class DuelTests : IClassFixture<GameServer>
 		// the chapter, its mission (the first listed: 2), Ready and the start
 		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));
 		Assert.Equal(4, (int)System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(state))["users"].AsObject().Single().Value["user"]["tutorial"]["force_progress"]);
+		// restarted there (a second start on the same data folder): the title's login goes to the menu, where the tutorial goes on
+		Game.Boot(server.Url, state + ".data");
+		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000), Application.loadedLevelName);
+		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));
 		void Follow(string finger, System.Func<GameObject> button, string handler)
 		{
 			Assert.True(Game.StepUntil(() => Object.FindObjectsOfType<UI_TutorialIconFingerItem>().Any(f => f.transform.parent.name == finger), 300), finger);

@@ -222,7 +222,7 @@ public class RankingTests
 	}
 
 	// A ranking event whose ranking (both halves) ended an hour ago, its event (the result's time) running on, and a user before this one in the state with fewer ranking points:
-	// its detail opens before the first keep-alive; the result is announced with the keep-alive and shows over home, once; the detail then shows the user's rank and points, the ranking lists the users by their points.
+	// its detail opens before the first keep-alive; the result is announced with the keep-alive and shows over home, reached two keep-alives later, once (not at the next start either); the detail then shows the user's rank and points, the ranking lists the users by their points.
 	[Fact]
 	public void AnEndedRankingEventsResultShowsOnceOverHomeAndItsRankingListsTheUsersByPoints()
 	{
@@ -240,7 +240,8 @@ public class RankingTests
 			Assert.Equal("0", GameObject.Find("Menu_Home_RankingEventDetail").transform.Find("rank").GetComponent<UILabel>().text);
 			Assert.DoesNotContain(server.Log, l => l.Contains("/keep_alive"));
 			Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_Back");
-			Assert.True(Game.StepUntil(() => gv.Instance.IsResultAnnouncement, 2500));
+			// Home two keep-alives later: the result, announced with the first, still shows
+			Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/keep_alive")) == 2, 5000));
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
 			Transform result = RankingResult.Instance.transform;
 			Assert.True(Game.StepUntil(() => result.Find("panel").gameObject.activeInHierarchy, 300));
@@ -262,6 +263,14 @@ public class RankingTests
 			Assert.Contains(server.Log, l => l.Contains("/get_ranking") && l.EndsWith("-> 0"));
 			Assert.Equal(new[] { "1 " + gv.Instance.My.Name + " 100", "2 Tifa 50" }, GameObject.Find("Menu_Mission_RankingEventRankingList").GetComponentsInChildren<UI_RankingEventRankingItem>()
 				.Select(row => string.Join(" ", new[] { "ranking", "name", "point" }.Select(l => row.transform.Find(l).GetComponent<UILabel>().text))));
+			// nor at the next start (a second start on the same data folder), after its first keep-alive
+			Game.Boot(server.Url, data);
+			alive = server.Log.Count(l => l.Contains("/keep_alive"));
+			GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu" && server.Log.Count(l => l.Contains("/keep_alive")) > alive, 3000));
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Home");
+			Assert.Equal(MenuController.Menu_Home, MenuController.Instance.CurrentMenuName);
+			Assert.False(RankingResult.Instance.gameObject.activeSelf);
 		}
 	}
 }

@@ -59,7 +59,8 @@ namespace Rebirth1.Network
             {
                 var rankingEventInfo = response["ranking_event_info"] as Dictionary<string, object>;
                 gv.Instance.RankingEventData = new gv.RankingEventInfo(rankingEventInfo);
-                gv.Instance.IsResultAnnouncement = gv.Instance.RankingEventData.IsResultAnnouncement;
+                // An announced result stays to show until the result screen takes it (RankingResult clears the flag); a later reply that no longer announces it leaves it.
+                gv.Instance.IsResultAnnouncement |= gv.Instance.RankingEventData.IsResultAnnouncement;
 
                 // Both bonus fields are required once ranking_event_info is present; Parse throws
                 // on a bad date.
