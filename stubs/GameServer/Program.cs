@@ -663,7 +663,7 @@ static class Program
 	}
 
 	// The user's gem_exchange row the request names, for its price (its sale price inside one of its sale windows at the shop entry time the client sends):
-	// the row's item, count times, goes to the user; too few gems: Error_Crystal_Not_Enough.
+	// the row's item, count times, goes to the user (a new row takes its item_name, asset_name, rarity, icon_background); too few gems: Error_Crystal_Not_Enough.
 	static JsonObject GemExchangeItem(Req r)
 	{
 		JsonObject row = Find(r, "gem_exchange", r.Data["id"]) ?? throw new Fail(Error_Invalid_Params);
@@ -671,7 +671,7 @@ static class Program
 		bool sale = (row["sale_date"] as JsonArray ?? new JsonArray()).Any(w => DateTime.Parse(w["sale_start_date"].ToString()) <= at && at <= DateTime.Parse(w["sale_end_date"].ToString()));
 		long price = Id(row[sale ? "sale_price" : "price"]);
 		Pay(r, "crystal", price, Error_Crystal_Not_Enough);
-		Give(r, Id(row["item_type"]), row["master_id"], Id(row["count"]));
+		Give(r, Id(row["item_type"]), row["master_id"], Id(row["count"]), new JsonObject { ["name"] = Copy(row["item_name"]), ["asset_bundle_name"] = Copy(row["asset_name"]), ["rarity"] = Copy(row["rarity"]), ["icon_background"] = Copy(row["icon_background"]) });
 		return Result(r);
 	}
 

@@ -52,6 +52,32 @@ public class DebugTests
 		}
 	}
 
+	// DebugSetting's "CCS_Title" goes on to the title as the boot does (with 00Entry's residents, the billing's listener among them): the home and the gem shop open and close with no exception.
+	[Fact]
+	public void DebugSettingTitleButtonLeadsToTheHomeAndTheGemShop()
+	{
+		using (var server = new GameServer()) {
+			Reset(server.Url);
+			var log = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(log);
+			try {
+				EngineHost.LoadScene("DebugSetting");
+				Game.StepUntil(() => false, 10);
+				EngineHost.Click("CCS_Title");
+				Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_Title", 3000));
+				Game.StepUntil(() => false, 60);
+				Game.ToMainMenu();
+				Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
+				Seeded.Tap("Menu_Shop", "onClick_BuyJem");
+				Seeded.Tap("CommonInformation", "onClickBack");
+				Seeded.Tap("CommonInformation", "onClickBack");
+			} finally { Console.SetOut(console); }
+			Assert.Equal(MenuController.Menu_Home, MenuController.Instance.CurrentMenuName);
+			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		}
+	}
+
 	// DuelEntrance: the player character (Cloud002) and the boss (a tank) picked on its lists, then "DuelTest開始", start the duel with them; its demo debugger plays the win.
 	// Cloud002 has no demo parameters of its own: the engine answers null for them (absent from the folder that ships them), so the code falls back to Cloud001's.
 	[Fact]

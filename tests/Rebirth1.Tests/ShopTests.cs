@@ -67,6 +67,7 @@ public class GemExchangeTests
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window"); // the shop's explanation, read
 			Seeded.Tap("Menu_Shop", "onClick_GemExchange");
 			Assert.Equal("0", GameObject.Find("Menu_Shop_GemExchange").GetComponentInChildren<UI_ShopGemExchangeItem>().transform.Find("possessionCount").GetComponent<UILabel>().text);
 			ExchangeFirstRow();
@@ -79,6 +80,11 @@ public class GemExchangeTests
 
 			Seeded.Tap("Menu_Shop_GemExchange", "onClick_ResultConfirm");
 			Assert.Equal("5", GameObject.Find("Menu_Shop_GemExchange").GetComponentInChildren<UI_ShopGemExchangeItem>().transform.Find("possessionCount").GetComponent<UILabel>().text);
+			// the user had none of it: the material box lists the new row by the exchange's item name
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window");
+			Seeded.Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
+			Assert.Equal("potion", GameObject.Find("Menu_Custom_TopMaterial").GetComponentInChildren<UI_SelectMaterialItem>().transform.Find("name").GetComponent<UILabel>().text);
 		}
 	}
 
