@@ -101,6 +101,7 @@ static class Program
 		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
+		{ "get_material_equipment_info", r => { JsonObject d = Touched(r); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
 		{ "input_invite_code", InputInviteCode },
@@ -113,7 +114,7 @@ static class Program
 	static readonly string[] Actions = {
 		"mako_decompose_bike", "mako_decompose_weapon",
 		"remove_all_equip_materia", "retire_mission", "add_raid_roulette_reward",
-		"get_library", "get_material_equipment_info", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
+		"get_library", "get_way_of_take_material", "double_up", "recovery_life", "talk_supporter",
 		"extend_possession", "SendReceipt",
 	};
 

@@ -128,6 +128,13 @@ public class DuelTests : IClassFixture<GameServer>
 		MissionTests.TapOn(shown()[1].gameObject);
 		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
 		Assert.True(detail != null && detail.GetComponentsInChildren<UI_MissionClearRewardSaucerName>().Length == 20);
+		// a reward's detail button: the material's detail in its place, its lists empty (the server knows no equipment it makes or strengthens); back returns to the rewards
+		detail.GetComponentsInChildren<UI_MissionClearRewardItem>().First().SendMessage("onClick_RewardItem");
+		System.Func<string, string> shows = path => GameObject.Find("rewardMaterialInfo")?.transform.Find(path) is Transform t && t.gameObject.activeInHierarchy ? t.GetComponent<UILabel>().text : null;
+		Assert.True(Game.StepUntil(() => !detail.activeSelf && shows("m_strengthListEmptyText") == "Label_Roulette_Reward_Info_EmptyEnableStrength", 300));
+		Assert.Equal("Label_Roulette_Reward_Info_EmptyCreatable", shows("m_createListEmptyText"));
+		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
+		Assert.True(detail.activeSelf && GameObject.Find("rewardMaterialInfo") == null);
 		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
 		Assert.True(Game.StepUntil(() => !detail.activeSelf && shown().Length == 2, 300));
 		// the saucers after the one the wheel stopped on, taken: each a tap where the roulette's camera shows it
