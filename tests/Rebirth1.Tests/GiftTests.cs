@@ -200,24 +200,34 @@ public class AchievementTests
 // The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users; an ended ranking's result over home.
 public class RankingTests
 {
-	// A campaign and a boss event (GameEnum.EventMenuType 2, 1): the home pager shows a page a banner, and each banner opens its detail screen.
+	// A campaign, a boss event, a mako campaign and an ended ranking (GameEnum.EventMenuType 2, 1, 7, 6): the home pager shows a page a banner, and each banner opens its detail screen
+	// (the mako campaign's with no detail button, as its event has no URL; the ended ranking's, before the first keep-alive, with rank and points 0).
 	[Fact]
 	public void EachEventBannerOpensItsDetail()
 	{
 		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
 		Func<string, string, JsonObject> ev = (id, type) => new JsonObject { ["event_id"] = id, ["name"] = "0", ["description"] = "7" + id, ["is_reward"] = 0, ["is_ranking"] = 0, ["mission_category"] = "2",
 			["event_menu_type"] = type, ["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), ev("2", "1")) }, out string data, out string state)) {
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), ev("2", "1"), ev("3", "7"), ev("4", "6")) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
-			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 2") != null, 600));
-			Assert.Equal(2, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 4") != null, 600));
+			Assert.Equal(4, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 			Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
 			Assert.Equal("71", GameObject.Find("Menu_Home_EventDetail").GetComponentInChildren<UILabel>().text);
 			Seeded.Tap("Menu_Home_EventDetail", "onClick_Back");
 			Seeded.Tap("EventBannerItem - 2", "onClick_EventBannerItem");
 			Assert.Equal("72", GameObject.Find("Menu_Home_BossEventDetail").transform.Find("scrollView/detail").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("Menu_Home_BossEventDetail").GetComponentInChildren<UI_EventItem>());
+			Seeded.Tap("Menu_Home_BossEventDetail", "onClick_Back");
+			Seeded.Tap("EventBannerItem - 3", "onClick_EventBannerItem");
+			Transform campaign = GameObject.Find("Menu_Custom_MakoCompose_Campaign").transform;
+			Assert.Equal("73", campaign.Find("detail").GetComponent<UILabel>().text);
+			Assert.False(campaign.Find("detailButton").gameObject.activeSelf); // no URL: no detail button
+			Seeded.Tap("Menu_Custom_MakoCompose_Campaign", "onClick_Back");
+			Seeded.Tap("EventBannerItem - 4", "onClick_EventBannerItem");
+			Transform final = GameObject.Find("Menu_Home_RankingEventFinalDetail").transform;
+			Assert.Equal("74 0 0", string.Join(" ", new[] { "detail", "rank", "rankingPts" }.Select(l => final.Find(l).GetComponent<UILabel>().text)));
 		}
 	}
 

@@ -36,6 +36,8 @@ public class RaidTests
 		progress.Add(new JsonObject { ["mission"] = new JsonArray(mission), ["chapter"] = new JsonArray() });
 	}
 
+	static JsonObject Helper(string name, int rank) { return new JsonObject { ["user_name"] = name, ["level"] = "1", ["point"] = "0", ["point_ranking"] = rank.ToString(), ["asset_bundle_name"] = "" }; }
+
 	static string At(int hours) { return DateTime.Now.AddHours(hours).ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	// A raid period around now, the raid's mission (500) for each user, and the first user's running raid, its boss at 500 of 1000 hit points
@@ -87,7 +89,7 @@ public class RaidTests
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
 	}
 
-	// Also an ended raid of the user's, its reward not taken (GameEnum.RaidBossRewardState 1): the End tab's button takes it.
+	// Also an ended raid of the user's, its reward not taken (GameEnum.RaidBossRewardState 1): the End tab's button takes it; its row's item shows its helpers' ranking, best first, and the user's own row.
 	[Fact]
 	public void ARaidInItsPeriodIsListedInTheHistoryAndItsBattleStartsOnTheRaidsBossAndAnEndedOnesRewardIsTaken()
 	{
@@ -95,7 +97,7 @@ public class RaidTests
 		JsonObject s = (JsonObject)JsonNode.Parse(File.ReadAllText(state));
 		User(s, a)["tables"]["end_user_raid"] = new JsonArray(new JsonObject { ["user_raid_id"] = 2, ["mission_id"] = "500", ["level"] = "1", ["name"] = "raid_boss", ["now_hp"] = "0", ["max_hp"] = "1000",
 			["escape_date_time"] = At(-1), ["rescue_user_num"] = "0", ["point"] = "0", ["point_ranking"] = "0", ["user_id"] = User(s, a)["user"]["user_id"].DeepClone(), ["user_name"] = "finder",
-			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(), ["is_kill"] = 1, ["is_over_kill"] = 0, ["reward_state"] = 1, ["is_end_roulette"] = 1, ["kill_date_time"] = At(-1) });
+			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(Helper("Tifa", 2), Helper("Barret", 1)), ["is_kill"] = 1, ["is_over_kill"] = 0, ["reward_state"] = 1, ["is_end_roulette"] = 1, ["kill_date_time"] = At(-1) });
 		File.WriteAllText(state, s.ToJsonString());
 		using (var server = new GameServer(state)) {
 			UI_RaidHistoryItem row = History(server.Url, a);
@@ -107,6 +109,9 @@ public class RaidTests
 			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Raid_GetReward_EncounterHistory", 300));
 			Assert.Equal(2, (int)User((JsonObject)JsonNode.Parse(File.ReadAllText(state)), a)["tables"]["end_user_raid"][0]["reward_state"]);
 			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated).SendMessage("onClick_Item");
+			Assert.Equal(new[] { "Barret", "Tifa", gv.Instance.My.Name }, GameObject.Find("rankingWindow").GetComponentsInChildren<UILabel>().Where(l => l.name == "userName").Select(l => l.text)); // then the user's own row
+			Seeded.Tap("rankingWindow", "onClick_Confirm");
 			Seeded.Tap("Menu_Mission_RaidHistory", "onClick_EncountTab");
 			row = GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated);
 			Battle(row);
