@@ -200,7 +200,8 @@ public class AchievementTests
 // The ranking event from the home banner: its detail screen, then the ranking list filled from the server stand-in's users; an ended ranking's result over home.
 public class RankingTests
 {
-	// A campaign and a boss event (GameEnum.EventMenuType 2, 1): the home pager shows a page a banner, and each banner opens its detail screen;
+	// A campaign, a mako campaign, an ended ranking and a boss event (GameEnum.EventMenuType 2, 7, 6, 1): the home pager shows a page a banner, and each banner opens its detail screen
+	// (the mako campaign's with no detail button, as its event has no URL; the ended ranking's, before the first keep-alive, with rank and points 0);
 	// the boss event's rewards show its event mission's quotas, a row an item (its range, name and count), with the mission's count and the next quota's.
 	[Fact]
 	public void EachEventBannerOpensItsDetail()
@@ -214,14 +215,23 @@ public class RankingTests
 		boss["is_reward"] = 1;
 		boss["event_mission"] = new JsonArray(new JsonObject { ["event_mission_id"] = "1", ["event_mission_name"] = "5", ["event_id"] = "2", ["event_target_id"] = "0", ["achieve_reward_message"] = "",
 			["event_quota"] = new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), ["count"] = "3", ["next_reward_count"] = "10", ["is_new"] = 1, ["is_clear"] = 0, ["event_mission_progress"] = new JsonArray() });
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss) }, out string data, out string state)) {
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss, ev("3", "7"), ev("4", "6")) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
-			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 2") != null, 600));
-			Assert.Equal(2, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 4") != null, 600));
+			Assert.Equal(4, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 			Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
 			Assert.Equal("71", GameObject.Find("Menu_Home_EventDetail").GetComponentInChildren<UILabel>().text);
 			Seeded.Tap("Menu_Home_EventDetail", "onClick_Back");
+			Seeded.Tap("EventBannerItem - 3", "onClick_EventBannerItem");
+			Transform campaign = GameObject.Find("Menu_Custom_MakoCompose_Campaign").transform;
+			Assert.Equal("73", campaign.Find("detail").GetComponent<UILabel>().text);
+			Assert.False(campaign.Find("detailButton").gameObject.activeSelf); // no URL: no detail button
+			Seeded.Tap("Menu_Custom_MakoCompose_Campaign", "onClick_Back");
+			Seeded.Tap("EventBannerItem - 4", "onClick_EventBannerItem");
+			Transform final = GameObject.Find("Menu_Home_RankingEventFinalDetail").transform;
+			Assert.Equal("74 0 0", string.Join(" ", new[] { "detail", "rank", "rankingPts" }.Select(l => final.Find(l).GetComponent<UILabel>().text)));
+			Seeded.Tap("Menu_Home_RankingEventFinalDetail", "onClick_Back");
 			Seeded.Tap("EventBannerItem - 2", "onClick_EventBannerItem");
 			Assert.Equal("72", GameObject.Find("Menu_Home_BossEventDetail").transform.Find("scrollView/detail").GetComponent<UILabel>().text);
 			Assert.NotNull(GameObject.Find("Menu_Home_BossEventDetail").GetComponentInChildren<UI_EventItem>());
