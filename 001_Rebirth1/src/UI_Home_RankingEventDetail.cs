@@ -151,10 +151,8 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
         RewardButton.SetActive(eventInfo.IsReward);
         MissionButton.SetActive(true);
 
-        // The keep-alive, get_ranking or end_mission reply sets the user's rank and points; before the first, none is known.
-        gv.RankingEventInfo ranking = UniqueComponent<gv>.Instance.RankingEventData ?? new gv.RankingEventInfo();
-        long myPoint = ranking.MyPoint;
-        rank.text = ranking.MyRanking.ToString();
+        long myPoint = UniqueComponent<gv>.Instance.RankingEventData.MyPoint;
+        rank.text = UniqueComponent<gv>.Instance.RankingEventData.MyRanking.ToString();
         rankingPts.text = myPoint.ToString();
 
         // The next reward is the first point quota (event mission or common tier) not yet reached.

@@ -66,10 +66,8 @@ public partial class UI_Home_RankingEventFinalDetail : MenuContents
         UI_EventItem.create(gameObject, eventItemParent, eventInfo, true);
         rewardButton.SetActive(eventInfo.IsReward);
 
-        // The keep-alive, get_ranking or end_mission reply sets the user's rank and points; before the first, none is known.
-        gv.RankingEventInfo ranking = UniqueComponent<gv>.Instance.RankingEventData ?? new gv.RankingEventInfo();
-        rank.text = ranking.MyRanking.ToString();
-        rankingPts.text = ranking.MyPoint.ToString();
+        rank.text = UniqueComponent<gv>.Instance.RankingEventData.MyRanking.ToString();
+        rankingPts.text = UniqueComponent<gv>.Instance.RankingEventData.MyPoint.ToString();
         remaingDay.text = MenuHelper.getTimeLimitString(eventInfo.EndDate, UniqueComponent<gv>.Instance.Now.DateTimeNow, string.Empty);
 
         NGUIUtils.resetScroll(scrollView);

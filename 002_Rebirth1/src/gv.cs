@@ -1115,7 +1115,8 @@ public partial class gv : UniqueComponent<gv>
     public int EventCurrentIndex { get; set; }
 
     /** ランキングイベント情報 */
-    public RankingEventInfo RankingEventData { get; set; }
+    // The keep-alive, get_ranking or end_mission reply sets it; until the first, no rank or points are known (0).
+    public RankingEventInfo RankingEventData { get; set; } = new RankingEventInfo();
     public class RankingEventInfo
     {
         /// <summary>
