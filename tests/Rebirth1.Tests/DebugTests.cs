@@ -58,10 +58,7 @@ public class DebugTests
 	{
 		using (var server = new GameServer()) {
 			Reset(server.Url);
-			var log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try {
+			string log = Game.Logged(() => {
 				EngineHost.LoadScene("DebugSetting");
 				Game.StepUntil(() => false, 10);
 				EngineHost.Click("CCS_Title");
@@ -72,9 +69,9 @@ public class DebugTests
 				Seeded.Tap("Menu_Shop", "onClick_BuyJem");
 				Seeded.Tap("CommonInformation", "onClickBack");
 				Seeded.Tap("CommonInformation", "onClickBack");
-			} finally { Console.SetOut(console); }
+			});
 			Assert.Equal(MenuController.Menu_Home, MenuController.Instance.CurrentMenuName);
-			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+			Assert.False(log.Contains("Exception:"), log);
 		}
 	}
 
@@ -148,16 +145,13 @@ public class DebugTests
 	{
 		using (var server = new GameServer()) {
 			Reset(server.Url);
-			var log = new StringWriter();
-			TextWriter console = Console.Out;
-			Console.SetOut(log);
-			try {
+			string log = Game.Logged(() => {
 				if (Program.Scenes.ContainsKey(scene)) EngineHost.LoadScene(scene); else Game.Scene(typeof(GameConfig).Assembly.GetType(scene));
 				Game.StepUntil(() => false, 60);
 				if (click != null) EngineHost.Click(click);
 				Game.StepUntil(() => false, 60);
-			} finally { Console.SetOut(console); }
-			Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+			});
+			Assert.False(log.Contains("Exception:"), log);
 		}
 	}
 
@@ -166,16 +160,13 @@ public class DebugTests
 	public void ATapInTheTouchTestMakesItsEffect()
 	{
 		Reset("http://127.0.0.1:1");
-		var log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try {
+		string log = Game.Logged(() => {
 			EngineHost.LoadScene("Test_TouchEffect_60FPS");
 			Game.StepUntil(() => false, 10);
 			EngineHost.Tap(568, 320);
 			Game.StepUntil(() => false, 2);
-		} finally { Console.SetOut(console); }
-		Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		});
+		Assert.False(log.Contains("Exception:"), log);
 		Assert.NotNull(GameObject.Find("Eff_TouchEffect(Clone)"));
 	}
 
@@ -184,18 +175,15 @@ public class DebugTests
 	public void ViewerTargetManagerShowsAndChangesItsModel()
 	{
 		Reset("http://127.0.0.1:1");
-		var log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try {
+		string log = Game.Logged(() => {
 			string prefabs = "m_Prefabs=[" + string.Join(",", Enumerable.Range(0, 33).Select(i => "\"model" + i + "\"")) + "]";
 			EngineHost.RegisterScene("Viewer", new[] { typeof(mbGameManager), typeof(Rebirth1.GM.mbViewerTargetManager) }, new[] { null, prefabs });
 			EngineHost.LoadScene("Viewer");
 			Game.StepUntil(() => false, 10);
 			EngineHost.Click("Rare");
 			Game.StepUntil(() => false, 10);
-		} finally { Console.SetOut(console); }
-		Assert.False(log.ToString().Contains("Exception:"), log.ToString());
+		});
+		Assert.False(log.Contains("Exception:"), log);
 		Assert.NotNull(GameObject.Find("model2(Clone)"));
 	}
 }

@@ -80,6 +80,16 @@ static class Game
 		return done();
 	}
 
+	// The game's log (what it writes to the console) while run runs.
+	public static string Logged(Action run)
+	{
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { run(); } finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	// The program's start, as the player runs it, to the title.
 	public static string Boot(string serverUrl, string dataPath = null)
 	{

@@ -82,14 +82,11 @@ public class MissionTests : IClassFixture<GameServer>
 		using (var seeded = new GameServer(state)) {
 			Game.Boot(seeded.Url);
 			ToMissionList();
-			var log = new StringWriter();
-			TextWriter console = System.Console.Out;
-			System.Console.SetOut(log);
-			try {
+			string log = Game.Logged(() => {
 				Send("UI_MissionItem", "onClick_MissionItem");
 				Send("UI_MissionStatus", "onClick_EnemyInfo");
-			} finally { System.Console.SetOut(console); }
-			Assert.DoesNotContain("Exception:", log.ToString());
+			});
+			Assert.DoesNotContain("Exception:", log);
 			Assert.Equal(new[] { "Label_Menu_Mission_ClearCondition 1 Message_ClearConditionType_Escort  icon_EscortMission", "Label_Menu_Mission_ClearCondition 2 Message_ClearConditionType_ClearTime 90 icon_DeliveryMission" },
 				GameObject.Find("UI_MissionStatus").GetComponentsInChildren<UI_ClearCondition>().Select(c => string.Join(" ", c.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + c.GetComponentInChildren<UISprite>().spriteName));
 			Assert.Contains(seeded.Log, l => l.Contains("/get_mission_detail") && l.EndsWith("-> 0"));
