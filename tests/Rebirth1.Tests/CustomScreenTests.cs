@@ -377,13 +377,21 @@ public class CustomScreenTests
 		}
 	}
 
+	// The material's detail tells the weapon it creates (kind 5, rarity 3, 2 owned), then some of it is sold.
 	[Fact]
 	public void SomeOfAMaterialIsSold()
 	{
-		using (GameServer server = SeededWithRows(out string data, out string state, items: Item(702, 1, 1, 5, 10))) {
+		string material = Item(702, 1, 1, 5, 10).Replace("\"creatable_equipment_material_name\":0,\"creatable_equipment_name\":0", "\"creatable_equipment_material_name\":702,\"creatable_equipment_name\":5,\"creatable_equipment_rarity\":3,\"creatable_equipment_asset_bundle_name\":\"w005\",\"creatable_equipment_item_type\":6,\"creatable_equipment_possession_count\":2");
+		using (GameServer server = SeededWithRows(out string data, out string state, items: material)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_ItemBox");
-			Tap("000_702", "onClick_SelectMaterialItem");
+			var log = Game.Logged(() => Tap("000_702", "onClick_SelectMaterialItem"));
+			Assert.False(log.Contains("Exception:"), log);
+			Assert.True(GameObject.Find("Menu_Custom_Material_Selected").transform.Find("creatableParent").gameObject.activeSelf);
+			Assert.Equal("Menu_Mission_CreatableMaterial 702", Label("Menu_Custom_Material_Selected", "creatableMaterialName"));
+			Assert.Equal("5", Label("Menu_Custom_Material_Selected", "creatableEquipmentName"));
+			Assert.Equal("2", Label("Menu_Custom_Material_Selected", "creatableEquipmentCount"));
+			Assert.Equal(MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, GameEnum.Rarity.R), GameObject.Find("creatableEquipementIconBackground").GetComponent<UISprite>().spriteName);
 			Tap("Menu_Custom_Material_Selected", "onClick_Sell");
 			Tap("Menu_Custom_Material_Sell", "onClick_OnePlus", 5);
 			Tap("Menu_Custom_Material_Sell", "onClick_Execute", 10);
