@@ -87,6 +87,12 @@ public class CustomScreenTests
 		using (GameServer server = SeededWithRows(out string data, unlockBikes: "{\"id\":651,\"bike_id\":4,\"name\":\"4\",\"rarity\":2,\"is_create\":1,\"create_cost\":100,\"hit_point\":900}")) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
+			Tap("Menu_Custom_TopBike", "onClick_Sort");
+			Assert.Equal(new[] { "Label_SortFilterWindow_FilterFavorite", "Label_SortFilterWindow_FilterOff", "Label_SortFilterWindow_FilterStrengthen", "Label_SortFilterWindow_FilterOff" },
+				new[] { "filterTitleLabel1", "filterLabel1", "filterTitleLabel2", "filterLabel2" }.Select(l => Label("UI_SortFilterWindow", l)));
+			Tap("UI_SortFilterWindow", "onClick_Filter1", 5);
+			Assert.Equal("Label_SortFilterWindow_FilterOn", Label("UI_SortFilterWindow", "filterLabel1"));
+			Tap("UI_SortFilterWindow", "onClick_Decide");
 			Tap("Menu_Custom_TopBike", "onClick_CreateBike");
 			Assert.Equal("Label_Sort_Rarity", Label("Menu_Custom_Bike_CreateList", "sortLabel"));
 			Tap("UI_BikeItem_651", "onClick_BikeItem");
