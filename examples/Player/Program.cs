@@ -112,11 +112,11 @@ public static class Program
 			case "tap": if (w.Length > 2) EngineHost.Tap(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); else EngineHost.Tap(); break; // a tap on the screen, where no button takes it; tap X Y: at that screen point (the chase's buttons are found by position)
 			case "click": EngineHost.Click(cmd.Trim().Substring(5).Trim()); break; // a click on the OnGUI button, toggle or grid cell showing this text
 			case "key": if (w.Length > 1) EngineHost.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break; // a key pressed for a frame
-			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label), the rest of the line as typed
+			case "type": // type <object> <child> <text>: what the keyboard leaves in an input field (or its label), or the item chosen in a pull-down, the rest of the line as typed
 				var typed = System.Text.RegularExpressions.Regex.Match(cmd, @"^\s*type +(\S+) +(\S+) (.*)$");
 				var field = typed.Success ? GameObject.Find(typed.Groups[1].Value)?.transform.Find(typed.Groups[2].Value) : null;
 				if (field == null) { Console.WriteLine("[player] no field " + (w.Length > 2 ? w[1] + "/" + w[2] : "")); break; }
-				if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = typed.Groups[3].Value; else field.GetComponent<UILabel>().text = typed.Groups[3].Value;
+				if (field.GetComponent<UIInput>() != null) field.GetComponent<UIInput>().value = typed.Groups[3].Value; else if (field.GetComponent<UIPopupList>() != null) field.GetComponent<UIPopupList>().value = typed.Groups[3].Value; else field.GetComponent<UILabel>().text = typed.Groups[3].Value;
 				break;
 			case "dump":
 				var root = w.Length > 1 ? EngineHost.Roots().OrderBy(r => !r.activeSelf).FirstOrDefault(r => r.name == w[1]) ?? GameObject.Find(w[1]) : null; // an active root first (a root the game hid stays, as UI_Tutorial of an earlier menu visit)

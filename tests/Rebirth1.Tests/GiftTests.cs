@@ -202,20 +202,27 @@ public class RankingTests
 {
 	// A campaign, a mako campaign, an ended ranking and a boss event (GameEnum.EventMenuType 2, 7, 6, 1): the home pager shows a page a banner, and each banner opens its detail screen
 	// (the mako campaign's with no detail button, as its event has no URL; the ended ranking's, before the first keep-alive, with rank and points 0);
-	// the boss event's rewards show its event mission's quotas, a row an item (its range, name and count), with the mission's count and the next quota's.
+	// the boss event's rewards show its event mission's quotas, a row an item (its range, name and count), with the mission's count and the next quota's;
+	// a second event mission (the boss event's) and a second reward tier (the ranking's, its tiers in its event row), once chosen in the pull-down, show theirs.
 	[Fact]
 	public void EachEventBannerOpensItsDetail()
 	{
 		string start = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
 		Func<string, string, JsonObject> ev = (id, type) => new JsonObject { ["event_id"] = id, ["name"] = "0", ["description"] = "7" + id, ["is_reward"] = 0, ["is_ranking"] = 0, ["mission_category"] = "2",
 			["event_menu_type"] = type, ["asset_bundle_name"] = "", ["start_date"] = start, ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
-		Func<string, string, string, JsonObject> quota = (from, to, count) => new JsonObject { ["quota_id"] = from, ["quota_count"] = from, ["quota_count_to"] = to, ["is_achieved"] = 0,
-			["items"] = new JsonArray(new JsonObject { ["item_id"] = "7", ["item_type"] = "9", ["item_name"] = "0", ["item_asset_bundle_name"] = "", ["item_rarity"] = "1", ["item_count"] = count }).ToJsonString() };
+		Func<string, string, string, JsonObject> tier = (from, to, count) => new JsonObject { ["quota_id"] = from, ["quota_count"] = from, ["quota_count_to"] = to, ["is_achieved"] = 0,
+			["items"] = new JsonArray(new JsonObject { ["item_id"] = "7", ["item_type"] = "9", ["item_name"] = "0", ["item_asset_bundle_name"] = "", ["item_rarity"] = "1", ["item_count"] = count }) };
+		Func<string, string, string, JsonObject> quota = (from, to, count) => { JsonObject q = tier(from, to, count); q["items"] = q["items"].ToJsonString(); return q; };	// an event mission's row keeps its items as text
 		JsonObject boss = ev("2", "1");
 		boss["is_reward"] = 1;
-		boss["event_mission"] = new JsonArray(new JsonObject { ["event_mission_id"] = "1", ["event_mission_name"] = "5", ["event_id"] = "2", ["event_target_id"] = "0", ["achieve_reward_message"] = "",
-			["event_quota"] = new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), ["count"] = "3", ["next_reward_count"] = "10", ["is_new"] = 1, ["is_clear"] = 0, ["event_mission_progress"] = new JsonArray() });
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss, ev("3", "7"), ev("4", "6")) }, out string data, out string state)) {
+		Func<string, string, JsonArray, string, string, JsonObject> mission = (id, name, quotas, count, next) => new JsonObject { ["event_mission_id"] = id, ["event_mission_name"] = name, ["event_id"] = "2", ["event_target_id"] = "0",
+			["achieve_reward_message"] = "", ["event_quota"] = quotas, ["count"] = count, ["next_reward_count"] = next, ["is_new"] = 1, ["is_clear"] = 0, ["event_mission_progress"] = new JsonArray() };
+		boss["event_mission"] = new JsonArray(mission("1", "5", new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), "3", "10"), mission("2", "6", new JsonArray(quota("1", "1", "9")), "0", "1"));
+		JsonObject ranking = ev("4", "6");
+		ranking["is_reward"] = 1;
+		ranking["is_ranking"] = 1;
+		ranking["event_quota"] = new JsonObject { ["0"] = new JsonArray(tier("1", "1", "8")), ["1"] = new JsonArray(tier("2", "10", "4")) };	// its reward tiers (GameEnum.QuotaType 0, 1): the pull-down's choices
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss, ev("3", "7"), ranking) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
 			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 4") != null, 600));
@@ -231,6 +238,17 @@ public class RankingTests
 			Seeded.Tap("EventBannerItem - 4", "onClick_EventBannerItem");
 			Transform final = GameObject.Find("Menu_Home_RankingEventFinalDetail").transform;
 			Assert.Equal("74 0 0", string.Join(" ", new[] { "detail", "rank", "rankingPts" }.Select(l => final.Find(l).GetComponent<UILabel>().text)));
+			Seeded.Tap("Menu_Home_RankingEventFinalDetail", "onClick_RewardConfirm");
+			Transform tiers = GameObject.Find("Menu_Mission_RankingEventReward").transform;
+			Func<string> shown = () => string.Join(" ", tiers.GetComponentsInChildren<UI_RankingEventRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+			Assert.Equal("1 0×8", shown());
+			string picked = Game.Logged(() => {	// the second tier, chosen in the pull-down
+				tiers.Find("pullDownList").GetComponent<UIPopupList>().value = "Label_UI_Listbox_RankingEvent_Reward_1";
+				Seeded.Tap("Menu_Mission_RankingEventReward", "changeSelectedInfo");
+			});
+			Assert.Equal("2～10 0×4", shown());
+			Assert.DoesNotContain("Exception", picked);
+			Seeded.Tap("CommonInformation", "onClickBack");
 			Seeded.Tap("Menu_Home_RankingEventFinalDetail", "onClick_Back");
 			Seeded.Tap("EventBannerItem - 2", "onClick_EventBannerItem");
 			Assert.Equal("72", GameObject.Find("Menu_Home_BossEventDetail").transform.Find("scrollView/detail").GetComponent<UILabel>().text);
@@ -240,6 +258,13 @@ public class RankingTests
 			Assert.Equal(1f, rewards.GetComponent<UIPanel>().alpha);	// faded in once the list is built
 			Assert.Equal(new[] { "10～20 0×2", "20～30 0×5" }, rewards.GetComponentsInChildren<UI_EventMissionRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
 			Assert.Equal("3 10", rewards.Find("nowCount").GetComponent<UILabel>().text + " " + rewards.Find("nextCount").GetComponent<UILabel>().text);
+			string second = Game.Logged(() => {	// the second event mission, chosen in the pull-down
+				rewards.Find("pullDownList").GetComponent<UIPopupList>().value = "6";
+				Seeded.Tap("Menu_Mission_EventMissionReward", "changeSelectedInfo");
+			});
+			Assert.Equal(new[] { "1 0×9" }, rewards.GetComponentsInChildren<UI_EventMissionRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+			Assert.Equal("0 1", rewards.Find("nowCount").GetComponent<UILabel>().text + " " + rewards.Find("nextCount").GetComponent<UILabel>().text);
+			Assert.DoesNotContain("Exception", second);
 		}
 	}
 
