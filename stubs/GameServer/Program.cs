@@ -100,7 +100,7 @@ static class Program
 		{ "gem_exchange_item", GemExchangeItem },
 		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
-		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = new JsonArray(); return d; } },
+		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
 		{ "get_material_equipment_info", r => { JsonObject d = Touched(r); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },

@@ -72,23 +72,47 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// A mission whose clear conditions are an escort and a clear time (GameEnum.MissionConditionType 2, 3; the state's "mission"): its status lists them
-	// numbered from 1, each with its own icon, and its enemy tab opens on the server's detail; the chase's goal is the first condition's, the escort.
+	// numbered from 1, each with its own icon, with its first-rank recommended reward (a material) and creatable equipment (icon backgrounds by their
+	// background and rarity); its reward tab lists its first-rank, bonus and clear rewards, in that order, and its enemy tab the server's detail
+	// (the mission row's boss and enemy), each tab hiding the others; the chase's goal is the first condition's, the escort.
 	[Fact]
 	public void AMissionFromTheListStartsTheChaseWithItsClearCondition()
 	{
 		string state = RaidTests.Folder() + ".state.json";
 		System.Func<string, string, JsonObject> condition = (type, need) => new JsonObject { ["id"] = type, ["mission_id"] = "1", ["type"] = type, ["target_id"] = "0", ["target_name"] = "", ["need_value"] = need, ["icon_asset_bundle_name"] = "" };
-		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(condition("2", "1"), condition("3", "90")) }) }.ToJsonString());
+		System.Func<int, string, bool, bool, JsonArray> reward = (type, name, first, bonus) => new JsonArray(new JsonArray(new JsonObject { ["item_id"] = name, ["type"] = type, ["count"] = 2, ["rarity"] = 3, ["name"] = name, ["is_achieved"] = false, ["asset_bundle_name"] = "", ["is_first"] = first, ["is_bonus"] = bonus }));
+		System.Func<string, JsonObject> enemy = name => { var e = new JsonObject { ["id"] = name, ["name"] = name, ["level"] = "1", ["speed"] = "1", ["hp"] = "500", ["defence_power"] = "20", ["category"] = "0", ["asset_bundle_name"] = "", ["entry_id"] = name, ["limit_point"] = "1", ["is_rare_enemy"] = false, ["is_defeated"] = false };
+			for (int i = 1; i <= 16; i++) { e["param_" + i] = "0"; if (i <= 10) e["element_attribute_" + i] = "0"; }	// 16 params, 10 elements (GameEnum.Element)
+			return e; };
+		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(condition("2", "1"), condition("3", "90")),
+			["first_rank_reward_recommend_type"] = 9, ["first_rank_reward_recommend_name"] = 201, ["first_rank_reward_recommend_rarity"] = 5, ["first_rank_reward_recommend_icon_background"] = 7, ["first_rank_reward_recommend_count"] = 3,
+			["first_rank_reward_creatable_name"] = 301, ["first_rank_reward_creatable_material_name"] = 302, ["first_rank_reward_creatable_rarity"] = 5,
+			["reward_items"] = new JsonObject { ["first_rank_reward"] = reward(6, "101", true, false), ["item_bonus"] = reward(9, "102", false, true), ["clear_reward"] = reward(1, "103", false, false) },
+			["boss"] = new JsonArray(enemy("401")), ["enemy"] = new JsonArray(enemy("402")) }) }.ToJsonString());
 		using (var seeded = new GameServer(state)) {
 			Game.Boot(seeded.Url);
 			ToMissionList();
+			GameObject status = null;
+			System.Func<string[]> shown = () => status.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").ToArray();
 			string log = Game.Logged(() => {
 				Send("UI_MissionItem", "onClick_MissionItem");
+				status = GameObject.Find("UI_MissionStatus");
+				Assert.Equal(new[] { "Label_Menu_Mission_ClearCondition 1 Message_ClearConditionType_Escort  icon_EscortMission", "Label_Menu_Mission_ClearCondition 2 Message_ClearConditionType_ClearTime 90 icon_DeliveryMission" },
+					status.GetComponentsInChildren<UI_ClearCondition>().Select(c => string.Join(" ", c.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + c.GetComponentInChildren<UISprite>().spriteName));
+				Assert.Contains("Label_Menu_Reward_Info 201 3", shown());
+				Assert.Contains("Menu_Mission_CreatableMaterial 302", shown());
+				Assert.Equal("icon_bg7", status.transform.Find("baseInfo/clearSet/clearItemIconBackground").GetComponent<UISprite>().spriteName);
+				Assert.Equal("icon_bg3", status.transform.Find("baseInfo/creatableParent/creatableEquipementIconBackground").GetComponent<UISprite>().spriteName);
+				Send("UI_MissionStatus", "onClick_RewardInfo");
+				Assert.Equal(new[] { "101", "102", "103" }, status.GetComponentsInChildren<UI_MissionRewardItem>().Select(i => i.transform.Find("itemName").GetComponent<UILabel>().text));
+				Assert.DoesNotContain("Label_Menu_Reward_Info 201 3", shown());
 				Send("UI_MissionStatus", "onClick_EnemyInfo");
 			});
 			Assert.DoesNotContain("Exception:", log);
-			Assert.Equal(new[] { "Label_Menu_Mission_ClearCondition 1 Message_ClearConditionType_Escort  icon_EscortMission", "Label_Menu_Mission_ClearCondition 2 Message_ClearConditionType_ClearTime 90 icon_DeliveryMission" },
-				GameObject.Find("UI_MissionStatus").GetComponentsInChildren<UI_ClearCondition>().Select(c => string.Join(" ", c.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + c.GetComponentInChildren<UISprite>().spriteName));
+			Assert.Empty(status.GetComponentsInChildren<UI_MissionRewardItem>());
+			Assert.Empty(status.GetComponentsInChildren<UI_ClearCondition>());
+			Assert.Equal(new[] { "20", "401", "500" }, status.GetComponentInChildren<UI_BossEnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
+			Assert.Equal(new[] { "20", "402" }, status.GetComponentInChildren<UI_EnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
 			Assert.Contains(seeded.Log, l => l.Contains("/get_mission_detail") && l.EndsWith("-> 0"));
 			StartMission(true);
 			Assert.Contains(seeded.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
