@@ -70,8 +70,9 @@ public class DuelTests : IClassFixture<GameServer>
 	public void AWonMissionGoesThroughTheResultAndTheRouletteToTheMenuByTaps(int weapon, int bike)
 	{
 		var log = new System.IO.StringWriter(); var console = System.Console.Out; System.Console.SetOut(log); // the game's log
-		// the server's own row of the prologue (its state file) gives its gil, its experience and a clear reward: two of material 3
-		string reward = "{\"item_id\":\"3\",\"type\":9,\"name\":\"3\",\"count\":2,\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
+		// the server's own row of the prologue (its state file) gives its gil, its experience and clear rewards: two of material 3, 20 gil and 5 gems (too few for the roulette's saucers)
+		string Reward(string id, int type, int count) => "{\"item_id\":\"" + id + "\",\"type\":" + type + ",\"name\":\"" + id + "\",\"count\":" + count + ",\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
+		string reward = Reward("3", 9, 2) + "," + Reward("", 1, 20) + "," + Reward("", 2, 5); // GameEnum.Item 9: Material, 1: Gil, 2: Crystal
 		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
 		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
 		using var server = new GameServer(state);
@@ -96,7 +97,10 @@ public class DuelTests : IClassFixture<GameServer>
 		Win(1);
 		var rewards = GameObject.Find("ResultReward").GetComponent<mbMissionResult>();
 		Assert.Equal("30", ((UILabel)Field(rewards, "m_GilValue")).text); // the mission's gil
-		Assert.Contains(rewards.GetComponentsInChildren<UILabel>(true), l => l.name == "m_ItemName" && l.text == "3×2"); // its clear reward, listed
+		Assert.True(Game.StepUntil(() => rewards.GetComponentInChildren<mbMissionResultWindow>().IsOpened, 300)); // its rows open, then (a frame on) its buttons show
+		Game.StepUntil(() => false, 2);
+		foreach (string row in new[] { "3×2", "Label_Filter_Item_Gil×20", "Label_Filter_Item_Gem×5" }) Assert.Contains(rewards.GetComponentsInChildren<UILabel>(), l => l.name == "m_ItemName" && l.text == row); // its clear rewards, shown
+		Assert.Equal((50L, 5L), (UniqueComponent<gv>.Instance.My.Gil, UniqueComponent<gv>.Instance.My.Crystal)); // the user's gil (the mission's and its reward's) and gems
 		Assert.Equal(0, cBattleParam.getPreExp()); // a new user's experience before, and after
 		Assert.Equal(40, cBattleParam.getExp());
 		GameObject.Find("ResultReward").SendMessage("onClick_TutorialFilter");
