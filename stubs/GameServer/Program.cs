@@ -100,7 +100,7 @@ static class Program
 		{ "gem_exchange_item", GemExchangeItem },
 		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
-		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
+		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = MissionRow(Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
 		{ "get_material_equipment_info", r => { JsonObject d = Touched(r); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray(); return d; } },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
@@ -281,7 +281,7 @@ static class Program
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
 			}
 			// the state's own row of the mission (state "mission", seeded in FILE: its gil, experience, reward_items) gives its fields
-			foreach (var f in (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == id) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
+			foreach (var f in MissionRow(id) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
 			missions.Add(Blank("mission", mission));
 		}
 		Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = missions, ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
@@ -864,6 +864,9 @@ static class Program
 		if (raid != null) result["raid_boss_now_hp"] = Id(raid["now_hp"]); // the raid boss as the raid's row leaves it
 		return result;
 	}
+
+	// The state's own row of the mission of that id (state "mission", seeded in FILE), or null.
+	static JsonObject MissionRow(long id) { return (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == id); }
 
 	// The user's mission row of that id (the user's missions are kept by chapter, mission_progress); none named: null.
 	static JsonObject Mission(Req r, JsonNode id) { return id == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(id)); }
