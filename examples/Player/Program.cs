@@ -163,12 +163,28 @@ public static class Program
 		foreach (var c in t.GetComponents<Component>()) {
 			if (c == null || c is Transform) continue;
 			var text = c.GetType().GetProperty("text", typeof(string));
-			var mesh = c is MeshFilter f && f.sharedMesh != null ? f.sharedMesh.name : null; // a 3D text's mesh is named after the characters it shows
+			var mesh = c is MeshFilter f && f.sharedMesh != null ? Drawn(f.sharedMesh) ?? f.sharedMesh.name : null; // a 3D text's mesh is named after the characters it shows, or drawn by cCommonString
 			parts.Add(text != null ? c.GetType().Name + " \"" + text.GetValue(c) + "\"" : mesh != null ? c.GetType().Name + " \"" + mesh + "\"" : c.GetType().Name);
 		}
 		string at = Seen(t.gameObject);
 		Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + (at != null ? " @ " + at : "") + (t.GetComponent<UIButton>() is UIButton b && !b.isEnabled ? " (disabled)" : "") + ": " + string.Join(", ", parts));
 		foreach (Transform child in t) Dump(child, indent + "  ");
+	}
+
+	// The text cCommonString drew into the mesh (changeObj keeps the mesh's name), read back through its glyph sheet: a glyph is two quads,
+	// its shadow (192 texels lower on the sheet) then itself, in 32-texel cells of 16 a row from the space; null for a mesh not drawn so.
+	public static string Drawn(Mesh mesh)
+	{
+		Vector2[] uv = mesh.uv;
+		if (uv.Length == 0 || uv.Length % 8 != 0) return null;
+		var text = new System.Text.StringBuilder();
+		for (int q = 0; q < uv.Length; q += 8) {
+			int u = Mathf.RoundToInt(uv[q + 4].x * Rebirth1.Common.cCommonString.TEX_WID), v = Mathf.RoundToInt((1f - uv[q + 4].y) * Rebirth1.Common.cCommonString.TEX_HEI);
+			if (uv[q].x != uv[q + 4].x || Mathf.RoundToInt((1f - uv[q].y) * Rebirth1.Common.cCommonString.TEX_HEI) != v + 192 || v % 32 != 0) return null;
+			if (q > 0 && mesh.vertices[q + 6].x < mesh.vertices[q - 2].x) text.Append('\n'); // x back to the line's start
+			text.Append((char)(' ' + v / 32 * 16 + u / 32));
+		}
+		return text.ToString();
 	}
 
 	// Where the topmost camera that sees the active object shows it (its collider's, else its renderer's centre): the point `tap X Y` takes.
