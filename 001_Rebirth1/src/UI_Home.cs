@@ -598,6 +598,7 @@ public partial class UI_Home : MenuContents, IPurchaseNotify, GetDeveloperPayloa
 	{
 		// 共通プロパティ設定.
 		gv.Instance.EventInfoData = eventInfo;
+		gv.Instance.EventCurrentIndex = 0;
 		
 		// BGM設定.
 		gv.Instance.BgmId = eventInfo.BgmId;

@@ -60,8 +60,8 @@ public class UI_Mission_EventMissionReward : MenuContents, IGetEventMissionListL
 		EventMissionList = list;
 
 		pullDownList.items = getLabels();
-		// gv.EventCurrentIndex has to be a valid index into the sorted list. An index left over
-		// from a longer list throws here.
+		// gv.EventCurrentIndex has to be a valid index into the sorted list: opening an event (from
+		// the mission menu or a home banner) resets it to 0.
 		pullDownList.value = EventMissionList[UniqueComponent<gv>.Instance.EventCurrentIndex].EventMissionName.ToString();
 
 		setData(UniqueComponent<gv> .Instance.EventCurrentIndex);

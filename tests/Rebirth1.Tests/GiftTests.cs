@@ -217,16 +217,20 @@ public class RankingTests
 		boss["is_reward"] = 1;
 		Func<string, string, JsonArray, string, string, JsonObject> mission = (id, name, quotas, count, next) => new JsonObject { ["event_mission_id"] = id, ["event_mission_name"] = name, ["event_id"] = "2", ["event_target_id"] = "0",
 			["achieve_reward_message"] = "", ["event_quota"] = quotas, ["count"] = count, ["next_reward_count"] = next, ["is_new"] = 1, ["is_clear"] = 0, ["event_mission_progress"] = new JsonArray() };
-		boss["event_mission"] = new JsonArray(mission("1", "5", new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), "3", "10"), mission("2", "6", new JsonArray(quota("1", "1", "9")), "0", "1"));
+		boss["event_mission"] = new JsonArray(mission("1", "5", new JsonArray(quota("10", "20", "2"), quota("20", "30", "5")), "3", "10"), mission("2", "6", new JsonArray(quota("1", "1", "9")), "0", "1"), mission("3", "8", new JsonArray(quota("5", "5", "1")), "0", "5"));
+		JsonObject other = ev("5", "1"), only = mission("4", "9", new JsonArray(quota("2", "2", "3")), "1", "2");	// another boss event, with one event mission
+		other["is_reward"] = 1;
+		only["event_id"] = "5";
+		other["event_mission"] = new JsonArray(only);
 		JsonObject ranking = ev("4", "6");
 		ranking["is_reward"] = 1;
 		ranking["is_ranking"] = 1;
 		ranking["event_quota"] = new JsonObject { ["0"] = new JsonArray(tier("1", "1", "8")), ["1"] = new JsonArray(tier("2", "10", "4")) };	// its reward tiers (GameEnum.QuotaType 0, 1): the pull-down's choices
-		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss, ev("3", "7"), ranking) }, out string data, out string state)) {
+		using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev("1", "2"), boss, ev("3", "7"), ranking, other) }, out string data, out string state)) {
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
-			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 4") != null, 600));
-			Assert.Equal(4, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 5") != null, 600));
+			Assert.Equal(5, GameObject.Find("bannerPagesGrid").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
 			Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
 			Assert.Equal("71", GameObject.Find("Menu_Home_EventDetail").GetComponentInChildren<UILabel>().text);
 			Seeded.Tap("Menu_Home_EventDetail", "onClick_Back");
@@ -265,6 +269,26 @@ public class RankingTests
 			Assert.Equal(new[] { "1 0×9" }, rewards.GetComponentsInChildren<UI_EventMissionRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
 			Assert.Equal("0 1", rewards.Find("nowCount").GetComponent<UILabel>().text + " " + rewards.Find("nextCount").GetComponent<UILabel>().text);
 			Assert.DoesNotContain("Exception", second);
+			string next = Game.Logged(() => {	// the third event mission chosen, then the other event's list
+				rewards.Find("pullDownList").GetComponent<UIPopupList>().value = "8";
+				Seeded.Tap("Menu_Mission_EventMissionReward", "changeSelectedInfo");
+				Seeded.Tap("CommonInformation", "onClickBack");
+				Seeded.Tap("Menu_Home_BossEventDetail", "onClick_Back");
+				Seeded.Tap("EventBannerItem - 5", "onClick_EventBannerItem");
+				Seeded.Tap("Menu_Home_BossEventDetail", "onClick_RewardConfirm");
+			});
+			rewards = GameObject.Find("Menu_Mission_EventMissionReward").transform;
+			Assert.Equal(1f, rewards.GetComponent<UIPanel>().alpha);
+			Assert.Equal(new[] { "2 0×3" }, rewards.GetComponentsInChildren<UI_EventMissionRewardItem>().Select(i => i.transform.Find("achieveCount").GetComponent<UILabel>().text + " " + i.transform.Find("itemDescription").GetComponent<UILabel>().text));
+			Assert.Equal("1 2", rewards.Find("nowCount").GetComponent<UILabel>().text + " " + rewards.Find("nextCount").GetComponent<UILabel>().text);
+			Assert.DoesNotContain("Exception", next);
+			// the database reads go on: home's banners and the mission menu's chapters fill
+			Seeded.Tap("CommonInformation", "onClickBack");
+			Seeded.Tap("Menu_Home_BossEventDetail", "onClick_Back");
+			Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 5") != null, 600));
+			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Mission");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window");
+			Assert.NotNull(GameObject.Find("UI_ChapterItem"));
 		}
 	}
 
