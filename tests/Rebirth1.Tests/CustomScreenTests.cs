@@ -80,11 +80,21 @@ public class CustomScreenTests
 		Assert.True(Game.StepUntil(() => GameObject.Find(result) != null, 300), result + " did not open");
 	}
 
-	// A bike is created from the create list (its sort label set), its result confirmed, and the new bike equipped.
+	// two materials an unlock row names (items 731 and 732, 2 and 1 of them), which the user holds 3 and 1 of
+	const string Materials = ",\"item_id_1\":\"731\",\"create_material_count_1\":2,\"item_id_2\":\"732\",\"create_material_count_2\":1}";
+	static readonly string Held = Item(731, 1, 1, 3) + "," + Item(732, 1, 1, 1);
+
+	// The create screen's material icons, each one's need and have counts.
+	static string Needed(string menu)
+	{
+		return string.Join(" ", GameObject.Find(menu).GetComponentsInChildren<UI_CreateMaterialItem>().Select(m => m.transform.Find("needCount").GetComponent<UILabel>().text + "/" + m.transform.Find("currentCount").GetComponent<UILabel>().text));
+	}
+
+	// A bike is created from the create list (its sort label set), its two materials shown, its result confirmed, and the new bike equipped.
 	[Fact]
 	public void ABikeIsCreatedThenEquipped()
 	{
-		using (GameServer server = SeededWithRows(out string data, unlockBikes: "{\"id\":651,\"bike_id\":4,\"name\":\"4\",\"rarity\":2,\"is_create\":1,\"create_cost\":100,\"hit_point\":900}")) {
+		using (GameServer server = SeededWithRows(out string data, unlockBikes: "{\"id\":651,\"bike_id\":4,\"name\":\"4\",\"rarity\":2,\"is_create\":1,\"create_cost\":100,\"hit_point\":900" + Materials, items: Held)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
 			Tap("Menu_Custom_TopBike", "onClick_Sort");
@@ -96,6 +106,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_TopBike", "onClick_CreateBike");
 			Assert.Equal("Label_Sort_Rarity", Label("Menu_Custom_Bike_CreateList", "sortLabel"));
 			Tap("UI_BikeItem_651", "onClick_BikeItem");
+			Assert.Equal("2/3 1/1", Needed("Menu_Custom_Bike_Create"));
 			Tap("Menu_Custom_Bike_Create", "onClick_Execute", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "create_bike"));
@@ -127,11 +138,11 @@ public class CustomScreenTests
 		}
 	}
 
-	// it costs the unlock's create_cost: the user's 100000 gil pay once, a second is refused
+	// it shows the two materials its unlock names and costs the unlock's create_cost: the user's 100000 gil pay once, a second is refused
 	[Fact]
 	public void AWeaponIsCreatedFromItsUnlockForItsCost()
 	{
-		using (GameServer server = SeededWithRows(out string data, out string state, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":60000}")) {
+		using (GameServer server = SeededWithRows(out string data, out string state, unlockWeapons: "{\"id\":601,\"weapon_id\":6,\"name\":\"6\",\"level\":1,\"limit_level\":10,\"rarity\":2,\"is_create\":1,\"create_cost\":60000" + Materials, items: Held)) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
@@ -139,6 +150,7 @@ public class CustomScreenTests
 			Assert.Equal("Menu_Custom_TopWeapon", MenuController.Instance.CurrentMenuName);
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
 			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
+			Assert.Equal("2/3 1/1", Needed("Menu_Custom_Weapon_Create"));
 			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "create_weapon"));
