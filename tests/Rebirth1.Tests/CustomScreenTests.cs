@@ -63,6 +63,12 @@ public class CustomScreenTests
 		return GameObject.Find(menu).GetComponentsInChildren<UILabel>(true).First(l => l.name == child).text;
 	}
 
+	// the texts of a screen's labels shown (active) whose names start so
+	static string[] Shown(string menu, string name)
+	{
+		return GameObject.Find(menu).GetComponentsInChildren<UILabel>().Where(l => l.name.StartsWith(name) && !l.name.Contains("AddValue")).Select(l => l.text).ToArray();
+	}
+
 	static UIButton Button(string menu, string child)
 	{
 		return GameObject.Find(menu).GetComponentsInChildren<UIButton>(true).First(b => b.name == child);
@@ -220,13 +226,23 @@ public class CustomScreenTests
 		}
 	}
 
+	// Its status first: a tab shows its page and hides the others' (the special tab the weapon's skills), the mako composition count on every tab.
 	[Fact]
 	public void AFilledMakoFrameIsReleasedWithTheTool()
 	{
-		using (GameServer server = SeededWithRows(out string data, weapons: Weapon, items: Item(703, 6, 16, 2))) {
+		using (GameServer server = SeededWithRows(out string data, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"weapon_skill_description_1\":5001,"), items: Item(703, 6, 16, 2))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
-			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+			string log = Game.Logged(() => {
+				Tap("UI_WeaponItem_901", "onClick_WeaponItem");
+				Tap("UI_WeaponStatus", "onClick_SpecialStatus", 5);
+				Assert.Equal(new[] { "5001", "0", "0" }, Shown("UI_WeaponStatus", "weaponSkill"));
+				Assert.Empty(Shown("UI_WeaponStatus", "attackPower"));
+				Tap("UI_WeaponStatus", "onClick_MakoStatus", 5);
+			});
+			Assert.Equal(new[] { "Label_Menu_Custom_Weapon_MakoCompose_MakoCompose 1" }, Shown("UI_WeaponStatus", "makoComposition"));
+			Assert.Empty(Shown("UI_WeaponStatus", "weaponSkill"));
+			Assert.DoesNotContain("Exception:", log);
 			Tap("Menu_Custom_Weapon_Selected", "onClick_MakoCompose");
 			Tap("Menu_Custom_Weapon_MakoCompose", "onClick_Decompose");
 			Tap("000_", "onClick_Decompose", 30);
@@ -279,6 +295,7 @@ public class CustomScreenTests
 		}
 	}
 
+	// The bike's status: its anti-enemy tab hides the base tab's values, the mako composition count on every tab.
 	// A materia (catalyst_id 3) composed into a bike with no booster: the preview takes the materia's element, the composition spends the materia.
 	[Fact]
 	public void AMateriaIsComposedIntoABike()
@@ -287,7 +304,15 @@ public class CustomScreenTests
 		using (GameServer server = SeededWithRows(out string data, bikes: bike, materia: Materia(961, 1, element: 1).Replace("}", ",\"catalyst_id\":3}"))) {
 			ToCustom(server, data);
 			Tap("Menu_Custom_ChangeEquip", "onClick_BikeBox");
-			Tap("UI_BikeItem_951", "onClick_BikeItem");
+			string log = Game.Logged(() => {
+				Tap("UI_BikeItem_951", "onClick_BikeItem");
+				Assert.Equal(new[] { "1000" }, Shown("UI_BikeStatus", "hitPoint"));
+				Tap("UI_BikeStatus", "onClick_AntiEnemyStatus", 5);
+			});
+			Assert.DoesNotContain("Exception:", log);
+			Assert.Empty(Shown("UI_BikeStatus", "hitPoint"));
+			Assert.Equal(4, Shown("UI_BikeStatus", "antiEnemy").Length);
+			Assert.Equal(new[] { "Label_Menu_Custom_Weapon_MakoCompose_MakoCompose 1" }, Shown("UI_BikeStatus", "makoComposition"));
 			Tap("Menu_Custom_Bike_Selected", "onClick_MakoCompose");
 			Tap("Menu_Custom_Bike_MakoCompose", "onClick_MateriaCompose");
 			Tap("000_961", "onClick_SelectMateriaItem");

@@ -74,15 +74,20 @@ public class MissionTests : IClassFixture<GameServer>
 	// A mission whose clear conditions are an escort and a clear time (GameEnum.MissionConditionType 2, 3; the state's "mission"): its status lists them
 	// numbered from 1, each with its own icon, with its first-rank recommended reward (a material) and creatable equipment (icon backgrounds by their
 	// background and rarity); its reward tab lists its first-rank, bonus and clear rewards, in that order, and its enemy tab the server's detail
-	// (the mission row's boss and enemy), each tab hiding the others; the chase's goal is the first condition's, the escort.
+	// (the mission row's boss and enemy, weak to Fire and strong to Water, in those elements' slots), each tab hiding the others; the chase's goal is the
+	// first condition's, the escort. A new user's prologue, with no recommended reward, shows no creatable section.
 	[Fact]
 	public void AMissionFromTheListStartsTheChaseWithItsClearCondition()
 	{
+		Game.Boot(server.Url);
+		ToMissionList();
+		Send("UI_MissionItem", "onClick_MissionItem");
+		Assert.False(GameObject.Find("UI_MissionStatus").transform.Find("baseInfo/creatableParent").gameObject.activeSelf);
 		string state = RaidTests.Folder() + ".state.json";
 		System.Func<string, string, JsonObject> condition = (type, need) => new JsonObject { ["id"] = type, ["mission_id"] = "1", ["type"] = type, ["target_id"] = "0", ["target_name"] = "", ["need_value"] = need, ["icon_asset_bundle_name"] = "" };
 		System.Func<int, string, bool, bool, JsonArray> reward = (type, name, first, bonus) => new JsonArray(new JsonArray(new JsonObject { ["item_id"] = name, ["type"] = type, ["count"] = 2, ["rarity"] = 3, ["name"] = name, ["is_achieved"] = false, ["asset_bundle_name"] = "", ["is_first"] = first, ["is_bonus"] = bonus }));
 		System.Func<string, JsonObject> enemy = name => { var e = new JsonObject { ["id"] = name, ["name"] = name, ["level"] = "1", ["speed"] = "1", ["hp"] = "500", ["defence_power"] = "20", ["category"] = "0", ["asset_bundle_name"] = "", ["entry_id"] = name, ["limit_point"] = "1", ["is_rare_enemy"] = false, ["is_defeated"] = false };
-			for (int i = 1; i <= 16; i++) { e["param_" + i] = "0"; if (i <= 10) e["element_attribute_" + i] = "0"; }	// 16 params, 10 elements (GameEnum.Element)
+			for (int i = 1; i <= 16; i++) { e["param_" + i] = "0"; if (i <= 10) e["element_attribute_" + i] = i == 2 ? "1" : i == 5 ? "2" : "0"; }	// 16 params, 10 elements (GameEnum.Element: Fire weak, Water strong)
 			return e; };
 		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(condition("2", "1"), condition("3", "90")),
 			["first_rank_reward_recommend_type"] = 9, ["first_rank_reward_recommend_name"] = 201, ["first_rank_reward_recommend_rarity"] = 5, ["first_rank_reward_recommend_icon_background"] = 7, ["first_rank_reward_recommend_count"] = 3,
@@ -111,8 +116,10 @@ public class MissionTests : IClassFixture<GameServer>
 			Assert.DoesNotContain("Exception:", log);
 			Assert.Empty(status.GetComponentsInChildren<UI_MissionRewardItem>());
 			Assert.Empty(status.GetComponentsInChildren<UI_ClearCondition>());
-			Assert.Equal(new[] { "20", "401", "500" }, status.GetComponentInChildren<UI_BossEnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
-			Assert.Equal(new[] { "20", "402" }, status.GetComponentInChildren<UI_EnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
+			Assert.Equal(new[] { "20", "401", "500", "UI_EnemyInfoItem_StringAttribute", "UI_EnemyInfoItem_WeakAttribute" }, status.GetComponentInChildren<UI_BossEnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
+			Assert.Equal(new[] { "20", "402", "UI_EnemyInfoItem_StringAttribute", "UI_EnemyInfoItem_WeakAttribute" }, status.GetComponentInChildren<UI_EnemyInfoItem>().GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").OrderBy(t => t));
+			foreach (Transform row in new[] { status.GetComponentInChildren<UI_BossEnemyInfoItem>().transform, status.GetComponentInChildren<UI_EnemyInfoItem>().transform })
+				Assert.Equal(new[] { "icon_mt1 UI_EnemyInfoItem_WeakAttribute", "icon_mt4 UI_EnemyInfoItem_StringAttribute" }, new[] { 1, 4 }.Select(i => row.Find("elementIcon" + i).GetComponent<UISprite>().spriteName + " " + row.Find("elementLabel" + i).GetComponent<UILabel>().text));
 			Assert.Contains(seeded.Log, l => l.Contains("/get_mission_detail") && l.EndsWith("-> 0"));
 			StartMission(true);
 			Assert.Contains(seeded.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
