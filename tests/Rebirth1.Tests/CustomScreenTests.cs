@@ -63,6 +63,12 @@ public class CustomScreenTests
 		return GameObject.Find(menu).GetComponentsInChildren<UILabel>(true).First(l => l.name == child).text;
 	}
 
+	// a list row's rarity mark
+	static string Rarity(string row)
+	{
+		return GameObject.Find(row).transform.Find("rarity").GetComponent<UISprite>().spriteName;
+	}
+
 	static UIButton Button(string menu, string child)
 	{
 		return GameObject.Find(menu).GetComponentsInChildren<UIButton>(true).First(b => b.name == child);
@@ -138,6 +144,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Weapon_CreateList", "onClick_Back"); // one Back leaves the list (its old sort window is shut)
 			Assert.Equal("Menu_Custom_TopWeapon", MenuController.Instance.CurrentMenuName);
 			Tap("Menu_Custom_TopWeapon", "onClick_CreateWeapon");
+			Assert.Equal("ic_rare2", Rarity("UI_WeaponItem_601"));
 			Tap("UI_WeaponItem_601", "onClick_WeaponItem");
 			Tap("Menu_Custom_Weapon_Create", "onClick_Execute", 30);
 			Tap("IconMessageBox", "onClick_Yes");
@@ -212,6 +219,7 @@ public class CustomScreenTests
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
 			Tap("Menu_Custom_Weapon_Selected", "onClick_Strengthen", 200);
 			Tap("Menu_Custom_Weapon_OverLimit", "onClick_SelectedMaterialWeapon");
+			Assert.Equal("ic_rare3", Rarity("UI_WeaponItem_902"));
 			Tap("UI_WeaponItem_902", "onClick_WeaponItem", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "over_limit_weapon"));
@@ -292,6 +300,7 @@ public class CustomScreenTests
 			Tap("Menu_Custom_Bike_MakoCompose", "onClick_MateriaCompose");
 			Tap("000_961", "onClick_SelectMateriaItem");
 			Assert.True(Sent(server, "pre_composition"));
+			Assert.Equal(new[] { "icon_mt1", "ic_ele0001" }, new[] { "elementIcon1", "elementTextIcon1" }.Select(i => GameObject.Find(i).GetComponent<UISprite>().spriteName)); // the materia's element
 			Tap("Menu_Custom_Bike_MakoComposeSupportItem", "onClick_Compose", 30);
 			Tap("IconMessageBox", "onClick_Yes");
 			Assert.True(Sent(server, "mako_compose_bike"));

@@ -193,6 +193,8 @@ public class AchievementTests
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
 			Seeded.Tap("Menu_Others", "onClick_Achievement");
 			Assert.True(GameObject.Find("Menu_Others_AchievementList").GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == "2").IsEnableReceiveButton);
+			// the received one is dimmed by its filter, the other not
+			Assert.Equal(new[] { true, false }, new[] { "1", "2" }.Select(id => GameObject.Find("Menu_Others_AchievementList").GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == id).transform.Find("filter").gameObject.activeSelf));
 		}
 	}
 }

@@ -230,6 +230,8 @@ public class CustomTests : IClassFixture<GameServer>
 		Game.ToMainMenu();
 		Tap("GlobalMenuController", "onClick_GlobalMenu_Custom");
 		Tap("TutorialMessageBox", "onClick_Window");
+		foreach (string other in new[] { "weaponInfoButton", "bikeInfoButton", "costumeButton" })	// its other buttons' colours follow their state too
+			Assert.NotNull(GameObject.Find("Menu_Custom_ChangeEquip").transform.Find(other).GetComponent<UI_ButtonLabelColor>());
 		Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 		Tap("UI_WeaponItem_2", "onClick_WeaponItem");
 		Tap("Menu_Custom_Weapon_Selected", "onClick_Equip", 10);	// the comparison window, then its Change button

@@ -77,6 +77,9 @@ public class RaidTests
 		return GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated);
 	}
 
+	// which of the encounter, help and end tabs' pages are up
+	static bool[] Pages() { return new[] { "encount", "help", "end" }.Select(t => GameObject.Find("Menu_Mission_RaidHistory").transform.Find(t + "TabSelected").gameObject.activeSelf).ToArray(); }
+
 	static string Label(Component row, string path) { return row.transform.Find(path).GetComponent<UILabel>().text; }
 
 	// The row's battle button, through the mission's status and the supporter choice, into the raid's chase.
@@ -104,7 +107,9 @@ public class RaidTests
 			Assert.True(gv.Instance.IsRaidPeriod);
 			Assert.Equal("500 / 1000", Label(row, "hitPointValue"));
 
+			Assert.Equal(new[] { true, false, false }, Pages());
 			Seeded.Tap("Menu_Mission_RaidHistory", "onClick_EndTab");
+			Assert.Equal(new[] { false, false, true }, Pages());
 			GameObject.Find("Menu_Mission_RaidHistory").GetComponentsInChildren<UI_RaidHistoryItem>().Single(i => i.IsCreated).SendMessage("onClick_Button");
 			Assert.True(Game.StepUntil(() => Seeded.Message() == "Message_Raid_GetReward_EncounterHistory", 300));
 			Assert.Equal(2, (int)User((JsonObject)JsonNode.Parse(File.ReadAllText(state)), a)["tables"]["end_user_raid"][0]["reward_state"]);

@@ -204,6 +204,8 @@ public class SocialTests : IClassFixture<GameServer>
 			MenuController.Instance.transform.Find("Menu_Custom_ChangeEquip").SendMessage("onClick_WeaponBox");	// the tutorial's cover of the menu bears its name too
 			Game.StepUntil(() => false, 150);
 			Assert.Equal("TutorialMessage_WeaponStrengthen_0", line.text);
+			Transform finger = GameObject.Find("UI_TutorialIconFingerItem").transform;	// on the weapon list's button, pointing right
+			Assert.Equal(new[] { true, false, false, false }, new[] { "Right", "Left", "Upper", "Lower" }.Select(d => finger.Find(d).gameObject.activeSelf));
 			MenuController.Instance.transform.Find("Menu_Custom_TopWeapon").GetComponentInChildren<UI_WeaponItem>().SendMessage("onClick_WeaponItem");
 			Game.StepUntil(() => false, 150);
 			Assert.Equal("TutorialMessage_WeaponStrengthen_1", line.text);
@@ -221,6 +223,9 @@ public class SocialTests : IClassFixture<GameServer>
 			Tap("GlobalMenuController", "onClick_GlobalMenu_Mission", 100);
 			Tap("TutorialMessageBox", "onClick_Window", 30);	// the mission menu's explanation, then the guide's first line
 			Tap("TutorialMessageBox", "onClick_Window", 30);
+			Transform tabs = MenuController.Instance.transform.Find("Menu_Mission/tabs");	// the normal tab marked, the event and daily tabs held
+			Assert.Equal(new[] { false, true, false }, new[] { "tabEvent", "tabNormal", "tabDaily" }.Select(t => tabs.Find(t).GetComponent<UIButton>().isEnabled));
+			Assert.Equal(new Color(1, 1, 0, 1), tabs.Find("tabNormal").GetComponent<UIButton>().defaultColor);
 			Tap("UI_ChapterItem", "onClick_ChapterItem", 100);
 			Tap("UI_MissionItem", "onClick_MissionItem", 100);
 			Tap("TutorialMessageBox", "onClick_Window", 30);
