@@ -154,6 +154,10 @@ public class SocialTests : IClassFixture<GameServer>
 		Tap("Menu_Others", "onClick_GameSetting", 100);
 		Assert.Equal("Label_Menu_Others_GameSetting_GyroSensorOff", Label("Menu_Others_GameSetting", "gyroValue").text);
 		Tap("Menu_Others_GameSetting", "onClick_GyroSensor", 10);
+		// the voice slider moved, then released: it plays its clip
+		string log = Game.Logged(() => { Tap("Menu_Others_GameSetting", "onValueChange_Voice", 5); EngineHost.Tap(); Game.StepUntil(() => false, 5); });
+		Assert.DoesNotContain("Exception:", log);
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip?.name == "voiceClip1");
 
 		Restart(server.Url, data);
 		Tap("GlobalMenuController", "onClick_GlobalMenu_Others", 100);
