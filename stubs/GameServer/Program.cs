@@ -101,7 +101,7 @@ static class Program
 		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
 		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = MissionRow(Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
-		{ "get_material_equipment_info", r => { JsonObject d = Touched(r); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray(); return d; } },
+		{ "get_material_equipment_info", r => { JsonObject d = Touched(r), row = (state["material_equipment"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["item_id"]) == Id(r.Data["item_id"])); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray((row?[k] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => k.EndsWith("_info") ? With((JsonObject)Copy(x), k.Remove(k.Length - 5), Blank("user_" + k.Remove(k.Length - 5), x[k.Remove(k.Length - 5)] as JsonObject ?? new JsonObject())) : Blank(k, x)).ToArray()); return d; } }, // the lists of the state's own row of the material (state "material_equipment", seeded in FILE: its weapon_info's "weapon", bike_info's "bike" get every column of the user's rows), else empty
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
 		{ "input_invite_code", InputInviteCode },

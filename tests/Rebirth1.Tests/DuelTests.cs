@@ -74,7 +74,8 @@ public class DuelTests : IClassFixture<GameServer>
 		string Reward(string id, int type, int count) => "{\"item_id\":\"" + id + "\",\"type\":" + type + ",\"name\":\"" + id + "\",\"count\":" + count + ",\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
 		string reward = Reward("3", 9, 2) + "," + Reward("", 1, 20) + "," + Reward("", 2, 5); // GameEnum.Item 9: Material, 1: Gil, 2: Crystal
 		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
-		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
+		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}],"
+			+ "\"material_equipment\":[{\"item_id\":1,\"weapon_info\":[{\"weapon\":{\"id\":971,\"name\":\"5\",\"level\":3,\"limit_level\":10},\"strengthen_materials\":[{\"item_id\":\"1\",\"name\":1,\"count\":4,\"rarity\":1,\"icon_background\":0,\"asset_bundle_name\":\"m3\"}]}]}]}"); // the server's row of material 1: a weapon it strengthens
 		using var server = new GameServer(state);
 		Chase(server, state + ".data");
 		void Win(int missions)
@@ -132,11 +133,14 @@ public class DuelTests : IClassFixture<GameServer>
 		MissionTests.TapOn(shown()[1].gameObject);
 		GameObject detail = GameObject.Find("Menu_Mission_ClearRewardDetail");
 		Assert.True(detail != null && detail.GetComponentsInChildren<UI_MissionClearRewardSaucerName>().Length == 20);
-		// a reward's detail button: the material's detail in its place, its lists empty (the server knows no equipment it makes or strengthens); back returns to the rewards
+		// a reward's detail button: the material's detail in its place, listing the weapon its server row names among those it strengthens (the count of it that
+		// the weapon needs and the count lacking, its name and level), none it makes; back returns to the rewards
 		detail.GetComponentsInChildren<UI_MissionClearRewardItem>().First().SendMessage("onClick_RewardItem");
 		System.Func<string, string> shows = path => GameObject.Find("rewardMaterialInfo")?.transform.Find(path) is Transform t && t.gameObject.activeInHierarchy ? t.GetComponent<UILabel>().text : null;
-		Assert.True(Game.StepUntil(() => !detail.activeSelf && shows("m_strengthListEmptyText") == "Label_Roulette_Reward_Info_EmptyEnableStrength", 300));
-		Assert.Equal("Label_Roulette_Reward_Info_EmptyCreatable", shows("m_createListEmptyText"));
+		Assert.True(Game.StepUntil(() => !detail.activeSelf && shows("m_createListEmptyText") == "Label_Roulette_Reward_Info_EmptyCreatable", 300));
+		Assert.Null(shows("m_strengthListEmptyText"));
+		Assert.Equal(new[] { "Message_Menu_Custom_Weapon_DecompositionWeapon_ItemCount 4", "Label_UI_ChangeEquipWeaponItem_LimitedEffectTime 4", "5", "Label_Menu_Custom_Weapon_Strengthen_LevelValue 3 10" },
+			GameObject.Find("m_strengthListParent").GetComponentsInChildren<UILabel>().Take(4).Select(l => l.text));
 		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
 		Assert.True(detail.activeSelf && GameObject.Find("rewardMaterialInfo") == null);
 		MissionTests.TapOn(Object.FindObjectsOfType<mbDuelBackButton>().First(b => b.gameObject.activeInHierarchy).gameObject);
