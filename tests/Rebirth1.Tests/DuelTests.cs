@@ -24,7 +24,7 @@ public class DuelTests : IClassFixture<GameServer>
 	}
 
 	// The prologue's chase fills both gauges by play: a saucer the sword kills sends its energy to the player's gauge, and the boss's
-	// gauge fills with time (the stage's BOSS_LB_TIME). Full, it starts the boss's limit break: the duel shows the guard's ring, and a tap
+	// gauge fills with time (the stage's BOSS_LB_TIME). Full, it starts the boss's limit break: the duel shows its damage number (whole) and the guard's ring, and a tap
 	// as it closes on its mark (half a second to show, then 0.7 to 1.2 s of its slowed time, a frame a thirtieth) takes 15% off the
 	// damage the player then loses in the chase, which goes on.
 	[Fact]
@@ -44,6 +44,7 @@ public class DuelTests : IClassFixture<GameServer>
 		EngineHost.Tap();
 		Game.StepUntil(() => false, 5);
 		long damage = Rebirth1.Duel.Common.CalcData.Damage;
+		Assert.Contains(Object.FindObjectsOfType<MeshFilter>(), m => m.name == "CommonString" && Program.Drawn(m.sharedMesh) == damage.ToString()); // its damage number, the whole at once
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 600));
 		Assert.Equal(Rebirth1.Chase.eChaseEntry.EnemyAttack, cMakeMap.EntryReservation);
 		Assert.True(Game.StepUntil(() => player.hp < hp, 600));
@@ -52,11 +53,12 @@ public class DuelTests : IClassFixture<GameServer>
 
 	// A won prologue by the player's input alone: the sword's hits and kills fill the player's limit gauge to its first level (10), and a
 	// tap on the boss's gauge where the GUI camera shows it starts the player's limit break, whose tap mark takes a tap (a good one adds
-	// to its damage) and which finishes the boss; the result panels go on at a tap, the reward
+	// to its damage, its number shown whole) and which finishes the boss; the result panels (the exp gained, the materia exp, the row of the
+	// materia equipped in the weapon, the total score) go on at a tap, the reward
 	// window's tutorial filter and Next are its buttons; the roulette's tutorial pages go on at a tap, its finger shows on the stop button,
 	// the wheel stops at a tap, and in the prologue the player takes the other nine saucers, each a tap where a finger shows (the wheel stops
 	// on the first), then decides where the finger moves (its tutorial decides only once all nine are taken, else its page tells so);
-	// the chosen rewards go to the server (add_reward), and a tap takes the run to the menu, where the forced tutorial's finger leads to the
+	// the chosen rewards go to the server (add_reward), the treasure panel showing the mission's gil, and a tap takes the run to the menu, where the forced tutorial's finger leads to the
 	// first chapter's mission (2, its skit, then its chase), whose roulette is a plain one: with no gems, the two saucers after the hit one
 	// (the first: the reply names no stop) reserved, decide shows the gem-lack window (its text, two buttons): "go to shop" (right) opens the
 	// gem shop over the wheel, whose back returns; "select again" (left) drops the reservations, so decide confirms the hit saucer alone
@@ -73,10 +75,19 @@ public class DuelTests : IClassFixture<GameServer>
 		// the server's own row of the prologue (its state file) gives its gil, its experience and clear rewards: two of material 3, 20 gil and 5 gems (too few for the roulette's saucers)
 		string Reward(string id, int type, int count) => "{\"item_id\":\"" + id + "\",\"type\":" + type + ",\"name\":\"" + id + "\",\"count\":" + count + ",\"rank\":\"0\",\"rarity\":1,\"asset_bundle_name\":\"\",\"is_first\":false,\"is_bonus\":false,\"pocket_index\":0,\"pocket_count\":1,\"is_achieved\":false,\"is_rare_drop\":false}";
 		string reward = Reward("3", 9, 2) + "," + Reward("", 1, 20) + "," + Reward("", 2, 5); // GameEnum.Item 9: Material, 1: Gil, 2: Crystal
-		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N") + ".state.json");
-		System.IO.File.WriteAllText(state, "{\"next_id\":0,\"users\":{},\"start_weapon\":{\"weapon_id\":" + weapon + "},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}");
-		using var server = new GameServer(state);
-		Chase(server, state + ".data");
+		// the new character's weapon has one pit, holding the user's materia 801
+		var materia = new System.Text.Json.Nodes.JsonObject { ["id"] = 801, ["materia_id"] = 1, ["name"] = "m801", ["level"] = 1, ["max_level"] = 5, ["rarity"] = 1, ["is_equipped"] = 1 };
+		using var server = Seeded.Server(new System.Text.Json.Nodes.JsonObject(), new System.Text.Json.Nodes.JsonObject { ["user_materia"] = new System.Text.Json.Nodes.JsonArray(materia) }, out string data, out string state, (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(
+			"{\"start_weapon\":{\"weapon_id\":" + weapon + ",\"materia_release_1\":1,\"relesable_materia_num\":\"1\",\"materia_performance_1\":\"100\",\"equipped_materia_id_1\":\"801\"},\"start_bike\":{\"bike_id\":" + bike + "},\"mission\":[{\"id\":1,\"gil\":30,\"experience\":40,\"reward_items\":{\"first_rank_reward\":[],\"item_bonus\":[],\"clear_reward\":[[" + reward + "]]}}]}"));
+		Chase(server, data);
+		// the numbers the result's panels draw (cCommonString), read while each shows
+		string Drawn(GameObject o) => Program.Drawn(o.GetComponent<MeshFilter>().sharedMesh);
+		var seen = new System.Collections.Generic.Dictionary<string, string>();
+		void See()
+		{
+			if (Object.FindObjectOfType<mbResultGrowth>() is mbResultGrowth g) (seen["exp"], seen["materia exp"], seen["materia"], seen["slots"]) = (Drawn(g.m_PlayerExp.m_value), Drawn(g.m_MateriaExp.m_value), g.m_Materias[0].m_MtName.GetComponent<MeshFilter>().sharedMesh.name, string.Join(",", g.m_Materias.Select(m => m.gameObject.activeSelf)));
+			if (Object.FindObjectOfType<mbResultPanel1>() is mbResultPanel1 p) seen["total"] = Drawn(p.m_ss[4].m_score2) + " " + Drawn(p.m_ss[4].m_score3);
+		}
 		void Win(int missions)
 		{
 			for (int i = 0; i < 400 && cBattleParam.instance.player.energy < 10; i++) {
@@ -90,8 +101,9 @@ public class DuelTests : IClassFixture<GameServer>
 			Assert.True(Game.StepUntil(() => GameObject.Find("qte2dTap.prefab(Clone)") != null, 300));
 			EngineHost.Tap();
 			Assert.True(Game.StepUntil(() => Rebirth1.Duel.Common.QuickTimeEvent.getDamageRatio() > 1f, 5));
+			Assert.Contains(Object.FindObjectsOfType<MeshFilter>(), m => m.name == "CommonString" && Program.Drawn(m.sharedMesh) == Rebirth1.Duel.Common.CalcData.Damage.ToString()); // its damage number, the whole at once
 			Assert.True(Game.StepUntil(() => server.Log.Count(l => l.Contains("/end_mission") && l.EndsWith("-> 0")) == missions, 1500));
-			Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
+			Assert.True(Game.StepUntil(() => { See(); if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Object.FindObjectsOfType<mbMissionResultWindow>().Any(w => w.gameObject.activeInHierarchy); }, 1500));
 			Game.StepUntil(() => false, 30);
 		}
 		Win(1);
@@ -103,6 +115,8 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.Equal((50L, 5L), (UniqueComponent<gv>.Instance.My.Gil, UniqueComponent<gv>.Instance.My.Crystal)); // the user's gil (the mission's and its reward's) and gems
 		Assert.Equal(0, cBattleParam.getPreExp()); // a new user's experience before, and after
 		Assert.Equal(40, cBattleParam.getExp());
+		// the result's growth panel: the exp gained, the materia exp (the server's: none, no rules), the materia's row (its name) in the weapon's one pit; the total score (the server scores nothing)
+		Assert.Equal(("40", "0", "m801", "True,False,False,False", "0 /0Pt"), (seen["exp"], seen["materia exp"], seen["materia"], seen["slots"], seen["total"]));
 		GameObject.Find("ResultReward").SendMessage("onClick_TutorialFilter");
 		Game.StepUntil(() => false, 30);
 		GameObject.Find("ResultReward").SendMessage("onClickNext");
@@ -156,13 +170,14 @@ public class DuelTests : IClassFixture<GameServer>
 		Assert.NotNull(GameObject.Find("Finger_Decide"));
 		MissionTests.TapOn(shown()[0].gameObject);
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/add_reward") && l.EndsWith("-> 0")), 3000));
+		Assert.Equal("30", Drawn(Object.FindObjectOfType<mbResultTreasure>().m_Gil.m_value)); // the treasure panel's gil, the mission's
 		Assert.True(Game.StepUntil(() => { if (Time.frameCount % 10 == 0) EngineHost.Tap(); return Application.loadedLevelName == "CCS_MainMenu"; }, 6000));
 		// the prologue's rewards taken, the forced tutorial goes on (GameEnum.TutorialForceProgress 4, MenuMissionChapter11Start): the mission menu's finger leads to
 		// the chapter, its mission (the first listed: 2), Ready and the start
 		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));
 		Assert.Equal(4, (int)System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(state))["users"].AsObject().Single().Value["user"]["tutorial"]["force_progress"]);
 		// restarted there (a second start on the same data folder): the title's login goes to the menu, where the tutorial goes on
-		Game.Boot(server.Url, state + ".data");
+		Game.Boot(server.Url, data);
 		GameObject.Find("UI_Title").SendMessage("onClick_TouchScreen");
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 3000), Application.loadedLevelName);
 		Assert.True(Game.StepUntil(() => MenuController.Instance?.CurrentMenuName == "Menu_Mission", 600));

@@ -4,7 +4,7 @@
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
 // (path from the root object; a JSON string where an object is due names the object under the holder, made when missing (JSON values are set after every line has made its objects), or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
 // optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line; a line whose items are only prefab=Path holds there a copy of that prefab, its root named as the line names it). A serialized reference left unset is
-// filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder.
+// filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder; field=null leaves it None.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
 // fields left out are empty (strings "", arrays and lists empty), as the engine deserializes them.
 // Anything missing loads as a blank object of the requested type (a GameObject named after the path when untyped), but for what the engine answers null:
@@ -139,6 +139,7 @@ namespace UnityEngine
             var f = target.GetType().GetField(n, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) ?? target.GetType().GetField("<" + n + ">k__BackingField", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);	// or a property's (SphereCollider.radius)
             string v = s.Substring(s.IndexOf('=') + 1).Trim();
             if (f == null) Debug.LogWarning(file + ": no field " + s);
+            else if (v == "null") Serial.s_none.Add((target, f.Name));	// None, as the engine keeps a reference the prefab leaves empty: no placeholder fills it
             else if (v.StartsWith("[") || v.StartsWith("{") || v.StartsWith("\"")) f.SetValue(target, FromJson(System.Text.Json.JsonDocument.Parse(v).RootElement, f.FieldType));
             else f.SetValue(target, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
         }

@@ -135,13 +135,15 @@ namespace UnityEngine
             FillObject(c, c.gameObject, depth);
         }
 
+        internal static HashSet<(object, string)> s_none = new HashSet<(object, string)>(); // references a prefab leaves None (field=null)
+
         internal static void Fill(ScriptableObject o) { FillObject(o, null, 1); }
 
         static void FillObject(object target, GameObject go, int depth)
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {
-                if (IsEngine(f.DeclaringType) || f.GetValue(target) != null) continue;
+                if (IsEngine(f.DeclaringType) || f.GetValue(target) != null || s_none.Contains((target, f.Name))) continue;
                 object v = Blank(f.FieldType, f.Name, go, depth);
                 if (v != null) f.SetValue(target, v);
             }
