@@ -110,7 +110,8 @@ public class DebugTests
 		}
 	}
 
-	// Each debug, test and older scene, started as the player starts it, runs its frames without an exception in the log (and after a click on one of its OnGUI buttons, where given).
+	// Each debug, test and older scene, started as the player starts it, runs its frames without an exception in the log (and after a click on one of its OnGUI buttons, where given;
+	// the older title's tap goes on to HomeTop, whose status panel shows the older scenes' user, cUserData: its gil, level, gems (999 at most), stamina and name).
 	[Theory]
 	[InlineData("DebugSetting", "StreamingAsset")]
 	[InlineData("DuelEntrance")]
@@ -124,7 +125,7 @@ public class DebugTests
 	[InlineData("Test_TouchEffect_30FPS", "New Home SCene")]
 	[InlineData("GachaTop")]
 	[InlineData("Startup")]
-	[InlineData("StartupTitle")]
+	[InlineData("StartupTitle", "tap")]
 	[InlineData("HomeTop", "00entry")]
 	[InlineData("CrystalShop")]
 	[InlineData("Custom")]
@@ -148,10 +149,18 @@ public class DebugTests
 			string log = Game.Logged(() => {
 				if (Program.Scenes.ContainsKey(scene)) EngineHost.LoadScene(scene); else Game.Scene(typeof(GameConfig).Assembly.GetType(scene));
 				Game.StepUntil(() => false, 60);
-				if (click != null) EngineHost.Click(click);
+				if (click == "tap") EngineHost.Tap(); else if (click != null) EngineHost.Click(click);
 				Game.StepUntil(() => false, 60);
 			});
 			Assert.False(log.Contains("Exception:"), log);
+			if (click != "tap") return;
+			Assert.Equal("HomeTop", Application.loadedLevelName);
+			var user = Rebirth1.GM.cUserData.instance;
+			mbUserStatus shown = UnityEngine.Object.FindObjectOfType<mbUserStatus>();
+			Assert.Equal(new[] { user.gil + "", user.level + "", System.Math.Min(user.crystal, 999) + "", user.stamina + "", user.name },
+				new[] { shown.m_gil, shown.m_level, shown.m_crystal, shown.m_stamina }.Select(o => Program.Drawn(o.GetComponent<MeshFilter>().sharedMesh)).Append(shown.m_name.GetComponent<MeshFilter>().sharedMesh.name));	// the name: a cTextObj mesh, named after its text
+			EngineHost.Click("00entry");	// HomeTop's button back, which puts its common screen away (as the HomeTop case leaves it)
+			Game.StepUntil(() => false, 60);
 		}
 	}
 

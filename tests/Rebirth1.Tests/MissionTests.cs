@@ -117,6 +117,13 @@ public class MissionTests : IClassFixture<GameServer>
 			StartMission(true);
 			Assert.Contains(seeded.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
 			Assert.Equal(eMissionGoal.CONVOY, cMakeMap.m_MissionGoal);	// the mission's first clear condition, as the server sent it
+			// the HUD's time (its 3D text, as dump reads it) moves frame by frame
+			mbProgressParts hud = Object.FindObjectOfType<mbSpeedProgressPanel>().m_progress;
+			System.Func<GameObject, string> drawn = o => Program.Drawn(o.GetComponent<MeshFilter>().sharedMesh);
+			string time = drawn(hud.m_time);
+			Game.StepUntil(() => false, 60);
+			Assert.Matches(@"^\d:\d\d\.\d\d$", time);
+			Assert.NotEqual(time, drawn(hud.m_time));
 		}
 	}
 
@@ -215,6 +222,8 @@ public class MissionTests : IClassFixture<GameServer>
 	{
 		Game.Boot(server.Url);
 		PrologueRace();
+		// the HUD's rare-drop counts, none taken yet
+		Assert.Equal(new[] { "x00", "x00" }, Object.FindObjectsOfType<mbRareDropTopPanel>().Select(p => Program.Drawn(p.m_num.GetComponent<MeshFilter>().sharedMesh)));
 		var rdp = new cRareDropParam();
 		rdp.m_RareDrop[0] = true;
 		rdp.m_RareDropIndex[0] = 0;
