@@ -53,6 +53,7 @@ static class Game
 	public static void Reset(string serverUrl, string dataPath = null)
 	{
 		EngineHost.Reset();
+		Rebirth1.GM.cPlayerWealth.remove();	// a new run holds no supporter (nor its skills) of the last run's mission, which ended with no mission end
 		if (lastMade != null && Directory.Exists(lastMade)) Directory.Delete(lastMade, true);
 		lastMade = dataPath == null ? Path.Combine(Path.GetTempPath(), "rebirth1-tests-" + Guid.NewGuid().ToString("N")) : null;
 		EngineHost.DataPath = dataPath ?? lastMade;

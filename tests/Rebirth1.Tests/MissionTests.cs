@@ -260,11 +260,12 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// A weapon with one open pit holding a fire materia (the server's rows), equipped from the custom menu: the mission's chase shows
-	// the materia on its mount panel, charged, and a tap on it fires it.
+	// the materia on its mount panel, charged, and a tap on it fires it. The weapon's anti-enemy effect (1.5 against the mission's saucer, z001001) is active: its icon shows.
 	[Fact]
 	public void TheEquippedWeaponsMateriaShowInTheChaseAndATapFiresIt()
 	{
-		var weapon = new System.Text.Json.Nodes.JsonObject { ["id"] = 901, ["weapon_id"] = 1, ["name"] = "1", ["level"] = 1, ["attack_power"] = 100, ["materia_release_1"] = 1, ["relesable_materia_num"] = "1", ["materia_performance_1"] = "100", ["equipped_materia_id_1"] = "801" };
+		var weapon = new System.Text.Json.Nodes.JsonObject { ["id"] = 901, ["weapon_id"] = 1, ["name"] = "1", ["level"] = 1, ["attack_power"] = 100, ["materia_release_1"] = 1, ["relesable_materia_num"] = "1", ["materia_performance_1"] = "100", ["equipped_materia_id_1"] = "801",
+			["anti_enemy_info"] = new System.Text.Json.Nodes.JsonArray(new System.Text.Json.Nodes.JsonObject { ["anti_enemy_asset_bundle_name"] = "iEnemy0001", ["anti_enemy_id_value"] = "150" }), ["anti_enemy_description"] = "AntiSaucer", ["anti_enemy_id_end_date"] = Seeded.Later };
 		var materia = new System.Text.Json.Nodes.JsonObject { ["id"] = 801, ["materia_id"] = 1, ["name"] = "1", ["level"] = 1, ["max_level"] = 5, ["rarity"] = 1, ["is_equipped"] = 1 };
 		var tables = new System.Text.Json.Nodes.JsonObject { ["user_weapon"] = new System.Text.Json.Nodes.JsonArray(weapon), ["user_materia"] = new System.Text.Json.Nodes.JsonArray(materia) };
 		using (GameServer seeded = Seeded.Server(new System.Text.Json.Nodes.JsonObject(), tables, out string data, out _)) {
@@ -276,7 +277,10 @@ public class MissionTests : IClassFixture<GameServer>
 				Send("UI_WeaponItem_901", "onClick_WeaponItem");
 				Send("Menu_Custom_Weapon_Selected", "onClick_StatusComparisonChange");
 			});
-			StartMission();
+			Assert.DoesNotContain("Exception:", Game.Logged(() => StartMission()));
+			Transform treasure = Object.FindObjectOfType<mbSupportTreasurePanel>().transform;	// no supporter: the special row alone, in the support row's place, with the weapon's icon (eIcon.SUPPORT_SKILL 2)
+			Assert.Equal(new[] { "iSupportSkill0002" }, treasure.Find("special").GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name));
+			Assert.False(treasure.Find("support").gameObject.activeSelf);
 			var panel = Object.FindObjectsOfType<mbMateriaMountPanel>().First(p => p.name.StartsWith("MateriaMountPanelL"));
 			GameObject item = panel.m_item[0], hole = panel.m_hole[0];
 			Assert.True(item.activeInHierarchy);
@@ -288,11 +292,16 @@ public class MissionTests : IClassFixture<GameServer>
 
 	// Two supporters out for an hour, 15 gems, 10 a recovery (recover_supporter_gem), and two kinds of recovery ticket (use_type 6, GameEnum.MaterialType 18: SupporterRecoveryItem,
 	// 30 and 120 minutes sooner): at the supporter choice the offer shows each ticket's count and effect; the first supporter is recovered by gems and can go at once,
-	// the second is refused for too few gems, then recovered by the second ticket, which is spent.
+	// the second is refused for too few gems, then recovered by the second ticket, which is spent. Each has two skills (GameEnum.SupporterSkillType 2, 3), shown on its
+	// row once it can go and, picked, on the screen; the mission started with it shows their icons on the chase's support row.
 	[Fact]
 	public void ASupporterOutIsRecoveredByGemsAndRefusedWithTooFew()
 	{
-		System.Func<long, JsonObject> supporter = id => new JsonObject { ["id"] = id, ["supporter_id"] = id.ToString(), ["name"] = "s" + id, ["sortie_time"] = System.DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") };
+		System.Func<long, long, string, JsonObject> skill = (id, type, name) => new JsonObject { ["id"] = id * 10 + type, ["supporter_skill_id"] = type.ToString(), ["supporter_id"] = id.ToString(), ["name"] = name, ["description"] = name + "Up",
+			["rarity"] = 1, ["type"] = type, ["effect_value"] = 1000, ["level"] = type, ["asset_name"] = "iSupportSkill000" + type, ["need_friendly_level"] = 1, ["learned"] = "true", ["now_use"] = "true" };
+		System.Func<long, JsonObject> supporter = id => new JsonObject { ["id"] = id, ["supporter_id"] = id.ToString(), ["name"] = "s" + id, ["sortie_time"] = System.DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"),
+			["skills"] = new JsonArray(skill(id, 2, "Power"), skill(id, 3, "Guard")) };
+		System.Func<Transform, string> skills = t => string.Join(" ", t.GetComponentsInChildren<UILabel>().Select(l => l.text).Concat(t.GetComponentsInChildren<UISprite>().Select(i => i.spriteName)).Where(x => x != ""));
 		System.Func<long, long, long, JsonObject> ticket = (id, count, effect) => new JsonObject { ["id"] = id, ["item_id"] = id.ToString(), ["name"] = "t" + id, ["use_type"] = 6, ["material_type"] = 18, ["count"] = count, ["effect_value"] = effect,
 			["creatable_equipment_material_name"] = 0, ["creatable_equipment_name"] = 0 };
 		var tables = new JsonObject { ["user_supporter"] = new JsonArray(supporter(5), supporter(6)), ["user_item"] = new JsonArray(ticket(901, 2, 1800), ticket(902, 1, 7200)) };
@@ -317,6 +326,8 @@ public class MissionTests : IClassFixture<GameServer>
 			cards[0].SendMessage("onClick_Support");
 			Game.StepUntil(() => false, 10);
 			Assert.Equal(cards[0].SupporterData.Name, gv.Instance.SupporterData?.Name);	// chosen: it can go
+			Assert.Equal("Power PowerUp Guard GuardUp iSupportSkill0002 iSupportSkill0003", skills(GameObject.Find("Menu_Mission_SupportSelect").transform.Find("skills")));
+			Assert.Equal("Power PowerUp Guard GuardUp iSupportSkill0002 iSupportSkill0003", skills(cards[0].transform.Find("skills")));
 
 			cards[1].SendMessage("onClick_Support");
 			Game.StepUntil(() => false, 10);
@@ -330,6 +341,8 @@ public class MissionTests : IClassFixture<GameServer>
 			user = Seeded.Record(state);
 			Assert.Equal(0, (int)user["tables"]["user_item"].AsArray().Single(x => x["item_id"].ToString() == "902")["count"]);
 			Assert.True(System.DateTime.Parse(user["tables"]["user_supporter"].AsArray().Single(x => x["name"].ToString() == cards[1].SupporterData.Name)["sortie_time"].ToString()) <= System.DateTime.Now);
+			Assert.DoesNotContain("Exception:", Game.Logged(() => { Send("Menu_Mission_SupportSelect", "onClick_MissionStart"); Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>()?.IsRaceStatRace() == true, 4500)); }));
+			Assert.Equal(new[] { "iSupportSkill0002", "iSupportSkill0003" }, Object.FindObjectOfType<mbSupportTreasurePanel>().m_SupportIcons.Where(i => i.activeInHierarchy).Select(i => i.name));
 		}
 	}
 

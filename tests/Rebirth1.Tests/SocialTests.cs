@@ -85,13 +85,16 @@ public class SocialTests : IClassFixture<GameServer>
 		// GameEnum.SupporterTalkState: 1 TalkCan, 3 TalkResult
 		var talk = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 1, ["message"] = "hello" },
 			new JsonObject { ["id"] = 2, ["supporter_id"] = 7, ["friendly_level"] = 1, ["talk_state"] = 3, ["message"] = "thanks" });
-		var skills = new JsonArray(new JsonObject { ["id"] = 1, ["supporter_skill_id"] = "31", ["supporter_id"] = "7", ["name"] = "Guard", ["description"] = "", ["rarity"] = 1, ["type"] = 1, ["effect_value"] = 0,
-			["level"] = 1, ["asset_name"] = "", ["need_friendly_level"] = 1, ["learned"] = "true", ["now_use"] = "true" });
+		System.Func<string, string, int, JsonObject> skill = (id, name, level) => new JsonObject { ["id"] = 1, ["supporter_skill_id"] = id, ["supporter_id"] = "7", ["name"] = name, ["description"] = "", ["rarity"] = 1, ["type"] = 1, ["effect_value"] = 0,
+			["level"] = level, ["asset_name"] = "iSupportSkill000" + id, ["need_friendly_level"] = 1, ["learned"] = "true", ["now_use"] = "true" };
+		var skills = new JsonArray(skill("2", "Guard", 1), skill("3", "Power", 2));
 		using (GameServer seeded = Seeded.Server(data, new JsonObject(), new JsonObject { ["user_supporter"] = new JsonArray(supporter), ["supporter_talk"] = talk, ["supporter_skill"] = skills })) {
 			Game.Boot(seeded.Url, data);
 			Game.ToMainMenu();
 			GameObject.Find("GlobalMenuController").SendMessage("onClick_GlobalMenu_Address");
 			Assert.True(Game.StepUntil(() => GameObject.Find("UI_SupportItem") != null, 600));
+			Game.StepUntil(() => false, 30);	// its skills' levels, each with its icon
+			Assert.Equal(new[] { "Label_Address_SupportSkillLevel 1", "iSupportSkill0002", "Label_Address_SupportSkillLevel 2", "iSupportSkill0003" }, GameObject.Find("UI_SupportItem").GetComponentsInChildren<UIWidget>().Where(w => w.name.StartsWith("SupportSlillLv")).Select(w => (w as UILabel)?.text ?? ((UISprite)w).spriteName));
 			Tap("UI_SupportItem", "onClick_SupportItem");
 			Assert.Equal("Tifa", Label("Menu_Address_CharacterInfo", "characterName").text);
 			Assert.Equal("hello", Label("Menu_Address_CharacterInfo", "balloon").text);
@@ -105,7 +108,7 @@ public class SocialTests : IClassFixture<GameServer>
 			Assert.Equal("hello", Label("Menu_Address_CharacterInfo", "balloon").text);
 			Assert.Equal("Guard Lv.1", Label("Menu_Address_CharacterInfo", "skillInfo/supportSkill1").text);
 			Tap("Menu_Address_CharacterInfo", "onClick_SupportSkillList");
-			Assert.Single(GameObject.Find("Menu_Address_SkillList").GetComponentsInChildren<UI_SupporterSkillListItem>());
+			Assert.Equal(2, GameObject.Find("Menu_Address_SkillList").GetComponentsInChildren<UI_SupporterSkillListItem>().Length);
 		}
 	}
 
