@@ -293,7 +293,7 @@ public class MissionTests : IClassFixture<GameServer>
 	// Two supporters out for an hour, 15 gems, 10 a recovery (recover_supporter_gem), and two kinds of recovery ticket (use_type 6, GameEnum.MaterialType 18: SupporterRecoveryItem,
 	// 30 and 120 minutes sooner): at the supporter choice the offer shows each ticket's count and effect; the first supporter is recovered by gems and can go at once,
 	// the second is refused for too few gems, then recovered by the second ticket, which is spent. Each has two skills (GameEnum.SupporterSkillType 2, 3), shown on its
-	// row once it can go and, picked, on the screen; the mission started with it shows their icons on the chase's support row.
+	// row once it can go and, picked, on the screen; the mission started with it shows their icons on the chase's support row, and its own in the skills' window.
 	[Fact]
 	public void ASupporterOutIsRecoveredByGemsAndRefusedWithTooFew()
 	{
@@ -341,7 +341,7 @@ public class MissionTests : IClassFixture<GameServer>
 			user = Seeded.Record(state);
 			Assert.Equal(0, (int)user["tables"]["user_item"].AsArray().Single(x => x["item_id"].ToString() == "902")["count"]);
 			Assert.True(System.DateTime.Parse(user["tables"]["user_supporter"].AsArray().Single(x => x["name"].ToString() == cards[1].SupporterData.Name)["sortie_time"].ToString()) <= System.DateTime.Now);
-			Assert.DoesNotContain("Exception:", Game.Logged(() => { Send("Menu_Mission_SupportSelect", "onClick_MissionStart"); Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>()?.IsRaceStatRace() == true, 4500)); }));
+			Assert.DoesNotContain("Exception:", Game.Logged(() => { Send("Menu_Mission_SupportSelect", "onClick_MissionStart"); Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>()?.IsRaceStatRace() == true && GameObject.Find("SupporterIcon") != null, 4500)); }));
 			Assert.Equal(new[] { "iSupportSkill0002", "iSupportSkill0003" }, Object.FindObjectOfType<mbSupportTreasurePanel>().m_SupportIcons.Where(i => i.activeInHierarchy).Select(i => i.name));
 		}
 	}
