@@ -176,7 +176,7 @@ public static class Program
 	public static string Drawn(Mesh mesh)
 	{
 		Vector2[] uv = mesh.uv;
-		if (uv.Length == 0 || uv.Length % 8 != 0) return null;
+		if (uv == null || uv.Length == 0 || uv.Length % 8 != 0) return null;
 		var text = new System.Text.StringBuilder();
 		for (int q = 0; q < uv.Length; q += 8) {
 			int u = Mathf.RoundToInt(uv[q + 4].x * Rebirth1.Common.cCommonString.TEX_WID), v = Mathf.RoundToInt((1f - uv[q + 4].y) * Rebirth1.Common.cCommonString.TEX_HEI);
