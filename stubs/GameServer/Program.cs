@@ -100,8 +100,8 @@ static class Program
 		{ "gem_exchange_item", GemExchangeItem },
 		{ "input_serial_code", InputSerialCode },
 		{ "draw_roulette", DrawRoulette },
-		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = MissionRow(Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
-		{ "get_material_equipment_info", r => { JsonObject d = Touched(r), row = (state["material_equipment"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["item_id"]) == Id(r.Data["item_id"])); foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) d[k] = new JsonArray((row?[k] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => k.EndsWith("_info") ? With((JsonObject)Copy(x), k.Remove(k.Length - 5), Blank("user_" + k.Remove(k.Length - 5), x[k.Remove(k.Length - 5)] as JsonObject ?? new JsonObject())) : Blank(k, x)).ToArray()); return d; } }, // the lists of the state's own row of the material (state "material_equipment", seeded in FILE: its weapon_info's "weapon", bike_info's "bike" get every column of the user's rows), else empty
+		{ "get_mission_detail", r => { JsonObject d = With(Touched(r), "mission_id", Copy(r.Data["mission_id"])), row = StateRow("mission", "id", Id(r.Data["mission_id"])); foreach (string k in new[] { "first_rank_reward", "bonus_reward", "clear_reward", "boss", "enemy" }) d[k] = Copy(row?[k]) ?? new JsonArray(); return d; } }, // the lists of the state's own row of the mission (state "mission", seeded in FILE), else empty
+		{ "get_material_equipment_info", MaterialEquipmentInfo },
 		{ "finish_bridge_transaction", FinishBridge },
 		{ "pre_composition", PreComposition },
 		{ "input_invite_code", InputInviteCode },
@@ -281,7 +281,7 @@ static class Program
 				if (tier.EndsWith("creatable")) mission[tier + "_material_name"] = 0;
 			}
 			// the state's own row of the mission (state "mission", seeded in FILE: its gil, experience, reward_items) gives its fields
-			foreach (var f in MissionRow(id) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
+			foreach (var f in StateRow("mission", "id", id) ?? new JsonObject()) mission[f.Key] = Copy(f.Value);
 			missions.Add(Blank("mission", mission));
 		}
 		Rows(r, "mission_progress").Add(new JsonObject { ["mission"] = missions, ["chapter"] = new JsonArray(new JsonObject { ["mission_category"] = 0, ["chapter_id"] = 1, ["name"] = 0, ["limit_time"] = Now(), ["is_new"] = true, ["is_clear"] = false }) });
@@ -865,8 +865,20 @@ static class Program
 		return result;
 	}
 
-	// The state's own row of the mission of that id (state "mission", seeded in FILE), or null.
-	static JsonObject MissionRow(long id) { return (state["mission"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == id); }
+	// The state's own row (seeded in FILE) in its list of that name whose key holds that id, or null: a mission ("mission", "id"), a material's equipment ("material_equipment", "item_id").
+	static JsonObject StateRow(string list, string key, long id) { return (state[list] as JsonArray ?? new JsonArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x[key]) == id); }
+
+	// A material's equipment: the four lists of the state's own row of the material (state "material_equipment", seeded in FILE), else empty;
+	// an unlock row, and the weapon of a weapon_info (the bike of a bike_info), get every column of their table (the user's rows').
+	static JsonObject MaterialEquipmentInfo(Req r)
+	{
+		JsonObject d = Touched(r), row = StateRow("material_equipment", "item_id", Id(r.Data["item_id"]));
+		foreach (string k in new[] { "unlock_weapon", "unlock_bike", "weapon_info", "bike_info" }) {
+			string kind = k.EndsWith("_info") ? k.Remove(k.Length - 5) : null; // weapon_info -> weapon
+			d[k] = new JsonArray((row?[k] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Select(x => kind != null ? With((JsonObject)Copy(x), kind, Blank("user_" + kind, x[kind] as JsonObject ?? new JsonObject())) : Blank(k, x)).ToArray());
+		}
+		return d;
+	}
 
 	// The user's mission row of that id (the user's missions are kept by chapter, mission_progress); none named: null.
 	static JsonObject Mission(Req r, JsonNode id) { return id == null ? null : Rows(r, "mission_progress").SelectMany(p => p["mission"].AsArray()).OfType<JsonObject>().FirstOrDefault(x => Id(x["id"]) == Id(id)); }

@@ -135,7 +135,7 @@ namespace UnityEngine
             FillObject(c, c.gameObject, depth);
         }
 
-        internal static HashSet<(object, string)> s_none = new HashSet<(object, string)>(); // references a prefab leaves None (field=null)
+        internal static HashSet<(object, string)> s_none = new HashSet<(object, string)>(); // references a prefab leaves None (field=null), each dropped once its load has filled the others
 
         internal static void Fill(ScriptableObject o) { FillObject(o, null, 1); }
 
@@ -143,7 +143,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in Fields(target.GetType()))
             {
-                if (IsEngine(f.DeclaringType) || f.GetValue(target) != null || s_none.Contains((target, f.Name))) continue;
+                if (IsEngine(f.DeclaringType) || f.GetValue(target) != null || s_none.Remove((target, f.Name))) continue;
                 object v = Blank(f.FieldType, f.Name, go, depth);
                 if (v != null) f.SetValue(target, v);
             }
