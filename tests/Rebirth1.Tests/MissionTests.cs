@@ -40,11 +40,12 @@ public class MissionTests : IClassFixture<GameServer>
 	}
 
 	// From the mission list (or its status, open) through the mission's status and the supporter choice into the chase's race.
-	static cMakeMap StartMission(bool atStatus = false)
+	static cMakeMap StartMission(bool atStatus = false, System.Action eachFrame = null)
 	{
 		if (!atStatus) Send("UI_MissionItem", "onClick_MissionItem");
 		Send("Menu_MissionSelect", "onClick_Ready");
-		Send("Menu_Mission_SupportSelect", "onClick_MissionStart");
+		GameObject.Find("Menu_Mission_SupportSelect").SendMessage("onClick_MissionStart");
+		Game.StepUntil(() => { eachFrame?.Invoke(); return false; }, 100);
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase", 3000));
 		cMakeMap map = Object.FindObjectOfType<cMakeMap>();
 		Assert.True(Game.StepUntil(() => map.IsRaceStatRace(), 1500));
@@ -121,7 +122,10 @@ public class MissionTests : IClassFixture<GameServer>
 			foreach (Transform row in new[] { status.GetComponentInChildren<UI_BossEnemyInfoItem>().transform, status.GetComponentInChildren<UI_EnemyInfoItem>().transform })
 				Assert.Equal(new[] { "icon_mt1 UI_EnemyInfoItem_WeakAttribute", "icon_mt4 UI_EnemyInfoItem_StringAttribute" }, new[] { 1, 4 }.Select(i => row.Find("elementIcon" + i).GetComponent<UISprite>().spriteName + " " + row.Find("elementLabel" + i).GetComponent<UILabel>().text));
 			Assert.Contains(seeded.Log, l => l.Contains("/get_mission_detail") && l.EndsWith("-> 0"));
-			StartMission(true);
+			var loading = new List<string>();	// the loading screen's caption and count (their 3D text, as dump reads it), frame by frame
+			StartMission(true, () => { var l = Object.FindObjectOfType<mbNowLoading2>(); if (l != null) loading.Add(l.m_progressText.GetComponent<MeshFilter>().sharedMesh.name + " " + l.m_percentText.GetComponent<MeshFilter>().sharedMesh.name); });
+			Assert.Contains("TextCommon_DataDownLoad 0/ 7", loading);	// the count moves as the mission's 7 bundles load
+			Assert.Equal("TextCommon_DataDownLoad 7/ 7", loading.Last());
 			Assert.Contains(seeded.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
 			Assert.Equal(eMissionGoal.CONVOY, cMakeMap.m_MissionGoal);	// the mission's first clear condition, as the server sent it
 			// the HUD's time (its 3D text, as dump reads it) moves frame by frame
