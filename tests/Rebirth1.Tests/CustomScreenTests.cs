@@ -75,6 +75,12 @@ public class CustomScreenTests
 		return GameObject.Find(row).transform.Find("rarity").GetComponent<UISprite>().spriteName;
 	}
 
+	// the execute button's face shown: of its three (enough, short with a ticket, short), the one the screen leaves active
+	static string Face(string menu)
+	{
+		return GameObject.Find(menu).GetComponentsInChildren<UISprite>().Single(s => s.name.StartsWith("buttonSpriteList")).name;
+	}
+
 	static UIButton Button(string menu, string child)
 	{
 		return GameObject.Find(menu).GetComponentsInChildren<UIButton>(true).First(b => b.name == child);
@@ -135,13 +141,18 @@ public class CustomScreenTests
 		}
 	}
 
-	// with one of the user's two strengthen tickets (use_type 6, GameEnum.MaterialType 7: StrengthenTicket), which the strengthen spends
+	// with one of the user's two strengthen tickets (use_type 6, GameEnum.MaterialType 7: StrengthenTicket), which the strengthen spends;
+	// the bike's and the weapon's screens show the execute button's face for enough (the preview costs nothing and needs no material)
 	[Fact]
 	public void TheEquippedWeaponIsStrengthenedWithATicket()
 	{
 		using (GameServer server = SeededWithRows(out string data, out string state, items: Item(705, 6, 7, 2))) {
 			ToCustom(server, data);
+			Tap("Menu_Custom_ChangeEquip", "onClick_EquipBikeStrengthen", 300);
+			Assert.Equal("buttonSpriteList1", Face("Menu_Custom_Bike_Strengthen"));
+			Tap("Menu_Custom_Bike_Strengthen", "onClick_Back");
 			Tap("Menu_Custom_ChangeEquip", "onClick_EquipWeaponStrengthen", 300);
+			Assert.Equal("buttonSpriteList1", Face("Menu_Custom_Weapon_Strengthen"));
 			Tap("Menu_Custom_Weapon_Strengthen", "onClick_Execute", 30);
 			Tap("Menu_Custom_Weapon_Strengthen", "onClick_SelectStrengthenTicket", 30);
 			Tap("IconMessageBox", "onClick_Yes");
