@@ -338,12 +338,23 @@ public class DuelTests : IClassFixture<GameServer>
 		button.GetComponent<mbDuelButton>().onButton(new cButtonInfo(button) { m_stat = eButtonStat.TAP });
 	}
 
+	// the texts drawn (cTextObj meshes are named after what they show), and a button's caption drawn within its tap area
+	static string[] Texts() => Object.FindObjectsOfType<MeshFilter>().Where(m => m.sharedMesh != null).Select(m => m.sharedMesh.name).ToArray();
+	static bool On(GameObject button, string text) => button.GetComponentsInChildren<MeshRenderer>().Any(r => r.GetComponent<MeshFilter>().sharedMesh.name == text
+		&& button.GetComponent<MeshFilter>().sharedMesh.bounds.Contains(Vector3.Scale(button.transform.InverseTransformPoint(r.bounds.center), new Vector3(1, 1, 0))));
+
 	[Fact]
 	public void ALostChaseOffersContinueWhichIsRefusedWithTooFewGems()
 	{
 		var view = Lose(); // a new user has no gems; the continue costs the login's continue_mission_gem (128)
-		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonContinue);
+		var panel = (mbContinuePanel)Field(view, "m_ContinuePanel");
+		// the prologue's goal isn't ENEMY: the continue texts show, not the restart ones; each button's caption sits on it
+		Assert.Contains("TextContinue_CONTINUE_MAIN 128", Texts());
+		Assert.DoesNotContain(Texts(), t => t.StartsWith("TextContinue_RESTART_MAIN") || t == "TextContinue_CaptionRestart" || t == "TextContinue_BUTTON_RESTART");
+		Assert.True(On(panel.m_ButtonContinue, "TextContinue_BUTTON_CONTINUE") && On(panel.m_ButtonCancel, "TextContinue_BUTTON_CANCEL"));
+		Press(panel.m_ButtonContinue);
 		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "NO_GEM", 100));
+		Assert.True(Game.StepUntil(() => On(((mbNoGemPanel)Field(view, "m_NoGemPanel")).m_ButtonOK, "TextContinue_BUTTON_OK"), 100));
 		Assert.DoesNotContain(server.Log, l => l.Contains("/use_crystal"));
 	}
 
@@ -366,7 +377,10 @@ public class DuelTests : IClassFixture<GameServer>
 		var view = Lose();
 		Press(((mbContinuePanel)Field(view, "m_ContinuePanel")).m_ButtonCancel);
 		Assert.True(Game.StepUntil(() => Field(view, "m_stat").ToString() == "GAMEOVER_CONFIRM", 100));
-		Press(((mbLoseRetirePanel)Field(view, "m_RetirePanel")).m_ButtonRetire);
+		var retire = (mbLoseRetirePanel)Field(view, "m_RetirePanel");
+		Assert.True(On(retire.m_ButtonRetire, "TextContinue_BUTTON_RETIRE") && On(retire.m_ButtonReturn, "TextContinue_BUTTON_RETURN"));
+		Assert.DoesNotContain(Texts(), t => t == "TextContinue_BUTTON_CONTINUE" || t == "TextContinue_BUTTON_CANCEL"); // the continue panel's captions went with it
+		Press(retire.m_ButtonRetire);
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "CCS_MainMenu", 1500), Field(view, "m_stat").ToString());
 		Assert.Contains(server.Log, l => l.Contains("/retire_mission") && l.EndsWith("-> 0"));
 	}
