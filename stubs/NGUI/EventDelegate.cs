@@ -1,8 +1,9 @@
-// Stands in for NGUI's EventDelegate: a callback or a (target, method name) pair, kept in lists and run.
+// Stands in for NGUI's EventDelegate: a callback or a (target, method name) pair, kept in lists and run; the pair is serialized (a prefab's button wired to its handler).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

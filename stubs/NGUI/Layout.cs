@@ -1,4 +1,4 @@
-// Stands in for NGUI's layout and value controls: UIGrid, UIScrollView, UIDragScrollView, SpringPanel, UISlider, UIScrollBar, UIToggle, UIInput, UIPopupList.
+// Stands in for NGUI's layout and value controls: UIGrid, UIScrollView, UIDragScrollView, SpringPanel, UISlider, UIScrollBar, UIToggle (a click flips it and sends its value to eventReceiver's functionName), UIInput, UIPopupList.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -124,10 +124,17 @@ public class UIScrollBar : UIProgressBar
 public class UIToggle : MonoBehaviour
 {
 	public bool value;
+	public GameObject eventReceiver;
+	public string functionName;
 
 	public bool isChecked { get { return value; } set { this.value = value; } }
 
-	void OnClick() { if (enabled) value = !value; }
+	void OnClick()
+	{
+		if (!enabled) return;
+		value = !value;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UIInput : MonoBehaviour

@@ -67,7 +67,7 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.Equal(created, System.Linq.Enumerable.Count(server.Log, l => l.Contains("/create_character")));
 	}
 
-	// A known user hands the account on from the title's menu: Escape there asks to quit, and the id is asked for only once both boxes are ticked.
+	// A known user hands the account on from the title's menu: Escape there asks to quit, and its execute button is enabled, and asks for the id, only once both boxes are ticked.
 	[Fact]
 	public void TheTitlesInheritAsksForBothBoxesThenGetsAnId()
 	{
@@ -83,9 +83,12 @@ public class StartTests : IClassFixture<GameServer>
 		foreach (string handler in new[] { "onClick_Menu", "onClick_Inherit", "onClick_Backuped", "onClick_IheritExecute" }) { title.SendMessage(handler); Game.StepUntil(() => false, 5); }
 		Assert.Equal("Message_Title_Inherit_AllCheck", message.text);
 		UniqueComponent<MessageBox>.Instance.onClick_Ok();
+		var execute = GameObject.Find("inheritExecuteButton").GetComponent<UIButton>();
 		GameObject.Find("inheritConfirmToggle1").SendMessage("OnClick");
+		Assert.False(execute.isEnabled);
 		GameObject.Find("inheritConfirmToggle2").SendMessage("OnClick");
-		title.SendMessage("onClick_IheritExecute");
+		Assert.True(execute.isEnabled);
+		execute.SendMessage("OnClick");
 		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/get_inherit_unique_id") && l.EndsWith("-> 0")), 300));
 	}
 

@@ -2,7 +2,7 @@
 // Text (.txt .bytes .json .csv .xml .html .yaml) loads as a TextAsset. A prefab is a text file <path>.prefab, one object a line:
 //   Root/Child/Label: UILabel, UIButton, tag=MenuContents, layer=5, inactive
 //   Root/Query: DatabaseSelectQuery, asyncSpeed=100
-// (path from the root object; a JSON string where an object is due names the object under the holder, made when missing (JSON values are set after every line has made its objects), or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
+// (path from the root object; a JSON string where an object is due names the object under the holder, else the holder's ancestor of that name, made when missing (JSON values are set after every line has made its objects), or by a Resources path a prefab asset; after ':' component class names, resolved by name over all loaded assemblies, and the
 // optional tag=, layer=, inactive, and field=value for the component named before it (a value in JSON, [..], {..} or "..", runs to the line's end); missing parents are made; '#' starts a comment line; a line whose items are only prefab=Path holds there a copy of that prefab, its root named as the line names it). A serialized reference left unset is
 // filled by an object of the prefab named like the field (under the component's object), else by a blank placeholder; field=null leaves it None.
 // A ScriptableObject loads from <path>.asset: its class name on the first line, then one field=value a line (scalars, strings, enums);
@@ -159,6 +159,9 @@ namespace UnityEngine
             }
             if (e.ValueKind == System.Text.Json.JsonValueKind.String && typeof(Object).IsAssignableFrom(t))
             {
+                Transform up = s_holder == null || Serial.Named(s_holder.transform, e.GetString()) != null ? null : s_holder.transform.parent;	// none of that name under the holder: its ancestor of that name (a child wired to the prefab's root script)
+                while (up != null && up.name != e.GetString()) up = up.parent;
+                if (up != null) return t == typeof(GameObject) ? up.gameObject : up.GetComponent(t);
                 if (!e.GetString().Contains("/")) return Serial.Blank(t, e.GetString(), s_holder, 1);
                 GameObject holder = s_holder; Object asset = Load(e.GetString(), t); s_holder = holder;	// a path: the prefab asset the field holds (loading it may read other fields)
                 return asset;

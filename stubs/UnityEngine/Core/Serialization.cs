@@ -184,7 +184,7 @@ namespace UnityEngine
             return null;
         }
 
-        static Transform Named(Transform t, string name)
+        internal static Transform Named(Transform t, string name)
         {
             foreach (Transform c in t.m_children)
             {
