@@ -273,12 +273,12 @@ public class CustomScreenTests
 		}
 	}
 
-	// The weapon box sorted by now, then by max materia slots shows the weapon's four slots: the first released (its materia's icon), the others locked, the first joint;
+	// The weapon box sorted by now, then by max materia slots shows the weapon's four slots: the first released (its materia's icon), the second released and empty (no icon), the others locked, the first joint;
 	// the sort kept, the box opens again so. The weapon's materia screen: its first slot open, the user's materia listed; one goes in slot 1 and Back sends the change.
 	[Fact]
 	public void AMateriaIsPutInAWeaponsFirstSlot()
 	{
-		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"relesable_materia_num\":4,\"is_join_1\":1,\"materia_asset_bundle_name_1\":\"7\","), materia: Materia(801, 2))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"materia_release_2\":1,\"relesable_materia_num\":4,\"is_join_1\":1,\"materia_asset_bundle_name_1\":\"7\","), materia: Materia(801, 2))) {
 			ToCustom(server, data);
 			string Slots() => string.Join(" ", new[] { "materiaIcon", "materiaSlotBack", "materiaSlotLock", "materiaSlotJoint" }.Select(n => string.Concat(GameObject.Find("UI_WeaponItem_901").GetComponentsInChildren<Transform>(true).Where(t => t.name.StartsWith(n)).Select(t => t.gameObject.activeInHierarchy ? 1 : 0))));
 			string log = Game.Logged(() => {
@@ -288,12 +288,12 @@ public class CustomScreenTests
 					Tap("UI_SortFilterWindow", "onClick_Sort1", 5);
 					GameObject.Find("UI_SortFilterWindow").GetComponentsInChildren<UI_FilterItem>().First(f => f.GetComponentInChildren<UILabel>().text == sort).SendMessage("onClick_Filter");
 					Tap("UI_SortFilterWindow", "onClick_Decide");
-					Assert.Equal("1000 1111 0111 100", Slots());
+					Assert.Equal("1000 1111 0011 100", Slots());
 					Tap("Menu_Custom_TopWeapon", "onClick_Back");
 				}
 				Tap("Menu_Custom_ChangeEquip", "onClick_WeaponBox");
 			});
-			Assert.Equal("1000 1111 0111 100", Slots());
+			Assert.Equal("1000 1111 0011 100", Slots());
 			Assert.DoesNotContain("Exception:", log);
 			Tap("UI_WeaponItem_901", "onClick_WeaponItem");
 			Tap("Menu_Custom_Weapon_Selected", "onClick_EquipMateria");
@@ -348,6 +348,7 @@ public class CustomScreenTests
 			Assert.DoesNotContain("Exception:", log);
 			Assert.Empty(Shown("UI_BikeStatus", "hitPoint"));
 			Assert.Equal(4, Shown("UI_BikeStatus", "antiEnemy").Length);
+			Assert.Equal("Label_Custom_AntiEnemyDate_Empty", Shown("UI_BikeStatus", "antiEnemyDescription")[0]); // a blank description
 			Assert.Equal(new[] { "Label_Menu_Custom_Weapon_MakoCompose_MakoCompose 1" }, Shown("UI_BikeStatus", "makoComposition"));
 			Tap("Menu_Custom_Bike_Selected", "onClick_MakoCompose");
 			Tap("Menu_Custom_Bike_MakoCompose", "onClick_MateriaCompose");
