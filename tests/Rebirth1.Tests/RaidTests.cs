@@ -136,6 +136,7 @@ public class RaidTests
 			mbRequestRescuePanel panel = null;
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
 			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (panel = Object.FindObjectOfType<mbRequestRescuePanel>()) != null; }, 3000));
+			Assert.True(DuelTests.On(panel.m_RequestRescueButton, "TextRaid_BUTTON_REQUEST_RESCUE") && DuelTests.On(panel.m_CancelRescueButton, "TextRaid_BUTTON_CANCEL_RESCUE"));	// each caption on its button
 			MissionTests.TapOn(panel.m_RequestRescueButton);
 			Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/send_rescue") && l.EndsWith("-> 0")), 600));
 			// the other user's help tab lists the raid under its finder's name, and its battle starts
