@@ -997,7 +997,7 @@ static class Program
 			else if (col.EndsWith("_span")) row[col] = "00:00:00";
 			else if (col == "level") row[col] = 1;
 			// A material slot an unlock row doesn't name stays blank: the create screens skip an empty item id.
-			else if (table.StartsWith("unlock_") && (col.StartsWith("item_id_") || col.StartsWith("asset_bundle_name_"))) row[col] = "";
+			else if (table.StartsWith("unlock_") && col.StartsWith("item_id_")) row[col] = "";
 			// A limit break name key ends in its pattern and demo digits (cWeapon, cBattleParam read them): "0101" is the first of each.
 			else if (col.StartsWith("limit_break_") && col.EndsWith("name")) row[col] = "0101";
 			else row[col] = col.Contains("name") || col == "skill_description" || col == "anti_enemy_description" || col.Contains("target") || col == "introduction" ? "" : 0;
