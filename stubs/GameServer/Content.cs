@@ -3,7 +3,8 @@
 // its assets by asset path, plus "AssetList" (the BinaryFormatter string[] of those paths that cResources reads). The "version"
 // bundle holds one asset, the BinaryFormatter Dictionary<string,int> of bundle name -> version (all 1). Files starting with '.' are skipped.
 // A chase bundle of a bike or weapon kind the code names (eBike, eWeapon: Chase_b001003) with no folder is served from its family's first
-// (Chase_b001001) under the kind's own names (Bike/bike001003.prefab), so each kind has the blank parts the first has.
+// (Chase_b001001) under the kind's own names (Bike/bike001003.prefab), so each kind has the blank parts the first has; so is an enemy's icon bundle
+// (iEnemy + eChaseEnemy's number) from iEnemy0001's blank atlas.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,14 +24,15 @@ static class Content
 	static string[] Names()
 	{
 		string[] dirs = Directory.Exists(Root) ? Directory.GetDirectories(Root).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray() : new string[0];
-		string[] kinds = Enum.GetNames(typeof(eBike)).Concat(Enum.GetNames(typeof(eWeapon))).Select(k => "Chase_" + k).Where(n => !dirs.Contains(n) && dirs.Contains(First(n))).ToArray();
+		string[] kinds = Enum.GetNames(typeof(eBike)).Concat(Enum.GetNames(typeof(eWeapon))).Select(k => "Chase_" + k)
+			.Concat(Enumerable.Range(1, (int)eChaseEnemy.Max - 1).Select(n => "iEnemy" + n.ToString("0000"))).Where(n => !dirs.Contains(n) && dirs.Contains(First(n))).ToArray();
 		return dirs.Concat(kinds).Concat(new[] { VersionBundle }).ToArray();
 	}
 
-	// the first kind of a kind's family: Chase_b001003 -> Chase_b001001
-	static string First(string name) { return name.Length >= 10 ? name.Substring(0, 10) + "001" : name; }
+	// the first kind of a kind's family: Chase_b001003 -> Chase_b001001, iEnemy0003 -> iEnemy0001
+	static string First(string name) { return name.StartsWith("iEnemy") ? "iEnemy0001" : name.Length >= 10 ? name.Substring(0, 10) + "001" : name; }
 
-	// an asset path of the family's first under the kind's own name: Bike/bike001001.prefab -> Bike/bike001003.prefab
+	// an asset path of the family's first under the kind's own name: Bike/bike001001.prefab -> Bike/bike001003.prefab, Icon/iEnemy0001.prefab -> Icon/iEnemy0003.prefab
 	static string Own(string path, string first, string name) { return first == name ? path : path.Replace(first.Substring(7), name.Substring(7)); }
 
 	// as cWWW.Encode: MD5 of "<name>[_<app version> for Resident and Common].unity3d", lowercase hex

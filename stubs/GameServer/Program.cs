@@ -325,6 +325,7 @@ static class Program
 	// extend_<box>_gem and adds extend_<box>_count to the user's limited_<box>_count (refused at extend_<box>_limit); a gasoline recovery (2) takes recover_gasoline_gem and fills the
 	// gasoline (refused when full), or takes one of the user's tickets (user_item with the request's item_id) and adds its effect_value in percent of max_gasoline
 	// (the client shows the gem recovery as 100). The gasoline stands as gv.User reads it: full again at recovery_gasoline_time, one unit every one_recover_gasoline_time seconds.
+	// A raid battle's continue (user_raid_id) takes its boss_damage off the raid's hit points, as its end does, and answers the raid's hit points left (raid_boss_now_hp).
 	static JsonObject UseCrystal(Req r)
 	{
 		long purpose = Id(r.Data["purpose"]), max = Id(User(r)["max_gasoline"]), unit = Math.Max(1, Id(Setting("one_recover_gasoline_time")));
@@ -347,6 +348,7 @@ static class Program
 			User(r)["gasoline"] = gasoline;
 			User(r)["recovery_gasoline_time"] = DateTime.Now.AddSeconds(Math.Max(0, max - gasoline) * unit).ToString("yyyy-MM-dd HH:mm:ss");
 		}
+		if (purpose == 1 && r.Data["user_raid_id"] != null) { RaidDamage(r); return With(Touched(r), "raid_boss_now_hp", Id(Raid(r)["now_hp"])); }
 		return Touched(r);
 	}
 
@@ -403,12 +405,12 @@ static class Program
 		return Touched(r);
 	}
 
-	// A fresh id for handing the account on; the user keeps the last one given.
+	// A fresh id for handing the account on; a device's user keeps the last one given (a device with no user yet gets one too).
 	static JsonObject InheritId(Req r)
 	{
-		var rec = (JsonObject)Users[Uuid(r)] ?? throw new Fail(Error_Invalid_Params);
-		rec["inherit_id"] = Guid.NewGuid().ToString("N");
-		return new JsonObject { ["new_id"] = Copy(rec["inherit_id"]) };
+		string id = Guid.NewGuid().ToString("N");
+		if (Users[Uuid(r)] is JsonObject rec) rec["inherit_id"] = id;
+		return new JsonObject { ["new_id"] = id };
 	}
 
 	// gv.FeverTime reads friend_count, point and start_date; the server keeps no points, so it counts from the user's creation.
@@ -934,7 +936,7 @@ static class Program
 	}
 
 	// The weapon's materia slots (equipped_materia_id_1..4, "0" an empty one, as the client reads them) hold the list's materia by slot_number;
-	// each materia row says whether it is equipped (is_equipped).
+	// each materia row says whether it is equipped (is_equipped); each slot's icon (materia_asset_bundle_name_N) is its materia's asset_bundle_name, "" when empty.
 	static JsonObject EquipMateria(Req r)
 	{
 		JsonObject weapon = Find(r, "user_weapon", r.Data["weapon_id"]) ?? throw new Fail(Error_Invalid_Params);
@@ -945,6 +947,7 @@ static class Program
 				if (materia != null) { materia["is_equipped"] = list.ContainsValue(id) ? 1 : 0; Touch(r, "user_materia", materia); }
 			}
 			weapon["equipped_materia_id_" + slot] = list.GetValueOrDefault(slot, "0");
+			weapon["materia_asset_bundle_name_" + slot] = list.ContainsKey(slot) ? Find(r, "user_materia", list[slot])?["asset_bundle_name"]?.ToString() ?? "" : "";
 		}
 		Touch(r, "user_weapon", weapon);
 		return Result(r);
@@ -993,6 +996,8 @@ static class Program
 		foreach (string col in Columns[table].Split(' ').SelectMany(c => c.EndsWith("}") ? Enumerable.Range(1, int.Parse(c.Substring(c.IndexOf('{') + 1).TrimEnd('}'))).Select(i => c.Substring(0, c.IndexOf('{')) + i) : new[] { c })) {
 			if (fields[col] != null) row[col] = Copy(fields[col]);
 			else if (JsonColumns.Contains(col)) row[col] = new JsonArray();
+			// No anti-enemy period: the client's own default date (2000/1/1), which it shows as none.
+			else if (col.StartsWith("anti_enemy_id_")) row[col] = "2000/1/1 0:0:0";
 			else if (col.EndsWith("_date") || col == "sortie_time" || col == "talk_time") row[col] = Now();
 			else if (col.EndsWith("_span")) row[col] = "00:00:00";
 			else if (col == "level") row[col] = 1;

@@ -285,11 +285,12 @@ public class CustomScreenTests
 	}
 
 	// The weapon box sorted by now, then by max materia slots shows the weapon's four slots: the first released (its materia's icon), the second released and empty (no icon), the others locked, the first joint;
-	// the sort kept, the box opens again so. The weapon's materia screen: its first slot open, the user's materia listed; one goes in slot 1 and Back sends the change.
+	// the sort kept, the box opens again so. The weapon's materia screen: its first slot open, the user's materia listed; one goes in slot 1 and Back sends the change,
+	// the slot's icon now the materia's; taken off, the box shows the slot empty.
 	[Fact]
 	public void AMateriaIsPutInAWeaponsFirstSlot()
 	{
-		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"materia_release_2\":1,\"relesable_materia_num\":4,\"is_join_1\":1,\"materia_asset_bundle_name_1\":\"7\","), materia: Materia(801, 2))) {
+		using (GameServer server = SeededWithRows(out string data, out string state, weapons: Weapon.Replace("{\"id\":901,", "{\"id\":901,\"materia_release_1\":1,\"materia_release_2\":1,\"relesable_materia_num\":4,\"is_join_1\":1,\"materia_asset_bundle_name_1\":\"7\","), materia: Materia(801, 2).Replace("{\"id\":801,", "{\"id\":801,\"asset_bundle_name\":\"iMateria0007\","))) {
 			ToCustom(server, data);
 			string Slots() => string.Join(" ", new[] { "materiaIcon", "materiaSlotBack", "materiaSlotLock", "materiaSlotJoint" }.Select(n => string.Concat(GameObject.Find("UI_WeaponItem_901").GetComponentsInChildren<Transform>(true).Where(t => t.name.StartsWith(n)).Select(t => t.gameObject.activeInHierarchy ? 1 : 0))));
 			string log = Game.Logged(() => {
@@ -317,6 +318,15 @@ public class CustomScreenTests
 			Assert.True(Sent(server, "change_equip_materia"));
 			Assert.Equal("Menu_Custom_Weapon_Selected", MenuController.Instance.CurrentMenuName);
 			Assert.Equal("801", Seeded.Record(state)["tables"]["user_weapon"][0]["equipped_materia_id_1"].ToString());
+			Assert.Equal("iMateria0007", Seeded.Record(state)["tables"]["user_weapon"][0]["materia_asset_bundle_name_1"].ToString());	// the slot's icon, the materia's
+			// taken off again (the slot, its remove button, Back): the slot has no icon in the box
+			Tap("Menu_Custom_Weapon_Selected", "onClick_EquipMateria");
+			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_MateriaSlot1", 10);
+			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_ChangeMateria_Off", 10);
+			Tap("Menu_Custom_Weapon_ChangeMateria", "onClick_Back");
+			Assert.Equal("0", Seeded.Record(state)["tables"]["user_weapon"][0]["equipped_materia_id_1"].ToString());
+			Tap("Menu_Custom_Weapon_Selected", "onClick_Back");
+			Assert.Equal("0000 1111 0011 100", Slots());
 		}
 	}
 
@@ -342,7 +352,7 @@ public class CustomScreenTests
 		}
 	}
 
-	// The bike's status: its anti-enemy tab hides the base tab's values, the mako composition count on every tab.
+	// The bike's status: its anti-enemy tab hides the base tab's values (a bike with none shows its description and period empty), the mako composition count on every tab.
 	// A materia (catalyst_id 3) composed into a bike with no booster: the preview takes the materia's element, the composition spends the materia.
 	[Fact]
 	public void AMateriaIsComposedIntoABike()
@@ -360,6 +370,7 @@ public class CustomScreenTests
 			Assert.Empty(Shown("UI_BikeStatus", "hitPoint"));
 			Assert.Equal(4, Shown("UI_BikeStatus", "antiEnemy").Length);
 			Assert.Equal("Label_Custom_AntiEnemyDate_Empty", Shown("UI_BikeStatus", "antiEnemyDescription")[0]); // a blank description
+			Assert.Equal(new[] { "Label_Custom_AntiEnemyDate_Empty", "Label_Custom_AntiEnemyDate_Empty" }, Shown("UI_BikeStatus", "antiEnemyStartDate").Concat(Shown("UI_BikeStatus", "antiEnemyEndDate"))); // no period
 			Assert.Equal(new[] { "Label_Menu_Custom_Weapon_MakoCompose_MakoCompose 1" }, Shown("UI_BikeStatus", "makoComposition"));
 			Tap("Menu_Custom_Bike_Selected", "onClick_MakoCompose");
 			Tap("Menu_Custom_Bike_MakoCompose", "onClick_MateriaCompose");

@@ -339,7 +339,7 @@ public class DuelTests : IClassFixture<GameServer>
 	}
 
 	// the texts drawn (cTextObj meshes are named after what they show), and a button's caption drawn within its tap area
-	static string[] Texts() => Object.FindObjectsOfType<MeshFilter>().Where(m => m.sharedMesh != null).Select(m => m.sharedMesh.name).ToArray();
+	internal static string[] Texts() => Object.FindObjectsOfType<MeshFilter>().Where(m => m.sharedMesh != null).Select(m => m.sharedMesh.name).ToArray();
 	internal static bool On(GameObject button, string text) => button.GetComponentsInChildren<MeshRenderer>().Any(r => r.GetComponent<MeshFilter>().sharedMesh.name == text
 		&& button.GetComponent<MeshFilter>().sharedMesh.bounds.Contains(Vector3.Scale(button.transform.InverseTransformPoint(r.bounds.center), new Vector3(1, 1, 0))));
 

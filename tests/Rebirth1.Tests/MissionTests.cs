@@ -138,6 +138,41 @@ public class MissionTests : IClassFixture<GameServer>
 		}
 	}
 
+	// A mission whose goal is to defeat enemies (GameEnum.MissionConditionType 0, the saucer z001001, three of it): its chase runs, the goal view showing the
+	// enemy's belt (one mesh) and icon; lost, the continue panel offers the restart in place of the continue.
+	[Fact]
+	public void AnEnemyMissionsChaseShowsItsTargetAndLostOffersTheRestart()
+	{
+		string data = RaidTests.Folder(), state = data + ".state.json";
+		JsonObject played = RaidTests.Played(state, data), user = RaidTests.User(played, data);
+		user["tables"]["mission_progress"][0]["mission"][0]["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = "1", ["type"] = "0", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "3", ["icon_asset_bundle_name"] = "" });
+		var saucer = new JsonObject { ["id"] = "1", ["mission_id"] = "1", ["name"] = "saucer", ["level"] = "1", ["hp"] = "100", ["defence_power"] = "0", ["category"] = "0", ["asset_bundle_name"] = "iEnemyz001001", ["limit_point"] = "1", ["is_rare_enemy"] = 0, ["is_defeated"] = 0, ["entry_id"] = "1" };
+		for (int i = 1; i <= 16; i++) { saucer["param_" + i] = "0"; if (i <= 10) saucer["element_attribute_" + i] = "0"; }
+		user["tables"]["enemy"] = new JsonArray(saucer);
+		File.WriteAllText(state, played.ToJsonString());
+		using (var seeded = new GameServer(state)) {
+			RaidTests.Home(seeded.Url, data);
+			Send("GlobalMenuController", "onClick_GlobalMenu_Mission");
+			UniqueComponent<TutorialMessageBox>.Instance.onClick_Window();	// the mission menu's first-visit explanation
+			Game.StepUntil(() => false, 50);
+			Send("UI_ChapterItem", "onClick_ChapterItem");
+			string log = Game.Logged(() => {
+				StartMission();
+				Assert.Equal(eMissionGoal.ENEMY, cMakeMap.m_MissionGoal);
+				Transform target = GameObject.Find("target0").transform;
+				Assert.NotNull(target.GetChild(0).GetComponent<MeshFilter>().sharedMesh);
+				Assert.Contains(target.Cast<Transform>(), t => t.name == "iEnemy0001");
+				Assert.True(Game.StepUntil(() => Object.FindObjectOfType<Rebirth1.Duel.mbDuelMode>() != null, 40000));
+				Game.StepUntil(() => false, 300);
+				EngineHost.Tap();
+				Assert.True(Game.StepUntil(() => DuelTests.Texts().Contains("TextContinue_RESTART_MAIN 128"), 1000));
+			});
+			Assert.DoesNotContain("Exception:", log);
+			Assert.Contains("TextContinue_BUTTON_RESTART", DuelTests.Texts());
+			Assert.DoesNotContain("TextContinue_CONTINUE_MAIN 128", DuelTests.Texts());
+		}
+	}
+
 	[Fact]
 	public void PauseAndRetireGoBackToTheMenu()
 	{

@@ -96,8 +96,9 @@ public class RaidTests
 	[Fact]
 	public void ARaidInItsPeriodIsListedInTheHistoryAndItsBattleStartsOnTheRaidsBossAndAnEndedOnesRewardIsTaken()
 	{
-		string a = Folder(), state = Raid(1000, a);
+		string a = Folder(), state = Raid(1, a);
 		JsonObject s = (JsonObject)JsonNode.Parse(File.ReadAllText(state));
+		User(s, a)["user"]["crystal"] = 128;	// the login's continue_mission_gem
 		User(s, a)["tables"]["end_user_raid"] = new JsonArray(new JsonObject { ["user_raid_id"] = 2, ["mission_id"] = "500", ["level"] = "1", ["name"] = "raid_boss", ["now_hp"] = "0", ["max_hp"] = "1000",
 			["escape_date_time"] = At(-1), ["rescue_user_num"] = "0", ["point"] = "0", ["point_ranking"] = "0", ["user_id"] = User(s, a)["user"]["user_id"].DeepClone(), ["user_name"] = "finder",
 			["asset_bundle_name"] = "", ["rescue_user"] = new JsonArray(Helper("Tifa", 2), Helper("Barret", 1)), ["is_kill"] = 1, ["is_over_kill"] = 0, ["reward_state"] = 1, ["is_end_roulette"] = 1, ["kill_date_time"] = At(-1) });
@@ -123,6 +124,22 @@ public class RaidTests
 			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
 			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
 			Assert.Equal(500, cBattleParam.instance.enemy.hp);	// the boss as the raid's row leaves it
+			// a hit on the boss, then lost (the bike's one hit point): the rescue declined and the continue taken, the battle goes on with the boss at the raid's hit points less that damage
+			for (int i = 0; i < 200 && cBattleParam.instance.enemy.hp == 500; i++) { EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X); Game.StepUntil(() => false, 10); }
+			long left = cBattleParam.instance.enemy.hp;
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
+			mbRequestRescuePanel rescue = null;
+			Assert.True(Game.StepUntil(() => { EngineHost.Tap(); return (rescue = Object.FindObjectOfType<mbRequestRescuePanel>()) != null; }, 3000));
+			MissionTests.TapOn(rescue.m_CancelRescueButton);
+			mbContinuePanel panel = null;
+			Assert.True(Game.StepUntil(() => (panel = Object.FindObjectOfType<mbContinuePanel>()) != null, 300));
+			MissionTests.TapOn(panel.m_ButtonContinue);
+			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase" && Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 3000));
+			Assert.Contains(server.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
+			Assert.True(left < 500);
+			Assert.Equal(left, cBattleParam.instance.enemy.hp);
+			Assert.Equal(left.ToString(), User((JsonObject)JsonNode.Parse(File.ReadAllText(state)), a)["tables"]["running_user_raid"][0]["now_hp"].ToString());
+			Assert.DoesNotContain(server.Log, l => l.Contains("/end_mission"));
 		}
 	}
 

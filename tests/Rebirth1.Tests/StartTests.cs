@@ -67,29 +67,32 @@ public class StartTests : IClassFixture<GameServer>
 		Assert.Equal(created, System.Linq.Enumerable.Count(server.Log, l => l.Contains("/create_character")));
 	}
 
-	// A known user hands the account on from the title's menu: Escape there asks to quit, and its execute button is enabled, and asks for the id, only once both boxes are ticked.
+	// A known user hands the account on from the title's menu: Escape there asks to quit, and its execute button is enabled, and asks for the id, only once both boxes are ticked;
+	// the id come, the title shows the deleted page. A device with no account yet gets an id the same way.
 	[Fact]
 	public void TheTitlesInheritAsksForBothBoxesThenGetsAnId()
 	{
-		string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
-		Boot(data);
-		Game.ToMainMenu();
-		Boot(data);
-		var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
-		EngineHost.Key(KeyCode.Escape);
-		Assert.True(Game.StepUntil(() => message.text == "Message_Exit_Confirmation", 10));
-		UniqueComponent<MessageBox>.Instance.onClick_No();
-		GameObject title = GameObject.Find("UI_Title");
-		foreach (string handler in new[] { "onClick_Menu", "onClick_Inherit", "onClick_Backuped", "onClick_IheritExecute" }) { title.SendMessage(handler); Game.StepUntil(() => false, 5); }
-		Assert.Equal("Message_Title_Inherit_AllCheck", message.text);
-		UniqueComponent<MessageBox>.Instance.onClick_Ok();
-		var execute = GameObject.Find("inheritExecuteButton").GetComponent<UIButton>();
-		GameObject.Find("inheritConfirmToggle1").SendMessage("OnClick");
-		Assert.False(execute.isEnabled);
-		GameObject.Find("inheritConfirmToggle2").SendMessage("OnClick");
-		Assert.True(execute.isEnabled);
-		execute.SendMessage("OnClick");
-		Assert.True(Game.StepUntil(() => server.Log.Any(l => l.Contains("/get_inherit_unique_id") && l.EndsWith("-> 0")), 300));
+		foreach (bool known in new[] { true, false }) {
+			string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rebirth1-tests-" + System.Guid.NewGuid().ToString("N"));
+			if (known) { Boot(data); Game.ToMainMenu(); }
+			Boot(data);
+			var message = UniqueComponent<MessageBox>.Instance.transform.Find("message").GetComponent<UILabel>();
+			EngineHost.Key(KeyCode.Escape);
+			Assert.True(Game.StepUntil(() => message.text == "Message_Exit_Confirmation", 10));
+			UniqueComponent<MessageBox>.Instance.onClick_No();
+			GameObject title = GameObject.Find("UI_Title");
+			foreach (string handler in new[] { "onClick_Menu", "onClick_Inherit", "onClick_Backuped", "onClick_IheritExecute" }) { title.SendMessage(handler); Game.StepUntil(() => false, 5); }
+			Assert.Equal("Message_Title_Inherit_AllCheck", message.text);
+			UniqueComponent<MessageBox>.Instance.onClick_Ok();
+			var execute = GameObject.Find("inheritExecuteButton").GetComponent<UIButton>();
+			GameObject.Find("inheritConfirmToggle1").SendMessage("OnClick");
+			Assert.False(execute.isEnabled);
+			GameObject.Find("inheritConfirmToggle2").SendMessage("OnClick");
+			Assert.True(execute.isEnabled);
+			execute.SendMessage("OnClick");
+			Assert.True(Game.StepUntil(() => title.transform.Find("titleMenu/inheritDeleted").gameObject.activeInHierarchy, 300));
+			Assert.Equal(known ? 1 : 2, server.Log.Count(l => l.Contains("/get_inherit_unique_id") && l.EndsWith("-> 0")));
+		}
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using Rebirth1.Common;
 namespace Rebirth1.Duel
 {
     /// <summary>
-    /// A bar of three atlas sprites: left and right caps at their own width, the centre filling
+    /// A bar of three atlas sprites in one mesh: left and right caps at their own width, the centre filling
     /// the rest. A height of 0 keeps the sprites' own height; a non-zero flag tiles the centre
     /// instead of stretching it. The eHorizontalBar forms use the chase duel atlas sprites named
     /// after the type with 1, 2, 3 for left, centre and right.
@@ -31,14 +31,12 @@ namespace Rebirth1.Duel
             float x = cMisc.GetLeft(width, originIs);
             float y = cMisc.GetTop(height, originIs);
 
-            GameObject root = new GameObject("HorizontalBar");
-            GameObject l = atlas.GenerateObj(left, new Vector3(x, y, 0), eOriginIs.LEFT_TOP, left_w, height);
-            GameObject c = atlas.GenerateObj(center, new Vector3(x + left_w, y, 0), eOriginIs.LEFT_TOP, center_w, height, flag != 0);
-            GameObject r = atlas.GenerateObj(right, new Vector3(x + left_w + center_w, y, 0), eOriginIs.LEFT_TOP, right_w, height);
-            l.transform.parent = root.transform;
-            c.transform.parent = root.transform;
-            r.transform.parent = root.transform;
-            return root;
+            // One object carrying one mesh of the three parts, as callers read the bar's mesh (cMisc.GetMesh).
+            return atlas.GenerateObj(new cAtlasMeshSpec[] {
+                new cAtlasMeshSpec(left, new Vector3(x, y, 0), eOriginIs.LEFT_TOP, left_w, height),
+                new cAtlasMeshSpec(center, new Vector3(x + left_w, y, 0), eOriginIs.LEFT_TOP, center_w, height, flag != 0),
+                new cAtlasMeshSpec(right, new Vector3(x + left_w + center_w, y, 0), eOriginIs.LEFT_TOP, right_w, height),
+            });
         }
     }
 }
