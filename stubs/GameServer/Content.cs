@@ -30,7 +30,7 @@ static class Content
 	}
 
 	// the first kind of a kind's family: Chase_b001003 -> Chase_b001001, iEnemy0003 -> iEnemy0001
-	static string First(string name) { return name.StartsWith("iEnemy") ? "iEnemy0001" : name.Length >= 10 ? name.Substring(0, 10) + "001" : name; }
+	static string First(string name) { return name.Length >= 10 ? name.Substring(0, name.Length - 3) + "001" : name; }
 
 	// an asset path of the family's first under the kind's own name: Bike/bike001001.prefab -> Bike/bike001003.prefab, Icon/iEnemy0001.prefab -> Icon/iEnemy0003.prefab
 	static string Own(string path, string first, string name) { return first == name ? path : path.Replace(first.Substring(7), name.Substring(7)); }

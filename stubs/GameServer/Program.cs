@@ -348,7 +348,7 @@ static class Program
 			User(r)["gasoline"] = gasoline;
 			User(r)["recovery_gasoline_time"] = DateTime.Now.AddSeconds(Math.Max(0, max - gasoline) * unit).ToString("yyyy-MM-dd HH:mm:ss");
 		}
-		if (purpose == 1 && r.Data["user_raid_id"] != null) { RaidDamage(r); return With(Touched(r), "raid_boss_now_hp", Id(Raid(r)["now_hp"])); }
+		if (purpose == 1 && r.Data["user_raid_id"] != null) { long left = Id(RaidDamage(r)["now_hp"]); return With(Touched(r), "raid_boss_now_hp", left); }
 		return Touched(r);
 	}
 
@@ -629,12 +629,13 @@ static class Program
 		return Users.Select(p => (JsonObject)p.Value["tables"]).SelectMany(t => new[] { t["running_user_raid"], t["rescue_user_raid"] }).OfType<JsonArray>().SelectMany(a => a.OfType<JsonObject>()).Where(x => Id(x["user_raid_id"]) == Id(userRaidId));
 	}
 
-	// A raid battle's end: the boss damage the client reports comes off the raid's hit points (not below 0) in every user's row of it; the user's row goes in the reply.
-	static void RaidDamage(Req r)
+	// A raid battle's end: the boss damage the client reports comes off the raid's hit points (not below 0) in every user's row of it; the user's row goes in the reply, and is returned.
+	static JsonObject RaidDamage(Req r)
 	{
 		JsonObject mine = Raid(r);
 		foreach (JsonObject row in RaidRows(r.Data["user_raid_id"]).ToList()) row["now_hp"] = Math.Max(0, Id(row["now_hp"]) - Id(r.Data["boss_damage"])).ToString();
 		Touch(r, Rows(r, "running_user_raid").Contains(mine) ? "running_user_raid" : "rescue_user_raid", mine);
+		return mine;
 	}
 
 	// A rescue request for the user's running raid: the raid is marked requested, and each other user's rescue list (rescue_user_raid) holds it from then on (seen at

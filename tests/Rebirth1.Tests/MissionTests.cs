@@ -64,6 +64,19 @@ public class MissionTests : IClassFixture<GameServer>
 		return map;
 	}
 
+	// A clear condition of mission 1 (GameEnum.MissionConditionType) and an enemy of its (a boss too), as the server sends them.
+	static JsonObject Condition(string type, string need, string target = "0")
+	{
+		return new JsonObject { ["id"] = type, ["mission_id"] = "1", ["type"] = type, ["target_id"] = target, ["target_name"] = "", ["need_value"] = need, ["icon_asset_bundle_name"] = "" };
+	}
+
+	static JsonObject Enemy(string name, string assetBundleName = "")
+	{
+		var e = new JsonObject { ["id"] = name, ["mission_id"] = "1", ["name"] = name, ["level"] = "1", ["speed"] = "1", ["hp"] = "500", ["defence_power"] = "20", ["category"] = "0", ["asset_bundle_name"] = assetBundleName, ["entry_id"] = name, ["limit_point"] = "1", ["is_rare_enemy"] = false, ["is_defeated"] = false };
+		for (int i = 1; i <= 16; i++) { e["param_" + i] = "0"; if (i <= 10) e["element_attribute_" + i] = i == 2 ? "1" : i == 5 ? "2" : "0"; }	// 16 params, 10 elements (GameEnum.Element: Fire weak, Water strong)
+		return e;
+	}
+
 	[Fact]
 	public void TheMissionListFillsFromTheServer()
 	{
@@ -85,16 +98,12 @@ public class MissionTests : IClassFixture<GameServer>
 		Send("UI_MissionItem", "onClick_MissionItem");
 		Assert.False(GameObject.Find("UI_MissionStatus").transform.Find("baseInfo/creatableParent").gameObject.activeSelf);
 		string state = RaidTests.Folder() + ".state.json";
-		System.Func<string, string, JsonObject> condition = (type, need) => new JsonObject { ["id"] = type, ["mission_id"] = "1", ["type"] = type, ["target_id"] = "0", ["target_name"] = "", ["need_value"] = need, ["icon_asset_bundle_name"] = "" };
 		System.Func<int, string, bool, bool, JsonArray> reward = (type, name, first, bonus) => new JsonArray(new JsonArray(new JsonObject { ["item_id"] = name, ["type"] = type, ["count"] = 2, ["rarity"] = 3, ["name"] = name, ["is_achieved"] = false, ["asset_bundle_name"] = "", ["is_first"] = first, ["is_bonus"] = bonus }));
-		System.Func<string, JsonObject> enemy = name => { var e = new JsonObject { ["id"] = name, ["name"] = name, ["level"] = "1", ["speed"] = "1", ["hp"] = "500", ["defence_power"] = "20", ["category"] = "0", ["asset_bundle_name"] = "", ["entry_id"] = name, ["limit_point"] = "1", ["is_rare_enemy"] = false, ["is_defeated"] = false };
-			for (int i = 1; i <= 16; i++) { e["param_" + i] = "0"; if (i <= 10) e["element_attribute_" + i] = i == 2 ? "1" : i == 5 ? "2" : "0"; }	// 16 params, 10 elements (GameEnum.Element: Fire weak, Water strong)
-			return e; };
-		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(condition("2", "1"), condition("3", "90")),
+		File.WriteAllText(state, new JsonObject { ["mission"] = new JsonArray(new JsonObject { ["id"] = 1, ["clear_condition"] = new JsonArray(Condition("2", "1"), Condition("3", "90")),
 			["first_rank_reward_recommend_type"] = 9, ["first_rank_reward_recommend_name"] = 201, ["first_rank_reward_recommend_rarity"] = 5, ["first_rank_reward_recommend_icon_background"] = 7, ["first_rank_reward_recommend_count"] = 3,
 			["first_rank_reward_creatable_name"] = 301, ["first_rank_reward_creatable_material_name"] = 302, ["first_rank_reward_creatable_rarity"] = 5,
 			["reward_items"] = new JsonObject { ["first_rank_reward"] = reward(6, "101", true, false), ["item_bonus"] = reward(9, "102", false, true), ["clear_reward"] = reward(1, "103", false, false) },
-			["boss"] = new JsonArray(enemy("401")), ["enemy"] = new JsonArray(enemy("402")) }) }.ToJsonString());
+			["boss"] = new JsonArray(Enemy("401")), ["enemy"] = new JsonArray(Enemy("402")) }) }.ToJsonString());
 		using (var seeded = new GameServer(state)) {
 			Game.Boot(seeded.Url);
 			ToMissionList();
@@ -145,10 +154,8 @@ public class MissionTests : IClassFixture<GameServer>
 	{
 		string data = RaidTests.Folder(), state = data + ".state.json";
 		JsonObject played = RaidTests.Played(state, data), user = RaidTests.User(played, data);
-		user["tables"]["mission_progress"][0]["mission"][0]["clear_condition"] = new JsonArray(new JsonObject { ["id"] = "1", ["mission_id"] = "1", ["type"] = "0", ["target_id"] = "1", ["target_name"] = "", ["need_value"] = "3", ["icon_asset_bundle_name"] = "" });
-		var saucer = new JsonObject { ["id"] = "1", ["mission_id"] = "1", ["name"] = "saucer", ["level"] = "1", ["hp"] = "100", ["defence_power"] = "0", ["category"] = "0", ["asset_bundle_name"] = "iEnemyz001001", ["limit_point"] = "1", ["is_rare_enemy"] = 0, ["is_defeated"] = 0, ["entry_id"] = "1" };
-		for (int i = 1; i <= 16; i++) { saucer["param_" + i] = "0"; if (i <= 10) saucer["element_attribute_" + i] = "0"; }
-		user["tables"]["enemy"] = new JsonArray(saucer);
+		user["tables"]["mission_progress"][0]["mission"][0]["clear_condition"] = new JsonArray(Condition("0", "3", "1"));
+		user["tables"]["enemy"] = new JsonArray(Enemy("1", "iEnemyz001001"));
 		File.WriteAllText(state, played.ToJsonString());
 		using (var seeded = new GameServer(state)) {
 			RaidTests.Home(seeded.Url, data);
