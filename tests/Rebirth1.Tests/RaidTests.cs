@@ -124,8 +124,9 @@ public class RaidTests
 			Assert.Contains(server.Log, l => l.Contains("/start_mission") && l.EndsWith("-> 0"));
 			Assert.True(Game.StepUntil(() => Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 1500));
 			Assert.Equal(500, cBattleParam.instance.enemy.hp);	// the boss as the raid's row leaves it
-			// a hit on the boss, then lost (the bike's one hit point): the rescue declined and the continue taken, the battle goes on with the boss at the raid's hit points less that damage
-			for (int i = 0; i < 200 && cBattleParam.instance.enemy.hp == 500; i++) { EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X); Game.StepUntil(() => false, 10); }
+			// the sword swung until it hits the boss (once) or the boss's limit break takes the bike's one hit point: lost, the rescue declined and the continue taken,
+			// the battle goes on with the boss at the raid's hit points less the damage dealt
+			for (int i = 0; i < 200 && cBattleParam.instance.enemy.hp == 500 && Application.loadedLevelName == "Chase"; i++) { EngineHost.Key(i % 2 == 0 ? KeyCode.Z : KeyCode.X); Game.StepUntil(() => false, 10); }
 			long left = cBattleParam.instance.enemy.hp;
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000));
 			mbRequestRescuePanel rescue = null;
@@ -136,7 +137,6 @@ public class RaidTests
 			MissionTests.TapOn(panel.m_ButtonContinue);
 			Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Chase" && Object.FindObjectOfType<cMakeMap>().IsRaceStatRace(), 3000));
 			Assert.Contains(server.Log, l => l.Contains("/use_crystal") && l.EndsWith("-> 0"));
-			Assert.True(left < 500);
 			Assert.Equal(left, cBattleParam.instance.enemy.hp);
 			Assert.Equal(left.ToString(), User((JsonObject)JsonNode.Parse(File.ReadAllText(state)), a)["tables"]["running_user_raid"][0]["now_hp"].ToString());
 			Assert.DoesNotContain(server.Log, l => l.Contains("/end_mission"));
