@@ -74,10 +74,10 @@ public class Eff_EnemyEffFade : MonoBehaviour
 					this.kazu[this.i] = this.particles[this.i].startLifetime;
 					this.m_eff_lifet_obj[this.i].particleSystem.Play();
 					this.m_eff_lifet_obj[this.i].particleSystem.Clear();
-					// Max over a single value, so m_lifetime ends up as the start lifetime of the
-					// last non-null entry, not the largest.
+					// Keeps the largest start lifetime among the non-null entries.
 					this.m_lifetime = Mathf.Max(new float[]
 					{
+						this.m_lifetime,
 						this.kazu[this.i]
 					});
 				}
@@ -141,11 +141,10 @@ public class Eff_EnemyEffFade : MonoBehaviour
 					}
 					else
 					{
-						// PCC_time is shared and advanced once per particle object per frame, so
-						// with n objects it runs n times faster.
+						// PCC_time is shared and advanced once per frame after the loop, so all
+						// objects blend together.
 						if (Mathf.Max(this.m_sign_change_time, this.m_sign_change_Weight) > this.PCC_time)
 						{
-							this.PCC_time += Time.deltaTime;
 							this.m_eff_particle_obj[this.i].particleSystem.startColor = this.psColor[this.i] + this.m_PCC_Color[this.i] * this.PCC_time;
 						}
 						// Strict comparisons: emission stops only on the frame after the blend
@@ -156,6 +155,10 @@ public class Eff_EnemyEffFade : MonoBehaviour
 						}
 					}
 				}
+			}
+			if (this.m_sign_color_on && Mathf.Max(this.m_sign_change_time, this.m_sign_change_Weight) > this.PCC_time)
+			{
+				this.PCC_time += Time.deltaTime;
 			}
 		}
 		if (this.m_EffStop && this.m_lightEff && !this.m_End)
