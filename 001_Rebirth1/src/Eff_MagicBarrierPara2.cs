@@ -63,6 +63,7 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 	private float m_st;
 	private bool m_EndS_Start;
 	private float[] m_ps;
+	private float[] m_hps;
 
 	private float m_1Dtime;
 	private float m_2Dtime;
@@ -94,7 +95,15 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 		m_ps = new float[m_barrierParticleObjs.Length];
 		for(int i = 0; i < m_barrierParticleObjs.Length; i ++)
 		{
+			if(m_barrierParticleObjs[i].m_particleObj == null) continue;
 			m_ps[i] = m_barrierParticleObjs[i].m_particleObj.particleSystem.startSize;
+		}
+
+		m_hps = new float[m_barrierParticleHitObjs.Length];
+		for(int i = 0; i < m_barrierParticleHitObjs.Length; i ++)
+		{
+			if(m_barrierParticleHitObjs[i].m_particleObj == null) continue;
+			m_hps[i] = m_barrierParticleHitObjs[i].m_particleObj.particleSystem.startSize;
 		}
 
 		m_fadeIn = true;
@@ -127,6 +136,19 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 		if(m_EndS_Start)
 		{
 			m_sizeTime += m_st * Time.deltaTime;
+		}
+
+		if(m_flickerOn)
+		{
+			if(m_2DCinIntime > m_barrierLifeTime)
+			{
+				m_2Dtime += Time.deltaTime;
+			}
+			else
+				if(m_1DCinIntime > m_barrierLifeTime)
+			{
+				m_1Dtime += Time.deltaTime;
+			}
 		}
 
 		if(m_rotationObj)
@@ -203,7 +225,6 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 				// its threshold.
 				if(m_2DCinIntime > m_barrierLifeTime)
 				{
-					m_2Dtime += Time.deltaTime;
 					
 					// Visible only in the back part of each cycle: with a 0.5 s cycle and 0.5 dead
 					// ratio, hidden for 0.25 s, then shown for 0.25 s.
@@ -216,15 +237,10 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 						m_barrierParticleObjs[i].m_particleObj.renderer.enabled = false;
 					}
 					
-					if(m_2DCintime <= m_2Dtime)
-					{
-						m_2Dtime = 0;
-					}
 				}
 				else
 					if(m_1DCinIntime > m_barrierLifeTime)
 				{
-					m_1Dtime += Time.deltaTime;
 					
 					if(m_1DCintime * m_1DCinDead <= m_1Dtime && m_1DCintime > m_1Dtime)
 					{
@@ -235,12 +251,17 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 						m_barrierParticleObjs[i].m_particleObj.renderer.enabled = false;
 					}
 					
-					if(m_1DCintime <= m_1Dtime)
-					{
-						m_1Dtime = 0;
-					}
 				}
 			}
+		}
+
+		if(m_2DCintime <= m_2Dtime)
+		{
+			m_2Dtime = 0;
+		}
+		if(m_1DCintime <= m_1Dtime)
+		{
+			m_1Dtime = 0;
 		}
 
 		for(int i = 0; i < m_barrierParticleObjs.Length; i ++)
@@ -279,9 +300,8 @@ public class Eff_MagicBarrierPara2 : MonoBehaviour
 
 			if(m_particle_EndInSizeTime > m_barrierLifeTime && 0 < m_barrierLifeTime && m_EndInSize_On)
 			{
-				// Indexes m_ps by the hit-object index, so it relies on m_ps having at least as
-				// many entries as there are hit objects.
-				m_barrierParticleHitObjs[i].m_particleObj.particleSystem.startSize = m_ps[i] * (1 - m_sizeTime + m_sizeTime * m_particle_EndSize);
+				// Each hit particle shrinks from its own cached start size.
+				m_barrierParticleHitObjs[i].m_particleObj.particleSystem.startSize = m_hps[i] * (1 - m_sizeTime + m_sizeTime * m_particle_EndSize);
 			}
 
 			if(0 >= m_barrierLifePoint)
