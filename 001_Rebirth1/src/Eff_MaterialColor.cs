@@ -9,9 +9,9 @@ public class Eff_MaterialColor : MonoBehaviour
 
 	void Start()
 	{
-		// More than one entry switches to tinting the particle start colours instead of this
+		// Any entry switches to tinting the particle start colours instead of this
 		// renderer's material.
-		if(m_ParticleSystem.Length > 1)
+		if(m_ParticleSystem.Length > 0)
 		{
 			m_ParticleFullTime = true;
 		}
