@@ -67,7 +67,7 @@ public class Eff_Particle_Pos : MonoBehaviour
 		for(int i = 0; i <length; i++)
 		{
 			//持たされた数分、my_objを動かしてパーティクルと合わせる
-            particles[i].position = m_obj[i + (c - length + 1)].localPosition * maxScale;
+            particles[i].position = m_obj[i + (c - length)].localPosition * maxScale;
 
 
             //configで操作
