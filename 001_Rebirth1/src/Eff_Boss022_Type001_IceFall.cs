@@ -39,7 +39,7 @@ public class Eff_Boss022_Type001_IceFall : MonoBehaviour
 	}
 	private void Update()
 	{
-		if (this.m_EffAutoStartTime >= 0f)
+		if (this.m_EffAutoStartTime >= 0f || this.m_lossTime != 0f)
 		{
 			this.m_AS_Time += Time.deltaTime;
 			if (this.m_EffAutoStartTime <= this.m_AS_Time)
@@ -104,7 +104,7 @@ public class Eff_Boss022_Type001_IceFall : MonoBehaviour
 			}
 			// Impact particles start only once m_playSpeed seconds (at least 0.1) have passed
 			// after the start time.
-			if (this.m_AS_Time - this.m_EffAutoStartTime > Mathf.Clamp(this.m_playSpeed, 0.1f, 600f))
+			if (this.m_AS_Time - Mathf.Max(this.m_EffAutoStartTime, 0f) > Mathf.Clamp(this.m_playSpeed, 0.1f, 600f))
 			{
 				for (int k = 0; k < this.m_particle_StartObj.Length; k++)
 				{

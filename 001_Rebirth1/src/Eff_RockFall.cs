@@ -62,7 +62,7 @@ public class Eff_RockFall : MonoBehaviour {
 	
 	void Update () {
 
-		if(m_EffAutoStartTime >= 0)
+		if(m_EffAutoStartTime >= 0 || m_lossTime != 0)
         {
             m_AS_Time += Time.deltaTime;
             if(m_EffAutoStartTime <= m_AS_Time)
@@ -140,7 +140,7 @@ public class Eff_RockFall : MonoBehaviour {
 			
 			// Waits a play time past the autostart moment before switching to the end particles;
 			// m_End is set only if at least one start object is non-null.
-			if(m_AS_Time - m_EffAutoStartTime > Mathf.Clamp(m_playSpeed, 0.1f, 600.0f))
+			if(m_AS_Time - Mathf.Max(m_EffAutoStartTime, 0) > Mathf.Clamp(m_playSpeed, 0.1f, 600.0f))
 			{
 				for (int i = 0; i<m_particle_StartObj.Length; i++) {
 
