@@ -30,6 +30,7 @@ public class MakoComposeBallEffectSetting : MonoBehaviour {
                 ball_trans.gameObject.SetActive( false );
                 continue;
             }
+            ball_trans.gameObject.SetActive( true );
             // The division is integer. For example, 360/3 = 120 gives angles 0, 120 and 240→-120.
             // If frag is 0 or less, no child passes the check above, so this line is never
             // reached.
