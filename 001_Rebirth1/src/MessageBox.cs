@@ -102,7 +102,7 @@ public class MessageBox : UniqueComponent<MessageBox> {
 
 		// Null entries are skipped because open adds the handler argument even when it was left at
 		// its null default.
-		foreach(ClickEventHandler handler in HandlerList){
+		foreach(ClickEventHandler handler in HandlerList.ToArray()){
 			if(handler == null){
 				continue;
 			}
