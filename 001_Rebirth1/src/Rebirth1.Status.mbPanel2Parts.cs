@@ -84,7 +84,8 @@ public class mbPanel2Parts : mbPanelPartsBase {
         }
         else {
             if( m_nowExpMax <= 0 ) {
-                m_nowExpMax = m_nowNeedExp;
+                m_nowExpMax = m_nowNeedExp + 1;
+                m_nowExp = m_nowExpMax;
             }
             float euse = (float)(m_prevExp - m_prevNeedExp);
             float eall = (float)(m_prevExpMax - m_prevNeedExp);
