@@ -965,8 +965,11 @@ namespace Rebirth1.Chase
 		{
 			float dt = Time.deltaTime;
 
-			// Runs before the m_Object null check in the switch, so calling this after the spark
-			// has destroyed itself (m_Object null) throws here.
+			// Returns early once the spark has destroyed itself (m_Object null).
+			if (m_Object == null)
+			{
+				return;
+			}
 			m_Object.transform.localPosition = Vector3.zero;
 			// XとZは憑依先に合わせる
 			mbChaseEnemy032 pm = m_Object.transform.parent.parent.gameObject.GetComponent<mbChaseEnemy032>();
