@@ -136,6 +136,7 @@ namespace Rebirth1.Chase
 			// which is exactly point 20.
 			rp = (smoothTipList.Count - 1) * rate;
 			int left = (int)rp;
+			if (left >= smoothTipList.Count-1)	return smoothTipList[smoothTipList.Count-1];
 			float	deno = rp - left;
 			return Vector3.Lerp(smoothTipList[left], smoothTipList[left+1], deno);
 		}

@@ -160,6 +160,10 @@ namespace Rebirth1.Chase
 			// exactly.
 			float pos = (smoothTipList.Count - 1) * rate;
 			int numPoint = (int)pos;
+			if(numPoint >= smoothTipList.Count - 1)
+			{
+				return smoothTipList[smoothTipList.Count-1];
+			}
 			float rateBt = pos - numPoint;
 			
 			return UnityEngine.Vector3.Lerp(smoothTipList[numPoint], smoothTipList[numPoint+1], rateBt);
