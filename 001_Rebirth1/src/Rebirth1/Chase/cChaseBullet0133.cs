@@ -114,8 +114,8 @@ namespace Rebirth1.Chase
                     {
                         m_State = eAIState.AI_STATE_ACCEL1;
                         m_AddX = 0.0f;
-                        // With angle 0 the scale factors are not applied, so a straight shot moves
-                        // at 3 in Z, not 15.
+                        // With angle 0 only the Z scale is applied, so a straight shot moves
+                        // at 15 in Z, matching nearly straight shots.
                         m_AddZ = BULLET_SPEED;
                         if (m_Angle != 0.0f)
                         {
@@ -127,6 +127,10 @@ namespace Rebirth1.Chase
                             var z = m_AddZ * sin + m_AddX * cos;
                             m_AddZ = x * BULLET_SCALE_Z;
                             m_AddX = z * BULLET_SCALE_X;
+                        }
+                        else
+                        {
+                            m_AddZ *= BULLET_SCALE_Z;
                         }
                     }
                 break;
