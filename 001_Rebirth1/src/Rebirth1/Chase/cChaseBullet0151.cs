@@ -153,8 +153,8 @@ namespace Rebirth1.Chase
                     }
                 break;
                 case eAIState.AI_STATE_ACCEL1:
-                    // Only Y and Z are advanced; m_X is never changed, so the computed m_AddX has
-                    // no effect on position.
+                    // X, Y and Z are advanced by the velocity computed at release.
+                    m_X += m_AddX * delta;
                     m_Y += m_AddY * delta;
                     m_Z += m_AddZ * delta;
 
