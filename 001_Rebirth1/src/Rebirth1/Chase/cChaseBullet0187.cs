@@ -144,7 +144,7 @@ namespace Rebirth1.Chase
 			{
 			float	scale	= m_MakeMap.GetLaneSize( );
 			float	ratioZ	= 0.3f;
-			// During the straight phase no homing or movement happens at all in this function.
+			// During the straight phase the bullet moves along its current heading without homing.
 			if( m_StraightCount > 0 )
 				{
 				m_StraightCount	-= deltaTime;
@@ -154,6 +154,9 @@ namespace Rebirth1.Chase
 					}
 				else
 					{
+					m_X	+= m_AddX * (BULLET_SPEED / scale) * deltaTime;
+					m_Y	+= m_AddY * BULLET_SPEED * deltaTime;
+					m_Z	+= m_AddZ * (BULLET_SPEED / ratioZ) * deltaTime;
 					return;
 					}
 				}
