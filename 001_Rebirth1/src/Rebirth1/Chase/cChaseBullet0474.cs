@@ -88,8 +88,8 @@ namespace Rebirth1.Chase {
 						avs -= delta;
 					}
 					if( avs <= 0 ) {
-						// m_ParentObj is read without a null check here, unlike in EntryDirect.
-						cBoss047Behaviour	beh = m_ParentObj.GetComponent<cBoss047Behaviour>();
+						// m_ParentObj is null-checked here, as in EntryDirect.
+						cBoss047Behaviour	beh = (m_ParentObj!=null) ? m_ParentObj.GetComponent<cBoss047Behaviour>() : null;
 						if(beh!=null) {
 							cChaseBullet0475	bullet21 = new cChaseBullet0475( m_MakeMap.gameObject );
 							if (bullet21 != null) {

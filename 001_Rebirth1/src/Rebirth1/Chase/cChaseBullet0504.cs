@@ -105,8 +105,9 @@ namespace Rebirth1.Chase {
 					avs -= deltaTime;
 				}
 				if( avs <= 0.0f ) {
-					// m_ParentObj must be set here; a null parent throws at this point.
-					cBoss050Behaviour boss = m_ParentObj.GetComponent<cBoss050Behaviour>();
+					// Without a parent object no return shot is sent; the effect still runs
+					// its course.
+					cBoss050Behaviour boss = ( m_ParentObj != null ) ? m_ParentObj.GetComponent<cBoss050Behaviour>() : null;
 					if( boss != null ) {
 						cChaseBullet0505 bb5 = new cChaseBullet0505( m_MakeMap.gameObject );
 						if( bb5 != null ) {
