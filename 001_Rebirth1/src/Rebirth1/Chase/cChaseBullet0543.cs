@@ -125,7 +125,7 @@ namespace Rebirth1.Chase
 			
 			switch (m_State) {
 				case eAIState.AI_STATE_APPEAR:
-					if (avs > 0f) {
+					if (avs >= 0f) {
 						avs -= dt;
 						if (avs < 0f) {
 							// Life after the fall starts, e.g. fallSpeed 0.5 gives 6 + 2 = 8
@@ -147,8 +147,8 @@ namespace Rebirth1.Chase
 								// below the root; after that the rock no longer counts toward
 								// hits.
 								if (m_Object.transform.position.y - FALL_LIFE > m_Bomb.transform.position.y) {
-									// The bullet count drops on landing, not on destroy, and
-									// m_FallDone keeps it to one decrement.
+									// The bullet count drops on landing (or in KillSoon before the
+									// fall), not on destroy, and m_FallDone keeps it to one decrement.
 									m_Beh.m_BulletNum--;
 									m_FallDone = true;
 									m_Beh.PlayAudio(m_Beh.SE_HIT_ROCK, m_Object);
@@ -188,6 +188,11 @@ namespace Rebirth1.Chase
 		//	消えるまで残り僅か
 		public void KillSoon () {
 			avs = 0.001f;
+			if (m_State == eAIState.AI_STATE_APPEAR) {
+				m_State = eAIState.AI_STATE_ACCEL1;
+				m_Beh.m_BulletNum--;
+				m_FallDone = true;
+			}
 		}
 	}
 }
