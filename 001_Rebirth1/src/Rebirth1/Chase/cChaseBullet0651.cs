@@ -93,8 +93,8 @@ namespace Rebirth1.Chase
 			m_State				= eAIState.AI_STATE_APPEAR;
 			// startTime delays when the pillar appears, so several pillars can be staggered.
 			avs					= startTime;
-			// Raised here and lowered once when the collision window closes, not when the object
-			// is removed.
+			// Raised here and lowered once when the collision window closes, or when the object
+			// is removed if that comes first.
 			m_Beh.m_BulletNum ++;
 			m_ObjControl.transform.localScale	= Vector3.one * m_Scale;
 
@@ -107,7 +107,7 @@ namespace Rebirth1.Chase
 			float	tt		= Time.deltaTime;
 			switch( m_State ){
 				case eAIState.AI_STATE_APPEAR:
-					if( avs > 0.0f ){
+					if( avs >= 0.0f ){
 						avs -= tt;
 						if( avs < 0.0f ){
 							// The collision window and the pillar life both start at the same
@@ -192,6 +192,10 @@ namespace Rebirth1.Chase
 						avs -= tt;
 						if( avs < 0.0f ){
 							avs				= 0.0f;
+							if( m_CollsionCount > 0.0f ){
+								m_Beh.m_BulletNum --;
+								m_CollsionCount	= 0.0f;
+							}
 							UnityEngine.Object.Destroy( m_Object );
 							m_Object		= null;
 							m_ObjControl	= null;
@@ -206,6 +210,10 @@ namespace Rebirth1.Chase
 		{
 			// Ends on the next update, going through the normal removal path.
 			avs = 0.001f;
+			if( m_State == eAIState.AI_STATE_APPEAR ){
+				m_State			= eAIState.AI_STATE_ACCEL1;
+				m_Beh.m_BulletNum --;
+			}
 		}
 	}
 }
