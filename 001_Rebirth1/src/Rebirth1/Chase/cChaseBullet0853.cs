@@ -180,8 +180,8 @@ namespace Rebirth1.Chase
 			m_State = eAIState.AI_STATE_APPEAR;
 			m_FallSpeed = fallSpeed;
 			avs = startTime;							//	J­ÜÅÌÔ(Si)
-			// Each spawn raises the boss's bullet count; the only decrement is on landing, so one
-			// that despawns before landing leaves its count in place.
+			// Each spawn raises the boss's bullet count; it is lowered on landing, or by KillSoon
+			// before the fall, so one that despawns while falling leaves its count in place.
 			m_Beh.BulletNum ++;
 			m_FallDone = false;
 
@@ -206,9 +206,9 @@ namespace Rebirth1.Chase
 
 				case eAIState.AI_STATE_APPEAR:
 				{
-					// A startTime of zero or less never counts down, so the hazard stays in
-					// APPEAR.
-					if(avs > 0 ) {
+					// A startTime of zero counts down on the first update; one below zero
+					// never does, so the hazard stays in APPEAR.
+					if(avs >= 0 ) {
 						avs -= delta;
 						if( avs < 0 ) {
 							// Falling life is DEFAULT_LIFE plus the inverse fall speed: with
@@ -318,6 +318,11 @@ namespace Rebirth1.Chase
 			// A tiny positive value makes the current state end on its next tick without skipping
 			// the countdown check.
 			avs = 0.001f;
+			if( m_State == eAIState.AI_STATE_APPEAR ) {
+				m_State = eAIState.AI_STATE_ACCEL1;
+				m_Beh.BulletNum --;
+				m_FallDone = true;
+			}
 		}
 
 	}
