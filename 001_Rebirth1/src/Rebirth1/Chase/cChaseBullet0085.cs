@@ -111,7 +111,7 @@ namespace Rebirth1.Chase
 					avs = FALL_TIME;
 					break;
 				case eAIState.AI_STATE_ACCEL1:			// 進行
-					if( avs > 0 ) {
+					if( avs >= 0 ) {
 						avs -= dt;
 						if( avs < 0 ) {
 							// Every Eff_Boss022_Type001_IceFall under the object is triggered together when the

@@ -133,7 +133,7 @@ namespace Rebirth1.Chase
 				case eAIState.AI_STATE_ACCEL1:
 					{
 						// タイマーを減らして、0になったら次へ
-						if (avs > 0.0f)
+						if (avs >= 0.0f)
 						{
 							avs -= dt;
 							

@@ -107,7 +107,7 @@ namespace Rebirth1.Chase
 				this.avs = this.FALL_TIME;
 				break;
 			case cChaseEnemy.eAIState.AI_STATE_ACCEL1:
-				if (this.avs > 0f)
+				if (this.avs >= 0f)
 				{
 					this.avs -= deltaTime;
 					// The fall starts only once the timer goes below zero. The leftover negative
