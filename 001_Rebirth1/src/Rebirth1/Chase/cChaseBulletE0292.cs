@@ -89,9 +89,9 @@ namespace Rebirth1.Chase
 					}
 					if( avs <= 0 )
 					{
-						// m_ParentObj is read without a null check here, so it must be set before
-						// this phase ends.
-						mbChaseEnemy029	enemy = m_ParentObj.GetComponent<mbChaseEnemy029>();
+						// Without a parent object no return shot is sent; the effect still runs
+						// its course.
+						mbChaseEnemy029	enemy = ( m_ParentObj != null ) ? m_ParentObj.GetComponent<mbChaseEnemy029>() : null;
 						if( enemy != null )
 						{
 							cChaseBulletE0293 _blt = new cChaseBulletE0293( m_MakeMap.gameObject );
