@@ -75,6 +75,9 @@ namespace Rebirth1.Chase
 		public override void UpdateEnemy (float px , float pz)
 		{
 			float dt = Time.deltaTime;
+			if( m_Object == null ){
+				return;
+			}
 
 			//## Jointには配置しないためにアニメーションを打ち消す ##//
 			m_Object.transform.localPosition = Vector3.zero;
