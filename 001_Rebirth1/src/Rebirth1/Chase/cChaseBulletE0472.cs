@@ -93,11 +93,15 @@ namespace Rebirth1.Chase
 		}
 
 		/// <summary>
-		/// Expects m_Object to still exist; it only sets the fade flag and leaves destruction to
-		/// the timer.
+		/// Only sets the fade flag and leaves destruction to the timer; does nothing once the
+		/// timer has run out and m_Object is null.
 		/// </summary>
 		public void StopEffect()
 		{
+			if (this.m_Object == null)
+			{
+				return;
+			}
 			Eff_EnemyEffFade[] componentsInChildren = this.m_Object.GetComponentsInChildren<Eff_EnemyEffFade>();
 			Eff_EnemyEffFade[] array = componentsInChildren;
 			for (int i = 0; i < array.Length; i++)

@@ -130,9 +130,9 @@ namespace Rebirth1.Chase
                 break;
             // 動作1
             case eAIState.AI_STATE_ACCEL1:
-                // The state changes only when avs crosses below zero, so a delay of exactly zero
-                // would never start the fall.
-                if ( avs > 0.0f )
+                // The state changes only when avs crosses below zero; a delay of exactly zero
+                // still counts down once and starts the fall.
+                if ( avs >= 0.0f )
                 {
                     avs -= dt;
                     if ( avs < 0.0f )
@@ -426,10 +426,11 @@ namespace Rebirth1.Chase
         #endregion
 
         /// <summary>
-        /// m_Object must not be null here; after the lifetime has run out it is null.
+        /// Does nothing once the lifetime has run out and m_Object is null.
         /// </summary>
         public void StopEffect()
         {
+            if ( m_Object == null ) return;
             Eff_EnemyEffFade[] efe = m_Object.GetComponentsInChildren<Eff_EnemyEffFade>();
 
             foreach ( Eff_EnemyEffFade v in efe )
