@@ -121,12 +121,13 @@ namespace Rebirth1.Chase
 			if (cMissionStartBridge.isRaid) {
 				// LAPが一致するものを検索
 				int raid_rare_no = 0;
-				// In a raid, raid_rare_no never advances, so a later matching slot overwrites an
-				// earlier one and only the last match for this lap is kept.
+				// In a raid, raid_rare_no advances per matching slot, so up to two matches for this
+				// lap are kept, in slot order.
 				for (int i = 0; i < rdp.m_RareDrop.Length; i++) {
 					if (!rdp.m_RareDrop[i])	continue;		// レアが発生しない
 					if (rdp.m_RareDropLap[i] != Rebirth1.GM.cBattleParam.instance.AttackCount)	continue;	// 現在Lapじゃない
-					raid_rare_point[raid_rare_no] = i;		// raid用に、ポインタは別バッファへ
+					raid_rare_point[raid_rare_no++] = i;		// raid用に、ポインタは別バッファへ
+					if (raid_rare_no >= raid_rare_point.Length)	break;
 				}
 				// Each raid call moves the lap on by one, so it must be called exactly once per
 				// lap; AttackCount above keeps the value from before the increment.
