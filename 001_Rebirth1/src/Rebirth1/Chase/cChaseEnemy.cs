@@ -1278,7 +1278,7 @@ namespace Rebirth1.Chase
 							{
 								// Material arrays are exchanged between the dummy and target
 								// renderers that share a name.
-								Material[] materials = renderer.materials;
+								Material[] materials = renderer2.materials;
 								renderer2.materials = renderer.materials;
 								renderer.materials = materials;
 								materials = null;
