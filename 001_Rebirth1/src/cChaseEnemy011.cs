@@ -213,8 +213,9 @@ public class cChaseEnemy011 : cChaseEnemy {
 		case cChaseItem.eItemKind.ENEMY_011_02:
 		case cChaseItem.eItemKind.ENEMY_011_03:
 		case cChaseItem.eItemKind.ENEMY_011_04:
-			// These kinds are not placed; returning null leaves the instantiated model with no
-			// parent and without setup.
+			// These kinds are not placed; the instantiated model is destroyed again and null is
+			// returned.
+			GameObject.Destroy( m_Object );
 			return null;
 
 		}

@@ -165,6 +165,7 @@ public class cChaseEnemy020 : cChaseEnemy
 			case cChaseItem.eItemKind.ENEMY_020_02:
 			case cChaseItem.eItemKind.ENEMY_020_03:
 			case cChaseItem.eItemKind.ENEMY_020_04:
+				Destroy(m_Object);
 				return null;
 		}
 

@@ -160,6 +160,7 @@ public class cChaseEnemy022 : cChaseEnemy
 			case cChaseItem.eItemKind.ENEMY_022_02:
 			case cChaseItem.eItemKind.ENEMY_022_03:
 			case cChaseItem.eItemKind.ENEMY_022_04:
+				Destroy(m_Object);
 				return null;
 		}
 

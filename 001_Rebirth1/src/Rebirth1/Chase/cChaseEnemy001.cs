@@ -231,11 +231,14 @@ namespace Rebirth1.Chase
 				m_BulletScale = 1f;
 				break;
 				
-			// Kinds 03 and 04 return null after the object has already been instantiated.
+			// Kinds 03 and 04 return null after the object has already been instantiated, so
+			// they destroy it first.
 			case cChaseItem.eItemKind.ENEMY_001_03:
+				GameObject.Destroy( m_Object );
 				return null;
 				
 			case cChaseItem.eItemKind.ENEMY_001_04:
+				GameObject.Destroy( m_Object );
 				return null;
 				
 			default:

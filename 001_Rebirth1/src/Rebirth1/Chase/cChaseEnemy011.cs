@@ -167,6 +167,7 @@ namespace Rebirth1.Chase
 				case cChaseItem.eItemKind.ENEMY_011_02:
 				case cChaseItem.eItemKind.ENEMY_011_03:
 				case cChaseItem.eItemKind.ENEMY_011_04:
+				Object.Destroy(m_Object);
 				return null;
 				}
 

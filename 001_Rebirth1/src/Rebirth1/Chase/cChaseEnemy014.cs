@@ -419,6 +419,7 @@ namespace Rebirth1.Chase
 
 				break;
 			  case	cChaseItem.eItemKind.ENEMY_014_04:
+			  	GameObject.Destroy( m_Object );
 			  	return null;
 			  case	cChaseItem.eItemKind.ENEMY_014_05:
 			  	

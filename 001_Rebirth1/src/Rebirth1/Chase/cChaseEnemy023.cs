@@ -130,8 +130,8 @@ public class cChaseEnemy023 : cChaseEnemy {
 
 		m_Type = eAIType.AI_NONE;
 
-		// Instantiate runs before the kind switch, so the kinds that return null still leave this
-		// new object in the scene.
+		// Instantiate runs before the kind switch, so the kinds that return null destroy this
+		// new object again.
 		m_Object = Object.Instantiate(m_Enemy23Org, m_Enemy23Org.transform.position, m_Enemy23Org.transform.rotation) as GameObject;
 
 		m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy023>();
@@ -184,10 +184,12 @@ public class cChaseEnemy023 : cChaseEnemy {
 			break;
 		case cChaseItem.eItemKind.ENEMY_023_03:
 			{
+				Object.Destroy( m_Object );
 				return null;
 			}
 		case cChaseItem.eItemKind.ENEMY_023_04:
 			{
+				Object.Destroy( m_Object );
 				return null;
 			}
 		}

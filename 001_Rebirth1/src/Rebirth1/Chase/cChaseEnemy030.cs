@@ -167,8 +167,9 @@ namespace Rebirth1.Chase
 			case cChaseItem.eItemKind.ENEMY_030_02:
 			case cChaseItem.eItemKind.ENEMY_030_03:
 			case cChaseItem.eItemKind.ENEMY_030_04:
-				// These kinds are not built; the instance made above is returned as null without
-				// being destroyed.
+				// These kinds are not built; the instance made above is destroyed and null is
+				// returned.
+				GameObject.Destroy( m_Object);
 				return null;
 			}
 

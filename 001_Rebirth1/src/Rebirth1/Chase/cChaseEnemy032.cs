@@ -335,7 +335,8 @@ namespace Rebirth1.Chase
                     break;
                 case cChaseItem.eItemKind.ENEMY_032_04:
                     // Kind 04 is rejected after the instance has already been created and
-                    // parented. The object stays in the scene, but this enemy returns null.
+                    // parented, so the object is destroyed again and this enemy returns null.
+                    Object.Destroy( m_Object );
                     return null;
             }
 

@@ -173,7 +173,9 @@ namespace Rebirth1.Chase
 			case cChaseItem.eItemKind.ENEMY_034_02:
 			case cChaseItem.eItemKind.ENEMY_034_03:
 			case cChaseItem.eItemKind.ENEMY_034_04:
-				// These kinds return null after the prefab was already instantiated.
+				// These kinds return null after the prefab was already instantiated, so it is
+				// destroyed again.
+				UnityEngine.Object.Destroy(m_Object);
 				return null;
 			}
 			if ((bool)m_Object)

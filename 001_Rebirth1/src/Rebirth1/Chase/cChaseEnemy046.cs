@@ -131,8 +131,9 @@ namespace Rebirth1.Chase {
 				break;
 			case cChaseItem.eItemKind.ENEMY_046_03:
 			case cChaseItem.eItemKind.ENEMY_046_04:
-				// Variants 03 and 04 are not supported and return null, leaving the instantiated
-				// object unparented.
+				// Variants 03 and 04 are not supported and return null, destroying the instantiated
+				// object again.
+				GameObject.Destroy(m_Object);
 				return null;
 			}
 			if (m_Object) {

@@ -168,10 +168,12 @@ namespace Rebirth1.Chase
 				}
 			}
 				break;
-			// These kinds create no enemy, yet the model is already instantiated at this point.
+			// These kinds create no enemy, yet the model is already instantiated at this point, so
+			// it is destroyed again.
 			case cChaseItem.eItemKind.ENEMY_047_03:
 			case cChaseItem.eItemKind.ENEMY_047_04:
 			// 今回は、01と02しか使っていない
+				GameObject.Destroy(m_Object);
 				return null;
 			}
 

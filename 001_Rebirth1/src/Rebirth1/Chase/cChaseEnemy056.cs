@@ -128,11 +128,11 @@ namespace Rebirth1.Chase
 				m_Object.name = "enemy056_01";
 				m_State = cChaseEnemy.eAIState.AI_STATE_RUN;
 				break;
-			// These kinds return null after the prefab is already instantiated, leaving that
-			// object unparented.
-			case cChaseItem.eItemKind.ENEMY_056_02:		return null;
-			case cChaseItem.eItemKind.ENEMY_056_03:		return null;
-			case cChaseItem.eItemKind.ENEMY_056_04:		return null;
+			// These kinds return null after the prefab is already instantiated, destroying that
+			// object again.
+			case cChaseItem.eItemKind.ENEMY_056_02:		GameObject.Destroy(m_Object);	return null;
+			case cChaseItem.eItemKind.ENEMY_056_03:		GameObject.Destroy(m_Object);	return null;
+			case cChaseItem.eItemKind.ENEMY_056_04:		GameObject.Destroy(m_Object);	return null;
 			}
 			
 			if(m_Object != null){

@@ -143,10 +143,10 @@ namespace Rebirth1.Chase
 				m_Object.name = "enemy057_02";
 				m_State = cChaseEnemy.eAIState.AI_STATE_RUN;
 				break;
-			// These kinds return null after the prefab is already instantiated, leaving that
-			// object unparented.
-			case cChaseItem.eItemKind.ENEMY_057_03:		return null;
-			case cChaseItem.eItemKind.ENEMY_057_04:		return null;
+			// These kinds return null after the prefab is already instantiated, destroying that
+			// object again.
+			case cChaseItem.eItemKind.ENEMY_057_03:		GameObject.Destroy(m_Object);	return null;
+			case cChaseItem.eItemKind.ENEMY_057_04:		GameObject.Destroy(m_Object);	return null;
 			}
 			
 			if(m_Object != null){

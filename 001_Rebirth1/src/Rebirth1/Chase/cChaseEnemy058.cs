@@ -167,6 +167,7 @@ namespace Rebirth1.Chase
 			// データをもとに設定
 			if( setEntryParameter( kind, ref target ) == false )
 			{
+				GameObject.Destroy( m_Object );
 				return( null );
 			}
 
@@ -241,8 +242,8 @@ namespace Rebirth1.Chase
 		}
 
 		/// <summary>
-		/// Only ENEMY_058_01 is accepted; any other kind makes EntryEnemy return null after the
-		/// object has already been instantiated.
+		/// Only ENEMY_058_01 is accepted; any other kind makes EntryEnemy destroy the object it
+		/// has already instantiated and return null.
 		/// </summary>
 		private bool setEntryParameter( cChaseItem.eItemKind kind, ref int[] target )
 		{

@@ -235,9 +235,10 @@ namespace Rebirth1.Chase
 				case cChaseItem.eItemKind.ENEMY_060_03:
 				case cChaseItem.eItemKind.ENEMY_060_04:
 				{
-					// Kinds 03 and 04 return null after the object has already been instantiated.
+					// Kinds 03 and 04 destroy the object already instantiated and return null.
 					// Kinds not listed in this switch leave m_Type and m_State unset but still
 					// complete the setup below.
+					GameObject.Destroy( m_Object );
 					return( null );
 				}
 			}

@@ -143,7 +143,8 @@ namespace Rebirth1.Chase
 
 			case cChaseItem.eItemKind.ENEMY_065_03:
 			case cChaseItem.eItemKind.ENEMY_065_04:
-				// These two kinds never spawn, and the instance made above is returned to no one.
+				// These two kinds never spawn, and the instance made above is destroyed again.
+				UnityEngine.Object.Destroy(m_Object);
 				return null;
 			}
 			

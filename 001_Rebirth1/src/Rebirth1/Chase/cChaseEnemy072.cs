@@ -128,9 +128,9 @@ public class cChaseEnemy072 : cChaseEnemy
 		m_Beh.m_Enemy = this;
 		m_Beh.m_MakeMap = m_MakeMap;
 		
-		// Unknown kinds return null after instantiation, leaving the spawned object in place but
-		// unreturned.
+		// Unknown kinds return null after instantiation, destroying the spawned object again.
 		if (!setEntryParameter (kind, ref target)) {
+			UnityEngine.Object.Destroy(m_Object);
 			return null;//入り口の指定おかしかったらNULL
 		}
 		

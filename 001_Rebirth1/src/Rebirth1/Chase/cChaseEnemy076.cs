@@ -117,7 +117,7 @@ namespace Rebirth1.Chase
 			m_Beh.m_MakeMap	=	m_MakeMap;
 
 			//	パラメータ入力
-			if (!setEntryParameter(kind, ref target)) { return null; }
+			if (!setEntryParameter(kind, ref target)) { Object.Destroy(m_Object); return null; }
 
 			//	座標
 			m_X =	(posX - 20.0f) * 0.1f;
@@ -172,8 +172,8 @@ namespace Rebirth1.Chase
 		{
 			switch (kind)
 			{
-				// Only ENEMY_076_01 is accepted; any other kind makes EntryEnemy return null after
-				// the object has been instantiated.
+				// Only ENEMY_076_01 is accepted; any other kind makes EntryEnemy destroy the object
+				// it has instantiated and return null.
 				case cChaseItem.eItemKind.ENEMY_076_01:	return setAttack1EntryParameter(ref target);
 			}
 			return	false;

@@ -107,7 +107,7 @@ namespace Rebirth1.Chase
 			m_Beh.m_MakeMap	=	m_MakeMap;
 
 			//	パラメータ入力
-			if (!setEntryParameter(kind, ref target)) { return null; }
+			if (!setEntryParameter(kind, ref target)) { Object.Destroy(m_Object); return null; }
 
 			//	座標
 			m_X =	(posX - 20.0f) * 0.1f;
@@ -161,7 +161,7 @@ namespace Rebirth1.Chase
 			switch (kind)
 			{
 				case cChaseItem.eItemKind.ENEMY_080_01:	return setAttack1EntryParameter(ref target);
-				// Kinds other than _01 and _02 make EntryEnemy return null after instantiation.
+				// Kinds other than _01 and _02 make EntryEnemy destroy its instance and return null.
 				case cChaseItem.eItemKind.ENEMY_080_02:	return setAttack2EntryParameter(ref target);
 			}
 			return	false;

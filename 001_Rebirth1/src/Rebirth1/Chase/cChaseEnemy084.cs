@@ -205,9 +205,10 @@ namespace Rebirth1.Chase
 					}
 					break;
 				case cChaseItem.eItemKind.ENEMY_084_03:
-				// These kinds return null, and the instantiated object stays unparented.
+				// These kinds return null, destroying the instantiated object again.
 				case cChaseItem.eItemKind.ENEMY_084_04:
 					//未対応
+					UnityEngine.Object.Destroy( m_Object );
 					return null;
 				}
 

@@ -151,6 +151,7 @@ namespace Rebirth1.Chase
 
 			// 種類毎の設定
 			if( !setEntryParameter( kind, ref target ) ) {
+				UnityEngine.Object.Destroy( m_Object );
 				return null;
 			}
 
