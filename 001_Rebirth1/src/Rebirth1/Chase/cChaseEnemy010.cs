@@ -746,10 +746,12 @@ namespace Rebirth1.Chase
 							m_State = eAIState.AI_STATE_ACCEL2;
 						}
 					}
-					// The run direction is set after the timer block, so it overrides the stop
-					// made on the expiry frame. The stop takes effect only once the state is
-					// ACCEL2.
-					m_Move2D.SetDirection(0,m_MoveSpeedZ);
+					// The run direction is set after the timer block only while the state is
+					// still ACCEL1, so the stop made on the expiry frame is kept.
+					if ( m_State == eAIState.AI_STATE_ACCEL1 )
+					{
+						m_Move2D.SetDirection(0,m_MoveSpeedZ);
+					}
 					if ( !m_Running )
 					{
 						//　ゲーム中だったらだけ動く
