@@ -162,6 +162,7 @@ namespace Rebirth1.Chase
 				case cChaseItem.eItemKind.ENEMY_012_02:
 				case cChaseItem.eItemKind.ENEMY_012_03:
 				case cChaseItem.eItemKind.ENEMY_012_04:
+					Object.Destroy(m_Object);
 					return null;
 				}
 				
