@@ -490,7 +490,7 @@ public class cChaseEnemy019 : cChaseEnemy
 			m_Eai			= eEAI.EAI_02_ACCEL1;
 			ATSE			= ATK02_WAIT2;
 			// 登場と同時に加速
-			m_Move2D.SetDirection(0,ATK01_MOVE_SPD1);
+			m_Move2D.SetDirection(0,ATK02_MOVE_SPD1);
 			SetCollision2D(false);
 			if(m_MakeMap.IsRaceStatRace())							// 021001-01 
 				m_RunSePlayer=cChaseSe.PlayAtObj(m_Object,m_AudioClip.m_AudioClip[(int)eACID.SE_MOTOR_LOOP],true,false);
