@@ -148,6 +148,8 @@ namespace Rebirth1.Chase
 				case cChaseItem.eItemKind.ENEMY_020_02:
 				case cChaseItem.eItemKind.ENEMY_020_03:
 				case cChaseItem.eItemKind.ENEMY_020_04:
+					Object.Destroy(m_Object);
+					m_Object = null;
 					return null;
 			}
 
