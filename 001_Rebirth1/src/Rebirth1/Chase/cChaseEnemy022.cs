@@ -131,8 +131,8 @@ public class cChaseEnemy022 : cChaseEnemy {
 
 		m_Type = eAIType.AI_NONE;
 
-		// Instantiate runs before the kind switch, so the kinds that return null still leave this
-		// new object in the scene.
+		// Instantiate runs before the kind switch, so the kinds that return null destroy this
+		// new object again.
 		m_Object = Object.Instantiate(m_Enemy22Org, m_Enemy22Org.transform.position, m_Enemy22Org.transform.rotation) as GameObject;
 
 		m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy022>();
@@ -170,6 +170,8 @@ public class cChaseEnemy022 : cChaseEnemy {
 		case cChaseItem.eItemKind.ENEMY_022_03:
 		case cChaseItem.eItemKind.ENEMY_022_04:
 			{
+				Object.Destroy( m_Object );
+				m_Object = null;
 				return null;
 			}
 		}
