@@ -139,8 +139,9 @@ namespace Rebirth1.Chase
 				break;
 			case cChaseItem.eItemKind.ENEMY_026_03:
 			case cChaseItem.eItemKind.ENEMY_026_04:
-				// These kinds return before any setup below, leaving the instantiated object in
-				// place without parent, name or state.
+				// These kinds return before any setup below, destroying the instantiated object.
+				UnityEngine.Object.Destroy(m_Object);
+				m_Object = null;
 				return null;
 			default:
 				break;
@@ -507,7 +508,7 @@ namespace Rebirth1.Chase
 		{
 			// The ending fade starts only once, even though the race stays in the closing state
 			// for many frames.
-			if (m_fadedOut) return;
+			if (m_fadedOut || m_Object == null) return;
 
 			m_fadedOut = true;
 			Eff_EnemyFade2[] fade2Array = m_Object.GetComponentsInChildren<Eff_EnemyFade2>();
