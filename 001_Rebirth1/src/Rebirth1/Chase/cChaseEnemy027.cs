@@ -151,6 +151,8 @@ namespace Rebirth1.Chase
 				
 			case cChaseItem.eItemKind.ENEMY_027_03:
 			case cChaseItem.eItemKind.ENEMY_027_04:
+				UnityEngine.Object.Destroy(m_Object);
+				m_Object = null;
 				return null;
 				
 			default:
@@ -504,7 +506,7 @@ namespace Rebirth1.Chase
 		private void
 		setFadeOut()
 		{
-			if( m_fadedOut ) {
+			if( m_fadedOut || m_Object == null ) {
 				return;
 			}
 			
