@@ -223,7 +223,7 @@ namespace Rebirth1.Chase
             switch (kind)
             {
                 // Variants 01 to 03 place the enemy from placement data; 04 is not built here and
-                // returns null with the instantiated object left as it is.
+                // returns null after the instantiated object is destroyed.
                 case cChaseItem.eItemKind.ENEMY_028_01:
                     {
                         // プレイヤーのレーンを狙う設定が入っているので、そのまま突撃する
@@ -301,6 +301,8 @@ namespace Rebirth1.Chase
                     }
                 case cChaseItem.eItemKind.ENEMY_028_04:
                     {
+                        UnityEngine.Object.Destroy(m_Object);
+                        m_Object = null;
                         return null;
                     }
             }
