@@ -254,10 +254,12 @@ namespace Rebirth1.Chase
                         m_Beh.ATK02_WAIT4 = ((target[5] <= 0) ? 1 : target[5]) * 0.01f;
                         break;
                     }
-                // Variants 03 and 04 return null with the instantiated object left as it is.
+                // Variants 03 and 04 destroy the instantiated object and return null.
                 case cChaseItem.eItemKind.ENEMY_029_03:
                 case cChaseItem.eItemKind.ENEMY_029_04:
                     {
+                        UnityEngine.Object.Destroy(m_Object);
+                        m_Object = null;
                         return null;
                     }
             }
