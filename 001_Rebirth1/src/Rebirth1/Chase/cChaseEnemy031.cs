@@ -168,7 +168,9 @@ namespace Rebirth1.Chase
 			case cChaseItem.eItemKind.ENEMY_031_03:
 				break;
 			case cChaseItem.eItemKind.ENEMY_031_04:
-				// This kind returns null, and the instance made above is not destroyed.
+				// This kind returns null, and the instance made above is destroyed.
+				GameObject.Destroy( m_Object);
+				m_Object = null;
 				return null;
 			}
 
