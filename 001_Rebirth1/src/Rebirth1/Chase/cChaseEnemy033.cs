@@ -179,6 +179,8 @@ namespace Rebirth1.Chase
 			case cChaseItem.eItemKind.ENEMY_033_03:
 			case cChaseItem.eItemKind.ENEMY_033_04:
 				// Kinds 03 and 04 return null after the prefab was already instantiated.
+				UnityEngine.Object.Destroy(m_Object);
+				m_Object = null;
 				return null;
 			}
 			if ((bool)m_Object)
