@@ -125,7 +125,9 @@ namespace Rebirth1.Chase {
 			case cChaseItem.eItemKind.ENEMY_044_03:
 			case cChaseItem.eItemKind.ENEMY_044_04:
 				// Variants 02 to 04 are not supported and return null. The instantiated object
-				// stays created but unparented.
+				// is destroyed.
+				GameObject.Destroy(m_Object);
+				m_Object = null;
 				return null;
 			}
 			if (m_Object) {
@@ -437,7 +439,7 @@ namespace Rebirth1.Chase {
 		}
 
 		private void setFadeOut() {
-			if(m_fadedOut) {
+			if(m_fadedOut || m_Object == null) {
 				return;
 			}
 			m_fadedOut = true;
