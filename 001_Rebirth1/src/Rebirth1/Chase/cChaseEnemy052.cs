@@ -121,6 +121,8 @@ namespace Rebirth1.Chase
 			case cChaseItem.eItemKind.ENEMY_052_02:
 			case cChaseItem.eItemKind.ENEMY_052_03:
 			case cChaseItem.eItemKind.ENEMY_052_04:
+				GameObject.Destroy(m_Object);
+				m_Object = null;
 				return null;
 			}
 			
