@@ -111,6 +111,7 @@ namespace Rebirth1.Chase
             if (m_Object)
 			{
 				m_Anim = m_Object.GetComponentInChildren<Animator>();
+				m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy064>();
 
 				SetEntry(delay, "Hips", 0.6f, 1.0f);
 
