@@ -234,12 +234,12 @@ public class cChaseMateria0001010 : cChaseEnemy {
 			return;
 		}
 
-		// Only one bomb is tracked: if the remembered bomb is no longer a child of this enemy, a
-		// new one is attached.
+		// The child scan over the enemy decides: if no bomb of this spell is a child of this
+		// enemy, a new one is attached.
 		if( d < m_DamageRadius )
 		{
 			bool isChild = false;
-			if( m_BombObj != null )
+			if( chara != null )
 			{
 				// 子タグを全てチェックする
 				int me = m_Object.GetInstanceID();

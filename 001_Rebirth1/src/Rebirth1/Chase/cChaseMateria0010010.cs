@@ -165,7 +165,7 @@ namespace Rebirth1.Chase
 
 			bool addsw = false;
 
-			if (m_BombObj != null)
+			if (enemyObj != null)
 			{
 				// m_BombObj is only a hint; the child scan over the enemy decides whether this
 				// quake's bomb is already attached.
