@@ -369,7 +369,7 @@ namespace Rebirth1.Chase
 				float offsetX = 0.5f;
 				// Clouds are set 0.5 apart, centred on m_X; with 5 clouds at m_X = 0 the targets
 				// run -1.0, -0.5, 0, 0.5, 1.0.
-				float xx = m_X - (m_SmokeNum - 1) * offsetX;
+				float xx = m_X - (m_SmokeNum - 1) * offsetX * 0.5f;
 				m_Smokes = new cChaseMateria0011013[m_SmokeNum];
 				for(int i = 0; i < m_SmokeNum; i++) {
 					m_Smokes[i] = new cChaseMateria0011013(m_MakeMap.gameObject);
