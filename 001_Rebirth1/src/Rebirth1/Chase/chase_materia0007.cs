@@ -462,7 +462,7 @@ namespace Rebirth1.Chase
 			}
 			m_MakeMap = mm;
 			Vector3 bulletScale = new Vector3(m_MakeMap.GetLaneSize(), 1.0f, 0.3f);
-			Vector3 pos = cChaseMateriaMisc.GetPosition(m_TargetEnemy, m_MakeMap, bulletScale, m_TargetBoss!=null);
+			Vector3 pos = cChaseMateriaMisc.GetPosition(target, m_MakeMap, bulletScale, boss!=null);
 			Transform trans = mm.gameObject.transform;
 			if (cai.m_ID == eMateria.Drain)
 			{
