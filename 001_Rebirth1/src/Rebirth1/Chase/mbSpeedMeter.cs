@@ -121,6 +121,7 @@ namespace Rebirth1.Chase
 					} else {
 						m_Levels[i].SetActive(false);
 						m_Bars[i].SetActive(false);
+						m_LightBars[i].SetActive(false);
 					}
 				}
 			}
