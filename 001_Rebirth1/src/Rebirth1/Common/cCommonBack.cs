@@ -320,9 +320,12 @@ namespace Rebirth1.Common
 		public static void Close()
 		{
 			cCommonBack.Setup();
-			// Makes the button visible before closing so the close animation is shown; closeSeq
-			// hides it afterwards.
-			cCommonBack.s_inst.visible = true;
+			// When open, makes the button visible before closing so the close animation is shown;
+			// closeSeq hides it afterwards.
+			if (cCommonBack.s_inst.isOpen)
+			{
+				cCommonBack.s_inst.visible = true;
+			}
 			cCommonBack.s_inst.close();
 		}
 
