@@ -406,9 +406,9 @@ namespace Rebirth1.Common
 
 			float x = 0, y=0;
 			for(int i=0; i<text.Length; i++){
-				// Only one tag is applied per character, so several tags at the same index take
-				// effect on consecutive characters, and a tag at the very end is never applied.
-				if(i == aIdx){				// Apply Attribute
+				// Every tag at this index is applied before the character, and a tag at the very
+				// end is never applied.
+				while(i == aIdx){				// Apply Attribute
 					applyAttr(m_attr[ai], ref x);
 
 					// Recomputed after every tag because a size tag changes the scale of the
@@ -542,9 +542,8 @@ namespace Rebirth1.Common
 			p_spec.h	= r.h;
 
 			p_v0.x		= p_v2.x	= x;
-			// Quad width uses the table width even in fixed-pitch mode, while the advance uses
-			// p_spec.w.
-			p_v1.x		= p_v3.x	= x + (r.w * p_scale);
+			// Quad width and the advance both use p_spec.w.
+			p_v1.x		= p_v3.x	= x + (p_spec.w * p_scale);
 			p_v0.y		= p_v1.y	= -y + p_baseUpper;
 			p_v2.y		= p_v3.y	= -y - p_baseUnder;
 
