@@ -449,6 +449,7 @@ namespace Rebirth1.Custom
                 break;
             case ePhase.SelectIngredientItem:	// 素材に使うアイテムを選ぶ
                 m_IngredientList.destroyView();
+                m_List.createView();
                 m_Confirm2.hide();
                 break;
             case ePhase.Preview:				// 強化結果予想
