@@ -139,6 +139,10 @@ namespace Rebirth1.Custom
             {
                 return true;
             }
+            if (cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia.getElement()) && !cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia2.getElement()))
+            {
+                return false;
+            }
             long num = 0L;
             long num2 = 0L;
             switch (this.m_SortType)
