@@ -149,11 +149,9 @@ namespace Rebirth1.Custom
                 switch (mode)
                 {
                     case eMateriaListMode.SingleSelect:
-                        // Single-select hides stones flagged as ingredient-only and rebuilds the
-                        // param button here. createExpansion also calls setupParamButton, so it
-                        // runs twice.
+                        // Single-select hides stones flagged as ingredient-only. createExpansion
+                        // rebuilds the param button.
                         this.m_ExpandedParam.Filter = eMateriaFilter.AsSynthesisBase;
-                        this.setupParamButton();
                         break;
 
                     case eMateriaListMode.SynthesisSelect:
@@ -213,6 +211,10 @@ namespace Rebirth1.Custom
             if (cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia2.getElement()) && !cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia.getElement()))
             {
                 return true;
+            }
+            if (cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia.getElement()) && !cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia2.getElement()))
+            {
+                return false;
             }
             long num = 0L;
             long num2 = 0L;
