@@ -106,9 +106,7 @@ namespace Rebirth1.Custom
             {
             case eIngredientListMode.SingleSelect:
                 m_ExpandedParam.Filter = eIngredientFilter.AsSynthesisBase;
-                // Only single-select sets up the param button here; createView calls
-                // setupParamButton again through createExpansion.
-                setupParamButton();
+                // createView sets up the param button through createExpansion.
                 break;
 
             case eIngredientListMode.SynthesisSelect:
@@ -397,6 +395,11 @@ namespace Rebirth1.Custom
                 && !cMateriaSortWindow.checkElementFilter( m_ElementFlag, d1.getElement() ) ) 
             {
                 return true;
+            }
+            if( cMateriaSortWindow.checkElementFilter( m_ElementFlag, d1.getElement() ) 
+                && !cMateriaSortWindow.checkElementFilter( m_ElementFlag, d2.getElement() ) ) 
+            {
+                return false;
             }
             
             long a = 0;
