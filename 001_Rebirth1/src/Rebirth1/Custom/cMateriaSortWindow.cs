@@ -242,15 +242,15 @@ namespace Rebirth1.Custom {
             m_Caption.transform.parent = m_Root.transform;
             m_Window.transform.parent = m_Root.transform;
             m_CancelButton.transform.parent = m_Root.transform;
-            // Every bit is inverted here so that toggleElement below flips each one back while
-            // also choosing the right on/off image; a button that already has a callback is
-            // skipped and keeps the inverted bit.
-            m_ElementFilters = ~m_ElementFilters; // toggleメソッドで元通りになる
+            // Each bit is inverted just before its toggleElement call below, which flips it back
+            // while also choosing the right on/off image; a button that already has a callback is
+            // skipped and its bit is left untouched.
             for ( int i = 0; i < (int)eFilterElement.Max; ++i) {
                 m_ElementDummyButtons[i].transform.parent = m_Root.transform;
                 // Callbacks are bound only on the first placement; repeated setPosition calls must
                 // not rebind them or toggle again.
                 if (m_ElementTouches[i].getCallBack() == null ) {
+                    m_ElementFilters ^= (1 << i); // toggleメソッドで元通りになる
                     toggleElement( (eFilterElement)i );
                     m_ElementTouches[i].setCallBack( element_callbacks[i]);
                 }
