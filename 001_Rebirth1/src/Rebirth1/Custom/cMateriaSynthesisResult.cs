@@ -161,8 +161,7 @@ namespace Rebirth1.Custom
 			m_Layout      = layout;
 			m_Pos		  = pos;
 
-			// Both entry points take the gained experience from each ingredient's getHp value, not
-			// an experience value.
+			// Both entry points take the gained experience from each ingredient's experience value.
 			m_AdditionExp = sumExp(ingredients);
 
 
@@ -486,7 +485,7 @@ namespace Rebirth1.Custom
                     continue;
                 }
 
-				exp += ingredients[i].getHp();
+				exp += ingredients[i].getExp();
 			}
 
 			return exp;
