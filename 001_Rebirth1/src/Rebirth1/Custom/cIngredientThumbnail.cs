@@ -100,9 +100,9 @@ namespace Rebirth1.Custom
                 GameObject.Destroy( m_Selected );
                 m_Selected = null;
             }
-            // Any previous marker is always removed; numbers outside 0 to 5 leave the thumbnail
+            // Any previous marker is always removed; numbers outside 1 to 5 leave the thumbnail
             // unmarked.
-            if( number < 0 || number > 5 )
+            if( number <= 0 || number > 5 )
             {
                 return;
             }

@@ -198,9 +198,8 @@ namespace Rebirth1.Custom
 				m_Selected = null;
 			}
 
-			// Numbers outside 0..5 only clear the mark. Number 0 gives Selected_00 - 1, one entry
-			// before Selected_00.
-			if( 0 > number || number > 5 ) return;
+			// Numbers outside 1..5 only clear the mark. Number 1 gives Selected_00.
+			if( 0 >= number || number > 5 ) return;
 
 			// CustomDetail_SelectNumber1 から並んだ画像。
 			m_Selected = c2dResourceManager.createTexObj( eTexScrap.CustomDetail_SelectNumber1 + number - 1 );
