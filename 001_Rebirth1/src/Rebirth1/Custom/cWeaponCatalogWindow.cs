@@ -111,7 +111,7 @@ public	void	createView()
 	m_GradeCaption.transform.parent		= m_Parent.transform;
 
 	// Grade shows the level here, unlike cSuccessRatio, which shows rarity.
-	m_GradeValue	    = textPlus.GenerateObj(m_Data.getLevel().ToString(), eOriginIs.Left);
+	m_GradeValue	    = textPlus.GenerateObj(m_Data.getLevel().ToString(), eOriginIs.LEFT_TOP);
     cLayout.SetScale(m_GradeValue.transform);
 	cLayout.SetPosition(m_GradeValue.transform, eLayout.LEFT,		256.0f, 80.0f, 0.0f);
 	m_GradeValue.transform.parent		= m_Parent.transform;
