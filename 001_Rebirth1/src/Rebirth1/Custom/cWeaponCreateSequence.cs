@@ -290,7 +290,9 @@ namespace Rebirth1.Custom{
 			eWeaponRecipe recipe = m_Dict[m_CreateWeapon];
 			// Nothing is checked here; checkError must have returned 0 first or money and
 			// materials can go short.
-			cPlayerWealth.Instance.WeaponBox.addWeapon(m_CreateWeapon);
+			cWeapon created = new cWeapon();
+			created.initialize(cWeaponRecipeDB.getProduct(recipe), -1);
+			cPlayerWealth.Instance.WeaponBox.addWeapon(created);
 			cUserData.instance.gil -= cWeaponRecipeDB.getPrice(recipe);
 			cIngredientBox ibox = cPlayerWealth.Instance.IngredientBox;
 			int num = cWeaponRecipeDB.getIngredientNumber(recipe);
