@@ -183,9 +183,13 @@ namespace Rebirth1.Custom
 		public override void end()
 		{
 			m_List.destroyView();
-			// Only the first button is released here; the other two are just hidden by endPhase.
+			m_MateriaList.destroyView();
+			// All three buttons are released here; endPhase only hides them.
 			Utility.destroy(ref m_Button1stDeside);
+			Utility.destroy(ref m_ButtonDesideMateria);
+			Utility.destroy(ref m_ButtonAllRelease);
 			m_DetailWindow.destroyView();
+			m_MateriaWindow.destroyView();
 		}
 
 		public override void onGUI()
