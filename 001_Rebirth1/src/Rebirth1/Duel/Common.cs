@@ -452,6 +452,7 @@ namespace Rebirth1.Duel
             resource.PlayerUnion = new cDuelPrefabUnion(eDuelUnionType.Player, 1, 1, 1, 1, 1, 1);
             resource.initialize();
             Enemy.setGameObject(game_object);
+            Enemy.setUnion(resource.EnemyUnion);
         }
 
 
