@@ -153,13 +153,14 @@ namespace Rebirth1.Duel
 					if( m.shader.name == TargetShaderName )
 					{
 						// Restores the exact values captured at push time. Any fade still running
-						// keeps writing on later frames, because m_ParamIndex is not reset here.
+						// is stopped below, because m_ParamIndex is reset here.
 						m.SetFloat( TargetValueName, m_ChangedTable[m] );
 					}
 				}
 			}
 
 			m_ChangedTable = null;
+			m_ParamIndex = (-1);
 		}
 	}
 }
