@@ -364,9 +364,9 @@ namespace Rebirth1.Duel
             string[] all_list = getAssetBundleAll();
             HashSet<string> all_items = new HashSet<string>(all_list);
             HashSet<string> load_items = new HashSet<string>(load_list);
-            // SymmetricExceptWith keeps the names found in only one of the two sets. A loaded name
-            // missing from the full list is therefore also returned here.
-            all_items.SymmetricExceptWith(load_items);
+            // ExceptWith keeps the names of the full list that are not in the load list. A loaded
+            // name missing from the full list is therefore never returned here.
+            all_items.ExceptWith(load_items);
             string[] list = new string[all_items.Count];
             all_items.CopyTo(list, 0);
             return list;
