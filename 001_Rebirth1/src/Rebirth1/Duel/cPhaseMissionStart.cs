@@ -106,6 +106,7 @@ namespace Rebirth1.Duel
 				m_EndStep = eStep.Support;
 			}
 			if (mbDuelMode.Settings.SkipMissionStart) {
+				m_EndStep = eStep.Support;
 				playSupport();
 			}
 			else {
