@@ -86,6 +86,10 @@ namespace Rebirth1.Duel
       m_TapTime = 0f;
       m_FirstFrame = true;
       m_Tapped = false;
+      if (m_HitBarriers == null)
+      {
+        m_HitBarriers = new List<GameObject>();
+      }
 
       //自キャラバリアオブジェクト
       GameObject player = Common.Player.getGameObject();
