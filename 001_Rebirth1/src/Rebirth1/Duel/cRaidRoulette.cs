@@ -59,13 +59,13 @@ namespace Rebirth1.Duel
                 yield break;
             }
 
-            // Failure still falls through to the lines below after the title scene change is
-            // requested.
+            // Failure stops here after the title scene change is requested.
             if (!listener.IsSuccess)
             {
                 Logger.error("addRaidReward error! " + listener.ErrorCode);
 
                 MenuHelper.changeSceneTitle();
+                yield break;
             }
 
             cMissionStartBridge.setUICommonCameraDepth();
