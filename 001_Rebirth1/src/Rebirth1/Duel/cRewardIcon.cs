@@ -47,8 +47,11 @@ namespace Rebirth1.Duel
 			// object.
 			if( data != m_Data ) {
 				m_Data	= data;
+				m_LevelMode = false;
 
-				if (m_Data.Type == eRewardType.Bike ||
+				if (m_Data == null) {
+					m_NumberNumber = -1;
+				} else if (m_Data.Type == eRewardType.Bike ||
 				    m_Data.Type == eRewardType.Weapon ||
 				    m_Data.Type == eRewardType.Materia) {
 					// Gear shows a count badge only when stacked at level 1 or below. For example,
@@ -186,8 +189,8 @@ namespace Rebirth1.Duel
 				m_Selected = null;
 			}
 
-			// Values outside 0 to 5 only clear the current selection marker.
-			if (number < 0 || number > 5) {
+			// Values outside 1 to 5 only clear the current selection marker.
+			if (number <= 0 || number > 5) {
 				return;
 			}
 
@@ -354,6 +357,7 @@ namespace Rebirth1.Duel
 			}
 			m_NumberNumber = number;
 			updateNumber();
+			updatePosition();
 		}
 
 		public void setNumberEnable(bool flag)
