@@ -126,10 +126,9 @@ namespace Rebirth1.Duel {
                 }
                 // Victory advances to the next stage: stage and round are restarted, the enemy
                 // reloaded behind a full fade, and a new MissionStart phase starts. The
-                // changePhase(Finalize) that follows then replaces it with no phase and restores
-                // 30 fps and normal time scale.
+                // changePhase(next) that follows then repeats the same status and keeps it.
                 if (next == eSequence.Victory) {
-                    next = eSequence.Finalize;
+                    next = eSequence.MissionStart;
                     cBattleParam.StageNext();
                     cBattleParam.StageStart();
                     cBattleParam.RoundStart();
