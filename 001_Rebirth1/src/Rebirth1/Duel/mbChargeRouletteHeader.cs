@@ -239,9 +239,8 @@ namespace Rebirth1.Duel {
 			
 			if (Rebirth1_Debug.cDebugSetting.isCCSMenu) {
 				List<RouletteInfo> ccsRouletteList = gv.Instance.ChargeRouletteInfoList;
-				// In this branch the name comes from the globally selected roulette, not from the
-				// index.
-				RouletteInfo ccsInfo = ccsRouletteList[gv.Instance.SelectedChargeRouletteIndex];
+				// In this branch the name comes from the roulette list entry at the index.
+				RouletteInfo ccsInfo = ccsRouletteList[index];
 				return Localization.Get(ccsInfo.RouletteName);
 			} else {
 				string name = "ChargeRouletteName_" + m_AssetList[index];
