@@ -162,6 +162,7 @@ namespace Rebirth1.Duel
 			
 			m_BreakEffect = break_effect;
 			m_WispPrefab = wisp_effect;
+			m_GaugeEffect = gauge_effect;
 
 			// ミッションランクが渡されなかった場合
 			if (m_RankIcon == null)
@@ -298,12 +299,12 @@ namespace Rebirth1.Duel
 					}
 					
 					// 更新
-					int current1 = (int) ((t1 / end_time) * add1);
+					int current1 = end_time > 0 ? (int) ((t1 / end_time) * add1) : 0;
 					// Shows the amount still waiting to be added: the full addition minus what t1
 					// has moved so far.
 					m_CurrentAdditionValue = m_AdditionValue - current1;
 					
-					int current2 = (int) ((t2 / end_time) * add1);
+					int current2 = end_time > 0 ? (int) ((t2 / end_time) * add1) : 0;
 					m_CurrentValue = m_PrevValue + current2;
 					
 					UpdateAdditionNumber();
