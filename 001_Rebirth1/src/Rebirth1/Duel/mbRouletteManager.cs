@@ -165,7 +165,11 @@ namespace Rebirth1.Duel
 					}
 
 					if (s_AudioStore != null) {
-						Destroy(s_AudioStore.gameObject);
+						if (s_AudioStore.gameObject == gameObject) {
+							Destroy(s_AudioStore);
+						} else {
+							Destroy(s_AudioStore.gameObject);
+						}
 						s_AudioStore = null;
 					}
 					
