@@ -418,7 +418,7 @@ namespace Rebirth1.Duel
 				}
 
 				// 魔方陣のON/OFFは別にしたほうがいい.
-				ParticleSystem[] particlelist = neon_pos.GetComponentsInChildren<ParticleSystem>();
+				ParticleSystem[] particlelist = neon_pos.GetComponentsInChildren<ParticleSystem>(true);
 				foreach (ParticleSystem p in particlelist) {
 					if (p == null) {
 						// 中がnullとかありえないと思われる警告の回避.
