@@ -1478,7 +1478,7 @@ namespace Rebirth1.GM
 
 			// Boss rare drops are only looked up for BOSS goal missions with a server start
 			// response.
-			if (startMissionRes.RareDrops.Count == 0) return -1;
+			if (startMissionRes.RareDrops == null || startMissionRes.RareDrops.Count == 0) return -1;
 
 			var n = startMissionRes.RareDrops;
 			if (n == null) return -1;
