@@ -162,7 +162,7 @@ namespace Rebirth1.GM
 			}
 			// Leaves a level only once its table entry is strictly exceeded, e.g. from level 1 at
 			// exactly 100 it stays at 1 and at 101 it moves to 2.
-			while( s_LevelTable[ m_Level ] < m_Exp ){
+			while( m_Level < getMaxLevel() && s_LevelTable[ m_Level ] < m_Exp ){
 				m_Level ++;
 				m_Hp = calcHp( m_ID, m_Level );
 				m_Attack = calcAtk( m_ID, m_Level );
@@ -191,8 +191,8 @@ namespace Rebirth1.GM
 			// The argument is a hypothetical gain; m_Exp is not changed.
 			exp += this.m_Exp;
 			int	up = 0;
-			// Allows the count to run one past getMaxLevel, unlike addExp which stops at the cap.
-			while( ( m_Level + up ) <= getMaxLevel() && exp > s_LevelTable[ m_Level + up ] ){
+			// Stops the count at getMaxLevel, as addExp stops at the cap.
+			while( ( m_Level + up ) < getMaxLevel() && exp > s_LevelTable[ m_Level + up ] ){
 				up ++;
 			}
 			return up;
@@ -273,9 +273,9 @@ namespace Rebirth1.GM
 			if( level >= getMaxLevel() ){
 				return 0;
 			}
-			// Uses the entry one ahead of addExp's threshold, e.g. level 1 with 50 experience
-			// gives 570 − 50 = 520.
-			return ( s_LevelTable[ level + 1 ] - getExp() );
+			// Uses addExp's threshold, e.g. level 1 with 50 experience
+			// gives 100 − 50 = 50.
+			return ( s_LevelTable[ level ] - getExp() );
 		}
 		
 		/// <summary>
@@ -359,13 +359,14 @@ namespace Rebirth1.GM
 		
 		public static int getLevelByTotalExp( int exp )
 		{
-			// index is never advanced, so any match returns 1; otherwise the table length is
-			// returned.
+			// index counts the entries below exp, at least 1, as addExp does; otherwise the table
+			// length is returned.
 			int	index = 0;
 			for( int i = 0; i < s_LevelTable.Length; i ++ ){
 				if( s_LevelTable[ i ] >= exp ){
-					return index + 1;
+					return Math.Max( index, 1 );
 				}
+				index ++;
 			}
 			return s_LevelTable.Length;
 		}
