@@ -91,9 +91,9 @@ namespace Rebirth1.GM
 			}
 
 			m_wepSkillVal		= 1f;
-			// Tests kind1, the kind of the first argument, not of m_materia1, so after the swap
-			// above a connect gem in the first slot skips the weapon skill bonus.
-			if (kind1 == eMateriaActionKind.ATTACK_CURE)
+			// Tests the kind of m_materia1, so the main gem gets the weapon skill bonus whichever
+			// slot it came from.
+			if (getMateriaActionKind(m_materia1) == eMateriaActionKind.ATTACK_CURE)
 			{
 				eWeaponSkill wepSkill = getWeaponSkill(m_action1, m_materia1);
 				if (wepSkill != eWeaponSkill.None)
