@@ -51,8 +51,8 @@ namespace Rebirth1.GM
         }
         return m_crystal;
       }
-      // Stored values are clamped to 0..999; anything above 999 is cut to 999.
-      set { m_crystal = Mathf.Clamp( value, 0, 999 ); }
+      // Stored values are clamped to a minimum of 0.
+      set { m_crystal = Mathf.Max( value, 0 ); }
     }
 
     public long exp
