@@ -65,7 +65,7 @@ public class cCache {
 		// Pre-downloads only when bundles or scenes are set to come from the download source.
 		if ( cDebugSetting.assetBundleFrom == eAssetBundleFrom.DOWNLOAD
 		||   cDebugSetting.sceneFrom       == eAssetBundleFrom.DOWNLOAD ) {
-			yield return mb.StartCoroutine( caching() );
+			if ( m_abList != null ) yield return mb.StartCoroutine( caching() );
 		}
 		
 		m_cachingProgress = 1.0f;
@@ -99,14 +99,15 @@ public class cCache {
 
 			m_cachingName = abName;
 
-			// Waits until the bundle has actually loaded, because a download that never produces a
-			// bundle would block here forever. It is then unloaded at once, since the aim is only
-			// to fill the cache.
-			while( !www.isDone || www.assetBundle == null ) {
+			// Waits until the download has finished. A bundle that did load is then unloaded at
+			// once, since the aim is only to fill the cache.
+			while( !www.isDone ) {
 				yield return 0;
 			}
 
-			www.assetBundle.Unload( true );
+			if ( www.assetBundle != null ) {
+				www.assetBundle.Unload( true );
+			}
 			www.Dispose();
 			
 			++cachingCount;
@@ -134,8 +135,12 @@ public class cCache {
 		}
 
 			// assetBundle読み込み待ち
-		while ( !w_www.isDone || w_www.assetBundle == null ) {
+		while ( !w_www.isDone ) {
 			yield return 0;
+		}
+		if ( w_www.assetBundle == null ) {
+			w_www.Dispose();
+			yield break;
 		}
 
 			// リスト作成
