@@ -184,10 +184,10 @@ namespace Rebirth1.Sys
             GameObject go = bundle.mainAsset as GameObject;
 
             UIAtlas atlas = go.GetComponent<UIAtlas>();
-            // Add throws if the name is already present; registLoad keeps duplicates out of both
-            // the map and the queue, but clear() during a download lets the old name arrive again.
+            // The indexer replaces an entry already present; registLoad keeps duplicates out of
+            // both the map and the queue, but a name can arrive again while it is downloading.
             if (atlas != null)
-                m_list.Add(file, atlas);
+                m_list[file] = atlas;
 
             bundle.Unload(false);
 
@@ -886,6 +886,7 @@ namespace Rebirth1.Sys
                 {
                     case TouchPhase.Began:
                     case TouchPhase.Moved:
+                    case TouchPhase.Stationary:
                         pos = touch.position;
                         return true;
                 }
