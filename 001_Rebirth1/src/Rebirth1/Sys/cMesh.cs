@@ -45,6 +45,7 @@ namespace Rebirth1.Sys {
 				// SetAlpha have slots to write.
 				if(p_colors == null || p_colors.Length == 0){
 					p_colors = new Color[p_vertices.Length];
+					SetColor(Color.white);
 				}
 			}
 			public void SetColor (Color color) {
