@@ -33,9 +33,9 @@ namespace Rebirth1.Sys
      */
     public static void SetLayerRecursively( GameObject obj, int layer )
     {
-      // Without includeInactive, only descendants active in the hierarchy are found, and none when
-      // obj itself is inactive. The line after the loop still sets obj.
-      Component[] coms = obj.GetComponentsInChildren<Transform>();
+      // includeInactive finds inactive descendants too, even when obj itself is inactive. The line
+      // after the loop still sets obj.
+      Component[] coms = obj.GetComponentsInChildren<Transform>( true );
       foreach ( Component com in coms )
       {
         com.gameObject.layer = layer;
@@ -48,9 +48,9 @@ namespace Rebirth1.Sys
      */
     public static void SetActiveRecursively( GameObject obj, bool f )
     {
-      // Only descendants active in the hierarchy are found. With f true, inactive children stay
-      // inactive and only obj is switched on.
-      Component[] coms = obj.GetComponentsInChildren<Transform>();
+      // Inactive descendants are found too, so with f true every child is switched on along with
+      // obj.
+      Component[] coms = obj.GetComponentsInChildren<Transform>( true );
       foreach ( Component com in coms )
       {
         com.gameObject.SetActive( f );
