@@ -103,10 +103,10 @@ public class cPauseManager : RetireMissionListener.IEventListener
 			if( m_icon != null ){
 				if( m_icon.isTap ||
 					m_enable == true && cInput.GetEscape() == true ){
-					// The check sits inside the tap test so the cooldown covers taps and escape
-					// alike; the state becomes MENU before pauseSeq's first yield, so only one
-					// coroutine starts per tap.
-					if( m_pauseWaitTime <= 0.0f ){
+					// The check sits inside the tap test so a fade, a preload or the cooldown
+					// blocks taps and escape alike; the state becomes MENU before pauseSeq's first
+					// yield, so only one coroutine starts per tap.
+					if( iconVisible ){
 						mbGameManager.instance.StartCoroutine( pauseSeq() );
 					}
 				}
