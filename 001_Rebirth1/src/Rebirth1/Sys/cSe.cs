@@ -225,7 +225,7 @@ namespace Rebirth1.Sys {
 			cSePlayer player = getPlayerForPlay();
 			player.pitch = pitch;
 			float v = 1f;
-			if( isOverPlay( clip ) ) { v = 0f; }
+			if( clip != null && isOverPlay( clip ) ) { v = 0f; }
 			player.play( clip, loop, v );
 			addPlayer( player );
 			return player;
@@ -240,10 +240,12 @@ namespace Rebirth1.Sys {
 			PlayOneShot( obj, clip );
 		}
 		public static void PlayOneShot( GameObject obj, AudioClip clip ) {
+			if( clip == null ) { return; }
 			AudioSource upd = getAudioSource( obj );
 			cSePlayer upp = new cSePlayer( upd );
-			// The clip plays at the object's current source volume rather than at 1.
-			float v = upd.volume;
+			// A scale of 1, as PlayOneShot already plays the clip at the object's current source
+			// volume.
+			float v = 1f;
 			if( isOverPlay( clip ) ) { v = 0f; }
 			upp.playOneShot( clip, v );
 			addPlayer( upp );
@@ -264,7 +266,7 @@ namespace Rebirth1.Sys {
 		public static AudioSource PlayAtObj( GameObject obj, AudioClip clip, bool loop, float pitch=1 ) {
 			AudioSource audio = getAudioSource( obj );
 			float v = 1f;
-			if( isOverPlay( clip ) ) {
+			if( clip != null && isOverPlay( clip ) ) {
 				if( audio.isPlaying && audio.clip.name == clip.name ) {
 					return audio;
 				}
