@@ -171,7 +171,7 @@ namespace Rebirth1.Sys
             if (!s_spec.TryGetValue(name, out spec))
             {
                 spec = new cVoiceSpec();
-                spec.name = string.Empty;
+                spec.name = name;
                 spec.chara = 0;
                 spec.ducking = false;
             }
