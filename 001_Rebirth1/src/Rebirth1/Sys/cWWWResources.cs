@@ -19,6 +19,8 @@ namespace Rebirth1.Sys
 
         cWWW[] m_LoadObjects;
 
+        string[] m_LoadNames;
+
         Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
         public cWWWResources(string url, int one_time_load_number)
@@ -36,6 +38,7 @@ namespace Rebirth1.Sys
             }
 
             m_LoadObjects = new cWWW[OneTimeLoadNumber];
+            m_LoadNames = new string[OneTimeLoadNumber];
         }
 
         public void loadTextureList(string[] file_list)
@@ -85,6 +88,7 @@ namespace Rebirth1.Sys
                         cWWW www = new cWWW(m_Url, file, onSuccess, onError);
 
                         m_LoadObjects[i] = www;
+                        m_LoadNames[i] = file;
                         m_LoadList.Remove(file);
                     }
 
@@ -112,7 +116,7 @@ namespace Rebirth1.Sys
                     continue;
                 }
 
-                if (m_LoadObjects[i].name == name)
+                if (m_LoadNames[i] == name)
                 {
                     return true;
                 }
@@ -142,7 +146,15 @@ namespace Rebirth1.Sys
             Logger.info(www.name + ": load success!");
             // Stores the texture even when it failed to decode. A repeated name overwrites the
             // earlier entry.
-            m_Textures[www.name] = www.texture;
+            string name = www.name;
+            for (int i = 0; i < m_LoadObjects.Length; i++)
+            {
+                if (m_LoadObjects[i] == www)
+                {
+                    name = m_LoadNames[i];
+                }
+            }
+            m_Textures[name] = www.texture;
 
             endLoad(www);
         }
