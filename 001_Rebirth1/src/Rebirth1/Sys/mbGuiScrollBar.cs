@@ -240,6 +240,7 @@ public class mbGuiScrollBar : MonoBehaviour
 						{
 							m_Datas[0].Active = true;
 							m_Datas[0].Start  = pos;
+							m_Datas[0].Prev   = pos;
 							m_Datas[0].Time   = 0.0f;
 						
 						}
@@ -258,8 +259,8 @@ public class mbGuiScrollBar : MonoBehaviour
 			{
 				m_Datas[0].Time += Time.deltaTime;
 				
-				// Prev is never set on touch start, so the first move measures from the previous
-				// drag's last point.
+				// Prev is set on touch start, so the first move measures from the point where
+				// this drag began.
 				Vector3 add_pos = pos - m_Datas[0].Prev;
 				
 				m_Datas[0].Prev = pos;
