@@ -258,6 +258,8 @@ namespace Rebirth1
             yield return m_mb.StartCoroutine(ResultTreasure_Seq(back_window));
 
             yield return null;
+
+            m_avail = false;
         }
 
 
