@@ -70,6 +70,10 @@ public class cFade3D : cFadeBase
 				m_obj.renderer.enabled = false;
 			}
 		}
+		else if( (m_obj != null) && m_obj.renderer.enabled )
+		{
+			m_obj.renderer.enabled = false;
+		}
 	}
 
 	public void makeObj()
