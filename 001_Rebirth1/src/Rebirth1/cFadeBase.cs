@@ -43,6 +43,7 @@ public class cFadeBase
         	float now   = GetTime();
         	// The step is speed times elapsed time, so the fade is frame-rate independent.
         	float spped = ( m_speedAlpha * ( now - m_prevTime ) );
+			if( float.IsNaN( spped ) ) spped = float.PositiveInfinity;
 			m_prevTime  = now ;
 			
 			m_nowAlpha  = Mathf.MoveTowards( m_nowAlpha, m_distAlpha, spped );
