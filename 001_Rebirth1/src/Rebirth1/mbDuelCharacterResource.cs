@@ -101,7 +101,7 @@ namespace Rebirth1
 					m_EnemyUnion = value;
 					if (Category == eCommonObject.Enemy)
 					{
-						PlayerUnionID = eDuelPlayerUnion.None;
+						EnemyUnionID = eDuelEnemyUnion.None;
 					}
 					else
 					{
