@@ -241,6 +241,7 @@ namespace Rebirth1
 				int height = 64;
 				m_Targets[i] = new GameObject("target_boss");
 				Rebirth1.Custom.Utility.set2D(m_Targets[i], eLayout.CENTER, new Vector3(426.0f, 384 + 68.0f * i, m_ZOffset + 1.0f), Vector3.zero, gameObject);
+				m_Targets[i].transform.localPosition = new Vector3(0.0f, 320 - (384 + 68.0f * i), -4.0f);
 				m_TargetBelts[i] = cHorizontalBar.createHorizontalBar(eHorizontalBar.GrayPlate, width, height, eOriginIs.CENTER, 1);
 				m_TargetBelts[i].transform.parent        = m_Targets[i].transform;
 				m_TargetBelts[i].transform.localScale    = Vector3.one;
