@@ -21,9 +21,9 @@ namespace Rebirth1_Debug {
 			m_list.Add(new string[]{ "fogEndDistance", RenderSettings.fogEndDistance.ToString()});
 			m_list.Add(new string[]{ "fogMode", RenderSettings.fogMode.ToString()});
 			m_list.Add(new string[]{ "haloStrength", RenderSettings.haloStrength.ToString()});
-			// ToString on a null skybox material would throw, so this constructor needs a skybox
-			// to be assigned.
-			m_list.Add(new string[]{ "skybox", RenderSettings.skybox.ToString()});
+			// ToString on a null skybox material would throw, so a missing skybox is shown
+			// as "null".
+			m_list.Add(new string[]{ "skybox", RenderSettings.skybox != null ? RenderSettings.skybox.ToString() : "null"});
 		}
 		
 		override public void OnGUI()
