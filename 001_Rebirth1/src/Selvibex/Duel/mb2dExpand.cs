@@ -77,8 +77,8 @@ namespace Rebirth1.Duel
         // Update is called once per frame
         void Update()
         {
-            // Dividing by timeScale keeps the timing in real seconds under slow or fast game time.
-            m_Time += Time.deltaTime / Time.timeScale;
+            // Unscaled time keeps the timing in real seconds under slow or fast game time.
+            m_Time += Time.unscaledDeltaTime;
 
             switch (m_Phase)
             {
