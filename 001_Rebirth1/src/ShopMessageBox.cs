@@ -223,8 +223,8 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
     }
 
     /// <summary>
-    /// This maps a default input to the button chosen in defaultSelect. Only open(GameEnum.Shop,
-    /// ...) sets defaultSelect.
+    /// This maps a default input to the button chosen in defaultSelect. Both open overloads and
+    /// onUseCrystal set defaultSelect.
     /// </summary>
     public void onClick_Default()
     {
@@ -366,6 +366,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
         yesNo.SetActive(false);
         confirm.SetActive(true);
         this.BoxKind = Kind.Ok;
+        this.defaultSelect = Selected.Ok;
         this.arrow1.SetActive(true);
         this.arrow2.SetActive(true);
         this.SpriteBar2.SetActive(true);
@@ -526,6 +527,7 @@ public class ShopMessageBox : UniqueComponent<ShopMessageBox>
         confirm.SetActive(true);
         Handler = handler;
         this.BoxKind = kind;
+        this.defaultSelect = (kind == Kind.Ok) ? Selected.Ok : Selected.No;
         this.arrow1.SetActive(true);
         this.arrow2.SetActive(true);
         this.SpriteBar2.SetActive(true);

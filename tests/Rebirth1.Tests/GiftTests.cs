@@ -145,6 +145,7 @@ public class AchievementTests
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
+			Seeded.Tap("TutorialMessageBox", "onClick_Window"); // the explanation shown on the first visit, read
 			Seeded.Tap("Menu_Others", "onClick_Achievement");
 			UI_AchievementItem item = GameObject.Find("Menu_Others_AchievementList").GetComponentsInChildren<UI_AchievementItem>().Single(i => i.IsCreated);
 			Assert.True(item.IsEnableReceiveButton);
@@ -155,6 +156,13 @@ public class AchievementTests
 			Assert.Equal("10", box.Find("addMessageAddValue").GetComponent<UILabel>().text);
 			Assert.Equal("6", box.Find("possessionJemAddValue").GetComponent<UILabel>().text);
 			Assert.Equal(10, (long)Seeded.Record(state)["user"]["ap"]);
+
+			// the device's back key closes the result as its Ok does: the achievement is dimmed as received, and no gems are spent
+			EngineHost.Key(KeyCode.Escape);
+			Game.StepUntil(() => false, 100);
+			Assert.False(box.gameObject.activeSelf);
+			Assert.True(item.transform.Find("filter").gameObject.activeSelf);
+			Assert.DoesNotContain(server.Log, l => l.Contains("/use_crystal"));
 		}
 	}
 
@@ -167,7 +175,7 @@ public class AchievementTests
 			Game.Boot(server.Url, data);
 			Game.ToMainMenu();
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Others");
-			UniqueComponent<TutorialMessageBox>.Instance.onClick_Window(); // the explanation shown on the first visit, read
+			Seeded.Tap("TutorialMessageBox", "onClick_Window"); // the explanation shown on the first visit, read
 			Seeded.Tap("Menu_Others", "onClick_Achievement");
 			GameObject list = GameObject.Find("Menu_Others_AchievementList");
 			UI_AchievementItem reached = list.GetComponentsInChildren<UI_AchievementItem>().Single(i => i.AchievementData.Id == "1");
