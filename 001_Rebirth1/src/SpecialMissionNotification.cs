@@ -274,7 +274,8 @@ public class SpecialMissionNotification : UniqueComponent<SpecialMissionNotifica
         // メッセージSET
         message1.text = Localization.Get( "Message_SpecialMissionNotification_Daily" );
         // タイトルSET
-        message2.text = string.Format( Localization.Get( "Label_SpecialMissionNotification_Daily" ), Localization.Get( beforeChapter.Name ), Localization.Get( chapter.Name ) );
+        // With no previous daily chapter stored, the current chapter name stands in for the old one.
+        message2.text = string.Format( Localization.Get( "Label_SpecialMissionNotification_Daily" ), Localization.Get( beforeChapter != null ? beforeChapter.Name : chapter.Name ), Localization.Get( chapter.Name ) );
         // ミッション遷移ボタン
         missionButtonLabel.text = Localization.Get( "Label_SpecialMissionNotification_MissionButtonDaily" );
     }
