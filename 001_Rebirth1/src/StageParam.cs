@@ -128,8 +128,8 @@ public class cChaseStageParams : MonoBehaviour
 			float                       val     = data.m_Data[i].m_Value;
 	
 	        // 列挙子に変換
-	        cChaseStageParam.eStageParamKind   kind = (cChaseStageParam.eStageParamKind) System.Enum.Parse( typeof(cChaseStageParam.eStageParamKind) ,kindStr );
-			// Enum.Parse throws on an unknown name, so only a literal "NONE" reaches this warning;
+	        cChaseStageParam.eStageParamKind   kind = Rebirth1.GM.cGM.enumParse( kindStr, cChaseStageParam.eStageParamKind.NONE );
+			// An unknown name becomes NONE and reaches this warning;
 			// the entry is still stored.
 			if(kind == cChaseStageParam.eStageParamKind.NONE)
 			{
