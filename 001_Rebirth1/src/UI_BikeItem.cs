@@ -122,7 +122,7 @@ public class UI_BikeItem : ListItemBase, BikeGrid.IBike, UnlockBikeGrid.IUnlockB
 		itemController.OnCreateMessage = onCreateMessage;
 		itemController.OnClickMessage = onClickMessage;
 		itemController.UpdateDelay = false;
-		itemController.ParameterDispType = DispType.HitPoint;
+		itemController.ParameterDispType = dispType;
 
 		if (item != null) {
 			itemController.IsTutorialFilter = item.IsTutorialFilter;
