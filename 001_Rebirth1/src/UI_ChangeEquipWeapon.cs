@@ -240,8 +240,10 @@ public class UI_ChangeEquipWeapon : MenuContents, ChangeEquipWeaponListener.IEve
 
 		// 多分、通信エラー
 		MenuHelper.processCommonError (5, delegate (CommonErrorHelper.Type type) {
-			if (type == CommonErrorHelper.Type.Retry) {
+			if (type == CommonErrorHelper.Type.Title) {
 				MenuHelper.changeSceneTitle ();
+			} else if (type == CommonErrorHelper.Type.Retry) {
+				Rebirth1.Network.RequestHelper.getWeaponList (this);
 			}
 		});
 	}
