@@ -114,8 +114,8 @@ public class UI_Custom_Bike_Decomposition : MenuContents, GetItemListener.IEvent
 		// バイクのデータ
 		setData(SelectedBikeData);
 
-		// Fades in straight away; preComposition is not called from onEnter.
-		startFadeIn();
+		// Fades in once the pre-composition reply arrives.
+		preComposition();
 	}
 
 	/// <summary>
@@ -222,6 +222,12 @@ public class UI_Custom_Bike_Decomposition : MenuContents, GetItemListener.IEvent
 	public void onGetItem(Rebirth1.Model.Item response)
 	{
         Logger.info("===onGetitem===");
+		// A reply whose icon no longer exists is ignored.
+		if (MaterialObjectList == null || GetMaterialIndex >= MaterialObjectList.Count
+			|| MaterialObjectList[GetMaterialIndex] == null)
+		{
+			return;
+		}
 		MaterialObjectList[GetMaterialIndex].GetComponent<UI_DecomposeMaterialItem>().setItemData(response);
 		GetMaterialIndex++;
 		IsMaterialDataGetting = false;
