@@ -330,7 +330,7 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
         this.materialLevel.text = string.Format(Localization.Get("Label_Menu_Custom_Bike_OverLimit_BikeMaterialLevel"), this.SelectedBikeData.CurrentLimitLevel);
 
         // 成功確立.
-        this.successValue.text = "%";
+        this.successValue.text = string.Format("{0}%", response.GreatSuccessProb);
 
         // オーバーリミットコスト.
         this.costValue.text = MenuHelper.getGilString(this.SelectedBikeData.OverLimitCost);
@@ -442,9 +442,10 @@ public class UI_Custom_Bike_OverLimit : MenuContents,
 
         UniqueComponent<NowLoading>.Instance.hide();
 
-        // Counts are only overwritten, never reset, so an item type missing from the result keeps
-        // its earlier value (0 at first). If an item type appears more than once, the last count
-        // wins.
+        // An item type missing from the result counts as 0. If an item type appears more than
+        // once, the last count wins.
+        this.BikeOverLimitTicket = 0;
+        this.OverLimitTicket = 0;
         foreach (Item item in result)
         {
             if (item.TicketType == GameEnum.MaterialType.BikeOverLimitTicket)
