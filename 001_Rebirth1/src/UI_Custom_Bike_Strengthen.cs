@@ -341,6 +341,12 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 	public void onGetItem(Item response)
 	{
 		Logger.info( "===onGetitem===" );
+		// A reply whose icon no longer exists is ignored.
+		if( this.MaterialObjectList == null || this.GetMaterialIndex >= this.MaterialObjectList.Count
+			|| this.MaterialObjectList[ this.GetMaterialIndex ] == null )
+		{
+			return;
+		}
 
 		this.MaterialObjectList[ this.GetMaterialIndex ].GetComponent<UI_StrengthenMaterialItem>().setItemData(response);
 		// The response is cached per id even when it is null. The shortage checks treat a null
@@ -482,6 +488,9 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 		}
 
 		// 素材情報取得
+		this.BikeStrengthenTicket = 0;
+		this.StrengthenTicket = 0;
+		this.StrengthenMaterialTicket = 0;
 		foreach( var singleResult in result )
 		{
 			if( singleResult.TicketType == GameEnum.MaterialType.BikeStrengthenTicket )
@@ -578,7 +587,14 @@ public partial class UI_Custom_Bike_Strengthen : MenuContents
 	public void onGetConsumptionItemListFailed()
 	{
 		Logger.info( "===onGetConsumptionItemListFailed===" );
-		UniqueComponent<NowLoading>.Instance.hide();
+		if( this.IsDispNowLoading )
+		{
+			UniqueComponent<NowLoading>.Instance.hide();
+		}
+		else
+		{
+			UniqueComponent<GlobalFilter>.Instance.hide();
+		}
 
 		MenuHelper.processCommonError(
 			218,
