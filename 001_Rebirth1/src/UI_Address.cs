@@ -30,12 +30,7 @@ public class UI_Address : MenuContents  ,GetSupporterListListener.IEventListener
 		RequestHelper.getSupporterList (this);
 	}
 	
-	/// <summary>
-	/// This is declared virtual rather than override, so it hides the base onLeave instead of
-	/// replacing it. A call through a MenuContents reference runs the base method and skips the
-	/// cleanup here.
-	/// </summary>
-	public virtual void onLeave(CompleteEventHandler handler){
+	public override void onLeave(CompleteEventHandler handler){
 
 		base.onLeave(handler);
 		

@@ -230,7 +230,7 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
     }
 
     //--------------------------
-    public virtual void onLeave(CompleteEventHandler handler)
+    public override void onLeave(CompleteEventHandler handler)
     {
         // This removes the fever gauge created in createCommonObject so it does not outlive the
         // screen.
@@ -466,8 +466,8 @@ public partial class UI_Custom_Materia_Evolve : MenuContents,
         Logger.info("===onGetConsumptionItemList===");
         UniqueComponent<NowLoading>.Instance.hide();
 
-        // If several entries are tickets, the last one wins. If none match, the earlier count is
-        // kept.
+        // If several entries are tickets, the last one wins. If none match, the count is 0.
+        MateriaEvoutionTicket = 0;
         foreach (var ticket in result)
         {
             if (ticket.TicketType == GameEnum.MaterialType.MateriaEvoutionTicket)

@@ -66,7 +66,7 @@ public partial class UI_Custom_Materia_EvolveMaterial : MenuContents, IGetMateri
 	/// product leave.
 	/// </summary>
 	/// <param name="handler">product leave End event handler</param>
-	public virtual void onLeave(CompleteEventHandler handler)
+	public override void onLeave(CompleteEventHandler handler)
 	{
 		// Items and the fever object are destroyed on leave so the next onEnter rebuilds them from
 		// fresh data.

@@ -55,11 +55,7 @@ public class UI_Others_Help : MenuContents
         this.startFadeIn();
     }
 
-    /// <summary>
-    /// This is declared virtual, not override, so it hides the base onLeave. A call through a
-    /// MenuContents reference runs the base version and skips the cleanup here.
-    /// </summary>
-    public virtual void onLeave(MenuContents.CompleteEventHandler handler)
+    public override void onLeave(MenuContents.CompleteEventHandler handler)
     {
         this.destroyAllChilds(this.largeCategoryParent);
         this.destroyAllChilds(this.smallCategoryParent);
