@@ -326,15 +326,15 @@ public class UI_Custom_Weapon_ChangeMateria : MenuContents , GetWeaponListener.I
 
 	public override void onLeave(MenuContents.CompleteEventHandler handler)
 	{
-		destroyAllChilds(materiaParent);
-		SortList = null;
-		// The list children are already destroyed above, so the grid is put back to Custom sorting
-		// before the screen closes.
-		MyGrid.sorting = UIGrid.Sorting.Custom;
 		// A weapon with no unlocked slots cannot have changed materia, so it leaves at once with
 		// no server call.
 		if (SelectedWeapon.UnlockMateriaSlotNum == 0L)
 		{
+			destroyAllChilds(materiaParent);
+			SortList = null;
+			// The list children are already destroyed above, so the grid is put back to Custom sorting
+			// before the screen closes.
+			MyGrid.sorting = UIGrid.Sorting.Custom;
 			this.handler = handler;
 			base.onLeave(this.handler);
 			return;
@@ -491,6 +491,9 @@ public class UI_Custom_Weapon_ChangeMateria : MenuContents , GetWeaponListener.I
 		// Advances the tutorial only after the server state is reloaded.
 		UniqueComponent<UI_Tutorial>.Instance.nextStepCount(1);
 		UniqueComponent<UI_CommonMenu>.Instance.showMenuTitle();
+		destroyAllChilds(materiaParent);
+		SortList = null;
+		MyGrid.sorting = UIGrid.Sorting.Custom;
 		base.onLeave(handler);
 	}
 
@@ -769,8 +772,8 @@ public class UI_Custom_Weapon_ChangeMateria : MenuContents , GetWeaponListener.I
 			unableListMateria();
 			materaiCollider.SetActive(false);
 			// While Status is List, SelectNumber is a list Order but is used here as a slot index,
-			// so an Order above 3 is out of range for this array.
-			if (EquipmentMaterias[SelectNumber].Id != "0")
+			// so it is only checked when it is within this array's range.
+			if (SelectNumber < EquipmentMaterias.Length && EquipmentMaterias[SelectNumber].Id != "0")
 			{
 				removeButton.SetActive(true);
 			}
