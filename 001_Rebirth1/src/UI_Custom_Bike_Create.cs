@@ -269,6 +269,12 @@ public class UI_Custom_Bike_Create : MenuContents, GetItemListener.IEventListene
 	public void onGetItem(Rebirth1.Model.Item response)
 	{
         Logger.info("===onGetitem===");
+		// A reply whose icon no longer exists is ignored.
+		if (MaterialObjectList == null || GetMaterialIndex >= MaterialObjectList.Count
+			|| MaterialObjectList[GetMaterialIndex] == null)
+		{
+			return;
+		}
 
 		// Only one request is ever in flight, so this reply belongs to the icon at the current
 		// index.

@@ -254,6 +254,12 @@ public class UI_Custom_Weapon_Create : MenuContents, GetItemListener.IEventListe
     public void onGetItem(Model.Item response)
     {
         Logger.info("===onGetitem===");
+        // A reply whose icon no longer exists is ignored.
+        if (this.MaterialObjectList == null || this.GetMaterialIndex >= this.MaterialObjectList.Count
+            || this.MaterialObjectList[this.GetMaterialIndex] == null)
+        {
+            return;
+        }
         // The reply is applied to the icon at the current index. This holds only because requests
         // are sent one at a time.
         this.MaterialObjectList[GetMaterialIndex].GetComponent<UI_CreateMaterialItem>().setItemData(response);

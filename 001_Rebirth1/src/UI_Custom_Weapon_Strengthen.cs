@@ -527,6 +527,12 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
     public void onGetItem(Item response)
     {
         Logger.info("===onGetitem===");
+        // A reply whose icon no longer exists is ignored.
+        if (this.MaterialObjectList == null || this.GetMaterialIndex >= this.MaterialObjectList.Count
+            || this.MaterialObjectList[this.GetMaterialIndex] == null)
+        {
+            return;
+        }
 
         this.MaterialObjectList[this.GetMaterialIndex].GetComponent<UI_StrengthenMaterialItem>().setItemData(response);
         // This is stored under GetItemRequestId and not under an id from the response. The cache
@@ -734,6 +740,12 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
         {
             Logger.info("@@@" + result.Count);
         }
+        this.WeaponStrengthenTicket = null;
+        this.WeaponStrengthenTicketCount = 0;
+        this.StrengthenTicket = null;
+        this.StrengthenTicketCount = 0;
+        this.StrengthenMaterialTicket = null;
+        this.StrengthenMaterialTicketCount = 0;
         foreach(Item item in result)
         {
             Logger.info("@@@Material@@@ TicketType=" + item.TicketType);
@@ -833,6 +845,10 @@ public partial class UI_Custom_Weapon_Strengthen : MenuContents, GetItemListener
     public void onGetConsumptionItemListFailed()
     {
         Logger.info("===onGetConsumptionItemListFailed===");
+        if (!this.IsDispNowLoading)
+        {
+            UniqueComponent<GlobalFilter>.Instance.hide();
+        }
 
         MenuHelper.processCommonError(218,
             delegate(CommonErrorHelper.Type type) {
