@@ -154,8 +154,8 @@ public class UI_Custom_Weapon_Decomposition : MenuContents, GetItemListener.IEve
             this.buttonStateLabel.text = Localization.Get("Label_Menu_Custom_State_Protected");
         }
 
-        // フェードイン開始
-        this.startFadeIn();
+        // 武器分解の事前処理API呼び出し（フェードインは受信時に開始）
+        this.preComposition();
     }
 
     /// <summary>
@@ -189,6 +189,12 @@ public class UI_Custom_Weapon_Decomposition : MenuContents, GetItemListener.IEve
     public void onGetItem(Model.Item response)
     {
         Logger.info("===onGetitem===");
+        // A reply whose icon no longer exists is ignored.
+        if (this.MaterialObjectList == null || this.GetMaterialIndex >= this.MaterialObjectList.Count
+            || this.MaterialObjectList[this.GetMaterialIndex] == null)
+        {
+            return;
+        }
         this.MaterialObjectList[this.GetMaterialIndex].GetComponent<UI_DecomposeMaterialItem>().setItemData(response);
         this.GetMaterialIndex++;
         this.IsMaterialDataGetting = false;
