@@ -308,6 +308,10 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 	{
 		Logger.info("===onGetConsumptionItemList===");
 		UniqueComponent<NowLoading>.Instance.hide();
+		WeaponOverLimitTicket = null;
+		WeaponOverLimitTicketCount = 0;
+		OverLimitTicket = null;
+		OverLimitTicketCount = 0;
 		foreach (Item item in result)
 		{
 			if (item.TicketType == GameEnum.MaterialType.WeaponOverLimitTicket)
@@ -321,8 +325,7 @@ public partial class UI_Custom_Weapon_OverLimit : MenuContents, PreCompositionLi
 				OverLimitTicketCount = item.Count;
 			}
 		}
-		// A ticket type that is missing from the list keeps its previous count and shows as that
-		// value, or 0 the first time.
+		// A ticket type that is missing from the list shows as 0.
 		initialWindowTicketCountValues[0].text = WeaponOverLimitTicketCount.ToString();
 		initialWindowTicketCountValues[1].text = OverLimitTicketCount.ToString();
 		// Gil is only enough when it covers the cost exactly or more; equal counts as enough.
