@@ -185,10 +185,9 @@ public class UI_FilterItem : MyMonoBehaviour {
         case GridBase.ItemFilterType.Weapon:
             return Localization.Localize("Label_Filter_Item_Weapon");
 
-        // Consume and Costume both look up the same localization key, so the two buttons show the
-        // same text.
+        // Consume has its own localization key, separate from Costume.
         case GridBase.ItemFilterType.Consume:
-            return Localization.Localize("Label_Filter_Item_Costume");
+            return Localization.Localize("Label_Filter_Item_Consume");
         case GridBase.ItemFilterType.Icon:
             return Localization.Localize("Label_Filter_Item_Icon");
         case GridBase.ItemFilterType.Material:
