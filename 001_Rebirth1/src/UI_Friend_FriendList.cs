@@ -81,8 +81,9 @@ public class UI_Friend_FriendList : MenuContents,
         }
         this.destroyAllChilds(this.parent);
         #region for test
-        // Adds five generated users (Ids "1" to "5", levels 0 to 4) to the received list, so each
-        // build shows five extra entries.
+        // Adds five generated users (Ids "1" to "5", levels 0 to 4) to the received list, so a
+        // build with FRIEND_LIST_TEST_USERS defined shows five extra entries.
+#if FRIEND_LIST_TEST_USERS
         for (int i = 0; i < 5; i++)
         {
             Rebirth1.Model.Friend friend1 = new Rebirth1.Model.Friend();
@@ -91,6 +92,7 @@ public class UI_Friend_FriendList : MenuContents,
             friend1.Level = (long)i;
             friendList.Add(friend1);
         }
+#endif
         #endregion
         // Sorting has to happen before the items are created, because the creation index follows
         // list order.

@@ -58,6 +58,7 @@ public class SocialTests : IClassFixture<GameServer>
 			Game.ToMainMenu();
 			OpenFriendList();
 			Assert.Equal("Label_UI_CustomBox_FriendValue 1 0", GameObject.Find("Menu_Friend_FriendList").GetComponentsInChildren<UILabel>(true).First(l => l.name == "boxValue").text);
+			Assert.Equal(new[] { "77" }, GameObject.Find("Menu_Friend_FriendList").GetComponentsInChildren<UI_FriendListItem>().Select(f => f.FriendData.UserId));
 			Tap("000_21", "onClick_FriendFavorite", 20);
 			UniqueComponent<FriendMessageBox>.Instance.onClick_Yes();
 			Assert.True(Game.StepUntil(() => FriendMessage() == "Message_Menu_Custom_Weapon_Selected_ChangeFavorite_Result", 300));
