@@ -92,10 +92,10 @@ public class UI_Home_EventDetail : MenuContents
         var center = detailCollider[i].center;
         // Collider is a fixed 880 wide and as tall as the text; centering at half height assumes
         // the label grows down from its top. For example, text 400 high gives size.y 400 and
-        // center.y 200.
+        // center.y -200.
         size.x = 880;
         size.y = detailSize.y;
-        center.y = detailSize.y * 0.5f;
+        center.y = -detailSize.y * 0.5f;
         detailCollider[i].size = size;
         detailCollider[i].center = center;
         WebDetailButton.SetActive(!string.IsNullOrEmpty(eventInfo.Url));
