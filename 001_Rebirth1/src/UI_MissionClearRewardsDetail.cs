@@ -207,8 +207,10 @@ public class UI_MissionClearRewardsDetail : MenuContents, GetItemListener.IEvent
     private bool checkLabelPos()
     {
         searchLabels();
-        // Assumes searchLabels found both labels; with fewer than two slots m_secondLabel stays
-        // null here.
+        // Until searchLabels has found both labels (no reward data yet, or fewer than two slots),
+        // nothing is moved.
+        if (m_befSecondLabelReward == null || m_secondLabel == null)
+            return true;
         if (m_befSecondLabelReward.localPosition.y - m_secondLabel.localPosition.y > firstDist)
             return false;
         return true;
@@ -342,14 +344,16 @@ public class UI_MissionClearRewardsDetail : MenuContents, GetItemListener.IEvent
     public void onGetMateriaList( List<Materia> list )
     {
         Logger.info("===onGetMateriaList===");
-        m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
+        if (m_nowLoadCountParam != null && m_nowLoadCountParam.m_Object != null)
+            m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
         m_IsRewardDataGetting = false;
     }
 
     public void onGetBikeList( List<Bike> list )
     {
         Logger.info("===onGetBikeList===");
-        m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
+        if (m_nowLoadCountParam != null && m_nowLoadCountParam.m_Object != null)
+            m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
         m_IsRewardDataGetting = false;
     }
 
@@ -365,7 +369,8 @@ public class UI_MissionClearRewardsDetail : MenuContents, GetItemListener.IEvent
     public void onGetWeaponList( List<Weapon> list )
     {
         Logger.info("===onGetWeaponList===");
-        m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
+        if (m_nowLoadCountParam != null && m_nowLoadCountParam.m_Object != null)
+            m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>().SetCount(list == null ? 0 : list.Count);
         m_IsRewardDataGetting = false;
     }
 
@@ -378,6 +383,11 @@ public class UI_MissionClearRewardsDetail : MenuContents, GetItemListener.IEvent
     public void onGetItem( Item item )
     {
         Logger.info("===onGetItemSucceed===");
+        if (m_nowLoadCountParam == null || m_nowLoadCountParam.m_Object == null)
+        {
+            m_IsRewardDataGetting = false;
+            return;
+        }
         UI_MissionClearRewardItem uiItem = m_nowLoadCountParam.m_Object.GetComponent<UI_MissionClearRewardItem>();
 
         uiItem.SetCount(item == null ? 0 : item.Count);
@@ -398,13 +408,13 @@ public class UI_MissionClearRewardsDetail : MenuContents, GetItemListener.IEvent
     {
         // Hides the back button and children while loading shows, restores them, then deactivates
         // the whole screen so the material detail can take its place.
-        m_DuelBackButton.gameObject.SetActive(false);
+        if (m_DuelBackButton != null) m_DuelBackButton.gameObject.SetActive(false);
         foreach (Transform t in gameObject.transform) t.gameObject.SetActive(false);
 
         while (UniqueComponent<NowLoading>.Instance.isShowing()) yield return null;
 
         foreach (Transform t in gameObject.transform) t.gameObject.SetActive(true);
-        m_DuelBackButton.gameObject.SetActive(true);
+        if (m_DuelBackButton != null) m_DuelBackButton.gameObject.SetActive(true);
 
         gameObject.SetActive(false);
     }
