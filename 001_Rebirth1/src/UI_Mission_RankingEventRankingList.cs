@@ -189,6 +189,7 @@ public class UI_Mission_RankingEventRankingList : MenuContents, GetRankingListen
 		// Clearing here as well as in the callback means the old list is gone while the request is
 		// pending.
 		destroyAllChilds (listParent);
+		this.createList = null;
 
 		RequestHelper.getRanking(this,
 			this.SelectedEventInfo.Id,
