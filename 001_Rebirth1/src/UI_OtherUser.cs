@@ -97,6 +97,7 @@ public class UI_OtherUser : MonoBehaviour, gvOtherUserGrid.IOtherUser
 
             component = prefab.AddComponent<UI_OtherUser>();
             component.IsCreated = false;
+            component.IsShowButton = isShowButton;
         
         }
 
@@ -133,7 +134,7 @@ public class UI_OtherUser : MonoBehaviour, gvOtherUserGrid.IOtherUser
                     gameObject.transform.position.y > ENABLE_BOTTOM)
                 {
                     //画面内にいるのでテーブル表示用を生成
-                    UI_OtherUser OtherUser = UI_OtherUser.create(this.Target, this.Parent, this.OtherUserData, this.Index, false);
+                    UI_OtherUser OtherUser = UI_OtherUser.create(this.Target, this.Parent, this.OtherUserData, this.Index, false, this.IsShowButton);
 
                     // The new entry takes the placeholder's local position so the list layout does
                     // not shift.
