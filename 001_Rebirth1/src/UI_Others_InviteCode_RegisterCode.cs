@@ -292,6 +292,11 @@ public class UI_Others_InviteCode_RegisterCode : MenuContents, InputInviteCodeLi
         UniqueComponent<gv>.Instance.InviteInfo.InputInviteCode = this.inviteCode.value;
         this.setData();
 
+        if (this.InviteRewardData == null)
+        {
+            return;
+        }
+
 
         UniqueComponent<IconMessageBox>.Instance.open(
           string.Empty,
