@@ -113,6 +113,7 @@ public class UI_Others_SerialCode : MenuContents, InputSerialCodeListener.IEvent
 
     public void onInputSerialCodeFailed(int errorCode)
     {
+        string code = this.serialCode.value;
         this.serialCode.value = String.Empty;
         Logger.error("===call onInputSerialCodFailed===");
 
@@ -156,9 +157,9 @@ public class UI_Others_SerialCode : MenuContents, InputSerialCodeListener.IEvent
                         }
                         else if (type == CommonErrorHelper.Type.Retry)
                         {
-                            // The field was already cleared above, so this retry sends an empty
-                            // code.
-                            RequestHelper.inputSerialCode(this, this.serialCode.value);
+                            // The field was already cleared above, so this retry sends the code
+                            // kept before clearing.
+                            RequestHelper.inputSerialCode(this, code);
                         }
                         else {
                             Logger.error("その他エラー");
