@@ -602,6 +602,8 @@ public class UI_RewardMaterialDetailInfomation : MonoBehaviour
 			m_strengthListEmptyText = null;
 		}
 
+		if (weapons == null) yield break;
+
 		foreach (GetMaterialEquipmentInfoResponse.WeaponInfo weaponInfo in weapons) {
 			cEquipmentParameter param = convertWeaponInfo (weaponInfo);
 			yield return this.StartCoroutine(getItemCountCoroutine(param));
@@ -617,6 +619,8 @@ public class UI_RewardMaterialDetailInfomation : MonoBehaviour
 			UnityEngine.Object.Destroy(m_strengthListEmptyText);
 			m_strengthListEmptyText = null;
 		}
+
+		if (bikes == null) yield break;
 
 		foreach (GetMaterialEquipmentInfoResponse.BikeInfo bikeInfo in bikes) {
 			cEquipmentParameter param = convertBikeInfo (bikeInfo);
