@@ -78,9 +78,9 @@ public class UI_Shop : MenuContents
         // needs placeholders {0} and {1}.
         wepaonPossession.text = string.Format(Localization.Get("Label_Menu_Custom_WeaponBox"),
             UniqueComponent<gv>.Instance.My.WeaponCount, UniqueComponent<gv>.Instance.My.LimitedWeaponCount);
-        materiaPossession.text = string.Format(Localization.Get("Label_Menu_Custom_BikeBoxNum"),
+        materiaPossession.text = string.Format(Localization.Get("Label_Menu_Custom_ChangeMateria_MateriaBox_Value"),
             UniqueComponent<gv>.Instance.My.MateriaCount, UniqueComponent<gv>.Instance.My.LimitedMateriaCount);
-        bikePossession.text = string.Format(Localization.Get("Label_Menu_Custom_ChangeMateria_MateriaBox_Value"),
+        bikePossession.text = string.Format(Localization.Get("Label_Menu_Custom_BikeBoxNum"),
             UniqueComponent<gv>.Instance.My.BikeCount, UniqueComponent<gv>.Instance.My.LimitedBikeCount);
         friendCount.text = string.Format(Localization.Get("Label_Menu_Friend_Possession_Count_Value"),
             UniqueComponent<gv>.Instance.My.FriendCount, UniqueComponent<gv>.Instance.My.LimitedFriendCount);

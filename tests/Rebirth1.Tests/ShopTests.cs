@@ -68,6 +68,9 @@ public class GemExchangeTests
 			Game.ToMainMenu();
 			Seeded.Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
 			Seeded.Tap("TutorialMessageBox", "onClick_Window"); // the shop's explanation, read
+			// each box's count under its own box's text (no materia, the one bike)
+			Assert.Equal("Label_Menu_Custom_ChangeMateria_MateriaBox_Value 0 0", GameObject.Find("Menu_Shop").transform.Find("materiaPossession").GetComponent<UILabel>().text);
+			Assert.Equal("Label_Menu_Custom_BikeBoxNum 1 0", GameObject.Find("Menu_Shop").transform.Find("bikePossession").GetComponent<UILabel>().text);
 			Seeded.Tap("Menu_Shop", "onClick_GemExchange");
 			Assert.Equal("0", GameObject.Find("Menu_Shop_GemExchange").GetComponentInChildren<UI_ShopGemExchangeItem>().transform.Find("possessionCount").GetComponent<UILabel>().text);
 			ExchangeFirstRow();
