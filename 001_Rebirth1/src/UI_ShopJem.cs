@@ -231,6 +231,10 @@ public class UI_ShopJem : MenuContents
 		public void onGetDeveloperPayloadFailed (int errorCode)
 		{
 				Logger.error ("===call onFailed onGetDeveloperPayloadFailed===");
+				UniqueComponent<NowLoading>.Instance.hide();
+				if (m_DuelBackButton != null) {
+						m_DuelBackButton.IsLock = false;
+				}
 				// Code 77 gets the shop's own failure message. Every other code goes to the common
 				// error handling.
 				if (errorCode == 77) {
