@@ -205,7 +205,7 @@ public class UI_Tutorial : UniqueComponent<UI_Tutorial>, UpdateTutorialProgressL
 				gv.Instance.IsShowedMateriaOverLimit = true;
 			}));
 			CurrentProgressData = new TutorialProgressData(GameEnum.TutorialForceProgress.Start, stepList);
-		} else if(gv.Instance.My.Tutorial.IsShowMissionFailedAdvice) {
+		} else if(gv.Instance.My.Tutorial.IsShowMissionFailedAdvice && !gv.Instance.IsShowedMissionFailedAdvice && gv.Instance.IsMissionFailed && menuName == "Menu_Mission") {
 			Step = 0;
 			stepList.Add(new TutorialStepData(TutorialType.Message, "Tutorial_Guide_00", "TutorialMessage_MissionFailedAdvice_0", false, TutorialMessageBox.TutorialMessageBoxPosition.Bottom, () => {
 				gv.Instance.IsShowedMissionFailedAdvice = true;

@@ -220,6 +220,21 @@ public class SocialTests : IClassFixture<GameServer>
 		}
 	}
 
+	// A user still due the mission failure advice (a seeded flag; it waits for the mission menu after a lost mission) opens the shop for the first time: the shop's explanation comes, not that advice.
+	[Fact]
+	public void TheShopsFirstVisitShowsItsExplanationNotTheMissionFailureAdvice()
+	{
+		string data = NewData();
+		using (GameServer seeded = Seeded.Server(data, new JsonObject { ["tutorial"] = new JsonObject { ["is_show_mission_failed_advice"] = true } }, new JsonObject())) {
+			Game.Boot(seeded.Url, data);
+			Game.ToMainMenu();
+			Tap("GlobalMenuController", "onClick_GlobalMenu_Shop");
+			Transform box = GameObject.Find("TutorialMessageBox").transform;
+			Assert.True(box.Find("filterWindow").gameObject.activeSelf);	// the shop's explanation
+			Assert.False(box.Find("messageWindowAnchor/messageWindow").gameObject.activeSelf);
+		}
+	}
+
 	// The mission tutorial (a seeded flag) guides through a chapter, a mission and the supporter choice; its last step reports it seen, so the mission starts.
 	[Fact]
 	public void TheMissionTutorialIsFollowedToTheMissionStart()
