@@ -218,7 +218,7 @@ public class UI_Shop_GemExchange : MenuContents, GetGemExchangeListListener.IEve
     {
         // The request carries the entry time as "yyyy/MM/dd HH-mm-ss", with hyphens in the time
         // part.
-        RequestHelper.gemExcangeItem(this, this.SelectedGemExchange, ShopEntryTime.ToString("yyyy/MM/dd HH-mm-ss"));
+        RequestHelper.gemExcangeItem(this, this.SelectedGemExchange, ShopEntryTime.ToString("yyyy/MM/dd HH-mm-ss", System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void onGemExchangeItem(GemExchangeItemResponse response)

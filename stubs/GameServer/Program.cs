@@ -673,7 +673,7 @@ static class Program
 	static JsonObject GemExchangeItem(Req r)
 	{
 		JsonObject row = Find(r, "gem_exchange", r.Data["id"]) ?? throw new Fail(Error_Invalid_Params);
-		DateTime at = DateTime.ParseExact(r.Data["shop_entry_time"]?.ToString() ?? "", "yyyy/MM/dd HH-mm-ss", null);
+		DateTime at = DateTime.ParseExact(r.Data["shop_entry_time"]?.ToString() ?? "", "yyyy/MM/dd HH-mm-ss", System.Globalization.CultureInfo.InvariantCulture);
 		bool sale = (row["sale_date"] as JsonArray ?? new JsonArray()).Any(w => DateTime.Parse(w["sale_start_date"].ToString()) <= at && at <= DateTime.Parse(w["sale_end_date"].ToString()));
 		long price = Id(row[sale ? "sale_price" : "price"]);
 		Pay(r, "crystal", price, Error_Crystal_Not_Enough);
