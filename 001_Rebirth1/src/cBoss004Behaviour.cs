@@ -277,7 +277,7 @@ public class cBoss004Behaviour : cBossBehaviour {
 				}
 				m_MakeMap.raceView.DestroyBossGauge(i);
 				// ActionTypeDead holds the body at m_LastZ, so it must be set before StartAction.
-				behaviour.m_LastZ = m_Z;
+				behaviour.m_LastZ = behaviour.m_Z;
 				behaviour.StartAction(eAction.ACTION_DEAD);
 			}
 			// Returns early because the base damage call was already made above; going on would
@@ -956,12 +956,13 @@ public class cBoss004Behaviour : cBossBehaviour {
 				// by the time already spent and all bodies reach their corners together.
 				beh.ATK_NA_WAIT2	= ATK_NA_WAIT2 - time1;
 				beh.m_CW			= m_CW;
+				beh.m_BodyX			= (m_BodyX + i) % 4;
 				beh.m_ThroughCollision = true;
 				boss.SetCollision2D(false);
 				yield return 0;
 				time1 += Time.deltaTime;
 				// Each decoy runs this same coroutine, takes the else path, and circles with its
-				// own m_BodyX. That value is not copied here; it comes from its own instance.
+				// own m_BodyX. That value is set above so each body starts on a different corner.
 				beh.StartAction(eAction.ACTION_NEAR_ATTACK_A);
 			}
 			StartCoroutine(ActionTypeNAtkA1(ATK_NA_WAIT2 + ATK_NA_TUTORIAL));
