@@ -734,8 +734,8 @@ public class cBoss005Behaviour : cBossBehaviour {
 	protected override IEnumerator ActionTypeNAtkB()
 	{
 		m_ActionRunning=true;
-		// This sets the same action id as attack B.
-		m_Action=eAction.ACTION_ATTACK_B;
+		// This sets the near-range attack B action id.
+		m_Action=eAction.ACTION_NEAR_ATTACK_B;
     
 		//ボスフェードイン待ち
 		yield return StartCoroutine(ActionWaitZ(ACTION_WAIT));
