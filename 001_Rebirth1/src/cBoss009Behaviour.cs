@@ -646,7 +646,8 @@ public class cBoss009Behaviour : cBossBehaviour
     }
 
     /// <summary>
-    /// Removes a laser left over when the attack aborts on death. It waits one frame first.
+    /// Removes a laser left over when the attack ends or aborts on death. It waits one frame
+    /// first.
     /// </summary>
     IEnumerator ActionTypeNAtkAEnd()
     {
@@ -730,6 +731,8 @@ public class cBoss009Behaviour : cBossBehaviour
             }
         }
 		
+        StartCoroutine(ActionTypeNAtkAEnd());
+
         if (m_NextAction == m_Action)
         {
             m_NextAction = eAction.ACTION_RANDOM;

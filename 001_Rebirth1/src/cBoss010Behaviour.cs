@@ -879,6 +879,12 @@ public class cBoss010Behaviour : cBossBehaviour
             yield return 0;
         }
 
+        if (m_LaserGunObj != null)
+        {
+            Destroy(m_LaserGunObj);
+            m_LaserGunObj = null;
+        }
+
         // 次の動作が指定されていなければ強制的にランダム攻撃になる
         if (m_NextAction == m_Action)
         {

@@ -924,6 +924,12 @@ public class cBoss011Behaviour : cBossBehaviour
 			yield return 0;
 		}
 
+		if (m_LaserGunObj != null)
+		{
+			GameObject.Destroy(m_LaserGunObj);
+			m_LaserGunObj = null;
+		}
+
 		//次の攻撃を決めてない場合決める
 		if (m_NextAction == m_Action)
 		{
