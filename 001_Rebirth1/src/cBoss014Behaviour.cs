@@ -223,6 +223,7 @@ public const string EFFPATH = "Assets/ABResources/Chase/Effect/Enemy/Boss/Boss00
 		if( m_MakeMap == null ) {
 			return;
 		}
+		aimForCloudDirection();
 	}
 	
 	private void	aimForCloudDirection() {
