@@ -1074,8 +1074,8 @@ public class cBoss017Behaviour : cBossBehaviour
 		float z1 = m_Z;
 		float z2 = m_MakeMap.GetPlayerOffset() - m_MakeMap.GetBossZ();
 		
-		// Good-slide credit is off for the whole laser and turned back on only if the boss
-		// survives the loop.
+		// Good-slide credit is off for the whole laser and turned back on when the loop ends, or
+		// on the early break on death.
 		m_MakeMap.ChasePlayer.ExecGoodSlidingOk = false;
 		
 		m_Side = Random.Range( 0, 2 );
@@ -1113,7 +1113,14 @@ public class cBoss017Behaviour : cBossBehaviour
 			ResetCollision2D();
 			
 			yield return StartCoroutine( ActionDeadCheck() );
-			if( m_NextAction == eAction.ACTION_DEAD ) yield break;
+			if( m_NextAction == eAction.ACTION_DEAD )
+			{
+				m_MakeMap.ChasePlayer.SteerInputScale = Vector3.one;
+				m_MakeMap.ChasePlayer.PlayerOffsetZ = playerOfsZ;
+				m_MakeMap.ChasePlayer.SteerLaneScale = 1f;
+				m_MakeMap.ChasePlayer.ExecGoodSlidingOk = true;
+				yield break;
+			}
 		}
 		
 		m_MakeMap.ChasePlayer.ExecGoodSlidingOk = true;
@@ -1431,6 +1438,7 @@ public class cBoss017Behaviour : cBossBehaviour
 			
 			m_X = x1;
 			m_Z = m_MakeMap.GetPlayerZ() + ATK_NB_POS_Z3 - m_MakeMap.GetBossZ();
+			CheckAtkNB( ref curTime, dt );
 			
 			ResetCollision2D();
 			yield return StartCoroutine( ActionDeadCheck() );
@@ -1450,6 +1458,7 @@ public class cBoss017Behaviour : cBossBehaviour
 			m_X = x1;
 			z2  = m_MakeMap.GetPlayerZ() + ATK_NB_POS_Z4 - m_MakeMap.GetBossZ();
 			m_Z = easeIn( z1, z2 - z1, rate, 1f );
+			CheckAtkNB( ref curTime, dt );
 			
 			ResetCollision2D();
 			yield return StartCoroutine( ActionDeadCheck() );
