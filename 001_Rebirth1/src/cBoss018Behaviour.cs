@@ -446,8 +446,8 @@ public class cBoss018Behaviour : cBossBehaviour
 						GameObject objdx = b0188.EntryDirect(m_MakeMap.gameObject.transform, pwork.x, 0f, pwork.z, ATK_A_EF_SCALE);
 						if (objdx == null)
 						{
-							// A failed 0188 entry only clears the local variable, and the next
-							// access to bullet181 below would then throw.
+							// A failed 0188 entry clears the local variable, and the bit below
+							// is then skipped.
 							bullet181 = null;
 						}
 						else
@@ -462,11 +462,14 @@ public class cBoss018Behaviour : cBossBehaviour
 						}
 					}
 					
-					bullet181.LIFE_LIMIT1 = ATK_A_EF_LIFE;
-					GameObject obj = bullet181.EntryDirect(m_MakeMap.gameObject.transform, pew, pst, pwork);
-					if( obj != null )
+					if (bullet181 != null)
 					{
-						m_MakeMap.AddBullets( bullet181 );
+						bullet181.LIFE_LIMIT1 = ATK_A_EF_LIFE;
+						GameObject obj = bullet181.EntryDirect(m_MakeMap.gameObject.transform, pew, pst, pwork);
+						if( obj != null )
+						{
+							m_MakeMap.AddBullets( bullet181 );
+						}
 					}
 				}
 				yield return new WaitForSeconds(ATK_A_EF_INTERVAL);
@@ -1048,8 +1051,8 @@ public class cBoss018Behaviour : cBossBehaviour
 		// itself once the count reaches 0.
 		m_MakeMap.BossCamera = ATK_D_WAIT1;
 		m_MakeMap.ChaseCamera.func1 = CameraFuncD;
-		// Stopped for the length of the attack and turned back on only when the loop ends
-		// normally; the early break on death skips the reset.
+		// Stopped for the length of the attack and turned back on when the loop ends, or on the
+		// early break on death.
 		m_MakeMap.ChasePlayer.ExecGoodSlidingOk = false;
 		m_Side = Random.Range(0, 2);
 		float bx1 = m_X;
@@ -1112,8 +1115,13 @@ public class cBoss018Behaviour : cBossBehaviour
 			yield return StartCoroutine(ActionDeadCheck());
 			if (m_NextAction == eAction.ACTION_DEAD)
 			{
-				// Leaving here skips the resets below (height, rotation, sliding, aim, collision).
-				// ExecDamage hides the skinned meshes when death comes during attack D.
+				// Player controls are put back here; the other resets below (height, rotation,
+				// aim, collision) are skipped. ExecDamage hides the skinned meshes when death
+				// comes during attack D.
+				m_MakeMap.ChasePlayer.SteerInputScale = Vector3.one;
+				m_MakeMap.ChasePlayer.PlayerOffsetZ = offZ;
+				m_MakeMap.ChasePlayer.SteerLaneScale = 1f;
+				m_MakeMap.ChasePlayer.ExecGoodSlidingOk = true;
 				yield break;
 			}
 		}
