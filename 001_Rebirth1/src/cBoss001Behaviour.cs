@@ -491,6 +491,7 @@ public class cBoss001Behaviour : cBossBehaviour
 		for(int i = 0; i < 3; ++i){
 			// Bullets leave their wait together. Only the middle one plays the thunderball sound,
 			// so one sound plays instead of three.
+			if(bullet[i] == null) continue;
 			bullet[i].m_Wait = false;
 			if(i == 1){
 				// 雷弾１つ飛ばし

@@ -225,7 +225,7 @@ public class cBoss019Behaviour : cBossBehaviour {
 
 		for (int i = 0; i < 3; ++i) {
 			// Attack
-			bullet[i].m_Wait = false;
+			if (bullet[i] != null) bullet[i].m_Wait = false;
 
 			cChaseSe.PlayAtObj(gameObject, m_AudioClip[(int)eACID.MAGIC_ICE_BULLET], false, false);
 
