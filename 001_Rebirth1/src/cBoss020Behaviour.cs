@@ -744,6 +744,8 @@ public class cBoss020Behaviour : cBossBehaviour
 			}
 		}
 
+		StartCoroutine(ActionTypeNAtkAEnd());
+
 		if (m_NextAction == m_Action)
 		{
 			m_NextAction	= eAction.ACTION_RANDOM;
