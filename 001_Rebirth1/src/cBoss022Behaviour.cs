@@ -143,8 +143,9 @@ public class cBoss022Behaviour : cBossBehaviour
 
 	/// <summary>
 	/// Each Check* method fires the events whose trigger time falls in (curTime,
-	/// curTime+deltaTime], so each one fires exactly once however the frames land. A trigger time
-	/// at or below zero never fires.
+	/// curTime+deltaTime], or [curTime, curTime+deltaTime) in CheckAtkNC, so each one fires
+	/// exactly once however the frames land. Outside CheckAtkNC, a trigger time at or below zero
+	/// never fires.
 	/// </summary>
 	void CheckAtkA(ref float curTime, float deltaTime)
 	{
@@ -876,11 +877,11 @@ protected override IEnumerator ActionTypeAtkA()
 				// 5 bullets the targets are 2.4, 1.2, 0, -1.2, -2.4.
 				enemy.TARGET_X						= (ATK_NB_BULLET_WID*0.5f) - (i+0.5f) * (ATK_NB_BULLET_WID/ATK_NB_BULLET_NUM);
 				// Later bullets get less time to reach their lane so that all arrive together.
-				// With STEP 0.5 and INTERVAL 0.2 the times are 0.5, 0.3, 0.1, -0.1, -0.3; a time
-				// of zero or below makes the next line divide by zero or go negative.
-				enemy.TARGET_TIME					= ATK_NB_BULLET_STEP - (ATK_NB_BULLET_INTERVAL * i);
-				// Speed scales inversely with the remaining time, for example 40 * 0.5 / 0.3 ≈
-				// 66.7 for the second bullet.
+				// With STEP 0.5, INTERVAL 0.2 and 5 bullets the times are 1.3, 1.1, 0.9, 0.7, 0.5;
+				// a time of zero or below would make the next line divide by zero or go negative.
+				enemy.TARGET_TIME					= ATK_NB_BULLET_STEP + (ATK_NB_BULLET_INTERVAL * (ATK_NB_BULLET_NUM - 1 - i));
+				// Speed scales inversely with the remaining time, for example 40 * 0.5 / 1.1 ≈
+				// 18.2 for the second bullet.
 				enemy.BULLET_SPEED0					= (ATK_NB_BULLET_SPEED0 * ATK_NB_BULLET_STEP / enemy.TARGET_TIME);
 				enemy.BULLET_WAIT					= ATK_NB_BULLET_WAIT;
 
@@ -1088,11 +1089,10 @@ protected override IEnumerator ActionTypeAtkA()
 		float t0				= curTime;
 		float t1				= curTime + deltaTime;
 
-		// NC trigger times are shifted back by the tornado delay and can land at zero or below,
-		// which means they never fire. With the stage defaults (TORNADE_TIME 1.5) the stain time
-		// is 0, and the line and tutorial times are negative.
-		float ta01 = ATK_NC_BULLET_TIME - ATK_NC_TORNADE_TIME;
-		if(t0 < ta01 && t1 >= ta01)
+		// NC trigger times are shifted back by the tornado delay and can land at zero or below;
+		// such times are held at zero and, being checked over [t0, t1), fire on the first frame.
+		float ta01 = Mathf.Max(ATK_NC_BULLET_TIME - ATK_NC_TORNADE_TIME, 0.0f);
+		if(t0 <= ta01 && t1 > ta01)
 		{
 			StartCoroutine(ActionTypeNAtkC1());
 
@@ -1120,13 +1120,13 @@ protected override IEnumerator ActionTypeAtkA()
 				}
 			}
 		}
-		float ta02 = ATK_NC_NA_TIME - ATK_NC_TORNADE_TIME;
-		if(t0 < ta02 && t1 >= ta02)			// 時間　台詞再生
+		float ta02 = Mathf.Max(ATK_NC_NA_TIME - ATK_NC_TORNADE_TIME, 0.0f);
+		if(t0 <= ta02 && t1 > ta02)			// 時間　台詞再生
 		{
 			PlayAudio( NA_04_001_001 );
 		}
-		float ta03 = ATK_NC_TUTORIAL - ATK_NC_TORNADE_TIME;
-		if(t0 < ta03 && t1 >= ta03)
+		float ta03 = Mathf.Max(ATK_NC_TUTORIAL - ATK_NC_TORNADE_TIME, 0.0f);
+		if(t0 <= ta03 && t1 > ta03)
 		{
 			m_MakeMap.raceView.playActionGuide(eActionGuide.MOVE, m_MakeMap.m_IsTutorial );
 		}
