@@ -639,9 +639,14 @@ public class cBoss031Behaviour : cBossBehaviour {
 		rateU = Mathf.Clamp(rateU,0,100);
 		rateD = Mathf.Clamp(rateD,0,100);
 		float sum = rateL+rateR+rateU+rateD;
-		// With every weight at zero no side can be drawn, so the attack stops here;
-		// m_ActionRunning stays true on this path.
-		if( sum == 0 ) yield break;
+		// With every weight at zero no side can be drawn, so the attack stops here.
+		if( sum == 0 )
+		{
+			if( m_NextAction == m_Action ) m_NextAction = eAction.ACTION_RANDOM;
+			SetNotCollision2D(false);
+			m_ActionRunning = false;
+			yield break;
+		}
 		
 		// Zeroes the weight of the side opposite the last gust (0 is paired with D, 1 with L, 2
 		// with U, 3 with R), so the wind never reverses straight back.
@@ -877,8 +882,7 @@ public class cBoss031Behaviour : cBossBehaviour {
 			GameObject objX = enemy.EntryDirect( 
 				m_MakeMap.gameObject.transform,
 				m_X,m_Y,m_MakeMap.GetBossZ() + m_Z, ringSpeed);
-			// The bullet is added here and, if it spawned, added a second time below.
-			m_MakeMap.AddBullets(enemy);
+			// The bullet is added below only if it spawned.
 			if( objX == null )
 			{
 				enemy = null;
