@@ -565,6 +565,10 @@ public class cBoss050Behaviour : cBossBehaviour
 	{
 		yield return new WaitForSeconds(waitTime);
 		Transform target = m_MakeMap.GetBoss().GetShadow().transform;
+		if (m_Wind_Obj != null)
+		{
+			Object.Destroy(m_Wind_Obj);
+		}
 		m_Wind_Obj = Object.Instantiate(m_Wind_00Org, target.position, target.rotation) as GameObject;
 		m_Wind_Obj.transform.parent = target;
 	}
