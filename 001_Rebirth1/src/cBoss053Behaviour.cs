@@ -441,7 +441,6 @@ public class cBoss053Behaviour : cBossBehaviour {
             enemy0.COLLISION_SCALE = ATK_NA_COLLISION_SCALE;
             enemy0.COLLISION_RADIUS = ATK_NA_COLLISION_RADIUS;
 		    GameObject obj0 = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, m_Y, m_MakeMap.GetBossZ()+m_Z, ringSpeed );
-			m_MakeMap.AddBullets( enemy0 );
 		    if (obj0 == null) {
 		    	enemy0 = null;
 		    }
@@ -521,7 +520,6 @@ public class cBoss053Behaviour : cBossBehaviour {
 				enemy0.BULLET_WAIT_TIME = ATK_NB_EF_WAIT;
                 enemy0.BULLET_MOVE_X_SPEED1 = Random.Range(-1.0f, 1.0f) * ATK_NB_SPREAD;
 				GameObject obj0 = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, ATK_NB_EF_POS_Y, m_MakeMap.GetBossZ()+m_Z  );
-				m_MakeMap.AddBullets( enemy0 );
 				if (obj0 == null) {
 					enemy0 = null;
 				}

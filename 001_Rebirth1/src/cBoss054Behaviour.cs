@@ -458,7 +458,6 @@ public class cBoss054Behaviour : cBossBehaviour {
 				enemy.COLLISION_SCALE = ATK_NA_COLLISION_SCALE;
 				enemy.COLLISION_RADIUS = ATK_NA_COLLISION_RADIUS;
 				GameObject obj = enemy.EntryDirect(m_MakeMap.gameObject.transform, m_X, m_Y, m_MakeMap.GetBossZ() + m_Z, ringSpeed);
-				m_MakeMap.AddBullets(enemy);
 				if (obj == null) {
 					enemy = null;
 				}
@@ -509,7 +508,6 @@ public class cBoss054Behaviour : cBossBehaviour {
 				enemy.SHADOW_SIZE_A = ATK_NA_SHADOW_A;
 				enemy.SHADOW_SIZE_B = ATK_NA_SHADOW_B;
 				GameObject obj = enemy.EntryDirect(m_MakeMap.gameObject.transform, x, 0, z, ATK_NA_EF_SPEED0 * ATK_NA_EF_SPEED, ATK_NA_EF_WAIT2);
-				m_MakeMap.AddBullets(enemy);
 				if (obj == null) {
 					enemy = null;
 				}
@@ -924,7 +922,6 @@ public class cBoss054Behaviour : cBossBehaviour {
 					enemy.BULLET_WAIT_TIME = ATK_NC_EF_WAIT;
 					enemy.BULLET_MOVE_X_SPEED1 = s * UnityEngine.Random.Range(ATK_NC_SPREAD0, ATK_NC_SPREAD1) * ATK_NC_SPREAD;
 					GameObject obj = enemy.EntryDirect(m_MakeMap.gameObject.transform, m_X, ATK_NC_EF_POS_Y, m_MakeMap.GetBossZ() + m_Z);
-					m_MakeMap.AddBullets(enemy);
 					if (obj == null) {
 						enemy = null;
 					}

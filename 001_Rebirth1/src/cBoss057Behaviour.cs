@@ -244,7 +244,6 @@ public class cBoss057Behaviour : cBossBehaviour
 			bullet.COLLISION_SCALE = this.ATK_A_COLLISION_SCALE;
 			bullet.COLLISION_RADIUS = this.ATK_A_COLLISION_RADIUS;
 			GameObject bulletObj = bullet.EntryDirect(this.m_MakeMap.gameObject.transform, this.m_BombX, 0f, this.m_BombZ, ringSpeed);
-			this.m_MakeMap.AddBullets(bullet);
 			if (bulletObj == null)
 			{
 				bullet = null;
@@ -1109,7 +1108,6 @@ public class cBoss057Behaviour : cBossBehaviour
 					Vector2 v = new Vector2(localUp.x, localUp.z);
 					v.Normalize();
 					GameObject bulletObj = bullet.EntryDirect(this.m_MakeMap.gameObject.transform, x, y, z, v.x * sx, v.y * sz);
-					this.m_MakeMap.AddBullets(bullet);
 					if (bulletObj == null)
 					{
 						bullet = null;
