@@ -1544,7 +1544,6 @@ public class cBoss061Behaviour : cBossBehaviour
 			enemy.COLLISION_SCALE = ATK_E_COLLISION_SCALE;
 			enemy.COLLISION_RADIUS = ATK_E_COLLISION_RADIUS;
 			GameObject obj = enemy.EntryDirect(m_MakeMap.gameObject.transform, m_X, 0f, m_MakeMap.GetBossZ() + m_Z, ringSpeed);
-			m_MakeMap.AddBullets(enemy);
 			if (obj == null) {
 				enemy = null;
 			} else {
