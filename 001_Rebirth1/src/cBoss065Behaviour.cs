@@ -967,7 +967,6 @@ public class cBoss065Behaviour : cBossBehaviour
 				enemy.SHADOW_SIZE_B		= ATK_B_SHADOW_B;
 				GameObject		objX	= enemy.EntryDirect(m_MakeMap.transform, x, 0.0f, z, efScale, ATK_B_EF_WAIT2);
 
-				m_MakeMap.AddBullets(enemy);
 				if (objX == null)
 				{
 					enemy				= null;
