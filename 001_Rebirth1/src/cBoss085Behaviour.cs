@@ -1162,7 +1162,6 @@ public class cBoss085Behaviour : cBossBehaviour
 
 				GameObject objX = enemy.EntryDirect( m_MakeMap.gameObject.transform , x , 0 , z , ATK_C_EF_SPEED0*ATK_C_EF_SPEED ,
 				                 ATK_C_EF_TIME1);
-				m_MakeMap.AddBullets ( enemy );
 				if ( objX == null )
 				{
 					enemy = null;
@@ -1522,10 +1521,10 @@ public class cBoss085Behaviour : cBossBehaviour
 		float sz = 0.3f;
 		float rsx = 1f / sx;
 		float rsz = 1f / sz;
-		float px = m_MakeMap.GetPlayerX() * rsx;
-		float pz = m_MakeMap.GetPlayerZ() * rsz;
-		float bx = m_X * rsx;
-		float bz = (m_Z + m_MakeMap.GetBossZ ()) * rsz;
+		float px = m_MakeMap.GetPlayerX() * sx;
+		float pz = m_MakeMap.GetPlayerZ() * sz;
+		float bx = m_X * sx;
+		float bz = (m_Z + m_MakeMap.GetBossZ ()) * sz;
 		Vector2 d1 = new Vector2 ( px - bx , pz - bz );
 		
 		
@@ -1607,7 +1606,6 @@ public class cBoss085Behaviour : cBossBehaviour
 				float x1 = m_X + p2.x * rsx;
 				float z1 = m_MakeMap.GetBossZ () + m_Z + p2.z * rsz;
 				GameObject objX = enemy.EntryDirect( m_MakeMap.gameObject.transform , x1 , 0 , z1  );
-				m_MakeMap.AddBullets ( enemy );
 				if ( objX == null )
 				{
 					enemy = null;
