@@ -204,6 +204,7 @@ public class cChaseAttackInfo : MonoBehaviour {
 				// A negative multiplier turns the damage into healing at half strength.
 				return -0.5f;
 			case eEffectType.WEAK:
+			case eEffectType.WEAK2:
 				//弱点
 				return 2.50f;
 			case eEffectType.RESIST:
