@@ -301,7 +301,7 @@ public class cChaseCamera : MonoBehaviour
 	
 	private IEnumerator WinningRunCamera()
 	{
-		m_SpecialCameraAction = eSpecialCameraAction.NORMAL;
+		m_SpecialCameraAction = eSpecialCameraAction.WINNING_RUN;
 		
 		var ang = m_StandCamera.transform.localRotation.eulerAngles;
 		var angY = ang.y;
