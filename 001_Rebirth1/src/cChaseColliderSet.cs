@@ -47,7 +47,7 @@ public class cChaseColliderSet : MonoBehaviour {
 		if (pt <= m_OnTime && m_CurTime > m_OnTime) {
 			OffsetCenter(1000);
 		}
-		else if (pt <= m_OffTime && m_CurTime > m_OffTime) {
+		if (pt <= m_OffTime && m_CurTime > m_OffTime) {
 			OffsetCenter (-1000);
 			m_Off = true;
 		}
