@@ -684,7 +684,7 @@ public class cChaseCollision : MonoBehaviour
 					}else{
 						atf=true;
 						// スピンアタックの本→エフェクトへのツリーを探索し、
-						if(otherC.m_EffRoot!=null){
+						if(otherC!=null && otherC.m_EffRoot!=null){
 							cChaseID id=otherC.m_EffRoot.GetComponent<cChaseID>();
 							if(id!=null){
 								// A root whose cChaseID kind is FENCE05 or FENCE06 gets no enemy
