@@ -115,6 +115,7 @@ public class cChaseEnemy012 : cChaseEnemy
 			m_Object.transform.parent = parent;
 			m_Object.name = "enemy012_01";
 			m_State = eAIState.AI_STATE_RUN;
+			m_Type = cChaseEnemy.eAIType.AI_PATTERN1;
 			// A value of zero or less in target[1..6] counts as 1, so each setting is at least one
 			// step (for example, target[1] = 50 gives a 0.5 wait). target must hold at least seven
 			// entries for this kind.
@@ -129,6 +130,8 @@ public class cChaseEnemy012 : cChaseEnemy
 		case cChaseItem.eItemKind.ENEMY_012_02:
 		case cChaseItem.eItemKind.ENEMY_012_03:
 		case cChaseItem.eItemKind.ENEMY_012_04:
+			Object.Destroy(m_Object);
+			m_Object = null;
 			return null;
 		}
 
