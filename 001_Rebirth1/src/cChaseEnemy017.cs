@@ -420,6 +420,7 @@ public class cChaseEnemy017 : cChaseEnemy
 			SetCollision2D(false);
 			m_Move2D.SetDirection(0.0f, -1.0f);
 			m_Eai = eEAI.EAI_FALL;
+			m_State = eAIState.AI_STATE_FALL;
 			m_Drop = 0.25f;
 		}
 

@@ -488,6 +488,7 @@ namespace Rebirth1.Chase
                     SetCollision2D(false);
                     m_Move2D.SetDirection(0.0f, -1.0f);
                     m_Eai = eEAI.EAI_FALL;
+                    m_State = eAIState.AI_STATE_FALL;
                     m_Drop = 0.25f;
                 }
             }
