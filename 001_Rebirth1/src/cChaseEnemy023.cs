@@ -144,6 +144,8 @@ public class cChaseEnemy023 : Chase.cChaseEnemy
 			case Chase.cChaseItem.eItemKind.ENEMY_023_02:
 			case Chase.cChaseItem.eItemKind.ENEMY_023_03:
 			case Chase.cChaseItem.eItemKind.ENEMY_023_04:
+				UnityEngine.GameObject.Destroy(m_Object);
+				m_Object = null;
 				return null;
 		#endregion
 		}
@@ -340,6 +342,7 @@ public class cChaseEnemy023 : Chase.cChaseEnemy
 			m_Move2D.SetDirection(0.0f, -1.0f);
 			m_Eai = eEAI.EAI_FALL;
 			m_Drop = 0.25f;
+			m_State = Chase.cChaseEnemy.eAIState.AI_STATE_FALL;
 		}
 		//座標の取得
 		float laneSize = m_MakeMap.GetLaneSize();
