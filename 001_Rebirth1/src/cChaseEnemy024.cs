@@ -114,7 +114,7 @@ public class cChaseEnemy024 : cChaseEnemy
         m_Object = null;
 
 		m_Kind = kind;
-		m_Type = eAIType.AI_NONE;
+		m_Type = eAIType.AI_PATTERN1;
 
         // preload must have run first; the constructor calls it, so this prefab is loaded before
         // any entry.

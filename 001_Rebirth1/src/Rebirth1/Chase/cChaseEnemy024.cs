@@ -153,7 +153,7 @@ namespace Rebirth1.Chase
 			m_Object = null;
 			m_Kind = kind;
 
-			m_Type = eAIType.AI_NONE;
+			m_Type = eAIType.AI_PATTERN1;
 
 			// Create object
 			m_Object= Object.Instantiate(m_Enemy01Org, m_Enemy01Org.transform.position, m_Enemy01Org.transform.rotation) as GameObject;
