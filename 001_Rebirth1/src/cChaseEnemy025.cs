@@ -108,7 +108,7 @@ public class cChaseEnemy025 : cChaseEnemy
 		m_Object = null;
 
 		m_Kind = kind;
-		m_Type = eAIType.AI_NONE;
+		m_Type = eAIType.AI_PATTERN1;
 
 		// m_Enemy01Org is only set by preload(), which the constructor calls; after unload() this
 		// call would receive a null prefab.
