@@ -69,8 +69,8 @@ public class cChaseHoming : MonoBehaviour
 
 			float itemDot = Vector3.Dot(m_Dir, planeNorm);
             // The loop retries until the condition holds. If targetPos and thisPos are parallel,
-            // planeNorm is zero and the loop never exits.
-            if (Mathf.Abs(itemDot) > PLANE_V_DOT_LIMIT) break;
+            // planeNorm is zero and the first direction is taken as is.
+            if (planeNorm == Vector3.zero || Mathf.Abs(itemDot) > PLANE_V_DOT_LIMIT) break;
 		}
 
 		float ran = UnityEngine.Random.Range(0.0f, ADD_RANDOM_TIME);
