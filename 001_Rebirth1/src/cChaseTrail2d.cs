@@ -207,10 +207,10 @@ public class cChaseTrail2D : MonoBehaviour
             return;
         }
 
-        Vector3 position = GetPosition(_refer.transform.position);
+        Vector3 position = _refer != null ? GetPosition(_refer.transform.position) : _lastPosition;
 
         float lastSegmentSqr = (_lastPosition - position).sqrMagnitude;
-        if (_emit) {
+        if (_emit && _refer != null) {
 
             //２点の表示角度の誤差が大きい時　ここを通る
             if (lastSegmentSqr > _minVertexDistanceSqr) {
