@@ -113,9 +113,9 @@ public class cDemoAnim : MonoBehaviour
 		for ( int dispIdx = m_DispIdx; dispIdx < m_Disp.Length; dispIdx++ ) {
 			float time = m_Disp[dispIdx].Time;
 			if ( time <= m_LapTime ) {
-				// Every switch entry applies to every resolved display object, not only the object
-				// named by that entry.
-				for ( int objIdx = 0; objIdx < m_ObjDisp.Count; objIdx++ ) {
+				// Each switch entry applies only to the display object named by that entry.
+				int objIdx = dispIdx;
+				if ( objIdx < m_ObjDisp.Count ) {
 					GameObject obj = m_ObjDisp[objIdx] as GameObject;
 					if ( obj != null ) {
 						obj.SetActive( m_Disp[dispIdx].DispOn );
@@ -327,10 +327,10 @@ public class cDemoAnim : MonoBehaviour
 				GameObject obj = m_ObjDisp[idx] as GameObject;
 				if ( obj == null ) {
 					GameObject found = GameObject.Find( m_Disp[idx].Name );
-					if ( found ) {
-						// Found objects are appended, not stored at idx, so the null entry remains
-						// and the found object is still toggled by VisibilityCheck.
-						m_ObjDisp.Add( found );
+					if ( found && m_ObjDisp[idx] == null ) {
+						// Found objects are stored at idx, replacing the null entry, so
+						// VisibilityCheck toggles them with their own entry.
+						m_ObjDisp[idx] = found;
 					}
 				}
 			}
