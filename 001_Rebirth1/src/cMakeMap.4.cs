@@ -153,7 +153,7 @@ public partial class cMakeMap : MonoBehaviour {
 		// calc floor info
 		m_FloorInfo = new cFloorInfo[ 26 ][][];
 		for ( int part_num=0; part_num<26; part_num++) {
-			if ( m_Parts[ part_num ] == null ) {
+			if ( m_Parts[ part_num ] == null || m_DummyAnim[ "clip" + part_num ] == null ) {
 				m_FloorInfo[ part_num ] = null;
 				continue;
 			}
