@@ -75,7 +75,7 @@ public partial class cMakeMap : MonoBehaviour
 		for(int fi=0;fi<26;fi++){
 			ft[fi] = false;
 		}
-		for(int fi=0;fi<m_CourseBinary.m_PartsIdx.Length;fi++){
+		for(int fi=0;m_CourseBinary!=null && fi<m_CourseBinary.m_PartsIdx.Length;fi++){
 			ft[(int)m_CourseBinary.m_PartsIdx[fi]] = true;
 		}
 		for(int fi=0;fi<26;fi++){
@@ -443,14 +443,16 @@ public partial class cMakeMap : MonoBehaviour
 				// Parenting this part's start joint to the previous part's end joint and zeroing
 				// it snaps the part onto the end. The part is then reparented under this object
 				// and the joint is put back under the part, so the placed pose stays without
-				// leaving a nested hierarchy.
-				joint.parent = endJoint;
-				m_Maps[j].transform.parent = joint;
-				joint.localPosition = Vector3.zero;
-				joint.localRotation = Quaternion.identity;
-				joint.localScale = Vector3.one;
-				m_Maps[j].transform.parent = this.transform;
-				joint.parent = m_Maps[j].transform;
+				// leaving a nested hierarchy. When either joint is missing, the part keeps its position.
+				if(endJoint!=null && joint!=null){
+					joint.parent = endJoint;
+					m_Maps[j].transform.parent = joint;
+					joint.localPosition = Vector3.zero;
+					joint.localRotation = Quaternion.identity;
+					joint.localScale = Vector3.one;
+					m_Maps[j].transform.parent = this.transform;
+					joint.parent = m_Maps[j].transform;
+				}
 			}
 		}
 		m_RootCamera.transform.position = m_Maps[m_animIdx].transform.position;
