@@ -30,13 +30,12 @@ public partial class cMakeMap : MonoBehaviour {
 			m_StageParam = null;
 		}
 		m_StageParam = go.AddComponent(typeof(cChaseStageParams)) as cChaseStageParams;
-		// Only the first 4 entries come from the file, with their kind parsed by name. Entries 4
-		// and up take the enum value equal to their index and a value of 0, so the file must hold
-		// at least 4 entries.
-		m_StageParam.m_Size = 2179;
+		// Every entry in the file is loaded, with its kind parsed by name. Entries past the end of
+		// the file take the enum value equal to their index and a value of 0.
+		m_StageParam.m_Size = Math.Max(2179, tmpdata.m_Size);
 		m_StageParam.m_Data = new cChaseStageParam[m_StageParam.m_Size];
 		for (int i=0; i<m_StageParam.m_Size; i++) {
-			if (i < 4) {
+			if (i < tmpdata.m_Size) {
 				cChaseStageParam.eStageParamKind kind = 
 					(cChaseStageParam.eStageParamKind)System.Enum.Parse(typeof(cChaseStageParam.eStageParamKind), 
 																		tmpdata.m_Data[i].m_Kind);
