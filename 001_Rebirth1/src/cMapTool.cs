@@ -188,12 +188,14 @@ public class cMapTool : MonoBehaviour {
 		GameObject partsWork = null;
 		m_MapPartsNum = m_PartsIdx.Length;
 		m_PartsIdxOld = new cChaseMapPartsID.eMAPID[m_MapPartsNum];
+		cMakeMap.m_PartsIdx = new Int32[m_MapPartsNum];
 		m_Maps = new GameObject[m_MapPartsNum];
 
 		int i;
 		for (i = 0; i < m_MapPartsNum; i++) {
 			m_PartsIdxOld[i] = m_PartsIdx[i];
 			int kind = (int)m_PartsIdx[i];
+			cMakeMap.m_PartsIdx[i] = kind;
 			partsWork = m_Parts[kind];
 			if (partsWork == null) {
 				// Stops at the first kind with no loaded template, leaving the remaining slots
@@ -349,7 +351,7 @@ public class cMapTool : MonoBehaviour {
 
 		int floor;
 		for (floor = 0; floor < MAP_PARTS_KIND; floor++) {
-			if (m_Parts[floor] == null) {
+			if (m_Parts[floor] == null || m_DummyAnim["clip" + floor.ToString()] == null) {
 				continue;
 			}
 			int courceNum = 1;
