@@ -455,8 +455,8 @@ public class cMissionSelectCategory : MonoBehaviour {
 			}
 		}
 
-		// From here the selected index is assumed to be 0 or more, because it is used to index
-		// m_mci.
+		// The selected index is -1 here when the mode was changed elsewhere, so m_mci is only
+		// indexed when it is 0 or more.
 		ClearCollider2D( m_MissionCategoryObj );
 
 		// パネルを削除する
@@ -465,7 +465,7 @@ public class cMissionSelectCategory : MonoBehaviour {
 		yield return 0;
 
 		mst = gameObject.GetComponent<cMissionSelectTheme>();
-		if ( mst != null ) {
+		if ( mst != null && m_SelectedMissionCategory >= 0 ) {
 			cMissionSelect.m_SelectCategoryId = m_SelectedMissionCategory;
 			// A single theme with an empty name skips the theme list and goes straight to mission
 			// selection with theme 0.
