@@ -151,6 +151,7 @@ public class cMissionSelectNormal : MonoBehaviour {
 		m_Activated = true;
 
 		m_ScrollBar = null;
+		m_topNum = 0;
 
 		m_mi = mi;
 		
