@@ -147,10 +147,10 @@ public class cMissionSelectTheme : MonoBehaviour
 		int	mindex	= 0;
 		
 		
-		// Released themes are counted first so the array is sized exactly. Only LEAD themes fill a
-		// slot below, so any other released theme would leave a null entry at the end.
+		// Released MIDGAR themes are counted first so the array is sized exactly, since only MIDGAR
+		// themes fill a slot below.
 		for(int i = 0; i < m_mti.Length; i++) {
-			if(m_mti[i].m_Release)
+			if(m_mti[i].m_Release && m_mti[i].m_Theme == eMissionTheme.MIDGAR)
 				makenum++;
 		}
 		m_MissionThemeObj = new GameObject[makenum];
