@@ -545,8 +545,8 @@ public class mbAtlas : MonoBehaviour {
 			outside.y = center.y + halfHei *sin;
 			
 			insideUV.x = inside.x +halfUVWid *cos;
-			// V is subtracted because the V axis in the atlas runs against the Y axis of the mesh.
-			insideUV.y = inside.y -halfUVHei *sin;
+			// V is added so that V rises with the Y axis of the mesh, as in the rect and tile builders.
+			insideUV.y = inside.y +halfUVHei *sin;
 						
 			m_maker.AddVert( outside, insideUV, color );
 			

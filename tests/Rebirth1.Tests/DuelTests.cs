@@ -37,6 +37,8 @@ public class DuelTests : IClassFixture<GameServer>
 			Game.StepUntil(() => false, 10);
 		}
 		Assert.Equal(2, player.energy);	// a saucer the sword kills: its hit's limit point (the weapon's, 1) and its kill's energy (an enemy the mission doesn't list gives 1)
+		Mesh gauge = Object.FindObjectOfType<mbPlayerLimitPanel>().m_gauge.GetComponent<MeshFilter>().mesh;	// the player's limit gauge, a fan of its image: upright, V rising with Y as in the other meshes
+		Assert.All(Enumerable.Range(1, gauge.vertices.Length - 1), i => Assert.Equal(gauge.vertices[i].y > gauge.vertices[0].y, gauge.uv[i].y > gauge.uv[0].y));
 		Assert.True(Game.StepUntil(() => Application.loadedLevelName == "Duel", 3000), cBattleParam.instance.enemy.limitBreak.ToString());
 		long hp = player.hp;
 		Assert.True(Game.StepUntil(() => Object.FindObjectOfType<mbQteGuard>() != null, 300));
