@@ -51,6 +51,17 @@ public class mbChaseBlink : MonoBehaviour
 		yield return 0;
 	}
 	
+	void OnDisable ()
+	{
+		if(!m_Running){	return;	}
+		StopAllCoroutines();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
+		foreach(Renderer r in renderers){
+			r.enabled = true;
+		}
+		m_Running = false;
+	}
+	
 	// Update is called once per frame
 	void Update ()
 	{
