@@ -19,11 +19,13 @@ public class mbChaseColliderTorus : MonoBehaviour
 		if(!m_Partial){	return(true);	}
 		
 		float deg2 = deg+360.0f;
+		float deg3 = deg-360.0f;
 		
-		// The shifted angle deg2 covers ranges that cross 0°, for example center 0 and range 30
-		// accepting 350° through the 390° check.
+		// The shifted angles deg2 and deg3 cover ranges that cross 0°, for example center 0 and range 30
+		// accepting 350° through the -10° check.
 		if((deg>(m_CenterAng-m_RangeAng) && deg<(m_CenterAng+m_RangeAng))
-		|| (deg2>(m_CenterAng-m_RangeAng) && deg2<(m_CenterAng+m_RangeAng))){
+		|| (deg2>(m_CenterAng-m_RangeAng) && deg2<(m_CenterAng+m_RangeAng))
+		|| (deg3>(m_CenterAng-m_RangeAng) && deg3<(m_CenterAng+m_RangeAng))){
 			return(true);
 		}
 		return(false);
