@@ -325,6 +325,11 @@ public class mbChaseColliders:MonoBehaviour {
 			}
 			next_dist -= pp_dist;
 		}
+		if (_trailMesh == null) {
+			_trailMesh = new Mesh();
+			_trailMesh.name = name + "TrailMesh";
+			m_ShadowObject.GetComponent<MeshFilter>().mesh = _trailMesh;
+		}
 		_trailMesh.Clear();
 		_trailMesh.vertices = vertices0;
 		_trailMesh.colors = cl0;
@@ -333,8 +338,8 @@ public class mbChaseColliders:MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The trail mesh is created in Start and destroyed here, so re-enabling leaves _trailMesh
-	/// null.
+	/// The trail mesh is created in Start and destroyed here; LateUpdate recreates it after
+	/// re-enabling.
 	/// </summary>
 	private void OnDisable() {
 		DestroyTrailObject();
