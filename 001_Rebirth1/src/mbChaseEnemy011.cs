@@ -276,8 +276,7 @@ public class mbChaseEnemy011 : MonoBehaviour {
 				break;
 			}
 		}
-		// If no child named "Hips" exists, no searchlight or laser is made, yet a lock-on still
-		// reads m_HipTrans for the eye light.
+		// If no child named "Hips" exists, no searchlight, laser or eye light is made.
 		if (m_HipTrans != null) {
 			PlayAudio(SE_SEARCH_LOOP);
 			m_SearchLightObj = GameObject.Instantiate(m_SearchLight_00_Org, m_ControlTrans.position, m_ControlTrans.rotation) as GameObject;
@@ -315,9 +314,11 @@ public class mbChaseEnemy011 : MonoBehaviour {
 			    y2old > y2 && yDeg0 > y2)
 			{
 				PlayAudio(SE_FLASHEYE);
-				m_EyeLightObj = GameObject.Instantiate(m_EyeLight_00_Org, m_ControlTrans.position, m_ControlTrans.rotation) as GameObject;
-				m_EyeLightObj.transform.parent = m_ControlTrans;
-				m_EyeLightObj.transform.localPosition = new Vector3(0.0f, m_HipTrans.position.y - m_ControlTrans.position.y, 0.0f);
+				if (m_HipTrans != null) {
+					m_EyeLightObj = GameObject.Instantiate(m_EyeLight_00_Org, m_ControlTrans.position, m_ControlTrans.rotation) as GameObject;
+					m_EyeLightObj.transform.parent = m_ControlTrans;
+					m_EyeLightObj.transform.localPosition = new Vector3(0.0f, m_HipTrans.position.y - m_ControlTrans.position.y, 0.0f);
+				}
 				lockOn = true;
 				break;
 			}
