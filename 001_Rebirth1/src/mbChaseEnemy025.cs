@@ -278,7 +278,7 @@ public class mbChaseEnemy025 : MonoBehaviour
 	{
 		if (m_deadedEnemy)
 			yield break;
-		m_deadedEnemy = false;
+		m_deadedEnemy = true;
 
 		// Z で、カメラの外に移動してから死ぬところまで行う
 		m_Enemy.Move2D.m_UseTarget	= false;
