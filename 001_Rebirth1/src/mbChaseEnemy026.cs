@@ -613,9 +613,9 @@ public class mbChaseEnemy026 : MonoBehaviour
 		float targetPosValueX = m_provokeCalcParam.k * decrementRateX;
 		targetObj.transform.position += bodyObject.transform.TransformDirection(new Vector3(targetPosValueX, 0f, 0.5f));
 		int trailCount = ATK_TRAIL_NUM_DIVISION;
-		// The energy is split into trails of ATK_TRAIL_NUM_DIVISION each. For example, 45 with 20
-		// gives each=2 and rem=5. The remainder is spread by one per trail only while trails last,
-		// so the total sent can be less than reduceValue. Values below the division count go out
+		// The energy is split into ATK_TRAIL_NUM_DIVISION trails. For example, 45 with 20
+		// gives each=2 and rem=5. The remainder is spread by one per trail, so the total sent
+		// equals reduceValue. Values below the division count go out
 		// as one trail.
 		int each = reduceValue / trailCount;
 		if (each == 0)
@@ -625,7 +625,7 @@ public class mbChaseEnemy026 : MonoBehaviour
 		else
 		{
 			int rem = reduceValue - (each * trailCount);
-			for (int i = 0; i < each; i++)
+			for (int i = 0; i < trailCount; i++)
 			{
 				int val = 0;
 				if (rem > 0)
@@ -633,7 +633,7 @@ public class mbChaseEnemy026 : MonoBehaviour
 					val = 1;
 					rem--;
 				}
-				createReduceEnergyEffect(trailCount + val, targetObj);
+				createReduceEnergyEffect(each + val, targetObj);
 			}
 		}
 	}
