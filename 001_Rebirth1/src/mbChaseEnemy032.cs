@@ -576,6 +576,9 @@ public class mbChaseEnemy032 : MonoBehaviour {
 		
 		// Each frame the collider named "bomb" is centered between both hips, turned so its local
 		// X points at the partner, and stretched to their distance with a 0.5 cross-section.
+		if (m_thunder00 == null) {
+			return;
+		}
 		var allcols = m_thunder00.GetComponentsInChildren<BoxCollider>();
 		foreach (var col in allcols) {
 			if (col.name == "bomb") {
