@@ -940,11 +940,10 @@ public class mbChaseEnemy026 : MonoBehaviour
 			m_Anims = gameObject.GetComponentsInChildren<Animator>();
 			if (m_Anims != null)
 			{
-				// The audio clip is looked up on the first animator, then on the second, and is
-				// otherwise added to the first. This indexes a second animator, so it needs at
-				// least two when the first has none.
+				// The audio clip is looked up on the first animator, then on the second when there
+				// is one, and is otherwise added to the first.
 				cChaseAudioClip clip = m_Anims[0].gameObject.GetComponent<cChaseAudioClip>();
-				if (clip == null)
+				if (clip == null && m_Anims.Length > 1)
 				{
 					clip = m_Anims[1].gameObject.GetComponent<cChaseAudioClip>();
 				}

@@ -933,11 +933,10 @@ public class mbChaseEnemy027 : MonoBehaviour {
 			m_Anims = gameObject.GetComponentsInChildren<Animator>();
 			if( m_Anims != null )
 			{
-				// Looks for the audio clip component on the first animator, then the second, and
-				// otherwise adds one to the first. Accessing m_Anims[1] requires at least two
-				// animators.
+				// Looks for the audio clip component on the first animator, then the second when
+				// there is one, and otherwise adds one to the first.
 				cChaseAudioClip p = m_Anims[0].gameObject.GetComponent<cChaseAudioClip>();
-				if( p == null )
+				if( p == null && m_Anims.Length > 1 )
 				{
 					p = m_Anims[1].gameObject.GetComponent<cChaseAudioClip>();
 				}

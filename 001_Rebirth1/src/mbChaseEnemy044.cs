@@ -713,10 +713,10 @@ public class mbChaseEnemy044 : MonoBehaviour {
 				// GetComponentsInChildren returns an array, never null, so m_Anims[0] relies on at
 				// least one child Animator being present.
 				cChaseAudioClip audio = m_Anims[0].gameObject.GetComponent<cChaseAudioClip>();
-				if (audio == null)
+				if (audio == null && m_Anims.Length > 1)
 				{
-					// This assumes a second Animator exists whenever the first one has no audio
-					// component.
+					// This tries the second Animator, when there is one, if the first one has no
+					// audio component.
 					audio = m_Anims[1].gameObject.GetComponent<cChaseAudioClip>();
 				}
 				if (audio == null)
