@@ -602,11 +602,10 @@ public class mbChaseEnemy047 : mbChaseEnemy {
 //*********************************************************************
 	public void PlayAudioSmall( string str, GameObject targetObj = null ) {
 		PlayAudio( str, targetObj );
-		if ( m_SeBody == null ) {
+		if ( m_SeBody == null || targetObj == null ) {
 			return;
 		}
-		// Volume is cut only on the given targetObj's sources. This assumes targetObj is non-null
-		// whenever m_SeBody is set.
+		// Volume is cut only on the given targetObj's sources; the shared sources keep their volume.
 		AudioSource[] ass = targetObj.GetComponentsInChildren<AudioSource>();
 		if ( ass != null ) {
 			foreach ( AudioSource a in ass ) {
