@@ -916,8 +916,8 @@ public class mbChaseEnemy057 : MonoBehaviour
     IEnumerator ActionAttack2Magic()
     {
 
-        // Set by any interruption during wind-up or cast. It stops the thunder line from spawning,
-        // but the remaining timers still run to completion.
+        // Set by any interruption. An interruption during the cast stops the thunder line from
+        // spawning, but the remaining timers still run to completion.
         bool stoppedThunder = false;
 
 
@@ -933,8 +933,8 @@ public class mbChaseEnemy057 : MonoBehaviour
             }
 
 
-            // Interruptions here do not leave the loop. The state change is recorded and the loop
-            // keeps waiting for the cast animation.
+            // Interruptions here leave the loop. The enemy waits out the hold and then escapes, as
+            // the cast animation will no longer be entered.
             if (m_Enemy.m_WallAttacked ||
                 m_Enemy.FreezeCount > 0.0f ||
                 m_Enemy.SuctionCount > 0.0f)
@@ -945,7 +945,9 @@ public class mbChaseEnemy057 : MonoBehaviour
                 SetAnimationParameter(STATE_MAGIC_CAST, false);
                 SetAnimationParameter(STATE_DAMAGE, true);
 
-
+                yield return StartCoroutine(CheckFreeze());
+                yield return StartCoroutine(ActionRiseFadeOut(ATK02_WAIT5));
+                yield break;
             }
             yield return StartCoroutine(CheckFreeze());
         }
