@@ -240,7 +240,7 @@ public class mbChaseEnemy064 : MonoBehaviour {
 			if (m_Anims != null) {
 				// Audio Dataを取得する
 				var body = m_Anims[0].gameObject.GetComponent<cChaseAudioClip>() ;
-				if (body == null) {
+				if (body == null && m_Anims.Length > 1) {
 					body = m_Anims[1].gameObject.GetComponent<cChaseAudioClip>() ;
 				}
 				if (body == null) {
