@@ -471,9 +471,9 @@ public class mbChaseEnemy068 : MonoBehaviour {
         emptyObj.transform.position = obj.transform.position;
         emptyObj.transform.position += obj.transform.TransformDirection(new Vector3(runningAmplitude, 0f, 0.5f));
 
-        // The amount is split into trails of ATK_TRAIL_NUM_DIVISION each, plus one extra per trail
-        // while remainder is left. For 45 with 20, that gives two trails of 21. Below 20, a single
-        // trail carries the whole amount.
+        // The amount is split into ATK_TRAIL_NUM_DIVISION trails, plus one extra per trail while
+        // remainder is left. For 45 with 20, that gives five trails of 3 and fifteen of 2. Below
+        // 20, a single trail carries the whole amount.
         int num = ATK_TRAIL_NUM_DIVISION;
         int div = reduceValue / num;
         if (div == 0) {
@@ -481,13 +481,13 @@ public class mbChaseEnemy068 : MonoBehaviour {
             return;
         }
         int rem = reduceValue - div * num;
-        for (int i = 0; i < div; ++i) {
+        for (int i = 0; i < num; ++i) {
             int add = 0;
             if (rem > 0) {
                 add = 1;
                 --rem;
             }
-            createReduceEnergyEffect(num + add, emptyObj);
+            createReduceEnergyEffect(div + add, emptyObj);
         }
         
     }
