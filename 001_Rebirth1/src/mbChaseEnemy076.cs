@@ -187,7 +187,7 @@ public class mbChaseEnemy076 : mbChaseEnemy
 				// プレイヤーの条件確認
 				float angleDist = Mathf.Abs( angle - calculatePlayerAngle() );
 				// プレイヤーが近い
-				if( (Atk01AppearStopThresholdAngle < angleDist) ||	// 180度より小さい時
+				if( (angleDist <= Atk01AppearStopThresholdAngle) ||	// 180度より小さい時
 				    (360.0f - Atk01AppearStopThresholdAngle <= angleDist)	// 180度より大きい時
 				  ){
 					// プレイヤーが前方で止まったので表示出来る.
