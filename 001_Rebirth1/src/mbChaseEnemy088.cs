@@ -332,7 +332,7 @@ public class mbChaseEnemy088 : mbChaseEnemy {
 		m_attackDirectionZ = dist.z;
 		m_Suctioned = false;
 
-		// Gravity is chosen so the arc reaches ATK01_EAT_HEIGHT in jumpTime. With the defaults,
+		// Gravity is chosen so the arc peaks at ATK01_EAT_HEIGHT halfway through jumpTime. With the defaults,
 		// 14/20 = 0.7 s and 2×3/0.49 ≈ 12.24.
 		float gravity = 2f * ATK01_EAT_HEIGHT / (jumpTime * jumpTime);
 		float timer = 0f;		// ジャンプを始動させてからの経過時間
@@ -356,9 +356,9 @@ public class mbChaseEnemy088 : mbChaseEnemy {
 			timer += Time.deltaTime;
 			motionTimer +=  Time.deltaTime;	// 一部エフェクトをmotionTimeの値で動かしているので更新する
 
-			// m_Y grows with the square of time from 0, reaching ATK01_EAT_HEIGHT exactly at t =
+			// m_Y rises from 0 to ATK01_EAT_HEIGHT at t = jumpTime / 2 and falls back to 0 at t =
 			// jumpTime.
-			m_Y = 0.5f * gravity * timer * timer;	// height = 0.5 * gravity * t^2
+			m_Y = Mathf.Max( 0f, 2f * gravity * timer * (jumpTime - timer) );	// height = 2 * gravity * t * (T - t)
 
 			attackUpdate();
 
