@@ -59,6 +59,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
     private int[] m_Var;
     cChaseEnemyGroup1 m_Eg1 = null;
     cChaseEnemyGroup2 m_Eg2 = null;
+    Coroutine m_EntryCo = null;
     private int[] m_Exists;
 
     private List<Rebirth1.Network.StartMissionResponse.RarePop> m_RarePop = null;
@@ -393,7 +394,8 @@ public class mbChaseEnemyEntry : MonoBehaviour
     /// </summary>
     IEnumerator DelayEntryOne(int enemyIdx, int group2)
     {
-        cChaseEnemyOne eo = m_Eg1.m_Data[enemyIdx] as cChaseEnemyOne;
+        cChaseEnemyGroup1 eg1 = m_Eg1;
+        cChaseEnemyOne eo = eg1.m_Data[enemyIdx] as cChaseEnemyOne;
         if (0 < eo.delay)
         {
             yield return new WaitForSeconds((float)eo.delay * 0.01f);
@@ -410,7 +412,10 @@ public class mbChaseEnemyEntry : MonoBehaviour
                 yield return 0;
             }
         }
+        cChaseEnemyGroup1 cur = m_Eg1;
+        m_Eg1 = eg1;
         EntryOne(enemyIdx);
+        m_Eg1 = cur;
         yield return 0;
     }
 
@@ -544,7 +549,11 @@ public class mbChaseEnemyEntry : MonoBehaviour
             if (m_Group2 != newGroup2)
             {
                 m_Group2 = newGroup2;
-                StartCoroutine(EntryGroup2(newGroup2));
+                if (m_EntryCo != null)
+                {
+                    StopCoroutine(m_EntryCo);
+                }
+                m_EntryCo = StartCoroutine(EntryGroup2(newGroup2));
             }
         }
         else
