@@ -404,7 +404,7 @@ public class mbChaseFlock : MonoBehaviour
 		int	k = m_History;
 		// Before the ring fills, the oldest sample is slot 0. After it fills, the oldest sample is
 		// the slot that will be overwritten next.
-		if( m_full == false && m_History > 1 )
+		if( m_full == false && m_History >= 1 )
 			k = 0;
 		if( m_full == true && j < 0 )
 			j += HISTORY_NUM;
