@@ -574,8 +574,8 @@ public class mbChaseGimicEntry : MonoBehaviour
         foreach (cChaseCollision comp in hitComp)
         {
             comp.m_ObjectID = objId;
-            // m_MakeMap is used here without the null check found elsewhere.
-            comp.m_MakeMapObject = m_MakeMap.gameObject;
+            // Without a map maker (editor use) no map object is set.
+            comp.m_MakeMapObject = (m_MakeMap != null) ? m_MakeMap.gameObject : null;
         }
     }
 
@@ -676,9 +676,9 @@ public class mbChaseGimicEntry : MonoBehaviour
 		bool kind_next = false;
 		int frm0 = 0;
 		int opse = 0;
-        // bid starts at 0, so the first group in part 0 keeps frm0 = 0 and m_Trans unset until a
-        // later part is reached.
-        int bid = 0;
+        // bid starts at -1, so the first item fetches the frame sum and transform of its part,
+        // part 0 included.
+        int bid = -1;
         bool entry_only_1R = false;
         int gimicFrame = 0;
 
