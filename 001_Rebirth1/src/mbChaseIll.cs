@@ -627,7 +627,6 @@ public class mbChaseIll : MonoBehaviour
 		{
 			c.m_Enemy   = enemy;
 
-			thisIsBoss = true;
 			if( thisIsBoss )
 			{
 				// ボスの状態異常情報を格納する
