@@ -27,6 +27,7 @@ public class mbCommonModelDiorama : mbCommonModelBase
 
 	private float		w_cameraSize;
 	private Vector3		w_rootAngles;
+	private Vector3		w_rootPos;
 
 	private bool		m_update;
 
@@ -51,6 +52,7 @@ public class mbCommonModelDiorama : mbCommonModelBase
 		m_bikeLightDelay = 0;
 		
 		w_rootAngles = m_root.transform.eulerAngles;
+		w_rootPos = m_root.transform.position;
 		cMisc.SetEnableRenderer(m_touch, false);
 		
 		m_obj = null;
@@ -214,13 +216,13 @@ public class mbCommonModelDiorama : mbCommonModelBase
 		setupCamera();
 
 		// 機体を回転.
-		Vector3 angles = m_root.transform.eulerAngles;
-		// Adds to the current angles, so each rebuild turns the root by a further 30 degrees.
+		Vector3 angles = w_rootAngles;
+		// Starts from the angles saved in Awake, so every rebuild gives the same 30 degree turn.
 		m_root.transform.eulerAngles = angles + new Vector3(0, -30, 0);
 			
 		// 機体をY方向に5mm上げる.
-		Vector3 pos = m_root.transform.position;
-		// Also cumulative, so each rebuild raises the root by another 5 mm.
+		Vector3 pos = w_rootPos;
+		// Also from the saved position, so every rebuild gives the same 5 mm rise.
 		m_root.transform.position = pos + new Vector3(0, 0.005f, 0);
 			
 		// バイクのライトを消す.
