@@ -60,9 +60,9 @@ public class mbDuelShadow : MonoBehaviour {
 		// 参照オブジェクトが登録されていなかったら、
 		// 親のオブジェクトが参照オブジェクトになる
 		if( null == m_ReferObject && null != transform.parent ) {
-			// Runs in Start, after Awake, so m_initY is never set for a parent picked up this way
-			// and stays 0.
+			// Runs in Start, after Awake, so m_initY is taken here for a parent picked up this way.
 			m_ReferObject = transform.parent.gameObject;
+			m_initY = m_ReferObject.transform.position.y;
 		}
 
 		// 共有機能
