@@ -67,14 +67,15 @@ public class mbGameManager : MonoBehaviour
 		set;
 	}
 	/// <summary>
-	/// Runs the registered callback once and then clears it, so a second button message does
+	/// Clears the registered callback and then runs it once, so a second button message does
 	/// nothing.
 	/// </summary>
 	public void _alertCB( string index )
 	{
 		if( this.alertCB != null ) {
-			this.alertCB.Invoke();
+			System.Action cb = this.alertCB;
 			this.alertCB = null;
+			cb.Invoke();
 		}
 	}
 	#endregion // Property
