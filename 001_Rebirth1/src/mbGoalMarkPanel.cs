@@ -38,7 +38,7 @@ public class mbGoalMarkPanel : MonoBehaviour {
             }
         }
 
-        if( m_target != null ) {
+        if( (object)m_target != null ) {
             if( !m_target ) {
                 Destroy( gameObject );
                 return;
