@@ -180,9 +180,9 @@ public class mbLocalizeCheck : MonoBehaviour
         
         // 列の切り替えボタン
         int col = (int)m_columnTop;
-        // With three columns of ten rows, position 2 starts at key index 6, not 30, so pages
-        // overlap.
-        int index = col * COLUMN_SIZE;
+        // Each slider position advances by one column of ten keys, so position 2 starts at key
+        // index 20.
+        int index = col * ROW_SIZE;
 		GUILayout.BeginHorizontal();
         // 列の描画
         for(int j=0; j<COLUMN_SIZE; j++)
