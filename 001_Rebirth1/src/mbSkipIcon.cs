@@ -27,7 +27,11 @@ public class mbSkipIcon : MonoBehaviour
 		m_scale = transform.localScale;
 		m_visible = true;
 		// サウンドデータをロードしておく
-		m_Se = Resources.LoadAssetAtPath( "Assets/ABResources/Sound/Se/ui/se_ui_skip.wav", typeof( AudioClip ) ) as AudioClip;
+		AudioClip se = Resources.LoadAssetAtPath( "Assets/ABResources/Sound/Se/ui/se_ui_skip.wav", typeof( AudioClip ) ) as AudioClip;
+		if( se != null )
+		{
+			m_Se = se;
+		}
 	}
 
 	//------------------------------------------------------------------------
