@@ -106,11 +106,18 @@ public class mbWeaponModel : MonoBehaviour
     case eStat.LOADING:
       if (m_www.isDone)
       {
-        // A finished download with no bundle keeps the state at LOADING, so every later SetId is
-        // ignored.
+        // A finished download with no bundle is released and the previous id is kept, so later
+        // SetId calls are accepted again.
         if (m_www.assetBundle != null)
         {
           instantiateModel();
+          m_stat = eStat.NONE;
+        }
+        else
+        {
+          m_www.Dispose();
+          m_www = null;
+          m_id = m_now;
           m_stat = eStat.NONE;
         }
       }
