@@ -6,13 +6,14 @@
       private int FPS;
 
       /// <summary>
-      /// Awake runs inside AddComponent, before FPS is assigned, so targetFrameRate is set from the
-      /// field's default, 0.
+      /// Awake runs inside AddComponent, before FPS is assigned, so targetFrameRate is set again
+      /// here once FPS holds the requested rate.
       /// </summary>
       public static void create(GameObject parent, int fps)
       {
           ChangeFPS go = parent.AddComponent<ChangeFPS>();
           go.FPS = fps;
+          Application.targetFrameRate = fps;
       }
 
       void Awake()
