@@ -38,8 +38,8 @@ Debug.LogWarning(bytes.Length);
     {
 
         //　inflaterを用いて解凍
-        Inflater inf = new Inflater(true);
-        // Passing true makes the Inflater expect raw deflate data with no zlib header.
+        Inflater inf = new Inflater();
+        // The default Inflater expects the zlib header that byteCompress writes.
         using (var inStream = new InflaterInputStream(new MemoryStream(data), inf))
         {
             using(var memStream = new MemoryStream())
