@@ -108,7 +108,7 @@ namespace Rebirth1.Model
 				new Column("defence_power", DefencePower.ToString()),
 				new Column("category", ((int)Category).ToString()),
 				new Column("asset_bundle_name", AssetName),
-				new Column("entry_id", Id)
+				new Column("entry_id", EntryId)
 			};
 
 			for(int i=0; i<ElementCount; i++)
