@@ -200,7 +200,7 @@ namespace Rebirth1.Model
                 new Column("limit_point", LimitPoint.ToString()),
                 new Column("is_rare_enemy", IsRareEnemy ? 1 : 0),
                 new Column("is_defeated", IsDefeated ? 1 : 0),
-                new Column("entry_id", Id)
+                new Column("entry_id", EntryId)
             };
 
             // Enum values are written as their integer text, e.g. an attribute with value 3
