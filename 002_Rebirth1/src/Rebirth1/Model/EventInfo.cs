@@ -227,8 +227,8 @@ namespace Rebirth1.Model
                 new Column("ranking_result_description", RankingResultDescription.ToString()),
                 new Column("first_half_end_date", FirstHalfEndDate.ToString()),
                 new Column("second_half_end_date", SecondHalfEndDate.ToString()),
-                new Column("ranking_result_asset_bundle_name", AssetName),
-                new Column("ranking_result_campaign_asset_name", AssetName),
+                new Column("ranking_result_asset_bundle_name", RankingResultAssetName),
+                new Column("ranking_result_campaign_asset_name", RankingResultCampaignAssetName),
             };
             return info.serialize(schemaList);
         }
