@@ -158,7 +158,7 @@ namespace Rebirth1.Model
 			param_columns.Add(new Column("id",Id));
 			param_columns.Add(new Column("mission_id",MissionId));
 			param_columns.Add(new Column("type",this.Type.ToString()));
-			param_columns.Add(new Column("entry_id",Id));
+			param_columns.Add(new Column("entry_id",EntryId));
 			param_columns.Add(new Column("unit_start",UnitStart.ToString()));
 			param_columns.Add(new Column("unit_end",UnitEnd.ToString()));
 			param_columns.Add(new Column("enemy_group",Group.ToString()));
@@ -184,7 +184,7 @@ namespace Rebirth1.Model
 			base.deserialize (param);
 			Id = (string)param["id"];
 			MissionId = (string)param["mission_id"];
-			Type = long.Parse(param["name"].ToString());
+			Type = long.Parse(param["type"].ToString());
 			// Each param_N value must be present and numeric, or long.Parse throws.
 			for(int i = 0; i < Param_Count; i++){
 				Param[i] = long.Parse((string)param["param_"+(i+1)]);
