@@ -36,8 +36,7 @@ namespace Rebirth1.Model{
 		}
 		
 		/// <summary>
-		/// The asset name is declared as asset_bundle_name here, while serialize and deserialize
-		/// use asset_name.
+		/// The asset name is declared as asset_name here, matching serialize and deserialize.
 		/// </summary>
 		protected override void setSchema (List<Schema> param)
 		{
@@ -55,7 +54,7 @@ namespace Rebirth1.Model{
 			paramList.Add (new Schema ("TEXT", "count"));
 			paramList.Add (new Schema ("INTEGER", "is_new"));
 			paramList.Add (new Schema ("INTEGER", "is_achieved"));
-			paramList.Add (new Schema ("TEXT", "asset_bundle_name"));
+			paramList.Add (new Schema ("TEXT", "asset_name"));
 			
 			base.setSchema (paramList);
 		}
