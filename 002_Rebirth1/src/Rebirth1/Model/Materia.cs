@@ -253,6 +253,7 @@ namespace Rebirth1.Model{
 		/// </summary>
 		public override void deserialize (Hashtable param)
 		{
+			base.deserialize (param);
 			Id = (string)param ["id"];
 			UserId = (string)param ["user_id"];
 			MateriaId = (string)param ["materia_id"];

@@ -94,6 +94,7 @@ namespace Rebirth1.Model{
 		/// </summary>
 		public override void deserialize (Hashtable param)
 		{
+			base.deserialize (param);
 			Id = (string)param ["id"];
 			MaterialId = (string)param ["material_id"];
 			Name = (string)param ["name"];

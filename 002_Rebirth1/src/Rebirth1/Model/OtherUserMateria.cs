@@ -77,8 +77,8 @@ namespace Rebirth1.Model
             otherUserMateria.Id           = ((long)dic["id"]).ToString();
             otherUserMateria.UserId       = userId;
             otherUserMateria.MateriaId    = ((long)dic["materia_id"]).ToString();
-            // The name field is also cast to long, so a text name in the payload throws here.
-            otherUserMateria.Name         = ((long)dic["name"]).ToString();
+            // The name field is read as text.
+            otherUserMateria.Name         = dic["name"].ToString();
             otherUserMateria.Hp           = (long)dic["hp"];
             otherUserMateria.Attack       = (long)dic["attack_power"];
             otherUserMateria.Level        = (long)dic["level"];
@@ -118,8 +118,8 @@ namespace Rebirth1.Model
         }
         
         public override void deserialize(Hashtable param) {
-            // The base deserialize is not called, so update_date is never loaded and UpdateDate
-            // reads as the current time.
+            // The base deserialize loads update_date.
+            base.deserialize(param);
             Id = (string)param["id"];
             UserId = (string)param["user_id"];
             MateriaId = (string)param["materia_id"];
