@@ -32,9 +32,9 @@
 
       public static void sendLine(string body)
       {
-          // EscapeUriString leaves reserved characters such as '&' and '#' as they are, unlike the
+          // EscapeDataString percent-encodes reserved characters such as '&' and '#', like the
           // mail path above.
-          var message = System.Uri.EscapeUriString(body);
+          var message = System.Uri.EscapeDataString(body);
           UnityEngine.Application.OpenURL(string.Format("http://line.me/R/msg/text/?{0}", message));
 
           Partytrack.sendEvent(GameConfig.PartyTrack_Id_Share);
