@@ -53,6 +53,11 @@ public class tips : UniqueComponent<tips>
 
 		int index = 0;
 
+		while (LoadingTipsIndexHistory.Count >= LoadingTipsList.Count)
+		{
+			LoadingTipsIndexHistory.Dequeue();
+		}
+
 		// Retries until the drawn index is not in the history. The trim rule keeps history shorter
 		// than the list, so a free index always exists.
 		while (true)
