@@ -320,7 +320,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
         return -1;
     }
 
-    void EntryOne(int enemyIdx)
+    void EntryOne(cChaseEnemyGroup1 eg1, int enemyIdx)
     {
         // Enemies are only created while the race is running; at other times the call does
         // nothing.
@@ -328,7 +328,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
         {
             return;
         }
-        cChaseEnemyOne eo = m_Eg1.m_Data[enemyIdx] as cChaseEnemyOne;
+        cChaseEnemyOne eo = eg1.m_Data[enemyIdx] as cChaseEnemyOne;
         int id = Rebirth1.Chase.cChaseItem.GetEnemyId(eo.kind);
         eo.pushExParam(m_MakeMap);
         Rebirth1.Chase.cChaseEnemy ce = Rebirth1.Chase.cChaseEnemy.CreateEnemy(id, this.gameObject, m_MakeMap.m_AlwaysHitLottery);
@@ -412,10 +412,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
                 yield return 0;
             }
         }
-        cChaseEnemyGroup1 cur = m_Eg1;
-        m_Eg1 = eg1;
-        EntryOne(enemyIdx);
-        m_Eg1 = cur;
+        EntryOne(eg1, enemyIdx);
         yield return 0;
     }
 
@@ -477,7 +474,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
                         }
                         else
                         {
-                            EntryOne(i);
+                            EntryOne(m_Eg1, i);
                         }
                     }
                 }
