@@ -268,7 +268,7 @@ static class Program
 		if (!skip) User(r)["tutorial"] = new JsonObject { ["is_force"] = true, ["force_progress"] = 0 };
 		var missions = new JsonArray();
 		foreach (long id in skip ? new long[] { PrologueMissionId } : new long[] { PrologueMissionId, FirstStoryMissionId }) {
-			// the prologue is the plain local mission (cMissionTable.4.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss);
+			// the prologue is the plain local mission (cMissionTable.ThemeData.cs): its one clear condition is the boss (MissionConditionType 1, the mission's first boss);
 			// it opens the first normal chapter (mission_category 0) for every new character, the one skipping the tutorial too (UI_Mission lists the chapters it has);
 			// one keeping the tutorial has the chapter's first story mission after it (the local table's 2, listed first), where the forced tutorial leads (MenuMissionChapter11Start)
 			var mission = new JsonObject { ["id"] = id, ["chapter_id"] = 1, ["description"] = "", ["event_mission_id"] = 0,

@@ -1,471 +1,431 @@
-using UnityEngine;
-
-using Rebirth1.GM;
-using Rebirth1.Duel;
-using Rebirth1.Sys;
-
-
 namespace Rebirth1.Custom
 {
+    using Rebirth1.Duel;
+    using Rebirth1.GM;
+    using Rebirth1.Sys;
+    using System;
+    using UnityEngine;
+
     /// <summary>
-    /// Older materia list with a sort button, a tappable label that cycles the shown stat, and a
-    /// sort window that blocks the list while open.
+    /// Panel-based variant of the list. It filters stones by mode, can switch which stat every
+    /// panel shows, and offers a sort button.
     /// </summary>
-    public class cIngredientListOld : cScrollList<cMateria, cMateriaThumbnailOld>
+    public class cMateriaListOld : cScrollList<cMateria, cMateriaSimpleWindow>
     {
-        public const float VIEW_PARAM_X = 16;
-        public const float VIEW_PARAM_Y = 32;
-
-        
-        private GameObject m_ViewParamTextParent;
-        private GameObject m_ViewParamCurrentText;
-        private cCustomButton m_ViewParamTouch;
+        public const float VIEW_PARAM_X = 16f;
+        public const float VIEW_PARAM_Y = 32f;
         private cCustomButton[] m_Buttons = new cCustomButton[3];
-        private GameObject[] m_ButtonIcons = new GameObject[3];
-        private GameObject[] m_SelectingIcons = new GameObject[3];
-        private GameObject[] m_ViewParamTexts = new GameObject[3];
-
-        private cIngredientListParameter m_ExpandedParam;
-        private eIngredientListMode m_Mode;
-        private bool m_SortingMode = false;
-        private cMateriaSortWindow.eSortType m_SortType = cMateriaSortWindow.eSortType.Atk;
-        private int m_ElementFlag = 0;
+        private int m_ElementFlag;
+        private cMateriaListParameter m_ExpandedParam;
+        private UnityEngine.GameObject[] m_ButtonIcons = new UnityEngine.GameObject[3];
+        private UnityEngine.GameObject[] m_SelectingIcons = new UnityEngine.GameObject[3];
+        private eMateriaListMode m_Mode;
+        private bool m_SortingMode;
+        private cMateriaSortWindow.eSortType m_SortType;
         private cMateriaSortWindow m_SortWindow;
+        private UnityEngine.GameObject m_ViewParamCurrentText;
+        private cCustomButton m_ViewParamTouch;
+        private UnityEngine.GameObject m_ViewParamTextParent;
+        private UnityEngine.GameObject[] m_ViewParamTexts = new UnityEngine.GameObject[3];
 
-
-        public cIngredientListOld()
+        public cMateriaListOld()
         {
-            m_ExpandedParam = new cIngredientListParameter();
-            m_Param = m_ExpandedParam;
+            this.m_SortType = cMateriaSortWindow.eSortType.Atk;
+            this.m_ElementFlag = 0;
+            this.m_ExpandedParam = new cMateriaListParameter();
+            base.m_Param = this.m_ExpandedParam;
+            // Three rows of two panels, each panel 380 by 160, laid out inside the Area rectangle
+            // below.
+            base.m_Param.RowNum = 3;
+            base.m_Param.ColumnNum = 2;
+            base.m_Param.ItemWidth = 380f;
+            base.m_Param.ItemHeight = 160f;
+            // Taps outside this rectangle are ignored by _TapThumbnail.
+            this.m_ExpandedParam.Area = new Rect(16f, 64f, 789f, 490f);
+        }
+
+        private bool _TapSort(cButtonInfo info)
+        {
+            // Blocks input to the layers below until update closes the window and pops this layer.
+            cButtonReceiver.PushLayer();
+            this.m_SortWindow = new cMateriaSortWindow(this.m_SortType, this.m_ElementFlag);
+            this.m_SortWindow.setPosition(eLayout.CENTER, new Vector3(197.5f, 174f, -300f));
+            this.m_SortingMode = true;
+            cSe.PlayOneShot(eSeId.DECIDE);
+            return false;
+        }
+
+        private bool _TapThumbnail(cMateria data, cButtonInfo info)
+        {
+            Vector3 mousePosition;
+            // An inactive list ignores taps.
+            if (!base.Activation)
+            {
+                return false;
+            }
+            // The tap is converted into layout space before the Area bounds test.
+            mousePosition = cLayout.instance.GetMousePosition(this.m_ExpandedParam.Layout, info.m_mousePosition);
+            if (((mousePosition.y < this.m_ExpandedParam.Area.yMin) || (mousePosition.y > this.m_ExpandedParam.Area.yMax)) || ((mousePosition.x < this.m_ExpandedParam.Area.xMin) || (mousePosition.x > this.m_ExpandedParam.Area.xMax)))
+            {
+                return false;
+            }
+            if (data == null)
+            {
+                return false;
+            }
+            // Only the first container holding this stone is chosen. If none matches, the previous
+            // SelectedContainer stays while SelectedData still changes.
+            for (int i = 0; i < this.m_Containers.Length; i++)
+            {
+                if (this.m_Containers[i].getMateria() == data)
+                {
+                    base.SelectedContainer = this.m_Containers[i];
+                    break;
+                }
+            }
+            base.SelectedData = data;
+            Logger.info(base.SelectedData.getName());
+            return true;
+        }
+
+        private bool _TapViewCost(cButtonInfo info)
+        {
+            // The three fixed-stat handlers play the same sound and then change every panel's
+            // stat.
+            cSe.PlaySlot(eSeId.DECIDE, false, 1f);
+            this.changeViewParam(eMateriaParam.Cost);
+            return false;
+        }
+
+        private bool _TapViewLevel(cButtonInfo info)
+        {
+            cSe.PlaySlot(eSeId.DECIDE, false, 1f);
+            this.changeViewParam(eMateriaParam.Level);
+            return false;
+        }
+
+        private bool _TapViewParam(cButtonInfo info)
+        {
+            // Steps to the next stat and wraps from Max back to Level. The new value is pushed to
+            // all panels before the label is rebuilt.
+            this.m_ExpandedParam.ViewParam++;
+            if (this.m_ExpandedParam.ViewParam >= eMateriaParam.Max)
+            {
+                this.m_ExpandedParam.ViewParam = eMateriaParam.Level;
+            }
+            cSe.PlayOneShot(eSeId.DECIDE);
+            this.changeViewParam(this.m_ExpandedParam.ViewParam);
+            if (this.m_ViewParamCurrentText != null)
+            {
+                UnityEngine.Object.Destroy(this.m_ViewParamCurrentText);
+            }
+            // The label text comes from the enum name, so renaming a member changes what the
+            // player sees.
+            this.m_ViewParamCurrentText = cTextObj.Generate("[e黒]" + this.m_ExpandedParam.ViewParam, eOriginIs.LEFT_TOP);
+            cLayout.SetScale(this.m_ViewParamCurrentText.transform);
+            cLayout.SetPosition(this.m_ViewParamCurrentText.transform, eLayout.CENTER, 112f, 36f, -100f);
+            // The label is parented so that destroying the text parent also removes it.
+            this.m_ViewParamCurrentText.transform.parent = this.m_ViewParamTextParent.transform;
+            return false;
+        }
+
+        private bool _TapViewRarity(cButtonInfo info)
+        {
+            cSe.PlaySlot(eSeId.DECIDE, false, 1f);
+            this.changeViewParam(eMateriaParam.Rarity);
+            return false;
+        }
+
+        /// <summary>
+        /// Switching to a new mode tears the view down and builds it again, so the new filter takes
+        /// effect. Choosing the current mode does nothing.
+        /// </summary>
+        public void changeMode(eMateriaListMode mode)
+        {
+            if (this.m_Mode != mode)
+            {
+                this.m_Mode = mode;
+                this.destroyView();
+                switch (mode)
+                {
+                    case eMateriaListMode.SingleSelect:
+                        // Single-select hides stones flagged as ingredient-only. createExpansion
+                        // rebuilds the param button.
+                        this.m_ExpandedParam.Filter = eMateriaFilter.AsSynthesisBase;
+                        break;
+
+                    case eMateriaListMode.SynthesisSelect:
+                        this.m_ExpandedParam.Filter = eMateriaFilter.NotEquip;
+                        break;
+                }
+                this.createView();
+            }
+        }
+
+        public void changeViewParam(eMateriaParam param)
+        {
+            this.m_ExpandedParam.ViewParam = param;
+            // Only the first m_ContainerNumber slots are touched. Slots past that count stay null
+            // when the filter drops stones.
+            for (int i = 0; i < base.m_ContainerNumber; i++)
+            {
+                this.m_Containers[i].changeParam(this.m_ExpandedParam.ViewParam);
+            }
+        }
+
+        /// <summary>
+        /// Null stones never pass. A filter value with no case here also fails, so such a filter
+        /// shows an empty list.
+        /// </summary>
+        private static bool checkFilter(cMateria materia, eMateriaFilter filter)
+        {
+            if (materia == null)
+            {
+                return false;
+            }
+            switch (filter)
+            {
+                case eMateriaFilter.All:
+                    return true;
+
+                case eMateriaFilter.AsSynthesisBase:
+                    return !materia.checkFlag(eMateriaFlag.JustAsSynthesisIngredient);
+
+                case eMateriaFilter.Equip:
+                    return materia.checkFlag(eMateriaFlag.Equip);
+
+                case eMateriaFilter.NotEquip:
+                    return !materia.checkFlag(eMateriaFlag.Equip);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Returns true when thum2 should come first: it passes the element filter while thum1 does
+        /// not, or its sort key is larger.
+        /// </summary>
+        protected override bool checkMoreFront(cMateriaSimpleWindow thum1, cMateriaSimpleWindow thum2)
+        {
+            cMateria materia = thum1.getMateria();
+            cMateria materia2 = thum2.getMateria();
+            if (cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia2.getElement()) && !cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia.getElement()))
+            {
+                return true;
+            }
+            if (cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia.getElement()) && !cMateriaSortWindow.checkElementFilter(this.m_ElementFlag, materia2.getElement()))
+            {
+                return false;
+            }
+            long num = 0L;
+            long num2 = 0L;
+            switch (this.m_SortType)
+            {
+                case cMateriaSortWindow.eSortType.Atk:
+                    num = materia.getAttack();
+                    num2 = materia2.getAttack();
+                    break;
+
+                case cMateriaSortWindow.eSortType.Cost:
+                    num = materia.getCost();
+                    num2 = materia2.getCost();
+                    break;
+
+                // Operands are swapped, so by element the lower enum value is placed first.
+                case cMateriaSortWindow.eSortType.Element:
+                    num2 = (int)materia.getElement();
+                    num = (int)materia2.getElement();
+                    break;
+
+                case cMateriaSortWindow.eSortType.Favorite:
+                    num = materia.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
+                    num2 = materia2.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
+                    break;
+
+                case cMateriaSortWindow.eSortType.Hp:
+                    num = materia.getHp();
+                    num2 = materia2.getHp();
+                    break;
+
+                case cMateriaSortWindow.eSortType.Level:
+                    num = materia.getLevel();
+                    num2 = materia2.getLevel();
+                    break;
+
+                case cMateriaSortWindow.eSortType.Rarity:
+                    num = (int)materia.getRarity();
+                    num2 = (int)materia2.getRarity();
+                    break;
+            }
+            // Equal keys return false and give no order between tied stones.
+            return (num < num2);
         }
 
         protected override void createExpansion()
         {
-            setupParamButton();
-            listup();
+            this.setupParamButton();
+            this.listup();
+        }
+
+        /// <summary>
+        /// Entries may be null because only index 0 gets a button; the null checks make this safe
+        /// to repeat.
+        /// </summary>
+        protected override void destroyExpansion()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (this.m_Buttons[i] != null)
+                {
+                    GameObject parent = this.m_Buttons[i].getParent();
+                    this.m_Buttons[i].clear();
+                    this.m_Buttons[i] = null;
+                    if (parent != null)
+                    {
+                        UnityEngine.Object.Destroy(parent);
+                    }
+                }
+                if (this.m_ButtonIcons[i] != null)
+                {
+                    UnityEngine.Object.Destroy(this.m_ButtonIcons[i]);
+                    this.m_ButtonIcons[i] = null;
+                }
+                if (this.m_SelectingIcons[i] != null)
+                {
+                    UnityEngine.Object.Destroy(this.m_SelectingIcons[i]);
+                    this.m_SelectingIcons[i] = null;
+                }
+            }
+            // The container array is sized to the full box, so filtered-out slots are null and are
+            // skipped.
+            if (this.m_Containers != null)
+            {
+                for (int j = 0; j < this.m_Containers.Length; j++)
+                {
+                    if (this.m_Containers[j] != null)
+                    {
+                        this.m_Containers[j].destroyView();
+                        this.m_Containers[j] = null;
+                    }
+                }
+                this.m_Containers = null;
+                base.m_ContainerNumber = 0;
+            }
+            if (this.m_ViewParamTextParent != null)
+            {
+                UnityEngine.Object.Destroy(this.m_ViewParamTextParent);
+                this.m_ViewParamTextParent = null;
+                this.m_ViewParamCurrentText = null;
+                this.m_ViewParamTouch.clear();
+            }
         }
 
         public void listup()
         {
-            cMateriaBox box = cPlayerWealth.Instance.MateriaBox;
-            
-            // Array sized to the whole box; filtered-out materia leave trailing null slots, and
-            // m_ContainerNumber counts the filled ones.
-            m_Containers = new cMateriaThumbnailOld[ box.getNumber() ];
-            
-            m_ContainerNumber = 0;
-            
-            float x = m_ExpandedParam.Area.x;
-            float y = m_ExpandedParam.Area.y;
-            
-            for( int i=0; i<m_Containers.Length; i++ )
+            cMateria materia;
+            cPlayerWealth instance = cPlayerWealth.Instance;
+            cMateriaBox materiaBox = instance.MateriaBox;
+            // Sized to every stone, but only stones that pass the filter are placed in the first
+            // m_ContainerNumber slots.
+            this.m_Containers = new cMateriaSimpleWindow[materiaBox.getNumber()];
+            base.m_ContainerNumber = 0;
+            float x = this.m_ExpandedParam.Area.x;
+            float y = this.m_ExpandedParam.Area.y;
+            for (int i = 0; i < this.m_Containers.Length; i++)
             {
-                cMateria m = box.getMateria( i );
-                
-                // Filtered materia are skipped before taking a serial, so the grid has no gaps.
-                if( !checkFilter( m, m_ExpandedParam.Filter ) )
+                materia = materiaBox.getMateria(i);
+                if (checkFilter(materia, this.m_ExpandedParam.Filter))
                 {
-                    continue;
+                    // Grid position comes from the count of stones that passed, not the box index,
+                    // so no gaps are left. Index 3 sits in row 1, column 1.
+                    int num4 = base.m_ContainerNumber++;
+                    int num5 = num4 / this.m_ExpandedParam.ColumnNum;
+                    int num6 = num4 % this.m_ExpandedParam.ColumnNum;
+                    this.m_Containers[num4] = new cMateriaSimpleWindow(eLayer.GUI_Divide);
+                    this.m_Containers[num4].setPosition(this.m_ExpandedParam.Layout, new Vector3(x + (num6 * base.m_Param.ItemWidth), y + (num5 * base.m_Param.ItemHeight), -100f));
+                    this.m_Containers[num4].setMateria(materia);
+                    // Synthesis selection always shows rarity and ignores the chosen stat.
+                    if (this.m_Mode == eMateriaListMode.SynthesisSelect)
+                    {
+                        this.m_Containers[num4].changeParam(eMateriaParam.Rarity);
+                    }
+                    else
+                    {
+                        this.m_Containers[num4].changeParam(this.m_ExpandedParam.ViewParam);
+                    }
+                    this.m_Containers[num4].setTapCallBack(new cScrollListItem<cMateria>.dCallBack(this._TapThumbnail));
                 }
-                
-                int serial = m_ContainerNumber++;
-                int gy = serial / m_ExpandedParam.ColumnNum;
-                int gx = serial % m_ExpandedParam.ColumnNum;
-                
-                m_Containers[ serial ] = new cMateriaThumbnailOld( eLayer.GUI_Divide );
-                
-                m_Containers[ serial ].setPosition( m_ExpandedParam.Layout, new Vector3( x + gx * m_Param.ItemWidth, y + gy * m_Param.ItemHeight, -100f ) );
-                m_Containers[ serial ].setMateria( m );
-                
-                // Synthesis selection always shows rarity regardless of the chosen view parameter.
-                if( m_Mode == eIngredientListMode.SynthesisSelect ) 
-                {
-                    m_Containers[ serial ].changeParam( eMateriaParam.Rarity );
-                }
-                else 
-                {
-                    m_Containers[ serial ].changeParam( m_ExpandedParam.ViewParam );
-                }
-                
-                m_Containers[ serial ].setTapCallBack( this.tapThumbnail );
-                
             }
         }
 
-        public void changeMode( eIngredientListMode mode ) 
+        /// <summary>
+        /// Creates the single sort button and the tappable stat label. Arrays sized 3 only have
+        /// slot 0 filled.
+        /// </summary>
+        private void setupParamButton()
         {
-            if( m_Mode == mode ) { return; }
-
-            m_Mode = mode;
-            
-            // The view is rebuilt around the filter change so listup runs again with the new
-            // filter.
-            destroyView();
-            
-            switch ( mode ) 
+            eTexScrap[] scrap = new eTexScrap[] { eTexScrap.SortButton };
+            eTexScrap[] scrapArray2 = new eTexScrap[] { eTexScrap.SortButton_Selected };
+            dButtonReceiverCB[] cBArray = new dButtonReceiverCB[] { new dButtonReceiverCB(this._TapSort) };
+            float num = 120f;
+            float num2 = 120f;
+            float x = 733f;
+            float y = 150f;
+            Vector3[] vectorArray = new Vector3[] { new Vector3(x, y, -100f)};
+            // The loop bound is 1 to match the one-element arrays above. Raising it without
+            // growing those arrays throws.
+            for (int i = 0; i < 1; i++)
             {
-            case eIngredientListMode.SingleSelect:
-                m_ExpandedParam.Filter = eIngredientFilter.AsSynthesisBase;
-                // createView sets up the param button through createExpansion.
-                break;
-
-            case eIngredientListMode.SynthesisSelect:
-                m_ExpandedParam.Filter = eIngredientFilter.NotEquip;
-                break;
+                this.m_ButtonIcons[i] = c2dResourceManager.createTexObj(scrap[i]);
+                this.m_SelectingIcons[i] = c2dResourceManager.createTexObj(scrapArray2[i]);
+                cLayout.SetPosition(this.m_ButtonIcons[i].transform, eLayout.RIGHT, vectorArray[i].x, vectorArray[i].y, vectorArray[i].z);
+                cLayout.SetPosition(this.m_SelectingIcons[i].transform, eLayout.RIGHT, vectorArray[i].x, vectorArray[i].y, vectorArray[i].z);
+                UnityEngine.GameObject target = new UnityEngine.GameObject();
+                target.name = "2dButton_" + ((eMateriaParam)i);
+                this.m_ButtonIcons[i].transform.parent = target.transform;
+                this.m_SelectingIcons[i].transform.parent = target.transform;
+                this.m_Buttons[i] = new cCustomButton();
+                this.m_Buttons[i].setObject(target, this.m_ButtonIcons[i], this.m_SelectingIcons[i], null);
+                this.m_Buttons[i].setCallBack(cBArray[i]);
             }
-            
-            createView();
+            this.m_ViewParamTextParent = c2dResourceManager.createTexObj(eTexScrap.MateriaBox_Text_Sorting);
+            this.m_ViewParamTextParent.name = "ViewParamText";
+            cLayout.SetPosition(this.m_ViewParamTextParent.transform, eLayout.CENTER, VIEW_PARAM_X, VIEW_PARAM_Y, -100f);
+            // The starting label reads Level and does not follow the current ViewParam.
+            this.m_ViewParamCurrentText = cTextObj.Generate("[e黒]Level", eOriginIs.LEFT_TOP);
+            cLayout.SetScale(this.m_ViewParamCurrentText.transform);
+            cLayout.SetPosition(this.m_ViewParamCurrentText.transform, eLayout.CENTER, 112f, 36f, -100f);
+            this.m_ViewParamCurrentText.transform.parent = this.m_ViewParamTextParent.transform;
+            // An empty child serves as the touch target so that the whole text parent acts as the
+            // stat-cycling button.
+            UnityEngine.GameObject obj3 = new UnityEngine.GameObject("button_dummy");
+            obj3.transform.parent = this.m_ViewParamTextParent.transform;
+            this.m_ViewParamTouch = new cCustomButton();
+            this.m_ViewParamTouch.setObject(this.m_ViewParamTextParent, obj3, null, null);
+            this.m_ViewParamTouch.setCallBack(new dButtonReceiverCB(this._TapViewParam));
         }
 
-        public void changeViewParam( eMateriaParam param )
+        public override void update()
         {
-            m_ExpandedParam.ViewParam = param;
-            
-            // Iterates only filled slots; slots past m_ContainerNumber are null.
-            for( int i=0; i<m_ContainerNumber; i++ ) 
+            if (this.m_SortingMode)
             {
-                m_Containers[i].changeParam( m_ExpandedParam.ViewParam );
-            }
-        }
-        
-        #region //=== UI Update.
-
-        public override void update() 
-        {
-            if( m_SortingMode ) 
-            {
-                if( m_SortWindow.isCanceld() ) 
+                if (this.m_SortWindow.isCanceld())
                 {
-                    m_SortType = m_SortWindow.getSortType();
-                    // The filter flag is read only when the window closes, together with the sort
-                    // type.
-                    m_ElementFlag = m_SortWindow.getFilterFlag();
-                    
-                    sort();
-
-                    m_SortWindow.destoryView();
-                    m_SortWindow = null;
-                    m_SortingMode = false;
-
+                    this.m_SortType = this.m_SortWindow.getSortType();
+                    // Unlike the thumbnail list, this variant also applies the element filter
+                    // chosen in the window before sorting.
+                    this.m_ElementFlag = this.m_SortWindow.getFilterFlag();
+                    this.sort();
+                    this.m_SortWindow.destoryView();
+                    this.m_SortWindow = null;
+                    this.m_SortingMode = false;
                     cButtonReceiver.PopLayer();
                 }
-                else 
+                else
                 {
                     return;
                 }
             }
-
             base.update();
         }
-
-        #endregion
-
-        protected override void destroyExpansion()
-        {
-            // Three slots are cleared although setupParamButton fills only the first.
-            for( int i=0; i<3; i++ ) 
-            {
-                if( m_Buttons[i] != null ) 
-                {
-                    GameObject parent = m_Buttons[i].getParent();
-                    
-                    m_Buttons[i].clear();
-                    m_Buttons[i] = null;
-                    
-                    if( parent != null ) 
-                    {
-                        GameObject.Destroy( parent );
-                    }
-                }
-                
-                if( m_ButtonIcons[i] != null ) 
-                {
-                    GameObject.Destroy( m_ButtonIcons[i] );
-                    m_ButtonIcons[i] = null;
-                }
-                
-                if( m_SelectingIcons[i] != null ) 
-                {
-                    GameObject.Destroy( m_SelectingIcons[i] );
-                    m_SelectingIcons[i] = null;
-                }
-            }
-            
-            if( m_Containers != null ) 
-            {
-                for( int i=0; i<m_Containers.Length; i++ ) 
-                {
-                    if( m_Containers[i] == null ) { continue; }
-
-                    m_Containers[i].destroyView();
-                    m_Containers[i] = null;
-                }
-                
-                m_Containers = null;
-                m_ContainerNumber = 0;
-            }
-            
-            if( m_ViewParamTextParent != null ) 
-            {
-                GameObject.Destroy( m_ViewParamTextParent );
-                
-                m_ViewParamTextParent = null;
-                m_ViewParamCurrentText = null;
-                // m_ViewParamTouch is cleared only when the text parent exists, since both are
-                // created together.
-                m_ViewParamTouch.clear();
-            }
-        }
-
-        private void setupParamButton()
-        {
-            eTexScrap[] scraps = 
-            {
-                eTexScrap.SortButton,
-            };
-            eTexScrap[] scrapsOn = 
-            {
-                eTexScrap.SortButton_Selected,
-            };
-            
-            dButtonReceiverCB[] callbacks = 
-            {
-                this.tapSort,
-            };
-            
-            float boxWidth = 120;
-            float boxHeight = 120;
-            
-            float x0 = 733;
-            float y0 = 150;
-            
-            Vector3[] positions = 
-            {
-                new Vector3( x0, y0, -100f ),
-            };
-
-            // One entry per positions element; the scraps, scrapsOn and callbacks arrays must be
-            // the same length.
-            for( int i=0; i<positions.Length; i++ ) 
-            {
-                m_ButtonIcons[i] = c2dResourceManager.createTexObj( scraps[i] );
-                m_SelectingIcons[i] = c2dResourceManager.createTexObj( scrapsOn[i] );
-                
-                cLayout.SetPosition( m_ButtonIcons[i].transform, eLayout.RIGHT, positions[i].x, positions[i].y, positions[i].z );
-                cLayout.SetPosition( m_SelectingIcons[i].transform, eLayout.RIGHT, positions[i].x, positions[i].y, positions[i].z );
-
-                GameObject parent = new GameObject();
-                // The name uses the index cast to eMateriaParam only as a label.
-                parent.name = "2dButton_"+((eMateriaParam)i).ToString();
-
-                m_ButtonIcons[i].transform.parent = parent.transform;
-                m_SelectingIcons[i].transform.parent = parent.transform;
-
-                m_Buttons[i] = new cCustomButton();
-                
-                m_Buttons[i].setObject( parent, m_ButtonIcons[i], m_SelectingIcons[i] );
-                m_Buttons[i].setCallBack( callbacks[i] );
-            }
-            
-            // The label parent holds the current-param text and a dummy object that serves as its
-            // touch target.
-            m_ViewParamTextParent = c2dResourceManager.createTexObj( eTexScrap.MateriaBox_Text_Sorting );
-            m_ViewParamTextParent.name = "ViewParamText";
-            cLayout.SetPosition( m_ViewParamTextParent.transform, eLayout.CENTER, VIEW_PARAM_X, VIEW_PARAM_Y, -100f );
-            
-            m_ViewParamCurrentText = cTextObj.Generate( "[e黒]Level", eOriginIs.LEFT_TOP );
-
-            cLayout.SetScale( m_ViewParamCurrentText.transform );
-            cLayout.SetPosition( m_ViewParamCurrentText.transform, eLayout.CENTER, 112, 36f, -100f );
-            
-            m_ViewParamCurrentText.transform.parent = m_ViewParamTextParent.transform;
-            
-            GameObject buttonDummy = new GameObject( "button_dummy" );
-            buttonDummy.transform.parent = m_ViewParamTextParent.transform;
-            
-            m_ViewParamTouch = new cCustomButton();
-            
-            m_ViewParamTouch.setObject( m_ViewParamTextParent, buttonDummy );
-            m_ViewParamTouch.setCallBack( this.tapViewParam );
-        }
-
-        private bool tapSort( cButtonInfo info ) 
-        {
-            // Pushes a button layer so taps go to the sort window; update pops it when the window
-            // closes.
-            cButtonReceiver.PushLayer();
-            
-            m_SortWindow = new cMateriaSortWindow( m_SortType, m_ElementFlag );
-            m_SortWindow.setPosition( eLayout.CENTER, new Vector3(197.5f,174,-300f) );
-            
-            m_SortingMode = true;
-            
-            cSe.PlayOneShot( eSeId.DECIDE );
-            
-            // Returns false in every handler here.
-            return false;
-        }
-
-        private bool tapViewParam( cButtonInfo info ) 
-        {
-            // Cycles to the next parameter and wraps from Max back to Level.
-            m_ExpandedParam.ViewParam += 1;
-            if( m_ExpandedParam.ViewParam >= eMateriaParam.Max ) 
-            { 
-                m_ExpandedParam.ViewParam = eMateriaParam.Level;
-            }
-            
-            cSe.PlayOneShot( eSeId.DECIDE );
-            
-            changeViewParam( m_ExpandedParam.ViewParam );
-
-            if( m_ViewParamCurrentText != null ) 
-            {
-                // The old label is destroyed and regenerated because the text object is built from
-                // a fixed string.
-                GameObject.Destroy( m_ViewParamCurrentText );
-            }
-
-            m_ViewParamCurrentText = cTextObj.Generate( "[e黒]"+m_ExpandedParam.ViewParam.ToString(), eOriginIs.LEFT_TOP );
-
-            cLayout.SetScale( m_ViewParamCurrentText.transform );
-            cLayout.SetPosition( m_ViewParamCurrentText.transform, eLayout.CENTER, 112, 36f, -100f );
-            
-            m_ViewParamCurrentText.transform.parent = m_ViewParamTextParent.transform;
-
-            return false;
-        }
-        
-        private bool tapViewRarity( cButtonInfo info ) 
-        {
-            cSe.PlaySlot( eSeId.DECIDE, false );
-            changeViewParam( eMateriaParam.Rarity );
-            return false;
-        }
-        
-        private bool tapViewLevel( cButtonInfo info ) 
-        {
-            cSe.PlaySlot( eSeId.DECIDE, false );
-            changeViewParam( eMateriaParam.Level );
-            return false;
-        }
-        
-        private bool tapViewCost( cButtonInfo info ) 
-        {
-            cSe.PlaySlot( eSeId.DECIDE, false );
-            changeViewParam( eMateriaParam.Cost );
-            return false;
-        }
-        
-        private bool tapThumbnail( cMateria data, cButtonInfo info )
-        {
-            if( !Activation ) { return false; }
-
-            Vector3 pos = cLayout.instance.GetMousePosition( m_ExpandedParam.Layout, info.m_mousePosition );
-            if( pos.y < m_ExpandedParam.Area.yMin || m_ExpandedParam.Area.yMax < pos.y ) { return false; }
-            if( pos.x < m_ExpandedParam.Area.xMin || m_ExpandedParam.Area.xMax < pos.x ) { return false; }
-            
-            if( data == null ) { return false; }
-            
-            // Stops at the first null slot past the filled count, since unfiltered slots are null.
-            for( int i=0; i<m_Containers.Length; i++ ) 
-            {
-                if( m_Containers[i].getMateria() == data )
-                {
-                    SelectedContainer = m_Containers[i];
-                    break;
-                }
-            }
-            
-            SelectedData = data;
-            
-            Logger.info( SelectedData.getName() );
-            
-            return true;
-        }
-
-        protected override bool checkMoreFront( cMateriaThumbnailOld thum1, cMateriaThumbnailOld thum2 )
-        {
-            cMateria d1 = thum1.getMateria();
-            cMateria d2 = thum2.getMateria();
-            
-            // Materia matching the element filter are placed in front of non-matching ones before
-            // the sort key is compared.
-            if( cMateriaSortWindow.checkElementFilter( m_ElementFlag, d2.getElement() ) 
-                && !cMateriaSortWindow.checkElementFilter( m_ElementFlag, d1.getElement() ) ) 
-            {
-                return true;
-            }
-            if( cMateriaSortWindow.checkElementFilter( m_ElementFlag, d1.getElement() ) 
-                && !cMateriaSortWindow.checkElementFilter( m_ElementFlag, d2.getElement() ) ) 
-            {
-                return false;
-            }
-            
-            long a = 0;
-            long b = 0;
-
-            switch( m_SortType ) 
-            {
-            case cMateriaSortWindow.eSortType.Atk:
-                a = d1.getAttack();
-                b = d2.getAttack();
-                break;
-                
-            case cMateriaSortWindow.eSortType.Cost:
-
-                a = d1.getCost();
-                b = d2.getCost();
-                break;
-
-            // Date leaves both keys zero, so only the filter rule decides order.
-            case cMateriaSortWindow.eSortType.Date: 
-                break;
-                
-            case cMateriaSortWindow.eSortType.Element:
-                // Element assigns a and b swapped, reversing the direction relative to the other
-                // keys.
-                b = (int)d1.getElement();
-                a = (int)d2.getElement();
-                break;
-                
-            case cMateriaSortWindow.eSortType.Favorite:
-                a = d1.checkFlag( eMateriaFlag.Favorite ) ? 1 : 0;
-                b = d2.checkFlag( eMateriaFlag.Favorite ) ? 1 : 0;
-                
-                break;
-            case cMateriaSortWindow.eSortType.Hp:
-                a = d1.getHp();
-                b = d2.getHp();
-                break;
-
-            case cMateriaSortWindow.eSortType.Level:
-                a = d1.getLevel();
-                b = d2.getLevel();
-                break;
-                
-            case cMateriaSortWindow.eSortType.Rarity:
-                a = (int)d1.getRarity();
-                b = (int)d2.getRarity();
-                break;
-            }
-            
-            // For every key but Element, a larger value on the second item moves it in front.
-            return a < b;
-        }
-
-        private static bool checkFilter( cMateria materia, eIngredientFilter filter )
-        {
-            // Null materia are always filtered out; the filter argument is not consulted.
-            if( materia == null ) { return false; }
-
-            return materia.checkFlag( eMateriaFlag.JustAsSynthesisIngredient );
-        }
-    }
-
-    public class cIngredientListParameter : cScrollListParameter
-    {
-        public eMateriaParam ViewParam;
-        public eIngredientFilter Filter = eIngredientFilter.AsSynthesisBase;
     }
 }
