@@ -1,7 +1,7 @@
 using UnityEngine;
 using Rebirth1.Sys;
 // <summary>
-// CChaseMateria0003010.cs
+// cChaseMateria0003030.cs
 // <para>チェイス用弾混ぜ弾</para>
 // <para>プレイヤー　→　バトル敵</para>
 // </summary>
@@ -11,7 +11,7 @@ namespace Rebirth1.Chase
     // <summary>
     // チェイス用弾クラス
     // </summary>
-    public class cChaseMateria0003010 : cChaseEnemy
+    public class cChaseMateria0003030 : cChaseEnemy
     {
         private const float LIFE_TIME = 5.0f;       // 生存時間
         private const float HORMING_RATE = 1.0f;    // ホーミングレート
@@ -57,7 +57,7 @@ namespace Rebirth1.Chase
             if (m_Loaded == false)
             {
                 // リソースのロード
-				m_BulletOrg = (GameObject)cResources.Load ("Assets/ABResources/Chase/Effect/Player/Magic/Support/Cure01/Cure01.prefab", typeof( GameObject ));
+				m_BulletOrg = (GameObject)cResources.Load ("Assets/ABResources/Chase/Effect/Player/Magic/Support/Cure03/Cure03.prefab", typeof( GameObject ));
 
                 m_Loaded = true;
             }
@@ -77,7 +77,7 @@ namespace Rebirth1.Chase
         // <summary>
         // クラスコンストラクタ
         // </summary>
-        public cChaseMateria0003010(GameObject obj, int type):base(obj)
+        public cChaseMateria0003030(GameObject obj, int type):base(obj)
         {
             m_Type = type;
             // The constructor loads on demand so that EntryDirect has m_BulletOrg to instantiate,
@@ -91,7 +91,7 @@ namespace Rebirth1.Chase
         // <summary>
         // デストラクタ
         // </summary>
-        ~cChaseMateria0003010()
+        ~cChaseMateria0003030()
         {
         }
 
