@@ -346,1519 +346,1519 @@ namespace Rebirth1.Duel
 				Number = 39,
 				Name = "未定:39",
 				Category = 1,
-				Type = (short)(39),
+				Type = 39,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 40,
 				Name = "未定:40",
 				Category = 1,
-				Type = (short)(40),
+				Type = 40,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 41,
 				Name = "未定:41",
 				Category = 1,
-				Type = (short)(41),
+				Type = 41,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 42,
 				Name = "未定:42",
 				Category = 1,
-				Type = (short)(42),
+				Type = 42,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 43,
 				Name = "未定:43",
 				Category = 1,
-				Type = (short)(43),
+				Type = 43,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 44,
 				Name = "未定:44",
 				Category = 1,
-				Type = (short)(44),
+				Type = 44,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 45,
 				Name = "未定:45",
 				Category = 1,
-				Type = (short)(45),
+				Type = 45,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 46,
 				Name = "未定:46",
 				Category = 1,
-				Type = (short)(46),
+				Type = 46,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 47,
 				Name = "未定:47",
 				Category = 1,
-				Type = (short)(47),
+				Type = 47,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 48,
 				Name = "未定:48",
 				Category = 1,
-				Type = (short)(48),
+				Type = 48,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 49,
 				Name = "未定:49",
 				Category = 1,
-				Type = (short)(49),
+				Type = 49,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 50,
 				Name = "未定:50",
 				Category = 1,
-				Type = (short)(50),
+				Type = 50,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 51,
 				Name = "未定:51",
 				Category = 1,
-				Type = (short)(51),
+				Type = 51,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 52,
 				Name = "未定:52",
 				Category = 1,
-				Type = (short)(52),
+				Type = 52,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 53,
 				Name = "未定:53",
 				Category = 1,
-				Type = (short)(53),
+				Type = 53,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 54,
 				Name = "未定:54",
 				Category = 1,
-				Type = (short)(54),
+				Type = 54,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 55,
 				Name = "未定:55",
 				Category = 1,
-				Type = (short)(55),
+				Type = 55,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 56,
 				Name = "未定:56",
 				Category = 1,
-				Type = (short)(56),
+				Type = 56,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 57,
 				Name = "未定:57",
 				Category = 1,
-				Type = (short)(57),
+				Type = 57,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 58,
 				Name = "未定:58",
 				Category = 1,
-				Type = (short)(58),
+				Type = 58,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 59,
 				Name = "未定:59",
 				Category = 1,
-				Type = (short)(59),
+				Type = 59,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 60,
 				Name = "未定:60",
 				Category = 1,
-				Type = (short)(60),
+				Type = 60,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 61,
 				Name = "未定:61",
 				Category = 1,
-				Type = (short)(61),
+				Type = 61,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 62,
 				Name = "未定:62",
 				Category = 1,
-				Type = (short)(62),
+				Type = 62,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 63,
 				Name = "未定:63",
 				Category = 1,
-				Type = (short)(63),
+				Type = 63,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 64,
 				Name = "未定:64",
 				Category = 1,
-				Type = (short)(64),
+				Type = 64,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 65,
 				Name = "未定:65",
 				Category = 1,
-				Type = (short)(65),
+				Type = 65,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 66,
 				Name = "未定:66",
 				Category = 1,
-				Type = (short)(66),
+				Type = 66,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 67,
 				Name = "未定:67",
 				Category = 1,
-				Type = (short)(67),
+				Type = 67,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 68,
 				Name = "未定:68",
 				Category = 1,
-				Type = (short)(68),
+				Type = 68,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 69,
 				Name = "未定:69",
 				Category = 1,
-				Type = (short)(69),
+				Type = 69,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 70,
 				Name = "未定:70",
 				Category = 1,
-				Type = (short)(70),
+				Type = 70,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 71,
 				Name = "未定:71",
 				Category = 1,
-				Type = (short)(71),
+				Type = 71,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 72,
 				Name = "未定:72",
 				Category = 1,
-				Type = (short)(72),
+				Type = 72,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 73,
 				Name = "未定:73",
 				Category = 1,
-				Type = (short)(73),
+				Type = 73,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 74,
 				Name = "未定:74",
 				Category = 1,
-				Type = (short)(74),
+				Type = 74,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 75,
 				Name = "未定:75",
 				Category = 1,
-				Type = (short)(75),
+				Type = 75,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 76,
 				Name = "未定:76",
 				Category = 1,
-				Type = (short)(76),
+				Type = 76,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 77,
 				Name = "未定:77",
 				Category = 1,
-				Type = (short)(77),
+				Type = 77,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 78,
 				Name = "未定:78",
 				Category = 1,
-				Type = (short)(78),
+				Type = 78,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 79,
 				Name = "未定:79",
 				Category = 1,
-				Type = (short)(79),
+				Type = 79,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 80,
 				Name = "未定:80",
 				Category = 1,
-				Type = (short)(80),
+				Type = 80,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 81,
 				Name = "未定:81",
 				Category = 1,
-				Type = (short)(81),
+				Type = 81,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 82,
 				Name = "未定:82",
 				Category = 1,
-				Type = (short)(82),
+				Type = 82,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 83,
 				Name = "未定:83",
 				Category = 1,
-				Type = (short)(83),
+				Type = 83,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 84,
 				Name = "未定:84",
 				Category = 1,
-				Type = (short)(84),
+				Type = 84,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 85,
 				Name = "未定:85",
 				Category = 1,
-				Type = (short)(85),
+				Type = 85,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 86,
 				Name = "未定:86",
 				Category = 1,
-				Type = (short)(86),
+				Type = 86,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 87,
 				Name = "未定:87",
 				Category = 1,
-				Type = (short)(87),
+				Type = 87,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 88,
 				Name = "未定:88",
 				Category = 1,
-				Type = (short)(88),
+				Type = 88,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 89,
 				Name = "未定:89",
 				Category = 1,
-				Type = (short)(89),
+				Type = 89,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 90,
 				Name = "未定:90",
 				Category = 1,
-				Type = (short)(90),
+				Type = 90,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 91,
 				Name = "未定:91",
 				Category = 1,
-				Type = (short)(91),
+				Type = 91,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 92,
 				Name = "未定:92",
 				Category = 1,
-				Type = (short)(92),
+				Type = 92,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 93,
 				Name = "未定:93",
 				Category = 1,
-				Type = (short)(93),
+				Type = 93,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 94,
 				Name = "未定:94",
 				Category = 1,
-				Type = (short)(94),
+				Type = 94,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 95,
 				Name = "未定:95",
 				Category = 1,
-				Type = (short)(95),
+				Type = 95,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 96,
 				Name = "未定:96",
 				Category = 1,
-				Type = (short)(96),
+				Type = 96,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 97,
 				Name = "未定:97",
 				Category = 1,
-				Type = (short)(97),
+				Type = 97,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 98,
 				Name = "未定:98",
 				Category = 1,
-				Type = (short)(98),
+				Type = 98,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 99,
 				Name = "未定:99",
 				Category = 1,
-				Type = (short)(99),
+				Type = 99,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 100,
 				Name = "未定:100",
 				Category = 1,
-				Type = (short)(100),
+				Type = 100,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 101,
 				Name = "未定:101",
 				Category = 1,
-				Type = (short)(101),
+				Type = 101,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 102,
 				Name = "未定:102",
 				Category = 1,
-				Type = (short)(102),
+				Type = 102,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 103,
 				Name = "未定:103",
 				Category = 1,
-				Type = (short)(103),
+				Type = 103,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 104,
 				Name = "未定:104",
 				Category = 1,
-				Type = (short)(104),
+				Type = 104,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 105,
 				Name = "未定:105",
 				Category = 1,
-				Type = (short)(105),
+				Type = 105,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 106,
 				Name = "未定:106",
 				Category = 1,
-				Type = (short)(106),
+				Type = 106,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 107,
 				Name = "未定:107",
 				Category = 1,
-				Type = (short)(107),
+				Type = 107,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 108,
 				Name = "未定:108",
 				Category = 1,
-				Type = (short)(108),
+				Type = 108,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 109,
 				Name = "未定:109",
 				Category = 1,
-				Type = (short)(109),
+				Type = 109,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 110,
 				Name = "未定:110",
 				Category = 1,
-				Type = (short)(110),
+				Type = 110,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 111,
 				Name = "未定:111",
 				Category = 1,
-				Type = (short)(111),
+				Type = 111,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 112,
 				Name = "未定:112",
 				Category = 1,
-				Type = (short)(112),
+				Type = 112,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 113,
 				Name = "未定:113",
 				Category = 1,
-				Type = (short)(113),
+				Type = 113,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 114,
 				Name = "未定:114",
 				Category = 1,
-				Type = (short)(114),
+				Type = 114,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 115,
 				Name = "未定:115",
 				Category = 1,
-				Type = (short)(115),
+				Type = 115,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 116,
 				Name = "未定:116",
 				Category = 1,
-				Type = (short)(116),
+				Type = 116,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 117,
 				Name = "未定:117",
 				Category = 1,
-				Type = (short)(117),
+				Type = 117,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 118,
 				Name = "未定:118",
 				Category = 1,
-				Type = (short)(118),
+				Type = 118,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 119,
 				Name = "未定:119",
 				Category = 1,
-				Type = (short)(119),
+				Type = 119,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 120,
 				Name = "未定:120",
 				Category = 1,
-				Type = (short)(120),
+				Type = 120,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 121,
 				Name = "未定:121",
 				Category = 1,
-				Type = (short)(121),
+				Type = 121,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 122,
 				Name = "未定:122",
 				Category = 1,
-				Type = (short)(122),
+				Type = 122,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 123,
 				Name = "未定:123",
 				Category = 1,
-				Type = (short)(123),
+				Type = 123,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 124,
 				Name = "未定:124",
 				Category = 1,
-				Type = (short)(124),
+				Type = 124,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 125,
 				Name = "未定:125",
 				Category = 1,
-				Type = (short)(125),
+				Type = 125,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 126,
 				Name = "未定:126",
 				Category = 1,
-				Type = (short)(126),
+				Type = 126,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 127,
 				Name = "未定:127",
 				Category = 1,
-				Type = (short)(127),
+				Type = 127,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 128,
 				Name = "未定:128",
 				Category = 1,
-				Type = (short)(128),
+				Type = 128,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 129,
 				Name = "未定:129",
 				Category = 1,
-				Type = (short)(129),
+				Type = 129,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 130,
 				Name = "未定:130",
 				Category = 1,
-				Type = (short)(130),
+				Type = 130,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 131,
 				Name = "未定:131",
 				Category = 1,
-				Type = (short)(131),
+				Type = 131,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 132,
 				Name = "未定:132",
 				Category = 1,
-				Type = (short)(132),
+				Type = 132,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 133,
 				Name = "未定:133",
 				Category = 1,
-				Type = (short)(133),
+				Type = 133,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 134,
 				Name = "未定:134",
 				Category = 1,
-				Type = (short)(134),
+				Type = 134,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 135,
 				Name = "未定:135",
 				Category = 1,
-				Type = (short)(135),
+				Type = 135,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 136,
 				Name = "未定:136",
 				Category = 1,
-				Type = (short)(136),
+				Type = 136,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 137,
 				Name = "未定:137",
 				Category = 1,
-				Type = (short)(137),
+				Type = 137,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 138,
 				Name = "未定:138",
 				Category = 1,
-				Type = (short)(138),
+				Type = 138,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 139,
 				Name = "未定:139",
 				Category = 1,
-				Type = (short)(139),
+				Type = 139,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 140,
 				Name = "未定:140",
 				Category = 1,
-				Type = (short)(140),
+				Type = 140,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 141,
 				Name = "未定:141",
 				Category = 1,
-				Type = (short)(141),
+				Type = 141,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 142,
 				Name = "未定:142",
 				Category = 1,
-				Type = (short)(142),
+				Type = 142,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 143,
 				Name = "未定:143",
 				Category = 1,
-				Type = (short)(143),
+				Type = 143,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 144,
 				Name = "未定:144",
 				Category = 1,
-				Type = (short)(144),
+				Type = 144,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 145,
 				Name = "未定:145",
 				Category = 1,
-				Type = (short)(145),
+				Type = 145,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 146,
 				Name = "未定:146",
 				Category = 1,
-				Type = (short)(146),
+				Type = 146,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 147,
 				Name = "未定:147",
 				Category = 1,
-				Type = (short)(147),
+				Type = 147,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 148,
 				Name = "未定:148",
 				Category = 1,
-				Type = (short)(148),
+				Type = 148,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 149,
 				Name = "未定:149",
 				Category = 1,
-				Type = (short)(149),
+				Type = 149,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 150,
 				Name = "未定:150",
 				Category = 1,
-				Type = (short)(150),
+				Type = 150,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 151,
 				Name = "未定:151",
 				Category = 1,
-				Type = (short)(151),
+				Type = 151,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 152,
 				Name = "未定:152",
 				Category = 1,
-				Type = (short)(152),
+				Type = 152,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 153,
 				Name = "未定:153",
 				Category = 1,
-				Type = (short)(153),
+				Type = 153,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 154,
 				Name = "未定:154",
 				Category = 1,
-				Type = (short)(154),
+				Type = 154,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 155,
 				Name = "未定:155",
 				Category = 1,
-				Type = (short)(155),
+				Type = 155,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 156,
 				Name = "未定:156",
 				Category = 1,
-				Type = (short)(156),
+				Type = 156,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 157,
 				Name = "未定:157",
 				Category = 1,
-				Type = (short)(157),
+				Type = 157,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 158,
 				Name = "未定:158",
 				Category = 1,
-				Type = (short)(158),
+				Type = 158,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 159,
 				Name = "未定:159",
 				Category = 1,
-				Type = (short)(159),
+				Type = 159,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 160,
 				Name = "未定:160",
 				Category = 1,
-				Type = (short)(160),
+				Type = 160,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 161,
 				Name = "未定:161",
 				Category = 1,
-				Type = (short)(161),
+				Type = 161,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 162,
 				Name = "未定:162",
 				Category = 1,
-				Type = (short)(162),
+				Type = 162,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 163,
 				Name = "未定:163",
 				Category = 1,
-				Type = (short)(163),
+				Type = 163,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 164,
 				Name = "未定:164",
 				Category = 1,
-				Type = (short)(164),
+				Type = 164,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 165,
 				Name = "未定:165",
 				Category = 1,
-				Type = (short)(165),
+				Type = 165,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 166,
 				Name = "未定:166",
 				Category = 1,
-				Type = (short)(166),
+				Type = 166,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 167,
 				Name = "未定:167",
 				Category = 1,
-				Type = (short)(167),
+				Type = 167,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 168,
 				Name = "未定:168",
 				Category = 1,
-				Type = (short)(168),
+				Type = 168,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 169,
 				Name = "未定:169",
 				Category = 1,
-				Type = (short)(169),
+				Type = 169,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 170,
 				Name = "未定:170",
 				Category = 1,
-				Type = (short)(170),
+				Type = 170,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 171,
 				Name = "未定:171",
 				Category = 1,
-				Type = (short)(171),
+				Type = 171,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 172,
 				Name = "未定:172",
 				Category = 1,
-				Type = (short)(172),
+				Type = 172,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 173,
 				Name = "未定:173",
 				Category = 1,
-				Type = (short)(173),
+				Type = 173,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 174,
 				Name = "未定:174",
 				Category = 1,
-				Type = (short)(174),
+				Type = 174,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 175,
 				Name = "未定:175",
 				Category = 1,
-				Type = (short)(175),
+				Type = 175,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 176,
 				Name = "未定:176",
 				Category = 1,
-				Type = (short)(176),
+				Type = 176,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 177,
 				Name = "未定:177",
 				Category = 1,
-				Type = (short)(177),
+				Type = 177,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 178,
 				Name = "未定:178",
 				Category = 1,
-				Type = (short)(178),
+				Type = 178,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 179,
 				Name = "未定:179",
 				Category = 1,
-				Type = (short)(179),
+				Type = 179,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 180,
 				Name = "未定:180",
 				Category = 1,
-				Type = (short)(180),
+				Type = 180,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 181,
 				Name = "未定:181",
 				Category = 1,
-				Type = (short)(181),
+				Type = 181,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 182,
 				Name = "未定:182",
 				Category = 1,
-				Type = (short)(182),
+				Type = 182,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 183,
 				Name = "未定:183",
 				Category = 1,
-				Type = (short)(183),
+				Type = 183,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 184,
 				Name = "未定:184",
 				Category = 1,
-				Type = (short)(184),
+				Type = 184,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 185,
 				Name = "未定:185",
 				Category = 1,
-				Type = (short)(185),
+				Type = 185,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 186,
 				Name = "未定:186",
 				Category = 1,
-				Type = (short)(186),
+				Type = 186,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 187,
 				Name = "未定:187",
 				Category = 1,
-				Type = (short)(187),
+				Type = 187,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 188,
 				Name = "未定:188",
 				Category = 1,
-				Type = (short)(188),
+				Type = 188,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 189,
 				Name = "未定:189",
 				Category = 1,
-				Type = (short)(189),
+				Type = 189,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 190,
 				Name = "未定:190",
 				Category = 1,
-				Type = (short)(190),
+				Type = 190,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 191,
 				Name = "未定:191",
 				Category = 1,
-				Type = (short)(191),
+				Type = 191,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 192,
 				Name = "未定:192",
 				Category = 1,
-				Type = (short)(192),
+				Type = 192,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 193,
 				Name = "未定:193",
 				Category = 1,
-				Type = (short)(193),
+				Type = 193,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 194,
 				Name = "未定:194",
 				Category = 1,
-				Type = (short)(194),
+				Type = 194,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 195,
 				Name = "未定:195",
 				Category = 1,
-				Type = (short)(195),
+				Type = 195,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 196,
 				Name = "未定:196",
 				Category = 1,
-				Type = (short)(196),
+				Type = 196,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 197,
 				Name = "未定:197",
 				Category = 1,
-				Type = (short)(197),
+				Type = 197,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 198,
 				Name = "未定:198",
 				Category = 1,
-				Type = (short)(198),
+				Type = 198,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 199,
 				Name = "未定:199",
 				Category = 1,
-				Type = (short)(199),
+				Type = 199,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 200,
 				Name = "未定:200",
 				Category = 1,
-				Type = (short)(200),
+				Type = 200,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 201,
 				Name = "未定:201",
 				Category = 1,
-				Type = (short)(201),
+				Type = 201,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 202,
 				Name = "未定:202",
 				Category = 1,
-				Type = (short)(202),
+				Type = 202,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 203,
 				Name = "未定:203",
 				Category = 1,
-				Type = (short)(203),
+				Type = 203,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 204,
 				Name = "未定:204",
 				Category = 1,
-				Type = (short)(204),
+				Type = 204,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 205,
 				Name = "未定:205",
 				Category = 1,
-				Type = (short)(205),
+				Type = 205,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 206,
 				Name = "未定:206",
 				Category = 1,
-				Type = (short)(206),
+				Type = 206,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 207,
 				Name = "未定:207",
 				Category = 1,
-				Type = (short)(207),
+				Type = 207,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 208,
 				Name = "未定:208",
 				Category = 1,
-				Type = (short)(208),
+				Type = 208,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 209,
 				Name = "未定:209",
 				Category = 1,
-				Type = (short)(209),
+				Type = 209,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 210,
 				Name = "未定:210",
 				Category = 1,
-				Type = (short)(210),
+				Type = 210,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 211,
 				Name = "未定:211",
 				Category = 1,
-				Type = (short)(211),
+				Type = 211,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 212,
 				Name = "未定:212",
 				Category = 1,
-				Type = (short)(212),
+				Type = 212,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 213,
 				Name = "未定:213",
 				Category = 1,
-				Type = (short)(213),
+				Type = 213,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 214,
 				Name = "未定:214",
 				Category = 1,
-				Type = (short)(214),
+				Type = 214,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 215,
 				Name = "未定:215",
 				Category = 1,
-				Type = (short)(215),
+				Type = 215,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 216,
 				Name = "未定:216",
 				Category = 1,
-				Type = (short)(216),
+				Type = 216,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 217,
 				Name = "未定:217",
 				Category = 1,
-				Type = (short)(217),
+				Type = 217,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 218,
 				Name = "未定:218",
 				Category = 1,
-				Type = (short)(218),
+				Type = 218,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 219,
 				Name = "未定:219",
 				Category = 1,
-				Type = (short)(219),
+				Type = 219,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 220,
 				Name = "未定:220",
 				Category = 1,
-				Type = (short)(220),
+				Type = 220,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 221,
 				Name = "未定:221",
 				Category = 1,
-				Type = (short)(221),
+				Type = 221,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 222,
 				Name = "未定:222",
 				Category = 1,
-				Type = (short)(222),
+				Type = 222,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 223,
 				Name = "未定:223",
 				Category = 1,
-				Type = (short)(223),
+				Type = 223,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 224,
 				Name = "未定:224",
 				Category = 1,
-				Type = (short)(224),
+				Type = 224,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 225,
 				Name = "未定:225",
 				Category = 1,
-				Type = (short)(225),
+				Type = 225,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 226,
 				Name = "未定:226",
 				Category = 1,
-				Type = (short)(226),
+				Type = 226,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 227,
 				Name = "未定:227",
 				Category = 1,
-				Type = (short)(227),
+				Type = 227,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 228,
 				Name = "未定:228",
 				Category = 1,
-				Type = (short)(228),
+				Type = 228,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 229,
 				Name = "未定:229",
 				Category = 1,
-				Type = (short)(229),
+				Type = 229,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 230,
 				Name = "未定:230",
 				Category = 1,
-				Type = (short)(230),
+				Type = 230,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 231,
 				Name = "未定:231",
 				Category = 1,
-				Type = (short)(231),
+				Type = 231,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 232,
 				Name = "未定:232",
 				Category = 1,
-				Type = (short)(232),
+				Type = 232,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 233,
 				Name = "未定:233",
 				Category = 1,
-				Type = (short)(233),
+				Type = 233,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 234,
 				Name = "未定:234",
 				Category = 1,
-				Type = (short)(234),
+				Type = 234,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 235,
 				Name = "未定:235",
 				Category = 1,
-				Type = (short)(235),
+				Type = 235,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 236,
 				Name = "未定:236",
 				Category = 1,
-				Type = (short)(236),
+				Type = 236,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 237,
 				Name = "未定:237",
 				Category = 1,
-				Type = (short)(237),
+				Type = 237,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 238,
 				Name = "未定:238",
 				Category = 1,
-				Type = (short)(238),
+				Type = 238,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 239,
 				Name = "未定:239",
 				Category = 1,
-				Type = (short)(239),
+				Type = 239,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 240,
 				Name = "未定:240",
 				Category = 1,
-				Type = (short)(240),
+				Type = 240,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 241,
 				Name = "未定:241",
 				Category = 1,
-				Type = (short)(241),
+				Type = 241,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 242,
 				Name = "未定:242",
 				Category = 1,
-				Type = (short)(242),
+				Type = 242,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 243,
 				Name = "未定:243",
 				Category = 1,
-				Type = (short)(243),
+				Type = 243,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 244,
 				Name = "未定:244",
 				Category = 1,
-				Type = (short)(244),
+				Type = 244,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 245,
 				Name = "未定:245",
 				Category = 1,
-				Type = (short)(245),
+				Type = 245,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 246,
 				Name = "未定:246",
 				Category = 1,
-				Type = (short)(246),
+				Type = 246,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 247,
 				Name = "未定:247",
 				Category = 1,
-				Type = (short)(247),
+				Type = 247,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 248,
 				Name = "未定:248",
 				Category = 1,
-				Type = (short)(248),
+				Type = 248,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 249,
 				Name = "未定:249",
 				Category = 1,
-				Type = (short)(249),
+				Type = 249,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 250,
 				Name = "未定:250",
 				Category = 1,
-				Type = (short)(250),
+				Type = 250,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 251,
 				Name = "未定:251",
 				Category = 1,
-				Type = (short)(251),
+				Type = 251,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 252,
 				Name = "未定:252",
 				Category = 1,
-				Type = (short)(252),
+				Type = 252,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 253,
 				Name = "未定:253",
 				Category = 1,
-				Type = (short)(253),
+				Type = 253,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 254,
 				Name = "未定:254",
 				Category = 1,
-				Type = (short)(254),
+				Type = 254,
 			},
 			new cDuelWeaponData()
 			{
 				Number = 255,
 				Name = "未定:255",
 				Category = 1,
-				Type = (short)(255),
+				Type = 255,
 			},
 			new cDuelWeaponData()
 			{
