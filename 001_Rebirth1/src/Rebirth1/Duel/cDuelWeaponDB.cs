@@ -26,7 +26,7 @@ namespace Rebirth1.Duel
 		#region 定義
 		/// <summary>
 		/// These are plain public fields with no validation. Category and Type are short, so values
-		/// must fit from -32768 to 32767. The casts on rows 39 to 255 stay within that range.
+		/// must fit from -32768 to 32767. The Type values of rows 39 to 255 stay within that range.
 		/// </summary>
 		public class cDuelWeaponData
 		{
