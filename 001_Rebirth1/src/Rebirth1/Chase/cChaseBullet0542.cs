@@ -64,11 +64,11 @@ namespace Rebirth1.Chase
 			m_Object.transform.parent = parent;
 
 			//	攻撃ステートを持たせておく（属性と攻撃力）
-			cChaseAttackInfo attackInfo = (cChaseAttackInfo)m_Object.AddComponent<cChaseAttackInfo>();
+			cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
 			attackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NC;
 			attackInfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NC);
 			//
-			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>() as cChaseCollision[];
+			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>();
 			foreach (cChaseCollision c in colis) {
 				// Only the child collision named "bomb" drives the distance check; without it no
 				// nearest approach is recorded.

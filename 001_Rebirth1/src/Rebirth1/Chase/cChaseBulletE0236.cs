@@ -147,7 +147,7 @@ namespace Rebirth1.Chase
 								
 								if (m_ParentObj != null)
 								{
-									mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>() as mbChaseEnemy023;
+									mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>();
 									
 									// 氷が降ってくる時の音を鳴らす
 									if (parentScript != null)
@@ -176,7 +176,7 @@ namespace Rebirth1.Chase
 							// 地面に到達
 							if (m_ParentObj != null)
 							{
-								mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>() as mbChaseEnemy023;
+								mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>();
 								
 								// 地面にぶつかったら、終了音を鳴らす
 								if (parentScript != null)
@@ -239,7 +239,7 @@ namespace Rebirth1.Chase
 			// switched off here.
 			if(m_ParentObj != null)
 			{
-				mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>() as mbChaseEnemy023;
+				mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>();
 				if (parentScript != null)
 				{
 					// ブリザガ中をOFFにする
