@@ -249,7 +249,7 @@ namespace Rebirth1.Chase
 			m_State = cChaseEnemy.eAIState.AI_STATE_DEAD;
 			
 			m_Alpha = 1.0f;
-			avt = ((long)0);
+			avt = 0;
 			
 			GameObject		myObj = null;
 
@@ -302,7 +302,7 @@ namespace Rebirth1.Chase
 			if( damageValue <= 0 ) {
 				
 			} else if( avt <= 0 ) {
-				avt = ((long)0);
+				avt = 0;
 				
 				// flag 0 marks a hit that plays its own sound; other flags stay silent.
 				if( flag == 0 ) {
@@ -382,7 +382,7 @@ namespace Rebirth1.Chase
 			
 			DestroyLockOn();
 			
-			avt = ((long)0);
+			avt = 0;
 		}
 		
 		//////////////////////////////////////////////////////////
@@ -481,7 +481,7 @@ namespace Rebirth1.Chase
 			// After a lethal hit (avt 0) the AI keeps running even outside the race or while
 			// frozen, so the death and kill states still finish.
 			if( ( m_MakeMap.IsRaceStatRace() && Freezed == false ) ||
-				avt == ((long)0) ) {
+				avt == 0 ) {
 				//レース中か、クラッシュ時であれば
 			
 				switch( m_Type ) {

@@ -101,7 +101,7 @@ namespace Rebirth1.Chase
 			m_Defense = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_056_DEFENSE);
 			m_IsGroup = group;
 			// This default X only lasts if the kind switch below does not overwrite it.
-			m_X = (float)(posX - 2.0f);
+			m_X = posX - 2.0f;
 			m_Z = 0.0f;
 			
 			m_Object	= null;

@@ -333,7 +333,7 @@ namespace Rebirth1.Chase
             }
             else
             {
-                Logger.error(((eAudioType)eAudioType.SHOW_WINDOW).ToString() + " is null." );
+                Logger.error(eAudioType.SHOW_WINDOW.ToString() + " is null." );
             }
 
             //光を伸ばす
@@ -404,7 +404,7 @@ namespace Rebirth1.Chase
             }
             else
             {
-                Logger.error(((eAudioType)eAudioType.SHOW_MESSAGE).ToString() + " is null.");
+                Logger.error(eAudioType.SHOW_MESSAGE.ToString() + " is null.");
             }
 
             //文章流れる
