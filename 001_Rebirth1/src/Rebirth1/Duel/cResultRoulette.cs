@@ -760,19 +760,19 @@ namespace Rebirth1.Duel
 
 			for (int i = 0; i < ITEM_NUM; i++)
 			{
-				cRewardThumbnail item1 = m_Items[i];
-				cRewardThumbnail item2 = getAdditionItem(i);
-				cRewardThumbnail item3 = getRareDrop(i);
+				cRewardThumbnail mainItem = m_Items[i];
+				cRewardThumbnail additionItem = getAdditionItem(i);
+				cRewardThumbnail rareDrop = getRareDrop(i);
 
 				// The delegate table is indexed by the status's integer value. The order Fix,
 				// Selectable, Unselectable, Reserved must match the order of eThumbnailStatus.
-				f[(int)m_Statuses[i]](item1);
-				f[(int)m_Statuses[i]](item2);
-				f[(int)m_Statuses[i]](item3);
+				f[(int)m_Statuses[i]](mainItem);
+				f[(int)m_Statuses[i]](additionItem);
+				f[(int)m_Statuses[i]](rareDrop);
 
-				if (item1 != null) item1.setSaucer(m_Statuses[i], true);
-				if (item2 != null) item2.setSaucer(m_Statuses[i], false);
-				if (item3 != null) item3.setSaucer(m_Statuses[i], false);
+				if (mainItem != null) mainItem.setSaucer(m_Statuses[i], true);
+				if (additionItem != null) additionItem.setSaucer(m_Statuses[i], false);
+				if (rareDrop != null) rareDrop.setSaucer(m_Statuses[i], false);
 
 				// 以下存在したら作り直してしまう
 				Custom.Utility.destroy(ref m_SelectMarkers[i]);
@@ -1104,14 +1104,14 @@ namespace Rebirth1.Duel
 						m_SelectedIndex = i;
 						break;
 					}
-					cRewardThumbnail item2 = getAdditionItem(i);
-					if (item2 != null && info.m_obj == item2.getThumbObject())
+					cRewardThumbnail additionItem = getAdditionItem(i);
+					if (additionItem != null && info.m_obj == additionItem.getThumbObject())
 					{
 						m_SelectedIndex = i;
 						break;
 					}
-					cRewardThumbnail item3 = getRareDrop(i);
-					if (item3 != null && info.m_obj == item3.getThumbObject())
+					cRewardThumbnail rareDrop = getRareDrop(i);
+					if (rareDrop != null && info.m_obj == rareDrop.getThumbObject())
 					{
 						m_SelectedIndex = i;
 						break;
@@ -3958,7 +3958,7 @@ namespace Rebirth1.Duel
 					}
 					else
 					{
-						msgParam = string.Format(Localization.Get("roulette_caution_use_gems"), (int)calcGem(m_NecessaryGem), m_NecessaryGem+1);
+						msgParam = string.Format(Localization.Get("roulette_caution_use_gems"), calcGem(m_NecessaryGem), m_NecessaryGem+1);
 						jem_icon = cChaseDuelAtlas.instance.GenerateObj ("roulette_jem", eOriginIs.LEFT_TOP, 0.0f, 0.0f, false);
 						Custom.Utility.set2D(jem_icon, eLayout.CENTER, new Vector3(window_x+16.0f, window_y+32f-window_height/2-2.0f, -710.0f), new Vector3(0.21875f, 0.21875f, 1.0f), window);
 
@@ -4093,13 +4093,13 @@ namespace Rebirth1.Duel
 						continue;
 					m_Items[i].close();
 
-					cRewardThumbnail item2 = getAdditionItem(i);
-					if (item2 != null)
-						item2.close();
+					cRewardThumbnail additionItem = getAdditionItem(i);
+					if (additionItem != null)
+						additionItem.close();
 
-					cRewardThumbnail item3 = getRareDrop(i);
-					if (item3 != null)
-						item3.close();
+					cRewardThumbnail rareDrop = getRareDrop(i);
+					if (rareDrop != null)
+						rareDrop.close();
 				}
 
 				// 時間待ち序でに消す
@@ -4966,8 +4966,8 @@ namespace Rebirth1.Duel
 			result_icon.ResultMode = true;
 			result_icon.setData(new_item);
 
-			string text1 = item.getName() + " " + "×" + item.Number.ToString("d2");
-			GameObject item_name = cTextObj.Generate(text1, eOriginIs.LEFT_MIDDLE);
+			string name_text = item.getName() + " " + "×" + item.Number.ToString("d2");
+			GameObject item_name = cTextObj.Generate(name_text, eOriginIs.LEFT_MIDDLE);
 			GameObject icon      = result_icon.getGameObject();
 			GameObject all_set   = new GameObject("ResultItemIcon" + item.ID.ToString());
 
