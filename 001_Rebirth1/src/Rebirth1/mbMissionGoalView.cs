@@ -162,7 +162,7 @@ namespace Rebirth1
 					m_TargetIcons[i] = cIconManager.GenerateObj(eIcon.ENEMY, m_TargetList[i].enemyId, eOriginIs.LEFT_MIDDLE);
 					m_TargetIcons[i].transform.parent = m_Targets[i].transform;
 					m_TargetIcons[i].transform.localScale    = Vector3.one;
-					m_TargetIcons[i].transform.localPosition = new Vector3( (int)(-width / 2 + 3), 0.0f, -1.0f);
+					m_TargetIcons[i].transform.localPosition = new Vector3( -width / 2 + 3, 0.0f, -1.0f);
 
 					// -=-=-=-=-=-=-=-=-=-
 					// 敵の名前を表示
@@ -190,7 +190,7 @@ namespace Rebirth1
 					m_TargetNames[i]= m_NormaTextGen.GenerateObj(joint, eOriginIs.LEFT_MIDDLE);
 					m_TargetNames[i].transform.parent        = m_Targets[i].transform;
 					m_TargetNames[i].transform.localScale    = Vector3.one;
-					m_TargetNames[i].transform.localPosition = new Vector3( (int)(-width / 2 + 3 + 128), 0.0f, -1.0f);
+					m_TargetNames[i].transform.localPosition = new Vector3( -width / 2 + 3 + 128, 0.0f, -1.0f);
 				}
 
 			}
@@ -254,14 +254,14 @@ namespace Rebirth1
 					m_TargetIcons[i] = icon;
 					m_TargetIcons[i].transform.parent = m_Targets[i].transform;
 					m_TargetIcons[i].transform.localScale    = Vector3.one;
-					m_TargetIcons[i].transform.localPosition = new Vector3( (int)(-width / 2 + 3), 0.0f, -1.0f);
+					m_TargetIcons[i].transform.localPosition = new Vector3( -width / 2 + 3, 0.0f, -1.0f);
 				}
 				
 				// ボス名前を表示
 				m_TargetNames[i]= m_NormaTextGen.GenerateObj(name, eOriginIs.LEFT_MIDDLE);
 				m_TargetNames[i].transform.parent        = m_Targets[i].transform;
 				m_TargetNames[i].transform.localScale    = Vector3.one;
-				m_TargetNames[i].transform.localPosition = new Vector3( (int)(-width / 2 + 3 + 128), 0.0f, -1.0f);
+				m_TargetNames[i].transform.localPosition = new Vector3( -width / 2 + 3 + 128, 0.0f, -1.0f);
 			}
 			public void setGoalConvoy()
 			{
@@ -477,7 +477,7 @@ namespace Rebirth1
 								m_TargetNormas[i].transform.localScale    = Vector3.one;
 								// The count is right-aligned at 512 / 2 - 16 = 240, inside the
 								// belt's right edge.
-								m_TargetNormas[i].transform.localPosition = new Vector3( (int)width / 2 - 16, 0.0f, -1.0f);
+								m_TargetNormas[i].transform.localPosition = new Vector3( width / 2 - 16, 0.0f, -1.0f);
 							}
 							break;
 						}

@@ -73,7 +73,7 @@ namespace Rebirth1.Duel
       for(int i_item = 0; i_item < list.Count; ++i_item )
       {
         int col = i_item % ItemColumnNum;// 列
-        int row = (int)(i_item / ItemColumnNum);// 行
+        int row = i_item / ItemColumnNum;// 行
 
         // 有効アイテム取得
         Rebirth1.Network.EndMissionResponse.MissionReward reward = list[i_item];

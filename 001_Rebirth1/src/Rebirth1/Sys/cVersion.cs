@@ -52,7 +52,7 @@ namespace Rebirth1.Sys
             // for as long as it keeps failing.
             MenuHelper.processCommonError(
                 errorCode,
-                (CommonErrorHelper.CompleteHandler)((CommonErrorHelper.Type type) =>
+                ((CommonErrorHelper.Type type) =>
             {
                 // 通信をリトライする
                 cVersion.launchRequest();
