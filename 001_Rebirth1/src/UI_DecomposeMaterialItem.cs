@@ -97,7 +97,7 @@ public class UI_DecomposeMaterialItem : MyMonoBehaviour ,GetItemListener.IEventL
 		
 		// Every failure is reported as NO_SUCH_ITEM, and the Title choice returns to the title
 		// scene.
-		MenuHelper.processCommonError((int)ErrorCode.Error_Item_Not_Exists, delegate(CommonErrorHelper.Type type) {
+		MenuHelper.processCommonError(ErrorCode.Error_Item_Not_Exists, delegate(CommonErrorHelper.Type type) {
 			if(type == CommonErrorHelper.Type.Title) {
 				MenuHelper.changeSceneTitle();
 			}

@@ -101,13 +101,13 @@ public class UI_Fever : MyMonoBehaviour, UseCrystalListener.IEventListener {
 		Logger.error("===call onExtendFriendFailed===");
 		
 		switch (errorCode) {
-		case (int)ErrorCode.Error_Crystal_Not_Enough:
+		case ErrorCode.Error_Crystal_Not_Enough:
 			UniqueComponent<MessageBox>.Instance.open(
 				Localization.Get("Error_Message"),
 				Localization.Get("Error_Crystal_Not_Enough"),
 				MessageBox.Kind.Ok);
 			break;
-		case (int)ErrorCode.Error_Shop_Not_Exist:
+		case ErrorCode.Error_Shop_Not_Exist:
 			UniqueComponent<MessageBox>.Instance.open(
 				Localization.Get("Error_Message"),
 				Localization.Get("Error_Shop_Not_Exist"),
