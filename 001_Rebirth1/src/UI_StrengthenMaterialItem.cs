@@ -41,8 +41,8 @@ public class UI_StrengthenMaterialItem : MyMonoBehaviour, GetItemListener.IEvent
     component.target = target;
     component.MaterialId = material.ItemId;
     component.NeedCount = material.Count;
-    AssetBundleHelper.Instance.loadIcon(((Component) component.icon).gameObject, (IAssetBundleIcon) material, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
-    UnityLibs.NGUIUtils.setSprite(((Component) component.iconBackground).gameObject, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, material.Rarity, material.IconBackground));
+    AssetBundleHelper.Instance.loadIcon(component.icon.gameObject, material, null, null);
+    UnityLibs.NGUIUtils.setSprite(component.iconBackground.gameObject, MenuHelper.getIconBgSpriteName(GameEnum.Item.Material, material.Rarity, material.IconBackground));
     component.rarity.spriteName = MenuHelper.getRaritySpriteName(material.Rarity);
     return gameObject;
   }
@@ -79,14 +79,14 @@ public class UI_StrengthenMaterialItem : MyMonoBehaviour, GetItemListener.IEvent
   public void onClick_StrengthenMaterialItem()
   {
     if (this.ItemData != null)
-      this.target.SendMessage("onClick_MaterialIcon", (object) this.ItemData);
+      this.target.SendMessage("onClick_MaterialIcon", this.ItemData);
     else
       this.getItem();
   }
 
   private void getItem()
   {
-    RequestHelper.getItem((GetItemListener.IEventListener) this, this.MaterialId);
+    RequestHelper.getItem(this, this.MaterialId);
   }
 
   public void onGetItem(Item response)
@@ -94,18 +94,18 @@ public class UI_StrengthenMaterialItem : MyMonoBehaviour, GetItemListener.IEvent
     Logger.info("===onGetitem===");
     if (response == null)
       return;
-    this.target.SendMessage("onClick_MaterialIcon", (object) response);
+    this.target.SendMessage("onClick_MaterialIcon", response);
   }
 
   public void onGetItemFailed()
   {
     Logger.info("===onGetItemFailed===");
     // On a failed fetch only the Title choice leaves the scene; other choices stay on this screen.
-    MenuHelper.processCommonError(218, (CommonErrorHelper.CompleteHandler) (type =>
+    MenuHelper.processCommonError(218, type =>
     {
       if (type != CommonErrorHelper.Type.Title)
         return;
       MenuHelper.changeSceneTitle();
-    }));
+    });
   }
 }
