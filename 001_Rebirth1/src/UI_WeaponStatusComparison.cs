@@ -156,7 +156,7 @@ public class UI_WeaponStatusComparison : MyMonoBehaviour
         }
 
         name.text = Localization.Get(AfterWeaponData.Name);
-        AssetBundleHelper.Instance.loadIcon(icon, AfterWeaponData as Rebirth1.Model.IAssetBundleIcon);
+        AssetBundleHelper.Instance.loadIcon(icon, AfterWeaponData);
         UnityLibs.NGUIUtils.setSprite(iconBackground, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, AfterWeaponData.Rarity));
         // The badge is shown when the weapon is equipped directly or through a preset; the preset
         // look is applied only in the preset-only case.
