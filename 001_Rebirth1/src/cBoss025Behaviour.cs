@@ -325,8 +325,7 @@ public class cBoss025Behaviour : cBossBehaviour
                             // player can no longer target or hit the dying boss.
                             base.m_Anim.SetBool(STATE_DEATH, true);
                             cChaseCollision[] componentsInChildren = base.GetComponentsInChildren<cChaseCollision>();
-                            cChaseCollision[] array = componentsInChildren;
-                            foreach (cChaseCollision cChaseCollision in array)
+                            foreach (cChaseCollision cChaseCollision in componentsInChildren)
                             {
                                    cChaseCollision.m_LockOn = false;
                                    cChaseCollision.m_LockOnNext = false;
@@ -518,10 +517,10 @@ public class cBoss025Behaviour : cBossBehaviour
                             float rate = (timeMax - time1) / timeMax;
                             this.m_LastYdeg = Mathf.Lerp(ydeg1, 0f, rate);
                             this.m_ControlObject.transform.localRotation = Quaternion.Euler(0f, this.m_LastYdeg, 0f);
-                            yield return (object)0;
+                            yield return 0;
                      }
               }
-              yield return (object)0;
+              yield return 0;
        }
 
        /// <summary>
@@ -534,9 +533,9 @@ public class cBoss025Behaviour : cBossBehaviour
               {
                      time1 -= Time.deltaTime;
                      this.m_AimRate = Mathf.Clamp01((timeMax - time1) / timeMax);
-                     yield return (object)0;
+                     yield return 0;
               }
-              yield return (object)0;
+              yield return 0;
        }
 
        /// <summary>
@@ -589,7 +588,7 @@ public class cBoss025Behaviour : cBossBehaviour
                      this.m_Z = this.m_MakeMap.GetPlayerOffset() + 70f - this.m_MakeMap.GetBossZ();
                      this.CheckAtkA(ref curTime, Time.deltaTime);
                      this.ResetCollision2D();
-                     yield return (object)0;
+                     yield return 0;
               }
               cChaseBullet0251 enemy = new cChaseBullet0251(this.m_MakeMap.gameObject);
               if (enemy != null)
@@ -618,7 +617,7 @@ public class cBoss025Behaviour : cBossBehaviour
                      this.m_Z = this.m_MakeMap.GetPlayerOffset() + 70f - this.m_MakeMap.GetBossZ();
                      this.CheckAtkA(ref curTime, Time.deltaTime);
                      this.ResetCollision2D();
-                     yield return (object)0;
+                     yield return 0;
               }
               this.SetNotCollision2D(false);
               if (this.m_NextAction == this.m_Action)
@@ -662,7 +661,7 @@ public class cBoss025Behaviour : cBossBehaviour
                                    distanceMin = 0f;
                             }
                      }
-                     yield return (object)0;
+                     yield return 0;
               }
               // Beyond ATK_NA_COOL counts as one kind of dodge, a closer non-zero miss as the
               // other; a zero (hit) scores nothing.
@@ -679,7 +678,7 @@ public class cBoss025Behaviour : cBossBehaviour
                      UnityEngine.Object.Destroy(slashObj);
                      slashObj = null;
               }
-              yield return (object)0;
+              yield return 0;
        }
 
        /// <summary>
@@ -688,7 +687,7 @@ public class cBoss025Behaviour : cBossBehaviour
        /// </summary>
        private IEnumerator ActionTypeAtkNA2(float waitTime)
        {
-              yield return (object)new WaitForSeconds(waitTime);
+              yield return new WaitForSeconds(waitTime);
               Transform target = this.m_MakeMap.GetBoss().GetShadow().transform;
               this.m_Wind_Obj = (UnityEngine.Object.Instantiate(m_Wind_00Org, target.position, target.rotation) as GameObject);
               this.m_Wind_Obj.transform.parent = target;
@@ -700,18 +699,18 @@ public class cBoss025Behaviour : cBossBehaviour
        /// </summary>
        private void CheckAtkNA(ref float curTime, float deltaTime)
        {
-              float num = curTime + deltaTime;
-              if (curTime < ATK_NA_TUTORIAL2 && num >= ATK_NA_TUTORIAL2)
+              float nextTime = curTime + deltaTime;
+              if (curTime < ATK_NA_TUTORIAL2 && nextTime >= ATK_NA_TUTORIAL2)
               {
                      this.m_MakeMap.raceView.playActionGuide(eActionGuide.MOVE, this.m_MakeMap.m_IsTutorial);
               }
-              if (curTime < ATK_NA_WIND_WAIT && num >= ATK_NA_WIND_WAIT && m_Wind_00Org != null)
+              if (curTime < ATK_NA_WIND_WAIT && nextTime >= ATK_NA_WIND_WAIT && m_Wind_00Org != null)
               {
                      Transform shadow = this.m_MakeMap.GetBoss().GetShadow().transform;
                      this.m_Wind_Obj = (UnityEngine.Object.Instantiate(m_Wind_00Org, shadow.position, shadow.rotation) as GameObject);
                      this.m_Wind_Obj.transform.parent = shadow;
               }
-              if (curTime < ATK_NA_MARK_WAIT && num >= ATK_NA_MARK_WAIT)
+              if (curTime < ATK_NA_MARK_WAIT && nextTime >= ATK_NA_MARK_WAIT)
               {
                      cChaseBullet0252 enemy = new cChaseBullet0252(this.m_MakeMap.gameObject);
                      if (enemy != null)
@@ -727,9 +726,9 @@ public class cBoss025Behaviour : cBossBehaviour
                             this.m_TargetZ = this.m_MakeMap.GetPlayerZ();
                             // X and Z are weighted unequally (2.6 and 0.3) before the angle, so
                             // sideways offset dominates the facing.
-                            float num2 = (this.m_TargetX - this.m_X) * 2.6f;
-                            float num3 = (this.m_TargetZ - this.m_Z - this.m_MakeMap.GetBossZ()) * 0.3f;
-                            this.m_LastYdeg = Mathf.Atan2(0f - num3, num2) * 57.29578f - 90f;
+                            float weightedX = (this.m_TargetX - this.m_X) * 2.6f;
+                            float weightedZ = (this.m_TargetZ - this.m_Z - this.m_MakeMap.GetBossZ()) * 0.3f;
+                            this.m_LastYdeg = Mathf.Atan2(0f - weightedZ, weightedX) * 57.29578f - 90f;
                             this.m_ControlObject.transform.localRotation = Quaternion.Euler(0f, this.m_LastYdeg, 0f);
                             GameObject objX = enemy.EntryDirect(this.m_MakeMap.gameObject.transform, this.m_TargetX, this.ATK_NA_MARK_Y, this.m_TargetZ);
                             if (objX == null)
@@ -748,7 +747,7 @@ public class cBoss025Behaviour : cBossBehaviour
                             }
                      }
               }
-              curTime = num;
+              curTime = nextTime;
        }
 
        /// <summary>
@@ -912,11 +911,11 @@ public class cBoss025Behaviour : cBossBehaviour
        {
               if (waitTime == 0f)
               {
-                     yield return (object)0;
+                     yield return 0;
               }
               else
               {
-                     yield return (object)new WaitForSeconds(waitTime);
+                     yield return new WaitForSeconds(waitTime);
               }
               this.m_MakeMap.raceView.playActionGuide(eActionGuide.MOVE, this.m_MakeMap.m_IsTutorial);
        }
@@ -930,11 +929,11 @@ public class cBoss025Behaviour : cBossBehaviour
        {
               if (w1 == 0f)
               {
-                     yield return (object)0;
+                     yield return 0;
               }
               else
               {
-                     yield return (object)new WaitForSeconds(w1);
+                     yield return new WaitForSeconds(w1);
               }
               GameObject obj = UnityEngine.Object.Instantiate(m_ThunderLine_Org[idx], base.gameObject.transform.position, base.gameObject.transform.rotation) as GameObject;
               obj.transform.parent = base.gameObject.transform;
@@ -965,22 +964,20 @@ public class cBoss025Behaviour : cBossBehaviour
                                           m_DistanceMin = 0f;
                                    }
                             }
-                            yield return (object)0;
+                            yield return 0;
                      }
               }
               else
               {
-                     yield return (object)new WaitForSeconds(w2 - w1);
+                     yield return new WaitForSeconds(w2 - w1);
               }
               Eff_EnemyEffFade[] efs = obj.GetComponentsInChildren<Eff_EnemyEffFade>();
-              Eff_EnemyEffFade[] array1 = efs;
-              foreach (Eff_EnemyEffFade ef in array1)
+              foreach (Eff_EnemyEffFade ef in efs)
               {
                      ef.m_EffStop = true;
               }
               cChaseCollision[] ccs = obj.GetComponentsInChildren<cChaseCollision>();
-              cChaseCollision[] array2 = ccs;
-              foreach (cChaseCollision cc in array2)
+              foreach (cChaseCollision cc in ccs)
               {
                      cc.enabled = false;
                      Collider c = cc.gameObject.GetComponent<Collider>();
@@ -989,7 +986,7 @@ public class cBoss025Behaviour : cBossBehaviour
                             c.enabled = false;
                      }
               }
-              yield return (object)new WaitForSeconds(1f);
+              yield return new WaitForSeconds(1f);
               UnityEngine.Object.Destroy(obj);
        }
 
@@ -1001,11 +998,11 @@ public class cBoss025Behaviour : cBossBehaviour
        {
               if (waitTime == 0f)
               {
-                     yield return (object)0;
+                     yield return 0;
               }
               else
               {
-                     yield return (object)new WaitForSeconds(waitTime);
+                     yield return new WaitForSeconds(waitTime);
               }
               this.m_AimRate = val;
        }
@@ -1188,13 +1185,13 @@ public class cBoss025Behaviour : cBossBehaviour
        /// </summary>
        private IEnumerator ActionTypeNAtkCEnd()
        {
-              yield return (object)0;
+              yield return 0;
               if (this.rushEffect != null)
               {
                      UnityEngine.Object.Destroy(this.rushEffect);
                      this.rushEffect = null;
               }
-              yield return (object)new WaitForSeconds(this.ATK_NC_WIND_WAIT2);
+              yield return new WaitForSeconds(this.ATK_NC_WIND_WAIT2);
               if (m_Wind_00Org != null)
               {
                      Transform target = this.m_MakeMap.GetBoss().GetShadow().transform;
@@ -1345,16 +1342,15 @@ public class cBoss025Behaviour : cBossBehaviour
               this.m_ActionRunning = true;
               this.m_Action = cBossBehaviour.eAction.ACTION_DEAD;
               this.MoveZ(this.m_LastZ, 0.5f);
-              yield return (object)0;
+              yield return 0;
               if (cBossBehaviour.m_FadeInM_00Org != null && m_ControlObject != null)
               {
-                     GameObject obj1 = UnityEngine.Object.Instantiate(cBossBehaviour.m_FadeInM_00Org, 
+                     GameObject fadeIn = UnityEngine.Object.Instantiate(cBossBehaviour.m_FadeInM_00Org, 
                      this.m_ControlObject.transform.position, this.m_ControlObject.transform.rotation) as GameObject;
-                     obj1.transform.parent = this.m_ControlObject.transform;
+                     fadeIn.transform.parent = this.m_ControlObject.transform;
               }
               Eff_EnemyFade2[] efs = this.m_ControlObject.GetComponentsInChildren<Eff_EnemyFade2>();
-              Eff_EnemyFade2[] array = efs;
-              foreach (Eff_EnemyFade2 ef in array)
+              foreach (Eff_EnemyFade2 ef in efs)
               {
                      // Reversed and restarted so the fade components run from visible to hidden.
                      ef.reverse = true;
@@ -1365,7 +1361,7 @@ public class cBoss025Behaviour : cBossBehaviour
               {
                      time1 -= UnityEngine.Time.deltaTime;
                      this.MoveZ(this.m_LastZ, 0.5f);
-                     yield return (object)0;
+                     yield return 0;
               }
               if (this.m_NextAction == this.m_Action)
               {
