@@ -179,8 +179,8 @@ public class cChaseMove2D : MonoBehaviour
         // Set*Target methods called earlier would use zero scales.
         m_Wait = HIT_WAIT;
 
-        m_ScaleX = (float)m_MakeMap.GetLaneSize();
-        m_ScaleZ = (float)m_MakeMap.GetCollision2DScaleY();
+        m_ScaleX = m_MakeMap.GetLaneSize();
+        m_ScaleZ = m_MakeMap.GetCollision2DScaleY();
 
         CircleCollider2D col = GetComponent<CircleCollider2D>();
         if (col != null)
