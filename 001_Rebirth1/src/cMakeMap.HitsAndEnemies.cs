@@ -82,16 +82,16 @@ public partial class cMakeMap : MonoBehaviour
         // Needs a weapon ID of at least 7 digits; characters 1–6 are used.
         m_WeaponName = "Weapon/" + strID + "/wep" + strWepID.Substring(1, 6) + ".prefab";
 
-        GameObject obj01 = cResources.Load("Assets/ABResources/Chase/Char/" + strID + "/voice004.prefab", typeof(GameObject)) as GameObject;
+        GameObject voicePrefab = cResources.Load("Assets/ABResources/Chase/Char/" + strID + "/voice004.prefab", typeof(GameObject)) as GameObject;
         // Instantiate fails if the voice prefab could not be loaded.
-        m_PlayerVoice = Instantiate(obj01, Vector3.zero, Quaternion.identity) as GameObject;
+        m_PlayerVoice = Instantiate(voicePrefab, Vector3.zero, Quaternion.identity) as GameObject;
         m_PlayerVoice.name = "PlayerVoice";
         m_PlayerVoice.transform.parent = this.transform;
 
         if (EntryReservation == eChaseEntry.MissionStart)
         {
-            GameObject obj02 = cResources.Load("Assets/ABResources/Chase/Char/" + strID + "/voice001.prefab", typeof(GameObject)) as GameObject;
-            m_PlayerNarration = Instantiate(obj02, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject narrationPrefab = cResources.Load("Assets/ABResources/Chase/Char/" + strID + "/voice001.prefab", typeof(GameObject)) as GameObject;
+            m_PlayerNarration = Instantiate(narrationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             m_PlayerNarration.name = "PlayerNarration";
             m_PlayerNarration.transform.parent = this.transform;
         }
@@ -721,7 +721,7 @@ public partial class cMakeMap : MonoBehaviour
                                    RigidbodyInterpolation ri = RigidbodyInterpolation.Interpolate,
                                    CollisionDetectionMode cdm = CollisionDetectionMode.Continuous )
     {
-        cChaseCollision[] cs = (cChaseCollision[]) obj.GetComponentsInChildren<cChaseCollision>();
+        cChaseCollision[] cs = obj.GetComponentsInChildren<cChaseCollision>();
         foreach (cChaseCollision c in cs)
         {
             c.Setup( this.gameObject, Vector3.zero );
@@ -737,7 +737,7 @@ public partial class cMakeMap : MonoBehaviour
 
     public void SetModelLayer(GameObject obj, int layer)
     {
-        Renderer[] rs = (Renderer[])obj.GetComponentsInChildren<Renderer>();
+        Renderer[] rs = obj.GetComponentsInChildren<Renderer>();
         foreach (Renderer r in rs)
         {
             r.gameObject.layer = layer;
@@ -801,7 +801,7 @@ public partial class cMakeMap : MonoBehaviour
 
     public static void SetRigidbodySetting(GameObject obj, RigidbodyInterpolation ri, CollisionDetectionMode cdm)
     {
-        Rigidbody[] rbs = (Rigidbody[])obj.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] rbs = obj.GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody rb in rbs)
         {
             rb.interpolation = ri;
@@ -811,7 +811,7 @@ public partial class cMakeMap : MonoBehaviour
 
     public static void SetRigidContinuous(GameObject obj)
     {
-        Rigidbody[] rbs = (Rigidbody[])obj.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] rbs = obj.GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody rb in rbs)
         {
             rb.interpolation = RigidbodyInterpolation.Interpolate;
