@@ -180,8 +180,8 @@ public class mbChaseEnemy004 : MonoBehaviour
 			}
 
 			// A muzzle flash is made for each shot, parented to the enemy so it follows it.
-			GameObject obj5 = Instantiate( m_MuzzleFlash_00Org, transform.position, transform.rotation ) as GameObject;
-			obj5.transform.parent = gameObject.transform;
+			GameObject muzzleFlash = Instantiate( m_MuzzleFlash_00Org, transform.position, transform.rotation ) as GameObject;
+			muzzleFlash.transform.parent = gameObject.transform;
 			this.PlayAudio( SE_SHOT );
 
 			// Deleting marker i relies on m_makeObjs still holding the array from
