@@ -581,7 +581,7 @@ public class cMissionStartBridge :
 			// Saves the mask before the UI layer bit is cleared so resetUICommonCameraDepth can
 			// restore it; calling reset without a prior set writes 0.
 			w_cullingMask = cam.cullingMask;
-			cam.cullingMask &= ~(1 << (int)eLayer.UI);
+			cam.cullingMask &= ~(1 << eLayer.UI);
 		}
 	}
 	public static void resetUICommonCameraDepth()

@@ -120,7 +120,7 @@ public class mbChaseEnemy057 : MonoBehaviour
         Vector3 vec;
         // Collision2D lives on a 2D plane: grid X maps to x, and grid Z maps to y, scaled. Update
         // inverts this same mapping, so the two scale factors must stay paired.
-        vec = new Vector3((float)m_X * m_ScaleX, (float)m_Z * m_ScaleZ, 0.0f);
+        vec = new Vector3(m_X * m_ScaleX, m_Z * m_ScaleZ, 0.0f);
         m_Enemy.Collision2D.transform.position = (vec);
     }
 
@@ -382,10 +382,10 @@ public class mbChaseEnemy057 : MonoBehaviour
         m_thunderNoticeEffect.transform.parent = this.transform;
 
         Transform thundernoticeTransform = m_thunderNoticeEffect.transform.FindChild("control");
-        thundernoticeTransform.localPosition = new Vector3(0.0f, (float)ATK02_POS_Y, 0.0f);
+        thundernoticeTransform.localPosition = new Vector3(0.0f, ATK02_POS_Y, 0.0f);
         // The 180 degree offset turns the effect's forward to match the enemy's facing (-Z). The
         // same offset is used for the thunder bullet angle.
-        thundernoticeTransform.localEulerAngles = new Vector3(0.0f, 180.0f + (float)m_LastYDeg, 0.0f);
+        thundernoticeTransform.localEulerAngles = new Vector3(0.0f, 180.0f + m_LastYDeg, 0.0f);
 
 
         // Length is the range times 2. With a range of 10 the Z scale is multiplied by 20, which
@@ -428,7 +428,7 @@ public class mbChaseEnemy057 : MonoBehaviour
 
         // The angle and range must match the notice line so the hit area lines up with the warning
         // the player saw.
-        newBullet.BULLET_ANGLE = new Vector3(0.0f, 180.0f + (float)m_LastYDeg, 0.0f);
+        newBullet.BULLET_ANGLE = new Vector3(0.0f, 180.0f + m_LastYDeg, 0.0f);
         newBullet.BULLET_RANGE = ATK02_ATK_RANGE;
 
         m_thunderEffect = newBullet.EntryDirect(

@@ -610,7 +610,7 @@ public class mbDebugSettingMain : MonoBehaviour {
 	                cDebugSetting.swipeTime = m_swipeTime;
 	            }
 
-				repl					= inputInt("tapRoom", ref m_tapRoom, (int)1, (int)60);
+				repl					= inputInt("tapRoom", ref m_tapRoom, 1, 60);
 				if( repl ) {
 					cDebugSetting.tapRoom = m_tapRoom;
 				}

@@ -11,7 +11,7 @@ namespace Rebirth1.Network
 
         private void createBikeData(Dictionary<string, object> bikeData)
         {
-            this.Result = (Model.Bike)Model.Bike.createBike(bikeData);
+            this.Result = Model.Bike.createBike(bikeData);
 
             // This throws if createBike returns null, because Id is read on the result.
             Logger.info(string.Format("ID : {0} NAME : {1}", this.Result.Id, this.Result.Name)); 
