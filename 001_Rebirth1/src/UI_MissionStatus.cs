@@ -336,7 +336,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 		else
 		{
 			RaidBase raidData = UniqueComponent<gv>.Instance.SelectedRunningRaidData != null ?
-				UniqueComponent<gv>.Instance.SelectedRunningRaidData : UniqueComponent<gv>.Instance.SelectedRescueRaidData;
+				UniqueComponent<gv>.Instance.SelectedRunningRaidData : (RaidBase)UniqueComponent<gv>.Instance.SelectedRescueRaidData;
 			if(UniqueComponent<gv>.Instance.MissionBossDictionary.ContainsKey(raidData.UserRaidId))
 			{
 				MissionBossList = UniqueComponent<gv>.Instance.MissionBossDictionary[raidData.UserRaidId] as List<Boss>;
@@ -632,7 +632,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 		else
 		{
 			RaidBase raidData = UniqueComponent<gv>.Instance.SelectedRunningRaidData != null ?
-					UniqueComponent<gv>.Instance.SelectedRunningRaidData : UniqueComponent<gv>.Instance.SelectedRescueRaidData;
+					UniqueComponent<gv>.Instance.SelectedRunningRaidData : (RaidBase)UniqueComponent<gv>.Instance.SelectedRescueRaidData;
 			if(UniqueComponent<gv>.Instance.MissionBossDictionary.ContainsKey(raidData.UserRaidId) == false)
 			{
 				// A rescue raid passes the rescued user's id. A running raid passes null.
@@ -661,7 +661,7 @@ public class UI_MissionStatus : MyMonoBehaviour, GetItemListener.IEventListener,
 		else
 		{
 			RaidBase raidData = UniqueComponent<gv>.Instance.SelectedRunningRaidData != null ?
-				UniqueComponent<gv>.Instance.SelectedRunningRaidData : UniqueComponent<gv>.Instance.SelectedRescueRaidData;
+				UniqueComponent<gv>.Instance.SelectedRunningRaidData : (RaidBase)UniqueComponent<gv>.Instance.SelectedRescueRaidData;
 			UniqueComponent<gv>.Instance.MissionEnemyDictionary[raidData.UserRaidId] = response.MissionEnemyList;
 			UniqueComponent<gv>.Instance.MissionBossDictionary[raidData.UserRaidId] = response.MissionBossList;
 		}
