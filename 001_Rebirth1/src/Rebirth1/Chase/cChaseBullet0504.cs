@@ -74,7 +74,7 @@ namespace Rebirth1.Chase {
 			if( m_ParentObj != null ) {
 				cBoss050Behaviour boss = m_ParentObj.GetComponent<cBoss050Behaviour>();
 				if( boss != null ) {
-					cainfo = m_Object.AddComponent<cChaseAttackInfo>() as cChaseAttackInfo;
+					cainfo = m_Object.AddComponent<cChaseAttackInfo>();
 					cainfo.m_Kind   = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NB;
 					cainfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam( cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NB );
 				}
@@ -130,7 +130,7 @@ namespace Rebirth1.Chase {
 							}
 						}
 
-						cChaseAttackInfo ainfo = m_Object.GetComponent<cChaseAttackInfo>() as cChaseAttackInfo;
+						cChaseAttackInfo ainfo = m_Object.GetComponent<cChaseAttackInfo>();
 						if( ainfo != null ) {
 							// Hands the damage dealt by this hit to the boss as the amount
 							// drained.

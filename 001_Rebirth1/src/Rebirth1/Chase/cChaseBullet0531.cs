@@ -188,7 +188,7 @@ m_Bomb_Org = cResources.Load(EFFPATH + "Eff_Boss014_Type001_Bomb.prefab", typeof
 										GameObject obj = (GameObject)GameObject.Instantiate( m_Bomb_Org, pl.position, pl.rotation );
 										obj.transform.parent = pl;
 
-										cChaseAttackInfo cainfo = obj.AddComponent<cChaseAttackInfo>() as cChaseAttackInfo;
+										cChaseAttackInfo cainfo = obj.AddComponent<cChaseAttackInfo>();
 										cainfo.m_Kind   = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
 										cainfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam( cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NA );
 

@@ -82,7 +82,7 @@ namespace Rebirth1.Chase
 			
 			// Only enabled animation states get the new speed; disabled clips keep their prefab
 			// speed.
-			Animation[] anims = m_Object.GetComponentsInChildren<Animation>() as Animation[];
+			Animation[] anims = m_Object.GetComponentsInChildren<Animation>();
 			foreach (Animation anim in anims) {
 				foreach (AnimationState state in anim) {
 					if (state.enabled) {
@@ -90,12 +90,12 @@ namespace Rebirth1.Chase
 					}
 				}
 			}
-			ParticleSystem[] ps = m_Object.GetComponentsInChildren<ParticleSystem>() as ParticleSystem[];
+			ParticleSystem[] ps = m_Object.GetComponentsInChildren<ParticleSystem>();
 			foreach (ParticleSystem p in ps) {
 				p.playbackSpeed = speed;
 			}
 			//
-			Transform[] trans = m_Object.GetComponentsInChildren<Transform>() as Transform[];
+			Transform[] trans = m_Object.GetComponentsInChildren<Transform>();
 			foreach (Transform t in trans) {
 				if (t.name == "anim") {
 					m_AnimObj = t.gameObject;
