@@ -77,18 +77,18 @@ namespace Rebirth1.Chase
 					this.m_Z += this.m_AddZ * this.BULLET_SPEED * deltaTime / 0.3f;
 					if (this.m_Beh.DistanceMin > 0f && this.m_Bomb != null && !this.m_MakeMap.PlayerInvincible)
 					{
-						Collider component = this.m_Bomb.GetComponent<Collider>();
-						if (component.enabled)
+						Collider bombCollider = this.m_Bomb.GetComponent<Collider>();
+						if (bombCollider.enabled)
 						{
 							float laneSize = this.m_MakeMap.GetLaneSize();
-							float num = 0.3f;
-							float num2 = this.m_X * laneSize;
-							float num3 = this.m_Z * num;
+							float zUnit = 0.3f;
+							float bulletX = this.m_X * laneSize;
+							float bulletZ = this.m_Z * zUnit;
 							float playerX = this.m_MakeMap.GetPlayerX();
 							float playerY = this.m_MakeMap.GetPlayerY();
-							float num4 = this.m_MakeMap.GetPlayerZ() * num;
-							Vector3 vector = new Vector3(playerX * laneSize - num2, playerY - this.m_Y, num4 - num3);
-							float magnitude = vector.magnitude;
+							float playerZ = this.m_MakeMap.GetPlayerZ() * zUnit;
+							Vector3 toPlayer = new Vector3(playerX * laneSize - bulletX, playerY - this.m_Y, playerZ - bulletZ);
+							float magnitude = toPlayer.magnitude;
 							if (this.m_Beh.DistanceMin > magnitude)
 							{
 								this.m_Beh.DistanceMin = magnitude;
@@ -100,8 +100,8 @@ namespace Rebirth1.Chase
 						// Slip status index 3 is shared with the ice spear, so a later roll
 						// overwrites the earlier time, interval and damage.
 						float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_A_SLIP_RATE, GameEnum.Element.Water);
-						float num5 = UnityEngine.Random.Range(0f, 100f);
-						if (num5 < playerIllRate)
+						float roll = UnityEngine.Random.Range(0f, 100f);
+						if (roll < playerIllRate)
 						{
 							cChasePlayer.SetIllTime(3, this.m_Beh.ATK_A_SLIP_TIME);
 							cChasePlayer.SetIllInterval(3, this.m_Beh.ATK_A_SLIP_INTERVAL);
@@ -118,7 +118,7 @@ namespace Rebirth1.Chase
 						this.avs -= deltaTime;
 						// The bullet is removed when its lifetime runs out or once it passes Z 5,
 						// whichever comes first.
-						if (this.avs < 0f || this.m_Z < 5f)
+						if (this.avs < 0f || this.m_Z < cChaseBullet0851.LIMIT_Z)
 						{
 							this.avs = 0f;
 							this.m_Beh.BulletNum--;
@@ -138,13 +138,13 @@ namespace Rebirth1.Chase
 				// The base direction (0, -1) points toward the player and is rotated by m_Angle.
 				// At 90 degrees this becomes X = -1, Z = 0.
 				this.m_AddZ = -1f;
-				float num7 = Mathf.Cos(this.m_Angle);
-				float num8 = Mathf.Sin(this.m_Angle);
-				float num9 = this.m_AddZ * num7 - this.m_AddX * num8;
-				float num10 = this.m_AddZ * num8 + this.m_AddX * num7;
-				this.m_AddZ = num9;
-				this.m_AddX = num10;
-				this.avs = 2f;
+				float cos = Mathf.Cos(this.m_Angle);
+				float sin = Mathf.Sin(this.m_Angle);
+				float rotatedZ = this.m_AddZ * cos - this.m_AddX * sin;
+				float rotatedX = this.m_AddZ * sin + this.m_AddX * cos;
+				this.m_AddZ = rotatedZ;
+				this.m_AddX = rotatedX;
+				this.avs = cChaseBullet0851.LIFE_SPAN;
 			}
 		}
 
