@@ -267,9 +267,9 @@ namespace Rebirth1.Chase
             {
                 m_Anim = m_Object.GetComponentInChildren<Animator>();
 
-                Transform[] trans2 = m_Object.GetComponentsInChildren<Transform>();
+                Transform[] children = m_Object.GetComponentsInChildren<Transform>();
                 // No "Head" child is looked up here, so this enemy never gets a signal object.
-                foreach (Transform child in trans2)
+                foreach (Transform child in children)
                 {
                     if (child.name == "Hips")
                     {

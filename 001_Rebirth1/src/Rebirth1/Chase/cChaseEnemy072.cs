@@ -385,7 +385,7 @@ public class cChaseEnemy072 : cChaseEnemy
 				//落ちる
 				m_State = eAIState.AI_STATE_FALL;
 				// Falling sinks at 0.25 units per second, scaled by delta.
-				m_Drop = (float)(0.25f);
+				m_Drop = 0.25f;
 			}
 		}
 
