@@ -142,11 +142,11 @@ namespace Rebirth1.Chase
                         m_X = m_AttachEnemy.m_X;
                         if (m_TargetIsBoss)
                         {
-                            m_Z = (float)m_AttachEnemy.m_Z + (float)m_MakeMap.GetBossZ();
+                            m_Z = m_AttachEnemy.m_Z + m_MakeMap.GetBossZ();
                         }
                         else
                         {
-                            m_Z = (float)m_AttachEnemy.m_Z;
+                            m_Z = m_AttachEnemy.m_Z;
                         }
                         // 再生終了
                         if ( m_AttachEnemy.GetObject() == null ){
