@@ -392,8 +392,8 @@ namespace Rebirth1.Common
 			// Scale is relative to the 32-pixel sheet, e.g. fontSize 48 gives 1.5, an upper part
 			// of 36 and a lower part of 12.
 			p_scale			= (float)m_curAttr.fontSize / 32f;
-			p_baseUpper		= (float)p_scale * 24f;
-			p_baseUnder		= (float)p_scale * 8f;
+			p_baseUpper		= p_scale * 24f;
+			p_baseUnder		= p_scale * 8f;
 
 			int aIdx;
 			int ai = 0;
@@ -414,8 +414,8 @@ namespace Rebirth1.Common
 					// Recomputed after every tag because a size tag changes the scale of the
 					// glyphs that follow.
 					p_scale			= (float)m_curAttr.fontSize / 32f;
-					p_baseUpper		= (float)p_scale * 24f;
-					p_baseUnder		= (float)p_scale * 8f;
+					p_baseUpper		= p_scale * 24f;
+					p_baseUnder		= p_scale * 8f;
 
 					ai++;
 					if(ai < m_attr.Count){
