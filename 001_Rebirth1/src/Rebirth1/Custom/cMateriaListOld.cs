@@ -216,48 +216,48 @@ namespace Rebirth1.Custom
             {
                 return false;
             }
-            long num = 0L;
-            long num2 = 0L;
+            long key1 = 0L;
+            long key2 = 0L;
             switch (this.m_SortType)
             {
                 case cMateriaSortWindow.eSortType.Atk:
-                    num = materia.getAttack();
-                    num2 = materia2.getAttack();
+                    key1 = materia.getAttack();
+                    key2 = materia2.getAttack();
                     break;
 
                 case cMateriaSortWindow.eSortType.Cost:
-                    num = materia.getCost();
-                    num2 = materia2.getCost();
+                    key1 = materia.getCost();
+                    key2 = materia2.getCost();
                     break;
 
                 // Operands are swapped, so by element the lower enum value is placed first.
                 case cMateriaSortWindow.eSortType.Element:
-                    num2 = (int)materia.getElement();
-                    num = (int)materia2.getElement();
+                    key2 = (int)materia.getElement();
+                    key1 = (int)materia2.getElement();
                     break;
 
                 case cMateriaSortWindow.eSortType.Favorite:
-                    num = materia.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
-                    num2 = materia2.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
+                    key1 = materia.checkFlag(eMateriaFlag.Favorite) ? 1 : 0;
+                    key2 = materia2.checkFlag(eMateriaFlag.Favorite) ? 1 : 0;
                     break;
 
                 case cMateriaSortWindow.eSortType.Hp:
-                    num = materia.getHp();
-                    num2 = materia2.getHp();
+                    key1 = materia.getHp();
+                    key2 = materia2.getHp();
                     break;
 
                 case cMateriaSortWindow.eSortType.Level:
-                    num = materia.getLevel();
-                    num2 = materia2.getLevel();
+                    key1 = materia.getLevel();
+                    key2 = materia2.getLevel();
                     break;
 
                 case cMateriaSortWindow.eSortType.Rarity:
-                    num = (int)materia.getRarity();
-                    num2 = (int)materia2.getRarity();
+                    key1 = (int)materia.getRarity();
+                    key2 = (int)materia2.getRarity();
                     break;
             }
             // Equal keys return false and give no order between tied stones.
-            return (num < num2);
+            return (key1 < key2);
         }
 
         protected override void createExpansion()
@@ -337,22 +337,22 @@ namespace Rebirth1.Custom
                 {
                     // Grid position comes from the count of stones that passed, not the box index,
                     // so no gaps are left. Index 3 sits in row 1, column 1.
-                    int num4 = base.m_ContainerNumber++;
-                    int num5 = num4 / this.m_ExpandedParam.ColumnNum;
-                    int num6 = num4 % this.m_ExpandedParam.ColumnNum;
-                    this.m_Containers[num4] = new cMateriaSimpleWindow(eLayer.GUI_Divide);
-                    this.m_Containers[num4].setPosition(this.m_ExpandedParam.Layout, new Vector3(x + (num6 * base.m_Param.ItemWidth), y + (num5 * base.m_Param.ItemHeight), -100f));
-                    this.m_Containers[num4].setMateria(materia);
+                    int slot = base.m_ContainerNumber++;
+                    int row = slot / this.m_ExpandedParam.ColumnNum;
+                    int column = slot % this.m_ExpandedParam.ColumnNum;
+                    this.m_Containers[slot] = new cMateriaSimpleWindow(eLayer.GUI_Divide);
+                    this.m_Containers[slot].setPosition(this.m_ExpandedParam.Layout, new Vector3(x + (column * base.m_Param.ItemWidth), y + (row * base.m_Param.ItemHeight), -100f));
+                    this.m_Containers[slot].setMateria(materia);
                     // Synthesis selection always shows rarity and ignores the chosen stat.
                     if (this.m_Mode == eMateriaListMode.SynthesisSelect)
                     {
-                        this.m_Containers[num4].changeParam(eMateriaParam.Rarity);
+                        this.m_Containers[slot].changeParam(eMateriaParam.Rarity);
                     }
                     else
                     {
-                        this.m_Containers[num4].changeParam(this.m_ExpandedParam.ViewParam);
+                        this.m_Containers[slot].changeParam(this.m_ExpandedParam.ViewParam);
                     }
-                    this.m_Containers[num4].setTapCallBack(new cScrollListItem<cMateria>.dCallBack(this._TapThumbnail));
+                    this.m_Containers[slot].setTapCallBack(new cScrollListItem<cMateria>.dCallBack(this._TapThumbnail));
                 }
             }
         }
@@ -364,10 +364,8 @@ namespace Rebirth1.Custom
         private void setupParamButton()
         {
             eTexScrap[] scrap = new eTexScrap[] { eTexScrap.SortButton };
-            eTexScrap[] scrapArray2 = new eTexScrap[] { eTexScrap.SortButton_Selected };
+            eTexScrap[] selectedScrap = new eTexScrap[] { eTexScrap.SortButton_Selected };
             dButtonReceiverCB[] cBArray = new dButtonReceiverCB[] { new dButtonReceiverCB(this._TapSort) };
-            float num = 120f;
-            float num2 = 120f;
             float x = 733f;
             float y = 150f;
             Vector3[] vectorArray = new Vector3[] { new Vector3(x, y, -100f)};
@@ -376,7 +374,7 @@ namespace Rebirth1.Custom
             for (int i = 0; i < 1; i++)
             {
                 this.m_ButtonIcons[i] = c2dResourceManager.createTexObj(scrap[i]);
-                this.m_SelectingIcons[i] = c2dResourceManager.createTexObj(scrapArray2[i]);
+                this.m_SelectingIcons[i] = c2dResourceManager.createTexObj(selectedScrap[i]);
                 cLayout.SetPosition(this.m_ButtonIcons[i].transform, eLayout.RIGHT, vectorArray[i].x, vectorArray[i].y, vectorArray[i].z);
                 cLayout.SetPosition(this.m_SelectingIcons[i].transform, eLayout.RIGHT, vectorArray[i].x, vectorArray[i].y, vectorArray[i].z);
                 UnityEngine.GameObject target = new UnityEngine.GameObject();
@@ -397,10 +395,10 @@ namespace Rebirth1.Custom
             this.m_ViewParamCurrentText.transform.parent = this.m_ViewParamTextParent.transform;
             // An empty child serves as the touch target so that the whole text parent acts as the
             // stat-cycling button.
-            UnityEngine.GameObject obj3 = new UnityEngine.GameObject("button_dummy");
-            obj3.transform.parent = this.m_ViewParamTextParent.transform;
+            UnityEngine.GameObject dummyButton = new UnityEngine.GameObject("button_dummy");
+            dummyButton.transform.parent = this.m_ViewParamTextParent.transform;
             this.m_ViewParamTouch = new cCustomButton();
-            this.m_ViewParamTouch.setObject(this.m_ViewParamTextParent, obj3, null, null);
+            this.m_ViewParamTouch.setObject(this.m_ViewParamTextParent, dummyButton, null, null);
             this.m_ViewParamTouch.setCallBack(new dButtonReceiverCB(this._TapViewParam));
         }
 
