@@ -293,9 +293,9 @@ namespace Rebirth1.Custom
             }
             for( int i = 0; i < m_CandidateMaterias.Length; ++i )
             {
-                // The casts make this an identity comparison, so a different object that compares
-                // equal does not match.
-                if( (object)m_CandidateMaterias[ i ] == (object)materia )
+                // cMateria defines no == operator, so this is an identity comparison: a different
+                // object that compares equal does not match.
+                if( m_CandidateMaterias[ i ] == materia )
                 {
                     return i;
                 }
