@@ -309,7 +309,7 @@ namespace Rebirth1.GM
 			long	maxLevel = Duel.cMateriaDB.getMaxLevel( id ) - 1;
 			// Linear interpolation from initial to grown HP across levels 1 to max, e.g. 100 to
 			// 1000 over max level 10 gives level 4 = 100 + 900·3/9 = 400.
-			long	incr = (long)( diff * (long)( level - 1 ) );
+			long	incr = diff * (long)( level - 1 );
 			
 			// A max level of 1 or less would divide by zero, so the stat stays at its initial
 			// value.
@@ -319,7 +319,7 @@ namespace Rebirth1.GM
 				incr = 0;
 			}
 			
-			return (long)( incr + min );
+			return incr + min;
 		}
 		
 		public static long calcAtk( Duel.eMateria id, int level )
@@ -338,7 +338,7 @@ namespace Rebirth1.GM
 				incr = 0;
 			}
 			
-			return (long)( incr + min );
+			return incr + min;
 		}
 		
 		public long getGrowHp( int level )
