@@ -77,7 +77,7 @@ namespace Rebirth1.Shop {
             for (int i = 0; i < ((int)eInformation.Max); i++) {
                 GameObject parent = new GameObject( ((eInformation)i).ToString() );
                 m_ButtonIcons[i] = c2dResourceManager.createTexObj( scrapIds[i] );
-                m_SelectingIcons[i] = c2dResourceManager.createTexObj( (eTexScrap)(scrapIds[i]+1) );
+                m_SelectingIcons[i] = c2dResourceManager.createTexObj( scrapIds[i]+1 );
 
                 m_ButtonIcons[i].SetActive( true );
                 m_SelectingIcons[i].SetActive( true );
