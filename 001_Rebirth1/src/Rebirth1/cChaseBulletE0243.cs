@@ -181,11 +181,11 @@ namespace Chase
 					var bullet = new cChaseBulletE0242(m_MakeMap.gameObject);
 					if (bullet != null)
 					{
-						var obj2 = bullet.EntryDirect(m_MakeMap.gameObject.transform,
+						var burstObj = bullet.EntryDirect(m_MakeMap.gameObject.transform,
 							m_X, 0f, m_Z, m_Beh);
-						if (obj2 != null)
+						if (burstObj != null)
 						{
-							var atk = obj2.AddComponent<cChaseAttackInfo>();
+							var atk = burstObj.AddComponent<cChaseAttackInfo>();
 							atk.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_024_ATTACK4;
 							atk.m_SpeedDeceleration = m_Beh.ATK2_DECELERATION;
 
