@@ -240,7 +240,7 @@ public class UI_ChangeMateriaItem : ListItemBase, ChangeWeaponMateriaGrid.IMater
 		if (!UniqueComponent<gv>.Instance.My.Tutorial.IsShowCustomEquipMateria) {
 			// ロングタップ検知
 			if (this.IsTap) {
-				if (((TimeSpan)(DateTime.Now - this.LastTap)).TotalMilliseconds >= this.ExecutePressTime) {
+				if ((DateTime.Now - this.LastTap).TotalMilliseconds >= this.ExecutePressTime) {
 					Logger.info ("LongPress => MateriaItem");
 					IsTap = false;
 					this.Target.SendMessage ("onLongPress_ChangeMateriaItem", this.Order);
