@@ -113,7 +113,7 @@ GetInheritUniqueIdListener.IEventListener
 	//=============================================
 	void Start () {
 
-		UniqueComponent<gv>.Instance.HttpRequestLoadingViewer = (IViewer)UniqueComponent<NowLoading>.Instance;
+		UniqueComponent<gv>.Instance.HttpRequestLoadingViewer = UniqueComponent<NowLoading>.Instance;
 
 		nameValue.value = "クラウド";
 
