@@ -466,11 +466,11 @@ public class cBoss047Behaviour : cBossBehaviour
 			for (int i = 0; i < 3; i++) {
 				if (Wing[i] == null)
 					continue;
-				GameObject obj0 = Wing[i].GetControlObject();
-				if (!obj0)
+				GameObject wingObj = Wing[i].GetControlObject();
+				if (!wingObj)
 					continue;
-				Wing_Bomb_Obj[i] = Instantiate(m_Wing_bombOrg, obj0.transform.position, obj0.transform.rotation) as GameObject;
-				Wing_Bomb_Obj[i].transform.parent = obj0.transform;
+				Wing_Bomb_Obj[i] = Instantiate(m_Wing_bombOrg, wingObj.transform.position, wingObj.transform.rotation) as GameObject;
+				Wing_Bomb_Obj[i].transform.parent = wingObj.transform;
 				Transform[] list = Wing_Bomb_Obj[i].GetComponentsInChildren<Transform>();
 				cChaseAttackInfo bcc0 = Wing_Bomb_Obj[i].AddComponent<cChaseAttackInfo>();
 				bcc0.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_A;
