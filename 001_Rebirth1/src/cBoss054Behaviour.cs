@@ -559,7 +559,7 @@ public class cBoss054Behaviour : cBossBehaviour {
 			v004 = 5.0f;
 		}
 		ATK_NA_EF_INTERVAL = Mathf.Clamp(v001, 0.1f, 20.0f);
-		ATK_NA_EF_NUM = (int)Mathf.Clamp(v002, 1, 10);
+		ATK_NA_EF_NUM = Mathf.Clamp(v002, 1, 10);
 		ATK_NA_EF_WAIT2 = Mathf.Clamp(v003, 0.01f, 10.0f);
 		ATK_NA_EF_SPEED = Mathf.Clamp(v004, 0.1f, 10.0f);
 		m_RejectCounterAttack = false;
@@ -700,13 +700,13 @@ public class cBoss054Behaviour : cBossBehaviour {
 	private IEnumerator ActionTypeAtkNB3() {
 		yield return new WaitForSeconds(ATK_NB_EF_TIME);
 		GameObject bombObj = null;
-		GameObject obj1 = Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject headAttackObj = Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		headAttackObj.transform.parent = m_ControlObject.transform;
 		cChaseCollision cc1 = m_ControlObject.GetComponentInChildren<cChaseCollision>();
 		if (cc1 != null) {
 		    bombObj = cc1.gameObject;
 		}
-		cChaseAttackInfo cai = obj1.AddComponent<cChaseAttackInfo>();
+		cChaseAttackInfo cai = headAttackObj.AddComponent<cChaseAttackInfo>();
 		cai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NB;
 	    cai.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NB);
 		m_DistanceMin = LARGE_NUM;
@@ -736,8 +736,8 @@ public class cBoss054Behaviour : cBossBehaviour {
 		else if (m_DistanceMin > 0.0f) {
 			m_MakeMap.incNiceDodgeCount(true, false);
 		}
-		Destroy(obj1);
-		obj1 = null;
+		Destroy(headAttackObj);
+		headAttackObj = null;
 	}
 
 	private IEnumerator ActionTypeAtkNB4() {
@@ -760,7 +760,7 @@ public class cBoss054Behaviour : cBossBehaviour {
 			v007 = 2.0f;
 		}
 		ATK_NB_RUSH_SPEED = Mathf.Clamp(v005, 0.1f, 20.0f);
-		ATK_NB_RUSH_NUM = (int)Mathf.Clamp(v006, 1, 5);
+		ATK_NB_RUSH_NUM = Mathf.Clamp(v006, 1, 5);
 		ATK_NB_WAIT3 = Mathf.Clamp(v007, 0.01f, 10.0f);
 		m_MakeMap.ChaseCamera.SetBossAim(0);
 		m_RejectCounterAttack = false;
@@ -1077,11 +1077,11 @@ public class cBoss054Behaviour : cBossBehaviour {
 	private IEnumerator ActionTypeAtkA2(float waitTime) {
 		yield return new WaitForSeconds(waitTime);
 		m_MakeMap.BossCamera = ATK_A_DOSIN_WAIT;
-		GameObject obj1 = Instantiate(m_AttackASide ? m_SidePress_L_00Org : m_SidePress_R_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject sidePressObj = Instantiate(m_AttackASide ? m_SidePress_L_00Org : m_SidePress_R_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		sidePressObj.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(ATK_A_EF_LIFE);
-		Destroy(obj1);
-		obj1 = null;
+		Destroy(sidePressObj);
+		sidePressObj = null;
 	}
 
 	private IEnumerator ActionTypeAtkA3(float waitTime) {
