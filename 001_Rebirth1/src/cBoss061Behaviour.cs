@@ -490,11 +490,11 @@ public class cBoss061Behaviour : cBossBehaviour
 			yield break;
 		}
 		m_MakeMap.BossCamera = DOSIN_WAIT;
-		GameObject obj1 = Instantiate(m_SandHole_00Org, target.transform.position + LAND_EF_OFS_Y * Vector3.up, target.transform.rotation) as GameObject;
-		obj1.transform.parent = m_LandPos2Obj.transform;
+		GameObject sandHole = Instantiate(m_SandHole_00Org, target.transform.position + LAND_EF_OFS_Y * Vector3.up, target.transform.rotation) as GameObject;
+		sandHole.transform.parent = m_LandPos2Obj.transform;
 		
 		yield return new WaitForSeconds(LAND_EF_WAIT);
-		Destroy(obj1);
+		Destroy(sandHole);
 	}
 	IEnumerator ActionTypeAtkA3()
 	{
@@ -661,11 +661,11 @@ public class cBoss061Behaviour : cBossBehaviour
 			yield break;
 		}
 		m_MakeMap.BossCamera = DOSIN_WAIT;
-		GameObject obj1 = Instantiate(m_SandHole_01Org, m_LandPosObj.transform.position + LAND_EF_OFS_Y * Vector3.up, m_LandPosObj.transform.rotation) as GameObject;
-		obj1.transform.parent = m_LandPos2Obj.transform;
+		GameObject sandHole = Instantiate(m_SandHole_01Org, m_LandPosObj.transform.position + LAND_EF_OFS_Y * Vector3.up, m_LandPosObj.transform.rotation) as GameObject;
+		sandHole.transform.parent = m_LandPos2Obj.transform;
 		
 		yield return new WaitForSeconds(LAND_EF_WAIT);
-		Destroy(obj1);
+		Destroy(sandHole);
 	}
 	IEnumerator ActionTypeAtkB4(float waitTime)
 	{
@@ -683,11 +683,11 @@ public class cBoss061Behaviour : cBossBehaviour
 			yield break;
 		}
 		m_MakeMap.BossCamera = DOSIN_WAIT;
-		GameObject obj1 = Instantiate(m_SandHole_01Org, m_HeadPosObj.transform.position + ATK_B_EF2_OFS_Y * Vector3.up, m_HeadPosObj.transform.rotation) as GameObject;
-		obj1.transform.parent = m_LandPos2Obj.transform;
+		GameObject sandHole = Instantiate(m_SandHole_01Org, m_HeadPosObj.transform.position + ATK_B_EF2_OFS_Y * Vector3.up, m_HeadPosObj.transform.rotation) as GameObject;
+		sandHole.transform.parent = m_LandPos2Obj.transform;
 		
 		yield return new WaitForSeconds(LAND_EF_WAIT);
-		Destroy(obj1);
+		Destroy(sandHole);
 	}
 	IEnumerator ActionTypeAtkB3()
 	{
@@ -794,11 +794,11 @@ public class cBoss061Behaviour : cBossBehaviour
 		if (cc.m_Target == null) {
 			yield break;
 		}
-		GameObject obj1 = Instantiate(m_SandHole_02Org, cc.m_Land.transform.position + LAND_EF_OFS_Y * Vector3.up, cc.m_Land.transform.rotation) as GameObject;
-		obj1.transform.parent = m_LandPos2Obj.transform;
+		GameObject sandHole = Instantiate(m_SandHole_02Org, cc.m_Land.transform.position + LAND_EF_OFS_Y * Vector3.up, cc.m_Land.transform.rotation) as GameObject;
+		sandHole.transform.parent = m_LandPos2Obj.transform;
 		
 		yield return new WaitForSeconds(LAND_EF_WAIT);
-		Destroy(obj1);
+		Destroy(sandHole);
 	}
 	float m_curRate;
 	int m_index;
@@ -834,10 +834,10 @@ public class cBoss061Behaviour : cBossBehaviour
 	{
 		yield return new WaitForSeconds(ATK_C_EF_TIME);
 		
-		GameObject obj1 = Instantiate(m_RockShotOut_00Org, m_BodyRootObj.transform.position, m_BodyRootObj.transform.rotation) as GameObject;
-		obj1.transform.parent = m_BodyRootObj.transform;
-		obj1.transform.localPosition = ATK_C_EF_POS;
-		obj1.transform.localRotation = Quaternion.Euler(ATK_C_EF_ROT.x, ATK_C_EF_ROT.y, ATK_C_EF_ROT.z);
+		GameObject rockShotOut = Instantiate(m_RockShotOut_00Org, m_BodyRootObj.transform.position, m_BodyRootObj.transform.rotation) as GameObject;
+		rockShotOut.transform.parent = m_BodyRootObj.transform;
+		rockShotOut.transform.localPosition = ATK_C_EF_POS;
+		rockShotOut.transform.localRotation = Quaternion.Euler(ATK_C_EF_ROT.x, ATK_C_EF_ROT.y, ATK_C_EF_ROT.z);
 
 		GameObject baseObj = m_MakeMap.GetPlayerBase(0);
 		DistanceMin = LARGE_NUM;
@@ -1289,19 +1289,19 @@ public class cBoss061Behaviour : cBossBehaviour
 	{
 		yield return new WaitForSeconds(ATK_D_EF_WAIT1);
 		
-		GameObject obj1 = Instantiate(m_FallDown_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject fallDown = Instantiate(m_FallDown_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		fallDown.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(6f);
-		Destroy(obj1);
+		Destroy(fallDown);
 	}
 	IEnumerator ActionTypeAtkD8()
 	{
 		yield return new WaitForSeconds(ATK_D_EF2_WAIT1);
 		
-		GameObject obj1 = Instantiate(m_FallDownHole_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject fallDownHole = Instantiate(m_FallDownHole_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		fallDownHole.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(6f);
-		Destroy(obj1);
+		Destroy(fallDownHole);
 	}
 	protected override IEnumerator ActionTypeAtkD()
 	{
@@ -1565,19 +1565,19 @@ public class cBoss061Behaviour : cBossBehaviour
 	{
 		yield return new WaitForSeconds(ATK_E_EF1_WAIT1);
 		
-		GameObject obj1 = Instantiate(m_GrandShockHoleUp_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject shockHoleUp = Instantiate(m_GrandShockHoleUp_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		shockHoleUp.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(6f);
-		Destroy(obj1);
+		Destroy(shockHoleUp);
 	}
 	IEnumerator ActionTypeAtkE8()
 	{
 		yield return new WaitForSeconds(ATK_E_EF2_WAIT1);
 		
-		GameObject obj1 = Instantiate(m_GrandShockHoleDown_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject shockHoleDown = Instantiate(m_GrandShockHoleDown_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		shockHoleDown.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(6f);
-		Destroy(obj1);
+		Destroy(shockHoleDown);
 	}
 	protected override IEnumerator ActionTypeAtkE()
 	{
@@ -1722,11 +1722,11 @@ public class cBoss061Behaviour : cBossBehaviour
 			yield break;
 		}
 		m_MakeMap.BossCamera = DOSIN_WAIT;
-		GameObject obj1 = Instantiate(m_SandHole_00Org, cc.m_Land.transform.position + LAND_EF_OFS_Y * Vector3.up, cc.m_Land.transform.rotation) as GameObject;
-		obj1.transform.parent = m_LandPos2Obj.transform;
+		GameObject sandHole = Instantiate(m_SandHole_00Org, cc.m_Land.transform.position + LAND_EF_OFS_Y * Vector3.up, cc.m_Land.transform.rotation) as GameObject;
+		sandHole.transform.parent = m_LandPos2Obj.transform;
 		
 		yield return new WaitForSeconds(LAND_EF_WAIT);
-		Destroy(obj1);
+		Destroy(sandHole);
 	}
 	IEnumerator MoveActionInOut2(float waitTime)
 	{
