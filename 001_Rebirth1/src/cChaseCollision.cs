@@ -618,8 +618,8 @@ public class cChaseCollision : MonoBehaviour
 								// damage from one attack object once.
 								for(int ici=0;ici<otherC.m_IgnoreEnemy.Count;ici++){	// 当たった順番に→１
 									Rebirth1.Chase.cChaseEnemy igen=otherC.m_IgnoreEnemy[ici] as Rebirth1.Chase.cChaseEnemy;
-									// The object casts force a plain reference comparison.
-									if((object)enemy==(object)igen){
+									// cChaseEnemy has no == operator, so this is a plain reference comparison.
+									if(enemy==igen){
 										ignore=true;
 										break;
 									}
