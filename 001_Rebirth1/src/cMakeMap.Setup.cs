@@ -470,7 +470,7 @@ public partial class cMakeMap : MonoBehaviour
 		// m_FrameSum holds the summed clip seconds of the parts before the start part. Multiplied
 		// by 60 it gives frames, which is the same unit used for m_GoalLine.
 		if(m_animIdx>1){
-			m_MapPartsTime = (float)m_FrameSum;
+			m_MapPartsTime = m_FrameSum;
 			if(m_GoalLine > 0.0f){
 				float nowz = (m_Ctime+m_MapPartsTime)*60.0f + PLAYER_DEFAULT_Z;
 				float goaly = (m_GoalLine-nowz)* 0.3f;

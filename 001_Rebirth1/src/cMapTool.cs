@@ -376,18 +376,18 @@ public class cMapTool : MonoBehaviour {
 				if (courceNum == 2) {
 					foreach(Transform tf in tfWork) {
 						if(tf.name == "floor_00" && courceIdx == 0) {
-							mc = (MeshCollider)((GameObject)tf.gameObject).GetComponent(typeof(MeshCollider));
+							mc = (MeshCollider)tf.gameObject.GetComponent(typeof(MeshCollider));
 							break;
 						}else
 						if(tf.name == "floor_01" && courceIdx == 1) {
-							mc = (MeshCollider)((GameObject)tf.gameObject).GetComponent(typeof(MeshCollider));
+							mc = (MeshCollider)tf.gameObject.GetComponent(typeof(MeshCollider));
 							break;
 						}
 					}
 				} else {
 					foreach(Transform tf in tfWork) {
 						if(tf.name.Length >= 5 && tf.name.Substring(0,5) == "floor") {
-							mc = (MeshCollider)((GameObject)tf.gameObject).GetComponent(typeof(MeshCollider));
+							mc = (MeshCollider)tf.gameObject.GetComponent(typeof(MeshCollider));
 							break;
 						}
 					}
