@@ -939,11 +939,11 @@ public class cMissionSelect : MonoBehaviour
 		m_MateriaTexture = new Texture2D(m_MateriaTextureSize,m_MateriaTextureSize);
 		for ( int y = 0; y < m_MateriaTextureSize; y++ )
 		{
-			float fy = (float)((float)y - halftex);
+			float fy = (float)y - halftex;
 			
 			for ( int x = 0; x < m_MateriaTextureSize; x++ )
 			{
-				float fx = (float)((float)x - halftex);
+				float fx = (float)x - halftex;
 				
 				float distance = Mathf.Sqrt(fx*fx+fy*fy);
 				
