@@ -213,7 +213,7 @@ public class mbAtlas : MonoBehaviour {
 	public Mesh GenerateMesh( cAtlasMeshSpec[] specs ) {
 		// Passing a null mesh lets the mesh update call create a new one instead of rewriting an
 		// existing mesh.
-		return ModifyMesh( (Mesh)null, specs );
+		return ModifyMesh( null, specs );
 	}
 	
 	/// <summary>
@@ -221,7 +221,7 @@ public class mbAtlas : MonoBehaviour {
 	/// </summary>
 	/// <returns>オブジェクト</returns>
 	public Mesh GenerateMesh( cAtlasMeshSpec spec ) {
-		return ModifyMesh( (Mesh)null, spec );
+		return ModifyMesh( null, spec );
 	}
 	
 	//==================================
@@ -519,16 +519,16 @@ public class mbAtlas : MonoBehaviour {
 		float halfWid = (float)wid/2;
 		float halfHei = (float)hei/2;
 		
-		float halfUVWid = (float)info.width /2;
-		float halfUVHei = (float)info.height/2;
+		float halfUVWid = info.width /2;
+		float halfUVHei = info.height/2;
 		
 		Vector3 outside = new Vector3();
 		outside.z = center.z;
 		Vector2 inside, insideUV;
 		
 		// The UV center of the image is the fan hub, matching the centre vertex.
-		inside.x = (float)info.x +halfUVWid;
-		inside.y = (float)info.y +halfUVHei;
+		inside.x = info.x +halfUVWid;
+		inside.y = info.y +halfUVHei;
 		
 		int vertexBegin = m_maker.vertices.Count;
 		
