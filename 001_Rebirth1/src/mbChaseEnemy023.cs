@@ -387,31 +387,31 @@ public class mbChaseEnemy023 : MonoBehaviour
 
     void createFireEffect()
     {
-        cChaseBulletE0233 bullet = new cChaseBulletE0233(m_MakeMap.gameObject);
-        if (bullet == null)
+        cChaseBulletE0233 fireball = new cChaseBulletE0233(m_MakeMap.gameObject);
+        if (fireball == null)
         {
             return;
         }
-        bullet.BULLET_SCALE = ATK01_BULLET_SCALE;
-        bullet.BULLET_SPEED = ATK01_BULLET_SPEED;
-        GameObject obj = bullet.EntryDirect(m_MakeMap.gameObject.transform, m_X, ATK01_BULLET_Y, m_Z);
-        if (obj == null)
+        fireball.BULLET_SCALE = ATK01_BULLET_SCALE;
+        fireball.BULLET_SPEED = ATK01_BULLET_SPEED;
+        GameObject fireballObj = fireball.EntryDirect(m_MakeMap.gameObject.transform, m_X, ATK01_BULLET_Y, m_Z);
+        if (fireballObj == null)
         {
-            bullet = null;
+            fireball = null;
             return;
         }
-        m_MakeMap.AddBullets(bullet);
+        m_MakeMap.AddBullets(fireball);
 
-        cChaseBulletE0234 bullet2 = new cChaseBulletE0234(m_MakeMap.gameObject);
-        if (bullet2 == null)
+        cChaseBulletE0234 attackEffect = new cChaseBulletE0234(m_MakeMap.gameObject);
+        if (attackEffect == null)
         {
             return;
         }
-        bullet2.BULLET_SCALE = ATK01_BULLET_SCALE;
-        GameObject obj2 = bullet2.EntryDirect(m_MakeMap.gameObject.transform, m_X, ATK01_BULLET_Y, m_Z);
-        if (obj2 == null)
+        attackEffect.BULLET_SCALE = ATK01_BULLET_SCALE;
+        GameObject attackEffectObj = attackEffect.EntryDirect(m_MakeMap.gameObject.transform, m_X, ATK01_BULLET_Y, m_Z);
+        if (attackEffectObj == null)
         {
-            bullet2 = null;
+            attackEffect = null;
             return;
         }
     }

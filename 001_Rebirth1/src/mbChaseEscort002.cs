@@ -78,11 +78,11 @@ public class mbChaseEscort002 : cBossBehaviour
             // Clear lock-on and disable every child collider so the downed bike cannot be targeted
             // again.
             cChaseCollision[] cList = GetComponentsInChildren<cChaseCollision>();
-            foreach (cChaseCollision obj2 in cList)
+            foreach (cChaseCollision chaseCollision in cList)
             {
-                obj2.m_LockOn = false;
-                obj2.m_LockOnNext = false;
-                Collider colider = obj2.gameObject.GetComponent<Collider>();
+                chaseCollision.m_LockOn = false;
+                chaseCollision.m_LockOnNext = false;
+                Collider colider = chaseCollision.gameObject.GetComponent<Collider>();
                 if (colider)
                 {
                     colider.enabled = false;
