@@ -28,7 +28,7 @@ namespace Rebirth1.Network
 
             var sql = new List<string>();
             // The server time row is written on every keep-alive, after any table updates commit.
-            Model.Config serverTimeConfig = (Model.Config)Model.Config.createConfig("server_time", gv.Instance.Now.ServerTimeString());
+            Model.Config serverTimeConfig = Model.Config.createConfig("server_time", gv.Instance.Now.ServerTimeString());
             sql.Add(SqlBuilder.replace(serverTimeConfig.TableName, serverTimeConfig.serialize().ToArray(), null));
 
             if (response.ContainsKey("login_bonus"))
