@@ -361,8 +361,7 @@ public class cMissionSelect : MonoBehaviour
 	//---
 	private Rect GetRect(float x, float y, Rect r)
 	{
-		Rect r2 = new Rect(x+r.x,y+r.y,r.width,r.height );
-		return r2;
+		return new Rect(x+r.x,y+r.y,r.width,r.height );
 	}
 	//---
 	// Left out, the sprite is white, unscaled and without the cMissionPlane component.

@@ -1736,8 +1736,7 @@ namespace Rebirth1
         //==========================================================
         public static cTextObj getGenTitle(int fontSize)
         {
-            cTextObj t = new cTextObj(new cTextObjParam { fontSize = fontSize });
-            return t;
+            return new cTextObj(new cTextObjParam { fontSize = fontSize });
         }
 
         //==========================================================

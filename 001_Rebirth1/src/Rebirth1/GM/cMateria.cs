@@ -373,8 +373,7 @@ namespace Rebirth1.GM
 		
 		public eMateriaAction getMateriaAction()
 		{
-			eMateriaAction action = _getMateriaAction( m_ID );
-			return action;
+			return _getMateriaAction( m_ID );
 		}
 		
 		public eMateriaActionKind getMateriaActionKind()
