@@ -128,15 +128,15 @@ public class ChangeEquipWeaponGrid : GridBase
 			case GridBase.SortType.NowMateriaSlot:
 				if (order == GridBase.OrderType.Ascending)
 				{
-					return (int)(l.getNowMateriaSlot() - r.getNowMateriaSlot());
+					return l.getNowMateriaSlot() - r.getNowMateriaSlot();
 				}
-				return (int)(r.getNowMateriaSlot() - l.getNowMateriaSlot());
+				return r.getNowMateriaSlot() - l.getNowMateriaSlot();
 			case GridBase.SortType.MaxMateriaSlot:
 				if (order == GridBase.OrderType.Ascending)
 				{
-					return (int)(l.getMaxMateriaSlot() - r.getMaxMateriaSlot());
+					return l.getMaxMateriaSlot() - r.getMaxMateriaSlot();
 				}
-				return (int)(r.getMaxMateriaSlot() - l.getMaxMateriaSlot());
+				return r.getMaxMateriaSlot() - l.getMaxMateriaSlot();
 			case GridBase.SortType.AttackingCount:
 				if (order == GridBase.OrderType.Ascending)
 				{
