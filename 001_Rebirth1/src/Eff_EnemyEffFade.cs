@@ -206,14 +206,14 @@ public class Eff_EnemyEffFade : MonoBehaviour
 					if (!this.m_lightEff)
 					{
 						this.M_FDin_time += Time.deltaTime;
-						Color[] array = new Color[this.m_eff_mesh_objs.Length];
+						Color[] fadeInColors = new Color[this.m_eff_mesh_objs.Length];
 						// Alpha ramps 0 to 1 over the clamped fade-in time; e.g. 0.5 s gives half
 						// alpha at 0.25 s.
 						this.C_Size = Mathf.Clamp(1f / this.m_mesh_fade_in_Clamp * this.M_FDin_time, 0f, 1f);
 						for (this.Mi = 0; this.Mi < this.m_eff_mesh_objs.Length; this.Mi++)
 						{
-							array[this.Mi] = new Color(this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a * this.C_Size);
-							this.m_eff_mesh_objs[this.Mi].m_eff_mesh_obj.renderer.material.SetColor("_Color", array[this.Mi]);
+							fadeInColors[this.Mi] = new Color(this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b, this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a * this.C_Size);
+							this.m_eff_mesh_objs[this.Mi].m_eff_mesh_obj.renderer.material.SetColor("_Color", fadeInColors[this.Mi]);
 						}
 					}
 				}
@@ -240,12 +240,12 @@ public class Eff_EnemyEffFade : MonoBehaviour
 						}
 						for (this.Mi = 0; this.Mi < this.m_eff_mesh_objs.Length; this.Mi++)
 						{
-							Color[] array2 = new Color[this.m_eff_mesh_objs.Length];
+							Color[] fadeOutColors = new Color[this.m_eff_mesh_objs.Length];
 							this.C_Size = Mathf.Clamp(1f / this.m_mesh_fade_out_Clamp * this.M_FDout_time, 0f, 1f);
 							// CC_time keeps growing through the fade-out, so the blend can
 							// overshoot m_sign_color while alpha falls by 1 - C_Size.
-							array2[this.Mi] = new Color(this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r + this.m_CC_Color[this.Mi].r * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r, this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g + this.m_CC_Color[this.Mi].g * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g, this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b + this.m_CC_Color[this.Mi].b * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b, this.m_sign_color_on ? ((this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a + this.m_CC_Color[this.Mi].a * this.CC_time) * (1f - this.C_Size)) : (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a * (1f - this.C_Size)));
-							this.m_eff_mesh_objs[this.Mi].m_eff_mesh_obj.renderer.material.SetColor("_Color", array2[this.Mi]);
+							fadeOutColors[this.Mi] = new Color(this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r + this.m_CC_Color[this.Mi].r * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.r, this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g + this.m_CC_Color[this.Mi].g * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.g, this.m_sign_color_on ? (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b + this.m_CC_Color[this.Mi].b * this.CC_time) : this.m_eff_mesh_objs[this.Mi].m_fade_in_color.b, this.m_sign_color_on ? ((this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a + this.m_CC_Color[this.Mi].a * this.CC_time) * (1f - this.C_Size)) : (this.m_eff_mesh_objs[this.Mi].m_fade_in_color.a * (1f - this.C_Size)));
+							this.m_eff_mesh_objs[this.Mi].m_eff_mesh_obj.renderer.material.SetColor("_Color", fadeOutColors[this.Mi]);
 							// Each mesh is switched off on the frame its fade-out completes.
 							if (this.m_mesh_fade_out_Clamp <= this.M_FDout_time)
 							{
