@@ -119,7 +119,7 @@ namespace Rebirth1.Chase {
 									m_MakeMap.raceView.MateriaDisableCount = m_Beh.ATK_B_PYRAMID_WAIT;
 									Transform pTr = m_MakeMap.GetPlayer().transform;
 									GameObject bomb = (GameObject)UnityEngine.Object.Instantiate( m_Bomb_Org ,
-									                                          pTr.position , pTr.rotation ) as GameObject;
+									                                          pTr.position , pTr.rotation );
 									bomb.transform.parent = pTr;
 								} else {
 									Bullet = null;

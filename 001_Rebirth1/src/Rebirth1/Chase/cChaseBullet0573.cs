@@ -61,11 +61,11 @@ namespace Rebirth1.Chase
 			m_Object.transform.parent = parent;
 			
 			//	攻撃ステートを持たせておく（属性と攻撃力）
-			cChaseAttackInfo attackInfo = (cChaseAttackInfo)m_Object.AddComponent<cChaseAttackInfo>();
+			cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
 			attackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_E;
 			attackInfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_E);
 			//
-			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>() as cChaseCollision[];
+			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>();
 			foreach (cChaseCollision c in colis) {
 				if (c.gameObject.name == "bomb") {
 					m_Bomb = c.gameObject;
