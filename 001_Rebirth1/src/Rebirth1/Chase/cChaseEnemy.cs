@@ -208,20 +208,20 @@ namespace Rebirth1.Chase
 			gameObject.transform.localPosition = vector * 0.5f;
 			if (doDamage)
 			{
-				cChaseAttackInfo component = player.GetComponent<cChaseAttackInfo>();
-				component.m_Level = ((!first) ? 1 : 0);
-				if (component != null)
+				cChaseAttackInfo attackInfo = player.GetComponent<cChaseAttackInfo>();
+				attackInfo.m_Level = ((!first) ? 1 : 0);
+				if (attackInfo != null)
 				{
-					component.m_Kind = cChaseStageParam.eStageParamKind.WALL_ATTACK;
-					this.DamageType = cChaseAttackInfo.GetEffectType(component, m_DefenceParam);
+					attackInfo.m_Kind = cChaseStageParam.eStageParamKind.WALL_ATTACK;
+					this.DamageType = cChaseAttackInfo.GetEffectType(attackInfo, m_DefenceParam);
 
 					if (this.m_WallAttackBoss)
 					{
-						cBossBehaviour component2 = this.GetControlObject().GetComponent<cBossBehaviour>();
+						cBossBehaviour bossBehaviour = this.GetControlObject().GetComponent<cBossBehaviour>();
 						this.m_CauseOfDeath = eCauseOfDeath.HIT_TO_WALL_ATTACK;
-						component2.ExecuteDamage(component, false, 0);
+						bossBehaviour.ExecuteDamage(attackInfo, false, 0);
 						// Only slot 0 sends energy, and only when the hit did damage.
-						if (component2.m_Slot == 0 && this.LastDamageValue > 0L)
+						if (bossBehaviour.m_Slot == 0 && this.LastDamageValue > 0L)
 						{
 							float hp = cBattleParam.limitPointOfWallAttack;
 							int num = cBattleParam.GetLimitParticleNum(hp);
@@ -230,9 +230,9 @@ namespace Rebirth1.Chase
 					}
 					else
 					{
-						this.ExecuteDamage(component, true, false, 1);
+						this.ExecuteDamage(attackInfo, true, false, 1);
 					}
-					component.isCalcDamage = false;
+					attackInfo.isCalcDamage = false;
 				}
 			}
 		}
@@ -317,10 +317,10 @@ namespace Rebirth1.Chase
 					// The phase cycles every 1/15 s. The Perlin samples, roughly in 0 to 1, map to
 					// a shake of about ±0.1 lanes sideways and ±0.2 vertically.
 					float t2 = Mathf.Repeat(this.m_WallAttackCount * 15f, 1f);
-					float num = Mathf.PerlinNoise(t2, 0.5f) * 0.1f * 2f - 0.1f;
-					float num2 = Mathf.PerlinNoise(0.5f, t2) * 0.2f * 2f - 0.2f;
-					this.m_X = this.m_MakeMap.GetPlayerX() + value + num;
-					this.m_Y = num2;
+					float shakeX = Mathf.PerlinNoise(t2, 0.5f) * 0.1f * 2f - 0.1f;
+					float shakeY = Mathf.PerlinNoise(0.5f, t2) * 0.2f * 2f - 0.2f;
+					this.m_X = this.m_MakeMap.GetPlayerX() + value + shakeX;
+					this.m_Y = shakeY;
 					this.m_Collision2D.transform.position = new Vector3(this.m_X * laneSize, (this.m_MakeMap.GetPlayerOffset() + this.m_WallAttackOfsZ) * collision2DScaleY, 0f);
 					this.m_WallAttackCount += Time.deltaTime;
 				}
@@ -758,7 +758,7 @@ namespace Rebirth1.Chase
 			{
 				return;
 			}
-			float num2 = 1f;
+			float gearFactor = 1f;
 			float[] speedLimitRate = cBattleParam.speedLimitRate;
 			if (speedLimitRate != null)
 			{
@@ -767,44 +767,44 @@ namespace Rebirth1.Chase
 				// that. This indexes speedLimitRate entries 3 to 0.
 				if (gearRate > 0.999f)
 				{
-					num2 = speedLimitRate[3];
+					gearFactor = speedLimitRate[3];
 				}
 				else if (gearRate >= 0.61f)
 				{
-					num2 = speedLimitRate[2];
+					gearFactor = speedLimitRate[2];
 				}
 				else if (gearRate >= 0.31f)
 				{
-					num2 = speedLimitRate[1];
+					gearFactor = speedLimitRate[1];
 				}
 				else
 				{
-					num2 = speedLimitRate[0];
+					gearFactor = speedLimitRate[0];
 				}
 			}
 			// Particle count and energy are both scaled up by the gear-rate factor with CeilToInt.
 			// For example, 3 particles at a factor of 1.5 become 5.
-			num = Mathf.CeilToInt((float)num * num2);
-			int num3 = Mathf.CeilToInt(_hp * num2);
+			num = Mathf.CeilToInt((float)num * gearFactor);
+			int energy = Mathf.CeilToInt(_hp * gearFactor);
 			// A limit-burst kill sends a fifth of the particles and energy, never less than 1 of
 			// each. For example, 12 energy becomes 2.
 			if (this.m_LastDamageKind == cChaseStageParam.eStageParamKind.LIMIT_BURST)
 			{
 				num /= 5;
-				num3 /= 5;
+				energy /= 5;
 				if (num == 0)
 				{
 					num = 1;
 				}
-				if (num3 == 0)
+				if (energy == 0)
 				{
-					num3 = 1;
+					energy = 1;
 				}
 			}
 			// Energy is split evenly across the particles, and the remainder goes one point each
 			// to the first particles. For example, 10 energy over 3 particles gives 4, 3, 3.
-			int num4 = num3 / num;
-			int num5 = num3 - num4 * num;
+			int energyEach = energy / num;
+			int energyLeft = energy - energyEach * num;
 			for (int j = 0; j < num; j++)
 			{
 				GameObject gameObject = Object.Instantiate(cChaseEnemy.m_LifeStreamOrg, emitter.transform.position, emitter.transform.rotation) as GameObject;
@@ -819,13 +819,13 @@ namespace Rebirth1.Chase
 				{
 					Logger.info("HOMING 2D null");
 				}
-				int num6 = 0;
-				if (num5 > 0)
+				int extra = 0;
+				if (energyLeft > 0)
 				{
-					num6 = 1;
-					num5--;
+					extra = 1;
+					energyLeft--;
 				}
-				componentInChildren.SetupObject(this.m_Object, this.m_MakeMap.raceView.playerLimitObject, num4 + num6, this.m_MakeMap);
+				componentInChildren.SetupObject(this.m_Object, this.m_MakeMap.raceView.playerLimitObject, energyEach + extra, this.m_MakeMap);
 			}
 		}
 
@@ -1069,33 +1069,33 @@ namespace Rebirth1.Chase
 		protected void SetScanCollision()
 		{
 			cChaseCollision[] componentsInChildren = this.m_Object.GetComponentsInChildren<cChaseCollision>();
-			int num = 0;
-			foreach (cChaseCollision cChaseCollision in componentsInChildren)
+			int scanCount = 0;
+			foreach (cChaseCollision collision in componentsInChildren)
 			{
-				if (cChaseCollision.gameObject.layer == 10)
+				if (collision.gameObject.layer == 10)
 				{
-					num++;
+					scanCount++;
 				}
 			}
-			if (num > 0)
+			if (scanCount > 0)
 			{
-				this.m_ScanCollision = new cChaseCollision[num];
-				int num2 = 0;
-				foreach (cChaseCollision cChaseCollision2 in componentsInChildren)
+				this.m_ScanCollision = new cChaseCollision[scanCount];
+				int scanIndex = 0;
+				foreach (cChaseCollision collision in componentsInChildren)
 				{
-					if (cChaseCollision2.gameObject.layer != 10)
+					if (collision.gameObject.layer != 10)
 					{
 						continue;
 					}
-					this.m_ScanCollision[num2++] = cChaseCollision2;
+					this.m_ScanCollision[scanIndex++] = collision;
 				}
 			}
 		}
 
 		private void SetEntrySub(int delay, string targetName, Vector3 offset, float radius, float height, bool deleteGauge)
 		{
-			cChaseShadow[] componentsInChildren = this.m_Object.GetComponentsInChildren<cChaseShadow>();
-			foreach (cChaseShadow cChaseShadow in componentsInChildren)
+			cChaseShadow[] shadows = this.m_Object.GetComponentsInChildren<cChaseShadow>();
+			foreach (cChaseShadow cChaseShadow in shadows)
 			{
 				if (cChaseShadow.gameObject.name == "shadow")
 				{
@@ -1149,20 +1149,20 @@ namespace Rebirth1.Chase
 			{
 				Logger.info("OBJ TRANS null");
 			}
-			Transform transform = null;
-			Transform [] componentsInChildren2 = this.m_Object.GetComponentsInChildren<Transform>();
-			foreach (Transform transform2 in componentsInChildren2)
+			Transform targetTrans = null;
+			Transform [] children = this.m_Object.GetComponentsInChildren<Transform>();
+			foreach (Transform child in children)
 			{
-				if (transform2.name == targetName)
+				if (child.name == targetName)
 				{
-					transform = transform2;
+					targetTrans = child;
 					break;
 				}
 			}
-			if (transform != null)
+			if (targetTrans != null)
 			{
-				this.m_LockOnObj = this.m_MakeMap.raceView.CreateTargetMark(transform, offset, false, deleteGauge, 0);
-				this.SetBodyObject(transform, offset);
+				this.m_LockOnObj = this.m_MakeMap.raceView.CreateTargetMark(targetTrans, offset, false, deleteGauge, 0);
+				this.SetBodyObject(targetTrans, offset);
 				this.m_LockOnOffset = offset;
 				if (this.m_LockOnObj == null)
 				{
@@ -1182,19 +1182,19 @@ namespace Rebirth1.Chase
 					// Goal and rare markers sit 0.5 and 1 unit above the lock-on point, and start
 					// hidden.
 					Vector3 offset2 = offset + Vector3.up * 0.5f;
-					this.m_GoalMark = this.m_MakeMap.raceView.CreateGoalMark(transform, offset2);
+					this.m_GoalMark = this.m_MakeMap.raceView.CreateGoalMark(targetTrans, offset2);
 					this.m_GoalMark.SendMessage("SetVisible", false);
 				}
 				if (this.m_RarePop)
 				{
 					Vector3 offset3 = offset + Vector3.up * 1f;
-					this.m_RareMark = this.m_MakeMap.raceView.CreateRarePopMark(transform, offset3);
+					this.m_RareMark = this.m_MakeMap.raceView.CreateRarePopMark(targetTrans, offset3);
 					this.m_RareMark.SendMessage("SetVisible", false);
 				}
 			}
 			this.SetScanCollision();
-			Renderer[] componentsInChildren3 = this.m_Object.GetComponentsInChildren<Renderer>();
-			foreach (Renderer renderer in componentsInChildren3)
+			Renderer[] renderers = this.m_Object.GetComponentsInChildren<Renderer>();
+			foreach (Renderer renderer in renderers)
 			{
 				if (!(renderer.gameObject.name == "panel"))
 				{
@@ -1264,23 +1264,23 @@ namespace Rebirth1.Chase
 		{
 			if (this.m_TargetTrans != null && this.m_DummyTrans != null)
 			{
-				Transform [] componentsInChildren = this.m_DummyTrans.gameObject.GetComponentsInChildren<Transform>();
-				Transform [] componentsInChildren2 = this.m_TargetTrans.gameObject.GetComponentsInChildren<Transform>();
-				foreach (Transform transform in componentsInChildren)
+				Transform [] dummyChildren = this.m_DummyTrans.gameObject.GetComponentsInChildren<Transform>();
+				Transform [] targetChildren = this.m_TargetTrans.gameObject.GetComponentsInChildren<Transform>();
+				foreach (Transform dummyChild in dummyChildren)
 				{
-					Renderer renderer = transform.gameObject.renderer;
-					if (renderer != null)
+					Renderer dummyRenderer = dummyChild.gameObject.renderer;
+					if (dummyRenderer != null)
 					{
-						foreach (Transform transform2 in componentsInChildren2)
+						foreach (Transform targetChild in targetChildren)
 						{
-							Renderer renderer2 = transform2.gameObject.renderer;
-							if (renderer2 != null && transform.name == transform2.name)
+							Renderer targetRenderer = targetChild.gameObject.renderer;
+							if (targetRenderer != null && dummyChild.name == targetChild.name)
 							{
 								// Material arrays are exchanged between the dummy and target
 								// renderers that share a name.
-								Material[] materials = renderer2.materials;
-								renderer2.materials = renderer.materials;
-								renderer.materials = materials;
+								Material[] materials = targetRenderer.materials;
+								targetRenderer.materials = dummyRenderer.materials;
+								dummyRenderer.materials = materials;
 								materials = null;
 							}
 						}
@@ -1457,20 +1457,20 @@ namespace Rebirth1.Chase
 				float num = this.m_Z + this.m_MakeMap.GetBossZ();
 				cBossBehaviour bossBehaviour = this.m_MakeMap.GetBossBehaviour();
 				AnimatorStateInfo currentAnimatorStateInfo = bossBehaviour.m_Anim.GetCurrentAnimatorStateInfo(0);
-				bool flag = currentAnimatorStateInfo.IsName(bossBehaviour.TR_RESTART_ENEMY);
+				bool restarting = currentAnimatorStateInfo.IsName(bossBehaviour.TR_RESTART_ENEMY);
 				// The boss marker is shown only when the boss is visible, beyond limitZ, not
 				// restarting, not far away, and still has shared HP.
-				bool flag2 = this.m_MakeMap.IsBossVisible() && num > limitZ && !flag && !bossBehaviour.IsFar() && cBattleParam.instance.enemy.hp > 0L;
-				if (flag2)
+				bool showMarker = this.m_MakeMap.IsBossVisible() && num > limitZ && !restarting && !bossBehaviour.IsFar() && cBattleParam.instance.enemy.hp > 0L;
+				if (showMarker)
 				{
 					this.m_LockOnVisCount = 0;
 				}
-				if (!this.m_LockOnVis && flag2)
+				if (!this.m_LockOnVis && showMarker)
 				{
 					this.SetVisibleLockOn(true);
 					this.m_LockOnVis = true;
 				}
-				else if (this.m_LockOnVis && !flag2)
+				else if (this.m_LockOnVis && !showMarker)
 				{
 					// The marker hides only after more than three consecutive failing updates,
 					// which stops it flickering. A passing update resets the counter.
@@ -1622,42 +1622,42 @@ namespace Rebirth1.Chase
                 return;
             }
 
-			float num = this.m_X - targetX;
-			float num2 = this.m_Z - targetZ;
+			float offsetX = this.m_X - targetX;
+			float offsetZ = this.m_Z - targetZ;
 			float x = 0f;
 			float y = 0f;
 			// Beyond twice the range the enemy moves at full speed. Between 0.1 and 2 times the
 			// range it moves at range × speed × 0.5. Inside 0.1 times the range it stops. For
 			// example, with range 1 and speed 2, offsets of 3, 1 and 0.05 give −2, −1 and 0.
-			if (num > range * 2f)
+			if (offsetX > range * 2f)
 			{
 				x = -speedX;
 			}
-			else if (num > range * 0.1f)
+			else if (offsetX > range * 0.1f)
 			{
 				x = -range * speedX * 0.5f;
 			}
-			else if (num < -range * 2f)
+			else if (offsetX < -range * 2f)
 			{
 				x = speedX;
 			}
-			else if (num < -range * 0.1f)
+			else if (offsetX < -range * 0.1f)
 			{
 				x = range * speedX * 0.5f;
 			}
-			if (num2 > range * 2f)
+			if (offsetZ > range * 2f)
 			{
 				y = -speedZ;
 			}
-			else if (num2 > range * 0.1f)
+			else if (offsetZ > range * 0.1f)
 			{
 				y = -range * speedZ * 0.5f;
 			}
-			else if (num2 < -range * 2f)
+			else if (offsetZ < -range * 2f)
 			{
 				y = speedZ;
 			}
-			else if (num2 < -range * 0.1f)
+			else if (offsetZ < -range * 0.1f)
 			{
 				y = range * speedZ * 0.5f;
 			}
@@ -1831,11 +1831,11 @@ namespace Rebirth1.Chase
 			{
 				// The roll is 0–99, so a stage value of 30 succeeds 30% of the time. Without stage
 				// parameters the lottery always fails unless forced.
-				int num = UnityEngine.Random.Range(0, 100);
+				int roll = UnityEngine.Random.Range(0, 100);
 				if (cMakeMap.m_StageParam != null)
 				{
-					int num2 = (int)cMakeMap.m_StageParam.GetValue(kind);
-					result = (num < num2);
+					int percent = (int)cMakeMap.m_StageParam.GetValue(kind);
+					result = (roll < percent);
 				}
 			}
 			return result;
@@ -1925,10 +1925,10 @@ namespace Rebirth1.Chase
 			// The boss distance is added only for bosses. The result is in lane units relative to
 			// the floor at that distance.
 			vector.z = (float)((!isBoss) ? 0 : this.m_MakeMap.GetBossZ()) + this.m_Z;
-			Vector3 vector2 = this.m_MakeMap.CalcObjectTrans(ref floor, ref m, ref zero, vector.z, this.m_MakeMap.GetCurrentTime(), 0f, 0f);
-			Vector3 vector3 = m.inverse.MultiplyPoint(emitter.transform.position);
+			Vector3 floorPos = this.m_MakeMap.CalcObjectTrans(ref floor, ref m, ref zero, vector.z, this.m_MakeMap.GetCurrentTime(), 0f, 0f);
+			Vector3 emitterLocal = m.inverse.MultiplyPoint(emitter.transform.position);
 			float laneSize = this.m_MakeMap.GetLaneSize();
-			vector.x = (vector3.x - vector2.x) / (floor.direction.z * laneSize);
+			vector.x = (emitterLocal.x - floorPos.x) / (floor.direction.z * laneSize);
 			vector.y = emitter.transform.position.y - this.m_ObjControl.transform.position.y;
 			return vector;
 		}
@@ -1949,16 +1949,16 @@ namespace Rebirth1.Chase
 					}
 					else
 					{
-						float num = this.m_DefenceParam.elementPow[8];
+						float defence = this.m_DefenceParam.elementPow[8];
 						// The chance is the materia probability minus 0.001 per point of defence.
 						// For example, 0.8 with defence 100 gives 0.7, compared against a uniform
 						// roll in 0 to 1.
-						float num2 = (float)cai.materiaAct.Probability - num * 0.001f;
-						float num3 = UnityEngine.Random.Range(0f, 1f);
+						float chance = (float)cai.materiaAct.Probability - defence * 0.001f;
+						float roll = UnityEngine.Random.Range(0f, 1f);
 						GameEnum.ElementAttribute elementAttribute = this.m_DefenceParam.elementAtr[8];
 						// Resist or void attributes, a failed roll, or a duration under 0.05 s all
 						// give 1: no status, and the hit effect is also skipped by the caller.
-						if (elementAttribute == GameEnum.ElementAttribute.Strong || elementAttribute == GameEnum.ElementAttribute.Invalid || num2 < num3 || (float)cai.materiaAct.Duration < 0.05f)
+						if (elementAttribute == GameEnum.ElementAttribute.Strong || elementAttribute == GameEnum.ElementAttribute.Invalid || chance < roll || (float)cai.materiaAct.Duration < 0.05f)
 						{
 							result = 1;
 						}
@@ -1971,12 +1971,12 @@ namespace Rebirth1.Chase
 								// Tick damage is reduced by defence but never below a quarter of
 								// the base value. For example, base 40 and defence 35 give max(5,
 								// 10) = 10.
-								float num4 = Mathf.Max(value - num, value * 0.25f);
+								float tickDamage = Mathf.Max(value - defence, value * 0.25f);
 								mbChaseIll.SetIllTime(8, (float)cai.materiaAct.Duration);
 								// Value2 is read in milliseconds, and the tick interval is never
 								// below 0.05 s.
 								mbChaseIll.SetIllInterval(8, Mathf.Max((float)cai.materiaAct.Value2 * 0.001f, 0.05f));
-								mbChaseIll.SetIllDamage(8, num4);
+								mbChaseIll.SetIllDamage(8, tickDamage);
 								result = 2;
 							}
 							else
@@ -2326,19 +2326,19 @@ namespace Rebirth1.Chase
 
 		private void AddThundaDamage(int value)
 		{
-			int num = 0;
-			int num2 = this.m_ThundaId[0];
+			int slot = 0;
+			int smallestId = this.m_ThundaId[0];
 			// The new id overwrites the slot with the smallest stored id. Empty slots hold -1, so
 			// they are filled first. This keeps up to four recent thunder sub-ids.
 			for (int i = 1; i < 4; i++)
 			{
-				if (num2 > this.m_ThundaId[i])
+				if (smallestId > this.m_ThundaId[i])
 				{
-					num2 = this.m_ThundaId[i];
-					num = i;
+					smallestId = this.m_ThundaId[i];
+					slot = i;
 				}
 			}
-			this.m_ThundaId[num] = value;
+			this.m_ThundaId[slot] = value;
 		}
 
 		public void ExecuteDamage(cChaseAttackInfo cai, bool hitEffect, bool calcDamageType, int flag = 0)
@@ -2357,7 +2357,7 @@ namespace Rebirth1.Chase
 				this.m_DamageType = cChaseAttackInfo.GetEffectType(cai, this.m_DefenceParam);
 			}
 			GameObject emitter = this.GetEmitter();
-			cChaseHP component = this.m_Object.GetComponent<cChaseHP>();
+			cChaseHP hpComp = this.m_Object.GetComponent<cChaseHP>();
 			long hpBefore = this.m_CurrentHP;
 			// Invincibility zeroes the damage but still updates the gauge and effects below.
 			if (this.m_Invincible)
@@ -2365,31 +2365,31 @@ namespace Rebirth1.Chase
 				damageValue = 0L;
 			}
 
-			if (component != null)
+			if (hpComp != null)
 			{
 				// HP is clamped to 0..MaxHP, so negative damage heals, but never above the
 				// maximum. For example, 30 HP taking -50 ends at MaxHP if MaxHP is below 80.
-				long num = this.m_CurrentHP - damageValue;
-				if (num < 0L)       
+				long hpAfter = this.m_CurrentHP - damageValue;
+				if (hpAfter < 0L)       
 				{
-					num = 0L;
+					hpAfter = 0L;
 				}
-				else if (num > this.m_MaxHP)
+				else if (hpAfter > this.m_MaxHP)
 				{
-					num = this.m_MaxHP;
+					hpAfter = this.m_MaxHP;
 				}
-				component.m_HP = (int)num;
-				this.m_CurrentHP = num;
+				hpComp.m_HP = (int)hpAfter;
+				this.m_CurrentHP = hpAfter;
 			}
-			int num2 = 0;
+			int illResult = 0;
 			// Hit effects and status checks run only if the enemy had HP before this hit. A status
 			// result from CheckIll returns here, before damage statistics, the gauge update and
 			// energy.
-			if (component != null && hpBefore > 0L && hitEffect)
+			if (hpComp != null && hpBefore > 0L && hitEffect)
 			{
 				float attributeEffect = cChaseAttackInfo.GetAttributeEffect(cai, this.m_DefenceParam);
-				num2 = this.CheckIll(cai);
-				if (num2 == 0)
+				illResult = this.CheckIll(cai);
+				if (illResult == 0)
 				{
 					this.SetHitEffect(emitter, this.m_BodyRadius, cai, false, attributeEffect);
 				}
@@ -2412,29 +2412,29 @@ namespace Rebirth1.Chase
 			this.ExecDamage(damageValue, flag);
 			if (damageValue > 0L)
 			{
-				float num3 = 0f;
+				float limitPoint = 0f;
 				switch (cai.m_Kind)
 				{
 				case cChaseStageParam.eStageParamKind.MATERIA_ATTACK:
 					if (cai.materiaAct != null)
 					{
-						num3 = cai.materiaAct.GetLimitPoint(this.m_DamageType);
+						limitPoint = cai.materiaAct.GetLimitPoint(this.m_DamageType);
 					}
 					break;
 				case cChaseStageParam.eStageParamKind.LIMIT_BURST:
 				case cChaseStageParam.eStageParamKind.PLAYER_WEAPON:
-					num3 = cBattleParam.GetLimitPointOfWeaponAttack(this.m_DamageType);
+					limitPoint = cBattleParam.GetLimitPointOfWeaponAttack(this.m_DamageType);
 					break;
 				case cChaseStageParam.eStageParamKind.WALL_ATTACK:
-					num3 = cBattleParam.limitPointOfWallAttack;
+					limitPoint = cBattleParam.limitPointOfWallAttack;
 					break;
 				}
 				// Energy is sent only for materia, weapon, limit-burst and wall-attack hits that
 				// have a positive limit point.
-				if (num3 > 0f)
+				if (limitPoint > 0f)
 				{
-					int num4 = cBattleParam.GetLimitParticleNum(num3);
-					this.EmitLifeStream(this.m_Object, 0f, num4, num3);
+					int particleNum = cBattleParam.GetLimitParticleNum(limitPoint);
+					this.EmitLifeStream(this.m_Object, 0f, particleNum, limitPoint);
 				}
 			}
 			cai.isCalcDamage = false;
@@ -2453,32 +2453,32 @@ namespace Rebirth1.Chase
 				{
 					return;
 				}
-				bool flag = false;
-				bool flag2 = false;
-				bool flag3 = false;
+				bool hasEnemyId = false;
+				bool isBoss = false;
+				bool isEscort = false;
 				if (this.m_EnemyId > 0)
 				{
-					flag = true;
+					hasEnemyId = true;
 				}
 				else
 				{
 					string text = this.m_Kind.ToString();
 					if (text.Length >= 4 && text.Substring(0, 4) == "BOSS")
 					{
-						flag2 = true;
+						isBoss = true;
 					}
 					else if (text.Length >= 6 && text.Substring(0, 6) == "ESCORT")
 					{
-						flag3 = true;
+						isEscort = true;
 					}
 				}
 				// Only enemies with an id, bosses and escorts take collision damage.
-				if (!flag && !flag2 && !flag3)
+				if (!hasEnemyId && !isBoss && !isEscort)
 				{
 					return;
 				}
 				this.m_DamageType = cChaseAttackInfo.GetEffectType(fromParent, this.m_DefenceParam);
-				if (flag)
+				if (hasEnemyId)
 				{
 					// Poison on a regular enemy is handed to a behaviour component instead of
 					// being applied here at once.
@@ -2517,10 +2517,10 @@ namespace Rebirth1.Chase
 							break;
 						}
 					}
-					cBossBehaviour component2 = this.GetControlObject().GetComponent<cBossBehaviour>();
-					if (component2 != null)
+					cBossBehaviour bossBehaviour = this.GetControlObject().GetComponent<cBossBehaviour>();
+					if (bossBehaviour != null)
 					{
-						component2.ExecuteDamage(cc);
+						bossBehaviour.ExecuteDamage(cc);
 					}
 				}
 				fromParent.isCalcDamage = false;
@@ -2614,10 +2614,10 @@ namespace Rebirth1.Chase
 			eChainKill eChainKill = this.m_MakeMap.CountChainKill();
 			if (eChainKill != eChainKill.NONE)
 			{
-				int num = cBattlePlayerParam.getChainKillEffect(eChainKill);
+				int particleNum = cBattlePlayerParam.getChainKillEffect(eChainKill);
 
-                int num2 = cBattlePlayerParam.getChainKillEnergy(eChainKill);
-				this.EmitLifeStream(this.m_Object, 0f, num, (float)num2);
+                int energy = cBattlePlayerParam.getChainKillEnergy(eChainKill);
+				this.EmitLifeStream(this.m_Object, 0f, particleNum, (float)energy);
 			}
             this.m_MakeMap.CountDead(this.m_EnemyId);
 			this.DropItem();
@@ -2970,15 +2970,15 @@ namespace Rebirth1.Chase
 				return;
 			}
 			string text = "fence";
-			int num = 0;
+			int gimmickCount = 0;
 			foreach (Transform transform in road.transform)
 			{
 				if (transform.name.Length >= text.Length && transform.name.Substring(0, text.Length) == text)
 				{
 					// Fence names carry a two-digit number at characters 5 and 6. Numbers 5 and 6
 					// are never collected, and a name without digits there makes int.Parse throw.
-					int num2 = int.Parse(transform.name.Substring(5, 2));
-					if (num2 != 5 && num2 != 6)
+					int fenceNo = int.Parse(transform.name.Substring(5, 2));
+					if (fenceNo != 5 && fenceNo != 6)
 					{
 						cChaseCollision cChaseCollision = transform.GetComponentInChildren<cChaseCollision>();
 						if (cChaseCollision != null)
@@ -2995,14 +2995,14 @@ namespace Rebirth1.Chase
 							}
 						}
 						// At most GIMMICK_MAX_IN_ROAD matches per road fit in a row.
-						this.m_nearGimmickTrans[arrayNum, num] = transform;
-						num++;
+						this.m_nearGimmickTrans[arrayNum, gimmickCount] = transform;
+						gimmickCount++;
 					}
 				}
 			}
 			// Slots left over from a previous, fuller road are cleared so they are not tested
 			// again.
-			for (int j = num; j < this.GIMMICK_MAX_IN_ROAD; j++)
+			for (int j = gimmickCount; j < this.GIMMICK_MAX_IN_ROAD; j++)
 			{
 				this.m_nearGimmickTrans[arrayNum, j] = null;
 			}
