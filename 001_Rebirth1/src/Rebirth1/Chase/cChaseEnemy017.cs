@@ -209,7 +209,7 @@ namespace Rebirth1.Chase
                     {
                         // target[0] packs two values in base 1000: 5012 gives speedZ 5 and speedX
                         // 12, so WAIT2 becomes 1.2.
-                        int speedZ = (int)target[0] / 1000;
+                        int speedZ = target[0] / 1000;
                         int speedX = target[0] - (speedZ * 1000);
                         float pos_z_1 = m_MakeMap.GetPlayerOffset() + speedZ;
 

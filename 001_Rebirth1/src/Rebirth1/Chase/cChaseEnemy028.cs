@@ -312,10 +312,10 @@ namespace Rebirth1.Chase
             {
                 m_Anim = m_Object.GetComponentInChildren<Animator>();
 
-                Transform[] trans2 = m_Object.GetComponentsInChildren<Transform>();
+                Transform[] children = m_Object.GetComponentsInChildren<Transform>();
                 // If several children share a name, the last one found wins; each "Head" found
                 // gets its own signal object.
-                foreach (Transform child in trans2)
+                foreach (Transform child in children)
                 {
                     if (child.name == "Hips")
                     {

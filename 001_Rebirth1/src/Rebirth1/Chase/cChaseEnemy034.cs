@@ -154,11 +154,11 @@ namespace Rebirth1.Chase
 			{
 			case cChaseItem.eItemKind.ENEMY_034_01:
 			{
-				float num = ((float)posX - 20f) * 0.1f;
+				float startX = ((float)posX - 20f) * 0.1f;
 				// Same mapping as 033: posX 25 gives x 0.5, and target[0] of 3 adds 1.0 to z.
-				float num2 = m_MakeMap.GetPlayerOffset() + (float)target[0] * 0.1f / 0.3f;
-				m_X = num;
-				m_Z = num2;
+				float startZ = m_MakeMap.GetPlayerOffset() + (float)target[0] * 0.1f / 0.3f;
+				m_X = startX;
+				m_Z = startZ;
 				m_Object.transform.parent = parent;
 				m_Object.name = "enemy034_01";
 				m_State = cChaseEnemy.eAIState.AI_STATE_RUN;
@@ -237,9 +237,9 @@ namespace Rebirth1.Chase
 			// Fence deaths emit no life-stream; 034 also sets no death animation here, unlike 033.
 			if (deadType != eCauseOfDeath.HIT_TO_FENCE)
 			{
-				int num = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_034_PARTICLE);
-				float num2 = cBattleParam.GetLimitPointOfEnemyDead(eChaseEnemy.z001004);
-				EmitLifeStream(m_Object, 0f, num, num2);
+				int particleNum = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_034_PARTICLE);
+				float limitPoint = cBattleParam.GetLimitPointOfEnemyDead(eChaseEnemy.z001004);
+				EmitLifeStream(m_Object, 0f, particleNum, limitPoint);
 			}
 			ExecDead();
 		}
