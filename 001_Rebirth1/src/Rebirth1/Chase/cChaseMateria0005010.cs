@@ -123,7 +123,7 @@ namespace Rebirth1.Chase
 			else if( target == -1 )
 			{
 				m_Target = m_MakeMap.ChaseBosses[slot];
-				m_TargetBeh = (cBossBehaviour)(m_Target.GetControlObject().GetComponent<cBossBehaviour>());
+				m_TargetBeh = m_Target.GetControlObject().GetComponent<cBossBehaviour>();
 				m_TargetIsBoss = true;
 
 				m_TargetZ = m_MakeMap.GetBossZ() + m_Target.m_Z;

@@ -110,7 +110,7 @@ namespace Rebirth1.Chase
 				break;
 			}
 			
-			GameObject obj = m_MainPrefab;
+			GameObject prefab = m_MainPrefab;
 			
 			m_Object = new GameObject("materia_base");
 			m_Object.transform.parent = parent;
@@ -119,9 +119,9 @@ namespace Rebirth1.Chase
 			int materia_count = 1;
 			
 			for (int i = 0; i < materia_count; i++) {
-				GameObject obj2 = GameObject.Instantiate(obj, obj.transform.position, obj.transform.rotation) as GameObject;
-				obj2.transform.parent = m_Object.transform;
-				obj2.transform.localEulerAngles = new Vector3(0, i * 360f / materia_count, 0);
+				GameObject copy = GameObject.Instantiate(prefab, prefab.transform.position, prefab.transform.rotation) as GameObject;
+				copy.transform.parent = m_Object.transform;
+				copy.transform.localEulerAngles = new Vector3(0, i * 360f / materia_count, 0);
 			}
 			
 			SetCollisionSingleHit(false);
