@@ -173,11 +173,11 @@ namespace Rebirth1
               var bullet = new cChaseBulletE0252(m_MakeMap.gameObject);
               if (bullet != null)
               {
-                var obj2 = bullet.EntryDirect(m_MakeMap.gameObject.transform,
+                var burst = bullet.EntryDirect(m_MakeMap.gameObject.transform,
                   m_X, 0f, m_Z, m_Beh);
-                if (obj2 != null)
+                if (burst != null)
                 {
-                  var atk = obj2.AddComponent<cChaseAttackInfo>();
+                  var atk = burst.AddComponent<cChaseAttackInfo>();
                   atk.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_025_ATTACK2;
                   atk.m_SpeedDeceleration = m_Beh.ATK2_DECELERATION;
 
@@ -208,18 +208,18 @@ namespace Rebirth1
               var bullet = new cChaseBulletE0252(m_MakeMap.gameObject);
               if (bullet != null)
               {
-                var obj2 = bullet.EntryDirect(m_MakeMap.gameObject.transform,
+                var burst = bullet.EntryDirect(m_MakeMap.gameObject.transform,
                   m_X, 0f, m_Z, m_Beh);
-                if (obj2 != null)
+                if (burst != null)
                 {
                   // This burst is tagged as a level 1 player weapon, and collision layer 13 is
                   // set, instead of enemy damage.
-                  var atk = obj2.AddComponent<cChaseAttackInfo>();
+                  var atk = burst.AddComponent<cChaseAttackInfo>();
                   atk.m_Kind = cChaseStageParam.eStageParamKind.PLAYER_WEAPON;
                   atk.m_Level = 1;
                   atk.m_Speed = 1;
 
-                  m_MakeMap.SetCollisionLayer(obj2, 13, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
+                  m_MakeMap.SetCollisionLayer(burst, 13, RigidbodyInterpolation.Interpolate, CollisionDetectionMode.Continuous);
                   m_MakeMap.AddBullets(bullet);
                 }
               }
