@@ -66,7 +66,7 @@ namespace Rebirth1.GM
 			float elPow = 0.0f;
 
 			if (el >= 0 && el < cBattleDamage.ELEMENT_SIZE)
-				elPow = (float)dp.elementPow[el];
+				elPow = dp.elementPow[el];
 
 			// Resistance is subtracted as a flat amount, but the result never goes below a quarter
 			// of the attack, e.g. attack 100 with resistance 90 gives 25. Integer division means
