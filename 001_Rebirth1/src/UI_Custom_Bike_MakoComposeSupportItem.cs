@@ -162,7 +162,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 	private void getMakoBoosterList()
 	{
 		// リクエスト送信
-		RequestHelper.getMakoBoosterList((Rebirth1.Network.GetMakoBoosterListListener.IEventListener)this);
+		RequestHelper.getMakoBoosterList(this);
 	}
 
 	/// <summary>
@@ -238,7 +238,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 			};
 		}
 		var paramJson = new Dictionary<string, object>() { { "material", materialJson } };
-		RequestHelper.preComposition((Rebirth1.Network.PreCompositionListener.IEventListener)this,
+		RequestHelper.preComposition(this,
 		                             this.BikeData.Id,
 		                             GameEnum.CustomCategory.Weapon,
 		                             GameEnum.CustomExecuteType.MakoComposition,
@@ -330,7 +330,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 		}
 		else
 		{
-			var isMakoStoneCrumb = (GameEnum.MakoCatalystType)UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.MakoStoneCrumb;
+			var isMakoStoneCrumb = UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone.MakoCatalystType == GameEnum.MakoCatalystType.MakoStoneCrumb;
 			this.materialTitle.text = Localization.Get(isMakoStoneCrumb ? "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_MakoStoneCrumb"
 			                                           : "Label_Menu_Custom_Weapon_MakoComposeSupportItem_UseMaterial_Materia_MakoStone");
 			AssetBundleHelper.Instance.loadIcon(this.materialIcon, UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone);
@@ -502,7 +502,7 @@ public partial class UI_Custom_Bike_MakoComposeSupportItem : MenuContents, Rebir
 	/// </summary>
 	private void makoCompose()
 	{
-		RequestHelper.makoComposeBike((Rebirth1.Network.MakoComposeBikeListener.IEventListener)this,
+		RequestHelper.makoComposeBike(this,
 		                              this.BikeData,
 		                              UniqueComponent<gv>.Instance.MakoComposeSelectedMateria,
 		                              UniqueComponent<gv>.Instance.MakoComposeSelectedMakoStone,

@@ -53,7 +53,7 @@ public class UI_StrengthenMateriaSortWindow : MyMonoBehaviour
   public void onClick_MateriaSort(GridBase.SortType sortType)
   {
     Logger.info("Click => WeaponSort" + (int) sortType);
-    this.target.SendMessage("onChangeActiveSort", (object) sortType);
+    this.target.SendMessage("onChangeActiveSort", sortType);
   }
 
   public void onClick_Favorite()
