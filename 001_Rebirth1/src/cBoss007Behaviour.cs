@@ -301,9 +301,9 @@ public class cBoss007Behaviour : cBossBehaviour
 
 		if (curTime < ATK_A_EF2_WAIT && newTime >= ATK_A_EF2_WAIT && m_FireWall_01Org != null)
 		{
-			GameObject obj1 = UnityEngine.Object.Instantiate( m_FireWall_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation ) as GameObject;
+			GameObject fireWall = UnityEngine.Object.Instantiate( m_FireWall_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation ) as GameObject;
 
-			obj1.transform.parent = m_ControlObject.transform;
+			fireWall.transform.parent = m_ControlObject.transform;
 		}
 
 		// The caller's time is advanced only here, after all threshold tests used the old value.
@@ -562,12 +562,12 @@ public class cBoss007Behaviour : cBossBehaviour
 		if (curTime < ATK_NA_EF1_WAIT && newTime >= ATK_NA_EF1_WAIT && m_NearEnemyBall_00Org != null)
 		{
 			// 早くニア過ぎて不自然なので落ちる瞬間に移動
-			GameObject obj1 = UnityEngine.Object.Instantiate( m_NearEnemyBall_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation ) as GameObject;
+			GameObject nearBall = UnityEngine.Object.Instantiate( m_NearEnemyBall_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation ) as GameObject;
 
-			obj1.transform.parent = m_ControlObject.transform;
+			nearBall.transform.parent = m_ControlObject.transform;
 
 			// 振り下ろす腕に回転をあわせる
-			obj1.transform.localRotation = Quaternion.Euler(0, m_NAside==0 ? -90 : 90, 0);
+			nearBall.transform.localRotation = Quaternion.Euler(0, m_NAside==0 ? -90 : 90, 0);
 		}
 
 		if (curTime < ATK_NA_EF2_WAIT && newTime >= ATK_NA_EF2_WAIT)
