@@ -76,7 +76,7 @@ public class cChaseDebugGUI
       			GUI.Label(new Rect(x+10, y, 150, 30), "Blur Iterations", m_GUISkin.label);
 				// The float is truncated toward zero, so 4 is only reached at the far end of the
 				// slider.
-				fc.blurIterations = (int)GUI.HorizontalSlider(new Rect(x, y, 150, 40), (int)fc.blurIterations, 1, 4, m_GUISkin.horizontalScrollbar, m_GUISkin.horizontalScrollbarThumb);
+				fc.blurIterations = (int)GUI.HorizontalSlider(new Rect(x, y, 150, 40), fc.blurIterations, 1, 4, m_GUISkin.horizontalScrollbar, m_GUISkin.horizontalScrollbarThumb);
 				x += 160;
       			GUI.Label(new Rect(x, y+5, 100, 30), fc.blurIterations.ToString());
 				x += 80;

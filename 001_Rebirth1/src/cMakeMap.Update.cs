@@ -472,8 +472,8 @@ public partial class cMakeMap : MonoBehaviour {
 		if ((m_raceStat == eRaceStat.OPENING) || (m_raceStat == eRaceStat.CLOSING)) {
 			if (m_PlayerInvincible && (l_btlParam.player.hp < l_btlParam.player.hpMax)) {
 				l_btlParam.player.hp = l_btlParam.player.hpMax;
-				m_raceView.HealPlayerHp((long)l_btlParam.player.hp, 
-										(long)l_btlParam.player.hpMax);
+				m_raceView.HealPlayerHp(l_btlParam.player.hp, 
+										l_btlParam.player.hpMax);
 			}
 		} else {
 			// In each mission type, the player's death is checked before any win condition, so the

@@ -60,9 +60,9 @@ public class gvOtherUserGrid : GridBase
       // order unchanged.
       case SortType.Level:
         if ( order == GridBase.OrderType.Ascending )
-          return ( int )( l.Level - r.Level );
+          return l.Level - r.Level;
         else
-          return ( int )( r.Level - l.Level );
+          return r.Level - l.Level;
 
       case SortType.Login:
         if ( order == GridBase.OrderType.Ascending )

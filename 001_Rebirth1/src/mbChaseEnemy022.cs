@@ -341,7 +341,7 @@ public class mbChaseEnemy022 : MonoBehaviour {
 			foreach(Collider col in m_Colliders){
 				// After Dissapear destroyed the model, its colliders compare equal to null under
 				// Unity's overloaded operator, so they are skipped rather than re-enabled.
-				if(col != null && col != (Collider)null){
+				if(col != null){
 					col.enabled = true;
 				}
 			}
