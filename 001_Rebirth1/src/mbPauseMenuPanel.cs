@@ -26,11 +26,11 @@ public class mbPauseMenuPanel : MonoBehaviour {
 		// One generator at size 24 makes both labels.
 		cTextObj textGen = new cTextObj(new cTextObjParam(){fontSize=24});
 		
-		var text = textGen.GenerateObj( Localization.Get("TextPause_Main_RetireButton"), eOriginIs.CENTER );
+		var retireText = textGen.GenerateObj( Localization.Get("TextPause_Main_RetireButton"), eOriginIs.CENTER );
 		// The generated label takes the place of whatever m_main_retire_text holds, by reference.
-		cMisc.ReplaceOld( ref m_main_retire_text, text );
+		cMisc.ReplaceOld( ref m_main_retire_text, retireText );
 
-		var text2 = textGen.GenerateObj( Localization.Get("TextPause_Main_ConfigButton"), eOriginIs.CENTER );
-		cMisc.ReplaceOld( ref m_main_config_text, text2 );
+		var configText = textGen.GenerateObj( Localization.Get("TextPause_Main_ConfigButton"), eOriginIs.CENTER );
+		cMisc.ReplaceOld( ref m_main_config_text, configText );
 	}
 }
