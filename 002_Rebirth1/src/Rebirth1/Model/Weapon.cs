@@ -827,12 +827,12 @@ namespace Rebirth1.Model
             public Dictionary<string, object> createTable()
             {
                 Dictionary<string, object> table = new Dictionary<string, object>();
-                table.Add("item_id",(object)this.ItemId);
-                table.Add("name", (object)this.Name.ToString());
-                table.Add("count", (object)this.Count.ToString());
-                table.Add("rarity", (object)((int)this.Rarity).ToString());
-                table.Add("icon_background", (object)((int)this.IconBackground).ToString());
-                table.Add("asset_bundle_name", (object)this.AssetName);
+                table.Add("item_id",this.ItemId);
+                table.Add("name", this.Name.ToString());
+                table.Add("count", this.Count.ToString());
+                table.Add("rarity", ((int)this.Rarity).ToString());
+                table.Add("icon_background", ((int)this.IconBackground).ToString());
+                table.Add("asset_bundle_name", this.AssetName);
                 return table;
             }
         }
@@ -908,11 +908,11 @@ namespace Rebirth1.Model
             public Dictionary<string, object> createTable()
             {
                 Dictionary<string, object> table = new Dictionary<string, object>();
-                table.Add("id", (object)this.Id.ToString());
-                table.Add("composition_name", (object)this.CompositionName);
-                table.Add("element", (object)((int)this.Element).ToString());
-                table.Add("effect_value", (object)this.EffectValue.ToString());
-                table.Add("composition_rank", (object)((int)this.CompositionRank).ToString());
+                table.Add("id", this.Id.ToString());
+                table.Add("composition_name", this.CompositionName);
+                table.Add("element", ((int)this.Element).ToString());
+                table.Add("effect_value", this.EffectValue.ToString());
+                table.Add("composition_rank", ((int)this.CompositionRank).ToString());
                 return table;
             }
         }
@@ -946,8 +946,8 @@ namespace Rebirth1.Model
             public Dictionary<string, object> createTable()
             {
                 Dictionary<string, object> table = new Dictionary<string, object>();
-                table.Add("anti_enemy_asset_bundle_name", (object)AntiEnemyAssetName);
-                table.Add("anti_enemy_id_value", (object)AntiEnemyValue.ToString());
+                table.Add("anti_enemy_asset_bundle_name", AntiEnemyAssetName);
+                table.Add("anti_enemy_id_value", AntiEnemyValue.ToString());
                 return table;
             }
         }

@@ -26,7 +26,7 @@ namespace Rebirth1.Network
 
             List<object> overLimitBike = (List<object>)response["over_limit_bike"];
             // Only the first bike is used; an empty list throws ArgumentOutOfRangeException.
-            OverLimitBike = (Model.Bike)Model.Bike.createBike((Dictionary<string, object>)overLimitBike[0]);
+            OverLimitBike = Model.Bike.createBike((Dictionary<string, object>)overLimitBike[0]);
 
             Dictionary<string, object> tables = (Dictionary<string, object>)response["tables"];
             RequestHelper.updateTables(tables, new CommitBarrier.CompleteCallback(() =>
