@@ -172,7 +172,7 @@ namespace Rebirth1.Chase
 			{
 				// No break: if several "wpn_body" nodes exist, the sword ends up under the last
 				// one.
-				Transform[] boxtrans = (Transform[])m_Char.GetComponentsInChildren<Transform>();
+				Transform[] boxtrans = m_Char.GetComponentsInChildren<Transform>();
 				foreach (Transform trans in boxtrans)
 				{
 					if (trans.name == "wpn_body")
@@ -190,7 +190,7 @@ namespace Rebirth1.Chase
 			{
 				// The rider is parented to "seat" here. That puts "Hips" and "sword001" inside the
 				// bike hierarchy for the part search further down.
-				Transform[] boxtrans = (Transform[])m_Bike.GetComponentsInChildren<Transform>();
+				Transform[] boxtrans = m_Bike.GetComponentsInChildren<Transform>();
 				foreach (Transform trans in boxtrans)
 				{
 					// キャラのアタッチ
@@ -238,7 +238,7 @@ namespace Rebirth1.Chase
 			(from cPlayer01Behaviour i in m_Bike.GetComponentsInChildren<cPlayer01Behaviour>() where !i.m_IsHuman select i).Take(1).ToList().ForEach(i => m_PlayerBehaviour = i);
 
 			// コリジョン捕捉起動
-			Rigidbody[] rigidbodys = (Rigidbody[])m_Bike.GetComponentsInChildren<Rigidbody>();
+			Rigidbody[] rigidbodys = m_Bike.GetComponentsInChildren<Rigidbody>();
 			// Smooths rendering between physics steps and uses swept detection, so fast bike parts
 			// do not pass through thin colliders.
 			foreach (Rigidbody rig in rigidbodys)
@@ -277,7 +277,7 @@ namespace Rebirth1.Chase
 			m_MakeMap.SetModelLayer(m_Bike, 15);
 
 			// モデルパーツ決定
-			Transform[] boxes = (Transform[])m_Bike.GetComponentsInChildren<Transform>();
+			Transform[] boxes = m_Bike.GetComponentsInChildren<Transform>();
 			foreach (Transform box in boxes)
 			{
 				//----------------------------------
@@ -337,7 +337,7 @@ namespace Rebirth1.Chase
 			// Tyres are looked up in a second pass. Either one stays null if its node is missing.
 			m_BikeFrontTire = null;
 			m_BikeRearTire = null;
-			Transform[] childs = (Transform[])m_Bike.GetComponentsInChildren<Transform>();
+			Transform[] childs = m_Bike.GetComponentsInChildren<Transform>();
 			foreach (Transform trans in childs)
 			{
 				if (trans.name== FRONT_TIRE)

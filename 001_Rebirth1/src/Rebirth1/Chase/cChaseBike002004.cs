@@ -160,7 +160,7 @@ namespace Rebirth1.Chase
 						
 					}
 					else if( trans.name == "energy_hole" ) {
-						GameObject charshadowgo = ((Component)trans).gameObject ;
+						GameObject charshadowgo = trans.gameObject ;
 						cChaseShadow charshadoww = charshadowgo.GetComponent<cChaseShadow>();
 						// The shadow at energy_hole tracks the Hips only when both are present.
 						if( charshadoww != null && charshadow != null ) {
@@ -232,29 +232,29 @@ namespace Rebirth1.Chase
 			Transform[] modelall = m_Bike.GetComponentsInChildren<Transform>();
 			foreach (Transform every in modelall) {
 				if( every.name == "scale" ) {
-					m_SwingObj			= ((Component)every).gameObject ;
+					m_SwingObj			= every.gameObject ;
 				}
 				else if( every.name.Length >= 7 && every.name.Substring(0,7) == "control" ) {
-					m_BikeControl = ((Component)every).gameObject ;
+					m_BikeControl = every.gameObject ;
 					m_BikeSePlayer = cChaseSe.PlayAtObj(m_BikeControl,m_AudioClip.m_AudioClip[0],true,1.0f);
 				}
 				else if( every.name == "body_core" ) {
-					m_Player_hd_body	= ((Component)every).gameObject ;
+					m_Player_hd_body	= every.gameObject ;
 				}
 				else if( every.name == "energy_hole" ) {
-					m_Player_hd_hole	= ((Component)every).gameObject ;
+					m_Player_hd_hole	= every.gameObject ;
 				}
 				else if( every.name == "Hips" ) {
-					m_Player_body 		= ((Component)every).gameObject ;
+					m_Player_body 		= every.gameObject ;
 				}
 				else if( every.name == MECANIM_BODY ) {
-					m_Player_bike001 	= ((Component)every).gameObject ;
+					m_Player_bike001 	= every.gameObject ;
 				}
 				else if( every.name == "sword001" ) {
-					m_SwordRoot = ((Component)every).gameObject ;
+					m_SwordRoot = every.gameObject ;
 				}
 				else if( every.name == BARRICADE_BREAK_ATTACH ) {
-					m_BarricadeBreakAttach = ((Component)every).gameObject ;
+					m_BarricadeBreakAttach = every.gameObject ;
 				}
 			}
 			
@@ -264,10 +264,10 @@ namespace Rebirth1.Chase
 			Transform[] tireall = m_Bike.GetComponentsInChildren<Transform>();
 			foreach (Transform every in tireall) {
 				if( every.name == FRONT_TIRE ) {
-					m_BikeFrontTire			= ((Component)every).gameObject ;
+					m_BikeFrontTire			= every.gameObject ;
 				}
 				else if( every.name == REAR_TIRE ) {
-					m_BikeRearTire			= ((Component)every).gameObject ;
+					m_BikeRearTire			= every.gameObject ;
 				}
 			}
 			
