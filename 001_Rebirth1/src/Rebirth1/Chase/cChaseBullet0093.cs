@@ -99,7 +99,7 @@ namespace Rebirth1.Chase
             this.m_Angle = angle * 0.017453292f;
             GetObjControl();
 
-            Transform[] pTArray = (GetControlObject() as GameObject).GetComponentsInChildren<Transform>();
+            Transform[] pTArray = GetControlObject().GetComponentsInChildren<Transform>();
             foreach (Transform pObj in pTArray)
             {
                 // m_StandObj stays null when no child has this name, and the rotation in APPEAR is

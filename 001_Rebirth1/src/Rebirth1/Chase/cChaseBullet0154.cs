@@ -114,10 +114,10 @@ namespace Rebirth1.Chase
                     if (m_Y < BOMB_Y && pre >= BOMB_Y)
                     {
                         //爆発
-						var obj = new cChaseBullet0155(((Component) m_MakeMap).gameObject);
+						var obj = new cChaseBullet0155(m_MakeMap.gameObject);
                         if (obj != null)
                         {
-                            var bullet = obj.EntryDirect(((Component) m_MakeMap).gameObject.transform, m_X, 0.0f, m_Z);
+                            var bullet = obj.EntryDirect(m_MakeMap.gameObject.transform, m_X, 0.0f, m_Z);
 							if (bullet == null) //読み込めなかった
 							{
 								obj = null;

@@ -82,7 +82,7 @@ namespace Rebirth1.Chase
 			GetObjControl ();
 			
 			//	攻撃ステートを持たせておく（属性と攻撃力）
-			cChaseAttackInfo attackInfo = (cChaseAttackInfo)m_Object.AddComponent<cChaseAttackInfo>();
+			cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
 			attackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
 			attackInfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NA);
 			//
@@ -95,7 +95,7 @@ namespace Rebirth1.Chase
 				rockFall.m_shadowSizeB = SHADOW_SIZE_B;
 			}
 			
-			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>() as cChaseCollision[];
+			cChaseCollision[] colis = m_Object.GetComponentsInChildren<cChaseCollision>();
 			foreach (cChaseCollision c in colis) {
 				if (c.gameObject.name == "bomb") {
 					m_Bomb = c.gameObject;

@@ -63,7 +63,7 @@ namespace Rebirth1.Chase
 			m_Object = GameObject.Instantiate(m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation) as GameObject;
 			
 			//	攻撃ステートを持たせておく（属性と攻撃力）
-			cChaseAttackInfo attackInfo = (cChaseAttackInfo)m_Object.AddComponent<cChaseAttackInfo>();
+			cChaseAttackInfo attackInfo = m_Object.AddComponent<cChaseAttackInfo>();
 			attackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NA;
 			attackInfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NA);
 			
