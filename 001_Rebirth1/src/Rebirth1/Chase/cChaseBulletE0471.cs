@@ -118,10 +118,10 @@ namespace Rebirth1.Chase
 						this.m_State = cChaseEnemy.eAIState.AI_STATE_ACCEL2;
 						if (this.m_ParentObj != null)
 						{
-							mbChaseEnemy047 component = this.m_ParentObj.GetComponent<mbChaseEnemy047>();
-							if (component != null)
+							mbChaseEnemy047 parentEnemy = this.m_ParentObj.GetComponent<mbChaseEnemy047>();
+							if (parentEnemy != null)
 							{
-								component.PlayAudio(component.SE_FALL_ICE, null);
+								parentEnemy.PlayAudio(parentEnemy.SE_FALL_ICE, null);
 							}
 						}
 					}
@@ -132,8 +132,8 @@ namespace Rebirth1.Chase
 				this.m_timer += deltaTime;
 				// Fall distance is 0.5 * BULLET_SPEED * t², with BULLET_SPEED used as the
 				// acceleration. For example, with speed 8 after 0.5 s the drop is 1.0.
-				float num = 0.5f * this.BULLET_SPEED * this.m_timer * this.m_timer;
-				this.m_Y = this.m_firstY - num;
+				float fallDistance = 0.5f * this.BULLET_SPEED * this.m_timer * this.m_timer;
+				this.m_Y = this.m_firstY - fallDistance;
 				// Below ground the ice counts as landed. The crash sound plays once, because
 				// m_ParentObj is cleared after it.
 				if (this.m_Y < 0f)
@@ -141,10 +141,10 @@ namespace Rebirth1.Chase
 					this.avs = 2f;
 					if (this.m_ParentObj != null)
 					{
-						mbChaseEnemy047 component2 = this.m_ParentObj.GetComponent<mbChaseEnemy047>();
-						if (component2 != null)
+						mbChaseEnemy047 parentEnemy = this.m_ParentObj.GetComponent<mbChaseEnemy047>();
+						if (parentEnemy != null)
 						{
-							component2.PlayAudio(component2.SE_CRASH_ICE, null);
+							parentEnemy.PlayAudio(parentEnemy.SE_CRASH_ICE, null);
 						}
 						this.m_ParentObj = null;
 					}
