@@ -216,12 +216,11 @@ namespace Rebirth1.Chase
 				if ((bool)m_ScaleObj)
 				{
 					Transform[] componentsInChildren = m_Object.GetComponentsInChildren<Transform>();
-					Transform[] array = componentsInChildren;
-					foreach (Transform transform2 in array)
+					foreach (Transform bone in componentsInChildren)
 					{
-						if (transform2.name == "Hips")
+						if (bone.name == "Hips")
 						{
-							m_HipsObj = transform2.gameObject;
+							m_HipsObj = bone.gameObject;
 							break;
 						}
 					}
@@ -279,9 +278,9 @@ namespace Rebirth1.Chase
 			obj.transform.parent = m_Object.transform;
 			if (deadType != eCauseOfDeath.HIT_TO_FENCE)
 			{
-				int num = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_033_PARTICLE);
-				float num2 = cBattleParam.GetLimitPointOfEnemyDead(eChaseEnemy.z005004);
-				EmitLifeStream(m_Object, 0f, num, num2);
+				int particleCount = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_033_PARTICLE);
+				float limitPoint = cBattleParam.GetLimitPointOfEnemyDead(eChaseEnemy.z005004);
+				EmitLifeStream(m_Object, 0f, particleCount, limitPoint);
 			}
 			if ((bool)m_Anim)
 			{
@@ -502,8 +501,7 @@ namespace Rebirth1.Chase
 		public void SetFadeDisable()
 		{
 			Eff_EnemyFade2[] componentsInChildren = m_TargetTrans.gameObject.GetComponentsInChildren<Eff_EnemyFade2>();
-			Eff_EnemyFade2[] array = componentsInChildren;
-			foreach (Eff_EnemyFade2 eff_EnemyFade in array)
+			foreach (Eff_EnemyFade2 eff_EnemyFade in componentsInChildren)
 			{
 				eff_EnemyFade.m_fade_in = 0f;
 			}
@@ -512,8 +510,7 @@ namespace Rebirth1.Chase
 		public void SetFadeEnable()
 		{
 			Eff_EnemyFade2[] componentsInChildren = m_TargetTrans.gameObject.GetComponentsInChildren<Eff_EnemyFade2>();
-			Eff_EnemyFade2[] array = componentsInChildren;
-			foreach (Eff_EnemyFade2 eff_EnemyFade in array)
+			foreach (Eff_EnemyFade2 eff_EnemyFade in componentsInChildren)
 			{
 				eff_EnemyFade.m_fade_in = 1f;
 			}
