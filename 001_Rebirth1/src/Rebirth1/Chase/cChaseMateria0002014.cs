@@ -98,7 +98,7 @@ public class cChaseMateria0002014 : cChaseEnemy {
         GameObject chest = m_Target.GetEmitter();
         if (chest != null) {
             Vector3 v = chest.transform.position;
-            GameObject pb = m_MakeMap.GetPlayerBase(0) as GameObject;
+            GameObject pb = m_MakeMap.GetPlayerBase(0);
             Vector3 conv1 = pb.transform.InverseTransformPoint(v);
             // The boss emitter's world position is converted into player-base space and divided by
             // the axis scales to get map coordinates; z is offset from the player's z.

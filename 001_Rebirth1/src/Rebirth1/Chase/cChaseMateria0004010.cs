@@ -167,7 +167,7 @@ namespace Rebirth1.Chase
 
             // The X scale follows the map's lane size. The Z scale of 0.3 is used to divide in
             // UpdateBossPos.
-            BULLET_SCALE_X = (float)m_MakeMap.GetLaneSize();
+            BULLET_SCALE_X = m_MakeMap.GetLaneSize();
             BULLET_SCALE_Z = 0.3f;
         }
 
