@@ -148,7 +148,7 @@ namespace Rebirth1.Common
 		{
 			mbCommonTab script = obj.GetComponent<mbCommonTab>();
 			cDebug.Assert( script != null, "no script" );
-			return (iCommonButtonBase)script;
+			return script;
 		}
 		
 		/* ---------- -------- */

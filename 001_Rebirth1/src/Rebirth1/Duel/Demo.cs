@@ -993,7 +993,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 		{
 			// Errors with no raid message key use the common handler. A title result leaves the
 			// mission, and anything else asks for a retry.
-			MenuHelper.processCommonError(errorCode, (CommonErrorHelper.CompleteHandler)(
+			MenuHelper.processCommonError(errorCode,
 				type =>
 				{
 					switch (type)
@@ -1008,7 +1008,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 							m_ReqRescue = eReqRescue.RETRY;
 							break;
 					}
-				}));
+				});
 		}
 	}
 
@@ -1023,7 +1023,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 			UniqueComponent < NowLoading > .Instance.hide();
 		}
 
-		MenuHelper.processCommonError(errorCode, (CommonErrorHelper.CompleteHandler)(
+		MenuHelper.processCommonError(errorCode,
 			type =>
 			{
 				switch (type)
@@ -1038,7 +1038,7 @@ public class cDuelLoseView : Network.SendRescueListener.IEventListener, Network.
 						m_res = eRetireRes.RETRY;
 						break;
 				}
-			}));
+			});
 	}
 
 	//--- 
