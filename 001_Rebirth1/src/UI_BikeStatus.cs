@@ -287,16 +287,16 @@ public class UI_BikeStatus : MyMonoBehaviour, ChangeFavoriteBikeListener.IEventL
 		}
 		// An end date on or before 2000/1/1 means the bike has no special-enemy period, and both
 		// date labels then show the empty-date text.
-		bool flag = BikeData.AntiEnemyEndDate <= DateTime.Parse("2000/1/1");
-		bool flag2 = BikeData.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime);
+		bool noAntiEnemyPeriod = BikeData.AntiEnemyEndDate <= DateTime.Parse("2000/1/1");
+		bool antiEnemyActive = BikeData.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime);
 		antiEnemyDescription.text = MenuHelper.getAntiEnemyDescription(BikeData.AntiEnemyDescription, true);
 		antiEnemyTarget.text = MenuHelper.getAntiEnemyTarget(BikeData.AntiEnemyTarget, true);
-		antiEnemyStartDate.text = ((!flag) ? BikeData.AntiEnemyStartDate.ToString("yyyy/MM/dd HH:mm:ss") : Localization.Get("Label_Custom_AntiEnemyDate_Empty"));
-		antiEnemyEndDate.text = ((!flag) ? BikeData.AntiEnemyEndDate.ToString("yyyy/MM/dd HH:mm:ss") : Localization.Get("Label_Custom_AntiEnemyDate_Empty"));
+		antiEnemyStartDate.text = ((!noAntiEnemyPeriod) ? BikeData.AntiEnemyStartDate.ToString("yyyy/MM/dd HH:mm:ss") : Localization.Get("Label_Custom_AntiEnemyDate_Empty"));
+		antiEnemyEndDate.text = ((!noAntiEnemyPeriod) ? BikeData.AntiEnemyEndDate.ToString("yyyy/MM/dd HH:mm:ss") : Localization.Get("Label_Custom_AntiEnemyDate_Empty"));
 		// Yellow marks a period active at server time, red a set period that is not active now,
 		// and white the case with no period at all.
-		antiEnemyStartDate.color = ((!flag2) ? ((!flag) ? Color.red : Color.white) : Color.yellow);
-		antiEnemyEndDate.color = ((!flag2) ? ((!flag) ? Color.red : Color.white) : Color.yellow);
+		antiEnemyStartDate.color = ((!antiEnemyActive) ? ((!noAntiEnemyPeriod) ? Color.red : Color.white) : Color.yellow);
+		antiEnemyEndDate.color = ((!antiEnemyActive) ? ((!noAntiEnemyPeriod) ? Color.red : Color.white) : Color.yellow);
 		// The over-limit marker is shown when the bike already has compositions, or when this
 		// preview is the one that goes over the limit. A bike with no compositions that is being
 		// pushed over the limit shows a count of 1 and pulses the whole object. A bike that
@@ -537,7 +537,7 @@ public class UI_BikeStatus : MyMonoBehaviour, ChangeFavoriteBikeListener.IEventL
 			message = Localization.Get("Message_Menu_Custom_Weapon_Selected_ChangeFavorite_Check");
 			confirm2 = Localization.Get("Confirm_Menu_Custom_Weapon_Selected_ChangeFavorite_Yes");
 		}
-		UniqueComponent<MessageBox>.Instance.open(caption, message, MessageBox.Kind.YesNo, (MessageBox.ClickEventHandler)delegate (MessageBox.Selected selected)
+		UniqueComponent<MessageBox>.Instance.open(caption, message, MessageBox.Kind.YesNo, delegate (MessageBox.Selected selected)
 		{
 			if (MessageBox.Selected.Yes == selected)
 			{
