@@ -187,7 +187,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
   {
     // This waits one frame at a time until the explanation step ends.
     while (UniqueComponent<UI_Tutorial>.Instance.isExplanationStep())
-      yield return (object) 0;
+      yield return 0;
     this.initialize();
   }
 
@@ -230,7 +230,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     // Yes continues the tutorial and advances one step. No asks again. Declining the second prompt
     // brings back this first one, so the player stays in this loop until they answer Yes to one of
     // the two prompts.
-    UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ConfirmTutorialSkip"), MessageBox.Kind.YesNo, (MessageBox.ClickEventHandler) (selected =>
+    UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ConfirmTutorialSkip"), MessageBox.Kind.YesNo, selected =>
     {
       if (selected == MessageBox.Selected.Yes)
       {
@@ -240,20 +240,20 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
       }
       else
         this.reconfirmTutorialSkip();
-    }), MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Title_ConfirmTutorialSkip_MessageBox_Yes", "Label_Title_ConfirmTutorialSkip_MessageBox_No", false);
+    }, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Title_ConfirmTutorialSkip_MessageBox_Yes", "Label_Title_ConfirmTutorialSkip_MessageBox_No", false);
   }
 
   private void reconfirmTutorialSkip()
   {
     // Yes here means skipping the tutorial. The progress update is sent, and the display is built
     // only after it succeeds.
-    UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Title_ReconfirmTutorialSkip"), MessageBox.Kind.YesNo, (MessageBox.ClickEventHandler) (selected =>
+    UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Title_ReconfirmTutorialSkip"), MessageBox.Kind.YesNo, selected =>
     {
       if (selected == MessageBox.Selected.Yes)
         this.tutorialRequest();
       else
         this.confirmTutorialSkip();
-    }), MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Title_ReConfirmTutorialSkip_MessageBox_Yes", "Label_Title_ReConfirmTutorialSkip_MessageBox_No", false);
+    }, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Title_ReConfirmTutorialSkip_MessageBox_Yes", "Label_Title_ReConfirmTutorialSkip_MessageBox_No", false);
   }
 
   public override void onLeave(MenuContents.CompleteEventHandler handler)
@@ -298,14 +298,14 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     Logger.info("===call onUpdateTutorialProgressFailed===");
     // Retry falls through to send the request again. Title changes the scene and also falls
     // through to send the request again. Any other type returns without doing anything.
-    MenuHelper.processCommonError(errorCode, (CommonErrorHelper.CompleteHandler) (type =>
+    MenuHelper.processCommonError(errorCode, type =>
     {
       if (type == CommonErrorHelper.Type.Title)
         MenuHelper.changeSceneTitle();
       else if (type != CommonErrorHelper.Type.Retry)
         return;
       this.tutorialRequest();
-    }));
+    });
   }
 
   /// <summary>
@@ -355,12 +355,12 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     Logger.info(this.myWeapon.Id);
     // The panel is re-enabled first, because setPresetData disabled it before the data was loaded.
     this.initWeaponData(true);
-    AssetBundleHelper.Instance.loadIcon(this.weaponIcon, (IAssetBundleIcon) this.myWeapon, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
+    AssetBundleHelper.Instance.loadIcon(this.weaponIcon, this.myWeapon, null, null);
     NGUIUtils.setSprite(this.weaponIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Weapon, this.myWeapon.Rarity));
     this.weaponIconAntiEnemy.SetActive(this.myWeapon.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime));
     this.weaponRarity.spriteName = MenuHelper.getRaritySpriteName(this.myWeapon.Rarity);
     this.weaponName.GetComponent<UILabel>().text = Localization.Get(this.myWeapon.Name);
-    this.weaponLevel.GetComponent<UILabel>().text = string.Format(Localization.Get("Label_Menu_Custom_Weapon_Selected_LevelValue"), (object) this.myWeapon.Level, (object) (this.myWeapon.LimitLevel + this.myWeapon.OverLimitLevel));
+    this.weaponLevel.GetComponent<UILabel>().text = string.Format(Localization.Get("Label_Menu_Custom_Weapon_Selected_LevelValue"), this.myWeapon.Level, this.myWeapon.LimitLevel + this.myWeapon.OverLimitLevel);
     // Only two connection markers exist: index 0 follows IsJoin1 and index 1 follows IsJoin3.
     this.materiaConnection[0].gameObject.SetActive(this.myWeapon.IsJoin1);
     this.materiaConnection[1].gameObject.SetActive(this.myWeapon.IsJoin3);
@@ -375,7 +375,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     for (int index = 0; index < 4; ++index)
     {
       if (index < this.myWeapon.UnlockMateriaSlotNum && !(stringList[index] == string.Empty))
-        AssetBundleHelper.Instance.loadIcon(this.weaponMateria[index], (IAssetBundleIcon) this.getCorrectMateria(stringList[index]), (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
+        AssetBundleHelper.Instance.loadIcon(this.weaponMateria[index], this.getCorrectMateria(stringList[index]), null, null);
     }
     this.controlMateriaDisplay();
     // The checks run in this order. The strengthen limit is checked first, so if it equals the
@@ -438,12 +438,12 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
   {
     Logger.info(this.myBike.Id);
     this.initBikeData(true);
-    AssetBundleHelper.Instance.loadIcon(this.bikeIcon, (IAssetBundleIcon) this.myBike, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
+    AssetBundleHelper.Instance.loadIcon(this.bikeIcon, this.myBike, null, null);
     NGUIUtils.setSprite(this.bikeIconBg, MenuHelper.getIconBgSpriteName(GameEnum.Item.Bike, this.myBike.Rarity));
     this.bikeIconAntiEnemy.SetActive(this.myBike.isAntiEnemyEnable(UniqueComponent<gv>.Instance.Now.ServerTime));
     this.bikeRarity.spriteName = MenuHelper.getRaritySpriteName(this.myBike.Rarity);
     this.bikeName.GetComponent<UILabel>().text = Localization.Get(this.myBike.Name);
-    this.bikeClass.GetComponent<UILabel>().text = string.Format(Localization.Get("Label_Menu_Custom_Weapon_Selected_LevelValue"), (object) this.myBike.Level, (object) (this.myBike.LimitLevel + this.myBike.OverLimitLevel));
+    this.bikeClass.GetComponent<UILabel>().text = string.Format(Localization.Get("Label_Menu_Custom_Weapon_Selected_LevelValue"), this.myBike.Level, this.myBike.LimitLevel + this.myBike.OverLimitLevel);
     if (this.myBike.Level == this.myBike.StrengthenLimit)
     {
       this.bikeState = UI_ChangeEquip.BikeState.StrengthenLimit;
@@ -487,11 +487,11 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     Logger.error("===call onGetWeaponFailed===");
     // A fixed common error code is used here. Only Title does something; other types leave the
     // screen as it is.
-    MenuHelper.processCommonError(218, (CommonErrorHelper.CompleteHandler) (type =>
+    MenuHelper.processCommonError(218, type =>
     {
       if (type == CommonErrorHelper.Type.Title)
         MenuHelper.changeSceneTitle();
-    }));
+    });
   }
 
   public void onGetMateriaList(List<Materia> list)
@@ -515,11 +515,11 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
   public void onGetBikeFailed()
   {
     Logger.error("===call onGetBikeFailed===");
-    MenuHelper.processCommonError(218, (CommonErrorHelper.CompleteHandler) (type =>
+    MenuHelper.processCommonError(218, type =>
     {
       if (type == CommonErrorHelper.Type.Title)
         MenuHelper.changeSceneTitle();
-    }));
+    });
   }
 
   public void onClick_WeaponBox()
@@ -562,7 +562,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     // the weapon is stored in gv before moving on, because the next screen reads it from there.
     if (this.myWeapon.Level == this.myWeapon.StrengthenLimit)
     {
-      UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ChangeEquip_MaxLevel"), MessageBox.Kind.Ok, (MessageBox.ClickEventHandler) null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
+      UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ChangeEquip_MaxLevel"), MessageBox.Kind.Ok, null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
     }
     else
     {
@@ -605,7 +605,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     Logger.info("Click => onClick_EquipBikeStrengthen");
     if (this.myBike.Level == this.myBike.StrengthenLimit)
     {
-      UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ChangeEquip_MaxLevel"), MessageBox.Kind.Ok, (MessageBox.ClickEventHandler) null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
+      UniqueComponent<MessageBox>.Instance.open(string.Empty, Localization.Get("Message_Menu_Custom_ChangeEquip_MaxLevel"), MessageBox.Kind.Ok, null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
     }
     else
     {
@@ -678,7 +678,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
   private void selectPresetButton(int index, bool isConfirm = true)
   {
     if (isConfirm)
-      UniqueComponent<MessageBox>.Instance.open(string.Empty, string.Format(Localization.Get("Message_Menu_Custom_ChangeEquip_PresetSelect"), (object) (this.SelectPresetNum + 1), (object) (index + 1)), MessageBox.Kind.YesNo, (MessageBox.ClickEventHandler) (selected =>
+      UniqueComponent<MessageBox>.Instance.open(string.Empty, string.Format(Localization.Get("Message_Menu_Custom_ChangeEquip_PresetSelect"), this.SelectPresetNum + 1, index + 1), MessageBox.Kind.YesNo, selected =>
       {
         Logger.info(string.Empty);
         if (selected == MessageBox.Selected.Yes)
@@ -686,7 +686,7 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
           this.SelectPresetNum = index;
           this.setPresetData();
         }
-      }), MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Common_Yes", "Label_Menu_Cancel", false);
+      }, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_Common_Yes", "Label_Menu_Cancel", false);
     else
     {
       this.SelectPresetNum = index;
@@ -760,23 +760,23 @@ public partial class UI_ChangeEquip : MenuContents, GetWeaponListener.IEventList
     switch (errorCode)
     {
       case 48:
-        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Weapon_Not_Exist"), MessageBox.Kind.Ok, (MessageBox.ClickEventHandler) null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
+        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Weapon_Not_Exist"), MessageBox.Kind.Ok, null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
         break;
       case 45:
-        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Bike_Not_Exist"), MessageBox.Kind.Ok, (MessageBox.ClickEventHandler) null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
+        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Bike_Not_Exist"), MessageBox.Kind.Ok, null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
         break;
       case 259:
-        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Prest_Update_Failed"), MessageBox.Kind.Ok, (MessageBox.ClickEventHandler) null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
+        UniqueComponent<MessageBox>.Instance.open(Localization.Get("Error_Message"), Localization.Get("Error_Prest_Update_Failed"), MessageBox.Kind.Ok, null, MessageBox.Selected.No, "Label_MessageBox_Ok", "Label_MessageBox_Yes", "Label_MessageBox_No", false);
         break;
       default:
-        MenuHelper.processCommonError(errorCode, (CommonErrorHelper.CompleteHandler) (type =>
+        MenuHelper.processCommonError(errorCode, type =>
         {
           if (type == CommonErrorHelper.Type.Title)
             MenuHelper.changeSceneTitle();
           else if (type != CommonErrorHelper.Type.Retry)
             return;
           this.requestChangeEpuipPreset();
-        }));
+        });
         break;
     }
   }
