@@ -108,7 +108,7 @@ public class UI_RequestList : MenuContents
 		// twice for it.
 		if (!ItemData.IsCanceled) {
 			UniqueComponent< FriendMessageBox >.Instance.open (string.Empty,
-			                                                   string.Format(Localization.Localize("Message_Friend_RequestDelete"), ((OtherUser)SelectedFriendRequest).Name ), 
+			                                                   string.Format(Localization.Localize("Message_Friend_RequestDelete"), SelectedFriendRequest.Name ), 
 					                                           FriendMessageBox.Kind.YesNo,
 					                                           (FriendMessageBox.Selected selected) =>
 					{

@@ -229,17 +229,17 @@ public class UI_SortFilterWindow : UniqueComponent<UI_SortFilterWindow>
     public void createSortList(int sortNum)
     {
         this.SortNum = sortNum;
-        foreach (Transform transform in this.sortParent.transform)
+        foreach (Transform sortItem in this.sortParent.transform)
         {
-            transform.gameObject.SetActive(false);
+            sortItem.gameObject.SetActive(false);
             // Old items are hidden first so they vanish this frame, even though they are destroyed
             // later.
-            DelayedDestroy.destroy(transform.gameObject, 0f);
+            DelayedDestroy.destroy(sortItem.gameObject, 0f);
         }
-        foreach (Transform transform2 in this.sortElementParent.transform)
+        foreach (Transform sortElement in this.sortElementParent.transform)
         {
-            transform2.gameObject.SetActive(false);
-            DelayedDestroy.destroy(transform2.gameObject, 0f);
+            sortElement.gameObject.SetActive(false);
+            DelayedDestroy.destroy(sortElement.gameObject, 0f);
         }
         foreach (GridBase.SortType current in this.SortList)
         {
