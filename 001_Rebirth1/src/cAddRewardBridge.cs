@@ -107,15 +107,15 @@ public class cAddRewardBridge : Rebirth1.Network.AddRewardListener.IEventListene
 		Rebirth1.Network.EndMissionResponse res = cMissionEndBridge.endMissionRes;
 		
 		// リストアップ
-		System.Collections.ArrayList list1;
-		System.Collections.ArrayList list2;
-		System.Collections.ArrayList list3;
+		System.Collections.ArrayList rewards;
+		System.Collections.ArrayList itemBonus;
+		System.Collections.ArrayList rareDrops;
 		// The definite rare drop list is not filled here, so the request gets whatever
 		// s_definiteRareDrops already holds.
-		listup(out list1, out list2, out list3, res, selIdx);
-		s_rewards = list1;
-		s_itemBonus = list2;
-		s_rareDrops = list3;
+		listup(out rewards, out itemBonus, out rareDrops, res, selIdx);
+		s_rewards = rewards;
+		s_itemBonus = itemBonus;
+		s_rareDrops = rareDrops;
 
 		addReward();
 
