@@ -946,9 +946,9 @@ public class cBoss004Behaviour : cBossBehaviour {
 				cChaseEnemy boss = cChaseEnemy.CreateBoss(kind, mapObj);
 				if(boss==null) break;
 				boss.EntryEnemy(mapObj.transform, kind, 2, false, 0, 0, i);
-				GameObject obj1 = boss.GetObject();
-				if(obj1 == null) break;
-				cBoss004Behaviour beh = obj1.GetComponentInChildren<cBoss004Behaviour>();
+				GameObject decoyObj = boss.GetObject();
+				if(decoyObj == null) break;
+				cBoss004Behaviour beh = decoyObj.GetComponentInChildren<cBoss004Behaviour>();
 				if(beh == null) break;
 				beh.ResetCollision2D();
 				m_MakeMap.ChaseBosses[i] = boss;

@@ -2516,12 +2516,12 @@ public class cBoss065Behaviour : cBossBehaviour
 					// 判定
 					if (DistanceMin > 0.0f)
 					{
-						GameObject	obj1		= e1.GetObject();
-						if (obj1 != null)
+						GameObject	servantObj		= e1.GetObject();
+						if (servantObj != null)
 						{
-							cChaseCollision[]		ccs		= obj1.GetComponentsInChildren<cChaseCollision>();
+							cChaseCollision[]		ccs		= servantObj.GetComponentsInChildren<cChaseCollision>();
 							
-							GameObject	obj2		= null;
+							GameObject	hitObj		= null;
 							foreach (cChaseCollision cc in ccs)
 							{
 								if (cc.gameObject.layer != 11)
@@ -2536,17 +2536,17 @@ public class cBoss065Behaviour : cBossBehaviour
 								if(col.enabled == false)
 									continue;
 
-								obj2		= cc.gameObject;
+								hitObj		= cc.gameObject;
 								break;
 							}
 							
-							if (obj2 != null)
+							if (hitObj != null)
 							{
 								Vector3		pos2	= m_MakeMap.GetPlayer().transform.position;
 								
 								// Distance is taken in the collider's parent space on the XZ
 								// plane.
-								Vector3		p		= obj2.transform.parent.InverseTransformPoint(pos2);
+								Vector3		p		= hitObj.transform.parent.InverseTransformPoint(pos2);
 
 								Vector2		v		= new Vector2(p.x, p.z);
 								
