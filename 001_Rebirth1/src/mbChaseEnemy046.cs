@@ -308,17 +308,17 @@ public class mbChaseEnemy046 : MonoBehaviour
 		// yields. With EF1 0.2 and EF 0.9, the second effect appears 0.7 s after the first.
 		yield return new WaitForSeconds( Mathf.Max( ATK01_EF1_TIME, 0.01f) );
 
-		GameObject	obj1 = Instantiate(m_ScratchAttack_01Org, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_Enemy.GetControlObject().transform;
+		GameObject	scratchEffect = Instantiate(m_ScratchAttack_01Org, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		scratchEffect.transform.parent = m_Enemy.GetControlObject().transform;
 
 		yield return new WaitForSeconds( Mathf.Max( ATK01_EF_TIME - ATK01_EF1_TIME, 0.01f) );
 
-		GameObject	obj = Instantiate(m_ScratchAttack_00Org, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		GameObject	rushEffect = Instantiate(m_ScratchAttack_00Org, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
 		// Only this rush effect gets cChaseAttackInfo, which makes it the hitbox that carries
 		// ENEMY_046_ATTACK1 and the deceleration.
-		if ( obj != null ) {
-			obj.transform.parent = m_Enemy.GetControlObject().transform;
-			cChaseAttackInfo	cai = obj.AddComponent<cChaseAttackInfo>();
+		if ( rushEffect != null ) {
+			rushEffect.transform.parent = m_Enemy.GetControlObject().transform;
+			cChaseAttackInfo	cai = rushEffect.AddComponent<cChaseAttackInfo>();
 			cai.m_Kind = cChaseStageParam.eStageParamKind.ENEMY_046_ATTACK1;
 			cai.m_SpeedDeceleration = ATK01_DECELERATION;
 		}
@@ -334,7 +334,7 @@ public class mbChaseEnemy046 : MonoBehaviour
 				break;
 			}
 		}
-		Destroy( obj );
+		Destroy( rushEffect );
 	}
 
 	//-----------------------------------------------------//
