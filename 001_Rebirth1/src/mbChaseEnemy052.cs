@@ -159,7 +159,7 @@ public class mbChaseEnemy052 : MonoBehaviour
 			return;
 		}
 
-		Eff_EnemyEffFade[] scripts = (Eff_EnemyEffFade[])effect.GetComponentsInChildren<Eff_EnemyEffFade>();
+		Eff_EnemyEffFade[] scripts = effect.GetComponentsInChildren<Eff_EnemyEffFade>();
 		foreach (Eff_EnemyEffFade script in scripts) {
 			script.m_EffStop = true;
 		}
@@ -226,7 +226,7 @@ public class mbChaseEnemy052 : MonoBehaviour
 		setBlizzardLifeTime(stopTime);
 		// Children named "bomb" are destroyed at once, while the rest of the effect fades out over
 		// stopTime.
-		Transform[] transforms = (Transform[])m_blizzardEffect.GetComponentsInChildren<Transform>();
+		Transform[] transforms = m_blizzardEffect.GetComponentsInChildren<Transform>();
 		foreach (Transform childTransform in transforms) {
 			if (childTransform.name == "bomb") {
 				Destroy(childTransform.gameObject);
@@ -236,7 +236,7 @@ public class mbChaseEnemy052 : MonoBehaviour
 	}
 
 	private Transform GetTransform(GameObject parent, string objectName) {
-		Transform[] transforms = (Transform[])parent.GetComponentsInChildren<Transform>();
+		Transform[] transforms = parent.GetComponentsInChildren<Transform>();
 		foreach (Transform childTransform in transforms) {
 			if (childTransform.name == objectName) {
 				return childTransform;
@@ -556,7 +556,7 @@ public class mbChaseEnemy052 : MonoBehaviour
 		{
 			return;
 		}
-		cChaseCollision[] scripts = (cChaseCollision[])this.GetComponentsInChildren<cChaseCollision>();
+		cChaseCollision[] scripts = this.GetComponentsInChildren<cChaseCollision>();
 		foreach (cChaseCollision script in scripts) {
 			if (script.gameObject.name == "hitcollision") {
 				m_chaseCollision = script;

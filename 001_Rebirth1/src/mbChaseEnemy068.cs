@@ -292,7 +292,7 @@ public class mbChaseEnemy068 : MonoBehaviour {
 		}
         
 		bullet_0681.PILLAR_SPEED = ATK01_ATK_SPD;
-		bullet_0681.PILLAR_ELEMENT = (int)ATK01_ATK_ELEMENT;
+		bullet_0681.PILLAR_ELEMENT = ATK01_ATK_ELEMENT;
 
         Vector3 position = new Vector3(m_X + ATK1_FIRE_POS_X, ATK1_FIRE_POS_Y, m_Z + ATK1_FIRE_POS_Z);
         Vector3 target = new Vector3(m_MakeMap.GetPlayerX(), ATK1_TARGET_POS_Y, m_MakeMap.GetPlayerZ() + ATK1_TARGET_POS_Z);
@@ -380,7 +380,7 @@ public class mbChaseEnemy068 : MonoBehaviour {
 
     private void createReduceEnergyEffect(int reduceEnergyValue, GameObject targetObj) {
         GameObject playerLimitObj = m_MakeMap.raceView.playerLimitObject;
-        playerLimitObj = (GameObject)m_MakeMap.GetPlayer();
+        playerLimitObj = m_MakeMap.GetPlayer();
 
         GameObject obj = (GameObject)Instantiate(m_LifeStreamOrg, playerLimitObj.transform.position, playerLimitObj.transform.rotation);
         if (obj == null) {
@@ -954,14 +954,14 @@ public class mbChaseEnemy068 : MonoBehaviour {
             m_Anims = gameObject.GetComponentsInChildren<Animator>();
             if (m_Anims != null) {
                 foreach (Animator anim in m_Anims) {
-                    cChaseAudioClip scAudioClip = ((Component)anim).gameObject.GetComponent<cChaseAudioClip>();
+                    cChaseAudioClip scAudioClip = anim.gameObject.GetComponent<cChaseAudioClip>();
                     if (scAudioClip == null) {
-                        scAudioClip = ((Component)anim).gameObject.AddComponent<cChaseAudioClip>();
+                        scAudioClip = anim.gameObject.AddComponent<cChaseAudioClip>();
 	        	        scAudioClip.m_ReferAudioObj	= seObj ;
                     }
                 }
                 // Sounds are played through the first animator's object.
-                m_SeBody = ((Component)m_Anims[0]).gameObject;
+                m_SeBody = m_Anims[0].gameObject;
             }
         }
         else {
