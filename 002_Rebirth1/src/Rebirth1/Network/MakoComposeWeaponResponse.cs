@@ -8,8 +8,7 @@ namespace Rebirth1.Network
 
         private void createWeaponData(Dictionary<string, object> weaponData)
         {
-            // The cast throws if createWeapon returns an object that is not a Weapon.
-            this.Result = (Model.Weapon)Model.Weapon.createWeapon(weaponData);
+            this.Result = Model.Weapon.createWeapon(weaponData);
 
             Logger.info(string.Format("ID : {0} NAME : {1}", this.Result.Id, this.Result.Name)); 
         }
