@@ -184,7 +184,7 @@ namespace Rebirth1.Chase
 			m_Y		= m_Behaviour.m_Y;
 			m_Z		= m_Behaviour.m_Z;
 
-			ArrayList objList = (System.Collections.ArrayList)m_MakeMap.GetBossFenceHit();
+			ArrayList objList = m_MakeMap.GetBossFenceHit();
 			if(objList.Count > 0) {
 				for (int i = 0; i < objList.Count; i++) {
 					GameObject obj = objList[i] as GameObject;

@@ -155,7 +155,7 @@ namespace Rebirth1.Chase
 						// rotation.
 						Vector3 vce = m_Emitter.transform.InverseTransformPoint( vcp);
 						float dist = Mathf.Sqrt( vce.x*vce.x + vce.z*vce.z);
-						if ( dist < (float)behaviour.m_DistanceMin) {
+						if ( dist < behaviour.m_DistanceMin) {
 							behaviour.m_DistanceMin = dist;
 						}
 					}

@@ -76,7 +76,7 @@ namespace Rebirth1.Chase
 			
 			GetObjControl ();
 			
-			Animation[] anims = m_Object.GetComponentsInChildren<Animation>() as Animation[];
+			Animation[] anims = m_Object.GetComponentsInChildren<Animation>();
 			foreach (Animation anim in anims) {
 				foreach (AnimationState state in anim) {
 					if (state.enabled) {
@@ -84,12 +84,12 @@ namespace Rebirth1.Chase
 					}
 				}
 			}
-			ParticleSystem[] ps = m_Object.GetComponentsInChildren<ParticleSystem>() as ParticleSystem[];
+			ParticleSystem[] ps = m_Object.GetComponentsInChildren<ParticleSystem>();
 			foreach (ParticleSystem p in ps) {
 				p.playbackSpeed = speed;
 			}
 			//
-			Transform[] trans = m_Object.GetComponentsInChildren<Transform>() as Transform[];
+			Transform[] trans = m_Object.GetComponentsInChildren<Transform>();
 			foreach (Transform t in trans) {
 				if (t.name == "anim") {
 					m_AnimObj = t.gameObject;
@@ -152,7 +152,7 @@ namespace Rebirth1.Chase
 									Transform tra = m_MakeMap.GetPlayer().transform;
 									GameObject obj = GameObject.Instantiate(cBoss057Behaviour.m_Bomb_Org, tra.position, tra.rotation) as GameObject;
 									obj.transform.parent = tra;
-									cChaseAttackInfo attackInfo = (cChaseAttackInfo)obj.AddComponent<cChaseAttackInfo>();
+									cChaseAttackInfo attackInfo = obj.AddComponent<cChaseAttackInfo>();
 									attackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_A;
 									attackInfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_A);
 									m_Beh.DistanceMin = 0f;
