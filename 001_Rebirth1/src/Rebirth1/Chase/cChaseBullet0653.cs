@@ -97,15 +97,15 @@ namespace Rebirth1.Chase
 									// Position units are lanes in X and 0.3 world units per step
 									// in Z; both are scaled back to world units before taking the
 									// distance.
-									float num = this.m_MakeMap.GetLaneSize();
-									float num2 = 0.3f;
-									float num3 = this.m_X * num;
-									float num4 = this.m_Z * num2;
+									float laneSize = this.m_MakeMap.GetLaneSize();
+									float zScale = 0.3f;
+									float bulletX = this.m_X * laneSize;
+									float bulletZ = this.m_Z * zScale;
 									float playerX = this.m_MakeMap.GetPlayerX();
 									float playerY = this.m_MakeMap.GetPlayerY();
-									float num5 = this.m_MakeMap.GetPlayerZ() * num2;
-									Vector3 vector = new Vector3(playerX * num - num3, playerY - this.m_Y, num5 - num4);
-									float magnitude = vector.magnitude;
+									float playerZ = this.m_MakeMap.GetPlayerZ() * zScale;
+									Vector3 toPlayer = new Vector3(playerX * laneSize - bulletX, playerY - this.m_Y, playerZ - bulletZ);
+									float magnitude = toPlayer.magnitude;
 									if (this.m_Beh.DistanceMin > magnitude)
 									{
 										this.m_Beh.DistanceMin = magnitude;
@@ -116,7 +116,7 @@ namespace Rebirth1.Chase
 							// no longer counts, and only once per bullet.
 							if (this.m_Beh.DistanceMin > 0f && this.m_MakeMap.IsJumping() && this.m_MakeMap.InputSemiAuto)
 							{
-								this.m_Beh.DistanceMin = 1E+07f;
+								this.m_Beh.DistanceMin = LARGE_NUM;
 								this.m_SemiAuto = true;
 							}
 						}
@@ -125,8 +125,8 @@ namespace Rebirth1.Chase
 						if (this.m_MakeMap.DamageCameraCount > 0f && this.m_Beh.DistanceMin > 0f)
 						{
 							float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_E_SLIP_RATE, GameEnum.Element.Fire);
-							float num6 = UnityEngine.Random.Range(0f, 100f);
-							if (num6 < playerIllRate)
+							float roll = UnityEngine.Random.Range(0f, 100f);
+							if (roll < playerIllRate)
 							{
 								cChasePlayer.SetIllTime(1, this.m_Beh.ATK_E_SLIP_TIME);
 								cChasePlayer.SetIllInterval(1, this.m_Beh.ATK_E_SLIP_INTERVAL);
