@@ -81,46 +81,46 @@ namespace Rebirth1.Chase
 			}
 			if (this.m_Bomb != null && !this.m_MakeMap.PlayerInvincible)
 			{
-				CapsuleCollider component = this.m_Bomb.GetComponent<CapsuleCollider>();
-				if (component == null)
+				CapsuleCollider capsule = this.m_Bomb.GetComponent<CapsuleCollider>();
+				if (capsule == null)
 				{
 					return;
 				}
-				if (!component.enabled)
+				if (!capsule.enabled)
 				{
 					return;
 				}
 				Vector3 position = this.m_MakeMap.GetPlayer().transform.position;
-				Vector3 vector = this.m_Bomb.transform.InverseTransformPoint(position);
+				Vector3 localPlayer = this.m_Bomb.transform.InverseTransformPoint(position);
 				// Half the straight segment of the capsule in local space. The player's distance
 				// is taken to the nearest point on that segment, minus the radius.
-				float num = 0.5f * component.height - component.radius;
-				Vector3 vector2 = Vector3.zero;
-				if (vector.y > component.center.y + num)
+				float halfSegment = 0.5f * capsule.height - capsule.radius;
+				Vector3 toSegment = Vector3.zero;
+				if (localPlayer.y > capsule.center.y + halfSegment)
 				{
-					vector2 = vector - (component.center + Vector3.up * num);
+					toSegment = localPlayer - (capsule.center + Vector3.up * halfSegment);
 				}
-				else if (vector.y < component.center.y - num)
+				else if (localPlayer.y < capsule.center.y - halfSegment)
 				{
-					vector2 = vector - (component.center - Vector3.up * num);
+					toSegment = localPlayer - (capsule.center - Vector3.up * halfSegment);
 				}
 				else
 				{
-					vector2 = new Vector3(vector.x - component.center.x, 0f, vector.z - component.center.z);
+					toSegment = new Vector3(localPlayer.x - capsule.center.x, 0f, localPlayer.z - capsule.center.z);
 				}
 				// Clamped to 0.01 so a touching player never writes zero, which would read as
 				// already hit.
-				float num2 = Mathf.Max(vector2.magnitude - component.radius, 0.01f);
-				if (this.m_Beh.DistanceMin > num2)
+				float distance = Mathf.Max(toSegment.magnitude - capsule.radius, 0.01f);
+				if (this.m_Beh.DistanceMin > distance)
 				{
-					this.m_Beh.DistanceMin = num2;
+					this.m_Beh.DistanceMin = distance;
 				}
 			}
 			if (this.m_MakeMap.DamageCameraCount > 0f && this.m_Beh.DistanceMin > 0f)
 			{
 				float playerIllRate = cChaseAttackInfo.GetPlayerIllRate(this.m_Beh.ATK_B_SLIP_RATE, GameEnum.Element.Water);
-				float num3 = UnityEngine.Random.Range(0f, 100f);
-				if (num3 < playerIllRate)
+				float roll = UnityEngine.Random.Range(0f, 100f);
+				if (roll < playerIllRate)
 				{
 					cChasePlayer.SetIllTime(3, this.m_Beh.ATK_B_SLIP_TIME);
 					cChasePlayer.SetIllInterval(3, this.m_Beh.ATK_B_SLIP_INTERVAL);
@@ -144,7 +144,7 @@ namespace Rebirth1.Chase
 				{
 					if (state == cChaseEnemy.eAIState.AI_STATE_ACCEL2)
 					{
-						float num = 0f;
+						float remain = 0f;
 						if (this.avs > 0f)
 						{
 							this.avs -= deltaTime;
@@ -155,23 +155,23 @@ namespace Rebirth1.Chase
 							}
 							else
 							{
-								// num falls from 1 to 0 over WAIT4, moving the spear from its
+								// remain falls from 1 to 0 over WAIT4, moving the spear from its
 								// start point in the air to the target below ground.
-								num = Mathf.Clamp01(this.avs / this.WAIT4);
+								remain = Mathf.Clamp01(this.avs / this.WAIT4);
 							}
 						}
-						this.m_X = Mathf.Lerp(this.m_PlayerX, this.m_X0, num);
-						this.m_Z = Mathf.Lerp(this.m_PlayerZ, this.m_Z0, num);
+						this.m_X = Mathf.Lerp(this.m_PlayerX, this.m_X0, remain);
+						this.m_Z = Mathf.Lerp(this.m_PlayerZ, this.m_Z0, remain);
 						float y = this.m_Y;
-						this.m_Y = Mathf.Lerp(this.BOTTOM_Y, this.TOP_Y, num);
+						this.m_Y = Mathf.Lerp(this.BOTTOM_Y, this.TOP_Y, remain);
 						// Spawns the impact effect only on the frame the spear crosses Y 0.01
 						// going down, so it appears once.
-						if (this.m_Y < 0.01f && y >= 0.01f)
+						if (this.m_Y < LAND_Y && y >= LAND_Y)
 						{
-							Vector3 position = this.m_Object.transform.position;
-							Quaternion rotation = this.m_Object.transform.rotation;
-							GameObject gameObject = UnityEngine.Object.Instantiate(cChaseBullet0852.m_Eff_Org[2], position, rotation) as GameObject;
-							gameObject.transform.parent = this.m_Object.transform;
+							Vector3 hitPosition = this.m_Object.transform.position;
+							Quaternion hitRotation = this.m_Object.transform.rotation;
+							GameObject impact = UnityEngine.Object.Instantiate(cChaseBullet0852.m_Eff_Org[2], hitPosition, hitRotation) as GameObject;
+							impact.transform.parent = this.m_Object.transform;
 							this.m_Beh.PlayAudio(this.m_Beh.SE_SPAIR_HIT, this.m_Object);
 						}
 						this.CheckCool();
@@ -185,7 +185,7 @@ namespace Rebirth1.Chase
 							this.avs -= deltaTime;
 							// The bullet is removed after five seconds of sliding, or earlier once
 							// it passes Z 5.
-							if (this.avs < 0f || this.m_Z < 5f)
+							if (this.avs < 0f || this.m_Z < LIMIT_Z)
 							{
 								this.m_Beh.BulletNum--;
 								this.avs = 0f;
@@ -200,20 +200,20 @@ namespace Rebirth1.Chase
 				else
 				{
 					float laneSize = this.m_MakeMap.GetLaneSize();
-					float num2 = 0.3f;
+					float zScale = 0.3f;
 					// Inverse unit scales turn world offsets into lanes in X and 0.3-unit Z steps.
-					float num3 = 1f / laneSize;
-					float num4 = 1f / num2;
+					float invLaneSize = 1f / laneSize;
+					float invZScale = 1f / zScale;
 					float offset = this.OFFSET;
-					float num5 = this.m_Angle * 0.017453292f;
-					float num6 = 0f;
-					float num7 = -1f;
-					float num8 = Mathf.Cos(num5);
-					float num9 = Mathf.Sin(num5);
-					float num10 = num7 * num8 - num6 * num9;
-					float num11 = num7 * num9 + num6 * num8;
-					this.m_X = this.m_Beh.m_X + num11 * offset * num3;
-					this.m_Z = this.m_MakeMap.GetBossZ() + this.m_Beh.m_Z + num10 * offset * num4;
+					float radian = this.m_Angle * 0.017453292f;
+					float baseX = 0f;
+					float baseZ = -1f;
+					float cos = Mathf.Cos(radian);
+					float sin = Mathf.Sin(radian);
+					float dirZ = baseZ * cos - baseX * sin;
+					float dirX = baseZ * sin + baseX * cos;
+					this.m_X = this.m_Beh.m_X + dirX * offset * invLaneSize;
+					this.m_Z = this.m_MakeMap.GetBossZ() + this.m_Beh.m_Z + dirZ * offset * invZScale;
 					// After WAIT5 the target is chosen as a random point within AREA of the
 					// player, and a mark bullet shows it.
 					if (this.m_WaitCount2 > 0f)
@@ -227,20 +227,20 @@ namespace Rebirth1.Chase
 								cChaseBullet.LIFE_TIME1 = this.MARK_TIME1;
 								cChaseBullet.LIFE_TIME2 = this.MARK_TIME2;
 								cChaseBullet.LIFE_TIME3 = this.MARK_TIME3;
-								Vector2 vector = UnityEngine.Random.insideUnitCircle * this.AREA;
-								this.m_PlayerX = this.m_MakeMap.GetPlayerX() + vector.x * num3;
-								this.m_PlayerZ = this.m_MakeMap.GetPlayerZ() + vector.y * num4;
-								GameObject gameObject2 = cChaseBullet.EntryDirect(this.m_MakeMap.gameObject.transform, this.m_PlayerX, this.MARK_Y, this.m_PlayerZ, this.MARK_SCALE);
-								if (gameObject2 == null)
+								Vector2 markOffset = UnityEngine.Random.insideUnitCircle * this.AREA;
+								this.m_PlayerX = this.m_MakeMap.GetPlayerX() + markOffset.x * invLaneSize;
+								this.m_PlayerZ = this.m_MakeMap.GetPlayerZ() + markOffset.y * invZScale;
+								GameObject mark = cChaseBullet.EntryDirect(this.m_MakeMap.gameObject.transform, this.m_PlayerX, this.MARK_Y, this.m_PlayerZ, this.MARK_SCALE);
+								if (mark == null)
 								{
 									cChaseBullet = null;
 								}
 								else
 								{
-									mbChaseLight componentInChildren = gameObject2.GetComponentInChildren<mbChaseLight>();
-									if (componentInChildren != null)
+									mbChaseLight markLight = mark.GetComponentInChildren<mbChaseLight>();
+									if (markLight != null)
 									{
-										componentInChildren.m_Target = this.m_MakeMap.ChasePlayer.GetPlayer();
+										markLight.m_Target = this.m_MakeMap.ChasePlayer.GetPlayer();
 									}
 									this.m_MakeMap.AddBullets(cChaseBullet);
 								}
@@ -252,14 +252,14 @@ namespace Rebirth1.Chase
 						this.avs -= deltaTime;
 						if (this.avs < 0f)
 						{
-							Vector3 position2 = this.m_Object.transform.position;
+							Vector3 fallPosition = this.m_Object.transform.position;
 							// The falling spear is created 100 units up and then placed by the
 							// object control from m_X, m_Y and m_Z.
-							position2.y += 100f;
-							Quaternion rotation2 = this.m_Object.transform.rotation;
+							fallPosition.y += 100f;
+							Quaternion fallRotation = this.m_Object.transform.rotation;
 							UnityEngine.Object.Destroy(this.m_Object);
 							this.m_Object = null;
-							this.m_Object = (UnityEngine.Object.Instantiate(cChaseBullet0852.m_Eff_Org[3], position2, rotation2) as GameObject);
+							this.m_Object = (UnityEngine.Object.Instantiate(cChaseBullet0852.m_Eff_Org[3], fallPosition, fallRotation) as GameObject);
 							base.GetObjControl();
 							this.m_Y = this.TOP_Y;
 							this.m_Object.transform.parent = this.m_ParentObj.transform;
@@ -267,20 +267,20 @@ namespace Rebirth1.Chase
 							this.m_State = cChaseEnemy.eAIState.AI_STATE_ACCEL2;
 							this.m_X0 = this.m_X;
 							this.m_Z0 = this.m_Z;
-							float num12 = (this.m_PlayerX - this.m_X0) * laneSize;
-							float num13 = (this.m_PlayerZ - this.m_Z0) * num2;
+							float gapX = (this.m_PlayerX - this.m_X0) * laneSize;
+							float gapZ = (this.m_PlayerZ - this.m_Z0) * zScale;
 							// The child is tilted so it points from TOP_Y to the target. For
 							// example, a horizontal gap of 0 gives a tilt of 0, straight down.
 							Transform child = this.m_ObjControl.transform.GetChild(0);
-							Vector2 vector2 = new Vector2(num12, num13);
-							float magnitude = vector2.magnitude;
-							float num14 = Mathf.Atan2(magnitude, this.m_Y) * 57.29578f;
-							float num15 = Mathf.Atan2(-num12, -num13) * 57.29578f;
-							child.localRotation = Quaternion.Euler(num14, num15, 0f);
-							cChaseCollision componentInChildren2 = this.m_Object.GetComponentInChildren<cChaseCollision>();
-							if (componentInChildren2 != null)
+							Vector2 gap = new Vector2(gapX, gapZ);
+							float magnitude = gap.magnitude;
+							float tilt = Mathf.Atan2(magnitude, this.m_Y) * 57.29578f;
+							float heading = Mathf.Atan2(-gapX, -gapZ) * 57.29578f;
+							child.localRotation = Quaternion.Euler(tilt, heading, 0f);
+							cChaseCollision bombCollision = this.m_Object.GetComponentInChildren<cChaseCollision>();
+							if (bombCollision != null)
 							{
-								this.m_Bomb = componentInChildren2.gameObject;
+								this.m_Bomb = bombCollision.gameObject;
 							}
 							cChaseAttackInfo cChaseAttackInfo = this.m_Object.AddComponent<cChaseAttackInfo>();
 							cChaseAttackInfo.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_B;
@@ -289,9 +289,9 @@ namespace Rebirth1.Chase
 							// The target is pushed past the mark by BOTTOM_Y/TOP_Y of the travel,
 							// so the line still passes the mark at ground level. With -0.2 and 30
 							// this extends it by about 0.67%.
-							float num16 = -this.BOTTOM_Y / this.TOP_Y;
-							this.m_PlayerX += (this.m_PlayerX - this.m_X0) * num16;
-							this.m_PlayerZ += (this.m_PlayerZ - this.m_Z0) * num16;
+							float overshoot = -this.BOTTOM_Y / this.TOP_Y;
+							this.m_PlayerX += (this.m_PlayerX - this.m_X0) * overshoot;
+							this.m_PlayerZ += (this.m_PlayerZ - this.m_Z0) * overshoot;
 						}
 					}
 				}
