@@ -253,7 +253,7 @@ namespace Rebirth1.Chase
 				m_Rigidbody2D.mass = 0.1f;
 				m_WallAttackRadius = m_Beh.WALL_ATTACK_RADIUS;
 				m_WallAttackLimit = m_Beh.WALL_ATTACK_LIMIT;
-				m_Collision2D.transform.position = new Vector3( m_X * m_MakeMap.GetLaneSize(), (float) m_Z * m_MakeMap.GetCollision2DScaleY(), 0.0f );
+				m_Collision2D.transform.position = new Vector3( m_X * m_MakeMap.GetLaneSize(), m_Z * m_MakeMap.GetCollision2DScaleY(), 0.0f );
 				m_Collision2D.layer = 18;
 				SetupAlphaShader("dummy", BODY_ROOT );
 			}

@@ -57,7 +57,7 @@ namespace Rebirth1.Chase
                     m_Enemy01Org = cResources.Load("Assets/ABResources/Chase/Escort/vehicle001.prefab") as GameObject;
                 } else {
                     // For example, idx 2 loads "vehicle001_02.prefab".
-                    m_Enemy01Org = cResources.Load("Assets/ABResources/Chase/Escort/vehicle001_0"+((int)idx).ToString()+".prefab") as GameObject;
+                    m_Enemy01Org = cResources.Load("Assets/ABResources/Chase/Escort/vehicle001_0"+idx.ToString()+".prefab") as GameObject;
                 }
                 string p = "Assets/ABResources/Chase/Effect/Escort/Vehicle/";
                 m_CrashOrg = new GameObject[3];

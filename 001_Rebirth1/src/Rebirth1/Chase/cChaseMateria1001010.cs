@@ -65,7 +65,7 @@ namespace Rebirth1.Chase
 		{
 			preload();
             // Horizontal scale follows the lane size so lane units turn into world distance.
-            BULLET_SCALE_X = (float)m_MakeMap.GetLaneSize();
+            BULLET_SCALE_X = m_MakeMap.GetLaneSize();
             BULLET_SCALE_Z = 0.3f;
 		}
 		
