@@ -97,7 +97,7 @@ namespace Rebirth1.Chase {
 
 			// Load.
 			m_Object = GameObject.Instantiate(m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
-			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy044>() as mbChaseEnemy044;
+			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy044>();
 			m_Beh.m_Enemy = this;
 			m_Beh.m_MakeMap = m_MakeMap;
 			
@@ -293,7 +293,7 @@ namespace Rebirth1.Chase {
  			// returns, so the index shift after RemoveAt never matters.
  			for (int i = 0; i < list.Count; i++) {
 				GameObject obj = list[i] as GameObject;
-				cChaseCollision coll = obj.GetComponentInChildren<cChaseCollision>() as cChaseCollision;
+				cChaseCollision coll = obj.GetComponentInChildren<cChaseCollision>();
 				if(coll != null && IsChild(obj)) {
 					setDeadByGimmick();
 					// ギミックが持つオブジェクトリストから削除

@@ -86,7 +86,7 @@ namespace Rebirth1.Chase {
 			
 			// Load.
 			m_Object = GameObject.Instantiate(m_EnemyOrg, m_EnemyOrg.transform.position, m_EnemyOrg.transform.rotation) as GameObject;
-			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy046>() as mbChaseEnemy046;
+			m_Beh = m_Object.GetComponentInChildren<mbChaseEnemy046>();
 			m_Beh.m_Enemy = this;
 			m_Beh.m_MakeMap = m_MakeMap;
 			
@@ -273,7 +273,7 @@ namespace Rebirth1.Chase {
 			ArrayList list = m_MakeMap.GetEnemyFenceHit();
  			for (int i = 0; i < list.Count; i++) {
 				GameObject obj = list[i] as GameObject;
-				cChaseCollision coll = obj.GetComponentInChildren<cChaseCollision>() as cChaseCollision;
+				cChaseCollision coll = obj.GetComponentInChildren<cChaseCollision>();
 				if(coll != null && IsChild(obj)) {
 					setDeadByGimmick();
 					// ギミックが持つオブジェクトリストから削除
