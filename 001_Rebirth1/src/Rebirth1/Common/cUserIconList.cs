@@ -103,7 +103,7 @@ public class cUserIconList : cScrollList<cUserIconItem,cUserIconListContainer>
 			for( int i=0; i<m_ContainerNumber; i++ ){
 				// Reference comparison: the container holding this exact item object becomes the
 				// selection.
-				if( (object)m_Containers[i].getData() == (object)data ){
+				if( m_Containers[i].getData() == data ){
 					SelectedContainer = m_Containers[i];
 					break;
 				}
