@@ -62,7 +62,7 @@ namespace Rebirth1.Custom
             m_Parent.layer = m_Layer;
 
             // Id 0 gets empty placeholder objects instead of atlas graphics.
-            if( (int)m_Data.getID() == 0 ) 
+            if( m_Data.getID() == eIngredient.None ) 
             {
                 m_MainIcon = new GameObject("dummy_icon");
                 m_Back = new GameObject( "dummy_back" );
