@@ -143,49 +143,49 @@ namespace Rebirth1.Custom
             {
                 return false;
             }
-            long num = 0L;
-            long num2 = 0L;
+            long key1 = 0L;
+            long key2 = 0L;
             switch (this.m_SortType)
             {
                 case cMateriaSortWindow.eSortType.Atk:
-                    num = materia.getAttack();
-                    num2 = materia2.getAttack();
+                    key1 = materia.getAttack();
+                    key2 = materia2.getAttack();
                     break;
 
                 case cMateriaSortWindow.eSortType.Cost:
-                    num = materia.getCost();
-                    num2 = materia2.getCost();
+                    key1 = materia.getCost();
+                    key2 = materia2.getCost();
                     break;
 
                 // Operands are swapped here, so element order runs opposite to the other keys: the
                 // lower enum value comes first.
                 case cMateriaSortWindow.eSortType.Element:
-                    num2 = (int)materia.getElement();
-                    num = (int)materia2.getElement();
+                    key2 = (int)materia.getElement();
+                    key1 = (int)materia2.getElement();
                     break;
 
                 case cMateriaSortWindow.eSortType.Favorite:
-                    num = materia.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
-                    num2 = materia2.checkFlag(eMateriaFlag.Favorite) ? ((long)1) : ((long)0);
+                    key1 = materia.checkFlag(eMateriaFlag.Favorite) ? 1 : 0;
+                    key2 = materia2.checkFlag(eMateriaFlag.Favorite) ? 1 : 0;
                     break;
 
                 case cMateriaSortWindow.eSortType.Hp:
-                    num = materia.getHp();
-                    num2 = materia2.getHp();
+                    key1 = materia.getHp();
+                    key2 = materia2.getHp();
                     break;
 
                 case cMateriaSortWindow.eSortType.Level:
-                    num = materia.getLevel();
-                    num2 = materia2.getLevel();
+                    key1 = materia.getLevel();
+                    key2 = materia2.getLevel();
                     break;
 
                 case cMateriaSortWindow.eSortType.Rarity:
-                    num = (int)materia.getRarity();
-                    num2 = (int)materia2.getRarity();
+                    key1 = (int)materia.getRarity();
+                    key2 = (int)materia2.getRarity();
                     break;
             }
             // Equal keys return false, so ties keep no defined order from this comparison alone.
-            return (num < num2);
+            return (key1 < key2);
         }
 
         protected override void createExpansion()
@@ -267,14 +267,14 @@ namespace Rebirth1.Custom
             for (int i = 0; i < this.m_Containers.Length; i++)
             {
                 materia = materiaBox.getMateria(i);
-                int num4 = base.m_ContainerNumber++;
-                int num5 = num4 / this.m_ExpandedParam.ColumnNum;
-                int num6 = num4 % this.m_ExpandedParam.ColumnNum;
-                this.m_Containers[num4] = new cMateriaThumbnail(eLayer.GUI_Divide);
-                this.m_Containers[num4].setPosition(this.m_ExpandedParam.Layout, new Vector3(x + (num6 * base.m_Param.ItemWidth), y + (num5 * base.m_Param.ItemHeight), -100f));
-                this.m_Containers[num4].setData(materia);
-                this.m_Containers[num4].setNameVisible(true);
-                this.m_Containers[num4].setTapCallBack(new cScrollListItem<cMateria>.dCallBack(this._TapThumbnail));
+                int index = base.m_ContainerNumber++;
+                int row = index / this.m_ExpandedParam.ColumnNum;
+                int column = index % this.m_ExpandedParam.ColumnNum;
+                this.m_Containers[index] = new cMateriaThumbnail(eLayer.GUI_Divide);
+                this.m_Containers[index].setPosition(this.m_ExpandedParam.Layout, new Vector3(x + (column * base.m_Param.ItemWidth), y + (row * base.m_Param.ItemHeight), -100f));
+                this.m_Containers[index].setData(materia);
+                this.m_Containers[index].setNameVisible(true);
+                this.m_Containers[index].setTapCallBack(new cScrollListItem<cMateria>.dCallBack(this._TapThumbnail));
             }
         }
 
