@@ -188,8 +188,8 @@ namespace Rebirth1.Duel
           work = 1.0f- work;
         }
 
-        float dmgX	= (float)DMG_TEXT_X*work + (float)(DMG_TEXT_X_OVER)*(1.0f- work);
-        float rateX	= (float)RATIO_TEXT_X*work + (float)(RATIO_TEXT_X_OVER)*(1.0f- work);
+        float dmgX	= DMG_TEXT_X*work + DMG_TEXT_X_OVER*(1.0f- work);
+        float rateX	= RATIO_TEXT_X*work + RATIO_TEXT_X_OVER*(1.0f- work);
 
         //表示スライドイン・アウト
         m_TextObj.transform.parent = null;
