@@ -80,14 +80,14 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
     UI_StrengthenMateriaItem component;
     if (!isDummy)
     {
-      gameObject = PrefabFactory.create("Prefabs/UI/UI_StrengthenMateriaItem", string.Format("{0:D3}", (object) index) + "_" + materia.Id.ToString(), parent, true);
+      gameObject = PrefabFactory.create("Prefabs/UI/UI_StrengthenMateriaItem", string.Format("{0:D3}", index) + "_" + materia.Id.ToString(), parent, true);
       component = gameObject.GetComponent<UI_StrengthenMateriaItem>();
       component.setMateriaData(materia);
       component.IsCreated = true;
     }
     else
     {
-      gameObject = PrefabFactory.create("Prefabs/UI/UI_DummyItem", string.Format("{0:D3}", (object) index) + "_" + materia.Id.ToString(), parent, true);
+      gameObject = PrefabFactory.create("Prefabs/UI/UI_DummyItem", string.Format("{0:D3}", index) + "_" + materia.Id.ToString(), parent, true);
       gameObject.GetComponent<UI_DummyItem>().setSpriteSize(parent);
       component = gameObject.AddComponent<UI_StrengthenMateriaItem>();
       component.IsCreated = false;
@@ -120,8 +120,8 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
         // and the target is told so it can track the new instance.
         UI_StrengthenMateriaItem o = UI_StrengthenMateriaItem.create(this.Parent, this.Target, this.MateriaData, this.Index, false);
         o.transform.localPosition = this.gameObject.transform.localPosition;
-        if ((Object) this.Target != (Object) null)
-          this.Target.SendMessage("onCreate_Item", (object) o);
+        if (this.Target != null)
+          this.Target.SendMessage("onCreate_Item", o);
         // The placeholder is destroyed only after the replacement exists.
         DelayedDestroy.destroy(this.gameObject, 0.0f);
       }
@@ -138,7 +138,7 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
     this.IsProtect = materia.Protected;
     Logger.info("Material Asset: " + materia.AssetBundleName);
     this.iconBg.spriteName = MenuHelper.getIconBgSpriteName(GameEnum.Item.Materia, materia.Rarity);
-    AssetBundleHelper.Instance.loadIcon(this.icon, (IAssetBundleIcon) materia, (AssetBundleHelper.LoadHandler) null, (AssetBundleHelper.LoadFaieldHandler) null);
+    AssetBundleHelper.Instance.loadIcon(this.icon, materia, null, null);
     this.isEquip.SetActive(materia.IsEquipped);
     // When a weapon is equipped, the equip badge follows whether that weapon holds this material,
     // on top of the plain IsEquipped flag.
@@ -148,7 +148,7 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
     this.isNew.SetActive(materia.IsNew);
     this.rarity.spriteName = MenuHelper.getRaritySpriteName(materia.Rarity);
     this.name.text = Localization.Get(materia.Name);
-    this.level.text = string.Format(Localization.Get("Label_UI_StrengthenMateriaItem_Level"), (object) materia.Level, (object) materia.MaxLevel);
+    this.level.text = string.Format(Localization.Get("Label_UI_StrengthenMateriaItem_Level"), materia.Level, materia.MaxLevel);
     this.cost.text = MenuHelper.getGilString(materia.StrengthenCost);
     if (this.IsBase)
     {
@@ -169,12 +169,12 @@ public class UI_StrengthenMateriaItem : ListItemBase, MateriaGrid.IMateria
     if (this.SelectNumber <= 0)
     {
       Rebirth1.Sys.cSe.PlayOneShot(this.audioClipMateriaSelect);
-      this.Target.SendMessage("addSelectMateriaItem", (object) this);
+      this.Target.SendMessage("addSelectMateriaItem", this);
     }
     else
     {
       Rebirth1.Sys.cSe.PlayOneShot(this.audioClipMateriaRelease);
-      this.Target.SendMessage("removeSelectMateriaItem", (object) this);
+      this.Target.SendMessage("removeSelectMateriaItem", this);
     }
   }
 
