@@ -91,7 +91,7 @@ public class UI_StrengthenWeaponItem: ListItemBase, StrengthenWeaponGrid.IWeapon
 				{
 					if(gameObject.transform.position.y > ENABLE_BOTTOM)
 					{
-						UI_StrengthenWeaponItem uisweapon =	(UI_StrengthenWeaponItem)create(Parent, Target, WeaponData, Index, false);
+						UI_StrengthenWeaponItem uisweapon =	create(Parent, Target, WeaponData, Index, false);
 
 						// The full item takes the placeholder's local position, so swapping it in
 						// does not move the entry in the list.
