@@ -1314,14 +1314,14 @@ public class cBoss018Behaviour : cBossBehaviour
 			ef2.transform.parent = m_ControlObject.transform;
 		}
 
-		GameObject obj1 = null;
+		GameObject fence = null;
 		// Uses ef2 without the null check above; that check only guards adding the attack info.
 		cChaseCollision[] ccs = ef2.GetComponentsInChildren<cChaseCollision>();
 		foreach (cChaseCollision cc1 in ccs)
 		{
 			if (cc1.gameObject.name == "fence")
 			{
-				obj1 = cc1.gameObject;
+				fence = cc1.gameObject;
 				break;
 			}
 		}
@@ -1334,15 +1334,15 @@ public class cBoss018Behaviour : cBossBehaviour
 		while (t > 0f)
 		{
 			t -= Time.deltaTime;
-			if (obj1)
+			if (fence)
 			{
-				Collider col = obj1.GetComponent<Collider>();
+				Collider col = fence.GetComponent<Collider>();
 				// Distance is tracked only while the fence collider is on, measured flat in the
 				// laser's parent space.
 				if (col.enabled)
 				{
 					Vector3 posPlayer = m_MakeMap.GetPlayer().transform.position;
-					Vector3 p = obj1.transform.parent.InverseTransformPoint(posPlayer);
+					Vector3 p = fence.transform.parent.InverseTransformPoint(posPlayer);
 					p.y = 0;
 					float pm = p.magnitude;
 					if (m_DistanceMin > pm)

@@ -849,8 +849,8 @@ public class cBoss032Behaviour : cBossBehaviour
 		GameObject bombObj = null;
 		
 		// ヘッド爆発
-		GameObject obj1 = (GameObject)Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation );
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject headBlast = (GameObject)Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation );
+		headBlast.transform.parent = m_ControlObject.transform;
 		
 		cChaseCollision cc1 = m_ControlObject.GetComponentInChildren<cChaseCollision>();
 		if (cc1 != null)
@@ -858,15 +858,15 @@ public class cBoss032Behaviour : cBossBehaviour
 			bombObj = cc1.gameObject;
 		}
 		
-		cChaseAttackInfo cai = obj1.AddComponent<cChaseAttackInfo>();
+		cChaseAttackInfo cai = headBlast.AddComponent<cChaseAttackInfo>();
 		cai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_C;
 		cai.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSS_DECELERATION_C);
 		
 		m_DistanceMin = LARGE_NUM;
-		float time1 = ATK_C_JUDGE_TIME;
-		while(time1 > 0)
+		float judgeTime = ATK_C_JUDGE_TIME;
+		while(judgeTime > 0)
 		{	
-			time1 -= Time.deltaTime;
+			judgeTime -= Time.deltaTime;
 			
 			if (m_DistanceMin > 0 && bombObj != null)
 			{
@@ -913,8 +913,8 @@ public class cBoss032Behaviour : cBossBehaviour
 			m_MakeMap.incNiceDodgeCount(true, false);
 		}
 		
-		Destroy(obj1);
-		obj1 = null;
+		Destroy(headBlast);
+		headBlast = null;
 	}
 	
 	// ギミック表示
@@ -930,13 +930,13 @@ public class cBoss032Behaviour : cBossBehaviour
 	{
 		yield return new WaitForSeconds(ATK_C_EF_TIME1);
 		// ヘッド爆発
-		GameObject obj1 = (GameObject)Instantiate(m_HeadAttack_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation );
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject headEffect = (GameObject)Instantiate(m_HeadAttack_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation );
+		headEffect.transform.parent = m_ControlObject.transform;
 		
 		yield return new WaitForSeconds(ATK_C_EF_LIFE1);
 		
-		Destroy(obj1);
-		obj1 = null;
+		Destroy(headEffect);
+		headEffect = null;
 	}
 	
 	// ボス赤ダッシュ

@@ -603,10 +603,10 @@ public class cBoss085Behaviour : cBossBehaviour
 	IEnumerator ActionTypeAtkA3()
 	{
 		yield return new WaitForSeconds(ATK_A_EF_TIME1);
-		GameObject obj1 = Instantiate(m_FrozenNovaHarbinger_00rg, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject harbinger = Instantiate(m_FrozenNovaHarbinger_00rg, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		harbinger.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds(ATK_A_EF_TIME2);
-		Destroy ( obj1 );
+		Destroy ( harbinger );
 	}
 
 	/// <summary>
