@@ -71,17 +71,17 @@ public class cPanelCollider : MonoBehaviour
 	{
 		if (!this.m_Enter1st)
 		{
-			GameObject gameObject = collision.gameObject;
-			if (gameObject != null)
+			GameObject other = collision.gameObject;
+			if (other != null)
 			{
-				cMissionHistory component = gameObject.GetComponent<cMissionHistory>();
-				if (component != null)
+				cMissionHistory history = other.GetComponent<cMissionHistory>();
+				if (history != null)
 				{
 					// Picks whichever of the two recorded positions has the larger x, so the test
 					// uses the leading point.
-					int num = (component.m_LastPos[0].x <= component.m_LastPos[1].x) ? 1 : 0;
-					Vector2 vector = cCoordinate.ObjectToScreen(component.m_LastPos[num]);
-					if (vector.x < (float)Screen.width + 100f)
+					int leadIndex = (history.m_LastPos[0].x <= history.m_LastPos[1].x) ? 1 : 0;
+					Vector2 leadPos = cCoordinate.ObjectToScreen(history.m_LastPos[leadIndex]);
+					if (leadPos.x < (float)Screen.width + 100f)
 					{
 						this.m_Enter = false;
 						this.m_Exit = false;
@@ -93,13 +93,13 @@ public class cPanelCollider : MonoBehaviour
 		}
 		// Assumes the collider sits under a parent object; a root-level collider would throw here.
 		Transform parent = base.gameObject.transform.parent;
-		GameObject gameObject2 = parent.gameObject;
-		cMissionPanel component2 = gameObject2.GetComponent<cMissionPanel>();
-		if (component2 != null)
+		GameObject panelObject = parent.gameObject;
+		cMissionPanel panel = panelObject.GetComponent<cMissionPanel>();
+		if (panel != null)
 		{
 			// Saves the panel's current corner colours so OnCollisionExit2D can put them back
 			// exactly.
-			Color[] colors = component2.colors;
+			Color[] colors = panel.colors;
 			this.m_ColInner[0] = colors[16];
 			this.m_ColInner[1] = colors[17];
 			this.m_ColInner[2] = colors[18];
@@ -108,22 +108,22 @@ public class cPanelCollider : MonoBehaviour
 			this.m_ColOuter[1] = colors[2];
 			this.m_ColOuter[2] = colors[8];
 			this.m_ColOuter[3] = colors[10];
-			Color[] array = new Color[4];
-			Color[] array2 = new Color[4];
+			Color[] brightInner = new Color[4];
+			Color[] brightOuter = new Color[4];
 			for (int i = 0; i < 4; i++)
 			{
 				// Brightens by adding 0.2 per channel and clamping, keeping alpha; for example an
 				// r of 0.9 becomes 1.0, not 1.1.
-				array[i] = new Color(Mathf.Clamp01(this.m_ColInner[i].r + this.m_AddColor.r), Mathf.Clamp01(this.m_ColInner[i].g + this.m_AddColor.g), Mathf.Clamp01(this.m_ColInner[i].b + this.m_AddColor.b), this.m_ColInner[i].a);
-				array2[i] = new Color(Mathf.Clamp01(this.m_ColOuter[i].r + this.m_AddColor.r), Mathf.Clamp01(this.m_ColOuter[i].g + this.m_AddColor.g), Mathf.Clamp01(this.m_ColOuter[i].b + this.m_AddColor.b), this.m_ColOuter[i].a);
+				brightInner[i] = new Color(Mathf.Clamp01(this.m_ColInner[i].r + this.m_AddColor.r), Mathf.Clamp01(this.m_ColInner[i].g + this.m_AddColor.g), Mathf.Clamp01(this.m_ColInner[i].b + this.m_AddColor.b), this.m_ColInner[i].a);
+				brightOuter[i] = new Color(Mathf.Clamp01(this.m_ColOuter[i].r + this.m_AddColor.r), Mathf.Clamp01(this.m_ColOuter[i].g + this.m_AddColor.g), Mathf.Clamp01(this.m_ColOuter[i].b + this.m_AddColor.b), this.m_ColOuter[i].a);
 			}
-			component2.SetInnerColor(array[0], array[1], array[2], array[3]);
-			component2.SetOuterColor(array2[0], array2[1], array2[2], array2[3]);
+			panel.SetInnerColor(brightInner[0], brightInner[1], brightInner[2], brightInner[3]);
+			panel.SetOuterColor(brightOuter[0], brightOuter[1], brightOuter[2], brightOuter[3]);
 		}
-		cMissionPlane component3 = gameObject2.GetComponent<cMissionPlane>();
-		if (component3 != null)
+		cMissionPlane plane = panelObject.GetComponent<cMissionPlane>();
+		if (plane != null)
 		{
-			component3.SetUvOn();
+			plane.SetUvOn();
 		}
 		this.m_Enter = true;
 	}
@@ -136,36 +136,36 @@ public class cPanelCollider : MonoBehaviour
 	{
 		if (this.m_Enter)
 		{
-			bool flag = false;
-			GameObject gameObject = collision.gameObject;
-			if (gameObject != null)
+			bool pastRight = false;
+			GameObject other = collision.gameObject;
+			if (other != null)
 			{
-				Vector2 vector = cCoordinate.ObjectToScreen(gameObject.transform.position);
-				if (vector.x > (float)Screen.width + 100f)
+				Vector2 screenPos = cCoordinate.ObjectToScreen(other.transform.position);
+				if (screenPos.x > (float)Screen.width + 100f)
 				{
-					flag = true;
+					pastRight = true;
 				}
-				this.m_Exit = flag;
+				this.m_Exit = pastRight;
 			}
 			Transform parent = base.gameObject.transform.parent;
-			GameObject gameObject2 = parent.gameObject;
-			cMissionPanel component = gameObject2.GetComponent<cMissionPanel>();
-			if (component != null)
+			GameObject panelObject = parent.gameObject;
+			cMissionPanel panel = panelObject.GetComponent<cMissionPanel>();
+			if (panel != null)
 			{
-				component.SetInnerColor(this.m_ColInner[0], this.m_ColInner[1], this.m_ColInner[2], this.m_ColInner[3]);
-				component.SetOuterColor(this.m_ColOuter[0], this.m_ColOuter[1], this.m_ColOuter[2], this.m_ColOuter[3]);
+				panel.SetInnerColor(this.m_ColInner[0], this.m_ColInner[1], this.m_ColInner[2], this.m_ColInner[3]);
+				panel.SetOuterColor(this.m_ColOuter[0], this.m_ColOuter[1], this.m_ColOuter[2], this.m_ColOuter[3]);
 			}
-			cMissionPlane component2 = gameObject2.GetComponent<cMissionPlane>();
-			if (component2 != null)
+			cMissionPlane plane = panelObject.GetComponent<cMissionPlane>();
+			if (plane != null)
 			{
-				component2.SetUvOff();
+				plane.SetUvOff();
 			}
-			if (gameObject != null)
+			if (other != null)
 			{
-				Vector2 vector2 = cCoordinate.ObjectToScreen(gameObject.transform.position);
+				Vector2 screenPos = cCoordinate.ObjectToScreen(other.transform.position);
 				// Leaving on screen counts as a cancelled touch, so both Enter and Exit are
 				// cleared.
-				if (vector2.x < (float)Screen.width + 100f)
+				if (screenPos.x < (float)Screen.width + 100f)
 				{
 					this.m_Enter = false;
 					this.m_Exit = false;
