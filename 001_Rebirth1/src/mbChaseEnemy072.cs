@@ -381,8 +381,8 @@ public class mbChaseEnemy072 : mbChaseEnemy
 		m_targetBullet.LIFE_TIME = ATK01_ATK_FIRE_TIME + AttackRangeDispTime_sec;
 		m_targetBullet.BOMB_SCALE = ATK01_ATK_BOMB_SCALE;
 
-		GameObject obj2 = m_targetBullet.EntryDirect(m_MakeMap.transform,m_missileTargetX,0.0f,m_missileTargetZ);
-		if(obj2 == null){
+		GameObject marker = m_targetBullet.EntryDirect(m_MakeMap.transform,m_missileTargetX,0.0f,m_missileTargetZ);
+		if(marker == null){
 			m_targetBullet = null;	return;
 		}
 		m_MakeMap.AddBullets( m_targetBullet );
@@ -427,9 +427,9 @@ public class mbChaseEnemy072 : mbChaseEnemy
 
 		// Missiles spawn 0.5 units above the enemy and MISSILE_OFFSET_Z ahead of it, facing the
 		// enemy's last Y angle.
-		GameObject obj2 = bullet2.EntryDirect(m_MakeMap.transform,m_X,m_Y + 0.5f,m_Z + MISSILE_OFFSET_Z,this.m_LastYDeg);
+		GameObject missile = bullet2.EntryDirect(m_MakeMap.transform,m_X,m_Y + 0.5f,m_Z + MISSILE_OFFSET_Z,this.m_LastYDeg);
 
-		if(obj2 == null){
+		if(missile == null){
 			bullet2 = null;	return;
 		}
 		m_MakeMap.AddBullets( bullet2 );
