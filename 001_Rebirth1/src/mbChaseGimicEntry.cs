@@ -744,10 +744,10 @@ public class mbChaseGimicEntry : MonoBehaviour
                         }
 
                         GameObject ene = null;
-                        // num4 is the absolute position in seconds at 30 frames per second: e.g.
+                        // entryTime is the absolute position in seconds at 30 frames per second: e.g.
                         // frm0 = 600 and z3 = 90 give 20 + 3 = 23.
-                        float num3 = (float)z3 / 30.0f;
-                        float num4 = ((float)frm0 / 30.0f) + num3;
+                        float zTime = (float)z3 / 30.0f;
+                        float entryTime = ((float)frm0 / 30.0f) + zTime;
 
                         if(checkTutorialItem(S))
                         {
@@ -756,10 +756,10 @@ public class mbChaseGimicEntry : MonoBehaviour
                             // roundOffset is 0, otherwise it is the part count, so parts of the
                             // first lap are skipped.
                             if (mapidx_fix >= roundOffset && entry_only_1R) {
-                                SetEntry(ref info_y, ref ene, S, num4, true);
+                                SetEntry(ref info_y, ref ene, S, entryTime, true);
                             }
                         }else{
-                            SetEntry(ref info_y, ref ene, S, num4, true);
+                            SetEntry(ref info_y, ref ene, S, entryTime, true);
                         }
 
                         if(ene != null)
@@ -769,7 +769,7 @@ public class mbChaseGimicEntry : MonoBehaviour
                             // The id passed on is offset by GIMIC_GETA so gimmick ids start at
                             // 10000, presumably apart from other map object ids; gimicFrame counts
                             // only entries that produced an object.
-                            EntryObject(ene, s, i2, bidx0, num4, z3, s_depth, info_y, gimicFrame + GIMIC_GETA);
+                            EntryObject(ene, s, i2, bidx0, entryTime, z3, s_depth, info_y, gimicFrame + GIMIC_GETA);
                             gimicFrame++;
                         }
                     }
