@@ -173,10 +173,10 @@ public class Database : MonoBehaviour
         {
             var list = new List<T>();
 
-            foreach (Hashtable obj2 in result)
+            foreach (Hashtable row in result)
             {
                 T t = new T();
-                t.deserialize(obj2);
+                t.deserialize(row);
                 list.Add(t);
             }
 

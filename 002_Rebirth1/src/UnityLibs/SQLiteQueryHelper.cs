@@ -18,7 +18,7 @@ namespace UnityLibs
         {
             object value = Query.GetValue(name);
 
-            return value is long ? (object)(int)(long)value : value;
+            return value is long ? (int)(long)value : value;
         }
 
         public Hashtable getRecord()
