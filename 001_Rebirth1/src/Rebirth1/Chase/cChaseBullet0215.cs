@@ -189,7 +189,7 @@ namespace Rebirth1.Chase
 				
 				// Local X is divided by lane size to get a lane position; the rocket aims at lane
 				// m_TargetX and Z BULLET_Z.
-				EntryDirect((m_MakeMap as MonoBehaviour).gameObject.transform, targetOffset.x / m_MakeMap.GetLaneSize(), targetOffset.y, m_Z, m_TargetX, BULLET_Z);
+				EntryDirect(m_MakeMap.gameObject.transform, targetOffset.x / m_MakeMap.GetLaneSize(), targetOffset.y, m_Z, m_TargetX, BULLET_Z);
 				//-------------------------------
 				break;
 			
@@ -221,10 +221,10 @@ namespace Rebirth1.Chase
 				// 弾
 				//-----------
 				if( work < LIFE_SPAN1 && m_time1 >= LIFE_SPAN1 ) {
-					cChaseBullet0216	wCB		= new cChaseBullet0216((m_MakeMap as MonoBehaviour).gameObject );
+					cChaseBullet0216	wCB		= new cChaseBullet0216(m_MakeMap.gameObject );
 					if(wCB != null){
 						wCB.BULLET_SPEED		= BULLET_SPEED;
-						GameObject	bullet			= wCB.EntryDirect((m_MakeMap as MonoBehaviour).gameObject.transform, m_X, 0f, BULLET_Z);
+						GameObject	bullet			= wCB.EntryDirect(m_MakeMap.gameObject.transform, m_X, 0f, BULLET_Z);
 	                	if( bullet != null ) {
 	                    	m_MakeMap.AddBullets( wCB );
 	                	

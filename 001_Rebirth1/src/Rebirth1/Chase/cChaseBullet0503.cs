@@ -67,7 +67,7 @@ namespace Rebirth1.Chase {
 
 			// エフェクトバレットの実体化
 			m_Object  = (GameObject)GameObject.Instantiate( m_Eff_00Org, m_Eff_00Org.transform.position, m_Eff_00Org.transform.rotation );
-			cChaseAttackInfo cainfo = m_Object.AddComponent<cChaseAttackInfo>() as cChaseAttackInfo;
+			cChaseAttackInfo cainfo = m_Object.AddComponent<cChaseAttackInfo>();
 			cainfo.m_Kind   = cChaseStageParam.eStageParamKind.BOSS_ATTACK_A;
 			cainfo.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam( cChaseStageParam.eStageParamKind.BOSS_DECELERATION_A );
 
