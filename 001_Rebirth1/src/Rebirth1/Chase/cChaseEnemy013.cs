@@ -10,7 +10,7 @@ namespace Rebirth1.Chase
 		const float		ATTACK_D_APPEAR_WAIT	= 1.0f;			/* 登場待ち.	*/
 		const float		ATTACK_D_SPEED_Z		= 0.8f;			/* 登場速度.	*/
 		const float		ATTACK_D_APPEAR_POS		= 40.0f;		/* 出現位置.	*/
-		const float		ATTACK_D_POS_Z			= (float)60.0f;	/* ターゲット位置.	*/
+		const float		ATTACK_D_POS_Z			= 60.0f;	/* ターゲット位置.	*/
 		const float		ATTACK_D_ATTACK_WAIT	= 1.5f;			/* 攻撃待ち.	*/
 		const float		ATTACK_D_ATTACK_SPEED	= 0.1f;			/* プレイヤーへの移動速度.	*/
 		const float		ATTACK_D_ATTACK_WALL	= 2.7f;			/* 壁.	*/
@@ -94,7 +94,7 @@ namespace Rebirth1.Chase
 			m_IsGroup	= group;
 			// The map column is shifted by -2, so 0 to 4 maps to lanes -2 to 2.
 			m_X			= (float)posX - 2.0f;
-			m_Z			= (float)0.0f;
+			m_Z			= 0.0f;
 			m_Object	= null;
 			m_Kind		= kind;
 			switch( kind )
@@ -177,11 +177,11 @@ namespace Rebirth1.Chase
 				{
 					if ( px > (float)0.0f )
 					{
-						m_X			= (float)-2.0f;
+						m_X			= -2.0f;
 					}
 					else
 					{
-						m_X			= (float)2.0f;
+						m_X			= 2.0f;
 					}
 					m_side	= m_X;
 				}
@@ -215,7 +215,7 @@ namespace Rebirth1.Chase
 			}
 			cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/se_sword_hit_02.wav" , false );
 			m_State = eAIState.AI_STATE_DEAD;
-			m_Alpha = (float)1.0f;
+			m_Alpha = 1.0f;
 			GameObject cpy = null;
 			// A weapon kill skips the hit effect. Only non-fence kills emit life particles.
 			if ( deadType != eCauseOfDeath.HIT_TO_WEAPON )	/* 武器と当たった時はクリーチャの死亡モーションエフェクトが代わりに追加されるため不要.	*/
@@ -246,14 +246,14 @@ namespace Rebirth1.Chase
 			{
 				return;
 			}
-			System.Collections.ArrayList list = m_MakeMap.GetEnemyPlayerWepHit();
-			for ( int idx = 0 ; idx < list.Count ; idx++ )
+			System.Collections.ArrayList weaponHits = m_MakeMap.GetEnemyPlayerWepHit();
+			for ( int weaponIdx = 0 ; weaponIdx < weaponHits.Count ; weaponIdx++ )
 			{
-				GameObject o = list[ idx ] as GameObject;
-				cChaseCollision collider = o.GetComponentInChildren<cChaseCollision>();
+				GameObject weaponObj = weaponHits[ weaponIdx ] as GameObject;
+				cChaseCollision weaponCol = weaponObj.GetComponentInChildren<cChaseCollision>();
 				// Only hits whose object is this enemy's own child count; the first match ends the
 				// check.
-				if ( ( collider != null ) && ( IsChild( o ) == true ) )
+				if ( ( weaponCol != null ) && ( IsChild( weaponObj ) == true ) )
 				{
 					cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/se_sword_hit_02.wav" , false );
 					cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_erase.wav" , false );
@@ -262,12 +262,12 @@ namespace Rebirth1.Chase
 					return;
 				}
 			}
-			System.Collections.ArrayList list2 = m_MakeMap.GetEnemyFenceHit();
-			for ( int idx2 = 0 ; idx2 < list2.Count ; idx2++ )
+			System.Collections.ArrayList fenceHits = m_MakeMap.GetEnemyFenceHit();
+			for ( int fenceIdx = 0 ; fenceIdx < fenceHits.Count ; fenceIdx++ )
 			{
-				GameObject o2 = list2[ idx2 ] as GameObject;
-				cChaseCollision collider2 = o2.GetComponentInChildren<cChaseCollision>();
-				if ( ( collider2 != null ) && ( IsChild( o2 ) == true ) )
+				GameObject fenceObj = fenceHits[ fenceIdx ] as GameObject;
+				cChaseCollision fenceCol = fenceObj.GetComponentInChildren<cChaseCollision>();
+				if ( ( fenceCol != null ) && ( IsChild( fenceObj ) == true ) )
 				{
 					cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/se_sword_hit_02.wav" , false );
 					cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_erase.wav" , false );
@@ -308,7 +308,7 @@ namespace Rebirth1.Chase
 						// Once the floor is gone the enemy no longer collides and only sinks, by
 						// m_Drop per GetDeltaTime unit, until the Z limit removes it.
 						m_State	= eAIState.AI_STATE_FALL;
-						m_Drop	= (float)0.25f;
+						m_Drop	= 0.25f;
 					}
 				}
 			}
@@ -333,7 +333,7 @@ namespace Rebirth1.Chase
 				break;
 
 			case eAIState.AI_STATE_APPEAR	:	/* 最初の出現.	*/
-				m_Y				= (float)0.0f;
+				m_Y				= 0.0f;
 				m_State			= eAIState.AI_STATE_ACCEL1;
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav" , false );
 				break;
@@ -368,7 +368,7 @@ namespace Rebirth1.Chase
 					{
 						m_Move2D.SetDirection( 0.0f , 0.0f );
 						m_State			= eAIState.AI_STATE_RUN;
-						m_wait_time			= (float)3.0f;
+						m_wait_time			= 3.0f;
 					}
 					else
 					{
@@ -385,7 +385,7 @@ namespace Rebirth1.Chase
 					m_wait_time -= scale;
 					if ( m_wait_time < (float)0.0f )
 					{
-						m_wait_time = (float)0.0f;
+						m_wait_time = 0.0f;
 						m_Move2D.SetDirection( m_Xadd , -0.2f );
 						m_State			= eAIState.AI_STATE_DECELE;
 					}
@@ -436,7 +436,7 @@ namespace Rebirth1.Chase
 				m_Alpha -= ( (float)0.02f * speed );
 				if ( m_Alpha < (float)0.0f )
 				{
-					m_Alpha = (float)0.0f;
+					m_Alpha = 0.0f;
 				}
 				SetAlpha( m_Alpha );
 				// Removal happens when the enemy either leaves the screen or has faded out. The
@@ -470,7 +470,7 @@ namespace Rebirth1.Chase
 			case eAIState.AI02_STATE_APPEAR	:	/* 最初の出現.	*/
 				m_Y = -1.0f;
 				m_Xadd				= ( m_X > (float)0.0f ) ? -0.5f : 0.5f;	/* 右側はプレイヤーと内側移動方向が逆.	*/
-				m_wait_time			= (float)1.0f;
+				m_wait_time			= 1.0f;
 				m_State				= eAIState.AI02_STATE_RUN;
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav" , false );
 
@@ -487,8 +487,8 @@ namespace Rebirth1.Chase
 					m_Y = -m_wait_time;
 					if ( m_wait_time < (float)0.0f )
 					{
-						m_Y = (float)0.0f;
-						m_wait_time			= (float)0.0f;
+						m_Y = 0.0f;
+						m_wait_time			= 0.0f;
 						m_State				= eAIState.AI02_STATE_DECELE;
 						cChaseSe.PlayAtObj( m_ObjControl, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_footstep_loop.wav" , true );
 						m_Move2D.SetDirection( m_Xadd , -0.4f );
@@ -521,7 +521,7 @@ namespace Rebirth1.Chase
 			case eAIState.AI02D_STATE_APPEAR	:	/* 最初の出現.	*/
 
 				m_Y = -1.0f;
-				m_wait_time	= (float)ATTACK_D_APPEAR_WAIT;
+				m_wait_time	= ATTACK_D_APPEAR_WAIT;
 				m_Move2D.SetDirection( (float)0.0f , (float)0.0f );
 
 
@@ -542,8 +542,8 @@ namespace Rebirth1.Chase
 					m_wait_time -= scale;
 					if ( m_wait_time < (float)0.0f )
 					{
-						m_Y = (float)0.0f;
-						m_wait_time			= (float)0.0f;
+						m_Y = 0.0f;
+						m_wait_time			= 0.0f;
 						cChaseSe.PlayAtObj( m_ObjControl, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_footstep_loop.wav" , true );
 						m_Move2D.SetDirection( (float)0.0f , ATTACK_D_SPEED_Z );
 						m_Running	= true;
@@ -576,13 +576,13 @@ namespace Rebirth1.Chase
 						m_Z = ATTACK_D_POS_Z;
 
 						Vector3 pos2 = m_Collision2D.transform.position;
-						pos2.y = (float)(m_Z) * m_MakeMap.GetCollision2DScaleY(); 
+						pos2.y = m_Z * m_MakeMap.GetCollision2DScaleY(); 
 						m_Collision2D.transform.position = pos2;
 
 						// m_Anim is used without a null check, so this variant needs an Animator
 						// in the prefab.
 						m_Anim.SetBool( "Attack_BackJump" , true );
-						m_wait_time	= (float)ATTACK_D_ATTACK_WAIT;
+						m_wait_time	= ATTACK_D_ATTACK_WAIT;
 						m_Move2D.SetDirection( (float)0.0f , (float)0.0f );
 						/* 当たりをまともなものに.	*/
 						cChaseCollision[] colls = m_Object.GetComponentsInChildren<cChaseCollision>();
@@ -665,7 +665,7 @@ namespace Rebirth1.Chase
 					m_interTime -= Time.deltaTime;
 					if ( m_interTime < (float)0.0f )
 					{
-						m_interTime = (float)0.0f;
+						m_interTime = 0.0f;
 					}
 					// Rotation progress runs from 0 to 1: with a 0.25 s roll and 0.1 s left it is
 					// (0.25 - 0.1) / 0.25 = 0.6. m_interTimeMax must be above zero or this divides
@@ -696,7 +696,7 @@ namespace Rebirth1.Chase
 				
 				if ( m_AppearWait < (float)0.0f )
 				{
-					m_AppearWait = (float)0.0f;
+					m_AppearWait = 0.0f;
 					SetRenderer( true );
 				}
 				else
