@@ -405,8 +405,8 @@ public class cChaseEnemy021 : cChaseEnemy {
 				avs		= ATTACK_D_APPEAR_WAIT;
 				m_State	= eAIState.AI02_STATE_RUN;
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav", false );
-				GameObject obj0 = GameObject.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
-				obj0.transform.parent = m_Object.transform;
+				GameObject appearEffect = GameObject.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
+				appearEffect.transform.parent = m_Object.transform;
 
 			break;
 			
@@ -452,8 +452,8 @@ public class cChaseEnemy021 : cChaseEnemy {
 				avs		= ATTACK_D_APPEAR_WAIT;
 				m_Move2D.SetDirection( 0f, 0f );
 				cChaseSe.PlayAtObj( m_Object, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_guardhound_arrive.wav", false );
-				GameObject obj2 = GameObject.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
-				obj2.transform.parent = m_Object.transform;
+				GameObject appearEffectD = GameObject.Instantiate( m_InEffect00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
+				appearEffectD.transform.parent = m_Object.transform;
 				m_State	= eAIState.AI02D_STATE_ACCEL1;
 			break;
 			
@@ -538,8 +538,8 @@ public class cChaseEnemy021 : cChaseEnemy {
 			
 						m_State 		= eAIState.AI02D_STATE_DECELE;
 						cChaseSe.PlayAtObj( m_ObjControl, "Assets/ABResources/Sound/Se/Enemy/en_007001/se_hound_spin_attack_loop.wav", true );
-						GameObject obj3 = GameObject.Instantiate( m_Eff_Attack_00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
-						obj3.transform.parent = m_Object.transform;
+						GameObject attackEffect = GameObject.Instantiate( m_Eff_Attack_00Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
+						attackEffect.transform.parent = m_Object.transform;
 						
 					}
 				}
