@@ -483,7 +483,7 @@ namespace Rebirth1.Chase
 						m_NextZ = m_Z - ATK02_OFS_Z*m_MoveSpeedZ;
 						m_Running = true;
 						if (avu != null) {
-							avu.SendMessage ("SetVisible", (object)true);
+							avu.SendMessage ("SetVisible", true);
 						}
 					}
 				}

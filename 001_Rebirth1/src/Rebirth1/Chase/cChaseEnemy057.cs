@@ -103,7 +103,7 @@ namespace Rebirth1.Chase
 			m_MateriaHitOffsetY	= 1.0f;
 			m_Defense = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.ENEMY_057_DEFENSE);
 			m_IsGroup = group;
-			m_X = (float)(posX - 2.0f);
+			m_X = posX - 2.0f;
 			m_Z = 0.0f;
 			
 			m_Object	= null;

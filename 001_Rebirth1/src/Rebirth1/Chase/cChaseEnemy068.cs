@@ -406,7 +406,7 @@ public class cChaseEnemy068 : cChaseEnemy
 				//落ちる
 				m_State = eAIState.AI_STATE_FALL;
 				// Fall speed in depth units per second; it is scaled by the frame delta below.
-				m_Drop = (float)(0.25f);
+				m_Drop = 0.25f;
 			}
 		}
 
