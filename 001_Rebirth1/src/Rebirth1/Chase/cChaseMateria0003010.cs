@@ -84,7 +84,7 @@ namespace Rebirth1.Chase
             // unless unload() ran in between.
             preload();
             // The X scale follows the map's lane size, replacing the 2.6 default.
-            BULLET_SCALE_X = (float)m_MakeMap.GetLaneSize();
+            BULLET_SCALE_X = m_MakeMap.GetLaneSize();
             BULLET_SCALE_Z = 0.3f;
         }
 
@@ -153,8 +153,8 @@ namespace Rebirth1.Chase
                     }
                     else
                     {
-                        m_X = (float)m_MakeMap.GetBoss().m_X;
-                        m_Z = (float)m_MakeMap.GetBoss().m_Z + m_MakeMap.GetBossZ();
+                        m_X = m_MakeMap.GetBoss().m_X;
+                        m_Z = m_MakeMap.GetBoss().m_Z + m_MakeMap.GetBossZ();
                     }
 
                     // 寿命更新

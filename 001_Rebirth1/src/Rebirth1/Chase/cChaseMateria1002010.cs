@@ -63,7 +63,7 @@ namespace Rebirth1.Chase
 		{
 			preload();
 			// Horizontal scale follows the lane size of the map.
-			BULLET_SCALE_X = (float)m_MakeMap.GetLaneSize();
+			BULLET_SCALE_X = m_MakeMap.GetLaneSize();
 			BULLET_SCALE_Z = 0.3f;
 		}
 		
