@@ -46,7 +46,7 @@ namespace Rebirth1.Custom
 		//--------------------------------------------------------------------
 		public cScrollListItem()
 		{
-			m_Layer = (int)eLayer.GUI3D;
+			m_Layer = eLayer.GUI3D;
 		}
 
 		//--------------------------------------------------------------------

@@ -112,7 +112,7 @@ namespace Rebirth1.GM
     public void setParam( GameEnum.Item type, int id, GameEnum.Rarity rarity, int num )
     {
       ItemType = type;
-      ID = (int)id;
+      ID = id;
       ItemRarity = rarity;
       Number = num;
     }
