@@ -575,10 +575,10 @@ namespace Rebirth1
 					// once.
 					if( prevY > DEAD_Y0 && m_Y < DEAD_Y0 )
 					{
-						GameObject obj2 = null;
-						obj2 = GameObject.Instantiate( m_OutEffect01Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
+						GameObject crashEffect = null;
+						crashEffect = GameObject.Instantiate( m_OutEffect01Org, m_Object.transform.position, m_Object.transform.rotation ) as GameObject;
 						// キャラクタに同期するエフェクトは子とします
-						obj2.transform.parent = m_Object.transform;
+						crashEffect.transform.parent = m_Object.transform;
 					}
 
 					// Once the body reaches DEAD_Y, motion is stopped and particles are released
