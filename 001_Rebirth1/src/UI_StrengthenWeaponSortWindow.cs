@@ -50,7 +50,7 @@ public class UI_StrengthenWeaponSortWindow : MyMonoBehaviour
   public void onClick_WeaponSort(GridBase.SortType sortType)
   {
     Logger.info("Click => WeaponSort" + (int) sortType);
-    this.target.SendMessage("onChangeActiveSort", (object) sortType);
+    this.target.SendMessage("onChangeActiveSort", sortType);
   }
 
   /// <summary>

@@ -25,7 +25,7 @@ namespace UnityLibs
 		public static UILabel setText(GameObject parent, string text)
 		{
 			// parent must hold a UILabel or the assignment throws.
-			UILabel label = parent.GetComponent<UILabel>() as UILabel;
+			UILabel label = parent.GetComponent<UILabel>();
 			label.text = text;
 
 			return label;
@@ -33,7 +33,7 @@ namespace UnityLibs
 
 		public static UILabel setText(Transform parent, string text)
 		{
-			UILabel label = parent.GetComponent<UILabel>() as UILabel;
+			UILabel label = parent.GetComponent<UILabel>();
 			label.text = text;
 
 			return label;
@@ -188,7 +188,7 @@ namespace UnityLibs
 		public static UIAtlas makeAtlas(string path) {
 			Logger.info("[NGUIUtils] Path => " + path);
 			GameObject obj = PrefabFactory.create(path);
-			UIAtlas atlas = obj.GetComponent<UIAtlas>() as UIAtlas;
+			UIAtlas atlas = obj.GetComponent<UIAtlas>();
 			// The instance is destroyed after its atlas is taken, so the returned atlas refers to
 			// an object being destroyed.
 			DelayedDestroy.destroy(obj, 0f);
@@ -203,7 +203,7 @@ namespace UnityLibs
 			Logger.info("[NGUIUtils] GameObject => " + prefab.name);
 			// Unlike the path overload, this instance is kept alive and belongs to the caller.
 			GameObject obj = PrefabFactory.create(prefab);
-			UIAtlas atlas = obj.GetComponent<UIAtlas>() as UIAtlas;
+			UIAtlas atlas = obj.GetComponent<UIAtlas>();
 			
 			return atlas;
 		}
