@@ -95,9 +95,9 @@ public class WeaponGrid : GridBase
 
       case SortType.Rarity:
         if ( order == GridBase.OrderType.Ascending )
-          return ( int )( l.Rarity - r.Rarity );
+          return l.Rarity - r.Rarity;
         else
-          return ( int )( r.Rarity - l.Rarity );
+          return r.Rarity - l.Rarity;
 
       case SortType.Level:
         if ( order == GridBase.OrderType.Ascending )
@@ -134,15 +134,15 @@ public class WeaponGrid : GridBase
 
       case SortType.NowMateriaSlot:
         if ( order == GridBase.OrderType.Ascending )
-          return ( int )( l.getNowMateriaSlot() - r.getNowMateriaSlot() );
+          return l.getNowMateriaSlot() - r.getNowMateriaSlot();
         else
-          return ( int )( r.getNowMateriaSlot() - l.getNowMateriaSlot() );
+          return r.getNowMateriaSlot() - l.getNowMateriaSlot();
 
       case SortType.MaxMateriaSlot:
         if ( order == GridBase.OrderType.Ascending )
-          return ( int )( l.getMaxMateriaSlot() - r.getMaxMateriaSlot() );
+          return l.getMaxMateriaSlot() - r.getMaxMateriaSlot();
         else
-          return ( int )( r.getMaxMateriaSlot() - l.getMaxMateriaSlot() );
+          return r.getMaxMateriaSlot() - l.getMaxMateriaSlot();
 
       case SortType.AttackingCount:
         if ( order == GridBase.OrderType.Ascending )
