@@ -536,11 +536,11 @@ public class cBoss005Behaviour : cBossBehaviour {
 
 		// 発射口にマズルフラッシュを出す
 		Transform bodyTrans=ChaseEnemy.GetEmitter().transform;
-		GameObject obj1=GameObject.Instantiate(m_SupportMachine_MuzzleSmoke_00Org,bodyTrans.position,bodyTrans.rotation) as GameObject;
-		obj1.transform.parent = bodyTrans;
-		obj1.transform.localPosition=Vector3.zero;
-		obj1.transform.localRotation=Quaternion.identity;
-		obj1.transform.localScale=Vector3.one*ATK_B_MUZZLE_SCALE;
+		GameObject muzzleSmoke=GameObject.Instantiate(m_SupportMachine_MuzzleSmoke_00Org,bodyTrans.position,bodyTrans.rotation) as GameObject;
+		muzzleSmoke.transform.parent = bodyTrans;
+		muzzleSmoke.transform.localPosition=Vector3.zero;
+		muzzleSmoke.transform.localRotation=Quaternion.identity;
+		muzzleSmoke.transform.localScale=Vector3.one*ATK_B_MUZZLE_SCALE;
 
 
 		// ミサイルを生成
@@ -767,11 +767,11 @@ public class cBoss005Behaviour : cBossBehaviour {
 
 		// 発射口にマズルフラッシュを出す
 		Transform bodyTrans=ChaseEnemy.GetEmitter().transform;
-		GameObject obj1=GameObject.Instantiate(m_SupportMachine_MuzzleSmoke_00Org,bodyTrans.position,bodyTrans.rotation) as GameObject;
-		obj1.transform.parent = bodyTrans;
-		obj1.transform.localPosition=Vector3.zero;
-		obj1.transform.localRotation=Quaternion.identity;
-		obj1.transform.localScale=Vector3.one*ATK_NB_MUZZLE_SCALE;
+		GameObject muzzleSmoke=GameObject.Instantiate(m_SupportMachine_MuzzleSmoke_00Org,bodyTrans.position,bodyTrans.rotation) as GameObject;
+		muzzleSmoke.transform.parent = bodyTrans;
+		muzzleSmoke.transform.localPosition=Vector3.zero;
+		muzzleSmoke.transform.localRotation=Quaternion.identity;
+		muzzleSmoke.transform.localScale=Vector3.one*ATK_NB_MUZZLE_SCALE;
 
 		// ミサイルを生成
 		cChaseBullet0054 enemy=new cChaseBullet0054(m_MakeMap.gameObject);
