@@ -765,10 +765,10 @@ public class cBoss023Behaviour : cBossBehaviour
 		ATK_NA_SERVANT_DISCHARGE_SCALE = 1f;
 		ATK_NA_SERVANT_DISCHARGE_TIME = 3f;
 		ATK_NA_SERVANT_SPEED = 2f;
-		int num = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSSVAR_005);
-		if (num > 0)
+		int servantNum = (int)m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSSVAR_005);
+		if (servantNum > 0)
 		{
-			ATK_NA_SERVANT_NUM = Mathf.Clamp(num, 1, 10);
+			ATK_NA_SERVANT_NUM = Mathf.Clamp(servantNum, 1, 10);
 			ATK_NA_SERVANT_INT = Mathf.Clamp(m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSSVAR_004), 0.01f, 3f);
 			ATK_NA_SERVANT_TIME1 = Mathf.Clamp(m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSSVAR_006), 0.01f, 10f);
 			ATK_NA_SERVANT_TIME2 = Mathf.Clamp(m_MakeMap.GetStageParam(cChaseStageParam.eStageParamKind.BOSSVAR_007), 0.01f, 10f);
@@ -789,10 +789,10 @@ public class cBoss023Behaviour : cBossBehaviour
 		while (time > 0f)
 		{
 			time -= Time.deltaTime;
-			float num2 = Mathf.Clamp01((ATK_NA_WAIT1 - time) / ATK_NA_WAIT1);
+			float rate = Mathf.Clamp01((ATK_NA_WAIT1 - time) / ATK_NA_WAIT1);
 			CheckAtkNA(ref curTime, Time.deltaTime);
 			m_X = oldX;
-			m_Z = m_MakeMap.GetPlayerOffset() + ease(oldZ, ATK_NA_POS_Z2 - oldZ, num2, 1f) - m_MakeMap.GetBossZ();
+			m_Z = m_MakeMap.GetPlayerOffset() + ease(oldZ, ATK_NA_POS_Z2 - oldZ, rate, 1f) - m_MakeMap.GetBossZ();
 			ResetCollision2D();
 			yield return StartCoroutine(ActionDeadCheck());
 			if (m_NextAction == eAction.ACTION_DEAD)
