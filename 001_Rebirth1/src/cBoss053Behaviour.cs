@@ -440,8 +440,8 @@ public class cBoss053Behaviour : cBossBehaviour {
 		if (enemy0 != null){
             enemy0.COLLISION_SCALE = ATK_NA_COLLISION_SCALE;
             enemy0.COLLISION_RADIUS = ATK_NA_COLLISION_RADIUS;
-		    GameObject obj0 = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, m_Y, m_MakeMap.GetBossZ()+m_Z, ringSpeed );
-		    if (obj0 == null) {
+		    GameObject ringObj = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, m_Y, m_MakeMap.GetBossZ()+m_Z, ringSpeed );
+		    if (ringObj == null) {
 		    	enemy0 = null;
 		    }
 		    else {
@@ -519,8 +519,8 @@ public class cBoss053Behaviour : cBossBehaviour {
 				enemy0.BULLET_MOVE_X_TIME = ATK_NB_EF_SLIDE_TIME;
 				enemy0.BULLET_WAIT_TIME = ATK_NB_EF_WAIT;
                 enemy0.BULLET_MOVE_X_SPEED1 = Random.Range(-1.0f, 1.0f) * ATK_NB_SPREAD;
-				GameObject obj0 = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, ATK_NB_EF_POS_Y, m_MakeMap.GetBossZ()+m_Z  );
-				if (obj0 == null) {
+				GameObject bulletObj = enemy0.EntryDirect( m_MakeMap.gameObject.transform, m_X, ATK_NB_EF_POS_Y, m_MakeMap.GetBossZ()+m_Z  );
+				if (bulletObj == null) {
 					enemy0 = null;
 				}
 				else {
@@ -814,14 +814,14 @@ public class cBoss053Behaviour : cBossBehaviour {
 		yield return new WaitForSeconds( ATK_NC_EF_TIME );
 
 		GameObject	bombObj = null;
-		GameObject	obj1 = Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj1.transform.parent = m_ControlObject.transform;
+		GameObject	headAttack = Instantiate(m_HeadAttack_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		headAttack.transform.parent = m_ControlObject.transform;
 
 		cChaseCollision cc1 = m_ControlObject.GetComponentInChildren<cChaseCollision>();
 		if (cc1 != null) {
 			bombObj = cc1.gameObject;
 		}
-		cChaseAttackInfo cai = obj1.AddComponent<cChaseAttackInfo>();
+		cChaseAttackInfo cai = headAttack.AddComponent<cChaseAttackInfo>();
 		cai.m_Kind = cChaseStageParam.eStageParamKind.BOSS_ATTACK_NC;
 		cai.m_SpeedDeceleration = (int)m_MakeMap.GetStageParam( cChaseStageParam.eStageParamKind.BOSS_DECELERATION_NC );
 
@@ -853,8 +853,8 @@ public class cBoss053Behaviour : cBossBehaviour {
 			m_MakeMap.incNiceDodgeCount(true, false);
 		}
         // The hit effect lives only for the judge window.
-        Destroy(obj1);
-        obj1 = null;
+        Destroy(headAttack);
+        headAttack = null;
 	}
 
 	private IEnumerator ActionTypeAtkNC4()
@@ -867,8 +867,8 @@ public class cBoss053Behaviour : cBossBehaviour {
 	{
 		yield return new WaitForSeconds( ATK_NC_EF_TIME1 );
 
-		GameObject obj2 = Instantiate(m_HeadAttack_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj2.transform.parent = m_ControlObject.transform;
+		GameObject headAttack = Instantiate(m_HeadAttack_01Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		headAttack.transform.parent = m_ControlObject.transform;
 	}
 
 	protected override IEnumerator ActionTypeNAtkC()
@@ -1105,11 +1105,11 @@ public class cBoss053Behaviour : cBossBehaviour {
 	{
 		yield return new WaitForSeconds( waitTime );
 		m_MakeMap.BossCamera = ATK_A_DOSIN_WAIT;
-		GameObject obj2 = Instantiate(m_AttackASide ? m_SidePress_L_00Org : m_SidePress_R_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
-		obj2.transform.parent = m_ControlObject.transform;
+		GameObject sidePress = Instantiate(m_AttackASide ? m_SidePress_L_00Org : m_SidePress_R_00Org, m_ControlObject.transform.position, m_ControlObject.transform.rotation) as GameObject;
+		sidePress.transform.parent = m_ControlObject.transform;
 		yield return new WaitForSeconds( ATK_A_EF_LIFE );
-		Destroy( obj2 );
-		obj2 = null;
+		Destroy( sidePress );
+		sidePress = null;
 
 	}
 
