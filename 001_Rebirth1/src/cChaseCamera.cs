@@ -484,7 +484,7 @@ public class cChaseCamera : MonoBehaviour
 		var point = new Vector2(sx, sy);
 		
 		float maxVal = -1.0f;
-		int	  idx2 = -1;
+		int	  hitList = -1;
 		int index = -1;
 		if (cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.BOSS) {
 			for(int i = 0; i < mm.ChaseBosses.Length; i ++) {
@@ -505,7 +505,7 @@ public class cChaseCamera : MonoBehaviour
 				var val = ct.IsInner(point, height * TAP_BOSS_RANGE);
 				if (val > 0 && val > maxVal) {
 					maxVal = val;
-					idx2 = 0;
+					hitList = 0;
 					index = i;
 				}
 			}
@@ -521,12 +521,12 @@ public class cChaseCamera : MonoBehaviour
 			var val = ct.IsInner(point, height * TAP_ENEMY_RANGE);
 			if (val > 0 && val > maxVal) {
 				maxVal = val;
-				idx2 = 1;
+				hitList = 1;
 				index = i;
 			}
 		}
 		if (index >= 0)
-			return (((idx2 == 0)? mm.ChaseBosses[index] : ar[index]) as cChaseEnemy);
+			return (((hitList == 0)? mm.ChaseBosses[index] : ar[index]) as cChaseEnemy);
 		return null;
 	}
 	
@@ -535,17 +535,17 @@ public class cChaseCamera : MonoBehaviour
 		// search map with z order
 		var dplus1 = new int [] { 0, -1, 1, 2, 3 };
 		
-		var index2 = mm.PlayerMapIdx;
+		var playerMapIdx = mm.PlayerMapIdx;
 		var num = mm.GetMapNum();
 		var ff = false;
 		for(int i = 0; i < 5; i ++) {
 			if (ff) break;
 			
-			var index = index2 + dplus1[i];
-			if (index < 0) index += num;
-			else if (index >= num) index -= num;
+			var mapIdx = playerMapIdx + dplus1[i];
+			if (mapIdx < 0) mapIdx += num;
+			else if (mapIdx >= num) mapIdx -= num;
 			
-			var map = mm.GetMaps()[index];
+			var map = mm.GetMaps()[mapIdx];
 			if (map == null) continue;
 			var colliders = map.GetComponentsInChildren<MeshCollider>();
 			foreach(var col in colliders) {
@@ -591,10 +591,10 @@ public class cChaseCamera : MonoBehaviour
 									mm.ChasePlayer.TapX = x1;
 									mm.ChasePlayer.TapZ = z1;
 								}
-								var obj2 = ch.EntryDirect(mm.gameObject.transform, x1, 0, z1);
+								var markObj = ch.EntryDirect(mm.gameObject.transform, x1, 0, z1);
 								// A mark that fails to spawn is dropped. Only spawned marks join
 								// the bullet list.
-								if (obj2 == null) ch = null;
+								if (markObj == null) ch = null;
 								else {
 									mm.AddBullets(ch);
 								}
@@ -687,29 +687,29 @@ public class cChaseCamera : MonoBehaviour
 			return;
 		}
 		
-		var index1 = m_MouseLogIndex - 3;
-		if (index1 < 0) index1 += (MOUSE_LOG_NUM * 3);
+		var newestIdx = m_MouseLogIndex - 3;
+		if (newestIdx < 0) newestIdx += (MOUSE_LOG_NUM * 3);
 		
-		var index2 = index1 - 3;
-		if (index2 < 0) index2 += (MOUSE_LOG_NUM * 3);
+		var middleIdx = newestIdx - 3;
+		if (middleIdx < 0) middleIdx += (MOUSE_LOG_NUM * 3);
 		
-		var index3 = index1 - 6;
-		if (index3 < 0) index3 += (MOUSE_LOG_NUM * 3);
+		var oldestIdx = newestIdx - 6;
+		if (oldestIdx < 0) oldestIdx += (MOUSE_LOG_NUM * 3);
 		
 		bool tapped = false;
 		
-		// Three newest samples as a press bitmask: bit 1 is the oldest (index3), bit 2 the middle
-		// (index2) and bit 4 the newest (index1). A value of 6 means the press began one sample
+		// Three newest samples as a press bitmask: bit 1 is the oldest (oldestIdx), bit 2 the middle
+		// (middleIdx) and bit 4 the newest (newestIdx). A value of 6 means the press began one sample
 		// ago and is still held. A value of 2 means a press that lasted a single sample.
-		int mask = ((m_MouseLog[index3 + 2] == 1) ? 1 : 0) + 
-				((m_MouseLog[index2 + 2] == 1) ? 2 : 0) +
-				((m_MouseLog[index1 + 2] == 1) ? 4 : 0);
-		float x = m_MouseLog[index1];
-		float y = m_MouseLog[index1 + 1];
+		int mask = ((m_MouseLog[oldestIdx + 2] == 1) ? 1 : 0) + 
+				((m_MouseLog[middleIdx + 2] == 1) ? 2 : 0) +
+				((m_MouseLog[newestIdx + 2] == 1) ? 4 : 0);
+		float x = m_MouseLog[newestIdx];
+		float y = m_MouseLog[newestIdx + 1];
 		
 		if (mask == 6) {
-			float x2 = m_MouseLog[index2];
-			float y2 = m_MouseLog[index2 + 1];
+			float x2 = m_MouseLog[middleIdx];
+			float y2 = m_MouseLog[middleIdx + 1];
 			
 			var dx = x - x2;
 			var dy = y - y2;
@@ -723,8 +723,8 @@ public class cChaseCamera : MonoBehaviour
 		} else {
 			// For a one-sample press, use the position of that sample, not the newest one.
 			if(mask == 2){
-				x = m_MouseLog[index2];
-				y = m_MouseLog[index2 + 1];
+				x = m_MouseLog[middleIdx];
+				y = m_MouseLog[middleIdx + 1];
 				tapped = true;
 			}
 		}
@@ -736,7 +736,7 @@ public class cChaseCamera : MonoBehaviour
 					ClearTargetEnemy();
 				}
 				e1.Targeted = true;
-				mm.ChasePlayer.TappedEnemy = e1 as cChaseEnemy;
+				mm.ChasePlayer.TappedEnemy = e1;
 				mm.ChasePlayer.TappedFloor = false;
 				m_WaitAfterTap = WAIT_AFTER_TAP;
 				m_LastTap = true;
@@ -815,23 +815,23 @@ public class cChaseCamera : MonoBehaviour
 			m_StandCamera.transform.parent.localRotation = Quaternion.Euler(0, ry, 0);
 
 		} else if(cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.BOSS) {
-			var obj = mm.GetBossObj();
+			var bossObj = mm.GetBossObj();
 			
 			// Boss aim is scaled by m_AddXRate as well, so it fades in with the lateral follow
 			// after start and restart.
 			var rate = m_BossAimRate * m_AddXRate;
 			
-			if(obj != null && rate > 0.0f) {
+			if(bossObj != null && rate > 0.0f) {
 			
-				var obj2 = mm.GetPlayerControl();
+				var playerControl = mm.GetPlayerControl();
 				var temp = new GameObject();
 				
-				temp.transform.parent = obj2.transform;
+				temp.transform.parent = playerControl.transform;
 					temp.transform.localPosition = new Vector3(0, 0, (z + BOSS_AIM_BASE_OFS));
 				temp.transform.localRotation = Quaternion.identity;
 				temp.transform.localScale    = Vector3.one;
 				
-				temp.transform.LookAt(obj.transform);
+				temp.transform.LookAt(bossObj.transform);
 				
 				var ang = temp.transform.localRotation.eulerAngles;
 				// Yaw is normalised to [-180, 180) before scaling, so a target slightly to the
@@ -1163,7 +1163,7 @@ public class cChaseCamera : MonoBehaviour
 
 		// The GUI3D layer is removed from the saved mask. The camera renders nothing until
 		// StartCamera restores the mask.
-		m_CameraCullingMask = (m_TrueCamera.camera.cullingMask & ~(1 << (int)eLayer.GUI3D));
+		m_CameraCullingMask = (m_TrueCamera.camera.cullingMask & ~(1 << eLayer.GUI3D));
 		m_TrueCamera.camera.cullingMask = 0;
 	}
 	
