@@ -103,17 +103,17 @@ public class cChaseSe {
 		if( false == loop && false == DontAttach ){
 			//ワンショットだと再生しない事象が発生していたので
 			//プレイヤと同時に消えないように別オブジェクト化
-			GameObject obj2 = new GameObject();
-			obj2.name = "audio";
-			obj2.transform.parent = m_MakeMap.GetPlayer().transform;
-			obj2.transform.position = obj.transform.position;
-			obj2.transform.localRotation = Quaternion.identity;
+			GameObject audioObj = new GameObject();
+			audioObj.name = "audio";
+			audioObj.transform.parent = m_MakeMap.GetPlayer().transform;
+			audioObj.transform.position = obj.transform.position;
+			audioObj.transform.localRotation = Quaternion.identity;
 
-			cChaseAutoKill auKill = obj2.AddComponent<cChaseAutoKill>();
+			cChaseAutoKill auKill = audioObj.AddComponent<cChaseAutoKill>();
 			if( auKill != null ){
 				auKill.m_KillTime = clip.length + 0.2f;
 			}
-			return cSe.PlayAtObj(obj2, clip, loop, 1.0f);
+			return cSe.PlayAtObj(audioObj, clip, loop, 1.0f);
 		}
 		else{
 			return cSe.PlayAtObj(obj, clip, loop, 1.0f);

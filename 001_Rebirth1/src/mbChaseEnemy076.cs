@@ -102,11 +102,11 @@ public class mbChaseEnemy076 : mbChaseEnemy
 		m_tornadeEffect.ILL_DARKNESS_MISS_RATE = ATK01_DARKNESS_MISS_RATE;
 		m_tornadeEffect.m_ParentScript = this;
 
-		GameObject obj2 = m_tornadeEffect.EntryDirect(m_MakeMap.transform,m_X,m_Y,m_Z);
-		if(obj2 == null){
+		GameObject tornadeObj = m_tornadeEffect.EntryDirect(m_MakeMap.transform,m_X,m_Y,m_Z);
+		if(tornadeObj == null){
 			m_tornadeEffect = null;	return;
 		}
-		PlayAudio( SE_TORNADE, obj2 );
+		PlayAudio( SE_TORNADE, tornadeObj );
 		m_MakeMap.AddBullets( m_tornadeEffect );
 	}
 	//------------------------
