@@ -131,7 +131,7 @@ public class mbChaseEnemyEntry : MonoBehaviour
         cChaseEnemyGroup2 eg2 = null;
         for (i = 0; i < len; i++)
         {
-            cChaseItem item = (cChaseItem)cChaseItem.GetData(eKind, 1, i);
+            cChaseItem item = cChaseItem.GetData(eKind, 1, i);
             cChaseItem.eItemKind k = item.m_ItemKind;
             // m_X packs two fields in decimal; for example 305 gives 3 and 5.
             int hundle = item.m_X / 100;
