@@ -16,7 +16,7 @@ namespace Rebirth1.Network
             // the flag, so a later call writes the row.
             if (gv.Instance.IsLastLoginSync)
             {
-                var serverTime = (Model.Config)Model.Config.createConfig("server_time", gv.Instance.Now.ServerTimeString());
+                var serverTime = Model.Config.createConfig("server_time", gv.Instance.Now.ServerTimeString());
                 sql.Add(SqlBuilder.replace(serverTime.TableName, serverTime.serialize().ToArray(), null));
             }
             else
