@@ -86,7 +86,7 @@ public class mbPanel3Parts : mbPanelPartsBase {
         Rebirth1.GM.cWeapon w = Rebirth1.GM.cPlayerWealth.Instance.CurrentWeapon;
         if( w != null && list_index < w.getMaxPitNumber() ) {
             Rebirth1.GM.cMateria m = w.getMateria( list_index );
-            if( m != null && m.getID() != 0 ) {
+            if( m != null && m.getID() != Rebirth1.Duel.eMateria.None ) {
                 List<Rebirth1.GM.cBattleParam.cMateriaGrowParam> l = Rebirth1.GM.cBattleParam.getMateriaParams();
                 for( int i = 0; i < l.Count; i++ ) {
                     if( m.getStrId() == l[i].Id ) {
