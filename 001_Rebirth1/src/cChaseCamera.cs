@@ -484,7 +484,7 @@ public class cChaseCamera : MonoBehaviour
 		var point = new Vector2(sx, sy);
 		
 		float maxVal = -1.0f;
-		int	  hitList = -1;
+		int	  listIdx = -1;
 		int index = -1;
 		if (cMakeMap.m_MissionGoal == Rebirth1.GM.eMissionGoal.BOSS) {
 			for(int i = 0; i < mm.ChaseBosses.Length; i ++) {
@@ -505,7 +505,7 @@ public class cChaseCamera : MonoBehaviour
 				var val = ct.IsInner(point, height * TAP_BOSS_RANGE);
 				if (val > 0 && val > maxVal) {
 					maxVal = val;
-					hitList = 0;
+					listIdx = 0;
 					index = i;
 				}
 			}
@@ -521,12 +521,12 @@ public class cChaseCamera : MonoBehaviour
 			var val = ct.IsInner(point, height * TAP_ENEMY_RANGE);
 			if (val > 0 && val > maxVal) {
 				maxVal = val;
-				hitList = 1;
+				listIdx = 1;
 				index = i;
 			}
 		}
 		if (index >= 0)
-			return (((hitList == 0)? mm.ChaseBosses[index] : ar[index]) as cChaseEnemy);
+			return (((listIdx == 0)? mm.ChaseBosses[index] : ar[index]) as cChaseEnemy);
 		return null;
 	}
 	
