@@ -185,17 +185,17 @@ public class UI_AcceptList : MenuContents ,AcceptFriendListener.IEventListener, 
 	public void onAcceptFriend(AcceptFriendResponse result)
 	{
 		// The reply text depends on how MaxGasoline compares with the value saved when the row was
-		// tapped: equal gives a plain message, otherwise an Up or Down variant. Lower than before
-		// picks Up and higher picks Down, so changing either branch flips the message.
+		// tapped: equal gives a plain message, otherwise an Up or Down variant. Higher than before
+		// picks Up and lower picks Down.
 		if( UniqueComponent<gv>.Instance.My.MaxGasoline == UniqueComponent<gv>.Instance.BeforeRecoverGasoline )
 		{
 			UniqueComponent<FriendMessageBox>.Instance.open( string.Empty, string.Format ( Localization.Localize("Message_Friend_AcceptRequest"), SelectedFriendRequest.Name ), FriendMessageBox.Kind.Ok, null );
 		}
-		else if( UniqueComponent<gv>.Instance.My.MaxGasoline < UniqueComponent<gv>.Instance.BeforeRecoverGasoline )
+		else if( UniqueComponent<gv>.Instance.My.MaxGasoline > UniqueComponent<gv>.Instance.BeforeRecoverGasoline )
 		{
 			UniqueComponent<FriendMessageBox>.Instance.addMessage(FriendMessageBox.AddValue.Up, string.Empty, Localization.Localize("Message_Friend_AcceptRequest") );
 		}
-		else if( UniqueComponent<gv>.Instance.My.MaxGasoline > UniqueComponent<gv>.Instance.BeforeRecoverGasoline )
+		else if( UniqueComponent<gv>.Instance.My.MaxGasoline < UniqueComponent<gv>.Instance.BeforeRecoverGasoline )
 		{
 			UniqueComponent<FriendMessageBox>.Instance.addMessage(FriendMessageBox.AddValue.Down, string.Empty, Localization.Localize("Message_Friend_AcceptRequest") );
 		}

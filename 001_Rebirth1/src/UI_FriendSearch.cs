@@ -41,6 +41,7 @@ public class UI_FriendSearch : MenuContents,
             GridBase.SortType.Login
         };
         this.destroyAllChilds(this.parent);
+        Grid = parent.GetComponent<gvOtherUserGrid>();
         // A cached OtherUserList is reused when returning from another screen; only an empty or
         // null list triggers a new server search, whose callback builds the list.
         if(UniqueComponent<gv>.Instance.OtherUserList == null || UniqueComponent<gv>.Instance.OtherUserList.Count ==0){
@@ -49,9 +50,6 @@ public class UI_FriendSearch : MenuContents,
             this.createOtherUserList();
             this.startFadeIn();
         }
-        // Grid is assigned after createOtherUserList may already have run on the cached path, so
-        // on first entry that call sorts with a Grid that is not yet set.
-        Grid = parent.GetComponent<gvOtherUserGrid>();
         UniqueComponent<UI_SortFilterWindow>.Instance.initializeSetting(gameObject, "Friend", GridBase.SortType.Login, GridBase.OrderType.Ascending, false);
     }
 

@@ -117,9 +117,8 @@ public partial class UI_Home_RankingEventDetail : MenuContents, IGetEventMission
         if (quotaItem.ItemType == GameEnum.Item.Crystal)
         {
             name = string.Format(Localization.Get("Label_Menu_Reward_Info"), Localization.Get("Label_Menu_Gift_Jem"), count);
-            // Jem sets only the background here and never sets an icon sprite, so the icon keeps
-            // whatever it had before.
             NGUIUtils.setSprite(iconBg, MenuHelper.getIconBgSpriteName(quotaItem.ItemType, GameEnum.Rarity.N));
+            NGUIUtils.setSprite(icon.GetComponent<UISprite>(), menuAtlas, "ic_jem_l");
         }
         else if (quotaItem.ItemType == GameEnum.Item.Gil)
         {

@@ -78,8 +78,8 @@ public class UI_Mission_RankingEventReward : MenuContents {
 		// プルダウン更新
 		if (UniqueComponent<gv> .Instance.EventQuota != null) {
             this.pullDownList.items = getLabels();
-			// Throws if every tier is empty, since pullDownStringList is then empty.
-			this.pullDownList.value = pullDownStringList[currentIndex].ToString();
+			// Every tier empty leaves no item to choose, and the list below stays empty.
+			this.pullDownList.value = pullDownStringList.Count > 0 ? pullDownStringList[currentIndex].ToString() : null;
 		}
 
 		// Tier is found by matching the pulldown label against all tier keys, so it is the real
@@ -112,8 +112,8 @@ public class UI_Mission_RankingEventReward : MenuContents {
         destroyAllChilds(eventAchieveRewardListParent);
 
 	// アイテムリスト作成
-		if (UniqueComponent<gv>.Instance.EventQuota != null) {
-			// index is -1 when the pulldown value matches no key; the indexer then throws.
+		// index is -1 when the pulldown value matches no key, and then no tier is listed.
+		if (UniqueComponent<gv>.Instance.EventQuota != null && index >= 0) {
 			List<gv.EventQuotaData.Quota> quotaList = UniqueComponent<gv>.Instance.EventQuota.QuotaData[index];
 
 			foreach(gv.EventQuotaData.Quota quota in quotaList) {

@@ -12,12 +12,11 @@ public class UI_OverLimitMaterialItem : MyMonoBehaviour
     #endregion
 
     /// <summary>
-    /// Neither parent nor target shapes the result beyond the parent passed to the factory; target
-    /// is ignored.
+    /// Creates the item under parent; target is ignored.
     /// </summary>
     public static GameObject create(GameObject parent, GameObject target)
     {
-        GameObject instance = PrefabFactory.create("Prefabs/UI/UI_HelpItem", "Help", parent, true);
+        GameObject instance = PrefabFactory.create("Prefabs/UI/UI_OverLimitMaterialItem", "UI_OverLimitMaterialItem", parent, true);
         return instance;
     }
 }

@@ -302,6 +302,32 @@ public class RankingTests
 		}
 	}
 
+	// A ranking event's next reward (GameEnum.QuotaType 0 tier, 200 points) of gems (GameEnum.Item 2: Crystal) shows the gem icon on its detail;
+	// an event whose reward tier holds no quota opens its rewards, empty.
+	[Fact]
+	public void ARankingEventsNextGemRewardShowsTheGemAndATierWithNoQuotaOpensEmpty()
+	{
+		var ev = new JsonObject { ["event_id"] = "1", ["name"] = "0", ["description"] = "0", ["is_reward"] = 1, ["is_ranking"] = 1, ["mission_category"] = "2", ["event_menu_type"] = "5",
+			["asset_bundle_name"] = "", ["start_date"] = "2000-01-01 00:00:00", ["end_date"] = Seeded.Later, ["bgm_id"] = "0", ["first_half_end_date"] = Seeded.Later, ["second_half_end_date"] = Seeded.Later };
+		var gems = new JsonArray(new JsonObject { ["item_id"] = "0", ["item_type"] = "2", ["item_name"] = "0", ["item_asset_bundle_name"] = "", ["item_rarity"] = "1", ["item_count"] = "5" });
+		foreach (JsonArray quotas in new[] { new JsonArray(new JsonObject { ["quota_id"] = "1", ["quota_count"] = "200", ["quota_count_to"] = "200", ["is_achieved"] = 0, ["items"] = gems }), new JsonArray() }) {
+			ev["event_quota"] = new JsonObject { ["0"] = quotas };
+			using (var server = Seeded.Server(new JsonObject(), new JsonObject { ["event"] = new JsonArray(ev.DeepClone()) }, out string data, out string state)) {
+				Game.Boot(server.Url, data);
+				Game.ToMainMenu();
+				Assert.True(Game.StepUntil(() => GameObject.Find("EventBannerItem - 1") != null, 600));
+				Seeded.Tap("EventBannerItem - 1", "onClick_EventBannerItem");
+				if (quotas.Count > 0) {
+					Assert.Equal("ic_jem_l", GameObject.Find("Menu_Home_RankingEventDetail").transform.Find("icon").GetComponent<UISprite>().spriteName);
+					continue;
+				}
+				string opened = Game.Logged(() => Seeded.Tap("Menu_Home_RankingEventDetail", "onClick_RewardConfirm"));
+				Assert.DoesNotContain("Exception", opened);
+				Assert.Empty(GameObject.Find("Menu_Mission_RankingEventReward").GetComponentsInChildren<UI_RankingEventRewardItem>());
+			}
+		}
+	}
+
 	// A ranking event whose ranking (both halves) ended an hour ago, its event (the result's time) running on, and a user before this one in the state with fewer ranking points:
 	// its detail opens before the first keep-alive; the result is announced with the keep-alive and shows over home, reached two keep-alives later, once (not at the next start either); the detail then shows the user's rank and points, the ranking lists the users by their points.
 	[Fact]

@@ -366,6 +366,23 @@ public class SocialTests : IClassFixture<GameServer>
 		Tap("FriendMessageBox", "onClick_Yes");
 	}
 
+	// The friend menu's own ID search, then the friend search opened for the first time: it lists the user found.
+	[Fact]
+	public void TheUserFoundByIdIsListedWhenTheFriendSearchFirstOpens()
+	{
+		Game.Boot(server.Url, NewData());
+		Game.ToMainMenu();
+		string found = gv.Instance.My.UserId;
+		Game.Boot(server.Url, NewData());
+		Game.ToMainMenu();
+		Tap("GlobalMenuController", "onClick_GlobalMenu_Friend", 100);
+		Tap("Menu_Friend", "onClick_IDSearch", 100);
+		Label("Menu_Friend_IDSearch", "userId").text = found;
+		Tap("Menu_Friend_IDSearch", "onClick_IdSearch");
+		Tap("Menu_Friend", "onClick_FriendSearch");
+		Assert.NotNull(GameObject.Find("Menu_Friend_FriendSearch").transform.Find("parent/000_" + found));
+	}
+
 	[Fact]
 	public void AnUnknownIdAndTheUsersOwnFindNoOne()
 	{

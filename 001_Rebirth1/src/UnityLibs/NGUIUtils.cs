@@ -189,9 +189,7 @@ namespace UnityLibs
 			Logger.info("[NGUIUtils] Path => " + path);
 			GameObject obj = PrefabFactory.create(path);
 			UIAtlas atlas = obj.GetComponent<UIAtlas>();
-			// The instance is destroyed after its atlas is taken, so the returned atlas refers to
-			// an object being destroyed.
-			DelayedDestroy.destroy(obj, 0f);
+			// The instance is kept: the returned atlas lives on it.
 			
 			return atlas;
 		}
@@ -201,7 +199,7 @@ namespace UnityLibs
 		/// </summary>
 		public static UIAtlas makeAtlas(GameObject prefab) {
 			Logger.info("[NGUIUtils] GameObject => " + prefab.name);
-			// Unlike the path overload, this instance is kept alive and belongs to the caller.
+			// As with the path overload, this instance is kept alive and belongs to the caller.
 			GameObject obj = PrefabFactory.create(prefab);
 			UIAtlas atlas = obj.GetComponent<UIAtlas>();
 			

@@ -33,8 +33,8 @@ namespace Rebirth1.Chase
 		private cChaseBulletE0237 m_shadowEff;
 
 		/// <summary>
-		/// The owning enemy. It is used for sounds and for ending the Blizzaga state. It is cleared
-		/// on landing so the crash sound plays once.
+		/// The owning enemy. It is used for sounds and for ending the Blizzaga state when the ice is
+		/// destroyed.
 		/// </summary>
 		public	GameObject	m_ParentObj;
 		public 	Vector3		m_Angle;
@@ -183,8 +183,6 @@ namespace Rebirth1.Chase
 								{
 									parentScript.PlayAudio(parentScript.SE_CRASH_ICE, m_Object);
 								}
-								
-								m_ParentObj = null;
 							}
 							
 							// 効果音発生中のエフェクトを止める（効果音はAudioClipで再生しているので止まらない）
@@ -235,8 +233,8 @@ namespace Rebirth1.Chase
 		{
 			Object.Destroy(m_Object);
 			m_Object = null;
-			// m_ParentObj is null after landing or StopEffect, and then the Blizzaga state is not
-			// switched off here.
+			// m_ParentObj is null after StopEffect or once the enemy has dropped it, and then the
+			// Blizzaga state is not switched off here.
 			if(m_ParentObj != null)
 			{
 				mbChaseEnemy023 parentScript = m_ParentObj.GetComponent<mbChaseEnemy023>();

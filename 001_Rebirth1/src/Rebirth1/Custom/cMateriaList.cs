@@ -310,6 +310,7 @@ namespace Rebirth1.Custom
                 if (this.m_SortWindow.isCanceld())
                 {
                     this.m_SortType = this.m_SortWindow.getSortType();
+                    this.m_ElementFlag = this.m_SortWindow.getFilterFlag();
                     this.sort();
                     this.m_SortWindow.destoryView();
                     this.m_SortWindow = null;

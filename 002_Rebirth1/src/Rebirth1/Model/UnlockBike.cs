@@ -180,7 +180,7 @@ namespace Rebirth1.Model
         new Column("asset_bundle_name",this.AssetName),
         new Column("mako_composition_limit_count", this.MakoCompositionLimitCount.ToString()),
         new Column("mako_composition_limit_frame_count", this.MakoCompositionLimitFrameCount.ToString()),
-        new Column("anti_enemy_info", Json.Serialize(this.AntiEnemies)),
+        new Column("anti_enemy_info", Json.Serialize(this.AntiEnemies.ConvertAll<object>(e => e.createTable()))),
         new Column("anti_enemy_description", this.AntiEnemyDescription),
         new Column("anti_enemy_target", this.AntiEnemyTarget),
         new Column("anti_enemy_id_start_date", this.AntiEnemyStartDate.ToString()),
@@ -237,9 +237,14 @@ namespace Rebirth1.Model
       this.AssetName = (string)param["asset_bundle_name"];
       this.MakoCompositionLimitCount = long.Parse((string)param["mako_composition_limit_count"]);
       this.MakoCompositionLimitFrameCount = long.Parse((string)param["mako_composition_limit_frame_count"]);
-      // The result of the "as" cast is null whenever Json.Deserialize returns something other than
-      // List<AntiEnemy>, which replaces the list built in the constructor.
-      this.AntiEnemies = Json.Deserialize((string)param["anti_enemy_info"]) as List<Bike.AntiEnemy>;
+      // Each entry is read as Bike reads its own anti-enemy list.
+      this.AntiEnemies = new List<Bike.AntiEnemy>();
+      foreach (var e in Json.Deserialize((string)param["anti_enemy_info"]) as List<object>)
+      {
+        var enemy = new Bike.AntiEnemy();
+        enemy.deserialize(e as Dictionary<string, object>);
+        this.AntiEnemies.Add(enemy);
+      }
       this.AntiEnemyDescription = (string)param["anti_enemy_description"];
       this.AntiEnemyTarget = (string)param["anti_enemy_target"];
       this.AntiEnemyStartDate = DateTime.Parse((string)param["anti_enemy_id_start_date"]);

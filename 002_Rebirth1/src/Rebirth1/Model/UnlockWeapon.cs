@@ -331,7 +331,7 @@ namespace Rebirth1.Model
         new Column("materia_release_4", (MateriaRelease4 ? "1" : "0")),
         new Column("relesable_materia_num", MaxMateriaSlotNum.ToString()),
         new Column("unlock_materia_slot_num", UnlockMateriaSlotNum.ToString()),
-        new Column("anti_enemy_info", MiniJSON.Json.Serialize(AntiEnemies)),
+        new Column("anti_enemy_info", MiniJSON.Json.Serialize(AntiEnemies.ConvertAll<object>(e => e.createTable()))),
         new Column("anti_enemy_description", AntiEnemyDescription),
         new Column("anti_enemy_target", AntiEnemyTarget),
         new Column("anti_enemy_id_start_date", AntiEnemyStartDate.ToString()),
@@ -425,9 +425,14 @@ namespace Rebirth1.Model
             MateriaStrengthenCorrect3 = long.Parse((string)param["materia_performance_3"]);
             MateriaStrengthenCorrect4 = long.Parse((string)param["materia_performance_4"]);
 
-            // The `as` cast yields null instead of throwing when the parsed JSON is not a
-            // List<Weapon.AntiEnemy>. Callers of AntiEnemies should expect null after loading.
-            AntiEnemies = MiniJSON.Json.Deserialize((string)param["anti_enemy_info"]) as List<Weapon.AntiEnemy>;
+            // Each entry is read as Weapon reads its own anti-enemy list.
+            AntiEnemies = new List<Weapon.AntiEnemy>();
+            foreach (object obj in MiniJSON.Json.Deserialize((string)param["anti_enemy_info"]) as List<object>)
+            {
+                Weapon.AntiEnemy antiEnemy = new Weapon.AntiEnemy();
+                antiEnemy.deserialize(obj as Dictionary<string, object>);
+                AntiEnemies.Add(antiEnemy);
+            }
             AntiEnemyDescription = (string)param["anti_enemy_description"];
             AntiEnemyTarget = (string)param["anti_enemy_target"];
             // DateTime.Parse uses the current culture and throws on an empty or unrecognised

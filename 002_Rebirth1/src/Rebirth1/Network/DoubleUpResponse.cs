@@ -43,6 +43,7 @@ namespace Rebirth1.Network
             {
                 DoubleUpTargets.Add(new DoubleUpTarget(double_up_target as Dictionary<string, object>));
             }
+            complete();
         }
 
         public class DoubleUpTarget
