@@ -70,6 +70,11 @@ public class UI_Mission_RankingEventReward : MenuContents {
 		destroyAllChilds (eventItemParent);
 
 		createPulldownlistString();
+		// A tier chosen before the quota data was replaced may lie past the rebuilt list; the
+		// first tier is shown then.
+		if (currentIndex >= pullDownStringList.Count) {
+			currentIndex = 0;
+		}
 
 		// UI_EventItemの作成
 		this.SelectedEventInfo = UniqueComponent<gv>.Instance.EventInfoData;

@@ -289,13 +289,13 @@ protected override IEnumerator ActionTypeAtkA()
 	{
 		float oldScale 					= Time.timeScale;
 		bool playerDamaged				= false;
-		// Slow motion for the dodge window. With SLOW_TIME 0.4 and SLOW_OFF 2.0 the scale drops to
-		// 0.2 of its old value, and the scaled countdown below lasts 5.0 s of game time, 1 s of
-		// real time.
+		// Slow motion for the dodge window: SLOW_TIME seconds of game time stretched over SLOW_OFF
+		// seconds. With SLOW_TIME 0.4 and SLOW_OFF 2.0 the scale drops to 0.2 of its old value,
+		// and the scaled countdown below lasts 0.4 s of game time, 2 s of real time.
 		Time.timeScale					= (oldScale * ATK_B_SLOW_TIME / ATK_B_SLOW_OFF);
 		// The window is counted in scaled deltaTime, so timeMax is the length in game seconds
 		// under the slowed scale.
-		float timeMax					= (ATK_B_SLOW_OFF / ATK_B_SLOW_TIME);
+		float timeMax					= ATK_B_SLOW_TIME;
 		float time						= timeMax;
 		// Read but never used below; damage is detected through the camera and barrier counters.
 		long lastHP						= cBattleParam.instance.player.hp;

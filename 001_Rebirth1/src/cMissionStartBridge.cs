@@ -252,11 +252,14 @@ public class cMissionStartBridge :
 		// ネットワークエラー
 		MenuHelper.processCommonError(218, delegate(CommonErrorHelper.Type type)
 		{
-			// Only the title choice is handled; any other choice leaves s_done false and Sequence
-			// keeps waiting.
+			// Any choice but the title sends the request again, and Sequence keeps waiting for it.
 			if (type == CommonErrorHelper.Type.Title) // タイトルへ戻る
 			{
 				MenuHelper.changeSceneTitle();
+			}
+			else
+			{
+				getSupporterSkillList();
 			}
 		}
 		);
@@ -579,13 +582,18 @@ public class cMissionStartBridge :
 		Camera cam = UniqueComponent<UI_Common>.Instance.getCamera();
 		if( cam != null ){
 			// Saves the mask before the UI layer bit is cleared so resetUICommonCameraDepth can
-			// restore it; calling reset without a prior set writes 0.
+			// restore it.
 			w_cullingMask = cam.cullingMask;
 			cam.cullingMask &= ~(1 << eLayer.UI);
 		}
 	}
 	public static void resetUICommonCameraDepth()
 	{
+		// Undoes a set only: before the first set (a mission start that fails) nothing was saved,
+		// and the camera keeps its depth and mask.
+		if( w_cullingMask == 0 ){
+			return;
+		}
 		cMisc.resetUICommonCameraDepth();
 		Camera cam = UniqueComponent<UI_Common>.Instance.getCamera();
 		if( cam != null ){
